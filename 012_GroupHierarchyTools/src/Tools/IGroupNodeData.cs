@@ -1,0 +1,13 @@
+namespace GroupHierarchyTools.Tools
+{
+	/// <summary>
+	/// A hierarchy node that stands for a group of devices.
+	/// </summary>
+	public interface IGroupNodeData : IHierarchyNodeData
+	{
+		string GroupId
+		{
+			get;
+		}
+	}
+}

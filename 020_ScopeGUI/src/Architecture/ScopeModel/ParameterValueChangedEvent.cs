@@ -1,0 +1,26 @@
+using ParametersManager.Valorizations.Parameters;
+using System;
+
+namespace ScopeGUI.Architecture.ScopeModel
+{
+    /// <summary>
+    /// Carries the setting parameter whose value changed.
+    /// </summary>
+    public class ParameterValueChangedEvent : EventArgs
+    {
+        private readonly SettingParameterInfo parameterInfo;
+
+        public ParameterValueChangedEvent(SettingParameterInfo parameterInfo)
+        {
+            this.parameterInfo = parameterInfo;
+        }
+
+        public SettingParameterInfo ParameterInfo
+        {
+            get
+            {
+                return parameterInfo;
+            }
+        }
+    }
+}

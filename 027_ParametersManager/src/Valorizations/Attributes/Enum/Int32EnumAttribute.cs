@@ -1,0 +1,26 @@
+namespace ParametersManager.Valorizations.Attributes.Enum
+{
+    using global::FilesManager.Utilities;
+    using ParametersManager.Descriptors.DataTypes;
+    using System;
+    using System.Globalization;
+
+    public sealed class Int32EnumAttribute : EnumAttribute<int>
+    {
+        public Int32EnumAttribute(
+            IDataType myDataType, string myId, bool asConstant, string myInitialValue)
+            : base(myDataType, myId, asConstant, myInitialValue)
+        {
+        }
+
+        /// <summary>
+        /// Widens through Int64 and then narrows unchecked, so values beyond the int range wrap
+        /// instead of throwing.
+        /// </summary>
+        protected override int ConvertFromObject(object value)
+        {
+            int intVal = (int)Convert.ToInt64(value, CultureInfo.InvariantCulture);
+            return intVal;
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+using ParametersManager.Descriptors.DataTypes.Mixed;
+
+namespace ParametersManager.Valorizations.Attributes.Mixed
+{
+    /// <summary>
+    /// Mixed attribute whose numeric part is a 16-bit signed integer.
+    /// </summary>
+    public sealed class Int16MixedAttribute : MixedAttribute<Int16>
+    {
+        public Int16MixedAttribute(MixedType<Int16> myDataType, string myId, bool asConstant, string myInitialValue)
+            : 
+            base(myDataType, myId, asConstant, myInitialValue)
+        {
+        }
+    }
+}

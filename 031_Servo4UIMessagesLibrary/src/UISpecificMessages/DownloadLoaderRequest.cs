@@ -1,0 +1,86 @@
+using System;
+using System.Runtime.Serialization;
+using UIMessagesLibrary.UIBaseMessages;
+
+namespace Servo4UIMessagesLibrary.UISpecificMessages
+{
+    /// <summary>
+    /// Request to download the loader and flash files.
+    /// </summary>
+    /// \ingroup FlashingPresenter
+    [Serializable]
+    public class DownloadLoaderRequest : UIDtmRequestMessage
+    {
+        #region Field declaration
+
+        /// <summary>
+        /// Each buffer is sent only when it is not null, together with its length.
+        /// </summary>
+        public byte[] loaderFileBuffer;
+        public long loaderBufferLength;
+        public byte[] flashFileBuffer;
+        public long flashBufferLength;
+
+        #endregion
+
+        #region Constructor
+
+        protected DownloadLoaderRequest(SerializationInfo info, StreamingContext context) : base(info, context)
+        {
+        }
+
+        public DownloadLoaderRequest(string panelId) : base(panelId)
+        {
+        }
+
+        #endregion
+
+        #region Protected methods
+
+        protected override void BuildSerializedSpecificData(SerializationInfo info, StreamingContext context)
+        {
+            if (flashFileBuffer != null)
+            {
+
+                // The flash length is written only together with its buffer, which keeps the pair
+                // present or absent as one.
+                info.AddValue("FlashBufferLength", flashBufferLength);
+                // The bytes travel as an ASCII string. Bytes above 127 do not survive this round
+                // trip, so only 7-bit content arrives unchanged.
+                System.Text.Encoding enc = System.Text.Encoding.ASCII;
+                string encodedString = enc.GetString(flashFileBuffer);
+                info.AddValue("FlashFileBuffer", encodedString);
+            }
+            if (loaderFileBuffer != null)
+            {
+                info.AddValue("LoaderBufferLength", loaderBufferLength);
+                System.Text.Encoding enc = System.Text.Encoding.ASCII;
+                string encodedString = enc.GetString(loaderFileBuffer);
+                info.AddValue("LoaderFileBuffer", encodedString);
+            }
+        }
+
+        /// <summary>
+        /// All four entries are read unconditionally; a request built with either buffer null
+        /// throws here when it is received.
+        /// </summary>
+        protected override void UnbuildSerializedSpecificData(SerializationInfo info, StreamingContext context)
+        {
+            flashBufferLength = info.GetInt64("FlashBufferLength");
+                      
+            string encodedString = info.GetString("FlashFileBuffer");
+            System.Text.Encoding enc = System.Text.Encoding.ASCII;
+            // The restored array has one byte per character, so its length equals the decoded
+            // string length and not the value in flashBufferLength.
+            flashFileBuffer = enc.GetBytes(encodedString);
+
+            loaderBufferLength = info.GetInt64("LoaderBufferLength");
+
+            encodedString = info.GetString("LoaderFileBuffer");
+            enc = System.Text.Encoding.ASCII;
+            loaderFileBuffer = enc.GetBytes(encodedString);
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,233 @@
+using System;
+using System.Windows.Forms;
+using System.Drawing;
+using GUILibraryInterfaces.DialogBox;
+using System.Resources;
+using GUILibraryInterfaces;
+using GUILibrary.CommonObjects;
+using System.Globalization;
+using GUILibraryInterfaces.Common.PropertyModel;
+using GUILibrary.Themes;
+
+namespace GUIDeviceLibrary.SafetyPopup
+{
+    /// <summary>
+    ///WarningMessage
+    /// </summary>
+    public class WarningMessage : PSDialogBoxGeneric
+    {
+        #region Components
+        /// <summary>
+        /// Required designer variable.
+        /// </summary>
+        private System.ComponentModel.IContainer components = null;
+        private System.Windows.Forms.Label lblMessageHeader;
+        private System.Windows.Forms.Label lblMessageBody;
+        private System.Windows.Forms.Button btnCancel;
+        private System.Windows.Forms.Panel pnlBase;
+        private System.Windows.Forms.Panel pnlDanger;
+        private System.Windows.Forms.PictureBox pictureBox1;
+        private System.Windows.Forms.Label lblDanger;
+        private System.Windows.Forms.Label lblMessageFailure;
+        private System.Windows.Forms.Label lblMessageFooter;
+        #endregion
+        #region Constructors
+
+        /// <summary>
+        /// Clean up any resources being used.
+        /// </summary>
+        /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
+        protected override void Dispose( bool disposing )
+        {
+            if( disposing && (components != null) )
+            {
+                components.Dispose();
+            }
+            base.Dispose( disposing );
+        }
+
+        #region Component Designer generated code
+
+        /// <summary>
+        /// Required method for Designer support - do not modify 
+        /// the contents of this method with the code editor.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(WarningMessage));
+            this.lblMessageHeader = new System.Windows.Forms.Label();
+            this.lblMessageBody = new System.Windows.Forms.Label();
+            this.btnCancel = new System.Windows.Forms.Button();
+            this.pnlBase = new System.Windows.Forms.Panel();
+            this.lblMessageFooter = new System.Windows.Forms.Label();
+            this.lblMessageFailure = new System.Windows.Forms.Label();
+            this.pnlDanger = new System.Windows.Forms.Panel();
+            this.pictureBox1 = new System.Windows.Forms.PictureBox();
+            this.lblDanger = new System.Windows.Forms.Label();
+            this.pnlBase.SuspendLayout();
+            this.pnlDanger.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).BeginInit();
+            this.SuspendLayout();
+            // 
+            // lblMessageHeader
+            // 
+            resources.ApplyResources(this.lblMessageHeader, "lblMessageHeader");
+            this.lblMessageHeader.BackColor = System.Drawing.Color.Transparent;
+            this.lblMessageHeader.Name = "lblMessageHeader";
+            // 
+            // lblMessageBody
+            // 
+            this.lblMessageBody.BackColor = System.Drawing.Color.White;
+            resources.ApplyResources(this.lblMessageBody, "lblMessageBody");
+            this.lblMessageBody.Name = "lblMessageBody";
+            // 
+            // btnCancel
+            // 
+            this.btnCancel.BackColor = System.Drawing.SystemColors.Control;
+            this.btnCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            resources.ApplyResources(this.btnCancel, "btnCancel");
+            this.btnCancel.Name = "btnCancel";
+            this.btnCancel.UseVisualStyleBackColor = false;
+            this.btnCancel.Click += new System.EventHandler(this.cancelButton_Click);
+            // 
+            // pnlBase
+            // 
+            this.pnlBase.BackColor = System.Drawing.Color.White;
+            this.pnlBase.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+            this.pnlBase.Controls.Add(this.btnCancel);
+            this.pnlBase.Controls.Add(this.lblMessageFooter);
+            this.pnlBase.Controls.Add(this.lblMessageFailure);
+            this.pnlBase.Controls.Add(this.pnlDanger);
+            this.pnlBase.Controls.Add(this.lblMessageHeader);
+            resources.ApplyResources(this.pnlBase, "pnlBase");
+            this.pnlBase.Name = "pnlBase";
+            // 
+            // lblMessageFooter
+            // 
+            resources.ApplyResources(this.lblMessageFooter, "lblMessageFooter");
+            this.lblMessageFooter.Name = "lblMessageFooter";
+            // 
+            // lblMessageFailure
+            // 
+            resources.ApplyResources(this.lblMessageFailure, "lblMessageFailure");
+            this.lblMessageFailure.Name = "lblMessageFailure";
+            // 
+            // pnlDanger
+            // 
+            this.pnlDanger.BackColor = System.Drawing.Color.Red;
+            this.pnlDanger.Controls.Add(this.pictureBox1);
+            this.pnlDanger.Controls.Add(this.lblDanger);
+            resources.ApplyResources(this.pnlDanger, "pnlDanger");
+            this.pnlDanger.Name = "pnlDanger";
+            // 
+            // pictureBox1
+            // 
+            this.pictureBox1.Image = global::GUIDeviceLibrary.Properties.Resources.ExclamWhite;
+            resources.ApplyResources(this.pictureBox1, "pictureBox1");
+            this.pictureBox1.Name = "pictureBox1";
+            this.pictureBox1.TabStop = false;
+            // 
+            // lblDanger
+            // 
+            resources.ApplyResources(this.lblDanger, "lblDanger");
+            this.lblDanger.ForeColor = System.Drawing.Color.White;
+            this.lblDanger.Name = "lblDanger";
+            // 
+            // WarningMessage
+            // 
+            resources.ApplyResources(this, "$this");
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.BackColor = System.Drawing.Color.Gainsboro;
+            this.Controls.Add(this.lblMessageBody);
+            this.Controls.Add(this.pnlBase);
+            this.Name = "WarningMessage";
+            this.PSBackColor.AttributeName = "";
+            this.PSBackColor.AttributeType = "";
+            this.PSBackColor.Operation = GUILibraryInterfaces.Common.PropertyModel.OperationValue.None;
+            this.PSVisible.AttributeName = "";
+            this.PSVisible.AttributeType = "";
+            this.PSVisible.Operation = GUILibraryInterfaces.Common.PropertyModel.OperationValue.None;
+            this.PSWidgetIdentifer.AttributeName = "";
+            this.PSWidgetIdentifer.AttributeType = "";
+            this.PSWidgetIdentifer.Operation = GUILibraryInterfaces.Common.PropertyModel.OperationValue.None;
+            this.pnlBase.ResumeLayout(false);
+            this.pnlBase.PerformLayout();
+            this.pnlDanger.ResumeLayout(false);
+            this.pnlDanger.PerformLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).EndInit();
+            this.ResumeLayout(false);
+
+        }
+        #endregion
+
+
+        /// <summary>
+        /// Constructor
+        /// </summary>
+        public WarningMessage()
+        {
+            InitializeComponent();
+            SetMessageStrings();
+        }
+
+        /// <summary>
+        /// Needs the labels created by InitializeComponent. It runs again on each culture change so
+        /// the four texts follow the current UI culture.
+        /// </summary>
+        private void SetMessageStrings()
+        {
+            lblMessageHeader.Text = GUIDeviceLibrary.Properties.Resources.Message_DangerDialogHeader;
+            lblMessageBody.Text = GUIDeviceLibrary.Properties.Resources.Message_DangerDialogBody;
+            lblMessageFailure.Text = GUIDeviceLibrary.Properties.Resources.Message_DangerDialogFailure;
+            lblMessageFooter.Text = GUIDeviceLibrary.Properties.Resources.Message_DangerDialogFooter;
+
+        }
+
+        /// <summary>
+        /// Method that is called when the culture is changed
+        /// </summary>
+        /// <param name="newCulture">The new culture as a <see cref="System.Globalization.CultureInfo"/> </param>
+        public override void ChangeUICulture(System.Globalization.CultureInfo newCulture)
+        {
+            base.ChangeUICulture(newCulture);
+            // The texts are set after the base has handled the culture change, so these resource
+            // strings are what the labels end up showing.
+            SetMessageStrings();
+        }
+        #endregion
+        #region Private Methods
+        [System.Security.Permissions.SecurityPermission(System.Security.Permissions.SecurityAction.LinkDemand,
+                                                       Flags = System.Security.Permissions.SecurityPermissionFlag.UnmanagedCode)]
+        protected override bool ProcessCmdKey(ref System.Windows.Forms.Message message, System.Windows.Forms.Keys keyData)
+        {
+            bool create = false;
+            // Only key-down messages count: 0x100 is WM_KEYDOWN and 0x104 is WM_SYSKEYDOWN, which
+            // is how Alt combinations arrive.
+            if ((message.Msg == 0x100) || (message.Msg == 0x104))
+            {
+                if (keyData == (Keys.Alt | Keys.F))
+                {
+                    create = true;
+                }
+            }
+            // The base always sees the key first, and its return value is passed back unchanged
+            // even when the dialog then closes.
+            bool result = base.ProcessCmdKey(ref message, keyData);
+            // Alt+F stores 1 and Cancel stores 0 in the first slot of Result. Result must already
+            // hold an object array of length at least one, or the cast or index throws.
+            if (create)
+            {
+                ((object[])Result)[0] = 1;
+                CloseDialogBox();
+            }
+            return result;
+        }
+
+        private void cancelButton_Click(object sender, EventArgs eventArguments)
+        {
+            ((object[])Result)[0] = 0;
+            CloseDialogBox();
+        }
+        #endregion
+    }
+}

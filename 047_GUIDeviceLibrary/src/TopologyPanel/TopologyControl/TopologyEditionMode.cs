@@ -1,0 +1,14 @@
+namespace GUIDeviceLibrary.TopologyPanel.TopologyControl
+{
+    /// <summary>
+    /// Type de mode d'édition d'une topologie.
+    /// </summary>
+    public enum TopologyEditionMode
+    {
+        /// <summary>
+        /// Creation enables the project name and resets it on ReInitialize.
+        /// </summary>
+        Creation = 0,
+        Modification = 1
+    }
+}

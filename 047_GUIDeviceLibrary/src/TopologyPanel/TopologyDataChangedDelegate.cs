@@ -1,0 +1,7 @@
+namespace GUIDeviceLibrary.TopologyPanel
+{
+   /// <summary>
+   /// The argument tells whether the topology may be applied.
+   /// </summary>
+   public delegate void TopologyDataChangedDelegate(bool topologyCanBeApplyed);
+}

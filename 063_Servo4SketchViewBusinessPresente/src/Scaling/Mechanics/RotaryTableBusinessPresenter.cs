@@ -1,0 +1,336 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Threading;
+using KernelInterfaces.Techno;
+using Servo4UIMessagesLibrary.UISpecificMessages;
+using Servo4UIMessagesLibrary.ScalingSpecificMessages;
+using RENLAVO.Servo4Modbus;
+using ParametersManager.Valorizations.Attributes;
+
+namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
+{
+    /// <summary>
+    /// Presenter for the rotary table mechanics screen. Besides scaling and refresh, it lists the
+    /// relevance and load-type choices taken from the drive's parameter model.
+    /// </summary>
+    public class RotaryTableBusinessPresenter : MechanicsBaseBusinessPresenter
+    {
+        /* ---------------------------------------------------------------------
+        // Methods
+        // ---------------------------------------------------------------------
+        */
+        public override bool InitializePresenter(string panelId)
+        {
+            this.panelId = panelId;
+
+            this._mServo4Modbus = new Servo4Modbus();
+            this._mdrive = Servo4utils.ServoUtils.GetDevice(this.kernel, "Drive");
+            this._mSystem = Servo4utils.ServoUtils.GetDevice(this.kernel, "System");
+            this._mConnectionId = _mServo4Modbus.getConnectionId(_mdrive);
+
+            this.attribSynchronizedMode = this._mSystem.ExtraDataParametersManager.GetAttribute(
+                "MDL#Environment|CFG#States|CFG#ApplicativeStates|PRM#Synchronized|ATB#value");
+            // The subscription is made only when the Synchronized attribute exists.
+            // ReleasePresenter checks the same condition, so the two stay paired.
+            if (this.attribSynchronizedMode != null)
+            {
+                // Register for modifications of Synchronized gate-slot signal
+                this.attribSynchronizedMode.ValueChanged += new IAttributeValueChangedHandler(this.SynchronizedModeValueChanged);
+            }
+            return true;
+        }
+
+        public override bool ReleasePresenter()
+        {
+            if (this.attribSynchronizedMode != null)
+            {
+                // Removing a newly built delegate works because delegates compare equal by target
+                // and method.
+                this.attribSynchronizedMode.ValueChanged -= new IAttributeValueChangedHandler(this.SynchronizedModeValueChanged);
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Request types that are not handled here return null.
+        /// </summary>
+        public override UiResponseMessage TreatCurrentRequest(UiRequestMessage request)
+        {
+            UiResponseMessage response = null;
+            if (request is ApplyScalingRequest)
+            {
+                response = ApplyScaling(request);
+            }
+            else if (request is GetRelevanceRequest)
+            {
+                response = GetRelevanceTypes();
+            }
+            else if (request is GetLoadTypeRequest)
+            {
+                response = GetLoadTypes();
+            }
+            else if (request is RefreshDeviceDataRequest)
+            {
+                response = RefreshDeviceData();
+            }
+            return response;
+        }
+
+        /// <summary>
+        /// Builds a map from each relevance label to its displayed value. A duplicate label would
+        /// make Add throw.
+        /// </summary>
+        private UiResponseMessage GetRelevanceTypes()
+        {
+
+            UiResponseMessage response = new GetRelevanceResponse(this.panelId)
+            {
+                relevance = new Dictionary<string, string>()
+            };//Result
+
+            ParametersManager.Valorizations.Attributes.IExtendedAttribute attribute = 
+                Servo4utils.ServoUtils.GetDevice(kernel, "Drive").ParametersManager.GetModel("DeviceParameters").GetConfiguration("ApplicationInputs").GetAttribute("Relevance");
+            // Assumes the Relevance attribute is an enum over UInt16. Any other data type makes
+            // the cast throw.
+            IEnumerable<string> listOfDisplayedValues = ((ParametersManager.Descriptors.DataTypes.Enums.EnumType<UInt16>)attribute.DataType).GetDisplayedValues();
+            foreach (string value in listOfDisplayedValues)
+            {
+                string displayCode = ((ParametersManager.Descriptors.DataTypes.Enums.EnumType<UInt16>)attribute.DataType).GetCodeFromDisplayedValue(value);
+                // The displayed value is turned into its code, and the code into the label used as
+                // the dictionary key.
+                string displayNameLibelle = ((ParametersManager.Descriptors.DataTypes.Enums.EnumType<UInt16>)attribute.DataType).GetValueByCode(displayCode).AsString();
+                ((GetRelevanceResponse)response).relevance.Add(displayNameLibelle, value);//Result
+            }
+
+            return response;
+        }
+
+        /// <summary>
+        /// Same as GetRelevanceTypes, but for the LoadType attribute. Labels must be unique or Add
+        /// throws.
+        /// </summary>
+        private UiResponseMessage GetLoadTypes()
+        {
+
+            UiResponseMessage response = new GetLoadTypeResponse(this.panelId)
+            {
+                loadTypes = new Dictionary<string, string>()
+            };//Result
+
+            ParametersManager.Valorizations.Attributes.IExtendedAttribute attribute =
+                Servo4utils.ServoUtils.GetDevice(kernel, "Drive").ParametersManager.GetModel("DeviceParameters").GetConfiguration("ApplicationInputs").GetAttribute("LoadType");
+            IEnumerable<string> listOfDisplayedValues = ((ParametersManager.Descriptors.DataTypes.Enums.EnumType<UInt16>)attribute.DataType).GetDisplayedValues();
+            foreach (string value in listOfDisplayedValues)
+            {
+                string displayCode = ((ParametersManager.Descriptors.DataTypes.Enums.EnumType<UInt16>)attribute.DataType).GetCodeFromDisplayedValue(value);
+                string displayNameLibelle = ((ParametersManager.Descriptors.DataTypes.Enums.EnumType<UInt16>)attribute.DataType).GetValueByCode(displayCode).AsString();
+                ((GetLoadTypeResponse)response).loadTypes.Add(displayNameLibelle, value);//Result
+            }
+
+            return response;
+        }
+
+        /// <summary>
+        /// Runs the rescaling handshake in a fixed order: command 1, check ready, download
+        /// fractions, then factors, then mechanical inputs, then command 2. Only the first failing
+        /// stage is reported, and the later stages are skipped.
+        /// </summary>
+        private UiResponseMessage ApplyScaling(UiRequestMessage request)
+        {
+
+            ApplyScalingResponse response = new ApplyScalingResponse(this.panelId)
+            {
+                scalingSuccessful = true
+            }; //Return
+
+            // Step 1: Initialize drive for rescaling usrRescaleCmd = 1
+            // Send $1064 = 1
+            ExecuteRescalingCommand(1);
+
+            // Wait and read PARAM_USRRESCALEINFO: $1066
+            object[] datas = ReadRescalingInfo();
+            short result = 0;
+            // A missing, short or unparsable reply leaves result at 0. That fails the ready check.
+            if ( datas != null && datas.Length > 1)
+                short.TryParse(datas[1].ToString(), NumberStyles.Integer, CultureInfo.InvariantCulture, out result);
+
+            // Check drive response for PARAM_USRRESCALEINFO
+            //If drive result = 4 (MODBUS_RESULT_USR_RESCALE_READY – Ready to compute new values after USRRESCALECMD = 1)
+            if (result == 4)
+            {
+                // Then download user inputs: PARAM_USRPMF $1636, PARAM_USRPPU $1638, PARAM_USRVMF $1640,
+                // PARAM_USRVPU $1642, PARAM_USRAMF $1644, PARAM_USRAPU $1646
+
+                if (DownloadScalingFractions(request))
+                {
+
+                    //	Then download scaling factors:
+                    //	MOTION_NORMPOSDENOM $1550, MOTION_NORMPOSNUM $1552, MOTION_SCALSPEEDDENOM $1602,
+                    //	MOTION_SCALSPEEDNUM $1604,	MOTION_SCALRAMPDENOM $1632, MOTION_SCALRAMPNUM $1634
+                    if (DownloadScalingFactors(request))
+                    {
+                        // Then download mechanical inputs : DEVICE_MECHVAR1…8 $1358 … $1372
+                        if (DownloadMechanicalInputs(request))
+                        {
+                            // Step 2: Execute rescaling
+                            // Send $1064 = 2
+                            ExecuteRescalingCommand(2);
+
+                            // Wait and read PARAM_USRRESCALEINFO: $1066
+                            datas = ReadRescalingInfo();
+                            // Reset so the second check cannot pass on a stale value from step 1.
+                            result = 0;
+                            if (datas != null && datas.Length > 1)
+                                short.TryParse(datas[1].ToString(), NumberStyles.Integer, CultureInfo.InvariantCulture, out result);
+
+                            // Check drive response for PARAM_USRRESCALEINFO
+                            if (result != 2)
+                            {
+                                NotifyHMIEventOccured(
+                                    new ShowErrorEventMessage(this.panelId)
+                                    {
+                                        errorCode = "0x00",
+                                        errorText = "Error while executing rescaling in the drive"
+                                    });
+                                response.scalingSuccessful = false;
+                            }
+                        }
+                        else //Failed to download mechanical inputs
+                        {
+                            NotifyHMIEventOccured(
+                                new ShowErrorEventMessage(this.panelId)
+                                {
+                                    errorCode = "0x00",
+                                    errorText = "Error while downloading mechanical inputs to the drive"
+                                });
+                            response.scalingSuccessful = false;
+                        }
+                    }
+                    else//Failed to download scaling factors
+                    {
+                        NotifyHMIEventOccured(
+                            new ShowErrorEventMessage(this.panelId)
+                            {
+                                errorCode = "0x00",
+                                errorText = "Error while downloading scaling factors to the drive"
+                            });
+                        response.scalingSuccessful = false;
+                    }
+                }
+                else//Failed to download scaling fractions
+                {
+                    NotifyHMIEventOccured(
+                        new ShowErrorEventMessage(this.panelId)
+                        {
+                            errorCode = "0x00",
+                            errorText = "Error while downloading scaling fractions to the drive"
+                        });
+                    response.scalingSuccessful = false;
+                }
+            }
+            else//Failed to initialize drive for rescaling
+            {
+                NotifyHMIEventOccured(
+                    new ShowErrorEventMessage(this.panelId)
+                    {
+                        errorCode = "0x00",
+                        errorText = "Failed to initialize drive for rescaling"
+                    });
+                response.scalingSuccessful = false;
+            }
+            return response;
+        }
+        private void ExecuteRescalingCommand(long usrRescaleCmd)
+        {
+            // The download result is discarded. A failure is seen only through the following read
+            // of the info register.
+            _mServo4Modbus.DownloadOneParameter(_mdrive, _mConnectionId, "1064", usrRescaleCmd, "PARAM_USRRESCALECMD");
+        }
+
+        private object[] ReadRescalingInfo()
+        {
+            // Blocks the calling thread for one second before each status read.
+            Thread.Sleep(1000);
+            object[] datas = _mServo4Modbus.GetOneParameter(this._mdrive, _mConnectionId, "1066", "PARAM_USRRESCALEINFO");
+            return datas;
+        }
+
+        private bool DownloadMechanicalInputs(UiRequestMessage request)
+        {
+            bool downloadResult = true;
+            // Registers are two addresses apart, from 1358 for DEVICE_MECHVAR1 up to 1372 for
+            // DEVICE_MECHVAR8.
+            for (UInt16 i = 0; i < 8; i++)
+            {
+                string registerAddress = (1358 + i * 2).ToString(CultureInfo.InvariantCulture);
+                long parameterValue = ((ApplyScalingRequest)request).mechanicalInputs["DEVICE_MECHVAR" + (i + 1)];
+                string registerName = "DEVICE_MECHVAR" + (i + 1);
+                // With &= every input is still written after an earlier write fails.
+                downloadResult &= _mServo4Modbus.DownloadOneParameter(
+                    _mdrive,
+                    _mConnectionId,
+                    registerAddress,
+                    parameterValue,
+                    registerName);
+            }
+            return downloadResult;
+        }
+        private bool DownloadScalingFactors(UiRequestMessage request)
+        {
+            // Every factor key must exist in scalingFactors. All six writes are attempted whatever
+            // the earlier results were.
+            bool downloadResult = true;
+            long normPosNum = 0;
+            long scalSpeedNum = 0;
+            long scalRampNum = 0;
+            long normPosdenom = 0;
+            long scalSpeedDenom = 0;
+            long scalRampDenom = 0;
+            normPosdenom = ((ApplyScalingRequest)request).scalingFactors["MOTION_NORMPOSDENOM"];
+            downloadResult &= _mServo4Modbus.DownloadOneParameter(this._mdrive, _mConnectionId, "1550", normPosdenom, "MOTION_NORMPOSDENOM");
+            normPosNum = ((ApplyScalingRequest)request).scalingFactors["MOTION_NORMPOSNUM"];
+            downloadResult &= _mServo4Modbus.DownloadOneParameter(this._mdrive, _mConnectionId, "1552", normPosNum, "MOTION_NORMPOSNUM");
+            scalSpeedDenom = ((ApplyScalingRequest)request).scalingFactors["MOTION_SCALSPEEDDENOM"];
+            downloadResult &= _mServo4Modbus.DownloadOneParameter(this._mdrive, _mConnectionId, "1602", scalSpeedDenom, "MOTION_SCALSPEEDDENOM");
+            scalSpeedNum = ((ApplyScalingRequest)request).scalingFactors["MOTION_SCALSPEEDNUM"];
+            downloadResult &= _mServo4Modbus.DownloadOneParameter(this._mdrive, _mConnectionId, "1604", scalSpeedNum, "MOTION_SCALSPEEDNUM");
+            scalRampDenom = ((ApplyScalingRequest)request).scalingFactors["MOTION_SCALRAMPDENOM"];
+            downloadResult &= _mServo4Modbus.DownloadOneParameter(this._mdrive, _mConnectionId, "1632", scalRampDenom, "MOTION_SCALRAMPDENOM");
+            scalRampNum = ((ApplyScalingRequest)request).scalingFactors["MOTION_SCALRAMPNUM"];
+            downloadResult &= _mServo4Modbus.DownloadOneParameter(this._mdrive, _mConnectionId, "1634", scalRampNum, "MOTION_SCALRAMPNUM");
+            return downloadResult;
+        }
+        private bool DownloadScalingFractions(UiRequestMessage request)
+        {
+            // Text that does not parse as Int16, including values beyond ±32767 and empty strings,
+            // is downloaded as 0 without any error.
+            bool downloadResult = true;
+            Int16 usrpmf = 0;
+            Int16 usrvmf = 0;
+            Int16 usramf = 0;
+            Int16 usrppu = 0;
+            Int16 usrvpu = 0;
+            Int16 usrapu = 0;
+            Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRPMF"], 
+                NumberStyles.Integer, CultureInfo.InvariantCulture, out usrpmf);
+            downloadResult &= _mServo4Modbus.DownloadOneParameter(this._mdrive, _mConnectionId, "1636", usrpmf, "MOTION_USRPMF");
+            Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRPPU"],
+                NumberStyles.Integer, CultureInfo.InvariantCulture, out usrppu);
+            downloadResult &= _mServo4Modbus.DownloadOneParameter(this._mdrive, _mConnectionId, "1638", usrppu, "MOTION_USRPPU");
+            Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRVMF"], 
+                NumberStyles.Integer, CultureInfo.InvariantCulture, out usrvmf);
+            downloadResult &= _mServo4Modbus.DownloadOneParameter(this._mdrive, _mConnectionId, "1640", usrvmf, "MOTION_USRVMF");
+            Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRVPU"],
+                NumberStyles.Integer, CultureInfo.InvariantCulture, out usrvpu);
+            downloadResult &= _mServo4Modbus.DownloadOneParameter(this._mdrive, _mConnectionId, "1642", usrvpu, "MOTION_USRVPU");
+            Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRAMF"],
+                NumberStyles.Integer, CultureInfo.InvariantCulture, out usramf);
+            downloadResult &= _mServo4Modbus.DownloadOneParameter(this._mdrive, _mConnectionId, "1644", usramf, "MOTION_USRAMF");
+            Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRAPU"],
+                NumberStyles.Integer, CultureInfo.InvariantCulture, out usrapu);
+            downloadResult &= _mServo4Modbus.DownloadOneParameter(this._mdrive, _mConnectionId, "1646", usrapu, "MOTION_USRAPU");
+            return downloadResult;
+        }
+    }
+}
