@@ -3,6 +3,24 @@ using System.Collections.ObjectModel;
 
 namespace Servo4CommonUtils.Operate
 {
+    public enum DisplayModes
+    {
+        Decimal,
+        Hexadecimal,
+        Binary,
+        PhysicalValue
+    }
+
+    public enum ValueControlType
+    {
+        Numeric,
+        Enum
+    }
+
+    public enum IoControlType
+    {
+    }
+
     /// <summary>
     /// Groups of message id strings. These are const values, so their text is copied into each
     /// calling assembly at compile time. A changed value only takes effect after those callers are

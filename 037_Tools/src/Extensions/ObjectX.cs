@@ -8,7 +8,7 @@ namespace Tools.Extensions
         /// <summary>
         /// Returns an empty string for null, never null.
         /// </summary>
-        public static string ParseNaE(object toParse)
+        public static string ParseNaE(this object toParse)
         {
             string toReturn = "";
 
@@ -24,7 +24,7 @@ namespace Tools.Extensions
         /// Returns 0 for null or for text that is not a whole number in Int32 range, so 0 cannot be
         /// told apart from a failed parse.
         /// </summary>
-        public static int ParseNaZ(object toParse)
+        public static int ParseNaZ(this object toParse)
         {
             int toReturn = 0;
 

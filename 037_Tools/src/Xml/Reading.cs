@@ -97,7 +97,7 @@ namespace Tools.Xml
         /// <param name="ignoreProcessingInstruction"></param>
         /// <param name="absolutSchemaPath"></param>
         /// <returns></returns>
-        public static XmlReader CreateXmlReader(string xmlBuffer, bool ignoreComments,
+        public static XmlReader CreateXmlReader(this string xmlBuffer, bool ignoreComments,
                                                 bool ignoreWhiteSpace, bool ignoreProcessingInstruction, params string[] absolutSchemaPath)
         {
             XmlReaderSettings xmlReaderSettings = new XmlReaderSettings();
