@@ -1,0 +1,38 @@
+using System;
+using System.Runtime.Serialization;
+using UIMessagesLibrary.UIBaseMessages;
+
+namespace UIMessagesLibrary.UISpecificMessages
+{
+    /// <summary>
+    /// Asks the business presenter of the panel to perform the action ActionId with its arguments.
+    /// </summary>
+    [Serializable]
+    public class PerformActionRqst : UIDtmRequestMessage
+    {
+        public string ActionId { get; set; }
+        public object Arguments { get; set; }
+
+        public PerformActionRqst(string panelId)
+            : base(panelId)
+        {
+        }
+
+        protected PerformActionRqst(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+        }
+
+        protected override void BuildSerializedSpecificData(SerializationInfo info, StreamingContext context)
+        {
+            info.AddValue("ActionId", this.ActionId);
+            info.AddValue("Arguments", this.Arguments);
+        }
+
+        protected override void UnbuildSerializedSpecificData(SerializationInfo info, StreamingContext context)
+        {
+            this.ActionId = info.GetString("ActionId");
+            this.Arguments = (object)info.GetValue("Arguments", typeof(object));
+        }
+    }
+}

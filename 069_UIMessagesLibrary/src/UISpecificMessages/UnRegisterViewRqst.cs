@@ -1,0 +1,36 @@
+using System;
+using System.Runtime.Serialization;
+using UIMessagesLibrary.UIBaseMessages;
+
+namespace UIMessagesLibrary.UISpecificMessages
+{
+    /// <summary>
+    /// Asks the GUI manager to release the panel PanelId.
+    /// </summary>
+    [Serializable]
+    public class UnRegisterViewRqst : UIDtmRequestMessage
+    {
+        public int FunctionId { get; set; }
+
+        public UnRegisterViewRqst(string panelId, int functionId)
+            : base(panelId)
+        {
+            this.FunctionId = functionId;
+        }
+
+        protected UnRegisterViewRqst(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+        }
+
+        protected override void BuildSerializedSpecificData(SerializationInfo info, StreamingContext context)
+        {
+            info.AddValue("FunctionId", this.FunctionId);
+        }
+
+        protected override void UnbuildSerializedSpecificData(SerializationInfo info, StreamingContext context)
+        {
+            this.FunctionId = info.GetInt32("FunctionId");
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using IDTMUIMessaging;
+using KernelInterfaces.Techno;
+using UIMessagesLibrary.UISpecificMessages;
+using Xunit;
+
+namespace Tests
+{
+    public class MessagesTests
+    {
+        [Fact]
+        public void ResponsesCrossTheComMessageInsideTheAsyncResponseEvent()
+        {
+            // The DTM wraps the responses of an asynchronous send in this event and hands it on as a UIComMessage.
+            ExecuteSyncActionRsp rsp = new ExecuteSyncActionRsp("Panel2") { SynchronousServiceId = "Svc", SyncResult = new object[] { 3, "x" } };
+            UIComMessage com = new UIComMessage(new UIDtmAsyncResponseEvent("NotUse", "invoke-1", new UiResponseMessage[] { rsp }));
+
+            UIDtmAsyncResponseEvent back = (UIDtmAsyncResponseEvent)new UiComResponseMessage(com.GetSerialisedData()).Deserialize();
+
+            Assert.Equal("NotUse", back.PanelId);
+            Assert.Equal("invoke-1", back.AsyncResponseId);
+            ExecuteSyncActionRsp backRsp = Assert.IsType<ExecuteSyncActionRsp>(Assert.Single(back.Responses));
+            Assert.Equal("Panel2", backRsp.PanelId);
+            Assert.Equal("Svc", backRsp.SynchronousServiceId);
+            Assert.Equal(new object[] { 3, "x" }, backRsp.SyncResult);
+        }
+    }
+}
