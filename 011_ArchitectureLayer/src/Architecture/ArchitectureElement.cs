@@ -6,7 +6,6 @@ using KernelInterfaces.Architecture;
 
 using ArchitectureLayer.Architecture.Serialization;
 using ArchitectureLayer.Architecture.ElementsProvider;
-using ArchitectureLayer.Architecture.StateMachines;
 using ArchitectureLayer.Architecture.Shared;
 using ArchitectureLayer.Architecture.Constants;
 using ArchitectureLayer.Services;

@@ -4,7 +4,6 @@ using System.Xml;
 
 using KernelInterfaces.Techno;
 using ArchitectureLayer.Architecture;
-using ArchitectureLayer.Modules;
 
 using KernelInterfaces.Architecture;
 using ArchitectureLayer.Architecture.ElementsProvider;

@@ -8,6 +8,7 @@ using System.Threading;
 using System.Xml;
 using ArchitectureLayer.Architecture;
 using KernelInterfaces.Architecture;
+using States = ArchitectureLayer.Architecture.States;
 
 #region
 

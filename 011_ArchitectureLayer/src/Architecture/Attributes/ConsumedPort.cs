@@ -18,7 +18,7 @@ namespace ArchitectureLayer.Architecture.Attributes
         /// Initializes a new instance of the ConsumedPort.
         /// </summary>
         /// <param name="publishedPortId">Literraly name of the port wich is consumed by this.</param>
-        public ConsumedPort(string publishedPortId, InitializationRequired initializationIsRequired)
+        public ConsumedPort(string publishedPortId, InitializationRequired initializationIsRequired = InitializationRequired.Without)
             : base (publishedPortId)
         {
             // Any value other than InitializationRequired.YES yields false, so only an explicit

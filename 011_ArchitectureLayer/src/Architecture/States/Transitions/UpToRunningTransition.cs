@@ -1,7 +1,4 @@
 using ArchitectureLayer.Architecture.Shared;
-using ArchitectureLayer.Architecture.States.Functions;
-using ArchitectureLayer.Architecture.States.StateManager;
-using ArchitectureLayer.Architecture.States.Conditions;
 using ArchitectureLayer.Architecture;
 
 namespace ArchitectureLayer.Architecture.States.Transitions

@@ -1,0 +1,7 @@
+namespace ArchitectureLayer.Architecture.States
+{
+	/// <summary>
+	/// Handler of the StoppingArchitecture event.
+	/// </summary>
+	public delegate void IStoppingHandler();
+}

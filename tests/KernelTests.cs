@@ -1,0 +1,184 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Xml;
+using ArchitectureLayer.Architecture;
+using ArchitectureLayer.Architecture.Attributes;
+using ArchitectureLayer.Services;
+using CommonTools.IO;
+using KernelInterfaces.Architecture;
+using KernelInterfaces.Techno;
+using Xunit;
+
+namespace Tests
+{
+    // The port that the test brick provides and consumes.
+    public class EchoPort : FunctionalPort
+    {
+        public EchoPort(IArchitectureElement owner) : base(owner) { }
+        protected override void DoRelease() { }
+    }
+
+    // Keeps its argument in the brick and answers "echo:" + argument.
+    public class EchoService : SynchronousService
+    {
+        private readonly KernelTestBrick brick;
+        public EchoService(KernelTestBrick owner) : base(owner.Id + ".Echo", owner) { brick = owner; }
+        protected override object[] DoExecute(params object[] arguments)
+        {
+            brick.Value = (string)arguments[0];
+            return new object[] { "echo:" + arguments[0] };
+        }
+    }
+
+    // The brick that kerneltestdata/brick.config loads: it provides a port and a service, consumes
+    // a port, and saves its value.
+    public class KernelTestBrick : Brick
+    {
+        [ProvidedPort("Echo")] public EchoPort echo;
+        [ConsumedPort("EchoIn", InitializationRequired.YES)] public EchoPort echoIn;
+        [ProvidedService] private EchoService echoService;
+        public string Value;
+
+        protected override void Loading(XmlDocument configuration)
+        {
+            echo = new EchoPort(this);
+            echoService = new EchoService(this);
+        }
+        protected override void LoadingData(XmlElement dataElement) { Value = dataElement.GetAttribute("value"); }
+        protected override void Saving(XmlElement savedDataElement) { savedDataElement.SetAttribute("value", Value); }
+        protected override void Initializing() { }
+        protected override void Releasing() { }
+        protected override void OnLoadContext(XmlElement elementContext) { }
+        protected override void PortReleasing(string consumedPortId, IFunctionalPort releasingFunctionalPort) { }
+        protected override void PortInitialized(string consumedPortId, IFunctionalPort initializedFunctionalPort) { }
+        protected override void DomainInformationsListChanged(string domainId, List<string> addedInformations, List<string> removedInformations) { }
+        protected override void RemoteDomainAdded(string addedRemoteDomainId, List<string> addedRemoteDomainInformationsList) { }
+        protected override void RemoteDomainRemoved(string removedRemoteDomainId) { }
+        public override void BeforeRelease() { }
+        public override void Start() { }
+        public override void Stop() { }
+    }
+
+    // Runs the kernel as the DTM does, on kerneltestdata copied as the kernel.config and
+    // kernel.context of the bin folder (the ones there are put back afterwards).
+    public class KernelTests : IDisposable, ITechnoLayer, IRemoteInformationProvider
+    {
+        private static readonly string Bin = Path.GetDirectoryName(typeof(FilesManager).Assembly.Location);
+        private readonly Dictionary<string, string> replacedFiles = new Dictionary<string, string>();
+        private readonly List<IArchiLayer> kernels = new List<IArchiLayer>();
+        private readonly List<string> errors = new List<string>();
+
+        public KernelTests()
+        {
+            Directory.CreateDirectory(Path.Combine(Bin, "data"));
+            foreach (string name in new[] { "kernel.config", "kernel.context" })
+            {
+                string path = Path.Combine(Bin, name);
+                replacedFiles[path] = File.Exists(path) ? File.ReadAllText(path) : null;
+                File.Copy(Path.Combine(Path.Combine(Bin, "kerneltestdata"), name), path, true);
+            }
+        }
+
+        public void Dispose()
+        {
+            kernels.ForEach(kernel => kernel.PrepareToRelease());
+            foreach (KeyValuePair<string, string> file in replacedFiles)
+            {
+                if (file.Value == null) File.Delete(file.Key); else File.WriteAllText(file.Key, file.Value);
+            }
+        }
+
+        private IArchiLayer Start(bool expectedResult)
+        {
+            IArchiLayer kernel = new Kernel();
+            kernels.Add(kernel);
+            Assert.Equal(expectedResult, kernel.Initialize(this, this, "Test", new FilesManager("Test", new object[] { false, "data.zip" })));
+            return kernel;
+        }
+
+        private static void RemoveFromBinFile(string name, string xpath)
+        {
+            string path = Path.Combine(Bin, name);
+            XmlDocument document = new XmlDocument();
+            document.Load(path);
+            XmlNode node = document.SelectSingleNode(xpath);
+            node.ParentNode.RemoveChild(node);
+            document.Save(path);
+        }
+
+        private static KernelTestBrick GetBrick(IArchiLayer kernel, string brickId)
+        {
+            return ((IKernel)kernel).ElementsProvider.GetElement<KernelTestBrick>("TestDomain#TestModule#" + brickId);
+        }
+
+        [Fact]
+        public void LoadsTheBrickRegistersItsServiceAndPortAndLinksTheConsumedPort()
+        {
+            IArchiLayer kernel = Start(true);
+
+            KernelTestBrick provider = GetBrick(kernel, "Provider");
+            Assert.Equal("Echo", provider.echo.Id);
+            Assert.Same(provider.echo, GetBrick(kernel, "Consumer").echoIn);
+            Assert.Null(provider.echoIn);
+            Assert.True(((IKernel)kernel).ServicesManager.SynchronousServiceRegistered("Provider.Echo"));
+            Assert.Equal("echo:hello", kernel.GetServiceProvider().ExecuteInternalService("Provider.Echo", "hello"));
+            Assert.Equal("hello", provider.Value);
+            Assert.Empty(errors);
+        }
+
+        [Fact]
+        public void RefusesATopologyWithoutModules()
+        {
+            RemoveFromBinFile("kernel.config", "StaticTopology/Modules");
+
+            Start(false);
+
+            Assert.Contains(errors, error => error.Contains("Modules topology does not contain modules"));
+        }
+
+        [Fact]
+        public void RefusesAModuleWithoutItsContextEntry()
+        {
+            RemoveFromBinFile("kernel.context", "Context/ModuleContext");
+
+            Start(false);
+
+            Assert.Contains(errors, error => error.Contains("Element (TestDomain#TestModule) context not set"));
+        }
+
+        [Fact]
+        public void SetDataToLoadGivesBackWhatGetDataToSaveWrote()
+        {
+            IArchiLayer saving = Start(true);
+            saving.GetServiceProvider().ExecuteInternalService("Provider.Echo", "saved value");
+
+            string data = saving.GetDataToSave();
+            IArchiLayer loading = Start(true);
+
+            Assert.StartsWith("<ZippedSavedData name=\"TestDomain\"", data);
+            Assert.Null(GetBrick(loading, "Provider").Value);
+            Assert.True(loading.SetDataToLoad(data));
+            Assert.Equal("saved value", GetBrick(loading, "Provider").Value);
+        }
+
+        #region The frame side: errors are kept, no remote domain
+
+        void ITechnoLayer.OnEvent(string eventId, string eventArgs)
+        {
+            XmlDocument args = new XmlDocument();
+            args.LoadXml(eventArgs);
+            errors.Add(eventId + ": " + args.DocumentElement.GetAttribute("message"));
+        }
+        string ITechnoLayer.ExecuteExternalService(string serviceId, string serviceArgs) { return string.Empty; }
+        string IRemoteInformationProvider.GetDtmID() { return "TestDtm"; }
+        string IRemoteInformationProvider.GetRemoteInformation(string domainId, string infoId) { return null; }
+        string IRemoteInformationProvider.GetRemoteInformationList(string domainId) { return null; }
+        void IRemoteInformationProvider.NotifyInformationChanged(string infoId, string newValue) { }
+        void IRemoteInformationProvider.NotifyInformationListChanged(string newValue) { }
+        bool IRemoteInformationProvider.SubscribeToRemoteInformationChange(string domainId, string infoId) { return false; }
+        bool IRemoteInformationProvider.UnsubscribeToRemoteInformationChange(string domainId, string infoId) { return false; }
+
+        #endregion
+    }
+}
