@@ -1,6 +1,6 @@
 namespace EDSParser {
     using System.Collections.Generic;
-    using EDSParser.EDS;
+    using global::EDSParser.EDS;
 
     /// <summary>
     /// Represents an EDS file.

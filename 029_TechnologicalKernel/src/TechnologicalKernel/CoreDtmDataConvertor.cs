@@ -24,7 +24,7 @@ namespace TechnologicalKernel
             // registered the same id; the ps3 map holds converters that produce FDT XML from
             // internal data.
             ps3FormatsToDelegates.Add(CoreFormatId.StdError, ToFdtStdError);
-            ps3FormatsToDelegates.Add(CoreFormatId.ZallanexError, _ToFdtZallanexError);
+            ps3FormatsToDelegates.Add(CoreFormatId.ZallanexError, ToFdtStdError);
             ps3FormatsToDelegates.Add(CoreFormatId.DtmInfo, ToFdtDtmInfo);
             ps3FormatsToDelegates.Add(CoreFormatId.DtmDocumentation, ToFdtDtmDocumentation);
 

@@ -526,6 +526,14 @@ namespace TechnologicalKernel
         }
 
         /// <summary>
+        /// No external service is executed by the core manager.
+        /// </summary>
+        public override string ExecuteExternalService(string serviceId, string serviceArgs)
+        {
+            throw new Exception("CoreManager : No service available for this manager.");
+        }
+
+        /// <summary>
         /// Treats the event.
         /// </summary>
         /// <param name="eventId">The event id.</param>
@@ -684,6 +692,14 @@ namespace TechnologicalKernel
         /// <param name="message"></param>
         public static void _ThrowError(int errorLevel, string message)
         {
+        }
+
+        /// <summary>
+        /// Throws an Fdt error of the given type.
+        /// </summary>
+        public static void _ThrowError(TechnologicalKernelExceptionType errorType, string message)
+        {
+            _ThrowError((int)errorType, message);
         }
         #endregion Public static methods
 

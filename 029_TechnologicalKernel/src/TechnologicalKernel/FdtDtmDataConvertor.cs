@@ -1,12 +1,13 @@
 using System;
 using System.Collections.Generic;
-using Jigfdt.Shared;
 using CommonTools.IO;
 using System.Xml;
 using TechnologicalKernel.Shared;
 
 namespace TechnologicalKernel
 {
+    using CommonTools = TechnologicalKernel.Shared.CommonTools;
+
     /// <summary>
     /// Base for converters between the host's format and the driver's format; subclasses register
     /// one delegate per format id and direction.
@@ -39,7 +40,7 @@ namespace TechnologicalKernel
         /// </summary>
         protected Dictionary<Enum, Convertor> ps3FormatsToDelegates;
         protected Dictionary<Enum, Convertor> fdtFormatsToDelegates;
-        protected FilesManager c;
+        protected FilesManager filesManager;
         protected string systemTag;
         #endregion
 
@@ -51,7 +52,7 @@ namespace TechnologicalKernel
         public FdtDtmDataConvertor(FilesManager filesManager, string systemTag)
         {
             this.systemTag = systemTag;
-            this.c = filesManager;
+            this.filesManager = filesManager;
             this.ps3FormatsToDelegates = new Dictionary<Enum, Convertor>();
             this.fdtFormatsToDelegates = new Dictionary<Enum, Convertor>();
         }

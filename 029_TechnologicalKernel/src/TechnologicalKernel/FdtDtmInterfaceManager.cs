@@ -3,8 +3,6 @@
 using System;
 using Jigfdt.Fdt100;
 using CommonTools.IO;
-using CommonTools.Log;
-using KernelInterfaces.LowLevel;
 using System.Globalization;
 using KernelInterfaces.Architecture;
 #endregion

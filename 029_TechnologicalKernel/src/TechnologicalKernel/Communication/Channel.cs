@@ -1,6 +1,5 @@
 using System;
 using Jigfdt.Fdt100;
-using TechnologicalKernel.Shared.Trace;
 
 namespace TechnologicalKernel.Communication
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Jigfdt.Fdt100;
 using System.Collections;
-using Jigfdt.Shared;
 
 namespace TechnologicalKernel.Communication
 {

@@ -4,7 +4,6 @@ using System.Text;
 using System.Xml;
 using CommonTools.IO;
 
-using KernelInterfaces.PS3;
 
 using Tools.Xml;
 

@@ -10,7 +10,6 @@ using TechnologicalKernel.DtmCore;
 using TechnologicalKernel.Communication.Protocols;
 
 using Tools.Xml;
-using Tools.Miscellaneous;
 
 namespace TechnologicalKernel.Communication
 {

@@ -1,5 +1,4 @@
 using Jigfdt.Fdt100;
-using TechnologicalKernel.Shared.Trace;
 
 namespace TechnologicalKernel.Communication
 {

@@ -15,7 +15,6 @@ namespace TechnologicalKernel.Communication {
     using System.Xml;
     using KernelInterfaces.Architecture;
     using Tools;
-    using Tools.SystemTools.Threading;
     using Tools.Xml;
     using TechnologicalKernel;
 

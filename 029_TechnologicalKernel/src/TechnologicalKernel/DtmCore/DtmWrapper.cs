@@ -15,14 +15,13 @@ using Jigfdt.COMInterop;
 using Jigfdt.Fdt100;
 using KernelInterfaces.Architecture;
 using KernelInterfaces.Techno;
-using SchneiderElectric.Cet.FrameDtm;
+using ZallanexElectric.Cet.FrameDtm;
 using TechnologicalKernel.Communication;
 using TechnologicalKernel.Functions;
 using TechnologicalKernel.Information;
 using Tools.Collection;
 using Tools.Xml;
 using System.Diagnostics;
-using SchneiderPrivateControlInterface.Interop;
 using ArchitectureLayer.Messages;
 
 namespace TechnologicalKernel.DtmCore
@@ -890,7 +889,7 @@ namespace TechnologicalKernel.DtmCore
         /// </summary>
         /// <param name="transitionFunction">The transition function.</param>
         /// <param name="errorMessage">The error message, send into the buffer.</param>
-        public void NotifyOnlineStateChanged(Enum transitionFunction, string errorMessage)
+        public void NotifyOnlineStateChanged(Enum transitionFunction, string errorMessage = null)
         {
             DtmState prev = this.currentState;
             bool changed = this.ApplyNewStateFromDtmFunction(transitionFunction);
@@ -1151,6 +1150,54 @@ namespace TechnologicalKernel.DtmCore
                 success = this.coreManager.Config(userInfo);
                 // The transition is applied even when the core manager fails.
                 this.ApplyNewStateFromDtmFunction(DtmFunctions.Config);
+            }
+            return success;
+        }
+
+        /// <summary>
+        /// Gives the DTM its system tag and its FDT Container, then loads the config file, creates
+        /// the AKLayer and the managers, and initializes the AKLayer (from the loaded data when the
+        /// DTM was loaded from a property bag).
+        /// </summary>
+        /// <param name="systemTag">The system tag.</param>
+        /// <param name="container">The FDT container.</param>
+        /// <returns>True if the called function executes successfully, False in all other cases</returns>
+        public bool Environment(string systemTag, IFdtContainer container)
+        {
+            bool success = this.CanLaunchFunction(DtmFunctions.Environment);
+            if (success)
+            {
+                this.systemTag = systemTag;
+                this.fdtContainer = container;
+                this.dtmEvents = container as IDtmEvents;
+                this.dtmEvents2 = container as IDtmEvents2;
+
+                this.LoadConfigFile();
+                this.archiLayer = this.LoadAKByReflection();
+                // A frame calling Environment (not Environment2) gives no frame information.
+                this.InstanciateManagers(systemTag, container, new FdtDtmVersion(1, 2, 0, 0));
+
+                this.archiLayer.SetSystemTag(systemTag);
+                if (this.isLoaded)
+                {
+                    success = this.archiLayer.InitializeFromData(this, this.informationManager, this.dataToLoad, this.GetAppId(), this.filesManager);
+                }
+                else
+                {
+                    success = this.archiLayer.Initialize(this, this.informationManager, this.GetAppId(), this.filesManager);
+                }
+
+                this.servicesProvider = this.archiLayer.GetServiceProvider();
+                this.informationsProvider = this.archiLayer.GetInformationProvider();
+                this.uiMessenger = this.archiLayer.GetUIMessengerProvider();
+                foreach (FdtDtmInterfaceManager manager in this.managers)
+                {
+                    manager.SetIntServicesProvider(this.servicesProvider);
+                }
+                this.informationManager.SetInformationProvider(this.informationsProvider);
+                this.archiLayer.ArchitectureUpdated += this.OnArchitectureUpdated;
+
+                this.ApplyNewStateFromDtmFunction(DtmFunctions.Environment);
             }
             return success;
         }
@@ -2549,7 +2596,7 @@ namespace TechnologicalKernel.DtmCore
             Trace.Write("IDtmSingleInstanceDataAccess:: GetItemList() called");
             string toReturn = "<FDT xmlns=\"x-schema:DTMItemListSchema.xml\" xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\"><DtmItemInfoList/></FDT>";
             Trace.WriteLine("IDtmSingleInstanceDataAccess.GetItemList called.");
-            object[] obj = this.servicesProvider.ExecuteInternalService("ManageItemListService", "Get");
+            object[] obj = this.servicesProvider.ExecuteInternalService("ManageItemListService", (object)"Get");
             if (obj != null && obj.Length > 0)
             {
                 // A non-string first element yields null instead of the empty list.

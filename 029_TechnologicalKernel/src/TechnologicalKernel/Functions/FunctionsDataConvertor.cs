@@ -4,7 +4,7 @@ using System.Text;
 using System.Xml;
 using CommonTools.IO;
 using TechnologicalKernel.Shared;
-using TechnologicalKernel.Shared.Trace;
+using Tools.Xml;
 
 namespace TechnologicalKernel.Functions
 {

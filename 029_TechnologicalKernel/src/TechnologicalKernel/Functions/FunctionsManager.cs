@@ -4,18 +4,9 @@ using System.IO;
 using System.Text;
 using System.Xml;
 using TechnologicalKernel.Shared;
-using Jigfdt.Shared.Enums;
-using Jigfdt.Shared.Interfaces;
-using Jigfdt.Cfg.Enums;
 using KernelInterfaces.Architecture;
 using CommonTools.IO;
 using Jigfdt.Fdt100;
-using TechnologicalKernel.Shared.Common;
-using TechnologicalKernel.Shared.Common.EventArgs;
-using TechnologicalKernel.Shared.Cfg.EventArgs;
-using Jigfdt.Fdt;
-using Jigfdt.Shared;
-using Jigfdt.Dtm;
 using System.Drawing;
 using System.Windows.Forms;
 using TechnologicalKernel;
@@ -24,6 +15,7 @@ using System.Threading;
 
 namespace TechnologicalKernel.Functions
 {
+    using CommonTools = TechnologicalKernel.Shared.CommonTools;
 
 
     /// <summary>

@@ -3,13 +3,11 @@ using System.Xml;
 
 using Jigfdt.Fdt100;
 
-using HmiConvertor;
 using TechnologicalKernel.DtmCore;
 using ZallanexElectric.Cet.FrameDtm;
 using System.IO;
 using TechnologicalKernel.Shared;
 using KernelInterfaces.Techno;
-using KernelInterfaces.DTM;
 
 #region using bloc for ActiveX
 using System.Collections.Generic;
@@ -260,9 +258,9 @@ namespace TechnologicalKernel.Functions
 		/// <returns></returns>
 		string ResolveNameToLoad()
 		{
-			// Loads HMIManager.dll from beside the executing assembly, so that Assembly.Load in
-			// Init can later find it by its full name.
-			Assembly tempAssembly = Assembly.LoadFrom(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\HMIManager.dll");
+			// Loads Dtm.dll, which holds HMIManager, from beside the executing assembly, so that
+			// Assembly.Load in Init can later find it by its full name.
+			Assembly tempAssembly = Assembly.LoadFrom(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Dtm.dll"));
 			string fileName2 = tempAssembly.FullName;
 			return fileName2;
 		}
@@ -405,6 +403,16 @@ Trace.WriteLine("HMIActiveX:PrepareToRelease  activeXPresenter != null.." + (act
                 (akuiMessaging as COMConvertor).Dispose();
                 akuiMessaging = null;
             }
+		}
+
+		/// <summary>
+		/// Asks the embedded screen to release; the screen calls OnReadyToRelease once it can go.
+		/// </summary>
+		/// <returns>True when the screen accepted, or when there is no screen to release.</returns>
+		private bool ReleaseScreen()
+		{
+			ArchitectureLayer.HMI.IDomainScreen screen = embeddedScreen as ArchitectureLayer.HMI.IDomainScreen;
+			return screen == null || screen.Releasing();
 		}
 
 		/// <summary>

@@ -1,18 +1,18 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using Jigfdt.Shared.Enums;
 using TechnologicalKernel.Shared;
 using System.Xml;
 using Jigfdt.Fdt100;
 using System.Collections;
 using System.Xml.Xsl;
 using System.IO;
-using Jigfdt.Shared;
 using CommonTools.IO;
 
 namespace TechnologicalKernel.Information
 {
+    using CommonTools = TechnologicalKernel.Shared.CommonTools;
+
     /// <summary>
     /// Maps between the host's PropertyList and the driver's InformationList, one Property per
     /// Information id.
@@ -38,7 +38,7 @@ namespace TechnologicalKernel.Information
             StringBuilder builder = new StringBuilder();
             // Exactly one input buffer is required.
             if (inputData.Count != 1) throw new ArgumentException("The convertor should have only one input.");
-            XmlReader inputReader = CommonTools.CreateXmlReader(this.c, inputData[0], true, true, true, Path.Combine(c.DataFolderAbsolutePath, @"./data/Schemas/CommonFmk/Interface_CF_TL/InformationList.xsd"));
+            XmlReader inputReader = CommonTools.CreateXmlReader(this.filesManager, inputData[0], true, true, true, Path.Combine(filesManager.DataFolderAbsolutePath, @"./data/Schemas/CommonFmk/Interface_CF_TL/InformationList.xsd"));
             XmlWriter outputWriter = CommonTools.CreateXmlWriter(true, builder);
 
             // Read the "InformationList".
@@ -90,7 +90,7 @@ namespace TechnologicalKernel.Information
         {
             StringBuilder builder = new StringBuilder();
             if (inputData.Count != 1) throw new ArgumentException("The convertor should have only one input.");
-            XmlReader inputReader = CommonTools.CreateXmlReader(true, inputData[0], true, true, true, Path.Combine(c.DataFolderAbsolutePath, @"./Schemas/Interface_FDT_DTM/ZallanexInterfaces/PropertyListSchema.xsd"));
+            XmlReader inputReader = CommonTools.CreateXmlReader(true, inputData[0], true, true, true, Path.Combine(filesManager.DataFolderAbsolutePath, @"./Schemas/Interface_FDT_DTM/ZallanexInterfaces/PropertyListSchema.xsd"));
             XmlWriter outputWriter = CommonTools.CreateXmlWriter(true, builder);
 
             // Read the "PropertyList".

@@ -246,10 +246,18 @@ namespace TechnologicalKernel.Shared
         }
 
         /// <summary>
+        /// Creates an XmlWriter on the given output, as CreateXmlWriter(indent, output).
+        /// </summary>
+        public static XmlWriter CreateXmlWriter(this StringBuilder output, bool indent)
+        {
+            return CreateXmlWriter(indent, output);
+        }
+
+        /// <summary>
         /// Copies the current attribute in inputReader into the outputWriter under the name attributeName 
         /// (does not move the inputReader position).
         /// </summary>
-        public static void CopyAnAttributeIfExists(XmlReader inputReader, XmlWriter outputWriter,
+        public static void CopyAnAttributeIfExists(this XmlReader inputReader, XmlWriter outputWriter,
             string inputAttName, string outputAttName)
         {
             // MoveToAttribute leaves the reader on the attribute when it returns true, so
@@ -353,7 +361,7 @@ namespace TechnologicalKernel.Shared
         /// Leaves the root element open; CloseBuffer must be called to end the document and close
         /// the writer.
         /// </summary>
-        public static void StartBuffer(XmlWriter writer, 
+        public static void StartBuffer(this XmlWriter writer, 
             string rootName, string documentNameSpace,
             params KeyValuePair<string, string>[] namespaces)
         {
@@ -368,7 +376,7 @@ namespace TechnologicalKernel.Shared
             }
         }
 
-        public static void StartBuffer(XmlWriter writer, 
+        public static void StartBuffer(this XmlWriter writer, 
             string rootName, string documentNameSpace,
             Dictionary<string, string> namespaces)
         {
@@ -448,7 +456,7 @@ namespace TechnologicalKernel.Shared
             writer.WriteAttributeString(attName, source);
         }
 
-        public static void WriteAsBooleanAttribute(XmlWriter outputWriter, string attributeValue, string attributeName)
+        public static void WriteAsBooleanAttribute(this XmlWriter outputWriter, string attributeValue, string attributeName)
         {
             outputWriter.WriteStartAttribute(attributeName);
             WriteAsBoolean(outputWriter, attributeValue);

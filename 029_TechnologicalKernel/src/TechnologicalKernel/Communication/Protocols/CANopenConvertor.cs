@@ -63,7 +63,7 @@ namespace TechnologicalKernel.Communication.Protocols
             StringBuilder destString = new StringBuilder();
             // The fields are read in a fixed document order: each ReadToFollowing only moves
             // forward, so a missing or reordered element leaves later values null.
-            XmlReader ps3Request = TechnologicalKernel.Shared.CommonTools.CreateXmlReader(filesManager, fromPS3DeviceIdentificationToFdt);
+            XmlReader ps3Request = TechnologicalKernel.Shared.CommonTools.CreateXmlReader(filesManager, fromPS3DeviceIdentificationToFdt, true, true, true);
             ps3Request.ReadToFollowing("DeviceType");
             ps3Request.ReadToFollowing("RegExpr");
             string deviceTypeId = ps3Request.GetAttribute("match");
@@ -598,7 +598,7 @@ namespace TechnologicalKernel.Communication.Protocols
                 // completely rather than written empty.
                 if (!string.IsNullOrEmpty(paramValues))
                 {
-                    XmlReader paramReader = Reading.CreateXmlReader(paramValues);
+                    XmlReader paramReader = Reading.CreateXmlReader(paramValues, true, true, true);
                     outputWriter.WriteStartElement("DeviceParamList", O_CANOPEN_PARAM_SCHEMA);
                     while (paramReader.ReadToFollowing("Param"))
                     {

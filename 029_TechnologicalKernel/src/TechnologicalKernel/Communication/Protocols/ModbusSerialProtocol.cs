@@ -5,6 +5,8 @@ using System.Xml;
 
 namespace TechnologicalKernel.Communication.Protocols
 {
+    using CommonTools = TechnologicalKernel.Shared.CommonTools;
+
     /// <summary>
     /// Serial Modbus protocol. Requests are XML documents whose root element name selects an
     /// executor, and timeouts are read from the root's timeOut attribute.

@@ -6,7 +6,6 @@ using System.Xml;
 using CommonTools.IO;
 using Tools.Xml;
 using TechnologicalKernel.Shared;
-using ArchitectureLayer.Common.Configuration;
 
 namespace TechnologicalKernel.Communication.Protocols
 {

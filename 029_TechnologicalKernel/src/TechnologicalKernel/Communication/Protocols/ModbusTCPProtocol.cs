@@ -6,7 +6,7 @@ namespace TechnologicalKernel.Communication.Protocols {
     using System.Xml;
     using KernelInterfaces.Architecture;
     using Shared;
-    using FilesManager;
+    using CommonTools = TechnologicalKernel.Shared.CommonTools;
 
     /// <summary>
     /// Modbus TCP protocol: picks the handler from the root element name of the request and reads

@@ -1,0 +1,12 @@
+namespace TechnologicalKernel
+{
+    /// <summary>
+    ///   Kind of an error raised by the technological kernel.
+    /// </summary>
+    public enum TechnologicalKernelExceptionType
+    {
+        XmlError,
+        XsltError,
+        FmkError
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the FDT interop interface IDtmDiagnosis.
+namespace Jigfdt.Fdt100
+{
+    public interface IDtmDiagnosis
+    {
+        bool Compare();
+    }
+}

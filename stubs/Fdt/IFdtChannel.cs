@@ -1,0 +1,7 @@
+// Stand-in for the FDT interop interface IFdtChannel (the DTM implements it; no member is called yet).
+namespace Jigfdt.Fdt100
+{
+    public interface IFdtChannel
+    {
+    }
+}

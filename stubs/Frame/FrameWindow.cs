@@ -1,0 +1,395 @@
+// Stand-in for the FDT frame application: creates the DTM from its ProgId, drives its functions, hosts its ActiveX controls and answers what the DTM asks of its frame.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using Jigfdt.COMInterop;
+using Jigfdt.Fdt100;
+using ZallanexElectric.Cet.FrameDtm;
+
+namespace Frame
+{
+    public class FrameWindow : Form, IFdtContainer, IDtmEvents, IDtmEvents2, IFdtActiveX, IFdtActiveX2, IFdtDialog, IFdtTopology, ICetFrame, IDtmSingleDeviceDataAccessEvents
+    {
+        public const string SystemTag = "Lexium28_1";
+        private const string OperationPhase = "engineering";
+        private const string UserInfo = "<FDT xmlns=\"x-schema:FDTUserInformationSchema.xml\"><FDTUserInformation projectName=\"Frame\" userName=\"frame\" userLevel=\"planningEngineer\"/></FDT>";
+
+        public readonly List<string> Log = new List<string>();
+        public readonly Dictionary<string, bool> Functions = new Dictionary<string, bool>();
+        public bool Interactive = true;
+        public string Bus = "canopen";
+        public string ProjectFile;
+
+        private readonly TextBox logPane = new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, Dock = DockStyle.Fill, WordWrap = false };
+        private readonly ToolStripMenuItem functionsMenu = new ToolStripMenuItem("Functions");
+        private readonly Dictionary<string, Form> controlWindows = new Dictionary<string, Form>();
+        private readonly Dictionary<string, string> properties = new Dictionary<string, string>();
+        private int invokeIds;
+
+        public object Dtm { get; private set; }
+
+        public FrameWindow()
+        {
+            Text = "Frame";
+            Width = 900;
+            Height = 600;
+            MenuStrip menu = new MenuStrip();
+            menu.Items.Add(new ToolStripMenuItem("Project", null,
+                new ToolStripMenuItem("Save", null, (s, e) => Save(ProjectFile ?? "project.xml")),
+                new ToolStripMenuItem("Load", null, (s, e) => { Release(); Start(ProjectFile ?? "project.xml"); }),
+                new ToolStripMenuItem("Exit", null, (s, e) => Close())));
+            menu.Items.Add(functionsMenu);
+            menu.Items.Add(new ToolStripMenuItem("Communication", null,
+                new ToolStripMenuItem("Connect the drive", null, (s, e) => GoOnline()),
+                new ToolStripMenuItem("Release the communication", null, (s, e) => GoOffline())));
+            Controls.Add(logPane);
+            Controls.Add(menu);
+            MainMenuStrip = menu;
+            FormClosing += (s, e) => Release();
+        }
+
+        private IDtm Idtm
+        {
+            get { return (IDtm)Dtm; }
+        }
+
+        /// <summary>Creates the DTM and takes it to the configured state, as a frame does.</summary>
+        public bool Start(string projectFile)
+        {
+            Dtm = Activator.CreateInstance(FindProgId("Lexium28"));
+            Write("created " + Dtm.GetType().FullName + " from ProgId Lexium28");
+            UCOMIPersistPropertyBag persist = (UCOMIPersistPropertyBag)Dtm;
+            if (projectFile == null)
+            {
+                Call("InitNew()", () => { persist.InitNew(); return "done"; });
+            }
+            else
+            {
+                ProjectFile = projectFile;
+                Call("Load(" + projectFile + ")", () => { persist.Load(PropertyBag.LoadFile(projectFile), null); return "done"; });
+            }
+            bool ok = Call("Environment", () => Idtm.Environment(SystemTag, this)) is true;
+            Call("SetFrameCallback", () => ((ICetDtmCore)Dtm).SetFrameCallback(SystemTag, this));
+            if (projectFile == null)
+            {
+                ok &= Call("InitNew(deviceType)", () => Idtm.InitNew(DeviceType())) is true;
+            }
+            Call("SetLanguage", () => Idtm.SetLanguage(CultureInfo.CurrentUICulture.LCID));
+            ok &= Call("Config", () => Idtm.Config(UserInfo)) is true;
+            LoadFunctions();
+            return ok;
+        }
+
+        public static Type FindProgId(string progId)
+        {
+            Assembly dtmAssembly = Assembly.Load("Dtm");
+            Type[] types;
+            try
+            {
+                types = dtmAssembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException e)
+            {
+                types = e.Types.Where(t => t != null).ToArray();
+            }
+            return types.First(t => t.GetCustomAttributes(typeof(ProgIdAttribute), false).Cast<ProgIdAttribute>().Any(a => a.Value == progId));
+        }
+
+        private string DeviceType()
+        {
+            string information = Call("GetInformation", () => ((IDtmInformation)Dtm).GetInformation()) as string;
+            XElement deviceType = null;
+            if (!string.IsNullOrEmpty(information))
+            {
+                deviceType = XElement.Parse(information).Descendants().FirstOrDefault(e => e.Name.LocalName == "DtmDeviceType");
+            }
+            if (deviceType == null)
+            {
+                XNamespace fdt = "x-schema:FDTDataTypesSchema.xml";
+                deviceType = new XElement("DtmDeviceType", new XElement(fdt + "VersionInformation", new XAttribute("name", "Lexium28")));
+            }
+            return new XElement("FDT", new XAttribute(XNamespace.Xmlns + "fdt", "x-schema:FDTDataTypesSchema.xml"), deviceType).ToString();
+        }
+
+        private void LoadFunctions()
+        {
+            Functions.Clear();
+            functionsMenu.DropDownItems.Clear();
+            string list = Call("GetFunctions", () => Idtm.GetFunctions(new XElement("FDT", new XAttribute("operationPhase", OperationPhase)).ToString())) as string;
+            if (string.IsNullOrEmpty(list))
+            {
+                return;
+            }
+            foreach (XElement function in XElement.Parse(list).Descendants().Where(e => e.Name.LocalName.EndsWith("Function")))
+            {
+                string id = (string)function.Attribute("functionId");
+                string label = (string)function.Attribute("label") ?? function.Attributes().FirstOrDefault(a => a.Name.LocalName == "name")?.Value ?? id;
+                Functions[id] = (string)function.Attribute("hasGUI") == "true";
+                functionsMenu.DropDownItems.Add(label, null, (s, e) => OpenFunction(id));
+            }
+            Write("functions: " + string.Join(", ", Functions.Keys));
+        }
+
+        public static string FunctionCall(string functionId)
+        {
+            XNamespace call = "x-schema:DTMFunctionCallSchema.xml";
+            return new XElement(call + "FDT", new XElement(call + "FDTFunctionCall",
+                new XAttribute(XName.Get("functionId", "x-schema:DTMFunctionsSchema.xml"), functionId),
+                new XAttribute(XName.Get("operationPhase", "x-schema:FDTOperationPhaseSchema.xml"), OperationPhase))).ToString();
+        }
+
+        /// <summary>Opens the function's control, or invokes the function when it has no user interface.</summary>
+        public bool OpenFunction(string functionId)
+        {
+            bool hasGui;
+            string functionCall = FunctionCall(functionId);
+            if (!Functions.TryGetValue(functionId, out hasGui) || hasGui)
+            {
+                if (ShowControl(functionCall, false))
+                {
+                    return true;
+                }
+            }
+            string invokeId = NewInvokeId();
+            return Call("InvokeFunctionRequest(" + functionId + ")", () => Idtm.InvokeFunctionRequest(invokeId, functionCall)) is true;
+        }
+
+        private string NewInvokeId()
+        {
+            return "invoke" + System.Threading.Interlocked.Increment(ref invokeIds);
+        }
+
+        private bool ShowControl(string functionCall, bool modal)
+        {
+            if (InvokeRequired)
+            {
+                return (bool)Invoke(new Func<string, bool, bool>(ShowControl), functionCall, modal);
+            }
+            string progId = Call("GetActiveXProgId", () => ((IDtmActiveXInformation)Dtm).GetActiveXProgId(functionCall)) as string;
+            if (string.IsNullOrEmpty(progId))
+            {
+                return false;
+            }
+            Control control = (Control)Activator.CreateInstance(FindProgId(progId));
+            string invokeId = NewInvokeId();
+            if (!(Call("Init(" + invokeId + ")", () => ((IDtmActiveXControl)control).Init(invokeId, functionCall, Idtm)) is true))
+            {
+                control.Dispose();
+                return false;
+            }
+            Form window = new Form { Text = progId + " " + invokeId, ClientSize = control.Size };
+            control.Dock = DockStyle.Fill;
+            window.Controls.Add(control);
+            window.FormClosing += (s, e) => e.Cancel = !(Call("PrepareToRelease(" + invokeId + ")", () => ((IDtmActiveXControl)control).PrepareToRelease()) is true);
+            window.FormClosed += (s, e) => controlWindows.Remove(invokeId);
+            controlWindows[invokeId] = window;
+            if (Interactive && modal)
+            {
+                window.ShowDialog(this);
+            }
+            else if (Interactive)
+            {
+                window.Show(this);
+            }
+            return true;
+        }
+
+        public bool Save(string projectFile)
+        {
+            PropertyBag bag = new PropertyBag();
+            Call("Save(" + projectFile + ")", () => { ((UCOMIPersistPropertyBag)Dtm).Save(bag, true, true); return bag.Count + " value(s)"; });
+            bool ok = bag.Count > 0;
+            if (ok)
+            {
+                bag.SaveFile(projectFile);
+                ProjectFile = projectFile;
+            }
+            return ok;
+        }
+
+        public bool GoOnline()
+        {
+            return Call("SetCommunication(" + Bus + ")", () => Idtm.SetCommunication(new SimulatedDrive(Bus, Write))) is true;
+        }
+
+        public bool GoOffline()
+        {
+            Call("PrepareToReleaseCommunication", () => Idtm.PrepareToReleaseCommunication());
+            return Call("ReleaseCommunication", () => Idtm.ReleaseCommunication()) is true;
+        }
+
+        /// <summary>Closes the controls and releases the DTM.</summary>
+        public void Release()
+        {
+            foreach (Form window in controlWindows.Values.ToList())
+            {
+                window.Close();
+            }
+            if (Dtm != null)
+            {
+                Call("PrepareToRelease", () => Idtm.PrepareToRelease());
+                Dtm = null;
+            }
+        }
+
+        private object Call(string name, Func<object> call)
+        {
+            try
+            {
+                object result = call();
+                Write(name + " -> " + result);
+                return result;
+            }
+            catch (Exception e)
+            {
+                Write(name + " failed: " + e.GetBaseException().GetType().Name + ": " + e.GetBaseException().Message);
+                return null;
+            }
+        }
+
+        public void Write(string line)
+        {
+            lock (Log)
+            {
+                Log.Add(line);
+            }
+            Console.WriteLine(line);
+            if (logPane.IsHandleCreated)
+            {
+                logPane.BeginInvoke(new Action(() => logPane.AppendText(line + Environment.NewLine)));
+            }
+            else
+            {
+                logPane.AppendText(line + Environment.NewLine);
+            }
+        }
+
+        // IFdtContainer
+        public bool SaveRequest(string systemTag)
+        {
+            Write("event SaveRequest " + systemTag);
+            return ProjectFile == null || Save(ProjectFile);
+        }
+
+        public bool LockDataSet(string systemTag)
+        {
+            Write("event LockDataSet " + systemTag);
+            return true;
+        }
+
+        public bool UnlockDataSet(string systemTag)
+        {
+            Write("event UnlockDataSet " + systemTag);
+            return true;
+        }
+
+        // IDtmEvents, IDtmEvents2, IDtmSingleDeviceDataAccessEvents
+        public void OnErrorMessage(string systemTag, string errorMessage) { Write("event OnErrorMessage " + errorMessage); }
+        public void OnProgress(string systemTag, string title, short percent, bool ongoing) { Write("event OnProgress " + title + " " + percent + "%"); }
+        public void OnParameterChanged(string systemTag, string parameter) { Write("event OnParameterChanged " + parameter); }
+        public void OnOnlineStateChanged(string systemTag, bool online) { Write("event OnOnlineStateChanged " + online); }
+        public void OnFunctionChanged(string systemTag) { Write("event OnFunctionChanged"); if (IsHandleCreated) BeginInvoke(new Action(LoadFunctions)); }
+        public void OnInvokedFunctionFinished(string invokeId, bool success) { Write("event OnInvokedFunctionFinished " + invokeId + " " + success); }
+        public void OnApplicationClosed(string invokeId) { Write("event OnApplicationClosed " + invokeId); }
+        public void OnUploadFinished(string invokeId, bool success) { Write("event OnUploadFinished " + success); }
+        public void OnDownloadFinished(string invokeId, bool success) { Write("event OnDownloadFinished " + success); }
+        public void OnPreparedToRelease(string systemTag) { Write("event OnPreparedToRelease"); }
+        public void OnPreparedToReleaseCommunication(string systemTag) { Write("event OnPreparedToReleaseCommunication"); }
+        public void OnStateChanged(string systemTag, string stateTransition) { Write("event OnStateChanged " + stateTransition); }
+        public void OnItemListResponse(string invokeId, string itemList) { Write("event OnItemListResponse " + itemList); }
+
+        // IFdtActiveX, IFdtActiveX2
+        public bool OpenActiveXControlRequest(string systemTag, string functionCall)
+        {
+            return ShowControl(functionCall, false);
+        }
+
+        public bool OpenDialogActiveXControlRequest(string systemTag, string functionCall)
+        {
+            return ShowControl(functionCall, true);
+        }
+
+        public bool CloseActiveXControlRequest(string invokeId)
+        {
+            Form window;
+            if (controlWindows.TryGetValue(invokeId, out window))
+            {
+                window.BeginInvoke(new Action(window.Close));
+            }
+            return window != null;
+        }
+
+        // IFdtDialog: shows the message; without a user the default button answers.
+        public string UserDialog(string systemTag, string userMessage)
+        {
+            XElement message = XElement.Parse(userMessage).Descendants().First(e => e.Name.LocalName == "FDTUserMessage");
+            string text = string.Join(Environment.NewLine, message.Descendants().Where(e => e.Name.LocalName == "TextLine").Select(e => e.Attributes().First().Value));
+            string answer = ((string)message.Attribute("messageDefault") ?? "buttonOk").Replace("button", "");
+            MessageBoxButtons buttons;
+            if (Interactive && Enum.TryParse(((string)message.Attribute("messageButtons") ?? "").Replace("buttons", ""), true, out buttons))
+            {
+                answer = MessageBox.Show(this, text, (string)message.Attribute("title"), buttons).ToString();
+            }
+            Write("dialog '" + text + "' -> " + answer);
+            return new XElement("FDT", new XElement("FDTUserMessage", new XAttribute("resultMessage", "button" + answer), new XAttribute("resultStatus", "ok"))).ToString();
+        }
+
+        // IFdtTopology: the project holds this one DTM.
+        public string GetParentNodes(string systemTag)
+        {
+            return "<FDT/>";
+        }
+
+        public IDtm GetDtmForSystemTag(string systemTag)
+        {
+            return systemTag == SystemTag ? Idtm : null;
+        }
+
+        public bool ReleaseDtmForSystemTag(string systemTag)
+        {
+            return true;
+        }
+
+        // ICetFrame: the frame's properties, and the events on them.
+        public int GetProperty(string propID, out string value)
+        {
+            lock (properties)
+            {
+                return properties.TryGetValue(propID, out value) ? (int)EnumCetDtmResult.SUCCESS : (int)EnumCetDtmResult.NOT_IMPLEMENTED;
+            }
+        }
+
+        public int Subscribe(string targetID, string propID, ICetEventable target)
+        {
+            Write("cet Subscribe " + targetID + " " + propID);
+            return (int)EnumCetDtmResult.SUCCESS;
+        }
+
+        public int Unsubscribe(string targetID, string propID)
+        {
+            return (int)EnumCetDtmResult.SUCCESS;
+        }
+
+        public int Event(string sourceID, string eventID, string value)
+        {
+            lock (properties)
+            {
+                properties[eventID] = value;
+            }
+            Write("cet Event " + eventID);
+            return (int)EnumCetDtmResult.SUCCESS;
+        }
+
+        public int GetActiveXPresenter(string dtmID, string functionID, ICetDtmActiveX activeX, out string uri, out ICetFrameActiveXPresenter presenter)
+        {
+            uri = null;
+            presenter = null;
+            return (int)EnumCetDtmResult.NOT_IMPLEMENTED;
+        }
+    }
+}

@@ -1,0 +1,41 @@
+// Stand-in for the FDT frame application: its entry point. Flags: --load FILE (open a saved project), --online (connect the simulated drive),
+// --bus canopen|modbustcp|modbusserial, --run FUNCTIONID, --save FILE, --exit (no window: run the steps, print the log, release, exit).
+using System;
+using System.Linq;
+using System.Windows.Forms;
+
+namespace Frame
+{
+    public static class Program
+    {
+        [STAThread]
+        public static int Main(string[] args)
+        {
+            Func<string, string> arg = flag => args.SkipWhile(a => a != flag).Skip(1).FirstOrDefault();
+            Application.EnableVisualStyles();
+            FrameWindow frame = new FrameWindow { Interactive = !args.Contains("--exit"), Bus = arg("--bus") ?? "canopen" };
+            bool ok = frame.Start(arg("--load"));
+            if (args.Contains("--online"))
+            {
+                ok &= frame.GoOnline();
+            }
+            if (arg("--run") != null)
+            {
+                ok &= frame.OpenFunction(arg("--run"));
+            }
+            if (arg("--save") != null)
+            {
+                ok &= frame.Save(arg("--save"));
+            }
+            if (frame.Interactive)
+            {
+                Application.Run(frame);
+            }
+            else
+            {
+                frame.Release();
+            }
+            return ok ? 0 : 1;
+        }
+    }
+}

@@ -1,0 +1,138 @@
+// Stand-in for the drive behind the frame's communication channel: a register map (Modbus holding registers, CANopen objects) that answers the channel's transactions.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Xml.Linq;
+using Jigfdt.Fdt100;
+
+namespace Frame
+{
+    public class SimulatedDrive : IFdtCommunication
+    {
+        private const string FdtTypes = "x-schema:FDTDataTypesSchema.xml";
+
+        public static readonly Dictionary<string, string> BusCategories = new Dictionary<string, string>
+        {
+            { "modbusserial", "59629a40-285f-11db-a98b-0800200c9a66" },
+            { "modbustcp", "59629a41-285f-11db-a98b-0800200c9a66" },
+            { "canopen", "5acf9421-8950-4d76-845d-0dba019a4944" },
+        };
+
+        private readonly string busCategory;
+        private readonly Action<string> log;
+        private readonly Dictionary<int, ushort> registers = new Dictionary<int, ushort>();
+        private readonly Dictionary<string, string> objects = new Dictionary<string, string>();
+        private IFdtCommunicationEvents2 caller;
+        private int connections;
+
+        public SimulatedDrive(string bus, Action<string> log)
+        {
+            busCategory = BusCategories[bus];
+            this.log = log;
+        }
+
+        public string GetSupportedProtocols()
+        {
+            return new XElement("FDT", new XElement("Protocols",
+                new XElement("BusCategory", new XAttribute("busCategory", busCategory)))).ToString(SaveOptions.DisableFormatting);
+        }
+
+        public bool ConnectRequest(IFdtCommunicationEvents callback, string invokeId, string protocolId, string connectRequest)
+        {
+            caller = (IFdtCommunicationEvents2)callback;
+            string reference = "drive" + Interlocked.Increment(ref connections);
+            return Answer(invokeId, new XElement("ConnectResponse", new XAttribute("communicationReference", reference)), caller.OnConnectResponse);
+        }
+
+        public bool DisconnectRequest(string invokeId, string disconnectRequest)
+        {
+            XElement request = Request(disconnectRequest);
+            return Answer(invokeId, new XElement("DisconnectResponse", request.Attribute("communicationReference")), caller.OnDisconnectResponse);
+        }
+
+        public bool TransactionRequest(string invokeId, string transactionRequest)
+        {
+            XElement request = Request(transactionRequest);
+            XElement response = Execute(request);
+            if (response == null)
+            {
+                log("drive: unknown transaction " + request.Name.LocalName);
+                return false;
+            }
+            return Answer(invokeId, response, caller.OnTransactionResponse);
+        }
+
+        public void Abort(string communicationReference)
+        {
+            log("drive: abort " + communicationReference);
+        }
+
+        private static XElement Request(string xml)
+        {
+            return XElement.Parse(xml).Elements().First();
+        }
+
+        private XElement Execute(XElement request)
+        {
+            XAttribute reference = request.Attribute("communicationReference");
+            switch (request.Name.LocalName)
+            {
+                case "ReadHoldingRegistersReq":
+                    int start = (int)request.Attribute("startAddress");
+                    string values;
+                    lock (registers)
+                    {
+                        values = string.Join(" ", Enumerable.Range(start, (int)request.Attribute("quantity"))
+                            .Select(a => registers.TryGetValue(a, out ushort v) ? v : 0));
+                    }
+                    return new XElement("ReadHoldingRegistersRsp", reference, new XAttribute("registerValues", values));
+                case "WriteSingleRegisterReq":
+                    Store((int)request.Attribute("outputAddress"), (string)request.Attribute("singleRegister"));
+                    return new XElement("WriteSingleRegisterRsp", reference);
+                case "WriteMultipleRegistersReq":
+                    Store((int)request.Attribute("outputAddress"), (string)request.Attribute("registerValues"));
+                    return new XElement("WriteMultipleRegistersRsp", reference);
+                case "SDOUploadRequest":
+                    string data;
+                    lock (objects)
+                    {
+                        objects.TryGetValue(ObjectKey(request), out data);
+                    }
+                    return new XElement("SDOUploadResponse", reference,
+                        new XElement(XName.Get("CommunicationData", FdtTypes), new XAttribute("byteArray", data ?? "00")));
+                case "SDODownloadRequest":
+                    lock (objects)
+                    {
+                        objects[ObjectKey(request)] = (string)request.Element(XName.Get("CommunicationData", FdtTypes)).Attribute("byteArray");
+                    }
+                    return new XElement("SDODownloadResponse", reference);
+            }
+            return null;
+        }
+
+        private void Store(int address, string values)
+        {
+            lock (registers)
+            {
+                foreach (string value in values.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+                {
+                    registers[address++] = ushort.Parse(value);
+                }
+            }
+        }
+
+        private static string ObjectKey(XElement request)
+        {
+            return (string)request.Attribute("index") + "." + ((string)request.Attribute("subIndex") ?? "0");
+        }
+
+        private bool Answer(string invokeId, XElement response, Action<string, string> callback)
+        {
+            string xml = new XElement("FDT", new XAttribute(XNamespace.Xmlns + "fdt", FdtTypes), response).ToString(SaveOptions.DisableFormatting);
+            log("drive: " + response.Name.LocalName);
+            ThreadPool.QueueUserWorkItem(_ => callback(invokeId, xml));
+            return true;
+        }
+    }
+}

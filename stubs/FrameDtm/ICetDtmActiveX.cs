@@ -1,0 +1,7 @@
+// Stand-in for the frame interop interface ICetDtmActiveX: marks a DTM control.
+namespace ZallanexElectric.Cet.FrameDtm
+{
+    public interface ICetDtmActiveX
+    {
+    }
+}
