@@ -27,6 +27,15 @@ namespace RENLAVO.SystemProtocol.Requests
         public const int RA_BITS_MASK = 0x80;
         public const int FRAME_SIZE_INDEX = 6;
 
+        /// <summary>
+        /// Code held in item 0 of a decoded reply; Polling answers OK with the raw reply.
+        /// </summary>
+        public enum ExecutionResult
+        {
+            OK = 0,
+            NO_RESPONSE = 1
+        }
+
         public const string WRONG_SIZE_ERROR = "Error: connection response is not of the correct size.";
         public const string UNEXPECTED_SERVICE_RESPONSE = "Error: unexpected response.";
 

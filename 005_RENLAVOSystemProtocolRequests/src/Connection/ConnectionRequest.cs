@@ -1,7 +1,5 @@
 using System;
-using ArchitectureLayer.Requests;
 using ArchitectureLayer.Architecture;
-using ArchitectureLayer.Trace;
 
 namespace RENLAVO.SystemProtocol.Requests.Connection
 {

@@ -1,7 +1,5 @@
 using System;
-using ArchitectureLayer.Trace;
 using ArchitectureLayer.Architecture;
-using ArchitectureLayer.Requests;
 namespace RENLAVO.SystemProtocol.Requests.FileTransfert
 {
     /// <summary>

@@ -1,5 +1,4 @@
 using System;
-using ArchitectureLayer.Requests;
 namespace RENLAVO.SystemProtocol.Requests.FileTransfert
 {
     class FileResponseData

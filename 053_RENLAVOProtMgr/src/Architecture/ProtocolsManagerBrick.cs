@@ -62,6 +62,12 @@ namespace RENLAVO.ProtMgr.Architecture
 
         private string loadProtocolsFolder;
 
+        /// <summary>
+        /// Full names of the protocol types to create, from the Protocol@type children of
+        /// LoadProtocolFolder; when none is listed every protocol type found is created.
+        /// </summary>
+        private readonly List<string> protocolTypes = new List<string>();
+
         #endregion
 
         /// <summary>
@@ -218,7 +224,7 @@ namespace RENLAVO.ProtMgr.Architecture
                                 {
                                         if (typeof(Protocol).IsAssignableFrom(assemblyType) || typeof(PhysicalProtocol).IsAssignableFrom(assemblyType))
                                         {
-                                                if (!assemblyType.IsAbstract)
+                                                if (!assemblyType.IsAbstract && (protocolTypes.Count == 0 || protocolTypes.Contains(assemblyType.FullName)))
                                                 {
                                                         object[] args =
                                                                 {
@@ -569,6 +575,10 @@ namespace RENLAVO.ProtMgr.Architecture
                                                 // The folder is resolved against the binary path,
                                                 // not the data path.
                                                 loadProtocolsFolder = kernel.GetFullAbsoluteBinPath(relativePath);
+                                                foreach (XmlNode protocolNode in xmlNode.SelectNodes("Protocol/@type"))
+                                                {
+                                                        protocolTypes.Add(protocolNode.Value);
+                                                }
                                                 break;
                                         }
                                 }

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Xml;
 using Tools;
 using ArchitectureLayer.Architecture;
+using RENLAVO.ProtMgr.Architecture;
 
 namespace RENLAVO.ProtMgr.Communication
 {
@@ -309,7 +310,7 @@ namespace RENLAVO.ProtMgr.Communication
             {
                 // Skips to the first element; a reply with no element makes Read reach the end and
                 // this loop never ends.
-                XmlReader xmlValue = Xml.Reading.CreateXmlReader(comResponse, true, true, true, new string[0]);
+                XmlReader xmlValue = Tools.Xml.Reading.CreateXmlReader(comResponse, true, true, true, new string[0]);
                 do
                 {
                     xmlValue.Read();

@@ -41,5 +41,19 @@ namespace RENLAVO.ProtMgr.Communication
         public abstract string EncodeInPS3Format(object[] arguments);
 
         public abstract object[] DecodePS3Format(string response);
+
+        /// <summary>
+        /// A physical request has no native frame of its own: it goes out in PS3 format, so the
+        /// encoder yields null and nothing is encapsulated.
+        /// </summary>
+        public override byte[] EncodeInNativeFormat(params object[] arguments)
+        {
+            return null;
+        }
+
+        public override object[] DecodeFromNativeFormat(byte[] response)
+        {
+            return null;
+        }
     }
 }
