@@ -1,0 +1,119 @@
+// Stands in for Syncfusion's ButtonAdv: a Button with state flags; a push button toggles Pressed per click, a Repeat button clicks while held.
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+using Syncfusion.Windows.Forms.Tools;
+
+namespace Syncfusion.Windows.Forms
+{
+    public class ButtonAdv : Button
+    {
+        private ButtonAdvState state = ButtonAdvState.Default;
+        private ButtonAdvBorderStyle borderStyleAdv = ButtonAdvBorderStyle.Solid;
+
+        /// <summary>Raised (with this button as sender) each time State changes.</summary>
+        public event EventHandler ButtonChanged;
+
+        [DefaultValue(ButtonAdvState.Default)]
+        public ButtonAdvState State
+        {
+            get { return state; }
+            set
+            {
+                if (state == value)
+                    return;
+                state = value;
+                Invalidate();
+                ButtonChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>When set, each click toggles the Pressed flag, as a two-state button.</summary>
+        public bool PushButton { get; set; }
+
+        public ButtonAdvBorderStyle BorderStyleAdv
+        {
+            get { return borderStyleAdv; }
+            set { borderStyleAdv = value; Invalidate(); }
+        }
+
+        public ButtonAppearance Appearance { get; set; }
+
+        /// <summary>Repeat raises Click every 100 ms after a 400 ms hold; the other kinds click once.</summary>
+        public ButtonTypes ButtonType { get; set; }
+
+        public bool UseVisualStyle { get; set; }
+
+        public bool KeepFocusRectangle { get; set; }
+
+        public Office2007Theme Office2007ColorScheme { get; set; }
+
+        public Color ComboEditBackColor { get; set; }
+
+        internal bool IsPressed
+        {
+            get { return (state & ButtonAdvState.Pressed) == ButtonAdvState.Pressed; }
+        }
+
+        private Timer repeatTimer;
+
+        protected override void OnMouseDown(MouseEventArgs mevent)
+        {
+            base.OnMouseDown(mevent);
+            if (ButtonType != ButtonTypes.Repeat || mevent.Button != MouseButtons.Left)
+                return;
+            if (repeatTimer == null)
+            {
+                repeatTimer = new Timer();
+                repeatTimer.Tick += (s, e) => { repeatTimer.Interval = 100; OnClick(EventArgs.Empty); };
+            }
+            repeatTimer.Interval = 400;
+            repeatTimer.Start();
+        }
+
+        protected override void OnMouseUp(MouseEventArgs mevent)
+        {
+            repeatTimer?.Stop();
+            base.OnMouseUp(mevent);
+        }
+
+        protected override void OnMouseLeave(EventArgs e)
+        {
+            repeatTimer?.Stop();
+            base.OnMouseLeave(e);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                repeatTimer?.Dispose();
+            base.Dispose(disposing);
+        }
+
+        protected override void OnClick(EventArgs e)
+        {
+            if (PushButton)
+                State ^= ButtonAdvState.Pressed;
+            base.OnClick(e);
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            Rectangle r = ClientRectangle;
+            if (IsPressed)
+            {
+                using (Brush shade = new SolidBrush(Color.FromArgb(60, Color.Black)))
+                    e.Graphics.FillRectangle(shade, r);
+                ControlPaint.DrawBorder3D(e.Graphics, r, Border3DStyle.Sunken);
+            }
+            else if (borderStyleAdv == ButtonAdvBorderStyle.Dotted)
+                ControlPaint.DrawBorder(e.Graphics, r, SystemColors.ControlDark, ButtonBorderStyle.Dotted);
+            else if (borderStyleAdv == ButtonAdvBorderStyle.Out)
+                ControlPaint.DrawBorder3D(e.Graphics, r, Border3DStyle.Raised);
+            else if (borderStyleAdv == ButtonAdvBorderStyle.Sunken || borderStyleAdv == ButtonAdvBorderStyle.FixedSingleSunken)
+                ControlPaint.DrawBorder3D(e.Graphics, r, Border3DStyle.SunkenOuter);
+        }
+    }
+}
