@@ -60,41 +60,14 @@ namespace Tests
         public override void Stop() { }
     }
 
-    // Runs the kernel as the DTM does, on kerneltestdata copied as the kernel.config and
-    // kernel.context of the bin folder (the ones there are put back afterwards).
-    public class KernelTests : IDisposable, ITechnoLayer, IRemoteInformationProvider
+    // The kernel's own rules, on kerneltestdata.
+    public class KernelTests : KernelHost
     {
-        private static readonly string Bin = Path.GetDirectoryName(typeof(FilesManager).Assembly.Location);
-        private readonly Dictionary<string, string> replacedFiles = new Dictionary<string, string>();
-        private readonly List<IArchiLayer> kernels = new List<IArchiLayer>();
-        private readonly List<string> errors = new List<string>();
-
-        public KernelTests()
-        {
-            Directory.CreateDirectory(Path.Combine(Bin, "data"));
-            foreach (string name in new[] { "kernel.config", "kernel.context" })
-            {
-                string path = Path.Combine(Bin, name);
-                replacedFiles[path] = File.Exists(path) ? File.ReadAllText(path) : null;
-                File.Copy(Path.Combine(Path.Combine(Bin, "kerneltestdata"), name), path, true);
-            }
-        }
-
-        public void Dispose()
-        {
-            kernels.ForEach(kernel => kernel.PrepareToRelease());
-            foreach (KeyValuePair<string, string> file in replacedFiles)
-            {
-                if (file.Value == null) File.Delete(file.Key); else File.WriteAllText(file.Key, file.Value);
-            }
-        }
+        public KernelTests() : base("kerneltestdata") { }
 
         private IArchiLayer Start(bool expectedResult)
         {
-            IArchiLayer kernel = new Kernel();
-            kernels.Add(kernel);
-            Assert.Equal(expectedResult, kernel.Initialize(this, this, "Test", new FilesManager("Test", new object[] { false, "data.zip" })));
-            return kernel;
+            return StartKernel(expectedResult);
         }
 
         private static void RemoveFromBinFile(string name, string xpath)
@@ -161,24 +134,5 @@ namespace Tests
             Assert.True(loading.SetDataToLoad(data));
             Assert.Equal("saved value", GetBrick(loading, "Provider").Value);
         }
-
-        #region The frame side: errors are kept, no remote domain
-
-        void ITechnoLayer.OnEvent(string eventId, string eventArgs)
-        {
-            XmlDocument args = new XmlDocument();
-            args.LoadXml(eventArgs);
-            errors.Add(eventId + ": " + args.DocumentElement.GetAttribute("message"));
-        }
-        string ITechnoLayer.ExecuteExternalService(string serviceId, string serviceArgs) { return string.Empty; }
-        string IRemoteInformationProvider.GetDtmID() { return "TestDtm"; }
-        string IRemoteInformationProvider.GetRemoteInformation(string domainId, string infoId) { return null; }
-        string IRemoteInformationProvider.GetRemoteInformationList(string domainId) { return null; }
-        void IRemoteInformationProvider.NotifyInformationChanged(string infoId, string newValue) { }
-        void IRemoteInformationProvider.NotifyInformationListChanged(string newValue) { }
-        bool IRemoteInformationProvider.SubscribeToRemoteInformationChange(string domainId, string infoId) { return false; }
-        bool IRemoteInformationProvider.UnsubscribeToRemoteInformationChange(string domainId, string infoId) { return false; }
-
-        #endregion
     }
 }

@@ -28,7 +28,7 @@ namespace DependenciesEngine
         /// <summary>
         /// Relative to the data root; resolved through the kernel before each file load.
         /// </summary>
-        private const string DEPENDENCIES_SCHEMA_PATH = ".\\data\\schemas\\CommonFmk\\CommonDomain\\DependenciesEngine\\Dependencies.xsd";
+        private const string DEPENDENCIES_SCHEMA_PATH = ".\\data\\Schemas\\CommonFmk\\CommonDomain\\DependenciesEngine\\Dependencies.xsd";
 
         #endregion
 

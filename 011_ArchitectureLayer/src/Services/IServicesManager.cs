@@ -8,7 +8,7 @@ namespace ArchitectureLayer.Services
     /// The kernel services registry: registers the services of the architecture elements, executes
     /// them, and forwards errors, events and external services to the technological layer.
     /// </summary>
-    public interface IServicesManager
+    public interface IServicesManager : IDataManager
     {
         void NotifyError(ErrorLevel errorLevel, String errorMessage);
 

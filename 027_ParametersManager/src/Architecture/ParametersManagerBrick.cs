@@ -9,24 +9,18 @@ using System.Xml.Schema;
 using ArchitectureLayer;
 using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Architecture.Attributes;
-using ArchitectureLayer.Information;
-using ArchitectureLayer.Runtime;
 using ArchitectureLayer.Services;
 
 using CommonTools.IO;
 using System.Runtime.CompilerServices;
 
 using ParametersManager.Valorizations;
-using ParametersManager.Valorizations.Exceptions;
 using ParametersManager.Valorizations.RemoteAccess;
 using ParametersManager.Valorizations.Serializers;
-using ParametersManager.Valorizations.SignatureExplorers;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Groups;
 using ParametersManager.Valorizations.Parameters;
 using ParametersManager.Valorizations.Configurations;
-using ParametersManager.Valorizations.Validator;
-using ParametersManager.Valorizations.Validator.Reports;
 using ParametersManager.Valorizators;
 using ParametersManager.Descriptors;
 using ParametersManager.Descriptors.DataTypes;
@@ -475,6 +469,10 @@ namespace ParametersManager.Architecture
 				datasBuffer.RemoveAll();
 				datasBuffer = null;
 			}
+
+			// The types of the models loaded from the context are published as for the models
+			// loaded later, before PostInitializing may release their descriptors.
+			UpdateDataTypesList();
 		}
 
 		/// <summary>

@@ -95,9 +95,20 @@ namespace ParametersManager.Architecture
       parametersManagerBrick.LoadModelsFromFiles( modelFilePathsList, modelDataBuffersList );
     }
 
-    public void LoadModelFromResource( string modelBuffer, string modelDataBuffer )
+    /// <summary>
+    /// A text that is not XML is a module id followed by the path of the model file, as the
+    /// device bricks call it; anything else is a model buffer.
+    /// </summary>
+    public void LoadModelFromResource( string modelBuffer, string modelDataBuffer = null )
     {
-      parametersManagerBrick.LoadModelFromResource( modelBuffer, modelDataBuffer );
+      if( modelBuffer != null && !modelBuffer.TrimStart().StartsWith( "<" ) )
+      {
+        parametersManagerBrick.LoadModelFromResource( modelBuffer, modelDataBuffer, null );
+      }
+      else
+      {
+        parametersManagerBrick.LoadModelFromResource( modelBuffer, modelDataBuffer );
+      }
     }
 
     public void LoadModelFromResource( string moduleId, string modelFilePath, string modelDataBuffer )
@@ -116,6 +127,15 @@ namespace ParametersManager.Architecture
     public string SaveModelData( string modelId )
     {
       return parametersManagerBrick.SaveModelDatas( modelId );
+    }
+
+    /// <summary>
+    /// Runs the kernel's internal service of that id, with the arguments as they are, for the
+    /// callers that hold only this port.
+    /// </summary>
+    public object[] ExecuteCommand( string commandId, params object[] arguments )
+    {
+      return parametersManagerBrick.Kernel.ServicesManager.ExecuteInternalService( commandId, arguments );
     }
 
     #endregion

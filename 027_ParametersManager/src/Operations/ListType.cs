@@ -14,5 +14,19 @@ namespace ParametersManager.Operations
         /// Single shared instance; the private constructor prevents others.
         /// </summary>
         internal static readonly ListType _ListType = new ListType();
+
+        /// <summary>
+        /// This type only stands for any type of its family in operation signatures: it parses no
+        /// value and creates no attribute.
+        /// </summary>
+        public override bool CanParse(string value)
+        {
+            return false;
+        }
+
+        public override Attribute InstantiateAttribute(string attributeId, bool asConstant, string initialValue)
+        {
+            throw new System.NotSupportedException();
+        }
     }
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using Tools;
-using Tools.Strings.Insert;
 using ParametersManager.Descriptors.DataTypes;
 using ParametersManager.Operations.BinaryLogic;
 using ParametersManager.Operations.Comparison;

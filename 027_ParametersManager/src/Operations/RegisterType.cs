@@ -1,6 +1,5 @@
 namespace ParametersManager.Operations
 {
-    using global::FilesManager.Utilities;
     using ParametersManager.Descriptors.DataTypes;
     using ParametersManager.Valorizations.Attributes;
 
@@ -15,5 +14,19 @@ namespace ParametersManager.Operations
         /// Single shared instance used as the argument type of register signatures.
         /// </summary>
         internal static readonly RegisterType _RegisterType = new RegisterType();
+
+        /// <summary>
+        /// This type only stands for any type of its family in operation signatures: it parses no
+        /// value and creates no attribute.
+        /// </summary>
+        public override bool CanParse(string value)
+        {
+            return false;
+        }
+
+        public override Attribute InstantiateAttribute(string attributeId, bool asConstant, string initialValue)
+        {
+            throw new System.NotSupportedException();
+        }
     }
 }

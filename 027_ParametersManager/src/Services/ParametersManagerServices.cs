@@ -6,8 +6,6 @@ using ParametersManager.Valorizations.Attributes.Enum;
 using ParametersManager.Descriptors.DataTypes;
 using ParametersManager.Descriptors.DataTypes.Enums;
 using ParametersManager.Valorizations.Configurations;
-using ParametersManager.Valorizations.Module;
-using ParametersManager.Valorizations.Items.Attributes;
 using Attribute = ParametersManager.Valorizations.Attributes.Attribute;
 
 namespace ParametersManager.Services

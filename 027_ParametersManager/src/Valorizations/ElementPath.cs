@@ -10,7 +10,6 @@ namespace ParametersManager.Valorizations
     using ParametersManager.Architecture;
     using ParametersManager.Valorizations.Attributes;
 
-    using Tools.Locales;
 
     /// <summary>
     /// Describes methods for managing path to architecture elements.
@@ -41,6 +40,22 @@ namespace ParametersManager.Valorizations
         /// Error message for can not retrieve parameters manager from full path.
         /// </summary>
         private const String _ErrorMsgCanNotRetrieveParametersManagerFromPath = "{0}-{1} : can not retrieve the parameters manager from attribute path \"{2}\".";
+
+        public const String _IdSeparator = "#";
+
+        public const String _PathSeparator = "|";
+
+        public const String _DeviceElementIdentifier = "DEV";
+
+        public const String _ModelElementIdentifier = "MDL";
+
+        public const String _ConfigurationElementIdentifier = "CFG";
+
+        public const String _GroupElementIdentifier = "GRP";
+
+        public const String _AttributeElementIdentifier = "ATB";
+
+        public const String _DataTypeElementIdentifier = "TYP";
 
         /// <summary>
         /// Gets the type of the element which the path refers to.

@@ -13,7 +13,6 @@ namespace ParametersManager.Valorizators
     using System.Diagnostics;
     using ParametersManager.Descriptors.Properties;
     using ParametersManager.Descriptors.RemoteAccess;
-    using ParametersManager.Valorizations.CommandLine;
 
     using Attribute = ParametersManager.Valorizations.Attributes.Attribute;
 

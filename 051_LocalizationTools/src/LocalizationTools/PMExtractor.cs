@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Informations;
 
-using ParametersManager.Description;
-using ParametersManager.Provisioning;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Parameters;

@@ -10,7 +10,7 @@ namespace LocalizationTools
 	internal class XmlUtils
 	{
 
-		public static XmlElement generateElement(XmlDocument generator, string name, string text, params string[] attrs)
+		public static XmlElement generateElement(XmlDocument generator, string name, string text = null, params string[] attrs)
 		{
 			if (generator == null)
 			{

@@ -9,8 +9,9 @@ using System.Xml.Schema;
 namespace CommonTools.IO
 {
     /// <summary>
-    /// Files of the application: the bin folder is the folder of this assembly, the data folder is
-    /// its "data" sub-folder, read from the archive "data.zip" beside it when the archive list says so
+    /// Files of the application: the bin folder is the folder of this assembly and the data folder
+    /// too (callers give data paths as ".\data\…"), read from the archive "data.zip" beside it when
+    /// the archive list says so
     /// </summary>
     public class FilesManager : IFilesManager
     {
@@ -26,7 +27,7 @@ namespace CommonTools.IO
         public FilesManager(string appId, object[] archiveList)
         {
             binFolder = Path.GetDirectoryName(typeof(FilesManager).Assembly.Location);
-            dataFolder = Path.Combine(binFolder, "data");
+            dataFolder = binFolder;
             if (archiveList != null && archiveList.Length > 1)
             {
                 dataFolderZipped = (bool)archiveList[0];
@@ -46,7 +47,7 @@ namespace CommonTools.IO
 
         public string BitmapsFolderAbsolutePath
         {
-            get { return Path.Combine(dataFolder, "Bitmaps"); }
+            get { return Path.Combine(dataFolder, "data", "Bitmaps"); }
         }
 
         public bool DataFolderZipped

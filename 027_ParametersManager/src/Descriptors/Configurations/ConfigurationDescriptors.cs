@@ -2,7 +2,7 @@ namespace ParametersManager.Descriptors.Configurations
 {
     using System.Collections.Generic;
 
-    using Tools.Collection;
+    using global::Tools.Collection;
 
     /// <summary>
     /// Stores all config descriptors existing in the system.

@@ -31,6 +31,8 @@ namespace ParametersManager.Descriptors.DataTypes
     /// </summary>
     public sealed class CircularQueueOfDoubleType : GenericCircularQueueType
     {
+        public const String _Name = CircularQueueOfDoubleTypeConstants._CircularQueueTypeId;
+
         /// <summary>
         /// Initializes a new instance of the CircularQueueOfDoubleType class.
         /// </summary>

@@ -31,6 +31,8 @@ namespace ParametersManager.Descriptors.DataTypes
 	/// </summary>
 	sealed public class CircularQueueOfPairDoubleType : GenericCircularQueueType
 	{
+		public const string _Name = CircularQueueOfPairDoubleTypeConstants._CircularQueueTypeId;
+
 		#region constructor
 		/// <summary>
 		/// Constructor.

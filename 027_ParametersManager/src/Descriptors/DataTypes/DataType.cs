@@ -1,6 +1,5 @@
 using System.Xml;
 using ParametersManager.Descriptors.Attributes;
-using ParametersManager.Descriptors.DataTypes.NumericTypes;
 using ParametersManager.Descriptors.Loaders.File;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Attributes.Ranges;

@@ -4,7 +4,6 @@ namespace ParametersManager.Descriptors.DataTypes
     using System.Collections.Generic;
     using System.IO;
     using System.Reflection;
-    using FilesManager.Utilities;
 
     /// <summary>
     /// Registry of data type factories keyed by id: built-ins first, then those found in plug-in

@@ -22,6 +22,8 @@ namespace ParametersManager.Descriptors.DataTypes
     /// </summary>
     internal sealed class EnumTypeFactory : DataTypeFactory
     {
+        public const String _ENUM_TYPE_NAME = EnumTypeFactoryConstants._EnumType;
+
         #region Constructors - destructor
 
         /// <summary>

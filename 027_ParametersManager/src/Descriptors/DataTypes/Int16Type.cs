@@ -1,6 +1,5 @@
 using System;
 
-using ParametersManager.Utilities;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Attributes.Ranges;
 

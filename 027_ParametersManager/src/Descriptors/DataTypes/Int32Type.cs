@@ -1,4 +1,3 @@
-using ParametersManager.Descriptors.DataTypes.NumericTypes;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Attributes.Ranges;
 

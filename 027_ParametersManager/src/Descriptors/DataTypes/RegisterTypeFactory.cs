@@ -29,6 +29,8 @@ namespace ParametersManager.Descriptors.DataTypes
     /// </summary>
     sealed class RegisterTypeFactory : DataTypeFactory
     {
+        public const string _REGISTER_TYPE_NAME = RegisterTypeFactoryConstants._RegisterType;
+
         #region ConstructorsAndDestructors
         /// <summary>
         /// Constructor triggering the registration of its instance into data type factories management.

@@ -1,6 +1,7 @@
 using System;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Attributes.Ranges;
+using Attribute = ParametersManager.Valorizations.Attributes.Attribute;
 
 namespace ParametersManager.Descriptors.DataTypes
 {

@@ -1,7 +1,6 @@
 namespace ParametersManager.Descriptors.DataTypes
 {
     using System;
-    using FilesManager.Utilities;
 
     public class TypeDataTypeFactoryConstants
     {

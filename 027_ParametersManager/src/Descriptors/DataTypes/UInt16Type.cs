@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Attributes.Ranges;
+using Attribute = ParametersManager.Valorizations.Attributes.Attribute;
 
 namespace ParametersManager.Descriptors.DataTypes
 {

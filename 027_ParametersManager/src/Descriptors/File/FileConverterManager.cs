@@ -6,8 +6,8 @@ namespace ParametersManager.Descriptors.File
 
     using ParametersManager.Valorizations.Files;
     using Tools;
-    using Tools.Collection;
-    using Tools.Xml;
+    using global::Tools.Collection;
+    using global::Tools.Xml;
 
     /// <summary>
     /// Describes a manager for file converters.

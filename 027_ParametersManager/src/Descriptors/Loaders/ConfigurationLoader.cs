@@ -1,6 +1,5 @@
 using System;
 
-using ParametersManager.Valorizations.Managers.Base;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Parameters;
 using ParametersManager.Valorizations;

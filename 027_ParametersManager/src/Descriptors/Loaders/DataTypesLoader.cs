@@ -1,7 +1,6 @@
 using System;
 using System.Xml;
 using ParametersManager.Descriptors.DataTypes;
-using ParametersManager.Tools.Logger;
 
 namespace ParametersManager.Descriptors.Loaders
 {

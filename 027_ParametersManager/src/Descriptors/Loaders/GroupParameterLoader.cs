@@ -1,7 +1,6 @@
 using System.Xml;
 
 using ParametersManager.Descriptors.RemoteAccess;
-using ParametersManager.Utilities;
 
 namespace ParametersManager.Descriptors.Loaders
 {

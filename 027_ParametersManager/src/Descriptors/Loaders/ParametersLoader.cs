@@ -2,7 +2,6 @@ using System;
 using System.Xml;
 
 using ParametersManager.Descriptors.Parameters;
-using ParametersManager.Utilities;
 
 namespace ParametersManager.Descriptors.Loaders
 {

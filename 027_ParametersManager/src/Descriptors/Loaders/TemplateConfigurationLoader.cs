@@ -1,6 +1,5 @@
 using System;
 
-using ParametersManager.Valorizations.Managers.Base;
 
 namespace ParametersManager.Descriptors.Loaders
 {

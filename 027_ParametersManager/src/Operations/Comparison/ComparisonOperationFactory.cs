@@ -1,9 +1,6 @@
 namespace ParametersManager.Operations.Comparison
 {
-    using ParametersManager.Operations.Comparison.Specialized;
     using System;
-    using Operators.Factory;
-    using Operators.Signatures;
 
     /// <summary>
     /// Registers the equality, less-than and greater-than comparisons.

@@ -1,7 +1,6 @@
 namespace ParametersManager.Operations.Comparison
 {
     using System;
-    using ParametersManager.Operations.Comparison.Specialized;
     using Valorizations.Attributes;
     using Descriptors.DataTypes;
 

@@ -1,7 +1,6 @@
 using System;
 
 using ParametersManager.Descriptors.DataTypes;
-using ParametersManager.Operations.Arithmetic;
 using ParametersManager.Operations.Comparison.Enum;
 using ParametersManager.Operations.Comparison.Mixed;
 using ParametersManager.Operations.Conversions.FromEnum;

@@ -1,8 +1,6 @@
 namespace ParametersManager.Operations.Conversions
 {
     using FromEnum;
-    using Operators.Factory;
-    using Operators.Signatures;
 
     /// <summary>
     /// Registers every conversion operation this library offers; a new conversion must be added

@@ -4,7 +4,6 @@ namespace ParametersManager.Operations.Conversions
     using System.Globalization;
     using Valorizations.Attributes;
     using ParametersManager.Descriptors.DataTypes;
-    using ParametersManager.Valorizations.Attributes.Primitives;
 
     /// <summary>
     /// Turns a string or integer attribute into a constant Boolean attribute, using the first

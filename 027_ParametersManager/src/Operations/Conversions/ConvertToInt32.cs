@@ -1,5 +1,4 @@
 using System;
-using ArchitectureLayer.Operations;
 using ParametersManager.Descriptors.DataTypes;
 
 namespace ParametersManager.Operations.Conversions

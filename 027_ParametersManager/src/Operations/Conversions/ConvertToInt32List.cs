@@ -2,9 +2,6 @@ using System;
 using System.Linq;
 
 using ParametersManager.Descriptors.DataTypes;
-using ParametersManager.Utilities;
-using ParametersManager.Utilities.IO.Compression;
-using ParametersManager.Utilities.StringList;
 using ParametersManager.Valorizations.Attributes;
 
 namespace ParametersManager.Operations.Conversions

@@ -45,6 +45,26 @@ namespace ParametersManager.Operations.Conversions
         {
             return new OperationType();
         }
+
+        /// <summary>
+        /// Each item is converted to the target base type, so an item that does not fit it
+        /// throws; the result is a constant named after the operation and the source id.
+        /// </summary>
+        public override IAttribute Convert(IAttribute sourceOperand)
+        {
+            System.Text.StringBuilder value = new System.Text.StringBuilder("{");
+            foreach (object item in ((ListBaseAttribute)sourceOperand).AsList())
+            {
+                if (value.Length > 1)
+                {
+                    value.Append("§");
+                }
+                IConvertible converted = (IConvertible)((SourceBaseType)item).ToType(typeof(TargetBaseType), System.Globalization.CultureInfo.InvariantCulture);
+                value.Append(converted.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            }
+            value.Append("}");
+            return ((DataType)returnType).InstantiateAttribute((name + "_" + sourceOperand.Id), true, value.ToString());
+        }
     }
 
     /// <summary>

@@ -4,8 +4,6 @@ using System.Text;
 using ParametersManager.Descriptors.DataTypes;
 using ParametersManager.Operations.Conversions.FromEnum;
 using ParametersManager.Operations.Conversions.FromMixed;
-using ParametersManager.Utilities;
-using ParametersManager.Utilities.IO.Compression;
 using ParametersManager.Valorizations.Attributes;
 
 namespace ParametersManager.Operations.Conversions

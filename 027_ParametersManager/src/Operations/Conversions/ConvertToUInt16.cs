@@ -1,7 +1,6 @@
 using ParametersManager.Descriptors.DataTypes;
 using ParametersManager.Operations.Conversions.FromEnum;
 using ParametersManager.Operations.Conversions.FromMixed;
-using ParametersManager.Operations.Conversions.FromRegister;
 
 namespace ParametersManager.Operations.Conversions
 {

@@ -2,7 +2,6 @@ using ParametersManager.Descriptors.DataTypes;
 using ParametersManager.Operations.Conversions.FromEnum;
 using ParametersManager.Operations.Conversions.FromMixed;
 using ParametersManager.Valorizations.Attributes;
-using ParametersManager.Valorizations.Attributes.Registers;
 using ParametersManager.Valorizations.Parameters;
 
 namespace ParametersManager.Operations.Conversions {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ArchitectureLayer.Operations;
 using ParametersManager.Descriptors.DataTypes;
 
 namespace ParametersManager.Operations.Conversions

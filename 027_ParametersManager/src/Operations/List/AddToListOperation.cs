@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Attributes.Enum;
 using ParametersManager.Descriptors.DataTypes;
-using ParametersManager.Valorizations.Attributes.Synoptics;
 
 namespace ParametersManager.Operations.List
 {

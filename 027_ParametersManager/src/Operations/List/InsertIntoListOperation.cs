@@ -17,6 +17,9 @@ namespace ParametersManager.Operations.List
 	sealed class InsertIntoListOperation : Operation
 	{
 		public const string _OperationName = "InsertToList";
+		private const int _OPERAND_0_POSITION = 0;
+		private const int _OPERAND_1_POSITION = 1;
+		private const int _OPERAND_2_POSITION = 2;
 		/// <summary>
 		/// Only these five list/item pairs can be inserted; each list type is paired with the
 		/// attribute type whose AsObject yields its element type.

@@ -1,6 +1,5 @@
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Attributes.Enum;
-using ParametersManager.Valorizations.Attributes.ReferentialValues;
 
 namespace ParametersManager.Operations.Operations
 {

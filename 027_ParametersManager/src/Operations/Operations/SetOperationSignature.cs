@@ -12,6 +12,23 @@ namespace ParametersManager.Operations.Operations
     internal const String _SetOperationName = "Set";
     #endregion // Constants
 
+    #region Constructors
+
+    /// <summary>
+    /// Assignment of a value of a type to an attribute of the same type.
+    /// </summary>
+    public SetOperationSignature( IDataType operandsType )
+      : this( operandsType, operandsType )
+    {
+    }
+
+    public SetOperationSignature( IDataType firstOperandType, IDataType secundOperandType )
+      : base( _SetOperationName, firstOperandType, secundOperandType )
+    {
+    }
+
+    #endregion
+
     #region Methods
 
     public override bool SupportsSignature( OperationSignature signature )

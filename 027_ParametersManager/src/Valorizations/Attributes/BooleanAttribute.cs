@@ -2,9 +2,7 @@ using System;
 using System.Text;
 using ParametersManager.Descriptors.DataTypes;
 using System.Globalization;
-using ParametersManager.RoutingManagement;
 using ParametersManager.Descriptors.DataTypes.Mixed;
-using ParametersManager.NameRelatedServices;
 using System.Diagnostics.CodeAnalysis;
 
 namespace ParametersManager.Valorizations.Attributes

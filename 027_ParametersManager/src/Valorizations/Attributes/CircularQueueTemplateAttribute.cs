@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 
-using ParametersManager.Xml;
 using ParametersManager.Valorizations.Attributes.Ranges;
 using ParametersManager.Descriptors.DataTypes;
-using ParametersManager.Attributes.Errors;
 
 namespace ParametersManager.Valorizations.Attributes
 {

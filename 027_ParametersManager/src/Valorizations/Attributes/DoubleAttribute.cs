@@ -3,7 +3,6 @@ using System.Globalization;
 using System.Linq;
 
 using ParametersManager.Descriptors.DataTypes;
-using ParametersManager.Utilities;
 
 namespace ParametersManager.Valorizations.Attributes
 {

@@ -2,7 +2,6 @@ namespace ParametersManager.Valorizations.Attributes
 {
     using System;
     using System.Globalization;
-    using global::FilesManager.Utilities;
     using ParametersManager.Descriptors.DataTypes;
 
     /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using ParametersManager.Descriptors.DataTypes;
+using ParametersManager.Descriptors.DataTypes.Registers.Bits;
 using ParametersManager.Valorizations.Attributes.Ranges;
 
 namespace ParametersManager.Valorizations.Attributes

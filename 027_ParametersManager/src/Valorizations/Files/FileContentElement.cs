@@ -3,7 +3,6 @@ using ParametersManager.Descriptors.DataTypes;
 using ParametersManager.Valorizations.Groups;
 using ParametersManager.Valorizations.Parameters;
 using ParametersManager.Descriptors;
-using ParametersManager.Valorizations.Managers.Base;
 using ParametersManager.Valorizations.Configurations;
 
 namespace ParametersManager.Valorizations.Files

@@ -2,7 +2,7 @@ namespace ParametersManager.Valorizations.Files
 {
     using System.Collections.Generic;
 
-    internal interface IFileContent
+    public interface IFileContent
     {
         #region Methods
 

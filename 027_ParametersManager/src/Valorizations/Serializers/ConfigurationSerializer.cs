@@ -4,14 +4,10 @@ using System.Collections.Generic;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Parameters;
 using ParametersManager.Valorizations.Attributes.Enum;
-using ParametersManager.Valorizations.Manipulators;
 using ParametersManager.Descriptors.DataTypes;
 using ParametersManager.Descriptors.Loaders;
 using ParametersManager.Descriptors;
 using ParametersManager.Valorizations.Groups;
-using ParametersManager.Valorizations.Managers.Base;
-using ParametersManager.Valorizations.UI;
-using ParametersManager.Managers.Localization;
 using ParametersManager.Valorizations.Configurations;
 using Attribute = ParametersManager.Valorizations.Attributes.Attribute;
 

@@ -28,6 +28,8 @@ namespace ParametersManager.Descriptors.DataTypes.Mixed
     {
         #region Constantes
 
+        public const string _MIXED_TYPE_NAME = MixedTypeFactoryConstants._MixedType;
+
         #endregion Constantes
 
         #region Lifecycle

@@ -1,6 +1,5 @@
 using System.Xml;
 
-using ParametersManager.Utilities;
 
 namespace ParametersManager.Descriptors.Loaders.File
 {

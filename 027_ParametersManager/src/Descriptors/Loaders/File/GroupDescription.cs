@@ -1,6 +1,5 @@
 namespace ParametersManager.Descriptors.Loaders.File
 {
-    using FilesManager.Utilities;
     using System.Collections.Generic;
     using ParametersManager.Valorizations;
     using ParametersManager.Valorizations.Files;
@@ -8,6 +7,7 @@ namespace ParametersManager.Descriptors.Loaders.File
     using ParametersManager.Valorizations.Attributes;
     using ParametersManager.Valorizations.Model;
     using ParametersManager.Valorizations.Groups;
+    using ParametersManager.Valorizations.Parameters;
 
     /// <summary>
     /// Builds file content entries from the "Value" attribute of every parameter in one group of

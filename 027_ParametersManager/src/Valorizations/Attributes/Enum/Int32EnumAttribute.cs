@@ -1,6 +1,5 @@
 namespace ParametersManager.Valorizations.Attributes.Enum
 {
-    using global::FilesManager.Utilities;
     using ParametersManager.Descriptors.DataTypes;
     using System;
     using System.Globalization;

@@ -214,6 +214,11 @@ namespace ParametersManager.Valorizations.Attributes.Ranges
             return isAfterRange;
         }
 
+        public IValueRange Clone()
+        {
+            return this.CreateNumericRange(this.MAXValue, this.MINValue);
+        }
+
         /// <summary>
         /// spilt the range by the specified value.
         /// </summary>

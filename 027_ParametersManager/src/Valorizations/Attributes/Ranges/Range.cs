@@ -193,6 +193,19 @@ namespace ParametersManager.Valorizations.Attributes.Ranges
             return result;
         }
 
+        public IValueRange Clone()
+        {
+            Range copy = (Range)MemberwiseClone();
+            if (internalRange != null)
+            {
+                lock (internalRange)
+                {
+                    copy.internalRange = internalRange.Clone();
+                }
+            }
+            return copy;
+        }
+
         private void RemoveFromValues(List<IValueRange> values, Object value)
         {
             IValueRange matchingRange = null;

@@ -109,6 +109,11 @@ namespace ParametersManager.Valorizations.Attributes.Ranges
 
         #region INumericRange Members
 
+        public IValueRange Clone()
+        {
+            return new SetRange(this.Values.ToArray());
+        }
+
         public bool IsInRange(object valueToCheck)
         {
             lock (this.values)

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Xml;
 
-using Architecture.FileManagement;
 using ParametersManager.Architecture;
 using Localization.Tools.Filter;
 

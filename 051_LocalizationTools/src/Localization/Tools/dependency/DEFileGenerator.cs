@@ -9,6 +9,7 @@ using ParametersManager.Valorizations.Parameters;
 using Localization.Tools.CSV;
 using System.Windows.Forms;
 using Localization.Tools.Filter;
+using AltitradData = LocalizationTools.AltitradData;
 
 namespace Localization.Tools.dependency
 {

@@ -13,7 +13,6 @@ using ParametersManager.Valorizations.Configurations;
 using ParametersManager.Valorizations.Groups;
 using ParametersManager.Valorizations.Model;
 using ParametersManager.Valorizations.Parameters;
-using ParametersManager.xml;
 
 namespace Localization.Tools.dependency 
 {

@@ -2,6 +2,7 @@ using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Architecture.ElementsProvider;
 using ArchitectureLayer.Services;
 using ArchitectureLayer.Informations;
+using System;
 using System.IO;
 using Localization.Dtm;
 using ArchitectureLayer.Architecture.States;
@@ -64,21 +65,62 @@ namespace LocalizationTools.PM.Architecture
         }
 
         /// <summary>
-        /// The element argument is ignored; every path is relative to the folder of the running
-        /// executable.
+        /// The element argument is ignored; every path is relative to the application's base
+        /// folder.
         /// </summary>
         public string GetFullAbsoluteDataPath(IArchitectureElement archiElement, string dataRelativePath)
         {
-            // Depends on Application.ExecutablePath, so it needs the Windows Forms application
-            // context.
-            FileInfo file = new FileInfo(Application.ExecutablePath);
-            return Path.Combine(file.Directory.FullName, dataRelativePath);
+            // Relative to the application's base folder: the tool's own folder, or the folder of
+            // the assembly that a test host runs.
+            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, dataRelativePath);
         }
 
         public string GetFullAbsoluteBinPath(string binRelativePath)
         {
-            FileInfo file = new FileInfo(Application.ExecutablePath);
-            return Path.Combine(file.Directory.FullName, binRelativePath);
+            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, binRelativePath);
+        }
+
+        // Bitmaps sit beside the binaries; there is no product database, no module id to replace
+        // and no elements provider outside the DTM.
+        public string GetFullAbsoluteBitmapsPath(string bitmapRelativePath)
+        {
+            return GetFullAbsoluteBinPath(bitmapRelativePath);
+        }
+
+        public string SystemTag
+        {
+            get { return string.Empty; }
+        }
+
+        public bool? ModuleIdUpdateRequired
+        {
+            get { return false; }
+        }
+
+        public UserLevel UserLevel { get; set; }
+
+        public ElementsProvider ElementsProvider
+        {
+            get { return null; }
+        }
+
+        public string ReadPS3DBValue(string relativePath)
+        {
+            return null;
+        }
+
+        public string ReadPS3DBValueFromRoot(string path)
+        {
+            return null;
+        }
+
+        public System.Collections.Generic.List<string> GetPS3DBSubPropertiesKeys(string propertyName)
+        {
+            return new System.Collections.Generic.List<string>();
+        }
+
+        public void NotifyArchitectureUpdated()
+        {
         }
     }
 }

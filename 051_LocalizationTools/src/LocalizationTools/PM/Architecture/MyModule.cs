@@ -2,7 +2,6 @@ using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Architecture.ElementsProvider;
 
 using System;
-using Tools.Log;
 using ArchitectureLayer.Services;
 using KernelInterfaces.Architecture;
 using ArchitectureLayer.Informations;
@@ -54,6 +53,11 @@ namespace LocalizationTools.PM.Architecture
         public string DataFolderRelativePath
         {
             get { return string.Empty; }
+        }
+
+        public void NotifyErrorMessage(ErrorMessage errorMessage)
+        {
+
         }
 
         #endregion

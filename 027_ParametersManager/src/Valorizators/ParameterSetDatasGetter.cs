@@ -11,13 +11,13 @@ namespace ParametersManager.Valorizators
     /// Gives attribute data for the parameter in the valorization context: the configuration first,
     /// then the model descriptor.
     /// </summary>
-    internal sealed class ParameterAttributeDatasGetter : IParameterSetDatasGetter, IAttributeDatasGetter
+    internal sealed class ParameterSetDatasGetter : IParameterSetDatasGetter, IAttributeDatasGetter
     {
         private readonly Valorizator.IValorizationContext valorizationContext;
 
         #region Lifecycle
 
-        public ParameterAttributeDatasGetter(Valorizator.IValorizationContext myValorizationContext)
+        public ParameterSetDatasGetter(Valorizator.IValorizationContext myValorizationContext)
         {
             this.valorizationContext = myValorizationContext;
         }
@@ -40,6 +40,18 @@ namespace ParametersManager.Valorizators
                 IParameterDescriptor parameterDescriptor = modelDescriptor.GetParameterDescriptor(this.valorizationContext.Parameter.Id);
                 returnValue = parameterDescriptor.GetAttributeDefaultValue(attributeId);
 
+            }
+            return returnValue;
+        }
+
+        public string GetAttributeRange(string attributeId)
+        {
+            // Same order as the default value: the configuration first, then the model.
+            string returnValue = this.valorizationContext.Configuration.GetParameterAttributeRange(this.valorizationContext.Parameter.Id, attributeId);
+            if (returnValue == null)
+            {
+                IParameterDescriptor parameterDescriptor = this.valorizationContext.Model.GetDescriptor().GetParameterDescriptor(this.valorizationContext.Parameter.Id);
+                returnValue = parameterDescriptor.GetAttributeRange(attributeId);
             }
             return returnValue;
         }
@@ -71,6 +83,12 @@ namespace ParametersManager.Valorizators
             returnValue = parameterDescriptor.GetPropertyDefaultValue(this.valorizationContext.Attribute.Id, propertyId);
 
             return returnValue;
+        }
+
+        public string GetAttributePropertyRange(string attributeId, string propertyId)
+        {
+            IParameterDescriptor parameterDescriptor = this.valorizationContext.Model.GetDescriptor().GetParameterDescriptor(this.valorizationContext.Parameter.Id);
+            return parameterDescriptor.GetPropertyRange(this.valorizationContext.Attribute.Id, propertyId);
         }
 
         #endregion

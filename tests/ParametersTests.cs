@@ -1,0 +1,132 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Xml;
+using ArchitectureLayer.Architecture;
+using CommonTools.IO;
+using KernelInterfaces.Architecture;
+using KernelInterfaces.Techno;
+using ParametersManager.Architecture;
+using ParametersManager.Valorizations.Attributes;
+using Xunit;
+
+namespace Tests
+{
+    // Runs the parameters manager brick in the kernel, on paramtestdata: the brick loads
+    // paramtestdata/Dev.PM.xml from its context.
+    public class ParametersTests : KernelHost, Linker.ILinkerOwner
+    {
+        private const string ValuePath = "MDL#Dev|CFG#Main|PRM#Speed|ATB#Value";
+        private IKernel kernel;
+
+        public ParametersTests() : base("paramtestdata") { }
+
+        private IParametersManagerPort Start()
+        {
+            kernel = (IKernel)StartKernel(true);
+            return kernel.ElementsProvider.GetElement<ParametersManagerBrick>("ParamTestDomain#ParamTestModule#ParametersManager").parameterManagerPort;
+        }
+
+        [Fact]
+        public void LoadsTheModelIntoAnAttributeTreeAddressedByPath()
+        {
+            IParametersManagerPort port = Start();
+
+            Assert.NotNull(port.GetModel("Dev"));
+            IAttribute value = port.GetAttribute(ValuePath);
+            Assert.Equal("10", value.AsString());
+            Assert.Equal(ValuePath, value.Path);
+            Assert.Equal("rpm", value.GetProperty("Unit").AsString());
+            Assert.Equal("speed", ((StringAttribute)port.GetAttribute("MDL#Dev|CFG#Main|PRM#Speed|ATB#Name")).Value);
+            Assert.Equal("Off", port.GetAttribute("MDL#Dev|CFG#Main|PRM#Motor|ATB#State").AsDisplayedValue());
+            Assert.NotNull(port.GetElement("MDL#Dev|GRP#All|PRM#Speed"));
+            Assert.Empty(errors);
+        }
+
+        [Fact]
+        public void RefusesAValueOutOfRangeAndNotifiesAnAcceptedOne()
+        {
+            IAttribute value = Start().GetAttribute(ValuePath);
+            List<string> changes = new List<string>();
+            value.ValueChanged += (sender, attribute) => changes.Add(attribute.AsString());
+
+            Assert.False(value.ChangeFromString(this, "150"));
+            Assert.Equal("10", value.AsString());
+            Assert.Empty(changes);
+
+            Assert.True(value.ChangeFrom(this, 42));
+            Assert.Equal(new[] { "42" }, changes);
+        }
+
+        [Fact]
+        public void SavedValuesAreRestoredIntoANewInstance()
+        {
+            IParametersManagerPort saving = Start();
+            Assert.True(saving.GetAttribute(ValuePath).ChangeFromString(this, "77"));
+            string data = kernels[0].GetDataToSave();
+
+            IParametersManagerPort loading = Start();
+            Assert.Equal("10", loading.GetAttribute(ValuePath).AsString());
+            Assert.True(kernels[1].SetDataToLoad(data));
+
+            Assert.Equal("77", loading.GetAttribute(ValuePath).AsString());
+            Assert.Empty(errors);
+        }
+
+        [Fact]
+        public void ADependencySetsAnAttributeWhenItsConditionBecomesTrue()
+        {
+            IParametersManagerPort port = Start();
+            DependenciesEngine.DependenciesEngine engine = kernel.ElementsProvider.GetElement<DependenciesEngine.DependencyEngineBrick>("ParamTestDomain#ParamTestModule#DependenciesEngine").dependenciesEngine;
+            engine.RegisterAttributeProvider(port);
+            engine.LoadDependencies(File.ReadAllText(Path.Combine(Path.Combine(Bin, "paramtestdata"), "Dev.DE.xml")), true, "Test");
+            IAttribute name = port.GetAttribute("MDL#Dev|CFG#Main|PRM#Speed|ATB#Name");
+            Assert.Equal("speed", name.AsString());
+
+            Assert.True(port.GetAttribute(ValuePath).ChangeFromString(this, "42"));
+
+            Assert.Equal("fast", name.AsString());
+            Assert.Empty(errors);
+        }
+
+        private readonly List<string> linkedValues = new List<string>();
+
+        void Linker.ILinkerOwner.NotificationLinkedDataHasChanged(object objectId, object newValue) { linkedValues.Add(objectId + "=" + newValue); }
+
+        [Fact]
+        public void TheLinkerPushesAnAttributeChangeToItsOwner()
+        {
+            IParametersManagerPort port = Start();
+            Linker.Linker linker = new Linker.Linker(this, kernel);
+
+            linker.RegisterLink("speed", port.PMId + "|" + ValuePath);
+            linker.ChangeModelData("speed", (ushort)20);
+
+            Assert.Equal(new[] { "speed=10", "speed=20" }, linkedValues);
+            Assert.Equal("20", port.GetAttribute(ValuePath).AsString());
+        }
+    }
+
+    // The offline tools of 051: PMLoader runs a parameters manager on the tools' own kernel
+    // (data/FmkTools/ModelViewer, read from the working directory) and hands each model of a file
+    // to its handler.
+    public class LocalizationToolsTests : LocalizationTools.IModelHandler
+    {
+        private readonly List<string> models = new List<string>();
+
+        void LocalizationTools.IModelHandler.handleModel(ParametersManager.Valorizations.Model.IModel model, string fileName)
+        {
+            models.Add(model.Id + ":" + model.GetConfiguration("Main").GetParameter("Speed").GetAttribute("Value").AsString());
+        }
+
+        [Fact]
+        public void PMLoaderHandsEachModelOfAFileToItsHandler()
+        {
+            Environment.CurrentDirectory = Path.GetDirectoryName(typeof(FilesManager).Assembly.Location);
+
+            new LocalizationTools.PMLoader(this, LocalizationTools.ConsoleLog.INSTANCE).loadModel(Path.Combine("paramtestdata", "Dev.PM.xml"));
+
+            Assert.Equal(new[] { "Dev:10" }, models);
+        }
+    }
+}
