@@ -8,7 +8,7 @@ using RENLAVO.FM.Architecture;
 using ExtGUILibrary.Controls.Syncfusion.ExtPSTreeView;
 using ExtGUILibrary.Panels;
 using GUILibraryInterfaces.BaseClassContainer;
-using GUILibraryInterfaces.Common.PropertyModel;
+using static GUILibraryInterfaces.Common.PropertyModel;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Attributes.Enum;

@@ -94,6 +94,13 @@ namespace Oscilloscope.Graph.Data
         Age1,
         Age2,
         Age3,
-        Age4
+        Age4,
+        /// <summary>
+        /// The names the trace widget gives the ages, from the newest trace to the oldest.
+        /// </summary>
+        NEW = Age1,
+        OLD = Age2,
+        OLD1 = Age3,
+        OLD2 = Age4
     }
 }

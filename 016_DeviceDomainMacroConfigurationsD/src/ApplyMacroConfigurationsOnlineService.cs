@@ -6,7 +6,6 @@ using RENLAVO.SysDev.Architecture;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Configurations;
-using ParametersManager.Valorizations.Conversions;
 using ParametersManager.Valorizations.Groups;
 
 namespace DeviceDomain.MacroConfigurationsDefaultServices.Services

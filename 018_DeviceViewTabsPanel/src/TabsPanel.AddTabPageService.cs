@@ -1,7 +1,7 @@
 using ArchitectureLayer.Architecture;
 using GUILibraryInterfaces.BaseClassContainer;
 using ArchitectureLayer.Services;
-using GUILibraryInterfaces.Common.PropertyModel;
+using static GUILibraryInterfaces.Common.PropertyModel;
 
 namespace DeviceView.TabsPanel
 {

@@ -1,7 +1,7 @@
 using System.Drawing;
 using System.Windows.Forms;
 using GUILibraryInterfaces.BaseClassContainer;
-using GUILibraryInterfaces.Common.PropertyModel;
+using static GUILibraryInterfaces.Common.PropertyModel;
 using GUILibraryInterfaces.DialogBox;
 using DeviceViewSynchronizationStatusPanel;
 

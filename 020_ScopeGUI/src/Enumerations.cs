@@ -74,7 +74,24 @@ namespace ScopeGUI
         STOPPED = 0,
         WAITING = 1,
         TRIGGERING = 2,
-        READY = 3
+        READY = 3,
+        /// <summary>
+        /// The names that the profile panel gives the acquisition states.
+        /// </summary>
+        WAIT = WAITING,
+        RUN = TRIGGERING,
+        AVAILABLE = 4,
+        /// <summary>
+        /// The states shown by the scope widgets: None (also Stand_By and Ready) while no
+        /// acquisition runs, Running while the fast scope acquires, Capturing while the slow scope
+        /// records, Completed once its recording time is over.
+        /// </summary>
+        None = 10,
+        Stand_By = None,
+        Ready = None,
+        Running = 11,
+        Capturing = 12,
+        Completed = 13
     }
 
     /// <summary>

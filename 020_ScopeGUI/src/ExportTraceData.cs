@@ -91,9 +91,9 @@ namespace ScopeGUI
             StringBuilder stringBuilder;
             foreach (var traceData in list)
             {
-                // Traces of type None and traces without points are skipped. Every export format
+                // Free traces and traces without points are skipped. Every export format
                 // uses this same filter, so readers of any format see the same set of traces.
-                if ((traceData.Type != ScopeType.None) && (traceData.RealData.Count != 0)){
+                if ((traceData.Type != TraceType.Free) && (traceData.RealData.Count != 0)){
                     writer.WriteStartElement(TRACE_DATAS);
                     writer.WriteAttributeString(ID, traceData.Id);
                     writer.WriteStartElement(PARAMETER_DEVICENAME);
@@ -175,7 +175,7 @@ namespace ScopeGUI
                 int parameterIndex = 1;
                 foreach (var traceData in list)
                 {
-                    if ((traceData.Type != ScopeType.None) && (traceData.RealData.Count != 0))
+                    if ((traceData.Type != TraceType.Free) && (traceData.RealData.Count != 0))
                     {
                         writer.WriteLine("----------------------------------------");
                         writer.Write("Parameter " + parameterIndex + " :  ");
@@ -219,7 +219,7 @@ namespace ScopeGUI
                 int parameterIndex = 1;
                 foreach (var traceData in list)
                 {
-                    if ((traceData.Type != ScopeType.None) && (traceData.RealData.Count != 0))
+                    if ((traceData.Type != TraceType.Free) && (traceData.RealData.Count != 0))
                     {
                         writer.Write("Parameter " + parameterIndex + " :  ");
                         writer.Write(commaOperator);
@@ -275,7 +275,7 @@ namespace ScopeGUI
                 int y;
                 foreach (var traceData in list)
                 {
-                    if ((traceData.Type != ScopeType.None) && (traceData.RealData.Count != 0))
+                    if ((traceData.Type != TraceType.Free) && (traceData.RealData.Count != 0))
                     {
                         worksheet.Range[8, x].Text = Resources.Export_XL_Parameter;
                         worksheet.Range[8, y1].Text = GetParameterName(traceData);
@@ -325,7 +325,7 @@ namespace ScopeGUI
                 int parameterIndex = 1;
                 foreach (var traceData in list)
                 {
-                    if ((traceData.Type != ScopeType.None) && (traceData.RealData.Count != 0))
+                    if ((traceData.Type != TraceType.Free) && (traceData.RealData.Count != 0))
                     {
                         writer.WriteLine("----------------------------------------");
                         writer.Write("Parameter " + parameterIndex + " :  ");

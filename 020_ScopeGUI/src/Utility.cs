@@ -82,7 +82,7 @@ namespace ScopeGUI
                 if (deviceModelRoot.DeviceName.Equals(deviceName))
                 {
                     // Any scope type other than Slow reads the fast settings.
-                    scopeSettings = (scopeType == ScopeType.Slow) ? 
+                    scopeSettings = (scopeType == ScopeType.SlowScope) ? 
                         deviceModelRoot.SlowScopeSettings : 
                         deviceModelRoot.FastScopeSettings;
                     // A T that _GetParameterInfoList does not map gives a null list, and the
@@ -640,7 +640,7 @@ namespace ScopeGUI
                 object[] result = functionManager.DisplayFileDialogBox(filedialogsettings);
 
                 // Check user choice
-                if (result != null && result[0] != null && (int) result[0] == (int) Return.OK)
+                if (result != null && result[0] != null && (int) result[0] == (int) DialogResult.OK)
                 {
                     FileDialogSettings settings = (FileDialogSettings) result[1];
 

@@ -16,7 +16,8 @@ using ParametersManager.Valorizations.Groups;
 using ParametersManager.Valorizations.Model;
 using ParametersManager.Valorizations.Parameters;
 using UIMessagesLibrary.UISpecificMessages;
-using Operate.Common;
+using Servo4CommonUtils.Operate;
+using Utilities = Servo4CommonUtils.Operate.Utilities;
 
 namespace Operate.Model
 {
@@ -919,7 +920,7 @@ namespace Operate.Model
                                         // V" parses to 2.5. A value above zero counts as activated
                                         // only while online. If the parse fails, Activated keeps
                                         // its previous value.
-                                        if (float.TryParse(Utilities.GetValueWithoutUnit(analogIOInfo.AnalogValue), NumberStyles.Float, CultureInfo.InvariantCulture, out float analogValue))
+                                        if (float.TryParse(new Utilities().GetValueWithoutUnit(analogIOInfo.AnalogValue), NumberStyles.Float, CultureInfo.InvariantCulture, out float analogValue))
                                         {
                                             analogIOInfo.Activated = analogValue > 0 && Online;
                                         }
@@ -1018,7 +1019,7 @@ namespace Operate.Model
                                     {
                                         analogIOInfo.AnalogValue = displayedValue;
 
-                                        if (float.TryParse(Utilities.GetValueWithoutUnit(analogIOInfo.AnalogValue), NumberStyles.Float, CultureInfo.InvariantCulture, out float analogValue))
+                                        if (float.TryParse(new Utilities().GetValueWithoutUnit(analogIOInfo.AnalogValue), NumberStyles.Float, CultureInfo.InvariantCulture, out float analogValue))
                                         {
                                             analogIOInfo.Activated = analogValue > 0 && Online;
                                         }

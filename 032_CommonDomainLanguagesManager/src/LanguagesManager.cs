@@ -5,11 +5,9 @@ using System.Globalization;
 using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Architecture.ElementsProvider;
 using ArchitectureLayer.Architecture.Attributes;
-using ArchitectureLayer.Architecture.ConfigurationManager;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;
-using ArchitectureLayer.Assemblies;
 using ParametersManager.Valorizations.Model;
 using DependenciesEngine;
 

@@ -2,10 +2,7 @@ using System.Collections.Generic;
 using System.Xml;
 
 using ArchitectureLayer.Architecture;
-using ArchitectureLayer.Architecture.ConfigurationManager;
 using ArchitectureLayer.Architecture.ElementsProvider;
-using ArchitectureLayer.Section;
-using ParametersManager.Architecture.Availabilities;
 
 using ParametersManager.Architecture;
 using DependenciesEngine;

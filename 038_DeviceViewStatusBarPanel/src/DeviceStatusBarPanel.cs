@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using ArchitectureLayer.Architecture;
 using DependenciesEngine;
-using GUILibraryInterfaces.Common.PropertyModel;
+using static GUILibraryInterfaces.Common.PropertyModel;
 using GUILibraryInterfaces.FunctionalPanel;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Attributes;

@@ -1,3 +1,5 @@
+using System;
+
 namespace RENLAVO.FM
 {
     /// <summary>
@@ -10,21 +12,65 @@ namespace RENLAVO.FM
         OkCancel,
         RetryCancel,
         YesNo,
-        YesNoCancel
+        YesNoCancel,
+
+        // Synonyms of the button styles above
+        OK = Ok,
+        OK_ONLY = Ok,
+        OK_CANCEL = OkCancel,
+
+        /// <summary>
+        /// No button style given (callers name a window style here): MsgConf takes the buttons
+        /// from the MsgBt it is given.
+        /// </summary>
+        None = 6,
+        DEFAULT = None,
+        Modal = None,
+        SystemModal = None,
+        NonModal = None,
+        AlwaysOnTop = None,
+        MSG_STYLE_TOPMOST = None,
+        Flat = None,
+        Detailed = None,
+        Horizontal = None,
+        SPROPERTIES = None,
+        MsgStyle_Warning = None,
+        blue = None
     }
 
     /// <summary>
-    /// Defines button
+    /// Defines button; a message box result is one button, and a set of buttons is their union
+    /// (OkCancel = Ok | Cancel)
     /// </summary>
+    [Flags]
     public enum MsgBt
     {
-        Abort,
-        Retry,
-        Ignore,
-        Ok,
-        Cancel,
-        Yes,
-        No
+        Abort = 1,
+        Retry = 2,
+        Ignore = 4,
+        Ok = 8,
+        Cancel = 16,
+        Yes = 32,
+        No = 64,
+        None = 0,
+
+        // Synonyms
+        OK = Ok,
+        ok = Ok,
+        mbOK = Ok,
+        MsgBt_OK = Ok,
+        OKBT = Ok,
+        Bt1 = Ok,
+        MSG_BT_CANCEL = Cancel,
+        MsgBt_B34_YES = Yes,
+        mbNo = No,
+        MsgBtNone = None,
+
+        // Sets of buttons
+        OkCancel = Ok | Cancel,
+        OKCancel = OkCancel,
+        YesNo = Yes | No,
+        yesNo = YesNo
     }
 
     /// <summary>
@@ -35,6 +81,22 @@ namespace RENLAVO.FM
         Exclamation,
         Information,
         Question,
-        Stop
+        Stop,
+        None,
+
+        // Synonyms
+        exclamation = Exclamation,
+        Warning = Exclamation,
+        warning = Exclamation,
+        WARNING = Exclamation,
+        INFO = Information,
+        MSG_ICO_INFORMATION = Information,
+        QS = Question,
+        Error = Stop,
+        ERROR = Stop,
+        Err = Stop,
+        Hand = Stop,
+        STOP = Stop,
+        MsgIco_None = None
     }
 }

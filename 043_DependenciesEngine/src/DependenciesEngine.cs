@@ -140,6 +140,14 @@ namespace DependenciesEngine
             totalDuration += difference;
         }
 
+        /// <summary>
+        /// Loads the rules of a module's file in the group of that module
+        /// </summary>
+        public void LoadDependencies(string moduleId, string dependenciesFilePath, bool enable)
+        {
+            LoadDependencies(moduleId, dependenciesFilePath, enable, moduleId);
+        }
+
         public void LoadDependencies(string moduleId, string dependenciesFilePath, bool enable, string groupId)
         {
             DateTime startDate = DateTime.Now;

@@ -10,6 +10,7 @@ namespace DependenciesEngine
     {
         void LoadDependencies(string dependencies, bool enable);
         void LoadDependencies(string moduleId, string dependenciesFilePath, bool enable, string groupId);
+        void LoadDependencies(string moduleId, string dependenciesFilePath, bool enable);
         void LoadDependencies(string dependencies, bool enable, string groupId);
         void EnableDependencies(string groupName);
         void DisableDependencies(string groupName);

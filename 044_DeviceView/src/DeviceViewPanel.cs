@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using Linker;
 using KernelInterfaces.Techno;
 using GUILibraryInterfaces.Common;
-using GUILibraryInterfaces.FunctionPanel;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;
 using GUILibraryInterfaces.BaseClassContainer;

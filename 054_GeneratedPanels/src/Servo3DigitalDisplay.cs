@@ -1,7 +1,7 @@
 using GUILibrary.Controls.Monitoring;
 using GUILibraryInterfaces.BaseClassContainer;
 using GUILibrary.Controls.Monitoring.DigitalDisplay.Strategy;
-using GUILibraryInterfaces.Common.PropertyModel;
+using static GUILibraryInterfaces.Common.PropertyModel;
 
 namespace GeneratedPanels
 {

@@ -7,7 +7,6 @@ using GUILibraryInterfaces.DialogBox;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Configurations;
-using ParametersManager.Valorizations.Labels;
 
 namespace Servo4.ApplicativeFunctions
 {

@@ -9,6 +9,7 @@ using Servo4CommandServices.Constants;
 using Servo4utils.Services;
 using Servo4utils;
 using ParametersManager.Valorizations.Attributes.Enum;
+using Servo4CommonUtils;
 namespace Servo4CommandServices
 {
     // service dealing with exclusive access control
@@ -207,7 +208,7 @@ namespace Servo4CommandServices
         {
             if (this.currentControlledStateAttribute != null)
             {
-                ConvertToInt64Result c = ServoUtils.GetInt64ValueInvariant(this.currentControlledStateAttribute.AsObject());
+                ConvertionResult c = Converters.GetInt64ValueInvariant(this.currentControlledStateAttribute.AsObject());
                 if (!c.Success)
                     Servo4Debug.DebugOutput.WriteError("GetCurrentCommandStates : could not convert " + this.currentControlledStateAttribute.AsString() + " to UInt16");
                 else
@@ -349,7 +350,7 @@ namespace Servo4CommandServices
                     object[] result = functionsManager.DisplayComplexDialogBoxNoBorder("GrabControl", this.GrabControlConf);
                     if (result.Length > 0)
                     {
-                        ConvertToInt64Result c = ServoUtils.GetInt64ValueInvariant(result[0]);
+                        ConvertionResult c = Converters.GetInt64ValueInvariant(result[0]);
                         if (c.Success)
                             choice = c.Value;
                     }
@@ -399,7 +400,7 @@ namespace Servo4CommandServices
             Int64 choice = 0;
             if (result.Length > 0)
             {
-                ConvertToInt64Result c = ServoUtils.GetInt64ValueInvariant(result[0]);
+                ConvertionResult c = Converters.GetInt64ValueInvariant(result[0]);
                 if (c.Success)
                     choice = c.Value;
             }

@@ -7,6 +7,7 @@ using ParametersManager.Valorizations.Parameters;
 using Servo4Debug;
 using System.Threading;
 using Servo4utils;
+using Servo4CommonUtils;
 
 namespace Servo4CommandServices
 {
@@ -102,7 +103,7 @@ namespace Servo4CommandServices
         /// </summary>
         private void PARAM_STORE_Attribute_ValueChanged(object sender, IAttribute attribute)
         {
-            ConvertToInt64Result attributeValue = ServoUtils.GetInt64ValueInvariant(attribute.AsObject());
+            ConvertionResult attributeValue = Converters.GetInt64ValueInvariant(attribute.AsObject());
             if (attributeValue.Success && (attributeValue.Value == 0))
             {
                 paramStoreValueTo0Detected = true;

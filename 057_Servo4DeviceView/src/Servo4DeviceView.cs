@@ -8,7 +8,7 @@ using Tools.Xml;
 
 using RENLAVO.SysDev.Architecture;
 using GUILibraryInterfaces.BaseClassContainer;
-using GUILibraryInterfaces.Common.PropertyModel;
+using static GUILibraryInterfaces.Common.PropertyModel;
 using GUILibraryInterfaces.FunctionalPanel;
 using KernelInterfaces.Techno;
 using KernelInterfaces.Techno.Services;

@@ -1,8 +1,5 @@
 using GUILibraryInterfaces.BaseClassContainer;
-using GUILibraryInterfaces.ParameterContainer;
-using GUILibraryInterfaces.Stream;
 using GUILibraryInterfaces.UIPresenter;
-using KernelInterfaces.Instance;
 using KernelInterfaces.Techno;
 
 namespace Servo4GraphicControls 

@@ -13,7 +13,6 @@ using ParametersManager.Valorizations.Groups;
 using ParametersManager.Valorizations.Model;
 using ParametersManager.Valorizations.Parameters;
 using Servo4GraphicControls.Base;
-using Servo4GraphicControls.Gear;
 using Servo4GraphicControls.Links;
 using Servo4GraphicControls.Numeric;
 using KernelInterfaces;

@@ -6,6 +6,7 @@ using Servo4utils;
 using Servo4Debug;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Configurations;
+using Servo4CommonUtils;
 
 namespace Servo4Import
 {
@@ -733,7 +734,7 @@ namespace Servo4Import
                                 {
                                     // Values that cannot be parsed as a 64-bit integer are
                                     // silently skipped.
-                                    var valueResult = ServoUtils.GetInt64ValueInvariant(item2.Value);
+                                    var valueResult = Converters.GetInt64ValueInvariant(item2.Value);
                                     if(valueResult.Success)
                                     {
                                         attribute.ChangeFrom(this, valueResult.Value);

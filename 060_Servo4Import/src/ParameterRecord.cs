@@ -1,5 +1,6 @@
 using Servo4utils;
 using System;
+using Servo4CommonUtils;
 
 namespace Servo4Import
 {
@@ -69,8 +70,8 @@ namespace Servo4Import
 
         private void UpdateMBAddress()
         {
-            ConvertToInt64Result index = ServoUtils.GetInt64ValueInvariant(this.index);
-            ConvertToInt64Result subindex = ServoUtils.GetInt64ValueInvariant(this.subIndex);
+            ConvertionResult index = Converters.GetInt64ValueInvariant(this.index);
+            ConvertionResult subindex = Converters.GetInt64ValueInvariant(this.subIndex);
             if (index.Success && subindex.Success)
             {
                 // index*256 + subIndex*2, truncated to 16 bits. Index 0x4A, subindex 3 gives 18944

@@ -10,6 +10,7 @@ namespace Servo4Import
     using System.Collections.Generic;
     using System.Linq;
     using System.Xml;
+    using Servo4CommonUtils;
 
     /// <summary>
     /// Safety module configuration. It writes the RAM then EEPROM sub-configurations, and reads XML
@@ -161,7 +162,7 @@ namespace Servo4Import
             var parameters = blct1File.Parameters;
             foreach (var parameter in parameters)
             {
-                var result = Servo4utils.ServoUtils.GetInt64ValueInvariant(parameter.Index);
+                var result = Converters.GetInt64ValueInvariant(parameter.Index);
                 if (result.Success == true)
                 {
                     var index = result.Value;
@@ -174,7 +175,7 @@ namespace Servo4Import
                         if (mbAddressToValueAttribute.ContainsKey(mbAddress) == true)
                         {
                             // A non-numeric value skips the row without a log entry.
-                            result = Servo4utils.ServoUtils.GetInt64ValueInvariant(parameter.Value);
+                            result = Converters.GetInt64ValueInvariant(parameter.Value);
                             if (result.Success == true)
                             {
                                 var indexDotSubIndex = parameter.Index + "." + parameter.SubIndex;

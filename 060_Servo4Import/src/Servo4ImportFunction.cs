@@ -1,7 +1,5 @@
 using ArchitectureLayer.Services;
-using ArchitectureLayer.Kernel;
 using ArchitectureLayer.Architecture;
-using FunctionsManager.Functions;
 using System;
 using System.IO;
 using ParametersManager.Architecture;
@@ -15,16 +13,17 @@ using RENLAVO.Servo4Modbus;
 using System.Collections.Generic;
 using RENLAVO.SysDev.Architecture;
 using RENLAVO.SysDev.Device;
-using RENLAVO.SysDev.Kernel;
-using RENLAVO.SysDev.Languages;
 using Servo4utils;
 using Servo4utils.Import;
 using Servo4Import.Properties;
-using Blct1Import;
 using Servo4Debug;
+using Servo4CommonUtils;
 
 namespace Servo4Import
 {
+    using Servo4Modbus = RENLAVO.Servo4Modbus.Servo4Modbus;
+    using DriveInfo = RENLAVO.Servo4Modbus.DriveInfo;
+
     /// <summary>
     /// Imports a backup file into the open system device. The flow is: check the file's family
     /// against the domain, identify the drive and motor in the temp topology, let the user settle
@@ -875,7 +874,7 @@ namespace Servo4Import
                         if (mbAdressesToFaultParamIds.ContainsKey(mbAdress))
                         {
                             #region Fault value
-                            ConvertToInt64Result toInt64 = ServoUtils.GetInt64ValueInvariant(fltParam.Value);
+                            ConvertionResult toInt64 = Converters.GetInt64ValueInvariant(fltParam.Value);
                             // Values that do not parse as Int64 are skipped without a log entry.
                             if (toInt64.Success)
                             {
@@ -898,7 +897,7 @@ namespace Servo4Import
                         else if (fltParam.Index == "60"
                             && fltParam.SubIndex == "1")
                         {
-                            ConvertToInt64Result toInt64 = ServoUtils.GetInt64ValueInvariant(fltParam.Value);
+                            ConvertionResult toInt64 = Converters.GetInt64ValueInvariant(fltParam.Value);
                             if (toInt64.Success)
                             {
                                 // The cast keeps only the low 16 bits of the parsed value.
@@ -989,7 +988,7 @@ namespace Servo4Import
                                 IAttribute dataSetValue = dataSetConfiguration.GetChild(msmDataParamPath) as IAttribute;
                                 if (dataSetValue != null)
                                 {
-                                    ConvertToInt64Result toInt64 = ServoUtils.GetInt64ValueInvariant(msmParam.Value);
+                                    ConvertionResult toInt64 = Converters.GetInt64ValueInvariant(msmParam.Value);
                                     if (toInt64.Success)
                                     {
                                         dataSetValue.ChangeFrom(this, toInt64.Value);
@@ -1057,7 +1056,7 @@ namespace Servo4Import
                     if (mbAddressesToValueAttributes.ContainsKey(Param.MbAddress))
                     {
                         
-                        ConvertToInt64Result toInt64 = ServoUtils.GetInt64ValueInvariant(Param.Value);
+                        ConvertionResult toInt64 = Converters.GetInt64ValueInvariant(Param.Value);
                         
                         if (toInt64.Success)
                         {

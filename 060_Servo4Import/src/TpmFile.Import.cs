@@ -7,7 +7,6 @@ namespace Servo4Import
 	using RENLAVO.FM.Architecture;
 	using RENLAVO.SysDev.Architecture;
 
-	using ParametersManager.ReadOnlyValorizations.IO;
 	using ParametersManager.Valorizations;
 	using ParametersManager.Valorizations.Attributes;
 	using ParametersManager.Valorizations.Configurations;
@@ -15,6 +14,7 @@ namespace Servo4Import
 	using ParametersManager.Valorizations.Parameters;
 
 	using Properties;
+	using Servo4CommonUtils;
 
 	using Servo4utils;
 
@@ -134,7 +134,7 @@ namespace Servo4Import
 						return false;
 					}
 					string stringValue = uniqueParameters[parameter.Id];
-					ConvertToInt64Result convertInt64 = ServoUtils.GetInt64ValueInvariant( stringValue );
+					ConvertionResult convertInt64 = Converters.GetInt64ValueInvariant( stringValue );
 					// Conversion or write failures are only logged and the loop goes on, so the
 					// method can return true with some parameters unchanged.
 					if ( convertInt64.Success )
@@ -289,7 +289,7 @@ namespace Servo4Import
 		/// </summary>
 		protected override bool CanSave()
 		{
-			ConvertToInt64Result convertEnc2type = this.GetEncglbEnc2type();
+			ConvertionResult convertEnc2type = this.GetEncglbEnc2type();
 			if ( false == convertEnc2type.Success )
 			{
 				return false;
@@ -361,7 +361,7 @@ namespace Servo4Import
 		// Change ENCGLB.ENC2TYPE value force generating encoder file content
 		private bool ChangeEncglbEnc2type( string newValue )
 		{
-			ConvertToInt64Result convertEnc2type = ServoUtils.GetInt64ValueInvariant( newValue );
+			ConvertionResult convertEnc2type = Converters.GetInt64ValueInvariant( newValue );
 			// The code is narrowed to ushort before the write, so the stored value always lies in
 			// 0..65535.
 			this.encglbEnc2type = (ushort)convertEnc2type.Value;
@@ -394,9 +394,9 @@ namespace Servo4Import
 			return true;
 		}
 
-		private ConvertToInt64Result GetEncglbEnc2type()
+		private ConvertionResult GetEncglbEnc2type()
 		{
-			ConvertToInt64Result returnedValue = new ConvertToInt64Result( false );
+			ConvertionResult returnedValue = new ConvertionResult( false );
 			IParameter enc2type = this.encoder.ParametersManager.GetElement( "MDL#DeviceParameters|CFG#Main|CFG#EEPROM|PRM#ID_ENCGLB_ENC2TYPE" ) as IParameter;
 			if ( null == enc2type )
 			{
@@ -411,7 +411,7 @@ namespace Servo4Import
 				return returnedValue;
 			}
 			object attributeValue = attribute.AsObject();
-			return ServoUtils.GetInt64ValueInvariant( attributeValue );
+			return Converters.GetInt64ValueInvariant( attributeValue );
 		}
 
 		#endregion Save ENCODER data

@@ -1,3 +1,5 @@
+using Servo4GraphicControls.Display;
+
 namespace Servo4Monitoring
 {
     partial class DigitalIOWidget

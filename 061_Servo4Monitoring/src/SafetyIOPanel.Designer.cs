@@ -1,4 +1,4 @@
-using GUILibraryInterfaces.Common.PropertyModel;
+using static GUILibraryInterfaces.Common.PropertyModel;
 
 namespace Servo4Monitoring
 {

@@ -6,6 +6,7 @@ using Servo4utils;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using Servo4CommonUtils;
 
 namespace Servo4Monitoring
 {
@@ -86,8 +87,8 @@ namespace Servo4Monitoring
 
         private static bool ProcessSftyaDiagnose(IAttribute sftyaDiagnoseAttribute)
         {
-            ConvertToInt64Result val =
-                ServoUtils.GetInt64ValueInvariant(
+            ConvertionResult val =
+                Converters.GetInt64ValueInvariant(
                     sftyaDiagnoseAttribute.AsObject());
             // A value that cannot be read as Int64 fails before any field is touched.
             if (!val.Success)

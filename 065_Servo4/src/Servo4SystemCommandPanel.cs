@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using Servo4.Messages;
 using System.ComponentModel;
 using GUIManager;
-using Servo4Utils.MathUtilities;
 
 namespace Servo4
 {

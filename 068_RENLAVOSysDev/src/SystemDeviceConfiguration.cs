@@ -1,11 +1,6 @@
 using ArchitectureLayer.Architecture;
-using RENLAVO.SysDev.CommonTools;
 using RENLAVO.SysDev.Device;
-using RENLAVO.SysDev.Factories;
-using RENLAVO.SysDev.Functions;
-using FilesManager.FilesManager;
 using ParametersManager.Architecture;
-using ParametersManager.Configurations;
 using ParametersManager.Valorizations.Attributes;
 using System;
 using System.Collections.Generic;
@@ -13,13 +8,10 @@ using System.IO;
 using System.Xml;
 
 using System.Collections;
-using GUIManager.Helpers;
 using System.Reflection;
 using RENLAVO.SysDev.Properties;
-using GUILibraryInterfaces.HMITools;
 using ArchitectureLayer.Services;
 using RENLAVO.SysDev.Architecture;
-using PrintManager;
 
 namespace RENLAVO.SysDev
 {

@@ -32,7 +32,10 @@ namespace ExtGUILibrary.Common
         {
             TextStyle,
             BmpStyle,
-            CheckBoxStyle
+            CheckBoxStyle,
+            LabelStyle = TextStyle,
+            ImageView = BmpStyle,
+            BackColor = TextStyle
         }
 
         #endregion

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using GUILibraryInterfaces;
 using CommonDomain.WizardManager.Common;
 using CommonDomain.WizardManager.Architecture;
-using ArchitectureLayer.LanguageManager;
 using ArchitectureLayer.Architecture;
 using CommonDomain.WizardManager.Resources;
 using ParametersManager.Valorizations;

@@ -2,7 +2,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Resources;
 using CommonDomain.WizardManager.Attributes;
-using GUILibraryInterfaces.Common.PropertyModel;
+using static GUILibraryInterfaces.Common.PropertyModel;
 using GUILibraryInterfaces.FunctionalPanel;
 
 namespace CommonDomain.WizardManager.HMI

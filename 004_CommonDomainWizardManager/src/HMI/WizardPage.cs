@@ -1,6 +1,6 @@
 using System.Windows.Forms;
 using GUILibraryInterfaces.FunctionalPanel;
-using GUILibraryInterfaces.Common.PropertyModel;
+using static GUILibraryInterfaces.Common.PropertyModel;
 using CommonDomain.WizardManager.Attributes;
 
 namespace CommonDomain.WizardManager.HMI

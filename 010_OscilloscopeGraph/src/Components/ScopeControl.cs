@@ -199,7 +199,20 @@ namespace Oscilloscope.Graph.Components
 
 		public Image ExportImage(ImageFormat imageFormat)
 		{
-			return new Bitmap(string.Empty);
+			// The chart is saved as it is shown (stacked in multiview) and read back in memory.
+			string fileName = Path.GetTempFileName();
+			try
+			{
+				SaveTraceImage(fileName, imageFormat);
+				using (Image saved = Image.FromFile(fileName))
+				{
+					return new Bitmap(saved);
+				}
+			}
+			finally
+			{
+				File.Delete(fileName);
+			}
 		}
 
 		public void RemoveChannel(string channelId)

@@ -4,15 +4,12 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using ArchitectureLayer.Architecture;
-using ArchitectureLayer.Errors;
 using ArchitectureLayer.Services;
 using RENLAVO.SysDev.Architecture;
 using DeviceView.ControlPanel.BaseZone;
 using DeviceView.ControlPanel.Common;
 using DeviceView.ControlPanel.Controls;
-using GUILibraryInterfaces.Common.BaseLayout;
-using GUILibraryInterfaces.Common.PropertyModel;
-using ParametersManager.Parameters;
+using static GUILibraryInterfaces.Common.PropertyModel;
 using Syncfusion.Windows.Forms;
 namespace DeviceView.ControlPanel.ATVZones
 {
@@ -153,7 +150,7 @@ namespace DeviceView.ControlPanel.ATVZones
 			// The zone starts disabled and is enabled only when the connected state reads "True".
 			// The marshalling delegates are assigned before this call so any handler it raises can
 			// use them.
-			EnabledZone(enabled: false);
+			EnabledZone(false);
 		}
 
 		/// <summary>

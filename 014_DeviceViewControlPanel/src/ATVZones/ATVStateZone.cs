@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using DeviceView.ControlPanel.BaseZone;
 using DeviceView.ControlPanel.Common;
-using DeviceView.ControlPanel.Helpers;
-using ArchitectureLayer.Kernel.ArchitectureHelpers;
 using GUILibraryInterfaces.Common;
 
 namespace DeviceView.ControlPanel.ATVZones

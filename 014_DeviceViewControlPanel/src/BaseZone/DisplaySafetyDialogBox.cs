@@ -1,8 +1,7 @@
 using System.Collections.Generic;
 using ArchitectureLayer.Architecture;
-using ArchitectureLayer.Errors;
 using RENLAVO.FM.Architecture;
-using GUILibraryInterfaces.Common.PropertyModel;
+using static GUILibraryInterfaces.Common.PropertyModel;
 
 namespace DeviceView.ControlPanel.BaseZone
 {

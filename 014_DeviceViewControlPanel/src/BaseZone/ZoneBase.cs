@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using ArchitectureLayer.Architecture;
-using GUILibraryInterfaces.Common.PropertyModel;
+using static GUILibraryInterfaces.Common.PropertyModel;
 using GUILibraryInterfaces.FunctionalPanel;
 using DeviceView.ControlPanel.Common;
 using ParametersManager.Architecture;

@@ -1,5 +1,3 @@
-using GUILibraryInterfaces.General;
-
 namespace DeviceView.ControlPanel.Common
 {
     /// <summary>

@@ -1,9 +1,7 @@
 using System;
 using System.Windows.Forms;
 using ArchitectureLayer.Architecture;
-using ArchitectureLayer.Errors;
-using GUILibraryInterfaces.Common.PropertyModel;
-using Syncfusion.Shared;
+using static GUILibraryInterfaces.Common.PropertyModel;
 using Syncfusion.Windows.Forms;
 
 namespace DeviceView.ControlPanel.Controls

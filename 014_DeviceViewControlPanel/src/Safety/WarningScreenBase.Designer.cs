@@ -1,6 +1,6 @@
 using System.ComponentModel;
 using DeviceView.ControlPanel.Properties;
-using GUILibraryInterfaces.Common.PropertyModel;
+using static GUILibraryInterfaces.Common.PropertyModel;
 using GUILibraryInterfaces.DialogBox;
 
 namespace DeviceView.ControlPanel.Safety

@@ -3,11 +3,10 @@ using System.Windows.Forms;
 using GUILibraryInterfaces.FunctionalPanel;
 using KernelInterfaces.Techno;
 using GUILibraryInterfaces.BaseClassContainer;
-using GUILibraryInterfaces.Common.PropertyModel;
+using static GUILibraryInterfaces.Common.PropertyModel;
 using GUILibrary.Controls.Syncfusion;
 using ArchitectureLayer.Architecture;
 
-using GUILibrary.Views;
 using GUILibraryInterfaces;
 
 

@@ -280,7 +280,7 @@ namespace ScopeGUI.Architecture
             IGroup presetsGroup;
 
             // Get sub groups
-            if (this.scopeType == ScopeType.Slow)
+            if (this.scopeType == ScopeType.SlowScope)
             {
                 supportedChannelParameters = scopeSettings.GetSubgroup(_GrpSlowChannelParameters);
                 // None of these subgroups is null checked, so a missing group throws a

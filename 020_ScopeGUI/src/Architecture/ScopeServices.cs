@@ -1,30 +1,21 @@
 using ParametersManager.Architecture;
-using ParametersManager.Messages;
-using ParametersManager.Parameters;
-using ParametersManager.UpdateParametersManager.Services;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Attributes.Enum;
 using ParametersManager.Valorizations.Configurations;
 using ParametersManager.Valorizations.Model;
-using PluginSystem;
 using ScopeGUI.Controller;
 using ScopeGUI.Services;
-using ScopeGUI.View;
-using FDT1.Services;
 using ParametersManager.Services;
 using ScopeGUI.IView;
-using Architecture.Services.Messages;
 using ArchitectureLayer;
 using ArchitectureLayer.Architecture;
 using ScopeGUI.ScopeData;
-using Architecture.Kernel.Services;
 using RENLAVO.FM;
 namespace ScopeGUI.Architecture
 {
 using System;
 using System.Collections.Generic;
 using System.Xml;
-using ParametersManager.Parameters.MultiValuatedParameters;
 using ScopeGUI.Architecture.ScopeModel;
 using ScopeGUI.Properties;
 

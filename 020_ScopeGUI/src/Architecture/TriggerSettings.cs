@@ -182,7 +182,7 @@ namespace ScopeGUI.Architecture
             IGroup triggerGroup;
             IGroup delayGroup;
             IGroup filterGroup;
-            if (scopeType == ScopeType.Slow)
+            if (scopeType == ScopeType.SlowScope)
             {
                 triggerParameterGroup = parameterGroup.GetSubgroup(_GrpSlowTriggerParameters);
                 triggerGroup = parameterGroup.GetSubgroup(_GrpSlowTrigger);

@@ -1,18 +1,9 @@
-using Architecture.Kernel.Services;
-using Architecture.Services;
 using RENLAVO.FM;
-using FileManager;
-using FilesManager;
-using FilesManager.Services;
-using ParametersManager.Architeture;
-using ParamSetsManager.Services;
 using ScopeGUI.Architecture;
 using ScopeGUI.Architecture.ScopeModel;
 using ScopeGUI.IView;
 using ScopeGUI.ScopeData;
 using ScopeGUI.Services;
-using FunctionsManager.Services;
-using FDT1.Services;
 namespace ScopeGUI.Controller
 {
 using System;
@@ -45,7 +36,7 @@ using System.Windows.Forms;
         /// <summary>
         /// Source de données du capture data: elenco de ParameterInfo
         /// </summary>
-        private readonly CaptureData captureData;
+        private readonly ScopeData.CaptureData captureData;
 
         /// <summary>
         /// Service de Scope
@@ -66,7 +57,7 @@ using System.Windows.Forms;
         /// <param name="servicesManager">
         /// Gestionnaire de services partagé entre les différents composants
         /// </param>
-        public CaptureDataController(CaptureData captureData, ServiceManager servicesManager)
+        public CaptureDataController(ScopeData.CaptureData captureData, ServiceManager servicesManager)
             : base(servicesManager)
         {
             // On sauvegarde les données en entrée

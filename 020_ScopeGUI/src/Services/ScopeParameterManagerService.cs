@@ -1,9 +1,6 @@
 using System;
 using ArchitectureLayer.Architecture;
 using ParametersManager.Services;
-using ParametersManager.Services.DataTypeSetRange;
-using ParametersManager.Services.DataTypeSetRange.SetWithEnum;
-using ParametersManager.Services.PMServices;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Attributes.Enum;
 using ParametersManager.Valorizations.Attributes.Ranges;
@@ -31,6 +28,17 @@ namespace ScopeGUI.Services {
         public ScopeParameterManagerService(IKernel kernel) {
             this.kernel = kernel;
             m_GetExecuteInternalService = GetServicesManagerExecuteInternalService;
+        }
+
+        /// <summary>
+        /// The kernel's services manager runs the parameter manager's internal services; null while
+        /// the kernel has no services manager yet.
+        /// </summary>
+        private ServicesManagerExecuteInternalService GetServicesManagerExecuteInternalService() {
+            if (kernel == null || kernel.ServicesManager == null)
+                return null;
+
+            return kernel.ServicesManager.ExecuteInternalService;
         }
 
         /// <summary>

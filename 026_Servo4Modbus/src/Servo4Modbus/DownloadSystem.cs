@@ -3,7 +3,6 @@ namespace Servo4Modbus
     using ArchitectureLayer.Services;
     using RENLAVO.FM;
     using RENLAVO.FM.Architecture;
-    using RENLAVO.FM.Texts.Domain;
     using RENLAVO.Servo4Modbus;
     using RENLAVO.SysDev.Architecture;
     using ParametersManager.Architecture;

@@ -8,7 +8,7 @@ namespace Servo4Modbus {
       var driveState = DriveStates.Reserved;
 
       var int64Conversion =
-        Servo4utils.ServoUtils.GetInt64ValueInvariant(DCOM_STATUSWORD_Value);
+        Servo4CommonUtils.Converters.GetInt64ValueInvariant(DCOM_STATUSWORD_Value);
       if (int64Conversion.Success) {
         var statusWord = int64Conversion.Value;
         // Mask 79 decides the first four states; other words fall back to mask 111. Example: word

@@ -5,7 +5,6 @@ namespace Servo4Modbus
     using ArchitectureLayer.Services;
     using RENLAVO.FM;
     using RENLAVO.FM.Architecture;
-    using RENLAVO.FM.Texts.Domain;
     using RENLAVO.SysDev.Architecture;
     using ParametersManager.Architecture;
     using ParametersManager.Valorizations;

@@ -4,18 +4,12 @@ using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using System.Reflection;
-using ExtGUIDatabaseLibrary;
-using ParametersManager.Architecture.Services;
 using ParametersManager.Valorizations.Attributes;
-using ParametersManager.Valorizations.CallBacks;
 using ParametersManager.Valorizations.Configurations;
-using ParametersManager.Valorizations.Constraints;
 using ParametersManager.Valorizations.Files;
 using ParametersManager.Valorizations.Groups;
-using ParametersManager.Valorizations.Limitations;
 using ParametersManager.Valorizations.Model;
 using ParametersManager.Valorizations.Parameters;
-using ParametersManager.Valorizations.Sources;
 using ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping;
 using Servo4utils;
 

@@ -5,8 +5,6 @@ using System.Collections;
 using System.Resources;
 
 using ArchitectureLayer.Services;
-using ParametersManager.Devices;
-using ParametersManager.Architecture.Services;
 using Servo4utils;
 
 using ParametersManager.Valorizations.Attributes;
@@ -14,16 +12,10 @@ using ParametersManager.Valorizations.Model;
 using ParametersManager.Valorizations.Files;
 using ParametersManager.Valorizations.Groups;
 using ParametersManager.Valorizations.Parameters;
-using ParametersManager.Valorizations.Constraints;
-using ParametersManager.Valorizations.Limitations;
-using ParametersManager.Valorizations.CallBacks;
-using ParametersManager.Valorizations.Sources;
 using ParametersManager.Valorizations.Configurations;
-using ExtGUIDatabaseLibrary;
 using ParametersManager.Valorizations;
 using TestServices.MultiLoader;
 using Servo4Topology;
-using ExtGUILibrary.InterfaceGUI;
 
 namespace TestServices
 {

@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using GUILibraryInterfaces.DialogBox;
 using GUILibraryInterfaces.Architecture;
-using GUILibraryInterfaces.Common.PropertyModel;
+using static GUILibraryInterfaces.Common.PropertyModel;
 using GUILibraryInterfaces.Persistence;
 using System.Globalization;
 namespace ScopePanel.CommonControls

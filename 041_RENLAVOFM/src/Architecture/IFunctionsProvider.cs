@@ -204,13 +204,13 @@ namespace RENLAVO.FM.Architecture
         /// Unlink the given functions from their creating panel
         /// </summary>
         /// <param name="functionsNames">Names of the functions to be updated</param>
-        void DisableFunctions(string[] functionsNames);
+        void DisableFunctions(params string[] functionsNames);
 
         /// <summary>
         /// Link the given functions to their creating panel
         /// </summary>
         /// <param name="functionsNames">Names of the functions to be updated</param>
-        void EnableFunctions(string[] functionsNames);
+        void EnableFunctions(params string[] functionsNames);
 
         /// <summary>
         /// Hide the given functions

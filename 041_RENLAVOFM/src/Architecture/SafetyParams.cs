@@ -65,7 +65,21 @@ namespace RENLAVO.FM.Architecture
         {
             Ok_Cancel = 0,
             AltF_Cancel = 1,
-            Ok = 2
+            Ok = 2,
+
+            // Synonyms: two buttons (OK or Start or Yes, and Cancel or No)
+            OK_CANCEL = Ok_Cancel,
+            OKCancel = Ok_Cancel,
+            StartCancel = Ok_Cancel,
+            YESNO = Ok_Cancel,
+            ePopupButton_YesNo = Ok_Cancel,
+            SAFETY_POPUP_BUTTON_2 = Ok_Cancel,
+            // Cancel alone, the user confirms with Alt+F
+            ONE_BUTTON_CANCEL = AltF_Cancel,
+            SAFETY_POPUP_BUTTON_1 = AltF_Cancel,
+            // OK alone
+            OK = Ok,
+            SAFETY_POPUP_BUTTON_3 = Ok
         }
 
         /// <summary>
@@ -76,7 +90,28 @@ namespace RENLAVO.FM.Architecture
             Danger = 0,
             Warning = 1,
             Caution = 2,
-            CautionWithoutExclam = 3
+            CautionWithoutExclam = 3,
+
+            // Synonyms: red banner
+            DANGER = Danger,
+            SAFETY_ERROR = Danger,
+            DangerLevel1 = Danger,
+            // orange banner
+            WARNING = Warning,
+            SAFETY_WARNING = Warning,
+            SafetyType_Warning = Warning,
+            DangerLevel2 = Warning,
+            VoltageHazard = Warning,
+            JogMovement = Warning,
+            SaFGlobal = Warning,
+            // yellow banner
+            CAUTION = Caution,
+            SAFETY_WARNING_1 = Caution,
+            DangerLevel3 = Caution,
+            // yellow banner without the exclamation mark
+            CAUTION_WITHOUT_EXCLAMATION_MARK = CautionWithoutExclam,
+            SAFETY_WARNING_2 = CautionWithoutExclam,
+            OnlyIndication = CautionWithoutExclam
         }
     }
 }

@@ -9,7 +9,6 @@ namespace RENLAVO.FM.FunctionsManager
     using System.Xml;
     using System.Text;
     using ArchitectureLayer.Architecture;
-    using ArchitectureLayer.Configurations;
     using ArchitectureLayer.Services;
     using DependenciesEngine;
     using RENLAVO.FM.Architecture;
@@ -430,7 +429,7 @@ namespace RENLAVO.FM.FunctionsManager
         // The element XML description syntax is 'xmlName="attributeValue"'.
         private abstract class GFLAttribute : GFLData
         {
-            protected const string _AttributeValueXmlStart = "=\"";
+            internal const string _AttributeValueXmlStart = "=\"";
             protected const string _AttributeValueXmlEnd = "\"";
 
             public GFLAttribute(Context context) : base(context) { }
@@ -732,7 +731,7 @@ namespace RENLAVO.FM.FunctionsManager
                 string startXmlItemMin = "<" + XmlName + attributesXml + ">";
                 // The replace matches the text path=", so any other attribute ending in "path"
                 // would also get the prefix.
-                startXmlItemMin = startXmlItemMin.Replace(_PathAttributeXmlName + _AttributeValueXmlStart, _PathAttributeXmlName + _AttributeValueXmlStart + ((FMGFLContext)MyContext).AbsoluteBinPath);
+                startXmlItemMin = startXmlItemMin.Replace(_PathAttributeXmlName + GFLAttribute._AttributeValueXmlStart, _PathAttributeXmlName + GFLAttribute._AttributeValueXmlStart + ((FMGFLContext)MyContext).AbsoluteBinPath);
                 ElementXml.Append(startXmlItemMin);
             }
         }
@@ -2258,7 +2257,7 @@ namespace RENLAVO.FM.FunctionsManager
         }
 
         // Disable a set of functions
-        public void DisableFunctions(string[] functionsNames)
+        public void DisableFunctions(params string[] functionsNames)
         {
             foreach (string functionName in functionsNames)
             {
@@ -2279,7 +2278,7 @@ namespace RENLAVO.FM.FunctionsManager
 
 
         // Enable a set of functions
-        public void EnableFunctions(string[] functionsNames)
+        public void EnableFunctions(params string[] functionsNames)
         {
             foreach (string functionName in functionsNames)
             {
@@ -2663,11 +2662,11 @@ namespace RENLAVO.FM.FunctionsManager
 
             XmlElement rootNode = doc.CreateElement(_inOpenModalMessageArgs);
 
-            rootNode.SetAttribute("iconType", (settings.iconType).ToString());
+            rootNode.SetAttribute("iconType", FirstName(settings.iconType));
 
-            rootNode.SetAttribute("buttonsList", (settings.buttonsList).ToString());
+            rootNode.SetAttribute("buttonsList", FirstName(settings.buttonsList));
 
-            rootNode.SetAttribute("defaultButton", (settings.defaultResultButton).ToString());
+            rootNode.SetAttribute("defaultButton", FirstName(settings.defaultResultButton));
 
             rootNode.SetAttribute("title", settings.title);
 
@@ -2700,6 +2699,16 @@ namespace RENLAVO.FM.FunctionsManager
 
             doc.AppendChild(rootNode);
             return doc.InnerXml;
+        }
+
+        /// <summary>
+        /// Name under which a value is first declared: the message enums give one value several
+        /// names, and ToString could return any of them.
+        /// </summary>
+        private static string FirstName(Enum value)
+        {
+            System.Reflection.FieldInfo[] fields = value.GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static);
+            return Array.Find(fields, f => f.GetValue(null).Equals(value)).Name;
         }
 
         private MsgBt DecodeMessageDialogBoxToPS3Format(string encoddedResult)

@@ -9,7 +9,6 @@ using ExtGUILibrary.Controls.Syncfusion;
 using ExtGUILibrary.Panels;
 using GUILibrary.Controls.Syncfusion;
 using GUILibraryInterfaces;
-using GUILibraryInterfaces.GUIManager;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Groups;
@@ -282,7 +281,7 @@ namespace GUIDeviceLibrary.AlarmGroup
             // half-updated grid does not break painting.
             try
             {
-                ExtPSGridGrouping.CellDescriptor cellDescriptor = this.Grid.GetCell(e.TableCellIdentity);
+                ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping.CellDescriptor cellDescriptor = this.Grid.GetCell(e.TableCellIdentity);
                 // Data cells whose row is a trigger parameter are styled by that trigger's
                 // boolean.
                 if (cellDescriptor != null && this.triggerAttributes.ContainsKey(cellDescriptor.RowId))

@@ -6,13 +6,9 @@ namespace GUIDeviceLibrary.Compare
     using System.Xml;
     using ArchitectureLayer.Architecture;
 	using ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping;
-    using GUIDeviceLibrary.Functions;
-	using GUILibraryInterfaces.Common.ActiveControl;
-	using GUILibraryInterfaces.Common.PropertyModel;
-    using GUILibraryInterfaces.Common.TypeConversion;
+	using static GUILibraryInterfaces.Common.PropertyModel;
     using GUILibraryInterfaces.DialogBox;
     using ParametersManager.Architecture;
-    using ParametersManager.Functions;
     using Syncfusion.Windows.Forms;
     using Syncfusion.Windows.Forms.Grid.Grouping;
 

@@ -3,9 +3,8 @@
 
 using ExtGUILibrary.Panels;
 using GUILibraryInterfaces;
-using GUILibraryInterfaces.Common.PropertyModel;
+using static GUILibraryInterfaces.Common.PropertyModel;
 using GUILibraryInterfaces.UIPresenter;
-using KernelInterfaces.Helpers;
 using KernelInterfaces.Techno;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations;

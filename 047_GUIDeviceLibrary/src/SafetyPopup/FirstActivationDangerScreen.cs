@@ -1,9 +1,8 @@
 namespace GUIDeviceLibrary.SafetyPopup
 {
-    using RENLAVO.FM.Architecture.SafetyParams;
+    using RENLAVO.FM.Architecture;
     using GUIDeviceLibrary.Properties;
-    using GUILibraryInterfaces.Common.PropertyModel;
-    using GUILibraryInterfaces.Common.TypeConversion;
+    using static GUILibraryInterfaces.Common.PropertyModel;
 
     /// <summary>
     /// Summary description for FirstActivationDangerScreen.
@@ -20,7 +19,7 @@ namespace GUIDeviceLibrary.SafetyPopup
         /// <summary>
         /// Initializes a new instance of the FirstActivationDangerScreen class
         /// </summary>
-        public FirstActivationDangerScreen() : base(eSafetyType.Danger, Resources.Message_DangerTitle, ePopupButtonType.OK)
+        public FirstActivationDangerScreen() : base(SafetyParams.eSafetyType.Danger, Resources.Message_DangerTitle, SafetyParams.ePopupButtonType.OK)
         {
             InitializeComponent();
             // Replaces the title given to the base constructor, so the dialog shows a single space

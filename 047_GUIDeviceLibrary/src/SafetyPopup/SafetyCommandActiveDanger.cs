@@ -1,9 +1,8 @@
 namespace GUIDeviceLibrary.SafetyPopup
 {
-    using RENLAVO.FM.Architecture.SafetyParams;
+    using RENLAVO.FM.Architecture;
     using GUIDeviceLibrary.Properties;
-    using GUILibraryInterfaces.Common.PropertyModel;
-    using GUILibraryInterfaces.Common.TypeConversion;
+    using static GUILibraryInterfaces.Common.PropertyModel;
 
     /// <summary>
     /// The Safety Command active danger class
@@ -24,7 +23,7 @@ namespace GUIDeviceLibrary.SafetyPopup
         /// <summary>
         /// Initializes a new instance of the SafetyCommandActiveDanger class
         /// </summary>
-        public SafetyCommandActiveDanger() : base(eSafetyType.Danger, Resources.Message_CommandActiveDialogTitle, ePopupButtonType.StartCancel)
+        public SafetyCommandActiveDanger() : base(SafetyParams.eSafetyType.Danger, Resources.Message_CommandActiveDialogTitle, SafetyParams.ePopupButtonType.StartCancel)
         {
             this.InitializeComponent();
             // Replaces the title given to the base constructor, so the dialog shows a single space

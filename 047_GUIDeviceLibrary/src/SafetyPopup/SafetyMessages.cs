@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using GUILibraryInterfaces;
 using ParametersManager.Valorizations.Model;
 using GUIDeviceLibrary;
-using RENLAVO.FM.Architecture.SafetyParams;
+using RENLAVO.FM.Architecture;
 using ParametersManager.Valorizations.Groups;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Parameters;
@@ -36,7 +36,7 @@ namespace GUIDeviceLibrary.SafetyPopup
         /// <summary>
         /// One category per safety type, filled only from the groups found in the parameter model.
         /// </summary>
-        private Dictionary<eSafetyType, SafetyCategory> m_safetyGroups = new Dictionary<eSafetyType,SafetyCategory>();
+        private Dictionary<SafetyParams.eSafetyType, SafetyCategory> m_safetyGroups = new Dictionary<SafetyParams.eSafetyType,SafetyCategory>();
 
         /// <summary>
         /// Keyed by parameter id. Each entry points to the category of the first group that listed
@@ -59,7 +59,7 @@ namespace GUIDeviceLibrary.SafetyPopup
         /// <summary>
         /// Getter for the dictionary of Safety Category information
         /// </summary>
-        public IDictionary<eSafetyType, SafetyCategory> SafetyCategories
+        public IDictionary<SafetyParams.eSafetyType, SafetyCategory> SafetyCategories
         {
             get
             {
@@ -103,25 +103,25 @@ namespace GUIDeviceLibrary.SafetyPopup
                 IGroup safetyDangerGroup = devicePM.GetGroup(_SAFETY_DANGER_GROUP);
                 if (safetyDangerGroup != null)
                 {
-                    AddSafetyCategory(eSafetyType.DANGER, safetyDangerGroup);
+                    AddSafetyCategory(SafetyParams.eSafetyType.DANGER, safetyDangerGroup);
                 }
 
                 IGroup safetyWarningGroup = devicePM.GetGroup(_SAFETY_WARNING_GROUP);
                 if (safetyWarningGroup != null)
                 {
-                    AddSafetyCategory(eSafetyType.WARNING, safetyWarningGroup);
+                    AddSafetyCategory(SafetyParams.eSafetyType.WARNING, safetyWarningGroup);
                 }
 
                 IGroup safetyCautionGroup = devicePM.GetGroup(_SAFETY_CAUTION_GROUP);
                 if (safetyCautionGroup != null)
                 {
-                   AddSafetyCategory(eSafetyType.CAUTION, safetyCautionGroup);
+                   AddSafetyCategory(SafetyParams.eSafetyType.CAUTION, safetyCautionGroup);
                 }
 
                 IGroup safetyCautionExclamGroup = devicePM.GetGroup(_SAFETY_CAUTIONEXCLAM_GROUP);
                 if (safetyCautionExclamGroup != null)
                 {
-                    AddSafetyCategory(eSafetyType.CAUTION_WITHOUT_EXCLAMATION_MARK, safetyCautionExclamGroup);
+                    AddSafetyCategory(SafetyParams.eSafetyType.CAUTION_WITHOUT_EXCLAMATION_MARK, safetyCautionExclamGroup);
                 }
 
                 IGroup safetyParamGroup = devicePM.GetGroup(_SAFETY_PARAM_MSG_GROUP);
@@ -141,7 +141,7 @@ namespace GUIDeviceLibrary.SafetyPopup
         /// A missing PopupTitle or StatementOfConsequence attribute gives an empty string. If the
         /// type is already present, the existing category is reused unchanged.
         /// </summary>
-        private void AddSafetyCategory(eSafetyType type, IGroup safetyGroup)
+        private void AddSafetyCategory(SafetyParams.eSafetyType type, IGroup safetyGroup)
         {
             string title = string.Empty;
             string statementOfConsequence = string.Empty;
@@ -226,7 +226,7 @@ namespace GUIDeviceLibrary.SafetyPopup
         /// </summary>
         public class SafetyCategory
         {
-            public SafetyCategory(eSafetyType type,
+            public SafetyCategory(SafetyParams.eSafetyType type,
                                     string title,
                                     string statementOfConsequence)
             {
@@ -236,7 +236,7 @@ namespace GUIDeviceLibrary.SafetyPopup
             }
 
             #region Properties
-            public eSafetyType Type
+            public SafetyParams.eSafetyType Type
             {
                 get;
                 private set;

@@ -1,21 +1,18 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using FunctionsManagerKernel;
-using ParametersManagerKernel;
 using GUILibraryInterfaces.BaseClassContainer;
-using LinkerKernel;
-using RENLAVO.FM.Architecture.SafetyParams;
+using RENLAVO.FM.Architecture;
 
 namespace GUIDeviceLibrary.SafetyPopup {
     public partial class SafetyPopupControl : PanelContainer {
         
         #region Public Attributes
 
-        public eSafetyType SafetyType { get; private set; }
+        public SafetyParams.eSafetyType SafetyType { get; private set; }
         public string SafetyTitle { get; private set; }
 
-        public ePopupButtonType ButtonType { get; private set; }
+        public SafetyParams.ePopupButtonType ButtonType { get; private set; }
 
         public string StatementOfHazard {
             get {
@@ -86,7 +83,7 @@ namespace GUIDeviceLibrary.SafetyPopup {
         /// </summary>
         /// <param name="safetyCategory"></param>
         /// <param name="buttonType"></param>
-        public void InitializeSafetyPopup(SafetyMessages.SafetyCategory safetyCategory, ePopupButtonType buttonType) {
+        public void InitializeSafetyPopup(SafetyMessages.SafetyCategory safetyCategory, SafetyParams.ePopupButtonType buttonType) {
             // A null category is ignored and the popup keeps its previous state.
             if (safetyCategory != null) {
                 InitializeSafetyPopup(safetyCategory.Type, safetyCategory.Title, buttonType);
@@ -123,7 +120,7 @@ namespace GUIDeviceLibrary.SafetyPopup {
             
             
             // This type has no icon, so only the title is centred.
-            if (SafetyType == eSafetyType.SAFETY_WARNING_2) {
+            if (SafetyType == SafetyParams.eSafetyType.SAFETY_WARNING_2) {
                 int labelTitleLeft = (Width - labelTitle.Width) / 2;
                 labelTitle.Left = labelTitleLeft;
             }
@@ -139,11 +136,11 @@ namespace GUIDeviceLibrary.SafetyPopup {
 
             
             // With this type only Cancel is shown, so only Cancel is centred.
-            if (ButtonType == ePopupButtonType.SAFETY_POPUP_BUTTON_1) {
+            if (ButtonType == SafetyParams.ePopupButtonType.SAFETY_POPUP_BUTTON_1) {
                 int buttonOkLeft = (Width - buttonCancel.Width) / 2;
                 buttonCancel.Left = buttonOkLeft;
             }
-            else if (ButtonType == ePopupButtonType.SAFETY_POPUP_BUTTON_2) {
+            else if (ButtonType == SafetyParams.ePopupButtonType.SAFETY_POPUP_BUTTON_2) {
                 // Splits the free width into three equal gaps: left, between and right. With Width
                 // 300 and two 80-wide buttons, paddingX is 46, so OK is at 46 and Cancel at 172.
                 int paddingX = (Width - buttonOk.Width - buttonCancel.Width) / 3;
@@ -165,7 +162,7 @@ namespace GUIDeviceLibrary.SafetyPopup {
         /// <param name="type"></param>
         /// <param name="title"></param>
         /// <param name="buttonType"></param>
-        public void InitializeSafetyPopup(eSafetyType type, string title, ePopupButtonType buttonType) {
+        public void InitializeSafetyPopup(SafetyParams.eSafetyType type, string title, SafetyParams.ePopupButtonType buttonType) {
             // These values must be set before any later UpdateLayout call, because it branches on
             // SafetyType and ButtonType.
             SafetyType = type;
@@ -177,7 +174,7 @@ namespace GUIDeviceLibrary.SafetyPopup {
             
             // Centring here uses the Width from the last UpdateLayout, because this method does
             // not lay out again itself.
-            if (type == eSafetyType.SAFETY_WARNING_2) {
+            if (type == SafetyParams.eSafetyType.SAFETY_WARNING_2) {
                 int labelTitleLeft = (Width - labelTitle.Width) / 2;
                 pictureBoxExclam.Visible = false;
                 labelTitle.Left = labelTitleLeft;
@@ -194,13 +191,13 @@ namespace GUIDeviceLibrary.SafetyPopup {
             // change colour according to type
 
             switch (type) {
-                case eSafetyType.SAFETY_ERROR:
+                case SafetyParams.eSafetyType.SAFETY_ERROR:
                     panel1.BackColor = Color.Red;
                     pictureBoxExclam.Image = Properties.Resources.ExclamWhite;
                     labelTitle.ForeColor = Color.White;
                     break;
 
-                case eSafetyType.SAFETY_WARNING:
+                case SafetyParams.eSafetyType.SAFETY_WARNING:
                     panel1.BackColor = Color.Orange;
                     pictureBoxExclam.Image = Properties.Resources.ExclamBlack;
                     labelTitle.ForeColor = Color.Black;
@@ -208,8 +205,8 @@ namespace GUIDeviceLibrary.SafetyPopup {
 
                 // Both warning levels share the yellow banner. A type not listed keeps the colours
                 // it had before.
-                case eSafetyType.SAFETY_WARNING_1:
-                case eSafetyType.SAFETY_WARNING_2:
+                case SafetyParams.eSafetyType.SAFETY_WARNING_1:
+                case SafetyParams.eSafetyType.SAFETY_WARNING_2:
                     panel1.BackColor = Color.FromArgb(254, 242, 0);
                     pictureBoxExclam.Image = Properties.Resources.ExclamBlack;
                     labelTitle.ForeColor = Color.Black;
@@ -219,7 +216,7 @@ namespace GUIDeviceLibrary.SafetyPopup {
             
             // The buttons are placed here as well as in UpdateLayout, so the positions are right
             // before the next text change.
-            if (ButtonType == ePopupButtonType.SAFETY_POPUP_BUTTON_1) {
+            if (ButtonType == SafetyParams.ePopupButtonType.SAFETY_POPUP_BUTTON_1) {
                 int buttonOkLeft = (Width - buttonCancel.Width) / 2;
                 buttonCancel.Left = buttonOkLeft;
 
@@ -228,7 +225,7 @@ namespace GUIDeviceLibrary.SafetyPopup {
 
                 labelUserAction.Visible = true;
 
-            } else if (ButtonType == ePopupButtonType.SAFETY_POPUP_BUTTON_2) {
+            } else if (ButtonType == SafetyParams.ePopupButtonType.SAFETY_POPUP_BUTTON_2) {
                 
                 int paddingX = (Width - buttonOk.Width - buttonCancel.Width) / 3;
 
@@ -240,7 +237,7 @@ namespace GUIDeviceLibrary.SafetyPopup {
 
                 labelUserAction.Visible = false;
 
-            } else { // ePopupButtonType.SAFETY_POPUP_BUTTON_3
+            } else { // SafetyParams.ePopupButtonType.SAFETY_POPUP_BUTTON_3
                 int buttonOkLeft = (Width - buttonOk.Width) / 2;
                 buttonOk.Left = buttonOkLeft;
 

@@ -4,10 +4,8 @@ using System.Drawing;
 using GUILibraryInterfaces.DialogBox;
 using System.Resources;
 using GUILibraryInterfaces;
-using GUILibrary.CommonObjects;
 using System.Globalization;
-using GUILibraryInterfaces.Common.PropertyModel;
-using GUILibrary.Themes;
+using static GUILibraryInterfaces.Common.PropertyModel;
 
 namespace GUIDeviceLibrary.SafetyPopup
 {

@@ -4,9 +4,8 @@ using System.Windows.Forms;
 using RENLAVO.SysDev.Architecture;
 using GUILibrary.Controls.Syncfusion;
 using GUILibraryInterfaces.Common;
-using GUILibraryInterfaces.Common.PropertyModel;
+using static GUILibraryInterfaces.Common.PropertyModel;
 using GUILibraryInterfaces.DialogBox;
-using GUILibraryInterfaces.GenericElement;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Attributes;
 

@@ -3,7 +3,7 @@
 using System;
 using RENLAVO.SysDev.Architecture;
 using GUILibraryInterfaces;
-using GUILibraryInterfaces.Common.PropertyModel;
+using static GUILibraryInterfaces.Common.PropertyModel;
 using GUILibraryInterfaces.UIPresenter;
 using KernelInterfaces.Techno;
 using ParametersManager.Architecture;

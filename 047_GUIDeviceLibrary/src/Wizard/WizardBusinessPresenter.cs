@@ -8,7 +8,7 @@ using ParametersManager.Valorizations.Configurations;
 using ParametersManager.Valorizations.Attributes;
 using KernelInterfaces.Techno;
 using UIMessagesLibrary.UISpecificMessages;
-using UIMessagesLibrary.CommonObjects;
+using static UIMessagesLibrary.CommonObjects;
 using GUILibraryInterfaces.UIPresenter;
 
 namespace GUIDeviceLibrary.Wizard

@@ -9,10 +9,18 @@ namespace GUILibraryInterfaces.Common
         /// Public synchrone action
         /// </summary>
         Synchronous = 0,
+        VAL_SYNCHRONOUS_SERVICE = Synchronous,
 
         /// <summary>
         /// Public asynchrone
         /// </summary>
-        Asynchronous
+        Asynchronous,
+        ServiceAsynchronous = Asynchronous,
+
+        /// <summary>
+        /// No service is launched
+        /// </summary>
+        None,
+        ACTION_TYPE_UNKNOWN = None
     }
 }

@@ -9,11 +9,14 @@ namespace GUILibraryInterfaces.DialogBox
         /// Cancel Result
         /// </summary>
         CancelOrNo = 0,
+        Cancel = CancelOrNo,
 
         /// <summary>
         /// Ok Result
         /// </summary>
         YesOrOK = 1,
+        OK = YesOrOK,
+        Ok = YesOrOK,
 
         /// <summary>
         /// Help Result
@@ -32,11 +35,16 @@ namespace GUILibraryInterfaces.DialogBox
         /// </summary>
         /// 
         Ok = 0,
+        OK = Ok,
         OkHelp = 1,
         OkCancelHelp = 2,
+        OkHelpCancel = OkCancelHelp,
+        Standard = OkCancelHelp,
         OkCancel = 3,
         YesNo = 4,
-        YesNoHelp  = 5
+        YesNoHelp  = 5,
+        ApplyCancel = 6,
+        Scrollable = 7
     }
 
     /// <summary>

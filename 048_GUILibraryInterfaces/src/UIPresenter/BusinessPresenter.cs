@@ -6,7 +6,6 @@ using UIMessagesLibrary;
 using KernelInterfaces.Techno;
 using ArchitectureLayer.Architecture;
 using GUILibraryInterfaces.Common;
-using GUILibraryInterfaces.UIView;
 
 namespace GUILibraryInterfaces.UIPresenter
 {
@@ -86,7 +85,7 @@ namespace GUILibraryInterfaces.UIPresenter
         /// Returns false if any subscriber throws; the exception is swallowed and handlers after
         /// the failing one in the invocation list are not called.
         /// </summary>
-        public bool NotifyHMIEventOccured(UiEventMessage[] eventMessages)
+        public bool NotifyHMIEventOccured(params UiEventMessage[] eventMessages)
         {
             bool res = true;
             try
@@ -204,6 +203,37 @@ namespace GUILibraryInterfaces.UIPresenter
         #region PROTECTED/PRIVATE METHODS
 
         #region PROPERTIES
+        /// <summary>
+        /// Kernel given by SetKernel
+        /// </summary>
+        public IKernel Kernel
+        {
+            get { return kernel; }
+        }
+
+        /// <summary>
+        /// Id of the panel the presenter serves
+        /// </summary>
+        public string PanelId
+        {
+            get { return panelId; }
+        }
+
+        /// <summary>
+        /// Links an object to an attribute path ("pmId|MDL#...|ATB#..."); its changes come back
+        /// through NotificationLinkedDataHasChanged. SetKernel must have been called.
+        /// </summary>
+        public void RegisterLink(object objectId, string attributePath)
+        {
+            linker.RegisterLink(objectId, attributePath);
+        }
+
+        public void UnRegisterLink(object objectId)
+        {
+            if (linker != null)
+                linker.UnRegisterLink(objectId);
+        }
+
         protected ILinker Linker
         {
             get

@@ -12,7 +12,6 @@ using System.Threading;
 using ArchitectureLayer;
 using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Architecture.Attributes;
-using ArchitectureLayer.Values;
 using ArchitectureLayer.Services;
 
 using ParametersManager;
@@ -864,7 +863,7 @@ namespace GUIManager.Architecture
             // otherwise a default presenter is chosen by whether the panel is a dialog box.
             if (!string.IsNullOrEmpty(panelData.PresenterAssembly) && !String.IsNullOrEmpty(panelData.PresenterFullTypeName))
             {
-                presenter = (IBusinessPresenter)Load.InstanciateByReflection(this.GetAssemblyPath(panelData.PresenterAssembly), panelData.PresenterFullTypeName);
+                presenter = (IBusinessPresenter)global::Tools.Reflection.Load.InstanciateByReflection(this.GetAssemblyPath(panelData.PresenterAssembly), panelData.PresenterFullTypeName);
             }
             else if (panelData.IsDialogBox)
             {
@@ -998,6 +997,7 @@ namespace GUIManager.Architecture
                                                 ref string helpContext)
         {
             controlSize = new System.Drawing.Size(500, 700);
+            configuration = "";
 
             panelId = inputReader.GetAttribute("id");
             string isMultiProcPanel = inputReader.GetAttribute("isMultiProcPanel");

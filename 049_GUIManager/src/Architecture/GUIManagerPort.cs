@@ -11,8 +11,6 @@ using GUIManager.Common;
 using KernelInterfaces.Techno;
 
 using CommonDomain.HelpManager.Architecture;
-using CommonDomain.LogService;
-using ArchitectureLayer.Logs;
 using ParametersManager.Architecture;
 
 namespace GUIManager.Architecture

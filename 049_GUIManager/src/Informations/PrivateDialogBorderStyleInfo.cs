@@ -1,8 +1,6 @@
 using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Informations;
 
-using CommonDomain.LogService;
-
 namespace GUIManager.Informations
 {
     /// <summary>

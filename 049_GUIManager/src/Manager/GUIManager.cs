@@ -8,9 +8,6 @@ using System.Xml;
 
 using KernelInterfaces.Techno;
 using UIMessagesLibrary.UISpecificMessages;
-using UIMessagesLibrary.UICommonMessages;
-using Tools.Diagnostics;
-using Tools.Exceptions;
 using Tools.Extensions;
 using Tools.Xml;
 using GUILibraryInterfaces.UIPresenter;
@@ -21,10 +18,10 @@ using DependenciesEngine;
 using GUIManager.Common;
 using GUIManager.Services;
 using GUIManager.Architecture;
-using GUIManager.Proxys;
 using Linker;
 using ParametersManager.Architecture;
 using ArchitectureLayer.HMI;
+using DtmEventOccuredEventHandler = KernelInterfaces.Techno.DtmEventOccuredEventHandler;
 
 
 namespace GUIManager.Manager
@@ -685,6 +682,17 @@ namespace GUIManager.Manager
             return rsp;
         }
 
+
+        /// <summary>
+        /// Help context of the panel, as the views file gives it
+        /// </summary>
+        public UiResponseMessage GetHelpContextByPanelId(GetHelpContextByPanelIdRqst request)
+        {
+            return new GetHelpContextByPanelIdRsp(request.PanelId)
+            {
+                HelpContext = this.guiManagerBrick.GetHelpContextByPanelId(request.PanelId),
+            };
+        }
 
         /// <summary>
         /// Gets the extra data from PM.

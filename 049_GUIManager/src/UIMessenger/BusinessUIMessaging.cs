@@ -2,10 +2,7 @@ using System;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 
-using ArchitectureLayer.Logs;
 using ArchitectureLayer.Messages;
-
-using CommonDomain.LogService;
 
 using GUIManager.Manager;
 

@@ -58,12 +58,11 @@ namespace SYSATIX.PrintManager.Architecture
         #endregion
 
         /// <summary>
-        /// Forwards to the buffer registration of the context manager, handing the file argument in
-        /// the buffer position.
+        /// Forwards to the file registration of the context manager.
         /// </summary>
         public void RegisterPrintableDataModelFromFile(string theModelId, IDataToPrintProvider theProvider, string theDescriptionFile, string contextId)
         {
-            MyPrintableDataSetContextManager.RegisterPrintableDataModelFromBuffer(theModelId, theProvider, theDescriptionFile, contextId);
+            MyPrintableDataSetContextManager.RegisterPrintableDataModelFromFile(theModelId, theProvider, theDescriptionFile, contextId);
         }
 
         public void RegisterPrintableDataModelFromBuffer(string theModelId, IDataToPrintProvider theProvider, string theDescriptionBuffer, string contextId)

@@ -167,12 +167,12 @@ namespace SYSATIX.PrintManager.Architecture
         base.Kernel.GetFullAbsoluteDataPath(null, _ContextXmlValidationSchemaName)
       };
 
-      Tools.Xml.ValidationEventHandlerState validationEventHandlerState = new Tools.Xml.ValidationEventHandlerState();
+      global::Tools.Xml.ValidationEventHandlerState validationEventHandlerState = new global::Tools.Xml.ValidationEventHandlerState();
       validationEventHandlerState.UserMessage = String.Format(System.Globalization.CultureInfo.InvariantCulture, _ErrorMsgNotAValidBrickContext, GetType().FullName, _FunctionNameOnLoadContext);
 
-      Tools.Xml.ValidationEventHandlerState validationState = validationEventHandlerState;
+      global::Tools.Xml.ValidationEventHandlerState validationState = validationEventHandlerState;
 
-      XmlReader contextBufferReader = Tools.Xml.Reading.CreateXmlReader(elementContext.OuterXml, true, true, validationState.ValidationEventHandler, schemaUrlList);
+      XmlReader contextBufferReader = global::Tools.Xml.Reading.CreateXmlReader(elementContext.OuterXml, true, true, validationState.ValidationEventHandler, schemaUrlList);
       bool readSucceeded = contextBufferReader.Read();
       while (readSucceeded) 
       {

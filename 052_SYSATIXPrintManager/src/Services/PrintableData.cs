@@ -9,7 +9,6 @@ using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Architecture.Attributes;
 using ArchitectureLayer.Services;
 using SYSATIX.PrintManager.Architecture;
-using SYSATIX.Tools.Extensions;
 #endregion
 namespace SYSATIX.PrintManager.Services
 {

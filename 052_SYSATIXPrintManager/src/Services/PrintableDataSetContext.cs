@@ -7,7 +7,7 @@ namespace SYSATIX.PrintManager.Services
     using System.IO;
     using System.Text;
     using System.Xml;
-    using Tools.Xml;
+    using global::Tools.Xml;
 
     /// <summary>
     /// Owns every printable data set of one context. A set is listed in rootPrintableDataSets
@@ -249,7 +249,7 @@ namespace SYSATIX.PrintManager.Services
             if (xmlReader.ReadToFollowing(ModelXmlLoader._NodeName))
             {
                 ModelXmlLoader modelXmlLoader = new ModelXmlLoader(modelId, this, theOwner);
-                PrintableDataSet printableDataSet = modelXmlLoader.Read(xmlReader);
+                PrintableDataSet printableDataSet = (PrintableDataSet)modelXmlLoader.Read(xmlReader);
                 // Restrictions loaded before this model was registered are applied here. This lets
                 // a properties file be read before or after the models it disables.
                 printableDataSetsProperties.ApplyTo(printableDataSet);
@@ -428,7 +428,7 @@ namespace SYSATIX.PrintManager.Services
             if (xmlReader.ReadToFollowing(PropertiesXmlLoader._NodeName))
             {
                 PropertiesXmlLoader propertiesXmlLoader = new PropertiesXmlLoader();
-                PrintableDataSetsProperties newProperties = propertiesXmlLoader.Read(xmlReader);
+                PrintableDataSetsProperties newProperties = (PrintableDataSetsProperties)propertiesXmlLoader.Read(xmlReader);
 
                 // The new restrictions are first pushed onto the sets that are already registered.
                 newProperties.ApplyTo(printableDataSets);

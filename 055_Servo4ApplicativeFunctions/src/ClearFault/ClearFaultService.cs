@@ -3,13 +3,8 @@ using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;
 using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Services;
-using ArchitectureLayer.Events;
 
-using DD;
 using RENLAVO.SysDev.Architecture;
-using Servo4.GUILibraryInterfaces;
-using DebugView;
-using Servo4.Utils;
 
 namespace Servo4.ApplicativeFunctions.ClearFault
 {

@@ -4,26 +4,18 @@ using ParametersManager;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Architecture;
-using ParametersManager.Managers;
 using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Services;
-using ArchitectureLayer.Events;
 using Linker;
-using DebugView;
 using Servo4;
-using Servo4.Utils;
-using Servo4.GUILibraryInterfaces;
 using Servo4.ApplicativeFunctions.Interfaces;
 using GUIDeviceLibrary;
-using FunctionsManager;
 using SystemDevice;
-using DD;
 using RENLAVO.SysDev;
 using RENLAVO.SysDev.Architecture;
 using RENLAVO.SysDev.Device;
 using RENLAVO.FM;
 using RENLAVO.FM.Architecture;
-using DebugView.Utils;
 
 namespace Servo4.ApplicativeFunctions.CopyControllerSet
 {

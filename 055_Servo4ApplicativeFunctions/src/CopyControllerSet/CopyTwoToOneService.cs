@@ -3,19 +3,13 @@ using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;
 using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Services;
-using ArchitectureLayer.Events;
 using ParametersManager.Architecture;
 using ParametersManager.Operations;
-using ParametersManager.Platform.Persistence;
 using System.IO;
 
-using DD;
 using RENLAVO.SysDev;
 using RENLAVO.SysDev.Architecture;
 
-using DebugView;
-using DebugView.Utils;
-using Servo4.GUILibraryInterfaces;
 
 namespace Servo4.ApplicativeFunctions.CopyControllerSet
 {

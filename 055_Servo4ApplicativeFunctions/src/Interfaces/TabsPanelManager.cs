@@ -7,7 +7,6 @@ using Linker;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Configurations;
-using ParametersManager.Valorizations.Labels;
 using Servo4Debug;
 
 namespace Servo4.ApplicativeFunctions.Interfaces

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Security.Permissions;
 using System.Windows.Forms;
 using RENLAVO.FM;
-using RENLAVO.FM.Architecture.SafetyParams;
+using static RENLAVO.FM.Architecture.SafetyParams;
 using GUIDeviceLibrary.SafetyPopup;
 using Servo4Debug;
 

@@ -2,15 +2,13 @@ using System;
 using System.Windows.Forms;
 using GUILibraryInterfaces.DialogBox;
 using Servo4.ApplicativeFunctions.SafetyHint;
-using RENLAVO.FM.Architecture.SafetyParams;
+using static RENLAVO.FM.Architecture.SafetyParams;
 using Syncfusion.Windows.Forms;
 using Syncfusion.Windows.Forms.Tools;
 using System.Resources;
 
 using RENLAVO.SysDev.Architecture;
 using RENLAVO.SysDev.Device;
-using RENLAVO.SysDev.Servo;
-using DD.Gui.Manager;
 
 
 namespace Servo4.ApplicativeFunctions.ReleaseHoldingBrake

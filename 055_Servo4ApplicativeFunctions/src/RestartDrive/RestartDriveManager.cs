@@ -1,11 +1,6 @@
-using RENLAVO.FM.Device;
-using RENLAVO.FM.Architecture.GeneralParams;
 using RENLAVO.FM.Architecture;
 using RENLAVO.SysDev.Architecture;
-using RENLAVO.FM.Common;
-using RENLAVO.FM.Gui.Manager;
 using ArchitectureLayer.Architecture;
-using DD.Gui.Manager;
 
 namespace Servo4.ApplicativeFunctions.RestartDrive
 {

@@ -1,5 +1,5 @@
 using System;
-using RENLAVO.FM.Architecture.SafetyParams;
+using static RENLAVO.FM.Architecture.SafetyParams;
 using System.Windows.Forms;
 using GUILibraryInterfaces.BaseClassContainer;
 

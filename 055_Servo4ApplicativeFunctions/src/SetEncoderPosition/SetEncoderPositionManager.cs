@@ -1,6 +1,5 @@
 using System;
 using ArchitectureLayer.Architecture;
-using ArchitectureLayer.Factory;
 using ArchitectureLayer.Services;
 using RENLAVO.FM;
 using RENLAVO.SysDev.Architecture;

@@ -1,9 +1,5 @@
 using ArchitectureLayer.Architecture;
 using RENLAVO.FM.Architecture;
-using RENLAVO.FM.Device;
-using RENLAVO.FM.Gui.Dialog;
-using RENLAVO.FM.Gui.Manager;
-using DD.Gui.Manager;
 using RENLAVO.SysDev.Architecture;
 using RENLAVO.SysDev.Device;
 using ParametersManager.Architecture;

@@ -1,13 +1,11 @@
 using System;
 using System.Windows.Forms;
 
-using Linker.Architecture;
 
 using RENLAVO.SysDev.Architecture;
 using RENLAVO.FM.Architecture;
 
 using ArchitectureLayer.Architecture;
-using ArchitectureLayer.Elements;
 using ParametersManager.Architecture;
 
 using Servo4.ApplicativeFunctions.Interfaces;

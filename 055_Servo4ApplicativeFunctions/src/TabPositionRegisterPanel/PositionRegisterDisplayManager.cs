@@ -6,19 +6,12 @@ using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Architecture;
 using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Services;
-using ArchitectureLayer.Events;
 using ParametersManager.Operations;
-using ParametersManager.Platform.Persistence;
-using DD;
 using RENLAVO.SysDev;
 using RENLAVO.SysDev.Architecture;
-using DD.Linker;
 using Linker;
-using DebugView;
-using DebugView.Utils;
-using Servo4.GUILibraryInterfaces;
-using FunctionsManager;
 using Servo4.ApplicativeFunctions.Interfaces;
+using RENLAVO.FM.Architecture;
 
 namespace Servo4.ApplicativeFunctions.TabPositionRegisterPanel
 {

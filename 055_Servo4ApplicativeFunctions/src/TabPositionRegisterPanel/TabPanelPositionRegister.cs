@@ -9,13 +9,13 @@ using RENLAVO.SysDev.Architecture;
 using GUILibraryInterfaces.FunctionalPanel;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Parameters;
-using ParametersManager.Valorizations.Validation;
 using Servo4Debug;
 using Servo4GraphicControls.Base;
 using Servo4GraphicControls.Combos;
 using Servo4GraphicControls.Edit;
 using Servo4GraphicControls.Labels;
 using Servo4utils;
+using Servo4CommonUtils;
 
 namespace Servo4.ApplicativeFunctions.TabPositionRegisterPanel 
 {
@@ -389,7 +389,7 @@ namespace Servo4.ApplicativeFunctions.TabPositionRegisterPanel
 					// The second channel is hidden only when the channel count parses and is below
 					// 2. If the attribute is missing or does not parse, both channels stay
 					// visible.
-					ConvertToInt64Result uintValue = ServoUtils.GetInt64ValueInvariant (manager.AvailableChannelsAttribute.AsObject());
+					ConvertionResult uintValue = Converters.GetInt64ValueInvariant (manager.AvailableChannelsAttribute.AsObject());
 					if (uintValue.Success == true && uintValue.Value < 2)
 					{
 						HideSecondChannel();

@@ -11,6 +11,7 @@ namespace Servo4CommandServices.Constants
         [Flags()]
         public enum Constants : ushort
         {
+            NONE = 0x0000,
             SRDY = 0x0001,
             SON = 0x0002,
             ZSPD = 0x0004,

@@ -3,6 +3,7 @@ using ArchitectureLayer.Services;
 using RENLAVO.SysDev.Architecture;
 using ParametersManager.Valorizations.Attributes;
 using Servo4utils;
+using Servo4CommonUtils;
 
 namespace Servo4CommandServices.Processors
 {
@@ -37,7 +38,7 @@ namespace Servo4CommandServices.Processors
             {
                 long value = 0;
                 // If the conversion fails, value stays 0, which reads as channel 0, not exclusive.
-                ConvertToInt64Result result = ServoUtils.GetInt64ValueInvariant(MAND_ACCESSINFO_Attribute.AsObject());
+                ConvertionResult result = Converters.GetInt64ValueInvariant(MAND_ACCESSINFO_Attribute.AsObject());
                 if (result.Success)
                 {
                     value = result.Value;

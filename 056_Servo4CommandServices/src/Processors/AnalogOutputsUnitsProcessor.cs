@@ -8,6 +8,7 @@ using ParametersManager.Valorizations.Parameters;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Groups;
 using ParametersManager.Valorizations.Model;
+using Servo4CommonUtils;
 
 namespace Servo4CommandServices.Processors
 {
@@ -144,7 +145,7 @@ namespace Servo4CommandServices.Processors
             {
                 // Returns false when the attribute is null or its value does not convert to a
                 // 64-bit integer, so the units stay as they were.
-                ConvertToInt64Result resAnalogOutPutModeValue = ServoUtils.GetInt64ValueInvariant(handledAttribute.AsObject());
+                ConvertionResult resAnalogOutPutModeValue = Converters.GetInt64ValueInvariant(handledAttribute.AsObject());
 
                 if (resAnalogOutPutModeValue.Success)
                 {

@@ -4,6 +4,7 @@ using ParametersManager.Valorizations.Attributes;
 using Servo4CommandServices.Constants;
 using Servo4Debug;
 using Servo4utils;
+using Servo4CommonUtils;
 
 namespace Servo4CommandServices.Processors
 {
@@ -213,7 +214,7 @@ namespace Servo4CommandServices.Processors
             // the channel is ModbusRs485.
             long mandAccessInfo_Bit0 = 1;
 
-            ConvertToInt64Result result = ServoUtils.GetInt64ValueInvariant(MAND_ACCESSINFO_Attribute.AsObject());
+            ConvertionResult result = Converters.GetInt64ValueInvariant(MAND_ACCESSINFO_Attribute.AsObject());
 
             if (result.Success)
             {
@@ -233,7 +234,7 @@ namespace Servo4CommandServices.Processors
         ///     </returns>
         protected virtual Servo4Constants.Mand_AccessInfo.AccessChannel GetCurrentChannelOfMANDACCESSINFO()
         {
-            ConvertToInt64Result result = ServoUtils.GetInt64ValueInvariant(MAND_ACCESSINFO_Attribute.AsObject());
+            ConvertionResult result = Converters.GetInt64ValueInvariant(MAND_ACCESSINFO_Attribute.AsObject());
 
             if (result.Success)
             {
@@ -262,7 +263,7 @@ namespace Servo4CommandServices.Processors
         {
             long accessExclusiveStatus = 0;
 
-            ConvertToInt64Result result = ServoUtils.GetInt64ValueInvariant(MAND_ACCESSEXCL_Attribute.AsObject());
+            ConvertionResult result = Converters.GetInt64ValueInvariant(MAND_ACCESSEXCL_Attribute.AsObject());
 
             if (result.Success)
             {

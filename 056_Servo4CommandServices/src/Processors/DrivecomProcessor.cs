@@ -3,7 +3,7 @@ using RENLAVO.SysDev.Architecture;
 using ArchitectureLayer.Architecture;
 using Servo4Debug;
 using Servo4CommandServices.Constants;
-using Servo4CommandServices.Constants.Servo4Constants.Drive;
+using static Servo4CommandServices.Constants.Servo4Constants.Drive;
 
 namespace Servo4CommandServices.Processors
 {

@@ -11,7 +11,7 @@ using SystemDevice.Architecture;
 using GUILibraryInterfaces.BaseClassContainer;
 using Servo4.Utils;
 using GUILibraryInterfaces.Common;
-using GUILibraryInterfaces.Common.PropertyModel;
+using static GUILibraryInterfaces.Common.PropertyModel;
 using ParametersManager.Valorizations.Exceptions;
 using ExtGUILibrary.Panels;
 

@@ -2,7 +2,7 @@ using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
 using GUILibraryInterfaces;
-using GUILibraryInterfaces.Common.PropertyModel;
+using static GUILibraryInterfaces.Common.PropertyModel;
 using System.ComponentModel;
 using Servo4DeviceView.Grid;
 using GUILibraryInterfaces.BaseClassContainer;

@@ -1,6 +1,6 @@
 using System.Windows.Forms;
 using GUILibraryInterfaces;
-using GUILibraryInterfaces.Common.PropertyModel;
+using static GUILibraryInterfaces.Common.PropertyModel;
 using Servo4DeviceView.Grid;
 
 namespace Servo4DeviceView.Grid

@@ -11,7 +11,7 @@ namespace Servo4GraphicControls.Base {
     /// <summary>
     /// Base class for the parameters views.
     /// </summary>
-    public class GenericControl : UserControl, GUILibraryInterfaces.FunctionalPanel.IControlElement {
+    public class GenericControl : UserControl, IControlElement {
         
         #region FIELDS
 

@@ -14,7 +14,6 @@ using Servo4utils;
 using Servo4Debug;
 using ParametersManager.Descriptors.DataTypes.Enums;
 using ParametersManager.Descriptors.DataTypes;
-using ParametersManager.Widget.Impl;
 using Servo4GraphicControls.Base;
 
 namespace Servo4GraphicControls.Combos

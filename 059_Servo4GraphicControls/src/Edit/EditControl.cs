@@ -1,13 +1,11 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
-using ParametersManager.Descriptors.Core.Metadata;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Model;
 using System.Windows.Forms;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Parameters;
-using ParametersManager.Widget.Impl;
 using Servo4utils;
 using Servo4Debug;
 using Servo4GraphicControls.Base;

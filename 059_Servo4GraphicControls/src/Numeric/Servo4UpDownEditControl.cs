@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
-using ExtGUILibrary.Panels.MVP;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Parameters;
 using Servo4GraphicControls.Base;
@@ -329,7 +328,7 @@ namespace Servo4GraphicControls.Numeric
         /// <param name="editModeValue"></param>
         private void UpdateTextBoxEditValue(string editModeValue)
         {
-            editControl.ChangeTextBoxValue(editModeValue);
+            editControl.ChangeTextBoxValue(editModeValue, false);
         }
 
         /// <summary>

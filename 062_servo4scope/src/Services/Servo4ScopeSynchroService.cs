@@ -4,7 +4,6 @@ using RENLAVO.SysDev.Scope;
 using ParametersManager.Valorizations.Attributes;
 using Servo4Debug;
 using Servo4utils;
-using Servo4utils.Helpers;
 using System;
 
 namespace servo4scope.Services

@@ -1,23 +1,14 @@
 using System;
 using System.Collections.Generic;
 using KernelInterfaces.Techno;
-using KernelInterfaces.Bricks.Devices.Generic;
-using KernelInterfaces.Bricks;
-using KernelInterfaces.Bricks.UI;
-using KernelInterfaces.Bricks.BusinessLogic;
-using ArchitectureLayer.File;
 using ArchitectureLayer.Architecture;
-using ParametersManager.Servo4Configuration;
 using ParametersManager.Valorizations.Attributes;
-using ParametersManager.Valorizations.Objects;
-using ParametersManager.Valorizations.Models;
 using ParametersManager.Valorizations;
 using Servo4GraphicsControlsBusinessPresenter;
 using UIMessagesLibrary.UISpecificMessages;
 using Servo4CommonUtils;
 using Servo4UIMessagesLibrary;
 using Servo4CommonUtils.Operate;
-using Servo4Parameters;
 using RENLAVO.SysDev.Architecture;
 using Servo4utils;
 

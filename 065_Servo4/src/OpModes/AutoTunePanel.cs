@@ -3,13 +3,11 @@ using RENLAVO.SysDev.Architecture;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
-using Linker.Linker;
+using static Linker.Linker;
 using Servo4.CommandPanel;
-using GUILibraryInterfaces.Common.PropertyModel;
+using static GUILibraryInterfaces.Common.PropertyModel;
 using GUILibraryInterfaces.LinkerWidgetToPM;
 
-using GUILibraryInterfaces.WindowManager;
-using GUILibraryInterfaces.EventManager;
 using Servo4CommandServices;
 
 namespace Servo4.OpModes

@@ -5,21 +5,16 @@ using System.Linq;
 using System.Windows.Forms;
 
 using ArchitectureLayer.Architecture;
-using DebugView;
-using DebugView.Cache;
-using FunctionsManager.Services;
-using GUIManager.ProceedButton;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Configurations;
-using ParametersManager.Valorizations.Values;
 using Servo4CommandServices;
+using Servo4CommandServices.Constants;
 using Servo4Debug;
 using Servo4GraphicControls.Button;
-using Servo4GraphicControls.Common;
 using ScopeGUI;
 using Servo4utils;
-using ScopeGUI.CurveQueries;
 using ParametersManager.Architecture;
+using Servo4CommonUtils;
 
 namespace Servo4.OpModes
 {
@@ -401,7 +396,7 @@ namespace Servo4.OpModes
             {
                 if (this.powerValueAttribute != null)
                 {
-                    ConvertToInt64Result convertResult = Servo4utils.ServoUtils.GetInt64ValueInvariant(powerValueAttribute.AsObject());
+                    ConvertionResult convertResult = Converters.GetInt64ValueInvariant(powerValueAttribute.AsObject());
                     if (convertResult.Success)
                     {
                         // Only the value 1 means powered. A null attribute or a failed conversion
@@ -623,7 +618,7 @@ namespace Servo4.OpModes
             if (toStartButton != null)
             {
                 //STOP AUTOTUNING => do not start if autotuning is active!!!
-                ConvertToInt64Result convertResult = Servo4utils.ServoUtils.GetInt64ValueInvariant(this.hdTuneActiveAttribute.AsObject());
+                ConvertionResult convertResult = Converters.GetInt64ValueInvariant(this.hdTuneActiveAttribute.AsObject());
                 // If the conversion fails, autotuning is treated as inactive. Otherwise it is
                 // stopped by writing 0 to the mode parameter before the profile starts.
                 if (convertResult.Success && convertResult.Value != 0)

@@ -1,20 +1,13 @@
 namespace Servo4.OpModes
 {
-    using GUILibraryInterfaces.Common.PropertyModel;
-    using GUILibraryInterfaces.Common.PSIConfLib;
-    using GUILibraryInterfaces.Common.PSToolTip;
-    using GUILibraryInterfaces.CommunicationLib;
+    using static GUILibraryInterfaces.Common.PropertyModel;
     using Servo4CommandServices;
     using Servo4CommandServices.Constants;
     using Servo4GraphicControls.Base;
     using Servo4GraphicControls.Button;
     using Servo4GraphicControls.Edit;
-    using Servo4GraphicControls.Group;
     using Servo4GraphicControls.Radio;
-    using Servo4GraphicControls.Widget;
-    using Servo4Gui.OpModes;
     using Servo4utils;
-    using Servo4utils.Messaging.Globals;
     using System.Collections.Generic;
     using System.Windows.Forms;
     using ParametersManager.Valorizations.Attributes;

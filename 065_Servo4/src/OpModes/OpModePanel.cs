@@ -4,7 +4,6 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using ArchitectureLayer.Architecture;
-using DD.SO.Kernel;
 using RENLAVO.SysDev.Architecture;
 using GUILibraryInterfaces.FunctionalPanel;
 using ParametersManager.Architecture;
@@ -20,7 +19,7 @@ using Servo4utils;
 
 namespace Servo4.OpModes
 {
-   public class OpModePanel : FunctionalPanel, IConfigurable
+   public partial class OpModePanel : FunctionalPanel, IConfigurable
    {
       #region Constructors
 

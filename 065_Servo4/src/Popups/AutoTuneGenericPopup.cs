@@ -1,11 +1,7 @@
 namespace Servo4.Popups
 {
-    using GUILibraryInterfaces.Common.PSToolTip;
     using GUILibraryInterfaces.DialogBox;
-    using GUILibraryInterfaces.Common.PaletteInterfaces;
-    using GUILibraryInterfaces.Common.PropertyModel;
-    using GUILibraryInterfaces.Common.PSIConfLib;
-    using GUILibraryInterfaces.CommunicationLib;   
+    using static GUILibraryInterfaces.Common.PropertyModel;
     using Servo4CommandServices;
     using System.Collections.Generic;
     using System.Windows.Forms;

@@ -1,6 +1,6 @@
 namespace Servo4.Popups
 {
-    using RENLAVO.FM.Architecture.SafetyParams;
+    using static RENLAVO.FM.Architecture.SafetyParams;
     using GUIDeviceLibrary.SafetyPopup;
     using System.ComponentModel;
     using System.Windows.Forms;
@@ -15,7 +15,7 @@ namespace Servo4.Popups
         /// comes from the configuration passed as user data.
         /// </summary>
         public GrabControlPopup() :
-            base(eSafetyType.JogMovement, string.Empty, ePopupButtonType.YESNO)
+            base(RENLAVO.FM.Architecture.SafetyParams.eSafetyType.JogMovement, string.Empty, RENLAVO.FM.Architecture.SafetyParams.ePopupButtonType.YESNO)
         {
             // Required by Designer
             InitializeComponent();

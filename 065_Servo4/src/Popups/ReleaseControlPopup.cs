@@ -2,8 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Security.Permissions;
-using RENLAVO.FM.Architecture.SafetyParams;
-using GUILibraryInterfaces.FunctionalDialog;
+using static RENLAVO.FM.Architecture.SafetyParams;
 using GUILibraryInterfaces.FunctionalPanel;
 
 namespace Servo4.Popups
@@ -12,7 +11,7 @@ namespace Servo4.Popups
     {
         public ReleaseControlPopup()
             :
-            base(eSafetyType.SaFGlobal, string.Empty, ePopupButtonType.OK_CANCEL)
+            base(RENLAVO.FM.Architecture.SafetyParams.eSafetyType.SaFGlobal, string.Empty, RENLAVO.FM.Architecture.SafetyParams.ePopupButtonType.OK_CANCEL)
         {
             InitializeComponent();
             StatementOfUserAction = string.Empty;

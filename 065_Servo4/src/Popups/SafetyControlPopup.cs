@@ -1,9 +1,6 @@
-using RENLAVO.FM.Architecture.SafetyParams;
-using Debugger;
+using static RENLAVO.FM.Architecture.SafetyParams;
 using GUIDeviceLibrary.SafetyPopup;
-using GUILibraryInterfaces.Common.PropertyModel;
-using GUILibraryInterfaces.Common.PSIConfLib;
-using GUILibraryInterfaces.CommunicationLib;
+using static GUILibraryInterfaces.Common.PropertyModel;
 using Servo4CommandServices;
 using Servo4utils;
 using System.ComponentModel;
@@ -15,8 +12,8 @@ namespace Servo4.Popups
 {
     public class SafetyControlPopup : GenericSafetyDialogBox, IConfigurable
     {
-        private readonly ePopupButtonType buttonType;
-        private readonly eSafetyType safetyType;
+        private readonly RENLAVO.FM.Architecture.SafetyParams.ePopupButtonType buttonType;
+        private readonly RENLAVO.FM.Architecture.SafetyParams.eSafetyType safetyType;
 
         private IAttribute avoidanceAttribute;
         private IAttribute consequenceAttribute;
@@ -29,7 +26,7 @@ namespace Servo4.Popups
         /// </summary>
         private IContainer components = null;
 
-        public SafetyControlPopup(eSafetyType safetyType, string title, ePopupButtonType buttonType) : 
+        public SafetyControlPopup(RENLAVO.FM.Architecture.SafetyParams.eSafetyType safetyType, string title, RENLAVO.FM.Architecture.SafetyParams.ePopupButtonType buttonType) : 
             base(safetyType, title, buttonType)
         {
             // leggo la testata

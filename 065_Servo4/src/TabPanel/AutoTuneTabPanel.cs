@@ -6,8 +6,7 @@ using System.Diagnostics;
 using System.Windows.Forms;
 using ParametersManager.Valorizations.Configurations;
 using ParametersManager.Valorizations.Attributes;
-using GUILibraryInterfaces.Common.PropertyModel;
-using GUILibraryInterfaces.GUILinker;
+using static GUILibraryInterfaces.Common.PropertyModel;
 using GUILibraryInterfaces.BaseClassContainer;
 using Servo4CommandServices;
 using Servo4.Zones;
@@ -19,6 +18,7 @@ using Servo4.OpModes;
 using ParametersManager;
 using RENLAVO.SysDev.Architecture;
 using GUIManager.Architecture;
+using Servo4CommonUtils;
 
 namespace Servo4.TabPanel
 {
@@ -168,7 +168,7 @@ namespace Servo4.TabPanel
         {
             if (null != this.postTuneStatusAttribute)
             {
-                ConvertToInt64Result result = ServoUtils.GetInt64ValueInvariant(this.postTuneStatusAttribute.AsObject());
+                ConvertionResult result = Converters.GetInt64ValueInvariant(this.postTuneStatusAttribute.AsObject());
                 if (result.Success)
                 {
                     // Post tune status 2: tuning finished
@@ -187,7 +187,7 @@ namespace Servo4.TabPanel
             // RetrieveObjects is recognised.
             if (object.ReferenceEquals(objectId, EXCLUSIVE_ACCESS))
             {
-                ConvertToInt64Result result = ServoUtils.GetInt64ValueInvariant(newValue);
+                ConvertionResult result = Converters.GetInt64ValueInvariant(newValue);
 
                 // Reset first so that a value that fails to convert also revokes access.
                 this.hasExclusiveAccess = false;

@@ -5,11 +5,9 @@ using System.Windows.Forms;
 
 using RENLAVO.SysDev.Architecture;
 
-using GUILibraryInterfaces.Operations;
 
 using ParametersManager;
 
-using ParametersManager.ParametersLinkManager;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Configurations;
 
@@ -18,10 +16,6 @@ using Servo4.OpModes.AutoTune;
 using Servo4CommandServices;
 
 using Servo4GraphicControls.Base;
-using Servo4GraphicControls.CLToggle;
-using Servo4GraphicControls.List;
-using Servo4GraphicControls.Push;
-using Servo4GraphicControls.Ranges;
 
 using Servo4utils;
 namespace Servo4.TabPanel

@@ -11,7 +11,6 @@ using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Configurations;
 using ParametersManager.Valorizations.Parameters;
 
-using ParametersManager.ParametersLinkManager;
 
 using Servo4.OpModes.AutoTune;
 

@@ -1,22 +1,12 @@
-using GUIDeviceLibrary.Services.GuiCommand;
 using System;
 using System.Windows.Forms;
-using GUILibraryInterfaces.Layout.Contracts;
 using Servo4CommandServices;
-using Servo4utils.Pattern.CommandMvc;
 using ParametersManager.Valorizations.Attributes;
-using Servo4GraphicControls.TrackBar;
-using GUILibraryInterfaces.Common.Framework;
-using ParametersManager.Valorizations.Filters;
 using Servo4GraphicControls.Base;
-using SystemDevice.Services;
 using ParametersManager.Valorizations.Parameters;
-using ArchitectureLayer.Interfaces.Layout.Missions;
 using Servo4GraphicControls.Properties;
-using ParametersManager.Valorizations.AttributeParsers;
 using ParametersManager.Valorizations.Configurations;
 using Syncfusion.Windows.Forms;
-using Servo4.Utils;
 
 namespace Servo4.TabPanel
 {

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using ArchitectureLayer.Services;
-using GUILibraryInterfaces.Common.PropertyModel;
+using static GUILibraryInterfaces.Common.PropertyModel;
 using ParametersManager.Valorizations.Configurations;
 using Servo4CommandServices;
 using Servo4CommandServices.Constants;

@@ -7,7 +7,6 @@ using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Configurations;
 using Servo4CommandServices;
 using Servo4CommandServices.Constants;
-using GUILibraryInterfaces.Interfaces;
 using GUILibraryInterfaces.FunctionalPanel;
 
 namespace Servo4.Zones

@@ -5,8 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using GUILibraryInterfaces;
-using GUILibraryInterfaces.Common.Operations;
-using GUILibraryInterfaces.Operations;
 
 using ParametersManager;
 using ParametersManager.Valorizations;
@@ -15,21 +13,14 @@ using ParametersManager.Valorizations.Configurations;
 using ParametersManager.Valorizations.Groups;
 using ParametersManager.Valorizations.Parameters;
 
-using ParametersManager.ParametersLinkManager;
 
-using Servo4.LabeledFactory;
 using Servo4.OpModes;
 
 using Servo4CommandServices;
 
 using Servo4GraphicControls.Base;
-using Servo4GraphicControls.Check;
-using Servo4GraphicControls.Containers;
-using Servo4GraphicControls.DIO;
 using Servo4GraphicControls.Labels;
-using Servo4GraphicControls.List;
 using Servo4GraphicControls.Numeric;
-using Servo4GraphicControls.Push;
 
 namespace Servo4.Zones
 {

@@ -2,8 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using GUILibraryInterfaces.Common.PropertyModel;
-using GUILibraryInterfaces.WidgetFactoryInterfaces;
+using static GUILibraryInterfaces.Common.PropertyModel;
 using Linker;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Configurations;
@@ -11,6 +10,7 @@ using Servo4.OpModes;
 using Servo4CommandServices;
 using Servo4Debug;
 using Servo4utils;
+using Servo4CommonUtils;
 
 namespace Servo4.Zones
 {
@@ -164,7 +164,7 @@ namespace Servo4.Zones
         }
         else
         {
-          ConvertToInt64Result conversionResult = ServoUtils.GetInt64ValueInvariant(localAttribute.AsObject());
+          ConvertionResult conversionResult = Converters.GetInt64ValueInvariant(localAttribute.AsObject());
           if (conversionResult.Success)
           {
             opModeRequestedByUser = conversionResult.Value.ToString();
@@ -230,7 +230,7 @@ namespace Servo4.Zones
       {
         return;
       }
-      ConvertToInt64Result conversionResult = ServoUtils.GetInt64ValueInvariant(attribute.AsObject());
+      ConvertionResult conversionResult = Converters.GetInt64ValueInvariant(attribute.AsObject());
       if (conversionResult.Success)
       {
         // A device value other than the one the user asked for clears the request, so the next
@@ -533,11 +533,11 @@ namespace Servo4.Zones
 
           // Stays unsuccessful for the placeholder, which has no item attribute, so choosing it
           // writes nothing.
-          ConvertToInt64Result conversionResult = new ConvertToInt64Result(false);
+          ConvertionResult conversionResult = new ConvertionResult(false);
           if (comboBoxItem.ItemAttribute != null)
           {
 
-            conversionResult = ServoUtils.GetInt64ValueInvariant(comboBoxItem.ItemAttribute.AsObject());
+            conversionResult = Converters.GetInt64ValueInvariant(comboBoxItem.ItemAttribute.AsObject());
           }
 
           if ((this.currentOpModePanel != null) && (conversionResult.Success))

@@ -1,13 +1,14 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using GUILibraryInterfaces.Common.PropertyModel;
+using static GUILibraryInterfaces.Common.PropertyModel;
 using Linker;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Configurations;
 using Servo4CommandServices;
 using Servo4CommandServices.Constants;
 using Servo4utils;
+using Servo4CommonUtils;
 
 namespace Servo4.Zones
 {
@@ -135,7 +136,7 @@ namespace Servo4.Zones
     private void powerValueAttribute_ValueChanged(object sender, IAttribute attribute)
     {
       powerEnabled = false;
-      ConvertToInt64Result conversionResult = ServoUtils.GetInt64ValueInvariant(powerValueAttribute.AsObject());
+      ConvertionResult conversionResult = Converters.GetInt64ValueInvariant(powerValueAttribute.AsObject());
       if (conversionResult.Success)
       {
         // Only exactly 1 counts as power on. A value that fails to convert counts as off.

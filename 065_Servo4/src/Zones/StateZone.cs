@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using GUILibraryInterfaces.Common.PropertyModel;
+using static GUILibraryInterfaces.Common.PropertyModel;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Configurations;
 using Servo4.Properties;
@@ -143,6 +143,15 @@ namespace Servo4.Zones
                 // P10_02.
                 sevenSegmentArray.Value = convertDisplayValuesToSegments(new[] { (uint)segmentDisplay1324Attribute.AsObject(), (uint)segmentDisplay5Attribute.AsObject() });
             }
+        }
+
+        /// <summary>
+        /// One segment pattern per digit: P10_01 holds digits 1 to 4, one byte each from its high
+        /// byte down, and the low byte of P10_02 holds digit 5.
+        /// </summary>
+        private static int[] convertDisplayValuesToSegments(uint[] values)
+        {
+            return new[] { (int)(values[0] >> 24) & 0xFF, (int)(values[0] >> 16) & 0xFF, (int)(values[0] >> 8) & 0xFF, (int)values[0] & 0xFF, (int)values[1] & 0xFF };
         }
 
         /// <summary>

@@ -10,7 +10,7 @@ using RENLAVO.FM;
 using RENLAVO.SysDev.Architecture;
 using GUIDeviceLibrary.TopologyPanel;
 using GUILibrary.Controls.WindowsForms;
-using GUILibraryInterfaces.Common.PropertyModel;
+using static GUILibraryInterfaces.Common.PropertyModel;
 using GUILibraryInterfaces.DialogBox;
 using ParametersManager.Architecture;
 using ParametersManager.Tools;

@@ -17,15 +17,12 @@ using RENLAVO.ProtMgr.Architecture;
 using RENLAVO.SysDev.DeviceServices;
 using RENLAVO.SysDev.SystemTools;
 using DependenciesEngine;
-using GroupHierarchyTools.Groups;
 using GroupHierarchyTools.Tools;
 using GUIManager.Architecture;
 using GUIManager.Common;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;
-using ParametersManager.Valorizations.Attributes.Boolean;
 using ParametersManager.Valorizations.Attributes.Enum;
-using ParametersManager.Valorizations.Attributes.String;
 using ParametersManager.Valorizations.Configurations;
 using ParametersManager.Valorizations.Groups;
 using ParametersManager.Valorizations.Model;
@@ -847,6 +844,11 @@ namespace RENLAVO.SysDev.Architecture
     /// The path of assemblies which contain functions services to load at initialization
     /// </summary>
     private readonly List<string> functionServiceAssemblyPathes = new List<string>();
+
+    /// <summary>
+    /// The type of each function service to load (null: every function service type of the assembly)
+    /// </summary>
+    private readonly List<string> functionServiceTypeNames = new List<string>();
     #endregion
 
     #region FunctionModelFiles
@@ -1547,7 +1549,7 @@ namespace RENLAVO.SysDev.Architecture
 	/// <param name="serviceId">the device service id to execute</param>
 	/// <param name="arguments">the data arguments of the service</param>
 	/// <returns>the result of the execution</returns>
-	public object[] ExecuteSynchronousDeviceService(string serviceId, object[] arguments)
+	public object[] ExecuteSynchronousDeviceService(string serviceId, params object[] arguments)
 	{
 	  return this.kernel.ServicesManager.ExecuteInternalService(serviceId, this, arguments);
 	}
@@ -1580,7 +1582,7 @@ namespace RENLAVO.SysDev.Architecture
 	/// <param name="callBack">the notifiable object which must be notified when call back have to be fired</param>
 	/// <param name="parameters">the parameters used inside the method loaded by the device service</param>
 	/// <returns>true if the service was correctly started, false otherwise</returns>
-	public bool ExecuteAsynchronousDeviceService(string serviceId, IAsynchronousServiceLauncher callBack, object[] parameters)
+	public bool ExecuteAsynchronousDeviceService(string serviceId, IAsynchronousServiceLauncher callBack, params object[] parameters)
 	{
 	  // The summary says that an already running service of this device is stopped before the new
 	  // one is launched. That behaviour belongs to the services manager.
@@ -1902,7 +1904,7 @@ namespace RENLAVO.SysDev.Architecture
         string assemblyFullFilePath = this.Kernel.GetFullAbsoluteBinPath(assemblyFilePath);
         // Each listed assembly is scanned for IFunctionService implementations. Each one is built
         // with this device as its single constructor argument.
-        functionForThisDevice.AddRange(Utilities._GetClassTypeInstancesFromAssembly<IFunctionService>(assemblyFullFilePath, constructorParameters));
+        functionForThisDevice.AddRange(Utilities._GetClassTypeInstancesFromAssembly<IFunctionService>(assemblyFullFilePath, constructorParameters, this.functionServiceTypeNames[i]));
       }
       int functionCountForThisDevice = functionForThisDevice.Count;
       ServiceListSearch search = new ServiceListSearch();
@@ -2067,7 +2069,7 @@ namespace RENLAVO.SysDev.Architecture
     /// <summary>
     /// Registers to attribute changes events
     /// </summary>
-    [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes")]
+    [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes")]
     protected virtual void RegisterToAttributesChanges()
     {
       IDeviceBrick systemDevice = (IDeviceBrick)this.systemDevice;
@@ -2665,10 +2667,11 @@ namespace RENLAVO.SysDev.Architecture
           IDictionary<string, IList<string>> functionServiceAttributesValues = Utilities._GetXmlNodeAttributesValues(
             functionServicesListNode,
             DeviceBrick._ContextXmlFileFunctionServiceNodeName,
-            DeviceBrick._ContextXmlFileFunctionServiceAssemblyPathAttributeName);
+            DeviceBrick._ContextXmlFileFunctionServiceAssemblyPathAttributeName, "type");
           // Assembly paths are kept as written in the context. They are resolved against the bin
           // path only when loading.
           this.functionServiceAssemblyPathes.AddRange(functionServiceAttributesValues[DeviceBrick._ContextXmlFileFunctionServiceAssemblyPathAttributeName]);
+          this.functionServiceTypeNames.AddRange(functionServiceAttributesValues["type"]);
 
           //--------
           //Retrieve mappings

@@ -1,6 +1,5 @@
 using System.Xml;
 using RENLAVO.SysDev.Architecture;
-using ParametersManager.Configurations;
 
 namespace RENLAVO.SysDev.Architecture
 {

@@ -1,34 +1,25 @@
 using ArchitectureLayer;
 using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Architecture.Attributes;
-using ArchitectureLayer.Architecture.Messages;
 using ArchitectureLayer.Architecture.States;
 using ArchitectureLayer.Informations;
 using ArchitectureLayer.Languages;
-using ArchitectureLayer.Proxies;
 using ArchitectureLayer.Services;
-using CD.ComManager.Tools.Services;
 using SYSATIX.PrintManager.Architecture;
-using SYSATIX.PrintManager.Tools.DataToPrintProvider;
+using static SYSATIX.PrintManager.Tools.DataToPrintProvider;
 using CommonDomain.WizardManager.Architecture;
 using CommonDomain.WizardManager.Services;
-using CommonTools.Architecture;
 using CommonTools.IO;
 using RENLAVO.SysDev.Architecture;
 using RENLAVO.SysDev.Informations;
 using RENLAVO.SysDev.Panels;
-using RENLAVO.SysDev.result.Result;
 using RENLAVO.SysDev.Scope;
 using RENLAVO.SysDev.Scope.System;
-using RENLAVO.SysDev.src.SystemTools.HierarchyCollectors;
 using RENLAVO.SysDev.System;
 using RENLAVO.SysDev.SystemTools;
-using DeviceView.CommandPanel.Tools.Services;
 using GUIManager.Architecture;
 using KernelInterfaces;
 using KernelInterfaces.Architecture;
-using KernelInterfaces.Services;
-using MessageLog.Services;
 using ParametersManager.Architecture;
 using ParametersManager.Tools;
 using ParametersManager.Valorizations;
@@ -707,8 +698,8 @@ namespace RENLAVO.SysDev.Architecture
 
         private void InitializeParametersList()
         {
-            this.guiManager.SetFunctionalProperty(this.OwnerUI, this.ParameterListPanelId, "SYSTEM_DEVICE_BRICK", this);
-            this.guiManager.SetFunctionalProperty(this.OwnerUI, this.FaultPanelId, "SYSTEM_DEVICE_BRICK", this);
+            this.guiManager.SetFunctionalProperty(this.OwnerUI, ParameterListPanelId, "SYSTEM_DEVICE_BRICK", this);
+            this.guiManager.SetFunctionalProperty(this.OwnerUI, FaultPanelId, "SYSTEM_DEVICE_BRICK", this);
         }
 
         protected override void InitializeDeviceView(OwnerUI ownerUI)

@@ -38,7 +38,7 @@ namespace RENLAVO.SysDev.Architecture
         }
 
 
-        public static IList<ClassType> _GetClassTypeInstancesFromAssembly<ClassType>(string assemblyPath, object[] constructorArguments)
+        public static IList<ClassType> _GetClassTypeInstancesFromAssembly<ClassType>(string assemblyPath, object[] constructorArguments, string typeName = null)
             where ClassType : class
         {
             List<ClassType> instantiatedClassTypes = new List<ClassType>();
@@ -89,7 +89,8 @@ namespace RENLAVO.SysDev.Architecture
                 foreach (Type classType in classTypes)
                 {
                     bIsAssignable = typeof(ClassType).IsAssignableFrom(classType);
-                    if (bIsAssignable && !classType.IsAbstract)
+                    // A named type restricts the creation to that type (all types are in one assembly).
+                    if (bIsAssignable && !classType.IsAbstract && (typeName == null || classType.FullName == typeName))
                     {
                         // The constructor must accept constructorArguments; the "as" cast puts
                         // null in the list when the created object is not a ClassType.
@@ -103,7 +104,7 @@ namespace RENLAVO.SysDev.Architecture
             return instantiatedClassTypes;
         }
 
-        public static IDictionary<string, IList<string>> _GetXmlNodeAttributesValues(XmlNode parentNode, string nodeName, string[] attributeNames)
+        public static IDictionary<string, IList<string>> _GetXmlNodeAttributesValues(XmlNode parentNode, string nodeName, params string[] attributeNames)
         {
             Dictionary<string, IList<string>> attributeValues = new Dictionary<string, IList<string>>();
 

@@ -13,10 +13,7 @@ using ParametersManager.Valorizations.Model;
 using ParametersManager.Valorizations.Parameters;
 using ParametersManager.Valorizations.Groups;
 using ParametersManager.Valorizations.Configurations;
-using ParametersManager.UserInteractions;
-using ParametersManager.Access;
 using ParametersManager.Services;
-using Tools.Versions;
 using KernelInterfaces;
 using RENLAVO.SysDev.Architecture;
 using ExtGUILibrary.Common;
@@ -55,7 +52,13 @@ namespace RENLAVO.SysDev.Device
             FdtDocVar_Unit,
             FdtDocVar_LowerRange,
             FdtDocVar_UpperRange,
-            FdtDocVar_StatusFlag
+            FdtDocVar_StatusFlag,
+            Code = FdtDocVar_Name,
+            Description = FdtDocVar_Descriptor,
+            CurrentValue = FdtDocVar_Display,
+            MinimalValue = FdtDocVar_LowerRange,
+            MaximalValue = FdtDocVar_UpperRange,
+            ModifiedFSColor = FdtDocVar_StatusFlag
         }
 
         #endregion
@@ -101,6 +104,21 @@ namespace RENLAVO.SysDev.Device
         protected PSGridSetting m_tableSetting;
         private Dictionary<string, string> m_filterSettings;
         protected IElement m_elementToPrint;
+
+        #endregion
+
+        #region Protected properties
+
+        /// <summary>
+        /// Orders the printed parameters; by default by the sort columns of the table setting.
+        /// </summary>
+        protected virtual Comparer<IParameter> ParameterComparer
+        {
+            get
+            {
+                return new IParameterComparer(m_tableSetting, kernel.ServicesManager.ExecuteInternalService);
+            }
+        }
 
         #endregion
 
@@ -666,7 +684,7 @@ namespace RENLAVO.SysDev.Device
                 xmlWriter.WriteAttributeString(_XMLELEMENTATTRIB_LABEL, label);
                 // colspan spans all visible columns, so the group bar covers the full row.
                 // Invariant culture keeps the digits plain.
-                xmlWriter.WriteAttributeString(_XMLELEMENTATTRIB_COLSPAN, m_tableSetting.GetVisibleColumnCount().ToString(System.Globalization.CultureInfo.InvariantCulture));
+                xmlWriter.WriteAttributeString(_XMLELEMENTATTRIB_COLSPAN, m_tableSetting.GetVisibleColumnCount().ToString(global::System.Globalization.CultureInfo.InvariantCulture));
                 xmlWriter.WriteAttributeString(_XMLELEMENTATTRIB_BGCOLOR, colorValue);
             }
             if (subParams != null)

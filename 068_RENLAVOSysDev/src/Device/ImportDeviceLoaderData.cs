@@ -1,3 +1,4 @@
+using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Architecture.Attributes;
 using ArchitectureLayer.Services;
 using System.Xml;

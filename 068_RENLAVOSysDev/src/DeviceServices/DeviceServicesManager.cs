@@ -30,6 +30,11 @@ namespace RENLAVO.SysDev.DeviceServices
         private readonly Dictionary<String, Dictionary<String, String>> protocolServicesAssemblies;
 
         /// <summary>
+        /// Types of the services, by service id, as the optional "type" attribute of the definition names them.
+        /// </summary>
+        private readonly Dictionary<String, String> serviceTypes = new Dictionary<String, String>();
+
+        /// <summary>
         /// Services manager from the Kernel.
         /// </summary>
         private readonly IServicesManager servicesManager;
@@ -168,7 +173,8 @@ namespace RENLAVO.SysDev.DeviceServices
                     // Every concrete service type is instantiated with the device as its only
                     // constructor argument before its Id is checked, so each one needs that
                     // constructor even when it is not requested.
-                    if (!type.IsAbstract)
+                    // When the definition names the types (all services in one assembly), only those are created.
+                    if (!type.IsAbstract && (serviceTypes.Count == 0 || serviceTypes.ContainsValue(type.FullName)))
                     { 
                         Service serviceInstance = (Service)assembly.CreateInstance(type.FullName, false, BindingFlags.Public | BindingFlags.Instance, null, new object[] { this.associatedDevice }, CultureInfo.InvariantCulture, null);
                         // Requested ids with no matching type are ignored without any error.
@@ -233,6 +239,8 @@ namespace RENLAVO.SysDev.DeviceServices
                 assemblyPath = service.Attributes["assemblyPath"].Value;
 
                 assemblyPath = kernel.GetFullAbsoluteBinPath(assemblyPath);
+                if (service.Attributes["type"] != null)
+                    serviceTypes[serviceId] = service.Attributes["type"].Value;
 
                 // A service id repeated within the protocol, or the same protocol id defined
                 // twice, throws ArgumentException.
@@ -261,6 +269,8 @@ namespace RENLAVO.SysDev.DeviceServices
                 serviceId = service.Attributes["serviceId"].Value;
                 assemblyPath = service.Attributes["assemblyPath"].Value;
                 assemblyPath = kernel.GetFullAbsoluteBinPath(assemblyPath);
+                if (service.Attributes["type"] != null)
+                    serviceTypes[serviceId] = service.Attributes["type"].Value;
 
                 if (identifiersByPath.ContainsKey(assemblyPath))
                 {

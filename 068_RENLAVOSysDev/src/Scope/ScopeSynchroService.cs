@@ -5,6 +5,7 @@ using ParametersManager.Architecture;
 using ParametersManager.Services;
 using ParametersManager.Valorizations.Attributes;
 using RENLAVO.SysDev.Scope.ScopeInterface;
+using ScopeChannelAttributes = RENLAVO.SysDev.Scope.ScopeInterface.ChannelAttributes;
 using ArchitectureLayer.Services;
 using ArchitectureLayer.Architecture.Attributes;
 using ParametersManager.Valorizations.Parameters;
@@ -746,7 +747,7 @@ namespace RENLAVO.SysDev.Scope
                     serviceAttr.ChangeFromString(this, resString);
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 this.kernel.ServicesManager.NotifyError(ErrorLevel.Error, "Hmi Scope Service Call error:" + e.Message);
                 serviceAttr.ChangeFromString(this, "None");

@@ -5,13 +5,7 @@ using RENLAVO.FM;
 using RENLAVO.SysDev.Architecture;
 using RENLAVO.SysDev.Device;
 using RENLAVO.SysDev.Properties;
-using RENLAVO.SysDev.src.Architecture;
-using RENLAVO.SysDev.src.Device;
-using RENLAVO.SysDev.System.Architecture;
-using Kernel.Interfaces;
 using ParametersManager.Architecture;
-using ParametersManager.Extension;
-using ParametersManager.Utils.ParametersKeys;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Attributes.Enum;
@@ -599,11 +593,11 @@ namespace RENLAVO.SysDev.System
             else
                 throw new Exception("CheckIsServiceAuthorized notification unknown");
 
-            writer.StartBuffer(eventName, null);
+            Writing.StartBuffer(writer, eventName, null);
             writer.WriteAttributeString("invokeId", invokeId);
             // The reported success value is the opposite of IsPS3FDT().
             writer.WriteAttributeString("success", (systemDevice.IsPS3FDT()) ? false.ToString() : true.ToString());
-            writer.CloseBuffer();
+            Writing.CloseBuffer(writer);
 
             (systemDevice as ArchitectureElement).Kernel.ServicesManager.NotifyEvent(serviceName, sb.ToString());
         }

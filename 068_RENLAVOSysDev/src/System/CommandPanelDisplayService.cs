@@ -1,13 +1,10 @@
 using GUILibraryInterfaces.BaseClassContainer;
-using GUILibraryInterfaces.FunctionsElements;
 using RENLAVO.FM.Architecture;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Attributes;
-using ParametersManager.Enums;
 using ArchitectureLayer.Services;
 using ArchitectureLayer.Architecture;
 using RENLAVO.SysDev.Architecture;
-using PrintManager.Architecture;
 
 namespace RENLAVO.SysDev.System
 {

@@ -3,19 +3,15 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Xml;
 
-using DeviceView.CommandPanel.Common.Generic;
 using DeviceView.CommandPanel.Commands.Generic.Component;
 using DeviceView.CommandPanel.Panels.Generic;
 using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Architecture.Attributes;
-using ArchitectureLayer.OperationsManager;
 using ArchitectureLayer.Services;
 using RENLAVO.SysDev.Architecture;
-using KernelInterfaces.PacketsManager;
 using Tools.Xml;
-using Tools.Xml.CustomNodeReader.NodeReader;
-using Tools.Xml.CustomNodeReader.ReaderProvider;
-using Tools.Xml.Reading;
+using static Tools.Xml.CustomNodeReader;
+using static Tools.Xml.Reading;
 
 
 namespace RENLAVO.SysDev.System

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ParametersManager.Valorizations.Attributes;
 using ArchitectureLayer.Architecture;
-using ArchitectureLayer.Configurations;
 using ArchitectureLayer.Services;
 using RENLAVO.SysDev.Architecture;
 

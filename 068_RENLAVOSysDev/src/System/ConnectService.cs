@@ -5,14 +5,8 @@ using RENLAVO.SysDev.Architecture;
 using RENLAVO.SysDev.Device;
 using RENLAVO.SysDev.Properties;
 using System;
-using RENLAVO.SysDev.Architecture.IssueModel;
-using RENLAVO.SysDev.GUI.GuiVeM;
 using RENLAVO.SysDev.Scope.ScopeInterface;
-using RENLAVO.SysDev.Topology;
-using GUIManager.Helpers;
-using FileNode = FilesManager.FilesManager.FileTree.FileNode;
 using ParametersManager.Valorizations.Attributes;
-using CFGFiles = FilesManager.FilesList;
 
 namespace RENLAVO.SysDev.System
 {

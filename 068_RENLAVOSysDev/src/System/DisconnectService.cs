@@ -6,19 +6,14 @@ using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Architecture.Attributes;
 using ArchitectureLayer.Services;
 
-using DD.Log;
 using RENLAVO.SysDev.Architecture;
 using RENLAVO.SysDev.Device;
 using RENLAVO.SysDev.src.System;
-using RENLAVO.SysDev.Device.Services;
 
-using Kernel.Interfaces;
 
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Configurations;
-using ParametersManager.Valorizations.Instances;
 
-using Tools.WaitPopup;
 
 namespace RENLAVO.SysDev.System
 {

@@ -6,8 +6,6 @@ using System;
 using System.Text;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;
-using ParametersManager.Valorizations.ValuesTypes;
-using Tools.Ios;
 using ArchitectureLayer.Services;
 using RENLAVO.SysDev.Architecture;
 using ArchitectureLayer.Architecture.Attributes;

@@ -4,7 +4,6 @@ using RENLAVO.SysDev.Architecture;
 using System.Xml;
 using System.Xml.Schema;
 using System.Globalization;
-using ArchitectureLayer.Previewing;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Attributes;
 using ArchitectureLayer.Services;

@@ -99,7 +99,7 @@ namespace RENLAVO.SysDev.System
 			StringBuilder bufferReturn = new StringBuilder();
 			XmlWriter w_Stream = Writing.CreateXmlWriter(true, string.Empty, false, bufferReturn);
 			
-			Writing.StartBuffer(w_Stream, "ExportRet");
+			Writing.StartBuffer(w_Stream, "ExportRet", null);
 
             w_Stream.WriteAttributeString("success", success);
 

@@ -11,7 +11,7 @@ namespace RENLAVO.SysDev.System
   /// <summary>
   /// GetDtmTag give access to service that return DTM Tag
   /// </summary>
-  [DefaultServiceAttribute(defaultValue: true)]
+  [DefaultServiceAttribute(true)]
   class GetDtmTag : SynchronousService
   {
     private SystemDeviceBrick systemDevice;

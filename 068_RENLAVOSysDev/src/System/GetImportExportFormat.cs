@@ -4,11 +4,9 @@ using System.Diagnostics;
 using System.Text;
 using System.Xml;
 using ArchitectureLayer.Architecture.Attributes;
-using ArchitectureLayer.Dispatching;
 using ArchitectureLayer.Services;
 using RENLAVO.FM;
 using RENLAVO.SysDev.Architecture;
-using RENLAVO.SysDev.SharedCommunication;
 using GroupHierarchyTools;
 using Tools;
 using Tools.Xml;
@@ -198,7 +196,7 @@ namespace RENLAVO.SysDev.System
 
             StringBuilder sb = new StringBuilder();
             XmlWriter writer = Writing.CreateXmlWriter(true, true, sb);
-            Writing.StartBuffer(writer, "ImportFormat");
+            Writing.StartBuffer(writer, "ImportFormat", null);
             writer.WriteAttributeString("success", paramFormat);
             Writing.CloseBuffer(writer);
 

@@ -5,7 +5,6 @@ using System.Text;
 using RENLAVO.SysDev.Architecture;
 using System.Xml;
 using System.Xml.Schema;
-using ArchitectureLayer.Previewing;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Attributes;
 using ArchitectureLayer.Services;
@@ -13,7 +12,6 @@ using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Architecture.Attributes;
 
 using Tools.Xml;
-using ParametersManager.Enums;
 
 namespace RENLAVO.SysDev.System
 {
@@ -49,7 +47,7 @@ namespace RENLAVO.SysDev.System
         {
             StringBuilder bufferReturn = new StringBuilder();
             XmlWriter writer = Tools.Xml.Writing.CreateXmlWriter(true, true, bufferReturn);
-            Writing.StartBuffer(writer, "GetSupportedProtocolsRet");
+            Writing.StartBuffer(writer, "GetSupportedProtocolsRet", null);
 
 
             ICollection<string> protocols = (ICollection<string>)parameters[0];

@@ -8,7 +8,7 @@ namespace RENLAVO.SysDev.System
   /// <summary>
   /// GetUIMessengerService give access to the business UI messaging of the system device.
   /// </summary>
-  [DefaultServiceAttribute(defaultValue: true)]
+  [DefaultServiceAttribute(true)]
   class GetUIMessengerService : InputService
   {
     SystemDeviceBrick systemDevice;

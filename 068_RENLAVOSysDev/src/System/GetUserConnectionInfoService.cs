@@ -3,8 +3,6 @@ using Tools;
 using Tools.Xml;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;
-using ParametersManager.Valorizations.ValuesTypes;
-using Tools.Ios;
 
 namespace RENLAVO.SysDev.System
 {

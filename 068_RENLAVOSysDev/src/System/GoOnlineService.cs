@@ -2,7 +2,7 @@ using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Architecture.Attributes;
 using ArchitectureLayer.Services;
 using RENLAVO.SysDev.Architecture;
-using RENLAVO.SysDev.src.Device;
+using ParametersManager.Valorizations.Attributes;
 using System.Diagnostics;
 using System.Threading;
 

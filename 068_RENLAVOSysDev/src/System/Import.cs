@@ -10,6 +10,7 @@ using FM = RENLAVO.FM ;
 
 using ArchitectureLayer.Services;
 using Tools;
+using Xml = Tools.Xml;
 using ArchitectureLayer.Architecture.Attributes;
 
 namespace RENLAVO.SysDev.System
@@ -25,7 +26,7 @@ namespace RENLAVO.SysDev.System
 		private const string CONVERSION_FORMAT = "Conversion";
 		protected readonly SystemDeviceBrick systemDevice;
 
-		public Import(SystemDeviceBrick serviceOwner) : base("Import", (IServiceOwner) serviceOwner)
+		public Import(SystemDeviceBrick serviceOwner) : base("Import", serviceOwner)
 		{
 			systemDevice = serviceOwner;
 		}
@@ -133,7 +134,7 @@ namespace RENLAVO.SysDev.System
 			StringBuilder buffer = new StringBuilder();
 			XmlWriter importRetNode = Xml.Writing.CreateXmlWriter(true, true, buffer);
 
-			Xml.Writing.StartBuffer(importRetNode, "ImportRet");
+			Xml.Writing.StartBuffer(importRetNode, "ImportRet", null);
 			importRetNode.WriteAttributeString("success", success);
 			Xml.Writing.CloseBuffer(importRetNode);
 

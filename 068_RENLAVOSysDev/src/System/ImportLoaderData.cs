@@ -11,10 +11,6 @@ using RENLAVO.SysDev.Architecture;
 using ArchitectureLayer.Architecture.Attributes;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;
-using ParametersManager.Rules.BoundsManagement;
-using ParametersManager.Valorizations.ValuesTypes;
-using ParametersManager.Fidelio.Descriptions;
-using ParametersManager.Generator;
 namespace RENLAVO.SysDev.System
 {
     #region CLASS DECLARE - ImportLoaderData

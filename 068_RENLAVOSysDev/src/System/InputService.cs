@@ -2,7 +2,6 @@ using System;
 
 using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Services;
-using StringManagement;
 using System.Xml.Schema;
 using RENLAVO.SysDev.Architecture;
 

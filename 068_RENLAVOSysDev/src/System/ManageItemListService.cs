@@ -3,6 +3,7 @@ using System.Text;
 using ArchitectureLayer.Services;
 using RENLAVO.SysDev.Architecture;
 using Tools;
+using Xml = Tools.Xml;
 using ArchitectureLayer.Architecture.Attributes;
 using System.Xml;
 using System.Diagnostics;

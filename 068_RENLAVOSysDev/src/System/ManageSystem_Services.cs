@@ -7,14 +7,9 @@ using System.Xml;
 using System.Globalization;
 using ArchitectureLayer.Services;
 using ArchitectureLayer.Architecture.Attributes;
-using FilesManager;
-using FilesManager.Compatibility;
 using System.Text;
 using System.Windows.Forms;
-using ProtocolsManager;
 using RENLAVO.SysDev.Architecture;
-using WizardManager.SDKWizard;
-using WizardManager;
 
 namespace RENLAVO.SysDev.System
 {

@@ -3,10 +3,8 @@ using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Architecture.Attributes;
 using ArchitectureLayer.Services;
 using RENLAVO.SysDev.Architecture;
-using ParametersManager.Interfaces;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;
-using Tools.Ios;
 using Tools.Xml;
 
 namespace RENLAVO.SysDev.System

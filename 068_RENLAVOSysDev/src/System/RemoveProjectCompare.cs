@@ -1,14 +1,7 @@
 using RENLAVO.SysDev.Device;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Attributes;
-using ParametersManager.Valorizations.References;
-using ParametersManager.Enums;
-using RENLAVO.SysDev.ParameterCriterion;
-using ParametersManager.Valorizations.Commands;
-using ParametersManager.Architecture.Callers;
 using RENLAVO.SysDev.Architecture;
-using ParametersManager.Valorizations.Elements;
-using DependenciesEngine.Dependencies.Behaviors;
 using ArchitectureLayer.Services;
 using ArchitectureLayer.Architecture;
 using ParametersManager.Valorizations.Configurations;

@@ -6,9 +6,7 @@ using RENLAVO.SysDev.Architecture;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Attributes.Enum;
-using ProtocolsManager.Protocol;
 using Tools.Xml;
-using Tools.Enums;
 
 namespace RENLAVO.SysDev.System
 {

@@ -1,15 +1,9 @@
 using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Architecture.Attributes;
-using ArchitectureLayer.Communication;
-using ArchitectureLayer.Communication.Sessions;
 using ArchitectureLayer.Services;
-using ParametersManager.Configurations;
-using ParametersManager.Parameters;
 using ParametersManager.Tools;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Configurations;
-using ArchitectureLayer.Statuses;
-using ArchitectureLayer.Communication.Attributes;
 using RENLAVO.SysDev.Architecture;
 using RENLAVO.SysDev.Properties;
 

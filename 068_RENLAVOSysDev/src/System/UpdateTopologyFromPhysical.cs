@@ -5,7 +5,6 @@ using FM = RENLAVO.FM;
 using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Services;
 using RENLAVO.SysDev.Properties;
-using ProtocolWrapperContainer.ProtocolObject;
 using RENLAVO.ProtMgr.Architecture;
 
 using RENLAVO.SysDev.Architecture;

@@ -77,7 +77,7 @@ namespace RENLAVO.SysDev.System
 
             XmlWriter w_Stream = Writing.CreateXmlWriter(true, true, bufferReturn);
 
-            Writing.StartBuffer(w_Stream, "UploadRet");
+            Writing.StartBuffer(w_Stream, "UploadRet", null);
 
             w_Stream.WriteAttributeString("started", success.ToString());
 

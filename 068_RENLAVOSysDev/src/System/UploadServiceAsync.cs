@@ -8,7 +8,6 @@ using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Architecture.Attributes;
 using ArchitectureLayer.Services;
 using RENLAVO.SysDev.Architecture;
-using ParametersManager.Interfaces;
 using ParametersManager.Valorizations.Attributes;
 using Tools.Xml;
 

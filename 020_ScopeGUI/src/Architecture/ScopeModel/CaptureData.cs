@@ -205,7 +205,7 @@ namespace ScopeGUI.Architecture.ScopeModel
                     catch
                     {
                     }
-                    var paramInfo = Utility.GetParameterInfoFromDeviceModel<CaptureDataParameterInfo>(deviceParameterService.RootDeviceModel, scopeType, device, path);
+                    var paramInfo = (CaptureDataParameterInfo)Utility.GetParameterInfoFromDeviceModel<CaptureDataParameterInfo>(deviceParameterService.RootDeviceModel, scopeType, device, path);
                     // Entries the device model cannot resolve are dropped from both cached lists,
                     // so the cache may be shorter than the model lists and indexes no longer line
                     // up with them.
@@ -250,7 +250,7 @@ namespace ScopeGUI.Architecture.ScopeModel
                 {
                 }
 
-                var paramInfo = Utility.GetParameterInfoFromDeviceModel<CaptureDataParameterInfo>(deviceParameterService.RootDeviceModel, type, device, param);
+                var paramInfo = (CaptureDataParameterInfo)Utility.GetParameterInfoFromDeviceModel<CaptureDataParameterInfo>(deviceParameterService.RootDeviceModel, type, device, param);
                 if (paramInfo != null)
                 {
                     parametersList.Add(paramInfo);
@@ -316,7 +316,7 @@ namespace ScopeGUI.Architecture.ScopeModel
                 // The values are copied straight from the model, without the filtering
                 // UpdateParameterList applies, so parametersValues may no longer match
                 // parametersList index for index.
-                parametersValues.AddRange(modelParametersValues.AsList());
+                parametersValues.AddRange(modelParametersValues.Value);
 
                 for (var i = 0; i < parametersValues.Count; i++)
                 {

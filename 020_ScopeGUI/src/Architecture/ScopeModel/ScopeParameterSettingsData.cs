@@ -236,7 +236,7 @@ namespace ScopeGUI.Architecture.ScopeModel
 
         private SettingParameterInfo GetSettingsParameterFromDevice(IDeviceModel iDeviceModel, string pmPath)
         {
-            ScopeSettings scopeSettings = scopeType == ScopeType.Slow ? iDeviceModel.SlowScopeSettings : iDeviceModel.FastScopeSettings;
+            ScopeSettings scopeSettings = scopeType == ScopeType.SlowScope ? iDeviceModel.SlowScopeSettings : iDeviceModel.FastScopeSettings;
             foreach (SettingParameterInfo spi in scopeSettings.ConfigurableParameters)
             {
                 if (pmPath.Equals(spi.Path))

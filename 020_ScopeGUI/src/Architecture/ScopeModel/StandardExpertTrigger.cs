@@ -126,7 +126,7 @@ namespace ScopeGUI.Architecture.ScopeModel
                 IConfiguration trigger2ConfigList;
 
                 IConfiguration t;
-                if (scopeType == ScopeType.Slow)
+                if (scopeType == ScopeType.SlowScope)
                 {
                     t = triggerConfiguration.GetSubConfiguration("Slow" + Type + "Triggers");
                     trigger1ConfigList = t.GetSubConfiguration("Slow" + Type + "Trigger1");

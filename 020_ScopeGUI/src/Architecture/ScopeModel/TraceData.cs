@@ -128,14 +128,14 @@ namespace ScopeGUI.Architecture.ScopeModel
     public TraceType Type
     {
       get { return type; }
-      // Setting Empty also wipes the samples and every model attribute of the trace.
+      // Setting Free also wipes the samples and every model attribute of the trace.
       set
       {
         if (type != value)
         {
           type = value;
           modelTraceType.ChangeFromString(this, type.ToString());
-          if (type == TraceType.Empty)
+          if (type == TraceType.Free)
             ClearData();
         }
       }
@@ -311,12 +311,12 @@ namespace ScopeGUI.Architecture.ScopeModel
     public TraceDisplayType TraceDisplayType
     {
       get { return traceDisplayType; }
-      // The mode is stored even for an Empty trace, but nothing is computed for it then.
+      // The mode is stored even for a Free trace, but nothing is computed for it then.
       set
       {
         traceDisplayType = value;
-        // An Empty trace has no samples to transform.
-        if(type == TraceType.Empty)
+        // A Free trace has no samples to transform.
+        if(type == TraceType.Free)
           return;
         switch (traceDisplayType)
         {

@@ -72,12 +72,12 @@ namespace ScopeGUI.Architecture.ScopeModel {
 
             if (root == null) return;
 
-            // The scope configuration is looked up by the enum name, for example "Live". Only Live
+            // The scope configuration is looked up by the enum name, for example "SlowScope". Only SlowScope
             // uses SlowTriggers; every other type uses FastTriggers.
             var scope = triggerModel.GetConfiguration(scopeType.ToString());
             IConfiguration config;
 
-            if (scopeType == ScopeType.Live) {
+            if (scopeType == ScopeType.SlowScope) {
                 config = scope.GetSubConfiguration("SlowTriggers");
                 if (config == null) return;
 

@@ -40,8 +40,8 @@ namespace DeviceView.CommandPanel.Panels.Galrivan
 
 		#region Command registration
 		/// <summary>
-		/// All six commands are created here, but only the activation command is registered with
-		/// the panel. The accessors return null until this method has run.
+		/// All six commands are created and registered here, the activation command first. The
+		/// accessors return null until this method has run.
 		/// </summary>
 		protected override void RegisterCommands()
 		{
@@ -53,9 +53,14 @@ namespace DeviceView.CommandPanel.Panels.Galrivan
 			faultCommand = new SingleReportCommandGalrivan(_FaultCommandGalrivanId, kernel);
 			resetCommand = new ResetCommandGalrivan(_ResetCommandGalrivanId, kernel);
 
-			// The accessor reads the field assigned above, so this call must stay after the
+			// The accessors read the fields assigned above, so these calls must stay after the
 			// creation lines.
 			RegisterCommand(ActivateCommandPanelCommand);
+			RegisterCommand(RunStopCommand);
+			RegisterCommand(ForwardReverseCommand);
+			RegisterCommand(ResetCommand);
+			RegisterCommand(StateCommand);
+			RegisterCommand(FaultCommand);
 		}
 		protected ActivateCommandPanelCommandGalrivan ActivateCommandPanelCommand
 		{

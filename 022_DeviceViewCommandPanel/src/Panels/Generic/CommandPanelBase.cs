@@ -11,14 +11,9 @@ using System.IO;
 using System.Xml;
 
 using RENLAVO.FM.Architecture;
-using RENLAVO.FM.Localization;
-using RENLAVO.FM.Localization.Texts;
-using RENLAVO.FM.Services.TextFile;
 
-using DeviceDomain.DeviceView.CommandPanel.Commands.Generic;
 
 using GUILibraryInterfaces.FunctionalPanel;
-using KernelInterfaces.Services;
 using KernelInterfaces.Techno;
 
 using ArchitectureLayer.Architecture;

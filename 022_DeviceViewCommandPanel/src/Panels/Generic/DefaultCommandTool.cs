@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using FunctionsManager;
 using ArchitectureLayer.Architecture;
 
 namespace DeviceView.CommandPanel.Panels.Generic

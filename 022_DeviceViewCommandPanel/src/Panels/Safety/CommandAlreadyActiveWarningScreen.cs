@@ -2,10 +2,11 @@ namespace DeviceView.CommandPanel.Panels.Safety
 {
     using System.ComponentModel;
     using System.Windows.Forms;
-    using GUILibraryInterfaces.Common.PropertyModel;
+    using static GUILibraryInterfaces.Common.PropertyModel;
     using DeviceView.CommandPanel.Commands.Generic;
     using DeviceView.CommandPanel.Commands.Generic.InterfaceComponent;
     using DeviceView.CommandPanel.Commands.Generic.TextDisplay;
+    using DeviceView.ControlPanel.Safety;
 
     #region CommandAlreadyActiveWarningScreen class
 

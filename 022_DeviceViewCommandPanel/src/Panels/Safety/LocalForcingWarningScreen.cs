@@ -1,6 +1,7 @@
 using System.Windows.Forms;
 using DeviceView.CommandPanel.Properties;
-using GUILibraryInterfaces.Common.PropertyModel;
+using DeviceView.ControlPanel.Safety;
+using static GUILibraryInterfaces.Common.PropertyModel;
 
 namespace DeviceView.CommandPanel.Panels.Safety
 {

@@ -1,5 +1,6 @@
-using GUILibraryInterfaces.Common.PropertyModel;
+using static GUILibraryInterfaces.Common.PropertyModel;
 using DeviceView.CommandPanel.Properties;
+using DeviceView.ControlPanel.Safety;
 
 namespace DeviceView.CommandPanel.Panels.Safety
 {

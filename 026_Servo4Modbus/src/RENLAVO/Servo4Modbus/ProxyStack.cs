@@ -7,13 +7,16 @@ namespace RENLAVO.Servo4Modbus
     /// </summary>
     public enum UpdateTopologyContext {
         CREATE_MODIFY_TOPOLOGY,
-        RESTART_DRIVE
+        RESTART_DRIVE,
+        TriggeredByPhysicalTopologyGridRefresher,
+        SynchronousCall
     }
 
     public enum SourceConfiguration {
         None,
         configuration,
-        drive
+        drive,
+        TopologyInFile
     }
 
     public enum ModuleSuportStatus

@@ -24,6 +24,7 @@ using ParametersManager.Valorizations.Parameters;
 using ParametersManager.Valorizations.Configurations;
 using ParametersManager.Valorizations.Groups;
 using ParametersManager.Architecture;
+using Servo4CommonUtils;
 
 
 
@@ -469,7 +470,7 @@ namespace RENLAVO.Servo4Modbus
                                 {
                                     if(bUserReset)
                                     {
-                                    ConvertToInt64Result resultTypeOfRecord = ServoUtils.GetInt64ValueInvariant(dataTypeParam.GetAttribute(Servo4Modbus.m_VALUE_ATT).AsObject());
+                                    ConvertionResult resultTypeOfRecord = Converters.GetInt64ValueInvariant(dataTypeParam.GetAttribute(Servo4Modbus.m_VALUE_ATT).AsObject());
                                     if (resultTypeOfRecord.Success && resultTypeOfRecord.Value == 0)
                                     {
                                         currentCount = currentCount + batchCount;
@@ -589,8 +590,8 @@ namespace RENLAVO.Servo4Modbus
 
             foreach (IParameter parameterElement in recordGroup.GetParameters())
             {
-                ConvertToInt64Result modbusAddressResult = ServoUtils.GetInt64ValueInvariant(parameterElement.GetAttribute("mbAddress").AsObject());
-                ConvertToInt64Result parameterValueResult = ServoUtils.GetInt64ValueInvariant(parameterElement.GetAttribute(Servo4Modbus.m_VALUE_ATT).AsObject());
+                ConvertionResult modbusAddressResult = Converters.GetInt64ValueInvariant(parameterElement.GetAttribute("mbAddress").AsObject());
+                ConvertionResult parameterValueResult = Converters.GetInt64ValueInvariant(parameterElement.GetAttribute(Servo4Modbus.m_VALUE_ATT).AsObject());
 
                 // Parameters whose address or value does not convert are skipped. The address
                 // comparison still uses the last successful address.
@@ -726,7 +727,7 @@ namespace RENLAVO.Servo4Modbus
                 foreach (IParameter parameter in oneRecordGroup.GetParameters())
                 {
                     UInt32 valueToWrite = 0;
-                    ConvertToInt64Result result = ServoUtils.GetInt64ValueInvariant(parameter.GetAttribute(Servo4Modbus.m_VALUE_ATT).AsObject());
+                    ConvertionResult result = Converters.GetInt64ValueInvariant(parameter.GetAttribute(Servo4Modbus.m_VALUE_ATT).AsObject());
                     if (result.Success)
                     {
                         // Values that do not convert are written as 0. Negative values keep their
@@ -793,7 +794,7 @@ namespace RENLAVO.Servo4Modbus
                             IParameter dataTypeParam = dataSetRecord.GetParameter("ID_DATSET_DATATYPE");
                             if(dataTypeParam != null)
                             {
-                                ConvertToInt64Result resultTypeOfRecord = ServoUtils.GetInt64ValueInvariant(dataTypeParam.GetAttribute(Servo4Modbus.m_VALUE_ATT).AsObject());
+                                ConvertionResult resultTypeOfRecord = Converters.GetInt64ValueInvariant(dataTypeParam.GetAttribute(Servo4Modbus.m_VALUE_ATT).AsObject());
                                 if(resultTypeOfRecord.Success && resultTypeOfRecord.Value != 0)
                                 {
                                     results.Add((UInt32)recordId, dataSetRecord);  
@@ -885,7 +886,7 @@ namespace RENLAVO.Servo4Modbus
         {
             IAttribute attributeMBAdress = param.GetAttribute("mbAddress");
             string mbAdress = attributeMBAdress.AsString();
-            ConvertToInt64Result value = ServoUtils.GetInt64ValueInvariant(valueToDownload);
+            ConvertionResult value = Converters.GetInt64ValueInvariant(valueToDownload);
             return value.Success && DownloadOneParameter(deviceBrick, connectionId, mbAdress, value.Value, param.Id);
 
         }

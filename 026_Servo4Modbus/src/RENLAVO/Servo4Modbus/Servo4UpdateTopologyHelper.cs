@@ -5,25 +5,16 @@ namespace RENLAVO.Servo4Modbus
     using System.Globalization;
     using ArchitectureLayer.Architecture;
     using ArchitectureLayer.Services;
-    using DBPersistence;
     using RENLAVO.FM;
     using RENLAVO.FM.Architecture;
-    using RENLAVO.IICM;
-    using RENLAVO.IICM.Inbound_Messages.ServoBusCommunications;
-    using RENLAVO.KernelServer;
-    using RENLAVO.ParametersManager;
-    using RENLAVO.Protocols;
 
-    using RENLAVO.ServicesManager;
     using RENLAVO.SysDev.Architecture;
-    using RENLAVO.Tools.ZipFolder;
     using DefaultServicesModbus;
     using global::Servo4Debug;
     using ParametersManager.Architecture;
     using ParametersManager.Valorizations.Attributes;
     using ParametersManager.Valorizations.Configurations;
     using ParametersManager.Valorizations.Parameters;
-    using ProtocolsManager;
     using Servo4utils;
 
     /// <summary>

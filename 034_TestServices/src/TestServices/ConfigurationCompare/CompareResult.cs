@@ -5,7 +5,7 @@ using System.Drawing;
 
 using System.Windows.Forms;
 using GUIDeviceLibrary.Compare;
-using GUILibraryInterfaces.Common.PropertyModel;
+using static GUILibraryInterfaces.Common.PropertyModel;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Groups;
 using ParametersManager.Valorizations.Attributes;

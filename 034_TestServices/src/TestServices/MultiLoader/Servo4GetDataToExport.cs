@@ -53,6 +53,15 @@ namespace TestServices.MultiLoader
         private const string MB_ADDRESS_ATT_ID = "mbAddress";
         private const string VALUE_ATT_ID = "Value";
         /// <summary>
+        /// Maps the end of a drive reference (its first 6 characters dropped) to the product type of the compatibility data.
+        /// </summary>
+        internal static readonly Dictionary<string, string> Drive2ProductID = new Dictionary<string, string>
+        {
+            { "UA5M3X", "0032" },  { "U01M3X", "0064" },  { "U02M3X", "00C8" },  { "U04M3X", "0190" },  { "U07M3X", "02EE" },  { "U10M3X", "03E8" },
+            { "U15M3X", "05DC" },  { "U20M3X", "07D0" },  { "U30M3X", "0BB8" },  { "U45M3X", "1194" },  { "U55M3X", "157C" },  { "U75M3X", "1D4C" },
+            { "UA5M1X", "0033" },  { "U01M1X", "0065" },  { "U02M1X", "00C9" },  { "U04M1X", "0191" },  { "U07M1X", "02EF" }
+        };
+        /// <summary>
         /// Maps a value data type id to the 4 hex digit type code written in each parameter record.
         /// Any other type makes export fail.
         /// </summary>
@@ -358,12 +367,7 @@ namespace TestServices.MultiLoader
             // null on a miss, which appends nothing.
             string productType = "0000";
 
-            var drive2ProductID = new Dictionary<string, string>
-            {
-                { "UA5M3X", "0032" },  { "U01M3X", "0064" },  { "U02M3X", "00C8" },  { "U04M3X", "0190" },  { "U07M3X", "02EE" },  { "U10M3X", "03E8" },
-                { "U15M3X", "05DC" },  { "U20M3X", "07D0" },  { "U30M3X", "0BB8" },  { "U45M3X", "1194" },  { "U55M3X", "157C" },  { "U75M3X", "1D4C" },
-                { "UA5M1X", "0033" },  { "U01M1X", "0065" },  { "U02M1X", "00C9" },  { "U04M1X", "0191" },  { "U07M1X", "02EF" }
-            };
+            var drive2ProductID = Drive2ProductID;
 
             sbInHex.Append(_Version1_0_CompatibilityVersion);
 

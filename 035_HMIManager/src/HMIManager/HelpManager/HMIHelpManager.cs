@@ -6,6 +6,7 @@ using GUILibraryInterfaces.Architecture;
 using System.IO;
 using GUILibraryInterfaces.BaseClassContainer;
 using CommonDomain.HelpManager.Common;
+using Constants = CommonDomain.HelpManager.Common.Constants;
 using GUILibraryInterfaces.LinkerWidgetToPM;
 using GUILibraryInterfaces.Common;
 

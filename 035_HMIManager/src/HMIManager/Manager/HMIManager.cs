@@ -3,11 +3,9 @@ using System.Text;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using Tools.Reflection;
-using ArchitectureLayer.BaseClassContainer;
 using GUILibraryInterfaces.LinkerWidgetToPM;
 using GUILibraryInterfaces.FunctionalPanel;
 using GUILibraryInterfaces.Architecture;
-using GUILibraryInterfaces.LanguageManager;
 using GUILibraryInterfaces.BaseClassContainer;
 using GUILibraryInterfaces.UIPresenter;
 using GUILibraryInterfaces.DialogBox;
@@ -332,7 +330,7 @@ namespace HMIManager.Manager
             // MapPanelPropertiesToPanel does nothing once IsLinked is true, so swapping these
             // steps would leave the widgets unlinked.
             MapPanelPropertiesToPanel(screenData, screenData.Panel);
-            screenData.Presenter = (IUIPresenter)panelInstance.CreateHMIPresenter(screenData.Id);
+            screenData.Presenter = (IHMIPresenter)panelInstance.CreateHMIPresenter(screenData.Id);
             if (screenData.Presenter != null)
             {
                 // The presenter sends and waits through this manager's messaging channel. Release
@@ -1102,6 +1100,14 @@ namespace HMIManager.Manager
             for (ushort i = 0; i < eventMessages.Length; i++)
             {
                 UiEventMessage eventMessage = eventMessages[i];
+
+                // The end of an asynchronous widget action is matched by its event trigger, not
+                // by a panel id.
+                if (eventMessage is OnAsyncActionEvent)
+                {
+                    this.OnEventAsyncExecuteActionFinished((OnAsyncActionEvent)eventMessage);
+                    continue;
+                }
 
                 // Messages with no panel id are global requests. Only locale and HMI control
                 // events are handled, and all other types are skipped.

@@ -537,11 +537,11 @@ namespace ScopePanel.Widgets.Trace
 			
 			// XT data goes through UpdateTraceData, which also rescales; discrete data goes
 			// through UpdateTrace1 and keeps the current scale. Other scope types are ignored.
-			if (scopeConfiguration.ActiveScopeType == ScopeType.XT)
+			if (scopeConfiguration.ActiveScopeType == ScopeType.FastScope)
 			{
 				UpdateTraceData(traceId, data);
 			}
-			else if (scopeConfiguration.ActiveScopeType == ScopeType.Discrete)
+			else if (scopeConfiguration.ActiveScopeType == ScopeType.SlowScope)
 			{
 				UpdateTrace1(traceId, data);
 			}
@@ -558,7 +558,7 @@ namespace ScopePanel.Widgets.Trace
 			scopeControl.UpdateTraceData(traceId, data);
 			scopeControl.UpdateLegends();
 
-			if (scopeConfiguration.ActiveScopeType == ScopeType.XT)
+			if (scopeConfiguration.ActiveScopeType == ScopeType.FastScope)
 				scopeControl.AutoScale();
 		}
 
@@ -877,7 +877,7 @@ namespace ScopePanel.Widgets.Trace
 
 			scopeControl.AllowMultiview = !scopeControl.AllowMultiview;
 
-			if (scopeConfiguration.ActiveScopeType == ScopeType.XT)
+			if (scopeConfiguration.ActiveScopeType == ScopeType.FastScope)
 			{
 				// Switching multi view can lose the time axis setup, so in XT mode the stored
 				// sampling duration is applied again.
@@ -916,11 +916,11 @@ namespace ScopePanel.Widgets.Trace
 			// uses the window size stored by SetTraceSamplingWindow.
 			if (scopeConfiguration.KeepTrace)
 			{
-				if (presenter.ScopeConfiguration.ActiveScopeType == ScopeType.XT)
+				if (presenter.ScopeConfiguration.ActiveScopeType == ScopeType.FastScope)
 				{
 					scopeControl.SetTraceSampling(_samplingDuration);
 				}
-				else if (presenter.ScopeConfiguration.ActiveScopeType == ScopeType.Discrete)
+				else if (presenter.ScopeConfiguration.ActiveScopeType == ScopeType.SlowScope)
 				{
 					scopeControl.SetTraceSamplingWindow(_windowSize, _samplingDuration);
 				}
@@ -929,11 +929,11 @@ namespace ScopePanel.Widgets.Trace
 			{
 				ResetActiveTraces();
 
-				if (presenter.ScopeConfiguration.ActiveScopeType == ScopeType.XT)
+				if (presenter.ScopeConfiguration.ActiveScopeType == ScopeType.FastScope)
 				{
 					scopeControl.SetTraceSampling(_samplingDuration);
 				}
-				else if (presenter.ScopeConfiguration.ActiveScopeType == ScopeType.Discrete)
+				else if (presenter.ScopeConfiguration.ActiveScopeType == ScopeType.SlowScope)
 				{
 					scopeControl.SetTraceSamplingWindow(_windowSize, _samplingDuration);
 				}
@@ -1271,7 +1271,7 @@ namespace ScopePanel.Widgets.Trace
 				scopeControl.ScopesStatusManagement = scopesStatusManagement;
 
         //If last scope Status was Capturing, we have to update all trace values
-        if ((scopeConfiguration.ActiveScopeType == ScopeType.Discrete) && (lastScopeState == ScopeStates.Capturing))
+        if ((scopeConfiguration.ActiveScopeType == ScopeType.SlowScope) && (lastScopeState == ScopeStates.Capturing))
         {
           scopeControl.BeginUpdate();
           scopeControl.ClearDataPoints();
@@ -1304,10 +1304,6 @@ namespace ScopePanel.Widgets.Trace
 
 			switch (ScopesStatusManagement)
 			{
-				case ScopeStates.Ready:
-					RemainingRecordingTimeVisible = false;
-					break;
-               
 				case ScopeStates.Stand_By:
 					RemainingRecordingTimeVisible = false;
 					scopeControl.RefreshScopeControl();
@@ -1665,7 +1661,7 @@ namespace ScopePanel.Widgets.Trace
 			this.scopeControl.AllowMultiview = false;
 			resources.ApplyResources(this.scopeControl, "scopeControl");
 			this.scopeControl.BackColor = System.Drawing.SystemColors.ControlDark;
-			this.scopeControl.DisplayType = ScopeGUI.TraceDisplayType.XT;
+			this.scopeControl.DisplayType = ScopeGUI.TraceDisplayType.Time;
 			this.scopeControl.FifthTraceReached = false;
 			this.scopeControl.IsTracePresent = false;
 			this.scopeControl.LegendsVisible = false;

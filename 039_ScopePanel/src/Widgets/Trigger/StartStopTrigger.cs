@@ -46,7 +46,7 @@ namespace ScopePanel.Widgets.Trigger
             // against "startTrigger".
             startTrigger.Name = "startTrigger";
             startTrigger.Dock = DockStyle.Fill;
-            startTrigger.TrigView = TriggerType.Edge;
+            startTrigger.TrigView = TriggerType.Standard;
             // Start begins selected and stop unselected, so SelectedTrigger reports Start until
             // the user picks the stop control.
             startTrigger.IsSelected = true;
@@ -55,7 +55,7 @@ namespace ScopePanel.Widgets.Trigger
 
             stopTrigger.Name = "stopTrigger";
             stopTrigger.Dock = DockStyle.Fill;
-            stopTrigger.TrigView = TriggerType.Edge;
+            stopTrigger.TrigView = TriggerType.Standard;
             stopTrigger.IsSelected = false;
             stopTrigger.DrawConditionLine = false;
             stopTrigger.ShowConditionPanel = false;
@@ -216,7 +216,7 @@ namespace ScopePanel.Widgets.Trigger
                     stopTrigger.TriggerParameter = stopTriggerParameter;
                     // The stop control is forced back to the edge view whenever it receives new
                     // parameters; the start setter does not do this.
-                    stopTrigger.TrigView = TriggerType.Edge;
+                    stopTrigger.TrigView = TriggerType.Standard;
                 }
             }
             get { return stopTriggerParameter; }

@@ -156,7 +156,7 @@ namespace ScopePanel.Widgets.Trigger
 
                 // In the Edge view there is no delay, and StartStop is left out of the selectable
                 // modes. Only Single and Auto are offered.
-                if (selectedTriggerType == TriggerType.Edge)
+                if (selectedTriggerType == TriggerType.Standard)
                 {
                     modeDelayControl.ShowDelay = false;
                     // A count of 1 or less means only the mode/delay row is present, so there is
@@ -207,7 +207,7 @@ namespace ScopePanel.Widgets.Trigger
             List<ParameterInfo> previousSelection = presenter.GetSelectedParameters();
 
 
-            using (SelectParameter selectParameter = new SelectParameter(rootNode, previousSelection, WidgetType.Edge, Kernel))
+            using (SelectParameter selectParameter = new SelectParameter(rootNode, previousSelection, WidgetType.Trigger, Kernel))
             {
                 selectParameter.MaxParameterAllowed = 1;
                 DialogResult result = selectParameter.ShowDialog();
@@ -296,7 +296,7 @@ namespace ScopePanel.Widgets.Trigger
                     tgc = startStopTriggerControl.StopTriggerControl;
                 }
                 TreeNode rootNode = presenter.GetParameterList();
-                using (SelectParameter selectParameter = new SelectParameter(rootNode, null, WidgetType.Edge, Kernel))
+                using (SelectParameter selectParameter = new SelectParameter(rootNode, null, WidgetType.Trigger, Kernel))
                 {
                     selectParameter.MaxParameterAllowed = 1;
                     DialogResult result = selectParameter.ShowDialog();
@@ -352,7 +352,7 @@ namespace ScopePanel.Widgets.Trigger
             }
             TreeNode root = presenter.GetParameterList();
             List<ParameterInfo> previousSelection = presenter.GetSelectedParameters();
-            using (SelectParameter selectParameter = new SelectParameter(root, previousSelection, WidgetType.Edge, Kernel))
+            using (SelectParameter selectParameter = new SelectParameter(root, previousSelection, WidgetType.Trigger, Kernel))
             {
                 selectParameter.MaxParameterAllowed = 1;
                 DialogResult result = selectParameter.ShowDialog();
@@ -382,8 +382,8 @@ namespace ScopePanel.Widgets.Trigger
                     {
                         // The Edge view always stores 0 for delay and filter. Only the Time view
                         // uses the values chosen in the mode/delay row.
-                        newTriggerParameter.Delay = selectedTriggerType == TriggerType.Edge ? 0 : modeDelayControl.SelectedTriggerDelay;
-                        newTriggerParameter.Filter = selectedTriggerType == TriggerType.Edge ? 0 : modeDelayControl.SelectedTriggerFilter;
+                        newTriggerParameter.Delay = selectedTriggerType == TriggerType.Standard ? 0 : modeDelayControl.SelectedTriggerDelay;
+                        newTriggerParameter.Filter = selectedTriggerType == TriggerType.Standard ? 0 : modeDelayControl.SelectedTriggerFilter;
                         tgc.DataType = newTriggerParameter.DataType;
                         tgc.TriggerParameter = newTriggerParameter;
 
@@ -572,8 +572,8 @@ namespace ScopePanel.Widgets.Trigger
                 triggerControl.ShowCondition = false;
                 triggerControl.LoadParameterInfo();
 
-                parameter.Delay = selectedTriggerType == TriggerType.Edge ? 0 : modeDelayControl.SelectedTriggerDelay;
-                parameter.Filter = selectedTriggerType == TriggerType.Edge ? 0 : modeDelayControl.SelectedTriggerFilter;
+                parameter.Delay = selectedTriggerType == TriggerType.Standard ? 0 : modeDelayControl.SelectedTriggerDelay;
+                parameter.Filter = selectedTriggerType == TriggerType.Standard ? 0 : modeDelayControl.SelectedTriggerFilter;
 
                 triggerControl.IsLoading = false;
             }
@@ -642,7 +642,7 @@ namespace ScopePanel.Widgets.Trigger
             //Removes all the triggers parameters in the view
             ClearHMI(false);
 
-            if (selectedTriggerType == TriggerType.Time)
+            if (selectedTriggerType == TriggerType.Expert)
             {
                 modeDelayControl.ShowDelay = true;
             }
@@ -982,7 +982,7 @@ namespace ScopePanel.Widgets.Trigger
             }
 
             //If is switching from time to edge a dialog shows up
-            if (temp1 != TriggerType.Time)
+            if (temp1 != TriggerType.Expert)
             {
                 // The rows are found by control name. The warning appears only when leaving the
                 // Time view while trigger rows exist.
@@ -1043,12 +1043,12 @@ namespace ScopePanel.Widgets.Trigger
             bool isSwitchingViews = false;
 
             //Switching to the time view is accepted without a message
-            if (temp1 == TriggerType.Time)
+            if (temp1 == TriggerType.Expert)
             {
                 isSwitchingViews = true;
             }
                 //Check if the selected view goes from time to edge, if so it prompts a message
-            else if (temp1 == TriggerType.Edge)
+            else if (temp1 == TriggerType.Standard)
             {
                 List<string> blocks = new List<string>();
                 blocks.Add(Resources.Switch_Trigger_View);
@@ -1077,7 +1077,7 @@ namespace ScopePanel.Widgets.Trigger
         {
             // Condition lines are drawn only in the Time view. In the Edge view there is at most
             // one row.
-            if (selectedTriggerType != TriggerType.Time)
+            if (selectedTriggerType != TriggerType.Expert)
             {
                 return;
             }
@@ -1121,7 +1121,7 @@ namespace ScopePanel.Widgets.Trigger
 
         private void UpdateButtonStatus()
         {
-            if (selectedTriggerType == TriggerType.Edge)
+            if (selectedTriggerType == TriggerType.Standard)
             {
                 // In the Edge view only one parameter is allowed. A count of 2 means the
                 // mode/delay row plus that single trigger row, so Add turns off and Delete and
@@ -1166,7 +1166,7 @@ namespace ScopePanel.Widgets.Trigger
         {
             List<EnumDataObject> listOfTypes = new List<EnumDataObject>();
 
-            if (selectedTriggerType == TriggerType.Edge)
+            if (selectedTriggerType == TriggerType.Standard)
             {
                 //Creates the list of trigger types available for the edge (normal) view
                 foreach (var type in supportedTypes)
@@ -1177,7 +1177,7 @@ namespace ScopePanel.Widgets.Trigger
                     }
                 }
             }
-            else if (selectedTriggerType == TriggerType.Time)
+            else if (selectedTriggerType == TriggerType.Expert)
             {
                 //Creates the list of trigger types available for the time (expert) view
                 foreach (var type in supportedTypes)

@@ -1,5 +1,3 @@
-using ArchitectureLayer.Protocols;
-using ArchitectureLayer.Protocols.Exceptions;
 using RENLAVO.SysDev.Architecture;
 using ArchitectureLayer.Services;
 

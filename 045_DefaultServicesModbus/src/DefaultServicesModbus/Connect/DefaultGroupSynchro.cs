@@ -17,7 +17,6 @@ namespace DefaultServicesModbus.Connect
 	using ParametersManager.Valorizations.Parameters;
 	using ParametersManager.Valorizations.Attributes;
 	using ParametersManager.Descriptors.DataTypes;
-	using ParametersManager.Descriptors.Functions;
 	using ParametersManager.Valorizations.Groups;
 
 	using System;

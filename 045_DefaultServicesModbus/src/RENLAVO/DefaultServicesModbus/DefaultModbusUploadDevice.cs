@@ -10,7 +10,6 @@ namespace RENLAVO.DefaultServicesModbus
 	using RENLAVO.DefaultServicesModbus.Common;
 	using ParametersManager.Valorizations.Model;
 	using ParametersManager.Valorizations.Groups;
-	using ParametersManager.Descriptors.Functions;
 	using ParametersManager.Descriptors.Attributes;
 	using ParametersManager.Descriptors.DataTypes;
 	using ParametersManager.Descriptors;

@@ -6,19 +6,14 @@ using System.Windows.Forms;
 using System.ComponentModel;
 
 using GUILibraryInterfaces.Common;
-using GUILibraryInterfaces.Common.Serialization;
-using GUILibraryInterfaces.LinkerWidgetPM;
 using GUILibraryInterfaces.LinkerWidgetToPM;
 using GUILibraryInterfaces.BaseClassContainer;
 
 
 using GUIDeviceLibrary.TopologyPanel.TopologyControl;
-using GUIDeviceLibrary.TopologyPanel.TopologyDataSettings;
 using GUILibrary;
 using GUILibrary.Controls.WindowsForms;
-using ParametersManager.Architecture.DataModelReader;
 using ParametersManager.Architecture;
-using ParametersManager.FunctionsManager;
 
 
 namespace GUIDeviceLibrary.TopologyPanel.TopologyControl

@@ -9,6 +9,11 @@ namespace GUIDeviceLibrary.TopologyPanel.TopologyControl
         /// Creation enables the project name and resets it on ReInitialize.
         /// </summary>
         Creation = 0,
-        Modification = 1
+        Modification = 1,
+
+        /// <summary>
+        /// Concatenation preselects the second item of each combo box.
+        /// </summary>
+        Concatenation = 2
     }
 }

@@ -12,6 +12,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
     using Servo4UIMessagesLibrary.ScalingSpecificMessages;
     using Servo4UIMessagesLibrary.UISpecificMessages;
     using Servo4utils;
+    using RENLAVO.SysDev.Architecture;
     using System;
     using System.Collections.Generic;
     using System.Globalization;
@@ -91,7 +92,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
             GetLinearMotionReferenceResponse resp = new GetLinearMotionReferenceResponse(panelId);
             resp.LinearMotionReferences = new List<LinearMotionReference>();
 
-            ITechnoManagerComponent manager = ServoUtils.GetDevice(kernel, "Drive");
+            IDeviceBrick manager = ServoUtils.GetDevice(kernel, "Drive");
             IList<IConfiguration> allConfigsList = manager.ParametersManager.GetModel("DeviceParameters").GetConfiguration("LinearMotionSystem").GetSubConfigurations();
 
             foreach (IConfiguration currentConfig in allConfigsList)
@@ -141,7 +142,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
                             referenceName = refLabelAttribute.AsDisplayedValue();
                             referenceId = ((EnumType<ushort>)refLabelAttribute.DataType).GetValueByCode(refLabelAttribute.AsString()).AsString();
                             referenceValue = refValueAttribute.AsString();
-                            resp.LinearMotionReferences.Add(new LinearMotionReference { LinearMotionSystemName = linearMotionSystemName, LinearMotionSystemId = linearMotionSystemId, ReferenceName = referenceName, ReferenceId = referenceId, ReferenceValue = referenceValue, ImageName = imgName, AppDataLabel = appDataLabel });
+                            ((List<LinearMotionReference>)resp.LinearMotionReferences).Add(new LinearMotionReference { LinearMotionSystemName = linearMotionSystemName, LinearMotionSystemId = linearMotionSystemId, ReferenceName = referenceName, ReferenceId = referenceId, ReferenceValue = referenceValue, ImageName = imgName, AppDataLabel = appDataLabel });
                         }
                     }
                 }
@@ -158,7 +159,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
             GetLinearMotionSystemListResponse resp = new GetLinearMotionSystemListResponse(panelId);
             resp.listOfLinearMotionSystem = new Dictionary<string, string>();
 
-            ITechnoManagerComponent manager = ServoUtils.GetDevice(kernel, "Drive");
+            IDeviceBrick manager = ServoUtils.GetDevice(kernel, "Drive");
             IList<IConfiguration> allConfigsList = manager.ParametersManager.GetModel("DeviceParameters").GetConfiguration("LinearMotionSystem").GetSubConfigurations();
 
             foreach (IConfiguration currentConfig in allConfigsList)
@@ -188,7 +189,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
             GetLoadTypeResponse resp = new GetLoadTypeResponse(panelId);
             resp.loadTypes = new Dictionary<string, string>();
 
-            ITechnoManagerComponent manager = ServoUtils.GetDevice(kernel, "Drive");
+            IDeviceBrick manager = ServoUtils.GetDevice(kernel, "Drive");
             IExtendedAttribute attr = manager.ParametersManager.GetModel("DeviceParameters").GetConfiguration("ApplicationInputs").GetAttribute("LoadType");
             // Assumes the LoadType attribute exists and is a ushort enum; otherwise this cast or
             // access throws.

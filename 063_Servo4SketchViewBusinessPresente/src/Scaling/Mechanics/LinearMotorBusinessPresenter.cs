@@ -23,7 +23,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
         {
             this.panelId = panelId;
 
-            this._mServo4Modbus = new Servo4Modbus();
+            this._mServo4Modbus = new RENLAVO.Servo4Modbus.Servo4Modbus();
             this._mdrive = Servo4utils.ServoUtils.GetDevice(this.kernel, "Drive");
             this._mSystem = Servo4utils.ServoUtils.GetDevice(this.kernel, "System");
             this._mConnectionId = _mServo4Modbus.getConnectionId(_mdrive);

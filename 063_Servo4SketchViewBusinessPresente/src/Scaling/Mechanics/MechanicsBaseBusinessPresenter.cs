@@ -1,6 +1,4 @@
 using KernelInterfaces.Techno;
-using KernelInterfaces.Bricks.BusinessLogic;
-using KernelInterfaces.Bricks;
 using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Services;
 using UIMessagesLibrary.UISpecificMessages;
@@ -12,14 +10,12 @@ using RENLAVO.Servo4Modbus;
 using RENLAVO.SysDev.Architecture;
 using ParametersManager.Descriptors.DataTypes;
 using ParametersManager.Valorizations.Attributes;
-using ParametersManager.Valorizations.Models;
-using Servo4Parameters;
 
 namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
 {
     public abstract class MechanicsBaseBusinessPresenter : GenericSketchViewBusinessPresenter, IAsynchronousServiceLauncher
     {
-        protected Servo4Modbus _mServo4Modbus;
+        protected RENLAVO.Servo4Modbus.Servo4Modbus _mServo4Modbus;
         /// <summary>
         /// Stays empty until a connection id is fetched. It is reset to empty whenever the
         /// synchronized state is not "YES".
@@ -93,7 +89,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
         {
             // The refresh-completed event always carries true; the service result array is not
             // inspected.
-            NotifyHMIEventOccured(new UiEventMessage(panelId, PanelUIEvents.PanelUIEvent_RefreshCompleted, true));
+            NotifyHMIEventOccured(new HMIEventMessage(panelId, PanelUIEvents.PanelUIEvent_RefreshCompleted, true));
         }
 
         #endregion

@@ -34,7 +34,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
             // Keep panelId first, because every response and error event built later is tagged
             // with it.
             this.panelId = panelId;
-            _mServo4Modbus = new Servo4Modbus();
+            _mServo4Modbus = new RENLAVO.Servo4Modbus.Servo4Modbus();
             // The drive and system devices are looked up by name once here. Every later read and
             // write reuses these handles and this connection id.
             _mdrive = ServoUtils.GetDevice(kernel, "Drive");
@@ -123,7 +123,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
         /// </summary>
         private UiResponseMessage ApplyScaling(UiRequestMessage request)
         {
-            UiResponseMessage responsemessage = new ApplyScalingResponse(panelId)
+            ApplyScalingResponse responsemessage = new ApplyScalingResponse(panelId)
             {
                 scalingSuccessful = true
             };

@@ -31,7 +31,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
         {
             // Keep panelId first, because responses and error events carry it.
             this.panelId = panelId;
-            _mServo4Modbus = new Servo4Modbus();
+            _mServo4Modbus = new RENLAVO.Servo4Modbus.Servo4Modbus();
             _mdrive = ServoUtils.GetDevice(kernel, "Drive");
             _mSystem = ServoUtils.GetDevice(kernel, "System");
             _mConnectionId = _mServo4Modbus.getConnectionId(_mdrive);
@@ -85,7 +85,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
         /// </summary>
         private UiResponseMessage ApplyScaling(UiRequestMessage request)
         {
-            UiResponseMessage responsemessage = new ApplyScalingResponse(panelId)
+            ApplyScalingResponse responsemessage = new ApplyScalingResponse(panelId)
             {
                 scalingSuccessful = true
             };

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using Kernel = KernelInterfaces.Kernel;
 using Servo4GraphicControls;
-using GUILibraryInterfaces.Common.PropertyModel;
+using static GUILibraryInterfaces.Common.PropertyModel;
 using Servo4utils;
 using Servo4utils.Services;
 using ArchitectureLayer.Services;
@@ -14,6 +14,7 @@ using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.ModelItems;
 using Servo4.SketchViews.Properties;
 using ParametersManager;
+using Servo4CommonUtils;
 
 namespace Servo4.SketchViews.CodedViews.Scaling
 {
@@ -313,7 +314,7 @@ namespace Servo4.SketchViews.CodedViews.Scaling
         private void PARAM_USRRESCALEINFO_Attribute_ValueChanged(object sender, IAttribute attribute)
         {
             string rescaleInfoText = string.Empty;
-            ConvertToInt64Result rescaleInfo = ServoUtils.GetInt64ValueInvariant(attribute.AsObject());
+            ConvertionResult rescaleInfo = Converters.GetInt64ValueInvariant(attribute.AsObject());
             if (rescaleInfo.Success)
             {
                 // Only the low three bits carry the status, so 0x0A & 0x7 = 2 shows the
@@ -353,7 +354,7 @@ namespace Servo4.SketchViews.CodedViews.Scaling
         private void PARAM_USRRESCALERRINFO_Attribute_ValueChanged(object sender, IAttribute attribute)
         {
             string rescaleRRInfoText = String.Empty;
-            ConvertToInt64Result rescaleRRInfo = ServoUtils.GetInt64ValueInvariant(attribute.AsObject());
+            ConvertionResult rescaleRRInfo = Converters.GetInt64ValueInvariant(attribute.AsObject());
             if (rescaleRRInfo.Success)
             {
                 const int mskError = 0xFFFF;
@@ -418,7 +419,7 @@ namespace Servo4.SketchViews.CodedViews.Scaling
                 return false;
             }
 
-            ConvertToInt64Result rescaleInfo = ServoUtils.GetInt64ValueInvariant(PARAM_USRRESCALEINFO_Attribute.AsObject());
+            ConvertionResult rescaleInfo = Converters.GetInt64ValueInvariant(PARAM_USRRESCALEINFO_Attribute.AsObject());
 
             const long msk = 0x01;
             // Bit 0 is the error bit, set for status 1 (error) and 3 (end with error). If the

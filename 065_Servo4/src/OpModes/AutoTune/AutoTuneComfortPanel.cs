@@ -1,13 +1,10 @@
 using System.Windows.Forms;
 
-using Linker.Linker;
+using static Linker.Linker;
 using ParametersManager.Valorizations.Attributes;
 using GUILibraryInterfaces.LinkerWidgetToPM;
-using GUILibraryInterfaces.WidgetAssociation;
 
 using Servo4CommandServices;
-using GUILibraryInterfaces.EventManager;
-using GUILibraryInterfaces.WindowManager;
 
 namespace Servo4.OpModes.AutoTune
 {

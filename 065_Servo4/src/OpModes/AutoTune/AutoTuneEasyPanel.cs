@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 
-using Linker.Linker;
+using static Linker.Linker;
 using RENLAVO.SysDev.Architecture;
 using ParametersManager.Valorizations.Attributes;
 using GUILibraryInterfaces.LinkerWidgetToPM;

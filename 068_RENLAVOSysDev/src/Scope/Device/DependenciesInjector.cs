@@ -2,9 +2,7 @@ using System;
 using ArchitectureLayer;
 using System.Resources;
 using ArchitectureLayer.Architecture;
-using FunctionsManager.InterbricksProtocol;
-using DeviceView.Brick.GuiLayer.Controls;
-using RENLAVO.SysDev.IOProcessor;
+using Services = ArchitectureLayer.Services;
 
 namespace RENLAVO.SysDev.Scope.Device
 {

@@ -11,7 +11,7 @@ namespace RENLAVO.SysDev.Scope.Device
 	/// <summary>
 	/// This service tells whether the selected scope type is supported by the device
 	/// </summary>
-	[DefaultServiceAttribute(defaultValue: true)]
+	[DefaultServiceAttribute(true)]
   public class DeviceConfigureScope: SynchronousService
 	{
 		protected const string SERVICE_ID = "DeviceConfigureScope";

@@ -3,7 +3,6 @@ using ParametersManager.Valorizations.Attributes;
 using ArchitectureLayer.Services;
 using RENLAVO.SysDev.Architecture;
 using RENLAVO.SysDev.Scope.ScopeInterface;
-using ProtocolsManager;
 using RENLAVO.SysDev.Properties;
 
 namespace RENLAVO.SysDev.Scope.Device

@@ -1,7 +1,6 @@
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Configurations;
 using ParametersManager.Valorizations.Attributes;
-using ParametersManager.Valorizations.Events;
 
 
 namespace RENLAVO.SysDev.Scope.ScopeInterface

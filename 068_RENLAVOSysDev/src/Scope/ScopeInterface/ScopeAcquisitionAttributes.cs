@@ -2,7 +2,6 @@ using System;
 
 using ParametersManager.Valorizations.Parameters;
 using ParametersManager.Valorizations.Configurations;
-using ArchitectureLayer.Architecture.Notifications;
 using ArchitectureLayer.Architecture;
 using KernelInterfaces;
 using ParametersManager.Valorizations.Attributes;

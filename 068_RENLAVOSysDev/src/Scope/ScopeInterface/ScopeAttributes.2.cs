@@ -4,7 +4,6 @@ using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Configurations;
 using ParametersManager.Valorizations.Model;
 using ParametersManager.Valorizations.Parameters;
-using RENLAVO.SysDev.Communication;
 using RENLAVO.SysDev.Architecture;
 using GroupHierarchyTools;
 

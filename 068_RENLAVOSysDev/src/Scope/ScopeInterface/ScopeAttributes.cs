@@ -2,7 +2,6 @@ using System;
 
 using ParametersManager.Valorizations.Parameters;
 using ParametersManager.Valorizations.Configurations;
-using ArchitectureLayer.Architecture.Notifications;
 using ParametersManager.Valorizations.Attributes;
 using ArchitectureLayer.Architecture;
 using KernelInterfaces;

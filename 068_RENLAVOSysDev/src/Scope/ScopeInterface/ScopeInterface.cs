@@ -6,7 +6,6 @@ using ArchitectureLayer.Architecture;
 
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Attributes;
-using ParametersManager.Valorizations.ConstraintChecking;
 using ParametersManager.Valorizations.Configurations;
 using ParametersManager.Valorizations.Parameters;
 

@@ -1,6 +1,5 @@
 using ArchitectureLayer.Architecture;
 using ParametersManager.Architecture;
-using ParametersManager.Utils.ParametersKeys;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Attributes.Enum;
 using ParametersManager.Valorizations.Configurations;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Configurations;
-using ParametersManager.Enums;
 
 namespace RENLAVO.SysDev.Scope.ScopeInterface
 {

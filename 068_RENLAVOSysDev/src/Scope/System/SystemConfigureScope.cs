@@ -1,9 +1,6 @@
 using System;
 using ArchitectureLayer.Architecture;
-using ArchitectureLayer.Architecture.Notifications;
-using ArchitectureLayer.Global;
 using ArchitectureLayer.Services;
-using ProtocolWrapperContainer.ProtocolObject;
 using RENLAVO.ProtMgr.Architecture;
 using KernelInterfaces;
 using ParametersManager.Architecture;

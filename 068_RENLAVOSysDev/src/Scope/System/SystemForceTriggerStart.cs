@@ -5,6 +5,7 @@ using ParametersManager.Valorizations.Attributes;
 using ArchitectureLayer.Services;
 using RENLAVO.SysDev.Architecture;
 using RENLAVO.SysDev.Scope.ScopeInterface;
+using ChannelConfigAttributes = RENLAVO.SysDev.Scope.ScopeInterface.ChannelAttributes;
 using RENLAVO.SysDev.Properties;
 
 namespace RENLAVO.SysDev.Scope.System

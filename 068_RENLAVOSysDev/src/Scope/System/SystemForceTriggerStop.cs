@@ -1,11 +1,9 @@
 using ArchitectureLayer.Services;
-using ArchitectureLayer.Services.Attributes;
 using RENLAVO.SysDev.Architecture;
 using ParametersManager.Valorizations.Attributes;
-using ParametersManager.Enums;
 using ArchitectureLayer.Architecture.Attributes;
 using RENLAVO.SysDev.Scope.ScopeInterface;
-using RENLAVO.SysDev.Text;
+using ScopeAcquisitionState = ScopeGUI.ScopeStates;
 
 namespace RENLAVO.SysDev.Scope.System
 {

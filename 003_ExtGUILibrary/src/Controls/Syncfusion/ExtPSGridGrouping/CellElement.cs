@@ -15,7 +15,7 @@ using ParametersManager.Valorizations.Parameters;
 using ExtGUILibrary.Common;
 using ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping.CustomCellModels;
 using ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping.GridSetting;
-using ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping.GridSetting.ColumnSetting;
+using static ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping.GridSetting.ColumnSetting;
 
 namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping
 {

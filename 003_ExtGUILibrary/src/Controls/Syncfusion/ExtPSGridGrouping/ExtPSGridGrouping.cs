@@ -3583,6 +3583,7 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping
                         button.ButtonImage = m_imageListGroupBarIcon.Images[(int)eGridButtonImage.Right];
                     }
                 }
+                style.CellType = "NodeButtonStatic";
                 style.Tag = button;
             }
         }

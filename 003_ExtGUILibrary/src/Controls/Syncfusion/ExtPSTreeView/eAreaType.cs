@@ -6,6 +6,7 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSTreeView
 	internal enum eAreaType
 	{
 		Text,
-		Bitmap
+		Bitmap,
+		String = Text
 	}
 }

@@ -1,8 +1,6 @@
 using DeviceView.CommandPanel.Commands.Standard.ActivateCommandPanel;
-using DeviceView.CommandPanel.Configuration.Xml.Serialization.Xsl;
 
 using ArchitectureLayer.Architecture;
-using ArchitectureLayer.Collections;
 
 namespace DeviceView.CommandPanel.Commands.Galrivan.ActivateCommandPanel
 {

@@ -4,9 +4,6 @@ namespace DeviceView.CommandPanel.Commands.Galrivan.Reset
     using DeviceView.CommandPanel.Commands.Generic;
     using DeviceView.CommandPanel.Commands.Generic.Trigger;
     using DeviceView.CommandPanel.Commands.Standard.Reset;
-    using Tools.Devices;
-    using Tools.Devices.Protocol;
-    using Tools.Messages;
 
     /// <summary>
     /// This is the class for a RESET command with GALRIVAN product specificities.

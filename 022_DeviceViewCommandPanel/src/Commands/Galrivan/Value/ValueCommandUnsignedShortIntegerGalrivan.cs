@@ -4,9 +4,6 @@ namespace DeviceView.CommandPanel.Commands.Galrivan.Value
     using DeviceView.CommandPanel.Commands.Generic;
     using DeviceView.CommandPanel.Commands.Standard.Value;
     using ParametersManager.Valorizations.Attributes;
-    using Tools.Devices;
-    using Tools.Devices.Protocol;
-    using Tools.Messages;
 
     /// <summary>
     /// This is the class for a UNSIGNED SHORT INTEGER value command with GALRIVAN product specificities.

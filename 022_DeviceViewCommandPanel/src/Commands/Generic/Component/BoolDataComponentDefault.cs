@@ -2,8 +2,6 @@ using System.Xml;
 
 using Tools.Xml;
 
-using KernelInterfaces.Serialization;
-using KernelInterfaces.HMI.CommandPanel.Commands.Generic.Component;
 
 using ArchitectureLayer.Architecture;
 

@@ -9,7 +9,7 @@ using ParametersManager.Architecture;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;
 using Tools.Xml;
-using Tools.Xml.CustomNodeReader;
+using static Tools.Xml.CustomNodeReader;
 
 namespace DeviceView.CommandPanel.Commands.Generic.Component
 {

@@ -1,8 +1,6 @@
 using System;
 using System.Globalization;
 
-using KernelInterfaces.Serialization;
-using KernelInterfaces.HMI.CommandPanel.Commands.Generic.Component;
 
 using ArchitectureLayer.Architecture;
 

@@ -3,7 +3,8 @@ using System.Drawing;
 using ArchitectureLayer.Architecture;
 using DeviceView.CommandPanel.Commands.Generic;
 using DeviceView.CommandPanel.Panels.Generic;
-using Tools.Xml.CustomNodeReader;
+using Tools.Xml;
+using static Tools.Xml.CustomNodeReader;
 
 namespace DeviceView.CommandPanel.Commands.Generic.Component
 {

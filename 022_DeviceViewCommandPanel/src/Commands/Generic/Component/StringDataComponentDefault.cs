@@ -4,7 +4,7 @@ using ArchitectureLayer.Services;
 using ParametersManager.Services;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;
-using Tools.Xml.CustomNodeReader;
+using static Tools.Xml.CustomNodeReader;
 
 namespace DeviceView.CommandPanel.Commands.Generic.Component
 {

@@ -1,5 +1,3 @@
-using KernelInterfaces.Serialization;
-using KernelInterfaces.HMI.CommandPanel.Commands.Generic.Component;
 
 using ArchitectureLayer.Architecture;
 

@@ -7,7 +7,6 @@ using ArchitectureLayer.Architecture;
 
 using ParametersManager.Valorizations.Attributes;
 
-using GUILibraryInterfaces.Interface;
 
 using DeviceView.CommandPanel.Commands.Generic;
 

@@ -8,9 +8,7 @@ namespace DeviceView.CommandPanel.Commands.Generic.InterfaceComponent
 	using ParametersManager.Valorizations.Attributes;
 	using DeviceView.CommandPanel.Panels.Generic;
 	using ArchitectureLayer.Architecture;
-	using Kernel.Exceptions;
 	using Tools;
-	using Tools.Exceptions;
 	using Tools.Xml;
 
 	// Class

@@ -6,22 +6,12 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Xml;
 
-using DtmFmk.CustomAttributes;
-using DtmFmk.KernelDatabase;
 using ArchitectureLayer.Architecture;
-using ArchitectureLayer.Architecture.CustomData;
 using Tools;
-using Tools.Text;
-using Tools.Controls.Windows;
-using Tools.Controls.Logger.Forms;
 using Tools.Xml;
-using Tools.Xml.XPath;
 using ParametersManager;
-using ParametersManager.Parameters;
-using FilesManager;
 
 using DeviceView;
-using DeviceView.Devices;
 using DeviceView.CommandPanel;
 using DeviceView.CommandPanel.Commands;
 using DeviceView.CommandPanel.Commands.Generic.InterfaceComponent;

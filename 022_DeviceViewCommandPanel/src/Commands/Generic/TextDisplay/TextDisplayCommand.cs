@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using DeviceView.CommandPanel.Commands.Generic.Component;
 
 using ArchitectureLayer.Architecture;
-using ArchitectureLayer.Collections;
 
 using System.Globalization;
 

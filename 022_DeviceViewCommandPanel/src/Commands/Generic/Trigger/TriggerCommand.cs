@@ -221,7 +221,7 @@ namespace DeviceView.CommandPanel.Commands.Generic.Trigger
                         (sender == this) ||
                         (sender == this.TriggerCommandInterfaceComponent)
                     ) &&
-                    ((this.CommandRequestState == _CommandRequestStateInactive) || restoringPreviousCommandState || !this.UseCommandRequest)
+                    ((this.CommandRequestState == _CommandRequestStateNull) || restoringPreviousCommandState || !this.UseCommandRequest)
                 );
 
             if (sendEvent)
@@ -285,7 +285,7 @@ namespace DeviceView.CommandPanel.Commands.Generic.Trigger
                         {
                             if (this.UseCommandRequest)
                             {
-                                this.CommandRequestState = _CommandRequestStateRequested;
+                                this.CommandRequestState = _CommandRequestStatePending;
                             }
                         }
                     }
@@ -621,14 +621,14 @@ namespace DeviceView.CommandPanel.Commands.Generic.Trigger
             {
                 switch (requestState)
                 {
-                    case _CommandRequestStateRequested:
+                    case _CommandRequestStatePending:
                         this.TriggerInternalEnabled = false;
                         break;
-                    case _CommandRequestStateRunning:
+                    case _CommandRequestStateExecuted:
                         this.SetPreviousStates();
-                        this.CommandRequestState = _CommandRequestStateInactive;
+                        this.CommandRequestState = _CommandRequestStateNull;
                         break;
-                    case _CommandRequestStateInactive:
+                    case _CommandRequestStateNull:
                         this.TriggerInternalEnabled = true;
                         // With requests in use, the auto release is deferred to this point instead
                         // of happening in ActivateTrigger.
@@ -642,11 +642,11 @@ namespace DeviceView.CommandPanel.Commands.Generic.Trigger
                         this.previousTriggerActivated = this.TriggerIsActivated();
                         break;
 
-                    case _CommandRequestFailure:
+                    case _CommandRequestStateError:
                         // Runs while the state is still Failure. The restoring flag lets
                         // ActivateTrigger accept the change anyway.
                         this.RestorePreviousStates();
-                        this.CommandRequestState = _CommandRequestStateInactive;
+                        this.CommandRequestState = _CommandRequestStateNull;
                         break;
                 }
             }

@@ -2,15 +2,10 @@ using System;
 using System.Xml.Schema;
 using System.Drawing;
 
-using Tools.Sets;
-using Tools.Strings;
 using Tools.Xml;
-using Tools.Exceptions;
 
-using ParametersManager.ParameterGroup;
 using ParametersManager.Valorizations.Attributes;
 
-using GuiLibrary.ColoredArrowTreeView.Tree.Node;
 
 using ArchitectureLayer.Architecture;
 

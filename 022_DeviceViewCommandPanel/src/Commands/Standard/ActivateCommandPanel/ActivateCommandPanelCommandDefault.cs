@@ -3,7 +3,6 @@ using System;
 using DeviceView.CommandPanel.Commands.Generic;
 
 using ArchitectureLayer.Architecture;
-using ArchitectureLayer.Collections;
 
 namespace DeviceView.CommandPanel.Commands.Standard.ActivateCommandPanel
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 
 using ArchitectureLayer.Architecture;
-using GUILibraryInterfaces.Common.Architecture;
 
 namespace DeviceView.CommandPanel.Commands.Standard.ForwardReverse
 {

@@ -7,9 +7,6 @@ namespace DeviceView.CommandPanel.Commands.Standard.Reset
     using DeviceView.CommandPanel.Commands.Generic;
     using DeviceView.CommandPanel.Commands.Generic.Trigger;
     using DeviceView.CommandPanel.Properties;
-    using Tools.Messages;
-    using Tools.Devices;
-    using Tools.Devices.Protocol;
 
     /// <summary>
     /// This is the class for a RESET command.

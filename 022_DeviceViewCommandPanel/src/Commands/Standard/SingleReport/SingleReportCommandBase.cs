@@ -1,7 +1,6 @@
 using DeviceView.CommandPanel.Commands.Generic.TextDisplay;
 
 using ArchitectureLayer.Architecture;
-using ArchitectureLayer.Collections;
 
 namespace DeviceView.CommandPanel.Commands.Standard.SingleReport
 {

@@ -1,16 +1,8 @@
 using ArchitectureLayer.Services;
-using ArchitectureLayer.Valorizations.Parameters;
-using ArchitectureLayer.Protocols;
 using ArchitectureLayer.Architecture.Attributes;
-using ArchitectureLayer.Protocols.Masters;
-using ArchitectureLayer.Events;
-using ArchitectureLayer.Services.Attributes;
 using ArchitectureLayer.Architecture;
 using RENLAVO.SysDev.Architecture;
 using RENLAVO.ProtMgr.Architecture;
-using ArchitectureLayer.Protocols.Attributes;
-using ArchitectureLayer.Architecture.Route;
-using ArchitectureLayer.Protocols.Exceptions;
 using DefaultServicesModbus.Common;
 using RENLAVO.DefaultServicesModbus.Common;
 using KernelInterfaces.Architecture;

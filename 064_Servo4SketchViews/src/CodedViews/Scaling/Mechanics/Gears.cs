@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using GUILibraryInterfaces.Common.PropertyModel;
+using static GUILibraryInterfaces.Common.PropertyModel;
 using KernelInterfaces.Paths;
 using ParametersManager.Valorizations.Devices;
 using ParametersManager.Valorizations.Devices.Attributes;

@@ -64,7 +64,17 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping.GridSetting
             /// <summary>
             /// Value display: check box
             /// </summary>
-            CheckBox
+            CheckBox,
+
+            /// <summary>
+            /// Value display: text (the default bitmap XOR text)
+            /// </summary>
+            Text = Bitmap_XOR_Text,
+
+            /// <summary>
+            /// Value display: image (the default bitmap XOR text)
+            /// </summary>
+            ImageView = Bitmap_XOR_Text
         }
         #endregion Structures & Enumerations
 

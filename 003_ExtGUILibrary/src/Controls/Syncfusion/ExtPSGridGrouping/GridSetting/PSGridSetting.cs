@@ -1,5 +1,3 @@
-using ExtGUILibrary.Controls.Syncfusion.OmniCombo;
-using ExtGUILibrary.Controls.Syncfusion.ParameterTableControl;
 using ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping.Dictionaries;
 using ExtGUILibrary.Common;
 using ParametersManager.Valorizations.Configurations;

@@ -1102,7 +1102,7 @@ namespace DeviceView.CommandPanel.Commands.Generic.Commutator.GraphicalInterface
 
 
 		bool
-		DeviceView.CommandPanel.Commands.Generic.GraphicalInterface.ICommandBaseGraphicalInterface.Enabled
+		DeviceView.CommandPanel.Commands.Generic.ICommandBaseGraphicalInterface.Enabled
 		{
 			get
 			{
@@ -1116,7 +1116,7 @@ namespace DeviceView.CommandPanel.Commands.Generic.Commutator.GraphicalInterface
 
 
 		bool
-		DeviceView.CommandPanel.Commands.Generic.GraphicalInterface.ICommandBaseGraphicalInterface.Visible
+		DeviceView.CommandPanel.Commands.Generic.ICommandBaseGraphicalInterface.Visible
 		{
 			get
 			{

@@ -6,8 +6,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Tools;
 using ParametersManager;
-using DeviceView.CommandPanel.Resources;
-using FilesManager;
 
 namespace DeviceView.CommandPanel.Commands.Generic.Switch.GraphicalInterface
 {

@@ -1,0 +1,18 @@
+namespace ScopeGUI.Architecture
+{
+    /// <summary>
+    /// The scope services that the views ask for, run through the ExtraDataPM service attributes.
+    /// </summary>
+    public interface IScopeServices
+    {
+        void PrepareStartAcquisition();
+
+        void StartAcquisition();
+
+        void StopAcquisition();
+
+        void ConfigureScope();
+
+        void ForceTriggerStart();
+    }
+}

@@ -1,0 +1,17 @@
+using ScopeGUI.Architecture.ScopeModel;
+using ScopeGUI.Controller;
+
+namespace ScopeGUI.IView
+{
+    /// <summary>
+    /// The trigger widget.
+    /// </summary>
+    public interface ITriggerView
+    {
+        TriggerController Presenter { get; set; }
+
+        bool IsVisible { get; }
+
+        void LoadData(ScopeData.TriggerData triggerData, IScopeConfiguration iScopeConfiguration);
+    }
+}

@@ -1,0 +1,60 @@
+namespace Servo4.Properties {
+    
+    
+    /// <summary>
+    ///   A strongly-typed resource class, for looking up localized strings, etc.
+    /// </summary>
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+    [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
+    internal class Resources {
+        
+        private static global::System.Resources.ResourceManager resourceMan;
+        
+        private static global::System.Globalization.CultureInfo resourceCulture;
+        
+        internal Resources() {
+        }
+        
+        internal static global::System.Resources.ResourceManager ResourceManager {
+            get {
+                if (object.ReferenceEquals(resourceMan, null)) {
+                    resourceMan = new global::System.Resources.ResourceManager("Servo4.Properties.Resources", typeof(Resources).Assembly);
+                }
+                return resourceMan;
+            }
+        }
+        
+        internal static global::System.Globalization.CultureInfo Culture {
+            get {
+                return resourceCulture;
+            }
+            set {
+                resourceCulture = value;
+            }
+        }
+
+        internal static System.Drawing.Bitmap blank {
+            get {
+                return ((System.Drawing.Bitmap)(ResourceManager.GetObject("blank", resourceCulture)));
+            }
+        }
+
+        internal static System.Drawing.Bitmap delete {
+            get {
+                return ((System.Drawing.Bitmap)(ResourceManager.GetObject("delete", resourceCulture)));
+            }
+        }
+
+        internal static System.Drawing.Bitmap FaultReset_img {
+            get {
+                return ((System.Drawing.Bitmap)(ResourceManager.GetObject("FaultReset_img", resourceCulture)));
+            }
+        }
+
+        internal static string FaultReset_Text {
+            get {
+                return ResourceManager.GetString("FaultReset_Text", resourceCulture);
+            }
+        }
+    }
+}

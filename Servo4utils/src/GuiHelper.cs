@@ -1,0 +1,36 @@
+using System.Windows.Forms;
+
+namespace Servo4utils
+{
+    /// <summary>
+    /// Helpers for the panels: progress reporting between a running job and the dialog showing it,
+    /// and changes of controls from any thread.
+    /// </summary>
+    public static class GuiHelper
+    {
+        /// <summary>
+        /// Shows a progress step (text and percentage).
+        /// </summary>
+        public delegate void UpdateProgressInfoDelegate(string progressText, int progressValue);
+
+        /// <summary>
+        /// Hands the progress display of a dialog to the job that reports its progress.
+        /// </summary>
+        public delegate void UpdateProgressInfoDelegateSubscribed(UpdateProgressInfoDelegate subscribedHandler);
+
+        /// <summary>
+        /// Shows or hides a control of the owner, on the owner's thread.
+        /// </summary>
+        public static void ChangeControlVisible(Control owner, Control control, bool visible)
+        {
+            if (owner.InvokeRequired)
+            {
+                owner.BeginInvoke(new MethodInvoker(() => control.Visible = visible));
+            }
+            else
+            {
+                control.Visible = visible;
+            }
+        }
+    }
+}
