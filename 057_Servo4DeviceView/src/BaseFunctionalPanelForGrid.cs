@@ -1,16 +1,13 @@
 using System.Collections.Generic;
 using GUILibraryInterfaces.BaseClassContainer;
-using DeviceViewPanel;
-using Usr.RegulatorPanel;
 using ParametersManager.Valorizations;
-using ParametersManager.Architecture.ParametersManagerPort;
+using static ParametersManager.Architecture.ParametersManagerPort;
 using System.Collections;
 using System.Windows.Forms;
 using ParametersManager.Valorizations.Parameters;
 using ParametersManager.Architecture;
 using DeviceView.TabsPanel;
 using GUILibraryInterfaces.FunctionalPanel;
-using GUILibraryInterfaces.ClassRunNotifier;
 using Servo4GraphicControls.Base;
 using RENLAVO.SysDev.Architecture;
 

@@ -11,7 +11,6 @@ using GUILibraryInterfaces.BaseClassContainer;
 using static GUILibraryInterfaces.Common.PropertyModel;
 using GUILibraryInterfaces.FunctionalPanel;
 using KernelInterfaces.Techno;
-using KernelInterfaces.Techno.Services;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;
@@ -143,7 +142,7 @@ namespace Servo4DeviceView
 			{
 				firstBuildLayoutDone = true;
 
-				ElementBrick element = kernel.ElementsProvider.GetElement(kernel.DomainId+"#DEV#Drive#DeviceModule.DD.Device") as ElementBrick;
+				ArchitectureLayer.Architecture.Brick element = kernel.ElementsProvider.GetElement(kernel.DomainId+"#DEV#Drive#DeviceModule.DD.Device") as ArchitectureLayer.Architecture.Brick;
 				if (element is DeviceBrick)
 				{
 					deviceId = ((DeviceBrick) element).DeviceId;

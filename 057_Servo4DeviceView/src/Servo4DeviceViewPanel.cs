@@ -10,7 +10,6 @@ using ParametersManager.Architecture;
 using DeviceView.TabsPanel;
 using GUILibraryInterfaces.FunctionalPanel;
 using System.ComponentModel;
-using ParametersManager.Attributes;
 
 namespace Servo4DeviceView
 {

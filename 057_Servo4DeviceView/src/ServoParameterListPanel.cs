@@ -5,15 +5,10 @@ using System.ComponentModel;
 
 using ExtGUILibrary.Controls.Syncfusion.ExtPSTreeView;
 using Syncfusion.Windows.Forms.Tools;
-using GUILibrary.Data;
-using GUILibrary.Facade;
-using GUILibrary.Utils;
 using GUILibraryInterfaces.BaseClassContainer;
-using GUILibraryInterfaces.UserInterface;
 
 using RENLAVO.ParametersList.Panel;
 using ParametersManager;
-using DD.ParametersManager.DataStructure;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;
 using RENLAVO.SysDev.Architecture;

@@ -232,6 +232,12 @@ namespace RENLAVO.SysDev.Architecture
         /// <summary>
         /// During switch to disconnected mode
         /// </summary>
-        SwitchToDisconnectedMode
+        SwitchToDisconnectedMode,
+        /// <summary>
+        /// The names the device services give the phases
+        /// </summary>
+        AUTODETECTION = TopologyCreated,
+        EDITION = SwitchToConnectedMode,
+        COMMISSIONING = SwitchToDisconnectedMode
     };
 }

@@ -147,8 +147,9 @@ namespace Servo4utils
         }
 
         /// <summary>
-        /// The version of a firmware text "&lt;program number&gt;Vmajor.minor.revision.build", without the 'V':
-        /// the major form keeps three numbers (1.4.1), the minor form all of them (1.4.1.10).
+        /// The version of a firmware text "&lt;program number&gt;Vmajor.minor.revision.build", from the 'V'
+        /// on, as the drive database ids hold it: the major form keeps three numbers (V1.4.1), the
+        /// minor form all of them (V1.4.1.10).
         /// </summary>
         public static string GetFirmwareVersion(string firmwareNumberAndVersion, bool major)
         {
@@ -157,7 +158,7 @@ namespace Servo4utils
                 return string.Empty;
             }
             int versionStart = firmwareNumberAndVersion.IndexOf('V');
-            string version = versionStart < 0 ? string.Empty : firmwareNumberAndVersion.Substring(versionStart + 1);
+            string version = versionStart < 0 ? string.Empty : firmwareNumberAndVersion.Substring(versionStart);
             string[] numbers = version.Split('.');
             if (major && numbers.Length > 3)
             {

@@ -20,5 +20,18 @@ namespace ScopeGUI.IView
         void SelectSlowScope();
 
         void SelectFastScope();
+
+        void OpenScopeConfiguration();
+
+        void GetFftConfiguration();
+
+        void SaveCopyTraceImage();
+
+        void AddTraceComment();
+
+        /// <summary>
+        /// Shows the widget when the user hides it, and hides it when shown.
+        /// </summary>
+        void ToggleWidget(WidgetType widgetType);
     }
 }

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using GUILibraryInterfaces.DialogBox;
 using GUILibraryInterfaces.Architecture;
 using static GUILibraryInterfaces.Common.PropertyModel;
-using GUILibraryInterfaces.Persistence;
 using System.Globalization;
 namespace ScopePanel.CommonControls
 {

@@ -56,7 +56,7 @@ namespace ScopePanel.UserFunction
                     // error dialog. Any other exception from OpenConfig reaches the caller.
                     try
                     {
-                        ScopeGui.Controller.OpenConfig();
+                        ScopeGui.Controller.OpenConfig((System.Windows.Forms.IWin32Window)null);
                     }
                     catch (ScopeGUI.DeviceMismatchException)
                     {

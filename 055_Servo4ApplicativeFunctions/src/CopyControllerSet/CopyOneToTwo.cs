@@ -10,7 +10,6 @@ using Linker;
 using Servo4;
 using Servo4.ApplicativeFunctions.Interfaces;
 using GUIDeviceLibrary;
-using SystemDevice;
 using RENLAVO.SysDev;
 using RENLAVO.SysDev.Architecture;
 using RENLAVO.SysDev.Device;

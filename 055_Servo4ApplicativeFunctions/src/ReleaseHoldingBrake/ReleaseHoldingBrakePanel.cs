@@ -14,8 +14,8 @@ namespace Servo4.ApplicativeFunctions.ReleaseHoldingBrake {
     /// </summary>
     public class ReleaseHoldingBrakePanel : GenericSafetyDialogBox {
         // constants
-        private const ePopupButtonType RELEASE_PANEL_BUTTON_STYLE = ePopupButtonType.OK_CANCEL;
-        private const eSafetyType RELEASE_PANEL_TYPE = eSafetyType.VoltageHazard;
+        private const RENLAVO.FM.Architecture.SafetyParams.ePopupButtonType RELEASE_PANEL_BUTTON_STYLE = RENLAVO.FM.Architecture.SafetyParams.ePopupButtonType.OK_CANCEL;
+        private const RENLAVO.FM.Architecture.SafetyParams.eSafetyType RELEASE_PANEL_TYPE = RENLAVO.FM.Architecture.SafetyParams.eSafetyType.VoltageHazard;
 
         // delegates
         protected delegate void ChangeControlTextDelegate(Control owner, Control control, string newText);

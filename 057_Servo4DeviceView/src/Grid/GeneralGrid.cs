@@ -2,10 +2,8 @@ using System.Windows.Forms;
 using DeviceView.TabsPanel;
 using ParametersManager;
 using Syncfusion.Windows.Forms.Tools;
-using DeviceView.TabsPanel.ParametersListPanel;
 using System.Drawing;
 using System.Xml.Serialization;
-using DebugView;
 using Syncfusion.Windows.Forms;
 
 namespace Servo4DeviceView.Grid

@@ -126,11 +126,11 @@ namespace Servo4DeviceView.Grid
                 InnerControl innerControl = null;
                 if (innerValue.Type == "BIT")
                 {
-                    innerControl = new Servo4DeviceView.Grid.BitControl((BitValue)innerValue);
+                    innerControl = new global::Servo4DeviceView.Grid.BitControl((BitValue)innerValue);
                 }
                 else
                 {
-                    innerControl = new Servo4DeviceView.Grid.FieldControl((FieldValue)innerValue);                    
+                    innerControl = new global::Servo4DeviceView.Grid.FieldControl((FieldValue)innerValue);                    
                 }
 
                 innerControl.Dock = DockStyle.Fill;

@@ -1,18 +1,12 @@
 using System.Windows.Forms;
 using System.Drawing;
-using GUILibrary.Controls.Combo;
 using Syncfusion.Windows.Forms.Grid;
 using ParametersManager.Valorizations.Attributes;
-using GUILibraryInterfaces.Valorizations.PropertyTypes;
-using GUILibraryInterfaces.Valorizations.VisitorModel;
 using System.ComponentModel;
 using RENLAVO.SysDev.Architecture;
-using SystemDevice.Architecture;
 using GUILibraryInterfaces.BaseClassContainer;
-using Servo4.Utils;
 using GUILibraryInterfaces.Common;
 using static GUILibraryInterfaces.Common.PropertyModel;
-using ParametersManager.Valorizations.Exceptions;
 using ExtGUILibrary.Panels;
 
 namespace Servo4DeviceView.Grid

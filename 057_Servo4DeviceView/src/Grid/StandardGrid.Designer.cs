@@ -49,7 +49,7 @@ namespace Servo4DeviceView.Grid
             System.Windows.Forms.Label labelNonPersistent_Text = new System.Windows.Forms.Label();
             this.pictureBox1 = new System.Windows.Forms.PictureBox();
             System.Windows.Forms.Label labelNeedReboot_Text = new System.Windows.Forms.Label();
-            this.gridPanelInitialWizard = new Servo4DeviceView.Grid.Servo4Grid();
+            this.gridPanelInitialWizard = new global::Servo4DeviceView.Grid.Servo4Grid();
             this.flowLayoutPanelBanner.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.nonPersistentPictureBox)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).BeginInit();

@@ -207,6 +207,19 @@ namespace Servo4SketchViewBusinessPresenters.Operate
 
         #region Edit mode values and display modes
 
+        /// <summary>
+        /// Writes the value and returns { displayed value, raw value } for the panel, or null
+        /// when nothing was written.
+        /// </summary>
+        public new string[] WriteEditModeValue(SettingParamControlInfo controlInfo, bool forceWrite)
+        {
+            var displayedValue = base.WriteEditModeValue(controlInfo, forceWrite);
+            if (displayedValue == null)
+                return null;
+            var valueAttribute = GetAttributeOfParameterFromRAM(controlInfo.Code, AttributeNames.Value);
+            return new[] { displayedValue, valueAttribute != null ? valueAttribute.AsString() : null };
+        }
+
         public string GetIncrementedEditModeValue(string parameterId, string currentValue, DisplayModes displayMode)
         {
             return GetIncrementedEditModeValue(parameterId, currentValue);

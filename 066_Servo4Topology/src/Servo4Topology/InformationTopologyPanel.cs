@@ -7,32 +7,13 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 
-using Zallanex.CFQ.PSuite.Lib.Core;
-using Zallanex.CFQ.PSuite.Lib.Core.ClassFactory;
-using Zallanex.CFQ.PSuite.Lib.GUI;
 
-using Zallanex.CFQ.PSuite.Lib.Core.Communication3.CommunicationClientSession;
-using Zallanex.CFQ.PSuite.Lib.Core.Communication3.Common;
-using Zallanex.CFQ.PSuite.Lib.Core.Communication3.Protocol.Interface;
 
 using RENLAVO.SysDev;
-using RENLAVO.SysDev.Common;
 using RENLAVO.SysDev.Architecture;
-using RENLAVO.SysDev.Components;
-using RENLAVO.SysDev.ConnectionDatabase;
-using RENLAVO.SysDev.Contract;
-using RENLAVO.SysDev.Environment;
-using RENLAVO.SysDev.Messages;
-using RENLAVO.SysDev.ParametersChecking;
-using RENLAVO.SysDev.ParametersChecking.Contract;
-using RENLAVO.SysDev.Reference;
-using RENLAVO.SysDev.Specific;
-using RENLAVO.SysDev.SystemMonitoring;
-using RENLAVO.SysDev.USBInterface;
 
 using RENLAVO.Servo4Modbus;
 using Servo4TopologyPanel.Properties;
-using ParametersManager.Commons;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Configurations;
@@ -166,18 +147,18 @@ namespace Servo4Topology
             
 
             // add driveMotor View rows
-            driveMotorSettingsGrid.Rows.Add(Servo4TopologyPanel.Properties.Resources.LABEL_FIELDBUS_INTERFACE_Text, "---");          
+            driveMotorSettingsGrid.Rows.Add(global::Servo4TopologyPanel.Properties.Resources.LABEL_FIELDBUS_INTERFACE_Text, "---");          
             // These rows are added in the order of driveMotorSettingsGridRow, starting with
             // FIELDBUSINTERFACE = 0 just above. Each row's index is its enum value, so reordering
             // these lines or the enum moves values into the wrong row.
-            driveMotorSettingsGrid.Rows.Add(Servo4TopologyPanel.Properties.Resources.LABEL_FEEDBACK_TYPE_Text, "---");            
-            driveMotorSettingsGrid.Rows.Add(Servo4TopologyPanel.Properties.Resources.LABEL_VOLTAGE_Text, "--- V");            
-            driveMotorSettingsGrid.Rows.Add(Servo4TopologyPanel.Properties.Resources.LABEL_PEAK_CURRENT_Text, "--- A (--- Arms)");             
-            driveMotorSettingsGrid.Rows.Add(Servo4TopologyPanel.Properties.Resources.LABEL_CONTINUOUS_CURRENT_Text, "--- A (--- Arms)");
-            driveMotorSettingsGrid.Rows.Add(Servo4TopologyPanel.Properties.Resources.LABEL_MAXIMAL_VELOCITY_Text, "--- rpm");            
-            driveMotorSettingsGrid.Rows.Add(Servo4TopologyPanel.Properties.Resources.LABEL_CONTINUOUS_VELOCITY_Text, "--- rpm");            
-            driveMotorSettingsGrid.Rows.Add(Servo4TopologyPanel.Properties.Resources.LABEL_NOMINAL_TORQUE_Text, "--- Nm");            
-            driveMotorSettingsGrid.Rows.Add(Servo4TopologyPanel.Properties.Resources.LABEL_NOMINAL_POWER_Text, "--- kW");             
+            driveMotorSettingsGrid.Rows.Add(global::Servo4TopologyPanel.Properties.Resources.LABEL_FEEDBACK_TYPE_Text, "---");            
+            driveMotorSettingsGrid.Rows.Add(global::Servo4TopologyPanel.Properties.Resources.LABEL_VOLTAGE_Text, "--- V");            
+            driveMotorSettingsGrid.Rows.Add(global::Servo4TopologyPanel.Properties.Resources.LABEL_PEAK_CURRENT_Text, "--- A (--- Arms)");             
+            driveMotorSettingsGrid.Rows.Add(global::Servo4TopologyPanel.Properties.Resources.LABEL_CONTINUOUS_CURRENT_Text, "--- A (--- Arms)");
+            driveMotorSettingsGrid.Rows.Add(global::Servo4TopologyPanel.Properties.Resources.LABEL_MAXIMAL_VELOCITY_Text, "--- rpm");            
+            driveMotorSettingsGrid.Rows.Add(global::Servo4TopologyPanel.Properties.Resources.LABEL_CONTINUOUS_VELOCITY_Text, "--- rpm");            
+            driveMotorSettingsGrid.Rows.Add(global::Servo4TopologyPanel.Properties.Resources.LABEL_NOMINAL_TORQUE_Text, "--- Nm");            
+            driveMotorSettingsGrid.Rows.Add(global::Servo4TopologyPanel.Properties.Resources.LABEL_NOMINAL_POWER_Text, "--- kW");             
             
 
 			registerLinks = new Dictionary<String, DeviceLinkUnlinkDelegate>();
@@ -506,7 +487,7 @@ namespace Servo4Topology
             if (result == false)
             {
                 // Display a warning message, Not compliant DTM.
-                String warningMessageLabel = Servo4TopologyPanel.Properties.Resources.TOPOLOGY_NOT_COMPLAINT_Text;
+                String warningMessageLabel = global::Servo4TopologyPanel.Properties.Resources.TOPOLOGY_NOT_COMPLAINT_Text;
                 // This relies on RegisterSupportedCommDtmProtocolAttribute having found the
                 // warning-message attribute during BuildLayout.
                 warningMessageLabelAttribute.ChangeFromString(this, warningMessageLabel);
@@ -986,7 +967,7 @@ namespace Servo4Topology
                         // The tooltip is cleared on a match and shows the version text on a
                         // mismatch.
                         this.SetGridToolTipText(GridRows.DRIVE, GridColumns.FMW_VERS, 
-                            (topologyMatching == true) ? String.Empty : String.Format(Servo4TopologyPanel.Properties.Resources.TOPOLOGY_INCOMPATIBILITY_Text, physicalVersion));
+                            (topologyMatching == true) ? String.Empty : String.Format(global::Servo4TopologyPanel.Properties.Resources.TOPOLOGY_INCOMPATIBILITY_Text, physicalVersion));
                     }
                 }
             }
@@ -1096,7 +1077,7 @@ namespace Servo4Topology
 
             TopologyBase.SetAxisName(this.drivePM, axisName);
             
-            Servo4Modbus download = new Servo4Modbus();
+            RENLAVO.Servo4Modbus.Servo4Modbus download = new RENLAVO.Servo4Modbus.Servo4Modbus();
             String connectionId = download.getConnectionId(this.drive);
             if(String.IsNullOrEmpty(connectionId) == true)
             {

@@ -10,7 +10,6 @@ using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Groups;
 using ParametersManager.Valorizations.Parameters;
 using ParametersManager.Valorizations.Attributes;
-using ParametersManager.Valorizations.Elements;
 
 
 using RENLAVO.SysDev.Architecture;

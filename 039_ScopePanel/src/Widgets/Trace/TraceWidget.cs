@@ -11,25 +11,19 @@ namespace ScopePanel.Widgets.Trace
 	using Syncfusion.Windows.Forms.Tools;
 	using Oscilloscope.Graph;
 	using Oscilloscope.Graph.Data;
-	using Oscilloscope.Graph.Events;
-	using Oscilloscope.Graph.Manager;
-	using Oscilloscope.Graph.Enum;
 	using Oscilloscope.Graph.Components;
 	using Syncfusion.Windows.Forms;
 	using ScopeGUI;
 	using ScopeGUI.IView;
 	using RENLAVO.FM;
 	using ScopeGUI.Services;
-	using Oscilloscope.Graph.Interface;
 	using ScopeGUI.Architecture.ScopeModel;
 	using ScopePanel.Properties;
 	using ScopePanel.CommonControls;
-	using ScopeGUI.ViewModel;
 	using ScopeGUI.Controller;
 	using ArchitectureLayer.Architecture;
 	using GUILibraryInterfaces.Architecture;
 	using ParametersManager;
-	using SystemDevice;
 
 	/// <summary>
 	/// Trace Widget for displaying waveforms

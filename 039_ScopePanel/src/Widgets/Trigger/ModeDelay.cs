@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Oscilloscope.CommonUtility.Extensions;
 using ScopeGUI.Architecture.ScopeModel;
 using ScopeGUI.Controller;
 using ParametersManager;

@@ -7,7 +7,6 @@ using System.Linq;
 using System.Windows.Forms;
 using ArchitectureLayer.Architecture;
 using RENLAVO.FM;
-using FunctionsManager.Architecture;
 using ScopeGUI;
 using ScopeGUI.Architecture.ScopeModel;
 using ScopeGUI.Controller;
@@ -19,7 +18,6 @@ using ScopePanel.Properties;
 using GUILibraryInterfaces.Architecture;
 using ExtGUILibrary;
 using ScopePanel.Widgets.Scope;
-using CommonControls;
 
 
 namespace ScopePanel.Widgets.Trigger
@@ -56,7 +54,7 @@ namespace ScopePanel.Widgets.Trigger
         private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.ComboBox cmbTriggerView;
 
-        private delegate void InvokeLoadData(TriggerData triggerData, IScopeConfiguration iScopeConfiguration);
+        private delegate void InvokeLoadData(ScopeGUI.ScopeData.TriggerData triggerData, IScopeConfiguration iScopeConfiguration);
 
 
         /// <summary>
@@ -424,7 +422,7 @@ namespace ScopePanel.Widgets.Trigger
             }
         }
 
-        public void LoadData(TriggerData triggerData, IScopeConfiguration iScopeConfiguration)
+        public void LoadData(ScopeGUI.ScopeData.TriggerData triggerData, IScopeConfiguration iScopeConfiguration)
         {
             // A call from a non-UI thread is marshalled to the UI thread and runs asynchronously,
             // so the caller returns before the panel is updated.

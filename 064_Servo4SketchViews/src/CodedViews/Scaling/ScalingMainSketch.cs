@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Kernel = KernelInterfaces.Kernel;
 using Servo4GraphicControls;
 using static GUILibraryInterfaces.Common.PropertyModel;
 using Servo4utils;
@@ -11,7 +10,6 @@ using GUILibraryInterfaces.FunctionalPanel;
 using RENLAVO.SysDev.Architecture;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;
-using ParametersManager.Valorizations.ModelItems;
 using Servo4.SketchViews.Properties;
 using ParametersManager;
 using Servo4CommonUtils;

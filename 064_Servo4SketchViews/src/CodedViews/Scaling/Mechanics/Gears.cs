@@ -5,14 +5,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using static GUILibraryInterfaces.Common.PropertyModel;
-using KernelInterfaces.Paths;
-using ParametersManager.Valorizations.Devices;
-using ParametersManager.Valorizations.Devices.Attributes;
-using Servo4.SketchViews.CodedViews.Operation.AnalyzeParameters;
-using Servo4.SketchViews.CodedViews.Operation.AnalyzeParameters.Graphs;
-using Servo4.SketchViews.CodedViews.Operation.General;
-using Servo4.SketchViews.CodedViews.Widgets;
-using ParametersManager.Valorizations.Contexts;
 
 #endregion
 

@@ -4,6 +4,7 @@ using System.Globalization;
 using KernelInterfaces.Techno;
 using Servo4CommonUtils;
 using Servo4UIMessagesLibrary.ScalingSpecificMessages;
+using Servo4SketchViewBusinessPresenters.Scaling.Mechanics;
 
 namespace Servo4.SketchViews.CodedViews.ScalingMultiProc.Mechanics
 {

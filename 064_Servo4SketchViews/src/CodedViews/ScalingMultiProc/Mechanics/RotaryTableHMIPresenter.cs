@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Globalization;
 using KernelInterfaces;
 using KernelInterfaces.Techno;
-using Servo4.APIs.TransferObjects.ParameterModuleAPI;
 using Servo4UIMessagesLibrary.ScalingSpecificMessages;
 using Servo4CommonUtils;
 

@@ -1,0 +1,252 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using ArchitectureLayer.Architecture;
+using ScopeGUI;
+using ScopeGUI.Architecture.ScopeModel;
+using ScopeGUI.Controller;
+using ScopeGUI.IView;
+using ScopePanel.CommonControls;
+using ScopePanel.Properties;
+
+namespace ScopePanel.Widgets.Channels
+{
+    /// <summary>
+    /// The channels of the scope: one row per parameter on a channel, with its colour and
+    /// whether its trace is shown, and the sampling (number of points, rate, duration) below.
+    /// </summary>
+    public sealed class ChannelWidget : WidgetBase, IChannelView
+    {
+        private readonly System.Windows.Forms.ComboBox cmbNbOfPoints;
+        private readonly System.Windows.Forms.ComboBox cmbRate;
+        private readonly System.Windows.Forms.ComboBox cmbDuration;
+        private ChannelController presenter;
+        private ScopeGUI.ScopeData.ChannelData channelData;
+        private bool loading;
+
+        public ChannelWidget(IKernel kernel)
+            : base(kernel)
+        {
+            TitleText = Resources.Title_Channels;
+            WidgetIcon = Resources.channel;
+            flpWorkspace.FlowDirection = FlowDirection.TopDown;
+            flpWorkspace.WrapContents = false;
+
+            cmbNbOfPoints = AddSampling("Points");
+            cmbRate = AddSampling("Rate");
+            cmbDuration = AddSampling("Duration");
+            cmbNbOfPoints.SelectionChangeCommitted += delegate { presenter.SetSamplingNbOfPoints(SelectedValue(cmbNbOfPoints)); };
+            cmbRate.SelectionChangeCommitted += delegate { presenter.SetSamplingRate(SelectedValue(cmbRate)); };
+            cmbDuration.SelectionChangeCommitted += delegate { presenter.SetSamplingDuration(SelectedValue(cmbDuration)); };
+        }
+
+        public ChannelController Presenter
+        {
+            get { return presenter; }
+            set
+            {
+                presenter = value;
+                presenter.View = this;
+            }
+        }
+
+        public void LoadData(ScopeGUI.ScopeData.ChannelData channelData, IScopeConfiguration iScopeConfiguration)
+        {
+            if (InvokeRequired)
+            {
+                BeginInvoke(new MethodInvoker(() => LoadData(channelData, iScopeConfiguration)));
+                return;
+            }
+
+            loading = true;
+            this.channelData = channelData;
+            flpWorkspace.Controls.Clear();
+            foreach (ChannelInfo channel in iScopeConfiguration.ActiveScope.Channels)
+            {
+                if (channel.ChannelParamInfo != null)
+                {
+                    flpWorkspace.Controls.Add(NewRow(channel.ChannelParamInfo));
+                }
+            }
+
+            SamplingData sampling = iScopeConfiguration.ActiveScope.Sampling;
+            FillSampling(cmbNbOfPoints, channelData.SupportedNbOfPoints, sampling.NbOfPoints);
+            FillSampling(cmbRate, channelData.SupportedRates, sampling.Rate);
+            FillSampling(cmbDuration, channelData.SupportedDurations, sampling.Duration);
+            loading = false;
+            UpdateButtonStatus();
+        }
+
+        public void SelectTrace(string parameterPath, string deviceName, string traceId)
+        {
+            foreach (CheckBox row in flpWorkspace.Controls)
+            {
+                ChannelParameterInfo parameter = (ChannelParameterInfo)row.Tag;
+                SetSelected(row, parameter.Path == parameterPath && parameter.DeviceName == deviceName);
+            }
+            UpdateButtonStatus();
+        }
+
+        public void UnSelectChannels()
+        {
+            foreach (CheckBox row in flpWorkspace.Controls)
+            {
+                SetSelected(row, false);
+            }
+            UpdateButtonStatus();
+        }
+
+        public override void AddItem()
+        {
+            using (SelectParameter selectParameter = new SelectParameter(presenter.GetParameterList(), presenter.GetSelectedParameters(), WidgetType.Channel, Kernel))
+            {
+                selectParameter.MaxParameterAllowed = channelData.ScopeMaxParameters;
+                if (selectParameter.ShowDialog() != DialogResult.OK)
+                {
+                    return;
+                }
+                foreach (ChannelParameterInfo parameter in selectParameter.SelectedNodes)
+                {
+                    if (presenter.AddParameter(parameter))
+                    {
+                        flpWorkspace.Controls.Add(NewRow(parameter));
+                    }
+                }
+            }
+            UpdateButtonStatus();
+        }
+
+        public override void EditItem()
+        {
+            CheckBox row = SelectedRow();
+            if (row == null)
+            {
+                return;
+            }
+            using (SelectParameter selectParameter = new SelectParameter(presenter.GetParameterList(), null, WidgetType.Channel, Kernel))
+            {
+                selectParameter.MaxParameterAllowed = 1;
+                if (selectParameter.ShowDialog() != DialogResult.OK || selectParameter.SelectedNodes.Count == 0)
+                {
+                    return;
+                }
+                if (presenter.ModifyParameter((ChannelParameterInfo)row.Tag, (ChannelParameterInfo)selectParameter.SelectedNodes[0]))
+                {
+                    presenter.ReloadData();
+                }
+            }
+        }
+
+        public override void DeleteItem()
+        {
+            CheckBox row = SelectedRow();
+            if (row != null && presenter.RemoveParameter((ChannelParameterInfo)row.Tag))
+            {
+                flpWorkspace.Controls.Remove(row);
+                row.Dispose();
+            }
+            UpdateButtonStatus();
+        }
+
+        /// <summary>
+        /// A row: the check box shows or hides the channel's trace, a double click picks its
+        /// colour and a click selects it.
+        /// </summary>
+        private CheckBox NewRow(ChannelParameterInfo parameter)
+        {
+            CheckBox row = new CheckBox
+            {
+                Tag = parameter,
+                Text = parameter.DeviceName + " : " + parameter.LongLabel,
+                Checked = parameter.ChannelEnabled,
+                ForeColor = parameter.ChannelColor,
+                AutoSize = true
+            };
+            row.CheckedChanged += delegate
+            {
+                if (!loading)
+                {
+                    presenter.SetChannelEnable(parameter.Path, parameter.DeviceName, row.Checked);
+                }
+            };
+            row.MouseDown += delegate
+            {
+                SelectTrace(parameter.Path, parameter.DeviceName, null);
+                presenter.ChangeTraceSelection(parameter.Path, parameter.DeviceName, true);
+            };
+            row.DoubleClick += delegate
+            {
+                using (ColorDialog colorDialog = new ColorDialog { Color = parameter.ChannelColor })
+                {
+                    if (colorDialog.ShowDialog(this) == DialogResult.OK)
+                    {
+                        presenter.SetChannelColor(parameter, colorDialog.Color);
+                        row.ForeColor = colorDialog.Color;
+                    }
+                }
+            };
+            return row;
+        }
+
+        private CheckBox SelectedRow()
+        {
+            foreach (CheckBox row in flpWorkspace.Controls)
+            {
+                if (row.BackColor == SystemColors.Highlight)
+                {
+                    return row;
+                }
+            }
+            return null;
+        }
+
+        private static void SetSelected(CheckBox row, bool selected)
+        {
+            row.BackColor = selected ? SystemColors.Highlight : SystemColors.Control;
+        }
+
+        private void UpdateButtonStatus()
+        {
+            btnAdd.Enabled = channelData != null && flpWorkspace.Controls.Count < channelData.ScopeMaxParameters;
+            btnEdit.Enabled = SelectedRow() != null;
+            btnDelete.Enabled = SelectedRow() != null;
+        }
+
+        private System.Windows.Forms.ComboBox AddSampling(string label)
+        {
+            System.Windows.Forms.ComboBox comboBox = new System.Windows.Forms.ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Dock = DockStyle.Top, DisplayMember = "Label" };
+            Label lblSampling = new Label { Text = label, Dock = DockStyle.Top, Height = comboBox.Height };
+            pnlWidgetSpecificControls.Controls.Add(comboBox);
+            pnlWidgetSpecificControls.Controls.Add(lblSampling);
+            pnlWidgetSpecificControls.Height += comboBox.Height + lblSampling.Height;
+            return comboBox;
+        }
+
+        /// <summary>
+        /// A sampling list that the device does not support stays hidden.
+        /// </summary>
+        private static void FillSampling(System.Windows.Forms.ComboBox comboBox, List<RateDuration> values, double selected)
+        {
+            comboBox.DataSource = values != null ? new List<RateDuration>(values) : null;
+            comboBox.Visible = values != null && values.Count > 0;
+            if (values == null)
+            {
+                return;
+            }
+            foreach (RateDuration value in values)
+            {
+                if (value.Value == selected)
+                {
+                    comboBox.SelectedItem = value;
+                }
+            }
+        }
+
+        private static double SelectedValue(System.Windows.Forms.ComboBox comboBox)
+        {
+            RateDuration value = comboBox.SelectedItem as RateDuration;
+            return value != null ? value.Value : 0;
+        }
+    }
+}
