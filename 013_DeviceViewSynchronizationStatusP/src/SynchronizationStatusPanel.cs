@@ -419,7 +419,7 @@ namespace DeviceViewSynchronizationStatusPanel
                 // icon-file attempt below still runs.
                 try
                 {
-                    bitmap = new Bitmap(text);
+                    bitmap = new Bitmap(text.Replace('\\', System.IO.Path.DirectorySeparatorChar));
                 }
                 catch
                 {
@@ -430,7 +430,7 @@ namespace DeviceViewSynchronizationStatusPanel
                     // which are then turned into a bitmap.
                     try
                     {
-                        Icon icon = new Icon(text);
+                        Icon icon = new Icon(text.Replace('\\', System.IO.Path.DirectorySeparatorChar));
                         if (icon != null)
                         {
                             bitmap = icon.ToBitmap();

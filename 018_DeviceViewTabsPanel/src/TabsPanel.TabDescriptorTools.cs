@@ -41,7 +41,7 @@ namespace DeviceView.TabsPanel
 
                 if (File.Exists(imagePath))
                 {
-                    Image image = Image.FromFile(imagePath);
+                    Image image = Image.FromFile(imagePath.Replace('\\', Path.DirectorySeparatorChar));
                     // Test for the existence of imageId
                     // it's mandatory to look into the images present in image list, because it can be shared with other classes thanks its static behavior
                     if (imageList.Images.ContainsKey(imageId))

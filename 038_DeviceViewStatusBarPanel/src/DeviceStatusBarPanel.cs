@@ -937,7 +937,7 @@ namespace DeviceViewStatusBarPanel
         try
         {
           // return the image
-          outputImage = Image.FromFile(filename);
+          outputImage = Image.FromFile(filename.Replace('\\', System.IO.Path.DirectorySeparatorChar));
         }
         catch (System.OutOfMemoryException)
         {

@@ -202,7 +202,7 @@ namespace DeviceDomain.DeviceView.TabsPanel.IdentificationPanel.Screen
             bool ok = File.Exists(filename);
             if (ok)
             {
-                img = Image.FromFile(filename);
+                img = Image.FromFile(filename.Replace('\\', Path.DirectorySeparatorChar));
             }
 
             return img;
