@@ -27,14 +27,12 @@ namespace Servo4.ApplicativeFunctions.ReleaseHoldingBrake
         public event ActionMessageChangedEvent ActionMessageChanged;
 
         private readonly DeviceBrick deviceBrick;
-        private readonly IConfiguration configuration;
         private BrakeStates brakeState = BrakeStates.Undefined;
 
         public ReleaseHoldingBrakeManager(IArchitectureElement serviceOwner)
             : base(_FunctionModelId, _ServiceId, serviceOwner)
         {
             this.deviceBrick = (DeviceBrick)serviceOwner;
-            this.configuration = this.deviceBrick.ExtraDataParametersManager.GetElement(_ConfigurationPath) as IConfiguration;
         }
 
         public string GetTitle() { return this.GetText("Title"); }
@@ -119,7 +117,8 @@ namespace Servo4.ApplicativeFunctions.ReleaseHoldingBrake
 
         private string GetText(string attributeId)
         {
-            IAttribute attribute = this.configuration != null ? this.configuration.GetAttribute(attributeId) : null;
+            IConfiguration configuration = this.deviceBrick.ExtraDataParametersManager != null ? this.deviceBrick.ExtraDataParametersManager.GetElement(_ConfigurationPath) as IConfiguration : null;
+            IAttribute attribute = configuration != null ? configuration.GetAttribute(attributeId) : null;
             return attribute != null ? attribute.AsString() : string.Empty;
         }
     }

@@ -15,7 +15,8 @@ namespace Servo4.CommandPanel
     /// the drive in its "Drive" property. It builds the drive's CommandManager and, from the
     /// drive's CFG#CommandPanel configuration, one zone per sub-configuration of CFG#Zones (the
     /// panel whose id is the configuration's id), shown side by side. The additional panels whose
-    /// configuration names a PanelId (the auto-tune tab) are initialised too, but not shown here.
+    /// configuration names a PanelId (the auto-tune tab and its screens) are initialised too, after
+    /// the zones, but not shown here.
     /// </summary>
     public class Servo4CommandPanel : FunctionalPanel, ICommandPanel
     {
@@ -58,21 +59,29 @@ namespace Servo4.CommandPanel
             this.commandManager = new CommandManager();
             this.commandManager.Initialize(drive);
 
+            // Every zone is there before any is initialised, so that a zone or an operating-mode
+            // panel finds the others through GetZone.
             IConfiguration zonesConf = drive.ParametersManager.GetElement(ZONES_PATH) as IConfiguration;
-            if (zonesConf != null)
+            IList<IConfiguration> zoneConfs = zonesConf != null ? zonesConf.GetSubConfigurations() : new List<IConfiguration>();
+            int width = 0;
+            foreach (IConfiguration zoneConf in zoneConfs)
             {
-                int width = 0;
-                foreach (IConfiguration zoneConf in zonesConf.GetSubConfigurations())
+                FunctionalPanel zone = this.GetPanel(zoneConf.Id) as FunctionalPanel;
+                if (zone is IConfigurable)
                 {
-                    IConfigurable zone = this.Initialize(zoneConf.Id, zoneConf, context);
-                    if (zone != null)
-                    {
-                        this.zones[zoneConf.Id] = zone;
-                        this.zonesLayout.Controls.Add((Control)zone);
-                        width += ((Control)zone).Width + ((Control)zone).Margin.Horizontal;
-                    }
+                    zone.BuildLayout(context);
+                    this.zones[zoneConf.Id] = (IConfigurable)zone;
+                    this.zonesLayout.Controls.Add(zone);
+                    width += zone.Width + zone.Margin.Horizontal;
                 }
-                this.SetPropertyValue(SAFETY_WIDTH_PROPERTY, width);
+            }
+            this.SetPropertyValue(SAFETY_WIDTH_PROPERTY, width);
+            foreach (IConfiguration zoneConf in zoneConfs)
+            {
+                if (this.zones.ContainsKey(zoneConf.Id))
+                {
+                    this.Initialize(this.zones[zoneConf.Id], zoneConf);
+                }
             }
 
             IConfiguration panelsConf = drive.ParametersManager.GetElement(ADDITIONAL_PANELS_PATH) as IConfiguration;
@@ -81,10 +90,11 @@ namespace Servo4.CommandPanel
                 foreach (IConfiguration panelConf in panelsConf.GetSubConfigurations())
                 {
                     IExtendedAttribute panelId = panelConf.GetAttribute("PanelId");
-                    IConfigurable panel = panelId != null ? this.Initialize(panelId.AsString(), panelConf, null) : null;
+                    IConfigurable panel = panelId != null ? this.GetPanel(panelId.AsString()) as IConfigurable : null;
                     if (panel != null)
                     {
                         this.additionalPanels.Add(panel);
+                        this.Initialize(panel, panelConf);
                     }
                 }
             }
@@ -116,31 +126,17 @@ namespace Servo4.CommandPanel
         }
 
         /// <summary>
-        /// Gets the panel, builds its layout when a context is given (the zones shown here), and
-        /// initialises it from its configuration. A panel that fails is logged and left out.
+        /// A panel that fails to initialise is logged; it is still destroyed with the others.
         /// </summary>
-        private IConfigurable Initialize(string panelId, IConfiguration conf, string context)
+        private void Initialize(IConfigurable panel, IConfiguration conf)
         {
-            IConfigurable panel = this.GetPanel(panelId) as IConfigurable;
-            if (panel == null)
-            {
-                DebugOutput.WriteWarning("COMMAND : no configurable panel " + panelId);
-                return null;
-            }
-
             try
             {
-                if (context != null)
-                {
-                    ((FunctionalPanel)panel).BuildLayout(context);
-                }
                 panel.InitializeFromConf(conf, this, this.commandManager);
-                return panel;
             }
             catch (Exception exception)
             {
                 DebugOutput.WriteException(exception);
-                return null;
             }
         }
 

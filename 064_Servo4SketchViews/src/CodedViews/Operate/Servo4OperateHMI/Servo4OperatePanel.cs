@@ -332,7 +332,9 @@ namespace Servo4.SketchViews.CodedViews.Operate.Servo4OperateHMI
         public override HMIPresenter CreateHMIPresenter(string id)
         {
             // Created once and reused. Initialize, Unload and DestroyLayout dereference
-            // _hmiPresenter, so this must have run before the panel loads.
+            // _hmiPresenter, so this must have run before the panel loads. The screen id is kept
+            // as the panel id, under which the presenter sends its requests.
+            panelId = id;
             if (_hmiPresenter == null)
             {
                 _hmiPresenter = new Servo4OperateHMIPresenter(this);

@@ -75,7 +75,7 @@ namespace Servo4.SketchViews.CodedViews.ScalingMultiProc.Mechanics
             // CalculateScalingFactors. The dictionaries are copied, so later changes to the
             // caller's mechanicalInputs do not reach the request. A null mechanicalInputs throws
             // ArgumentNullException here.
-            this.SendRequestAsync(new UiRequestMessage[] { new ApplyScalingRequest(this.panelId)
+            this.SendRequestAsync(new KernelInterfaces.Techno.UiRequestMessage[] { new ApplyScalingRequest(this.panelId)
                 {
                     scalingFractions = new Dictionary<string, string>(scalingFractions),
                     scalingFactors = new Dictionary<string, int>(scalingFactors),

@@ -7,8 +7,25 @@ namespace Servo4.SketchViews.CodedViews.ScalingMultiProc.Mechanics
 {
     public class UserDefinitionHMIPresenter : MechanicsBaseHMIPresenter
     {
+        private readonly UserDefinitonPanel hmiPanel;
+
         public UserDefinitionHMIPresenter(UserDefinitonPanel panel) : base(panel)
         {
+            hmiPanel = panel;
+        }
+
+        /// <summary>
+        /// The user types the factors themselves, so they are taken as they are.
+        /// </summary>
+        public override ScalingFactors<double> CalculateScalingFactors(IDictionary<string, ushort> mechanicalInputs)
+        {
+            ScalingFactors<int> factors = hmiPanel.ScalingFactors;
+            return new ScalingFactors<double>
+            {
+                posNumerator = factors.posNumerator, posDenominator = factors.posDenominator,
+                velNumerator = factors.velNumerator, velDenominator = factors.velDenominator,
+                accNumerator = factors.accNumerator, accDenominator = factors.accDenominator
+            };
         }
 
         public void ApplyScaling(ScalingFractions fractions, ScalingFactors<int> factors, ushort activeMechanicsId)
