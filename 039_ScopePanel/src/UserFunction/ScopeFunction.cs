@@ -1,7 +1,12 @@
+using System;
 using System.Collections.Generic;
 using ArchitectureLayer.Architecture;
+using GUILibraryInterfaces.DialogBox;
+using RENLAVO.FM;
 using RENLAVO.SysDev.Device;
 using ScopeGUI;
+using ScopeGUI.Services;
+using ScopePanel.Properties;
 
 namespace ScopePanel.UserFunction
 {
@@ -34,6 +39,21 @@ namespace ScopePanel.UserFunction
                 }
                 return bricks[0];
             }
+        }
+
+        /// <summary>
+        /// Asks the user for a file of the filter's types; null when cancelled.
+        /// </summary>
+        protected string AskFileName(string fileDialogId, string initialFileName, string filter)
+        {
+            return Utility.GetFileOfTypeDialog(ScopeGui.FunctionManager, kernel, new FileDialogSettings(
+                fileDialogId, Environment.GetFolderPath(Environment.SpecialFolder.Desktop), initialFileName, filter, false));
+        }
+
+        protected void ShowError(string message)
+        {
+            var messageBoxConfiguration = new MsgConf(MsgIco.Err, MsgStyle.Modal, MsgBt.OK, Resources.Message_Title_Error);
+            DialogService.DisplayMessageDialogBox(messageBoxConfiguration, kernel, new List<string> { message });
         }
     }
 }

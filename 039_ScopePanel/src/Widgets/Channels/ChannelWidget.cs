@@ -228,12 +228,13 @@ namespace ScopePanel.Widgets.Channels
         /// </summary>
         private static void FillSampling(System.Windows.Forms.ComboBox comboBox, List<RateDuration> values, double selected)
         {
-            comboBox.DataSource = values != null ? new List<RateDuration>(values) : null;
+            comboBox.Items.Clear();
             comboBox.Visible = values != null && values.Count > 0;
             if (values == null)
             {
                 return;
             }
+            comboBox.Items.AddRange(values.ToArray());
             foreach (RateDuration value in values)
             {
                 if (value.Value == selected)

@@ -310,8 +310,12 @@ namespace ScopePanel.Widgets.Trigger
 
         private static void Fill(System.Windows.Forms.ComboBox combo, List<EnumDataObject> items, EnumDataObject selected)
         {
-            combo.DataSource = items != null ? new List<EnumDataObject>(items) : null;
             combo.DisplayMember = "Label";
+            combo.Items.Clear();
+            if (items != null)
+            {
+                combo.Items.AddRange(items.ToArray());
+            }
             if (selected != null)
             {
                 combo.SelectedItem = selected;
@@ -320,8 +324,12 @@ namespace ScopePanel.Widgets.Trigger
 
         private static void FillRates(System.Windows.Forms.ComboBox combo, List<RateDuration> items, double selected)
         {
-            combo.DataSource = items != null ? new List<RateDuration>(items) : null;
             combo.DisplayMember = "Label";
+            combo.Items.Clear();
+            if (items != null)
+            {
+                combo.Items.AddRange(items.ToArray());
+            }
             SelectRate(combo, selected);
         }
 
