@@ -37,6 +37,7 @@ namespace Servo4CommonUtils.Operate
             /// the id, so keep it letter for letter.
             /// </summary>
             public const string SetDirectAccessZoneVisibiltiy = "SetDirectAccessZoneVisibiltiy";
+            public const string SetRefreshTimeStampValue = "SetRefreshTimeStampValue";
         }
 
         public class PerformAction

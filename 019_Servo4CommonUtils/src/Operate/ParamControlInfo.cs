@@ -58,6 +58,8 @@ namespace Servo4CommonUtils.Operate
         /// derived from it, so renaming changes the serialized form.
         /// </summary>
         public IoControlType controlType { get; set; }
+
+        public bool Available { get; set; }
     }
 
     [Serializable]
@@ -76,6 +78,8 @@ namespace Servo4CommonUtils.Operate
     public class IOAnalogParamControlInfo : IOParamControlInfo
     {
         public string AnalogValue { get; set; }
+
+        public bool Activated { get; set; }
 
         public string UnForcedAttributeLinkedParameterId { get; set; }
     }

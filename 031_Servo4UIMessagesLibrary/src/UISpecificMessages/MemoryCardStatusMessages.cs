@@ -83,6 +83,21 @@ namespace Servo4UIMessagesLibrary.UISpecificMessages
 		CardFromAnotherDeviceDetected = 10,							//!< SD card contains configuration for an incompatible device
 		CardIgnoredForSession = 11,							//!< SD card has detected past the last swviting action which ignoring the content of the card
 		ConfigurationOnCardNotIdenticalToDevice = 12,			//!< Content of configuration on SD card is different from device configuration at last session
+
+		// Names used by the SIM card panel; each aliases the member with the same bit position
+		Bit0_NoCardPresent = CardDetectedInSlot,
+		Bit1_UnsupportedCard = CardBusy,
+		Bit2_WriteProtected = CardProtected,
+		Bit3_IncompatibleCard = CardRemovedDuringPowerCycle,
+		Bit4_EnableCopyFromCardToDevice = CopyCardToDeviceAllowed,
+		Bit5_EnableCopyFromDeviceToCard = CopyDeviceToCardAllowed,
+		Bit6_UnableToWriteCardWasWriteProtected = CardSizeIsSmall,
+		Bit7_UnableToWriteCardWasFull = CardError,
+		Bit8_CardInformationIncomplete = ConfigurationOnCardIncompatibleToDevice,
+		Bit9_CardInformationInvalid = CardEmpty,
+		Bit10_CardFormattingStart = CardFromAnotherDeviceDetected,
+		Bit11_CardInstallationInterrupted = CardIgnoredForSession,
+		Bit12_ConfigurationIdentical = ConfigurationOnCardNotIdenticalToDevice,
 	}
 
 	//Status of the Memory Card manger. Mirrors the tMMCieState within the Memory Card Manager code

@@ -145,7 +145,10 @@ namespace Servo4CommandServices.Constants
                 FORCE_SERVO_ON = 1,
                 DISABLE_EEPROM_WRITING = 5,
                 RESET_FORCE_SERVO_ON = -1,
-                RESET_DISABLE_EEPROM_WRITING = -5
+                RESET_DISABLE_EEPROM_WRITING = -5,
+                // Power zone's buttons: ON forces servo on, OFF resets it.
+                ON = FORCE_SERVO_ON,
+                OFF = RESET_FORCE_SERVO_ON
             }
             public const string PATH = @"MDL#DeviceParameters|CFG#Main|CFG#RAM|PRM#ID_P2_30|ATB#Value";
         }
@@ -161,7 +164,12 @@ namespace Servo4CommandServices.Constants
                 /// 65535 is the ushort maximum and is used as a value that leaves the jog state
                 /// unchanged.
                 /// </summary>
-                UNCHANGED = 65535
+                UNCHANGED = 65535,
+                // Jog panel's names; None queues a speed change only and leaves the command as is.
+                None = UNCHANGED,
+                Forward = P_CCW,
+                Backward = N_CW,
+                Disabled = STOP
             }
 
             public const string SPEED_PATH = @"MDL#DeviceParameters|CFG#Main|CFG#EEPROM|PRM#ID_P4_05|ATB#Value";

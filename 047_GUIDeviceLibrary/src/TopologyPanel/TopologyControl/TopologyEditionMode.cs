@@ -14,6 +14,13 @@ namespace GUIDeviceLibrary.TopologyPanel.TopologyControl
         /// <summary>
         /// Concatenation preselects the second item of each combo box.
         /// </summary>
-        Concatenation = 2
+        Concatenation = 2,
+
+        /// <summary>
+        /// Names used by the drive topology panel: create a new topology, or view and edit the
+        /// existing one.
+        /// </summary>
+        TOPOLOGY_CREATE_MODE = Creation,
+        TOPOLOGY_VIEW_MODE = Modification
     }
 }
