@@ -129,4 +129,34 @@ namespace Tests
             Assert.Equal(new[] { "Dev:10" }, models);
         }
     }
+
+    // 058's file encoder, as the parameters manager hands it a file of the model: each 4-byte
+    // big-endian word of the data goes into the attribute of the same rank.
+    public class FileEncoderTests : ParametersManager.Valorizations.Files.IFileContent
+    {
+        private readonly UInt16Attribute value = new UInt16Attribute(new ParametersManager.Descriptors.DataTypes.UInt16Type(), "Value", false, "0");
+
+        public FileEncoderTests()
+        {
+            // The range that valorization gives an attribute of the type.
+            value.UpdateRange(value.DataType.GetRange());
+        }
+
+        IList<ParametersManager.Valorizations.Files.FileContentElement> ParametersManager.Valorizations.Files.IFileContent.GetContent()
+        {
+            return new List<ParametersManager.Valorizations.Files.FileContentElement> { new ParametersManager.Valorizations.Files.FileContentElement(value, null, null) };
+        }
+
+        [Fact]
+        public void TheFastMonitoringEncoderWritesBigEndianWordsIntoTheAttributes()
+        {
+            Servo4.Encoders.FastMonitoringFileEncoder encoder = new Servo4.Encoders.FastMonitoringFileEncoder();
+            byte[] data = { 0, 0, 1, 44 };
+
+            Assert.True(encoder.CanWriteData(this, data));
+            encoder.WriteInFile(this, data);
+
+            Assert.Equal("300", value.AsString());
+        }
+    }
 }
