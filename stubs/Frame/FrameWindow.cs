@@ -138,7 +138,10 @@ namespace Frame
         public static string FunctionCall(string functionId)
         {
             XNamespace call = "x-schema:DTMFunctionCallSchema.xml";
-            return new XElement(call + "FDT", new XElement(call + "FDTFunctionCall",
+            return new XElement(call + "FDT",
+                new XAttribute(XNamespace.Xmlns + "func", "x-schema:DTMFunctionsSchema.xml"),
+                new XAttribute(XNamespace.Xmlns + "ops", "x-schema:FDTOperationPhaseSchema.xml"),
+                new XElement(call + "FDTFunctionCall",
                 new XAttribute(XName.Get("functionId", "x-schema:DTMFunctionsSchema.xml"), functionId),
                 new XAttribute(XName.Get("operationPhase", "x-schema:FDTOperationPhaseSchema.xml"), OperationPhase))).ToString();
         }

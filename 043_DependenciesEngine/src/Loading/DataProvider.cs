@@ -151,7 +151,9 @@ namespace DependenciesEngine.Loading
                     operationProvidersList = null;
                     foreach (OperationSignature argument in subDictionnary.Keys)
                     {
-                        if (operation.SupportsSignature(argument))
+                        // A signature shared by several providers is its own key, even where it
+                        // does not support its own arguments (the mixed comparison signatures).
+                        if (argument == operation || operation.SupportsSignature(argument))
                         {
                             operationProvidersList = subDictionnary[argument];
                             break;
