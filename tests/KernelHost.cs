@@ -12,22 +12,30 @@ namespace Tests
 {
     // Runs the kernel as the DTM does, on a test data folder whose kernel.config and kernel.context
     // are copied into the bin folder (the ones there are put back afterwards). It plays the frame
-    // side: the errors the kernel reports are kept, and there is no remote domain.
+    // side: the errors and the other events that the kernel reports are kept, and there is no
+    // remote domain.
     public abstract class KernelHost : IDisposable, ITechnoLayer, IRemoteInformationProvider
     {
         protected static readonly string Bin = Path.GetDirectoryName(typeof(FilesManager).Assembly.Location);
         private readonly Dictionary<string, string> replacedFiles = new Dictionary<string, string>();
         protected readonly List<IArchiLayer> kernels = new List<IArchiLayer>();
         protected readonly List<string> errors = new List<string>();
+        protected readonly List<string> events = new List<string>();
 
         protected KernelHost(string testDataFolder)
         {
             foreach (string name in new[] { "kernel.config", "kernel.context" })
             {
-                string path = Path.Combine(Bin, name);
-                replacedFiles[path] = File.Exists(path) ? File.ReadAllText(path) : null;
-                File.Copy(Path.Combine(Path.Combine(Bin, testDataFolder), name), path, true);
+                File.Copy(Path.Combine(Path.Combine(Bin, testDataFolder), name), KeepBinFile(name), true);
             }
+        }
+
+        // Keeps the content of a bin file, to put it back afterwards; returns its path.
+        protected string KeepBinFile(string name)
+        {
+            string path = Path.Combine(Bin, name);
+            replacedFiles[path] = File.Exists(path) ? File.ReadAllText(path) : null;
+            return path;
         }
 
         public void Dispose()
@@ -39,11 +47,11 @@ namespace Tests
             }
         }
 
-        protected IArchiLayer StartKernel(bool expectedResult)
+        protected IArchiLayer StartKernel(bool expectedResult, string appId = "Test")
         {
             IArchiLayer kernel = new Kernel();
             kernels.Add(kernel);
-            Assert.True(expectedResult == kernel.Initialize(this, this, "Test", new FilesManager("Test", new object[] { false, "data.zip" })), string.Join(Environment.NewLine, errors));
+            Assert.True(expectedResult == kernel.Initialize(this, this, appId, new FilesManager("Test", new object[] { false, "data.zip" })), string.Join(Environment.NewLine, errors));
             return kernel;
         }
 
@@ -51,9 +59,10 @@ namespace Tests
         {
             XmlDocument args = new XmlDocument();
             args.LoadXml(eventArgs);
-            errors.Add(eventId + ": " + args.DocumentElement.GetAttribute("message"));
+            if (eventId == "KI_ErrorOccured") errors.Add(eventId + ": " + args.DocumentElement.GetAttribute("message")); else events.Add(eventId + " " + eventArgs);
         }
-        string ITechnoLayer.ExecuteExternalService(string serviceId, string serviceArgs) { return string.Empty; }
+        // The frame's side of the external services (dialogs, "ComRequest"): nothing answers here.
+        public virtual string ExecuteExternalService(string serviceId, string serviceArgs) { return string.Empty; }
         string IRemoteInformationProvider.GetDtmID() { return "TestDtm"; }
         string IRemoteInformationProvider.GetRemoteInformation(string domainId, string infoId) { return null; }
         string IRemoteInformationProvider.GetRemoteInformationList(string domainId) { return null; }

@@ -78,8 +78,9 @@ namespace GUIManager.UIMessenger
             TreatUiRequestMessageDelegate treatRequest =
                 new TreatUiRequestMessageDelegate(TreatUiRequestMessages);
             // A callback that is not an AsyncCallback is passed on as null rather than rejected.
+            // The array is wrapped, so that it reaches the worker as its one argument.
             result = uiMessagesExecutor.ExecuteAsync(treatRequest,
-                callback as AsyncCallback, asyncState, requests);
+                callback as AsyncCallback, asyncState, new object[] { requests });
 
             return result;
         }
