@@ -15,7 +15,7 @@ namespace Servo4utils.Register
 
         public override string Text
         {
-            get { return BoolValue ? "1" : "0"; }
+            get { return BoolValue ? "True" : "False"; }
         }
     }
 }

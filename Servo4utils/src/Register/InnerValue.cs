@@ -1,7 +1,7 @@
 namespace Servo4utils.Register
 {
     /// <summary>
-    /// One part of a register value: a bit ("BIT") or a field ("FIELD").
+    /// One part of a register value: a bit ("BIT") or a field ("REG").
     /// </summary>
     public abstract class InnerValue
     {
@@ -11,7 +11,7 @@ namespace Servo4utils.Register
             Id = id;
         }
 
-        /// <summary>"BIT" or "FIELD".</summary>
+        /// <summary>"BIT" or "REG".</summary>
         public string Type { get; private set; }
 
         public string Id { get; private set; }

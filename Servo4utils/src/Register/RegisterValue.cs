@@ -5,12 +5,12 @@ namespace Servo4utils.Register
 {
     /// <summary>
     /// The edited value of a register parameter: either a plain unsigned number, or its bits and
-    /// fields written "BIT:Id=0|1" and "FIELD:Id=number", separated by ';'.
+    /// fields written "BIT#Id#True|False" and "REG#Id#number", separated by '|'.
     /// </summary>
     public class RegisterValue
     {
         public const string BIT_TYPE = "BIT";
-        public const string FIELD_TYPE = "FIELD";
+        public const string FIELD_TYPE = "REG";
 
         private readonly List<InnerValue> values = new List<InnerValue>();
         private string plainValue = "0";
@@ -36,25 +36,25 @@ namespace Servo4utils.Register
                 plainValue = number.ToString(CultureInfo.InvariantCulture);
                 return true;
             }
-            foreach (string part in text.Split(';'))
+            foreach (string part in text.Split('|'))
             {
                 if (part.Trim().Length == 0)
                 {
                     continue;
                 }
-                int typeEnd = part.IndexOf(':');
-                int idEnd = part.IndexOf('=');
-                if (typeEnd < 0 || idEnd < typeEnd)
+                string[] items = part.Split('#');
+                bool bit;
+                if (items.Length != 3)
                 {
                     values.Clear();
                     return false;
                 }
-                string type = part.Substring(0, typeEnd).Trim();
-                string id = part.Substring(typeEnd + 1, idEnd - typeEnd - 1).Trim();
-                string value = part.Substring(idEnd + 1).Trim();
-                if (type == BIT_TYPE && (value == "0" || value == "1"))
+                string type = items[0].Trim();
+                string id = items[1].Trim();
+                string value = items[2].Trim();
+                if (type == BIT_TYPE && bool.TryParse(value, out bit))
                 {
-                    values.Add(new BitValue(id, value == "1"));
+                    values.Add(new BitValue(id, bit));
                 }
                 else if (type == FIELD_TYPE && uint.TryParse(value, NumberStyles.None, CultureInfo.InvariantCulture, out number))
                 {
@@ -81,13 +81,14 @@ namespace Servo4utils.Register
                 List<string> parts = new List<string>();
                 foreach (InnerValue value in values)
                 {
-                    parts.Add(value.Type + ":" + value.Id + "=" + value.Text);
+                    parts.Add(value.Type + "#" + value.Id + "#" + value.Text);
                 }
-                return string.Join(";", parts.ToArray());
+                return string.Join("|", parts.ToArray());
             }
         }
 
-        /// <summary>The register as shown: "Id=value" pairs separated by spaces.</summary>
+        /// <summary>The register as shown: the ids of the set bits and "Id(value)" of the fields,
+        /// separated by ','.</summary>
         public string AsDisplayedValue
         {
             get
@@ -99,9 +100,16 @@ namespace Servo4utils.Register
                 List<string> parts = new List<string>();
                 foreach (InnerValue value in values)
                 {
-                    parts.Add(value.Id + "=" + value.Text);
+                    if (value is FieldValue)
+                    {
+                        parts.Add(value.Id + "(" + value.Text + ")");
+                    }
+                    else if (((BitValue)value).BoolValue)
+                    {
+                        parts.Add(value.Id);
+                    }
                 }
-                return string.Join(" ", parts.ToArray());
+                return string.Join(",", parts.ToArray());
             }
         }
     }
