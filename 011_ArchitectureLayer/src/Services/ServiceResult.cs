@@ -10,6 +10,6 @@ namespace ArchitectureLayer.Services
 		Cancelled,
 		Accepted,
 		ServiceAccepted = Accepted,
-		Success = Accepted
+		Success
 	}
 }

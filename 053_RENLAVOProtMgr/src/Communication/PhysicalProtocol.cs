@@ -320,11 +320,11 @@ namespace RENLAVO.ProtMgr.Communication
                 if (xmlValue.Name == "ComError")
                 {
                     status = true;
-                    // ReadOuterXml moves the reader, so both attributes are read before or
-                    // independently of it; description falls back to empty when absent.
+                    // ReadOuterXml moves the reader, so both attributes are read before it;
+                    // description falls back to empty when absent.
                     ProtocolsManager.LastErrorCode = xmlValue.GetAttribute("errorType");
-                    ProtocolsManager.LastError = xmlValue.ReadOuterXml();
                     string errorDescription = xmlValue.GetAttribute("description");
+                    ProtocolsManager.LastError = xmlValue.ReadOuterXml();
                     ProtocolsManager.LastErrorDescription = errorDescription;
 
                     if (errorDescription == null)
