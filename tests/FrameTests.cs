@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using Frame;
 using Jigfdt.COMInterop;
 using Jigfdt.Fdt100;
@@ -22,13 +23,23 @@ namespace Tests
         }
 
         [Fact]
-        public void FrameStartsTheDtmKernel()
+        public void TheFrameStartsTheDtmAndASavedProjectLoadsBack()
         {
+            string saved = Path.GetTempFileName(), savedAgain = Path.GetTempFileName();
             FrameWindow frame = new FrameWindow { Interactive = false };
-            frame.Start(null);
-            frame.Release();
+            Assert.True(frame.Start(null), string.Join("\n", frame.Log));
             Assert.Contains("Environment -> True", frame.Log);
+            Assert.NotEmpty(frame.Functions);
+            Assert.True(frame.Save(saved));
+            frame.Release();
             Assert.Contains("PrepareToRelease -> True", frame.Log);
+
+            FrameWindow loaded = new FrameWindow { Interactive = false };
+            Assert.True(loaded.Start(saved), string.Join("\n", loaded.Log));
+            Assert.True(loaded.Save(savedAgain));
+            loaded.Release();
+
+            Assert.Equal(File.ReadAllText(saved), File.ReadAllText(savedAgain));
         }
     }
 }

@@ -30,8 +30,12 @@ namespace Frame
         private readonly Dictionary<string, Form> controlWindows = new Dictionary<string, Form>();
         private readonly Dictionary<string, string> properties = new Dictionary<string, string>();
         private int invokeIds;
+        private bool online;
 
         public object Dtm { get; private set; }
+
+        /// <summary>The drive behind the communication channel, once the frame went online.</summary>
+        public SimulatedDrive Drive { get; private set; }
 
         public FrameWindow()
         {
@@ -199,7 +203,33 @@ namespace Frame
             {
                 window.Show(this);
             }
+            else if (modal)
+            {
+                // Without a user the dialog's accept button answers.
+                foreach (Control child in new[] { window }.Concat(Descendants(window)))
+                {
+                    child.Handle.ToString();
+                }
+                Button accept = Descendants(control).OfType<Button>().FirstOrDefault(b => b.DialogResult == DialogResult.OK);
+                if (accept != null)
+                {
+                    Write("dialog " + progId + " -> " + accept.Name);
+                    typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(accept, new object[] { EventArgs.Empty });
+                }
+                // As a modal loop does, the messages are handled until the control asks to be closed.
+                DateTime end = DateTime.Now.AddSeconds(10);
+                while (controlWindows.ContainsKey(invokeId) && DateTime.Now < end)
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(10);
+                }
+            }
             return true;
+        }
+
+        private static IEnumerable<Control> Descendants(Control control)
+        {
+            return control.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(Descendants(child)));
         }
 
         public bool Save(string projectFile)
@@ -217,13 +247,16 @@ namespace Frame
 
         public bool GoOnline()
         {
-            return Call("SetCommunication(" + Bus + ")", () => Idtm.SetCommunication(new SimulatedDrive(Bus, Write))) is true;
+            Drive = new SimulatedDrive(Bus, Write);
+            online = Call("SetCommunication(" + Bus + ")", () => Idtm.SetCommunication(Drive)) is true;
+            return online;
         }
 
         public bool GoOffline()
         {
             Call("PrepareToReleaseCommunication", () => Idtm.PrepareToReleaseCommunication());
-            return Call("ReleaseCommunication", () => Idtm.ReleaseCommunication()) is true;
+            online = !(Call("ReleaseCommunication", () => Idtm.ReleaseCommunication()) is true);
+            return !online;
         }
 
         /// <summary>Closes the controls and releases the DTM.</summary>
@@ -232,6 +265,10 @@ namespace Frame
             foreach (Form window in controlWindows.Values.ToList())
             {
                 window.Close();
+            }
+            if (Dtm != null && online)
+            {
+                GoOffline();
             }
             if (Dtm != null)
             {

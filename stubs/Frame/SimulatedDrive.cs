@@ -32,6 +32,13 @@ namespace Frame
             this.log = log;
         }
 
+        /// <summary>A holding register of the drive.</summary>
+        public ushort this[int address]
+        {
+            get { lock (registers) { return registers.TryGetValue(address, out ushort value) ? value : (ushort)0; } }
+            set { lock (registers) { registers[address] = value; } }
+        }
+
         public string GetSupportedProtocols()
         {
             return new XElement("FDT", new XElement("Protocols",
@@ -83,8 +90,8 @@ namespace Frame
                     string values;
                     lock (registers)
                     {
-                        values = string.Join(" ", Enumerable.Range(start, (int)request.Attribute("quantity"))
-                            .Select(a => registers.TryGetValue(a, out ushort v) ? v : 0));
+                        values = string.Concat(Enumerable.Range(start, (int)request.Attribute("quantity"))
+                            .Select(a => (registers.TryGetValue(a, out ushort v) ? v : 0).ToString("X4")));
                     }
                     return new XElement("ReadHoldingRegistersRsp", reference, new XAttribute("registerValues", values));
                 case "WriteSingleRegisterReq":
@@ -115,9 +122,10 @@ namespace Frame
         {
             lock (registers)
             {
-                foreach (string value in values.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+                // Register values are hexadecimal, 4 digits a register.
+                for (int index = 0; index + 4 <= values.Length; index += 4)
                 {
-                    registers[address++] = ushort.Parse(value);
+                    registers[address++] = Convert.ToUInt16(values.Substring(index, 4), 16);
                 }
             }
         }

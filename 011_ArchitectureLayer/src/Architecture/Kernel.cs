@@ -554,7 +554,7 @@ namespace ArchitectureLayer.Architecture
 
 					// Initialisation des TKS
 
-					modulesManager.InitializeLoadedArchitectureElements();
+					LoadTopology(storedData);
 				}
 			}
 			catch (Exception e)

@@ -673,7 +673,7 @@ namespace RENLAVO.SysDev.Architecture
     /// <summary>
     /// Provides the parameters manager port consumed by the brick
     /// </summary>
-    [ConsumedPort(_ParametersManagerPortName)]
+    [ConsumedPort(_ParametersManagerPortName, InitializationRequired.Yes)]
     public IParametersManagerPort parametersManager;
 
     /// <summary>
@@ -735,7 +735,7 @@ namespace RENLAVO.SysDev.Architecture
     /// <summary>
     /// Provides the extraData parameters manager port consumed by the brick
     /// </summary>
-    [ConsumedPort(_IHMParametersManagerPortName)]
+    [ConsumedPort(_IHMParametersManagerPortName, InitializationRequired.Yes)]
     public IParametersManagerPort extraDataParametersManager;
 
     /// <summary>

@@ -45,11 +45,16 @@ namespace RENLAVO.SysDev.System
 
         protected override object[] EncodeResult(object[] parameters)
         {
+            // The functions manager answers the GetServiceIdRet document itself.
+            if (parameters[0] is string)
+            {
+                return parameters;
+            }
             StringBuilder builder = new StringBuilder();
             XmlWriter resultWr = Tools.Xml.Writing.CreateXmlWriter(true, true, builder);
             Tools.Xml.Writing.StartBuffer(resultWr, "GetServiceIdRet", null);
-            // A function without service answers an empty service id.
-            resultWr.WriteAttributeString("serviceId", parameters[0] as string ?? string.Empty);
+            // Without a function the service id is empty.
+            resultWr.WriteAttributeString("serviceId", string.Empty);
             Tools.Xml.Writing.CloseBuffer(resultWr);
             return new object[] { builder.ToString() };
         }
