@@ -294,18 +294,19 @@ namespace Frame
 
         public void Write(string line)
         {
+            // The DTM writes from its worker threads too: one line at a time.
             lock (Log)
             {
                 Log.Add(line);
-            }
-            Console.WriteLine(line);
-            if (logPane.IsHandleCreated)
-            {
-                logPane.BeginInvoke(new Action(() => logPane.AppendText(line + Environment.NewLine)));
-            }
-            else
-            {
-                logPane.AppendText(line + Environment.NewLine);
+                Console.WriteLine(line);
+                if (logPane.IsHandleCreated)
+                {
+                    logPane.BeginInvoke(new Action(() => logPane.AppendText(line + Environment.NewLine)));
+                }
+                else
+                {
+                    logPane.AppendText(line + Environment.NewLine);
+                }
             }
         }
 
