@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using ArchitectureLayer.Architecture;
+using ScopeGUI;
+using ScopePanel.CommonControls;
 using ScopePanel.Properties;
 using Syncfusion.Windows.Forms.Tools;
 
@@ -140,6 +143,18 @@ namespace ScopePanel.Widgets
 
         public virtual void DeleteItem()
         {
+        }
+
+        /// <summary>
+        /// Lets the user pick parameters of the list, at most max of them; none when cancelled.
+        /// </summary>
+        protected List<ParameterInfo> SelectParameters(TreeNode list, List<ParameterInfo> previousSelection, WidgetType widgetType, int max)
+        {
+            using (SelectParameter selectParameter = new SelectParameter(list, previousSelection, widgetType, kernel))
+            {
+                selectParameter.MaxParameterAllowed = max;
+                return selectParameter.ShowDialog() == DialogResult.OK ? selectParameter.SelectedNodes : new List<ParameterInfo>();
+            }
         }
 
         private static Button NewButton(Image image, DockStyle dock)

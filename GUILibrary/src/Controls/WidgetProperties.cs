@@ -68,6 +68,36 @@ namespace GUILibrary.Controls
         }
 
         /// <summary>
+        /// Sets the binding that a widget shares with the others: PSText (the text), PSEnabled or
+        /// PSVisible, where the widget has it.
+        /// </summary>
+        public void SetControlValue(Control control, string name, object value)
+        {
+            if (!properties.ContainsKey(name))
+                return;
+            if (name == "PSText")
+                control.Text = value == null ? string.Empty : value.ToString();
+            else if (name == "PSEnabled")
+                control.Enabled = ToBoolean(name, value);
+            else if (name == "PSVisible")
+                control.Visible = ToBoolean(name, value);
+        }
+
+        /// <summary>
+        /// The value of PSText, PSEnabled or PSVisible where the widget has it, else null.
+        /// </summary>
+        public object GetControlValue(Control control, string name)
+        {
+            if (!properties.ContainsKey(name))
+                return null;
+            if (name == "PSText")
+                return control.Text;
+            if (name == "PSEnabled")
+                return control.Enabled;
+            return name == "PSVisible" ? (object)control.Visible : null;
+        }
+
+        /// <summary>
         /// Runs the change on the control's thread; returns true when it was posted there.
         /// </summary>
         public static bool PostToControlThread(Control control, MethodInvoker method)

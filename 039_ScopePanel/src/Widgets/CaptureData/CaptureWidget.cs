@@ -1,11 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
 using ArchitectureLayer.Architecture;
 using ScopeGUI;
 using ScopeGUI.Architecture.ScopeModel;
 using ScopeGUI.Controller;
 using ScopeGUI.IView;
-using ScopePanel.CommonControls;
 using ScopePanel.Properties;
 
 namespace ScopePanel.Widgets.CaptureData
@@ -61,19 +61,11 @@ namespace ScopePanel.Widgets.CaptureData
 
         public override void AddItem()
         {
-            using (SelectParameter selectParameter = new SelectParameter(presenter.GetParameterList(), presenter.GetSelectedParameters(), WidgetType.CaptureData, Kernel))
+            foreach (CaptureDataParameterInfo parameter in SelectParameters(presenter.GetParameterList(), presenter.GetSelectedParameters(), WidgetType.CaptureData, captureData.ScopeMaxParameters))
             {
-                selectParameter.MaxParameterAllowed = captureData.ScopeMaxParameters;
-                if (selectParameter.ShowDialog() != DialogResult.OK)
+                if (presenter.AddParameter(parameter))
                 {
-                    return;
-                }
-                foreach (CaptureDataParameterInfo parameter in selectParameter.SelectedNodes)
-                {
-                    if (presenter.AddParameter(parameter))
-                    {
-                        AddRow(parameter);
-                    }
+                    AddRow(parameter);
                 }
             }
             UpdateButtonStatus();
@@ -86,18 +78,10 @@ namespace ScopePanel.Widgets.CaptureData
             {
                 return;
             }
-            using (SelectParameter selectParameter = new SelectParameter(presenter.GetParameterList(), null, WidgetType.CaptureData, Kernel))
+            List<ParameterInfo> selected = SelectParameters(presenter.GetParameterList(), null, WidgetType.CaptureData, 1);
+            if (selected.Count > 0 && presenter.ModifyParameter(row.CaptureParameterInfo, (CaptureDataParameterInfo)selected[0]))
             {
-                selectParameter.MaxParameterAllowed = 1;
-                if (selectParameter.ShowDialog() != DialogResult.OK || selectParameter.SelectedNodes.Count == 0)
-                {
-                    return;
-                }
-                CaptureDataParameterInfo newParameter = (CaptureDataParameterInfo)selectParameter.SelectedNodes[0];
-                if (presenter.ModifyParameter(row.CaptureParameterInfo, newParameter))
-                {
-                    row.CaptureParameterInfo = newParameter;
-                }
+                row.CaptureParameterInfo = (CaptureDataParameterInfo)selected[0];
             }
         }
 

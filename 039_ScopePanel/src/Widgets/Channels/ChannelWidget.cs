@@ -7,7 +7,6 @@ using ScopeGUI;
 using ScopeGUI.Architecture.ScopeModel;
 using ScopeGUI.Controller;
 using ScopeGUI.IView;
-using ScopePanel.CommonControls;
 using ScopePanel.Properties;
 
 namespace ScopePanel.Widgets.Channels
@@ -99,19 +98,11 @@ namespace ScopePanel.Widgets.Channels
 
         public override void AddItem()
         {
-            using (SelectParameter selectParameter = new SelectParameter(presenter.GetParameterList(), presenter.GetSelectedParameters(), WidgetType.Channel, Kernel))
+            foreach (ChannelParameterInfo parameter in SelectParameters(presenter.GetParameterList(), presenter.GetSelectedParameters(), WidgetType.Channel, channelData.ScopeMaxParameters))
             {
-                selectParameter.MaxParameterAllowed = channelData.ScopeMaxParameters;
-                if (selectParameter.ShowDialog() != DialogResult.OK)
+                if (presenter.AddParameter(parameter))
                 {
-                    return;
-                }
-                foreach (ChannelParameterInfo parameter in selectParameter.SelectedNodes)
-                {
-                    if (presenter.AddParameter(parameter))
-                    {
-                        flpWorkspace.Controls.Add(NewRow(parameter));
-                    }
+                    flpWorkspace.Controls.Add(NewRow(parameter));
                 }
             }
             UpdateButtonStatus();
@@ -124,17 +115,10 @@ namespace ScopePanel.Widgets.Channels
             {
                 return;
             }
-            using (SelectParameter selectParameter = new SelectParameter(presenter.GetParameterList(), null, WidgetType.Channel, Kernel))
+            List<ParameterInfo> selected = SelectParameters(presenter.GetParameterList(), null, WidgetType.Channel, 1);
+            if (selected.Count > 0 && presenter.ModifyParameter((ChannelParameterInfo)row.Tag, (ChannelParameterInfo)selected[0]))
             {
-                selectParameter.MaxParameterAllowed = 1;
-                if (selectParameter.ShowDialog() != DialogResult.OK || selectParameter.SelectedNodes.Count == 0)
-                {
-                    return;
-                }
-                if (presenter.ModifyParameter((ChannelParameterInfo)row.Tag, (ChannelParameterInfo)selectParameter.SelectedNodes[0]))
-                {
-                    presenter.ReloadData();
-                }
+                presenter.ReloadData();
             }
         }
 

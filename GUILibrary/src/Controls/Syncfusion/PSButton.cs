@@ -113,11 +113,8 @@ namespace GUILibrary.Controls.Syncfusion
                 case "PSToolTip":
                     toolTip.SetToolTip(this, propertyValue == null ? null : propertyValue.ToString());
                     break;
-                case "PSEnabled":
-                    Enabled = properties.ToBoolean(propertyName, propertyValue);
-                    break;
-                case "PSVisible":
-                    Visible = properties.ToBoolean(propertyName, propertyValue);
+                default:
+                    properties.SetControlValue(this, propertyName, propertyValue);
                     break;
             }
         }
@@ -132,12 +129,8 @@ namespace GUILibrary.Controls.Syncfusion
                     return Image;
                 case "PSToolTip":
                     return toolTip.GetToolTip(this);
-                case "PSEnabled":
-                    return Enabled;
-                case "PSVisible":
-                    return Visible;
                 default:
-                    return null;
+                    return properties.GetControlValue(this, propertyName);
             }
         }
 

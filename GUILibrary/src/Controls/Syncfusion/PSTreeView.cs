@@ -43,15 +43,13 @@ namespace GUILibrary.Controls.Syncfusion
 
         public virtual void SetPropertyValue(string propertyName, object propertyValue)
         {
-            if (WidgetProperties.PostToControlThread(this, () => SetPropertyValue(propertyName, propertyValue)))
-                return;
-            if (propertyName == "PSText")
-                Text = propertyValue == null ? string.Empty : propertyValue.ToString();
+            if (!WidgetProperties.PostToControlThread(this, () => SetPropertyValue(propertyName, propertyValue)))
+                properties.SetControlValue(this, propertyName, propertyValue);
         }
 
         public virtual object GetPropertyValue(string propertyName)
         {
-            return propertyName == "PSText" ? Text : null;
+            return properties.GetControlValue(this, propertyName);
         }
     }
 }

@@ -89,11 +89,8 @@ namespace GUILibrary.Controls.WindowsForms
                     case "PSSelectedItem":
                         SelectedItem = propertyValue == null ? null : propertyValue.ToString();
                         break;
-                    case "PSEnabled":
-                        Enabled = properties.ToBoolean(propertyName, propertyValue);
-                        break;
-                    case "PSVisible":
-                        Visible = properties.ToBoolean(propertyName, propertyValue);
+                    default:
+                        properties.SetControlValue(this, propertyName, propertyValue);
                         break;
                 }
             }
@@ -111,12 +108,8 @@ namespace GUILibrary.Controls.WindowsForms
                     return new ArrayList(Items);
                 case "PSSelectedItem":
                     return SelectedItem;
-                case "PSEnabled":
-                    return Enabled;
-                case "PSVisible":
-                    return Visible;
                 default:
-                    return null;
+                    return properties.GetControlValue(this, propertyName);
             }
         }
 

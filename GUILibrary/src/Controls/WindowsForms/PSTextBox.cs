@@ -52,17 +52,8 @@ namespace GUILibrary.Controls.WindowsForms
 
         public void SetPropertyValue(string propertyName, object propertyValue)
         {
-            if (WidgetProperties.PostToControlThread(this, () => SetPropertyValue(propertyName, propertyValue)))
-                return;
-            switch (propertyName)
-            {
-                case "PSText":
-                    Text = propertyValue == null ? string.Empty : propertyValue.ToString();
-                    break;
-                case "PSVisible":
-                    Visible = properties.ToBoolean(propertyName, propertyValue);
-                    break;
-            }
+            if (!WidgetProperties.PostToControlThread(this, () => SetPropertyValue(propertyName, propertyValue)))
+                properties.SetControlValue(this, propertyName, propertyValue);
         }
 
         protected override void OnValidated(EventArgs e)
@@ -73,15 +64,7 @@ namespace GUILibrary.Controls.WindowsForms
 
         public object GetPropertyValue(string propertyName)
         {
-            switch (propertyName)
-            {
-                case "PSText":
-                    return Text;
-                case "PSVisible":
-                    return Visible;
-                default:
-                    return null;
-            }
+            return properties.GetControlValue(this, propertyName);
         }
     }
 }

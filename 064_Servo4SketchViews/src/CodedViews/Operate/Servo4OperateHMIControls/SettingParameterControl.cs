@@ -12,37 +12,31 @@ namespace Servo4.SketchViews.CodedViews.Operate.Servo4OperateHMIControls
     /// is chosen in a list. Validated carries the KeyEventArgs of Enter or Escape when a key
     /// validated the value.
     /// </summary>
-    public class SettingParameterControl : UserControl
+    public class SettingParameterControl : OperateLineControl
     {
-        private readonly Label labelCode = new Label { AutoSize = false, Width = 160, TextAlign = System.Drawing.ContentAlignment.MiddleLeft, Dock = DockStyle.Left };
         private readonly TextBox textValue = new TextBox { Dock = DockStyle.Fill };
         private readonly ComboBox comboValue = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Dock = DockStyle.Fill, Visible = false };
         private readonly Button buttonUp = new Button { Text = "+", Width = 22, Dock = DockStyle.Right };
         private readonly Button buttonDown = new Button { Text = "-", Width = 22, Dock = DockStyle.Right };
-        private readonly Button buttonRemove = new Button { Text = "X", Width = 24, Dock = DockStyle.Right };
         private readonly ToolTip toolTip = new ToolTip();
         private ValueControlType valueControlType;
         private Collection<string> enumItems;
         private DisplayModes displayMode;
         private object value;
-        private string code;
-        private string shortLabel;
         private string longLabel;
         private bool numericNotValidated;
 
         public new event EventHandler Validated;
         public new event EventHandler GotFocus;
         public new event CancelEventHandler Enter;
-        public event EventHandler ControlRemoved;
         public event EventHandler NumericNotValidatedChanged;
         public event EventHandler<EventArgs<string>> NumericIncremented;
         public event EventHandler<EventArgs<string>> NumericDecremented;
         public event ToolStripItemClickedEventHandler DisplayModeChanged;
 
         public SettingParameterControl()
+            : base(160)
         {
-            Height = 24;
-            Width = 380;
             Controls.Add(textValue);
             Controls.Add(comboValue);
             Controls.Add(buttonUp);
@@ -61,33 +55,14 @@ namespace Servo4.SketchViews.CodedViews.Operate.Servo4OperateHMIControls
             comboValue.SelectionChangeCommitted += (sender, e) => { value = comboValue.SelectedItem; RaiseValidated(EventArgs.Empty); };
             buttonUp.Click += (sender, e) => RaiseStep(NumericIncremented);
             buttonDown.Click += (sender, e) => RaiseStep(NumericDecremented);
-            buttonRemove.Click += (sender, e) => { if (ControlRemoved != null) ControlRemoved(this, EventArgs.Empty); };
         }
 
         #region Properties
-
-        public string Code
-        {
-            get { return code; }
-            set { code = value; UpdateLabel(); }
-        }
-
-        public string ShortLabel
-        {
-            get { return shortLabel; }
-            set { shortLabel = value; UpdateLabel(); }
-        }
 
         public string LongLabel
         {
             get { return longLabel; }
             set { longLabel = value; toolTip.SetToolTip(labelCode, value); }
-        }
-
-        public bool RemoveButtonEnabled
-        {
-            get { return buttonRemove.Enabled; }
-            set { buttonRemove.Enabled = value; }
         }
 
         public string ValueDataType { get; set; }
@@ -162,11 +137,6 @@ namespace Servo4.SketchViews.CodedViews.Operate.Servo4OperateHMIControls
         }
 
         #endregion
-
-        private void UpdateLabel()
-        {
-            labelCode.Text = string.IsNullOrEmpty(shortLabel) ? code : code + " " + shortLabel;
-        }
 
         private void ShowValue()
         {
