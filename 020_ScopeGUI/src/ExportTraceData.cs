@@ -108,12 +108,12 @@ namespace ScopeGUI
                     writer.WriteStartElement(TRACE);
                     stringBuilder = new StringBuilder();
                     // Trace points are serialised as "[count]{(key;value),...}". For example, two
-                    // points (0, 1.5) and (0.1, 2) become "[2]{(0;1.5),(0.1;2)}". Only the value
-                    // goes through the invariant culture.
+                    // points (0, 1.5) and (0.1, 2) become "[2]{(0;1.5),(0.1;2)}", in the invariant
+                    // culture.
                     stringBuilder.Append(string.Format("[{0}]", traceData.RealData.Count));
                     stringBuilder.Append(@"{");
                     foreach (KeyValuePair<double, double> val in traceData.RealData) {
-                        stringBuilder.Append(string.Format("({0};{1}),", val.Key, val.Value.ToString(CultureInfo.InvariantCulture)));
+                        stringBuilder.Append(string.Format(CultureInfo.InvariantCulture, "({0};{1}),", val.Key, val.Value));
                     }
                     // The header "[n]{" always makes the length greater than 1. Because only
                     // traces with points reach this line, the removed character is always the
@@ -189,9 +189,9 @@ namespace ScopeGUI
                         writer.WriteLine("----------------------------------------");
                         foreach (var val1 in traceData.RealData)
                         {
-                            writer.Write(val1.Key);
+                            writer.Write(val1.Key.ToString(CultureInfo.InvariantCulture));
                             writer.Write("                              ");
-                            writer.WriteLine(val1.Value);
+                            writer.WriteLine(val1.Value.ToString(CultureInfo.InvariantCulture));
                         }
                         writer.WriteLine("  ");
                         parameterIndex++;
@@ -231,9 +231,9 @@ namespace ScopeGUI
                         writer.WriteLine("\"" + traceData.Comments + "\"");
                         writer.WriteLine(string.Format(Resources.Export_Time, traceData.AxisLabelX) + commaOperator + string.Format(Resources.Export_Value, traceData.AxisLabelY));
                         foreach (var val1 in traceData.RealData) {
-                            writer.Write(val1.Key);
+                            writer.Write(val1.Key.ToString(CultureInfo.InvariantCulture));
                             writer.Write(commaOperator);
-                            writer.WriteLine(val1.Value);
+                            writer.WriteLine(val1.Value.ToString(CultureInfo.InvariantCulture));
                         }
                         writer.WriteLine("  ");
                         parameterIndex++;
@@ -339,9 +339,9 @@ namespace ScopeGUI
                         writer.WriteLine("----------------------------------------");
                         foreach (var val1 in traceData.RealData)
                         {
-                            writer.Write(val1.Key);
+                            writer.Write(val1.Key.ToString(CultureInfo.InvariantCulture));
                             writer.Write("                              ");
-                            writer.WriteLine(val1.Value);
+                            writer.WriteLine(val1.Value.ToString(CultureInfo.InvariantCulture));
                         }
                         writer.WriteLine("  ");
                         parameterIndex++;
