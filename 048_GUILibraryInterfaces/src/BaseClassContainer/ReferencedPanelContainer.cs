@@ -44,5 +44,23 @@ namespace GUILibraryInterfaces.BaseClassContainer
         {
             return Controls.Count > 0;
         }
+
+        /// <summary>
+        /// Builds the layout of the loaded panel
+        /// </summary>
+        public override void BuildLayout(string context)
+        {
+            base.BuildLayout(context);
+            if (ReferencedPanel != null) ReferencedPanel.BuildLayout(context);
+        }
+
+        /// <summary>
+        /// Destroys the layout of the loaded panel
+        /// </summary>
+        public override void DestroyLayout()
+        {
+            if (ReferencedPanel != null) ReferencedPanel.DestroyLayout();
+            base.DestroyLayout();
+        }
     }
 }

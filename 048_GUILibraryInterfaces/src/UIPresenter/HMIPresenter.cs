@@ -97,7 +97,8 @@ namespace GUILibraryInterfaces.UIPresenter
                     panel.DisplayWarningBeforeClosing = (bool)value;
                     break;
                 default:
-                    panel.ApplyProperty(hmiEvent, value);
+                    // A client suffix is reduced to the bare name, as when the panel opens.
+                    panel.ApplyProperty(hmiEvent.Contains("UNREGISTER_CLIENT#") ? "UNREGISTER_CLIENT" : hmiEvent.Contains("REGISTER_CLIENT#") ? "REGISTER_CLIENT" : hmiEvent, value);
                     break;
             }
         }
