@@ -29,10 +29,17 @@ namespace Frame
         private readonly ToolStripMenuItem functionsMenu = new ToolStripMenuItem("Functions");
         private readonly Dictionary<string, Form> controlWindows = new Dictionary<string, Form>();
         private readonly Dictionary<string, string> properties = new Dictionary<string, string>();
+        private readonly HashSet<string> finishedInvokes = new HashSet<string>();
         private int invokeIds;
         private bool online;
 
         public object Dtm { get; private set; }
+
+        /// <summary>The windows that host the DTM's open controls.</summary>
+        public IEnumerable<Form> ControlWindows
+        {
+            get { return controlWindows.Values; }
+        }
 
         /// <summary>The drive behind the communication channel, once the frame went online.</summary>
         public SimulatedDrive Drive { get; private set; }
@@ -46,6 +53,7 @@ namespace Frame
             menu.Items.Add(new ToolStripMenuItem("Project", null,
                 new ToolStripMenuItem("Save", null, (s, e) => Save(ProjectFile ?? "project.xml")),
                 new ToolStripMenuItem("Load", null, (s, e) => { Release(); Start(ProjectFile ?? "project.xml"); }),
+                new ToolStripMenuItem("Documentation", null, (s, e) => Documentation()),
                 new ToolStripMenuItem("Exit", null, (s, e) => Close())));
             menu.Items.Add(functionsMenu);
             menu.Items.Add(new ToolStripMenuItem("Communication", null,
@@ -65,6 +73,8 @@ namespace Frame
         /// <summary>Creates the DTM and takes it to the configured state, as a frame does.</summary>
         public bool Start(string projectFile)
         {
+            // The DTM's threads reach the frame through its window, as they would a frame's user-interface thread.
+            CreateHandle();
             Dtm = Activator.CreateInstance(FindProgId("Lexium28"));
             Write("created " + Dtm.GetType().FullName + " from ProgId Lexium28");
             UCOMIPersistPropertyBag persist = (UCOMIPersistPropertyBag)Dtm;
@@ -133,7 +143,7 @@ namespace Frame
             {
                 string id = (string)function.Attribute("functionId");
                 string label = (string)function.Attribute("label") ?? function.Attributes().FirstOrDefault(a => a.Name.LocalName == "name")?.Value ?? id;
-                Functions[id] = (string)function.Attribute("hasGUI") == "true";
+                Functions[id] = (string)function.Attribute("hasGUI") == "true" || (string)function.Attribute("hasGUI") == "1";
                 functionsMenu.DropDownItems.Add(label, null, (s, e) => OpenFunction(id));
             }
             Write("functions: " + string.Join(", ", Functions.Keys));
@@ -163,7 +173,23 @@ namespace Frame
                 }
             }
             string invokeId = NewInvokeId();
-            return Call("InvokeFunctionRequest(" + functionId + ")", () => Idtm.InvokeFunctionRequest(invokeId, functionCall)) is true;
+            bool started = Call("InvokeFunctionRequest(" + functionId + ")", () => Idtm.InvokeFunctionRequest(invokeId, functionCall)) is true;
+            // Without a user the frame waits for the function's end, handling the screens it opens meanwhile.
+            DateTime end = DateTime.Now.AddSeconds(20);
+            while (started && !Interactive && !Finished(invokeId) && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+            return started;
+        }
+
+        private bool Finished(string invokeId)
+        {
+            lock (finishedInvokes)
+            {
+                return finishedInvokes.Contains(invokeId);
+            }
         }
 
         private string NewInvokeId()
@@ -189,6 +215,8 @@ namespace Frame
                 control.Dispose();
                 return false;
             }
+            // The panels that the control shows, for the log.
+            Write("shows " + string.Join(", ", Descendants(control).Where(c => c is UserControl).Select(c => c.GetType().FullName).Distinct()));
             Form window = new Form { Text = progId + " " + invokeId, ClientSize = control.Size };
             control.Dock = DockStyle.Fill;
             window.Controls.Add(control);
@@ -243,6 +271,12 @@ namespace Frame
                 ProjectFile = projectFile;
             }
             return ok;
+        }
+
+        /// <summary>Asks the DTM for its documentation (the printable data chosen for it, with its stylesheet).</summary>
+        public string Documentation()
+        {
+            return Call("GetDocumentation", () => ((IDtmDocumentation)Dtm).GetDocumentation(new XElement("FDT").ToString())) as string;
         }
 
         public bool GoOnline()
@@ -335,7 +369,7 @@ namespace Frame
         public void OnParameterChanged(string systemTag, string parameter) { Write("event OnParameterChanged " + parameter); }
         public void OnOnlineStateChanged(string systemTag, bool online) { Write("event OnOnlineStateChanged " + online); }
         public void OnFunctionChanged(string systemTag) { Write("event OnFunctionChanged"); if (IsHandleCreated) BeginInvoke(new Action(LoadFunctions)); }
-        public void OnInvokedFunctionFinished(string invokeId, bool success) { Write("event OnInvokedFunctionFinished " + invokeId + " " + success); }
+        public void OnInvokedFunctionFinished(string invokeId, bool success) { Write("event OnInvokedFunctionFinished " + invokeId + " " + success); lock (finishedInvokes) finishedInvokes.Add(invokeId); }
         public void OnApplicationClosed(string invokeId) { Write("event OnApplicationClosed " + invokeId); }
         public void OnUploadFinished(string invokeId, bool success) { Write("event OnUploadFinished " + success); }
         public void OnDownloadFinished(string invokeId, bool success) { Write("event OnDownloadFinished " + success); }

@@ -30,8 +30,11 @@ namespace SYSATIX.PrintManager.Screens
       buttons.FlowDirection = FlowDirection.RightToLeft;
       buttons.Height = 32;
       cancelButton.Text = "Cancel";
+      cancelButton.DialogResult = DialogResult.Cancel;
       cancelButton.Click += OnCancelClick;
       okButton.Text = "OK";
+      okButton.Name = "okButton";
+      okButton.DialogResult = DialogResult.OK;
       okButton.Click += OnOkClick;
       buttons.Controls.Add(cancelButton);
       buttons.Controls.Add(okButton);

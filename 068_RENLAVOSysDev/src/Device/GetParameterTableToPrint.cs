@@ -468,7 +468,7 @@ namespace RENLAVO.SysDev.Device
             else if (dataSet is IConfiguration)
             {
                 IList<IConfiguration> subConfigurations = (dataSet as IConfiguration).GetSubConfigurations();
-                IList<IParameter> paramList = (dataSet as IGroup).GetParameters();
+                IList<IParameter> paramList = (dataSet as IConfiguration).GetParameters();
 
                 if (m_tableSetting.HideNodeWithNoChild)
                 {

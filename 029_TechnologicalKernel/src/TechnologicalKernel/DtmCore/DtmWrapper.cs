@@ -1190,6 +1190,7 @@ namespace TechnologicalKernel.DtmCore
                 this.servicesProvider = this.archiLayer.GetServiceProvider();
                 this.informationsProvider = this.archiLayer.GetInformationProvider();
                 this.uiMessenger = this.archiLayer.GetUIMessengerProvider();
+                this.uiMessenger.DtmSpecificEventOccured += this.OnEventMessagesOccured;
                 foreach (FdtDtmInterfaceManager manager in this.managers)
                 {
                     manager.SetIntServicesProvider(this.servicesProvider);
@@ -2802,7 +2803,8 @@ namespace TechnologicalKernel.DtmCore
             pComResponses = new UiComResponseMessage[originalMsg.Length];
             for (ushort i = 0; i < originalMsg.Length; i++)
             {
-                pComResponses[i] = new UiComResponseMessage(originalMsg[i]);
+                // A request that nobody answered (a panel no views file declares) stays a null response.
+                pComResponses[i] = originalMsg[i] == null ? null : new UiComResponseMessage(originalMsg[i]);
             }
         }
 

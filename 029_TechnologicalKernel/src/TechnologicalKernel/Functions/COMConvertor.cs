@@ -159,6 +159,10 @@ namespace TechnologicalKernel.Functions
 
             for (ushort i = 0; i < resp.Length; i++)
             {
+                if (comResp[i] == null)
+                {
+                    continue;
+                }
                 object serialMessage = comResp[i].GetSerialisedData();
                 UiComResponseMessage response = new UiComResponseMessage((byte[])serialMessage);
                 resp[i] = (UiResponseMessage)response.Deserialize();

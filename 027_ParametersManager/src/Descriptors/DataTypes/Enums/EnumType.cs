@@ -225,6 +225,20 @@ namespace ParametersManager.Descriptors.DataTypes.Enums
       return code;
     }
 
+    public string GetCodeFromPossibleValue( BaseType possibleValue )
+    {
+      string code = null;
+      foreach ( var item in items )
+      {
+        if ( possibleValue.Equals( item.Value.GetValue().AsObject() ) )
+        {
+          code = item.Key;
+          break;
+        }
+      }
+      return code;
+    }
+
     public string GetCodeFromPossibleValue( string possibleValue )
     {
       string code = null;

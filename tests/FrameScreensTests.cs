@@ -1,0 +1,65 @@
+using System.Linq;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using Frame;
+using Xunit;
+
+namespace Tests
+{
+    // Screens and documents that the frame stand-in asks of the DTM.
+    public class FrameScreensTests
+    {
+        [Fact]
+        public void PrintOpensThePrintManagerScreenAndTheDocumentationHoldsTheSelectedData()
+        {
+            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            Assert.True(frame.Start(null));
+            Assert.True(frame.OpenFunction("4"));
+            string documentation = frame.Documentation();
+            frame.Release();
+
+            Assert.Contains("shows HMIManager.GUIUserScreen, SYSATIX.PrintManager.Screens.PrintManagerScreen", frame.Log);
+            Assert.Contains("dialog Lexium28.ActiveX -> okButton", frame.Log);
+            XElement data = XElement.Parse(documentation).Elements().Single(e => e.Name.LocalName == "DTMSpecificXMLData");
+            Assert.Single(data.Elements("TopologyTable"));
+            XElement acceleration = data.Element("ParameterTable").Elements("Parameter").Single(p => (string)p.Attribute("id") == "AccelerationTime");
+            Assert.Equal(new[] { "200", "512" }, acceleration.Elements("Attribute").Select(a => (string)a.Attribute("value")));
+        }
+
+        private static System.Collections.Generic.IEnumerable<Control> Descendants(Control control)
+        {
+            return control.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(Descendants(child)));
+        }
+
+        [Fact]
+        public void TheDeviceViewOpensWithItsIdentificationTabsCommandPanelAndStatusBar()
+        {
+            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            Assert.True(frame.Start(null));
+            string deviceView = XElement.Parse(frame.Log.First(line => line.StartsWith("GetFunctions -> ")).Substring("GetFunctions -> ".Length))
+                .Descendants().Single(e => (string)e.Attribute("label") == "Device view").Attribute("functionId").Value;
+            Assert.True(frame.OpenFunction(deviceView));
+            Control view = frame.ControlWindows.Single();
+            foreach (Control control in new[] { view }.Concat(Descendants(view)))
+            {
+                control.Handle.ToString();
+            }
+            Control reference = view.Controls.Find("psDeviceReference", true).Single();
+            for (int i = 0; i < 100 && reference.Text == string.Empty; i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(50);
+            }
+            string identification = reference.Text;
+            string[] tabs = ScreensTests.Find<TabControl>(view).TabPages.Cast<TabPage>().Select(page => page.Text).ToArray();
+            string connexion = ScreensTests.Find<StatusStrip>(view).Items["connexionStateArea"].Text;
+            frame.Release();
+
+            Assert.Contains(frame.Log, line => line.StartsWith("shows ") && new[] { "DeviceView.DeviceViewPanel", "DeviceView.IdentificationPanel_Description", "DeviceView.TabsPanel.TabsPanel",
+                "DeviceViewSynchronizationStatusPanel.SynchronizationStatusPanel", "DeviceView.CommandPanelGalrivanStandard.Panels.CommandPanelGalrivanStandard", "DeviceViewStatusBarPanel.DeviceStatusBarPanel" }.All(line.Contains));
+            Assert.Equal("LXM28A", identification);
+            Assert.Equal(new[] { "Topology" }, tabs);
+            Assert.Equal("Offline", connexion);
+        }
+    }
+}
