@@ -141,6 +141,12 @@ namespace Frame
             }
             foreach (XElement function in XElement.Parse(list).Descendants().Where(e => e.Name.LocalName.EndsWith("Function")))
             {
+                // A frame leaves the functions that the DTM marks hidden off its menu.
+                XAttribute hidden = function.Elements().Where(e => e.Name.LocalName == "Status").Select(e => e.Attribute("hidden")).FirstOrDefault();
+                if ((string)hidden == "1" || (string)hidden == "true")
+                {
+                    continue;
+                }
                 string id = (string)function.Attribute("functionId");
                 string label = (string)function.Attribute("label") ?? function.Attributes().FirstOrDefault(a => a.Name.LocalName == "name")?.Value ?? id;
                 Functions[id] = (string)function.Attribute("hasGUI") == "true" || (string)function.Attribute("hasGUI") == "1";
