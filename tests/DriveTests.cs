@@ -1,5 +1,7 @@
+using System;
 using System.IO;
 using System.Reflection;
+using System.Threading;
 using ArchitectureLayer.Architecture;
 using Frame;
 using ParametersManager.Valorizations.Attributes;
@@ -14,11 +16,87 @@ namespace Tests
     public class DriveTests
     {
         private const string AccelerationTime = "MDL#DeviceParameters|CFG#Settings|PRM#AccelerationTime|ATB#Value";
+        private const string DriveStatus = "MDL#DeviceParameters|CFG#States|PRM#DriveStatus|ATB#Value";
+        private const string Synchronized = "MDL#Environment|CFG#States|CFG#ApplicativeStates|PRM#Synchronized|ATB#value";
+        private const string ConnectionStatus = "MDL#Environment|CFG#ApplicativeStates|PRM#ConnexionStatus|ATB#value";
 
         private static DeviceBrick Drive(FrameWindow frame)
         {
             IKernel kernel = (IKernel)typeof(DtmWrapper).GetField("archiLayer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frame.Dtm);
             return ServoUtils.GetDevice(kernel, "Drive");
+        }
+
+        /// <summary>Goes online and waits until the connect function has synchronised the drive.</summary>
+        private static bool GoOnline(FrameWindow frame)
+        {
+            ParametersManager.Architecture.IParametersManagerPort environment = ServoUtils.GetDevice((IKernel)Drive(frame).Kernel, "System").ExtraDataParametersManager;
+            return frame.GoOnline() && WaitFor(() => environment.GetAttribute(ConnectionStatus).AsString() == "ONLINE");
+        }
+
+        private static bool WaitFor(Func<bool> condition)
+        {
+            for (int i = 0; i < 400 && !condition(); i++)
+            {
+                Thread.Sleep(50);
+            }
+            return condition();
+        }
+
+        [Fact]
+        public void ConnectIdentifiesTheDriveAndSynchronisesItsStatesUntilDisconnect()
+        {
+            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            frame.Start(null);
+            DeviceBrick drive = Drive(frame);
+            ParametersManager.Architecture.IParametersManagerPort environment = ServoUtils.GetDevice((IKernel)drive.Kernel, "System").ExtraDataParametersManager;
+            Assert.True(frame.GoOnline());
+            frame.Drive[256] = 5;
+            Assert.True(WaitFor(() => drive.ParametersManager.GetAttribute(DriveStatus).AsString() == "5"));
+            Assert.Equal("ONLINE", environment.GetAttribute(ConnectionStatus).AsString());
+            lock (frame.Log)
+            {
+                Assert.Contains("drive: ReadDeviceIdentificationRsp", frame.Log);
+            }
+            Assert.True(frame.GoOffline());
+            Assert.True(WaitFor(() => environment.GetAttribute(ConnectionStatus).AsString() == "OFFLINE"));
+            frame.Release();
+        }
+
+        [Fact]
+        public void AConnectionLostMidwayTakesTheDtmOffline()
+        {
+            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            frame.Start(null);
+            ParametersManager.Architecture.IParametersManagerPort environment = ServoUtils.GetDevice((IKernel)Drive(frame).Kernel, "System").ExtraDataParametersManager;
+            Assert.True(GoOnline(frame));
+            DeviceBrick drive = Drive(frame);
+            frame.Drive[256] = 7;
+            Assert.True(WaitFor(() => drive.ParametersManager.GetAttribute(DriveStatus).AsString() == "7"));
+            frame.Drive.Lost = true;
+            Assert.True(WaitFor(() => environment.GetAttribute(Synchronized).AsString() == "NO"));
+            Assert.True(WaitFor(() => environment.GetAttribute(ConnectionStatus).AsString() == "CONNECTION_LOST"));
+            frame.Release();
+            lock (frame.Log)
+            {
+                Assert.Contains("event OnErrorMessage Communication lost with device {0}.", frame.Log);
+            }
+        }
+
+        [Fact]
+        public void AWriteThatTheDriveRefusesIsReportedBack()
+        {
+            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            frame.Start(null);
+            Assert.True(GoOnline(frame));
+            frame.Drive.Refused.Add(512);
+            DeviceBrick drive = Drive(frame);
+            drive.ParametersManager.GetAttribute(AccelerationTime).ChangeFromString(this, "321");
+            object[] result = drive.ExecuteSynchronousDeviceService("WriteSynchronizedParameter", drive.ParametersManager.GetElement(AccelerationTime.Replace("|ATB#Value", "")));
+            string errorCode = drive.ProtocolsManager.GetLastErrorCode();
+            frame.Release();
+            Assert.Equal(false, result[0]);
+            Assert.Equal("3", errorCode);
+            Assert.Equal(0, frame.Drive[512]);
         }
 
         [Fact]
@@ -28,7 +106,7 @@ namespace Tests
             Assert.True(frame.Start(null));
             DeviceBrick drive = Drive(frame);
             Assert.NotNull(drive);
-            Assert.Same(drive, Assert.Single(ServoUtils.GetDevice((IKernel)drive.Kernel, "System").SubDevices.Values));
+            Assert.Same(drive, ServoUtils.GetDevice((IKernel)drive.Kernel, "System").SubDevices["Drive"]);
             Assert.Equal("200", drive.ParametersManager.GetAttribute(AccelerationTime).AsString());
             frame.Release();
         }
@@ -55,7 +133,7 @@ namespace Tests
         {
             FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             frame.Start(null);
-            Assert.True(frame.GoOnline());
+            Assert.True(GoOnline(frame));
             frame.Drive[512] = 777;
             DeviceBrick drive = Drive(frame);
             object[] result = drive.ExecuteSynchronousDeviceService("UploadDevice");
@@ -69,7 +147,7 @@ namespace Tests
         {
             FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             frame.Start(null);
-            Assert.True(frame.GoOnline());
+            Assert.True(GoOnline(frame));
             DeviceBrick drive = Drive(frame);
             drive.ParametersManager.GetAttribute(AccelerationTime).ChangeFromString(this, "321");
             object[] result = drive.ExecuteSynchronousDeviceService("WriteSynchronizedParameter", drive.ParametersManager.GetElement(AccelerationTime.Replace("|ATB#Value", "")));
@@ -83,7 +161,7 @@ namespace Tests
         {
             FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             frame.Start(null);
-            Assert.True(frame.GoOnline());
+            Assert.True(GoOnline(frame));
             DeviceBrick drive = Drive(frame);
             drive.ParametersManager.GetAttribute("MDL#DeviceParameters|CFG#Settings|PRM#DecelerationTime|ATB#Value").ChangeFromString(this, "150");
             object[] result = drive.ExecuteSynchronousDeviceService("DownloadDevice");
@@ -98,7 +176,7 @@ namespace Tests
         {
             FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             frame.Start(null);
-            Assert.True(frame.GoOnline());
+            Assert.True(GoOnline(frame));
             frame.Release();
             Assert.Contains("GetActiveXProgId -> Lexium28.ActiveX", frame.Log);
             Assert.Contains("dialog Lexium28.ActiveX -> buttonOk", frame.Log);

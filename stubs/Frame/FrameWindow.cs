@@ -59,6 +59,9 @@ namespace Frame
             menu.Items.Add(new ToolStripMenuItem("Communication", null,
                 new ToolStripMenuItem("Connect the drive", null, (s, e) => GoOnline()),
                 new ToolStripMenuItem("Release the communication", null, (s, e) => GoOffline())));
+            menu.Items.Add(new ToolStripMenuItem("Language", null,
+                new ToolStripMenuItem("English", null, (s, e) => SetLanguage(1033)),
+                new ToolStripMenuItem("French", null, (s, e) => SetLanguage(1036))));
             Controls.Add(logPane);
             Controls.Add(menu);
             MainMenuStrip = menu;
@@ -283,6 +286,12 @@ namespace Frame
         public string Documentation()
         {
             return Call("GetDocumentation", () => ((IDtmDocumentation)Dtm).GetDocumentation(new XElement("FDT").ToString())) as string;
+        }
+
+        /// <summary>Asks the DTM to change its language; its open screens follow.</summary>
+        public bool SetLanguage(int lcid)
+        {
+            return Call("SetLanguage(" + lcid + ")", () => Idtm.SetLanguage(lcid)) is true;
         }
 
         public bool GoOnline()

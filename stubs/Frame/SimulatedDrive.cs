@@ -23,6 +23,16 @@ namespace Frame
         private readonly Action<string> log;
         private readonly Dictionary<int, ushort> registers = new Dictionary<int, ushort>();
         private readonly Dictionary<string, string> objects = new Dictionary<string, string>();
+        /// <summary>The identification objects of the drive (Modbus read device identification), by object id.</summary>
+        public readonly Dictionary<int, string> Identification = new Dictionary<int, string>
+        {
+            { 0x00, "Zallanex" }, { 0x01, "DRV01" }, { 0x02, "P0100V010012" }, { 0x04, "Servo drive" }, { 0x05, "LXM28A" },
+            { 0x81, "SN0001" }, { 0x82, "1234" }, { 0x83, "Motor1234" },
+        };
+        /// <summary>Holding registers whose writes the drive refuses with a Modbus exception (illegal data value).</summary>
+        public readonly HashSet<int> Refused = new HashSet<int>();
+        /// <summary>Set when the link to the drive is lost: the channel refuses every transaction.</summary>
+        public volatile bool Lost;
         private IFdtCommunicationEvents2 caller;
         private int connections;
 
@@ -60,6 +70,11 @@ namespace Frame
 
         public bool TransactionRequest(string invokeId, string transactionRequest)
         {
+            if (Lost)
+            {
+                log("drive: no answer");
+                return false;
+            }
             XElement request = Request(transactionRequest);
             XElement response = Execute(request);
             if (response == null)
@@ -83,6 +98,12 @@ namespace Frame
         private XElement Execute(XElement request)
         {
             XAttribute reference = request.Attribute("communicationReference");
+            XAttribute output = request.Attribute("outputAddress");
+            if (output != null && Refused.Contains((int)output))
+            {
+                // The drive refuses the value: Modbus exception 3, illegal data value.
+                return new XElement("ModbusExceptionRsp", reference, new XAttribute("modbusExceptionCode", "3"));
+            }
             switch (request.Name.LocalName)
             {
                 case "ReadHoldingRegistersReq":
@@ -100,6 +121,11 @@ namespace Frame
                 case "WriteMultipleRegistersReq":
                     Store((int)request.Attribute("outputAddress"), (string)request.Attribute("registerValues"));
                     return new XElement("WriteMultipleRegistersRsp", reference);
+                case "ReadDeviceIdentificationReq":
+                    return new XElement("ReadDeviceIdentificationRsp", reference, request.Attribute("readDeviceIdCode"),
+                        new XAttribute("conformityLevel", "3"), new XAttribute("moreFollows", "0"), new XAttribute("nextObjectId", "0"),
+                        new XAttribute("numberOfObjects", Identification.Count),
+                        Identification.Select(o => new XElement("IdentificationObject", new XAttribute("objectId", o.Key), new XAttribute("objectValue", o.Value))));
                 case "SDOUploadRequest":
                     string data;
                     lock (objects)

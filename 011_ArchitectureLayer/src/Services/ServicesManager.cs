@@ -627,10 +627,8 @@ namespace ArchitectureLayer.Services
 
             lock (runningAsynchronousServices)
             {
-                // This overload does not check that the id and owner are registered; an unknown
-                // pair reaches the indexer below, whose behaviour on a missing key decides what
-                // happens.
-                if (!runningAsynchronousServices.ContainsKeys(serviceId, owner))
+                // An id and owner that are not registered start nothing and give false.
+                if (!runningAsynchronousServices.ContainsKeys(serviceId, owner) && registeredAsynchronousServices.ContainsKeys(serviceId, owner))
                 {
                     serviceToLaunch = registeredAsynchronousServices[serviceId, owner];
                     serviceContainer = new AsynchronousServiceThread(launcher, serviceToLaunch, this, kernel);

@@ -1,0 +1,136 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+using ArchitectureLayer.Architecture;
+using Frame;
+using ProductDatabaseAccess;
+using RENLAVO.SysDev.Architecture;
+using RENLAVO.SysDev.Panels;
+using Servo4utils;
+using TechnologicalKernel.DtmCore;
+using Xunit;
+
+namespace Tests
+{
+    // System jobs of the system device, through the frame stand-in.
+    public class SystemJobsTests
+    {
+        private const string ConsistencyError = "MDL#Environment|CFG#States|CFG#ApplicativeStates|PRM#ConsistencyErrorMessages|ATB#ConsistencyError";
+
+        private static IKernel Kernel(FrameWindow frame)
+        {
+            return (IKernel)typeof(DtmWrapper).GetField("archiLayer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frame.Dtm);
+        }
+
+        // Runs the system device's consistency check on the product database holding these ComponentsDatas
+        // (component A 1.0 depending on B at the required version); the error dialog, if shown, is closed.
+        private static bool CheckConsistency(string installedB, string requiredB, out string errors)
+        {
+            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            frame.Start(null);
+            IKernel kernel = Kernel(frame);
+            ProductDataBaseAccess database = (ProductDataBaseAccess)typeof(Kernel).GetField("ps3DataBase", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(kernel);
+            string saved = kernel.ReadPS3DBValueFromRoot("ComponentsDatas");
+            database.WritePropertyValue("ComponentsDatas",
+                "<ProductBase><Components><Component name='A' version='1.0'/><Component name='B' version='" + installedB + "'/></Components>" +
+                "<Packages><Package name='P1'><Dependences><Dependence><DependentComponent name='A' version='1.0'/>" +
+                "<DependenceTarget name='B' version='" + requiredB + "'/></Dependence></Dependences></Package></Packages></ProductBase>");
+            Timer closer = new Timer { Interval = 100 };
+            closer.Tick += (s, e) =>
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Controls.OfType<ErrorDialogPanel>().Any()).ToList())
+                {
+                    form.Close();
+                }
+            };
+            closer.Start();
+            try
+            {
+                SystemDeviceBrick system = (SystemDeviceBrick)ServoUtils.GetDevice(kernel, "System");
+                bool passed = system.CheckConsistencyAlgorythm();
+                errors = system.ExtraDataParametersManager.GetAttribute(ConsistencyError).AsString();
+                return passed;
+            }
+            finally
+            {
+                closer.Stop();
+                database.WritePropertyValue("ComponentsDatas", saved);
+                frame.Release();
+            }
+        }
+
+        [Fact]
+        public void ConsistencyCheckPassesASatisfiedDependency()
+        {
+            string errors;
+            Assert.True(CheckConsistency("2.0", "2.0", out errors));
+            Assert.Equal("", errors);
+        }
+
+        [Fact]
+        public void ConsistencyCheckReportsAnUnsatisfiedDependency()
+        {
+            string errors;
+            Assert.False(CheckConsistency("1.5", "2.0", out errors));
+            Assert.Contains("Error 008", errors);
+            Assert.Contains(@"The installed version of \b B \b0 is older than the version of \b B \b0 that \b A \b0 requires.", errors);
+        }
+        // The standard export writes the data set (the saved data, zipped) and a new DTM accepts it as its import;
+        // its predefined topology being applied already, the drive's values of the data set are not taken over.
+        [Fact]
+        public void ExportedDataSetIsAcceptedByANewDtm()
+        {
+            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            frame.Start(null);
+            MemoryUcomStream exported = new MemoryUcomStream();
+            Assert.True(((DtmWrapper)frame.Dtm).Export(exported));
+            frame.Release();
+            System.Xml.XmlDocument dataSet = new System.Xml.XmlDocument();
+            dataSet.LoadXml(System.Text.Encoding.UTF8.GetString(exported.Data.ToArray()));
+            Assert.Equal("ZippedSavedData", dataSet.DocumentElement.Name);
+            Assert.Contains("moduleId=\"DEV#Drive\"", CommonTools.IO.FilesManager.Decompress(dataSet.DocumentElement.InnerText));
+
+            FrameWindow imported = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            imported.Start(null);
+            exported.Data.Position = 0;
+            bool accepted = ((DtmWrapper)imported.Dtm).Import(exported);
+            imported.Release();
+            Assert.True(accepted);
+        }
+
+        // The frame's stream of an import or export, in memory.
+        private class MemoryUcomStream : UCOMIStream
+        {
+            public readonly MemoryStream Data = new MemoryStream();
+
+            public void Read(byte[] pv, int cb, IntPtr pcbRead)
+            {
+                int read = Data.Read(pv, 0, cb);
+                if (pcbRead != IntPtr.Zero) Marshal.WriteInt32(pcbRead, read);
+            }
+
+            public void Write(byte[] pv, int cb, IntPtr pcbWritten)
+            {
+                Data.Write(pv, 0, cb);
+                if (pcbWritten != IntPtr.Zero) Marshal.WriteInt32(pcbWritten, cb);
+            }
+
+            public void Stat(out STATSTG pstatstg, int grfStatFlag)
+            {
+                pstatstg = new STATSTG { cbSize = Data.Length };
+            }
+
+            public void Seek(long dlibMove, int dwOrigin, IntPtr plibNewPosition) { Data.Seek(dlibMove, (SeekOrigin)dwOrigin); }
+            public void SetSize(long libNewSize) { Data.SetLength(libNewSize); }
+            public void CopyTo(UCOMIStream pstm, long cb, IntPtr pcbRead, IntPtr pcbWritten) { throw new NotSupportedException(); }
+            public void Commit(int grfCommitFlags) { }
+            public void Revert() { }
+            public void LockRegion(long libOffset, long cb, int dwLockType) { }
+            public void UnlockRegion(long libOffset, long cb, int dwLockType) { }
+            public void Clone(out UCOMIStream ppstm) { throw new NotSupportedException(); }
+        }
+    }
+}
