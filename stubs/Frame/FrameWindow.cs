@@ -297,8 +297,24 @@ namespace Frame
         public bool GoOnline()
         {
             Drive = new SimulatedDrive(Bus, Write);
+            int logged = Log.Count;
             online = Call("SetCommunication(" + Bus + ")", () => Idtm.SetCommunication(Drive)) is true;
+            // Without a user the frame waits for the connection to settle: the DTM then changes its functions.
+            DateTime end = DateTime.Now.AddSeconds(30);
+            while (online && !Interactive && DateTime.Now < end && !ConnectionSettled(logged))
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
             return online;
+        }
+
+        private bool ConnectionSettled(int logged)
+        {
+            lock (Log)
+            {
+                return Log.Skip(logged).Contains("event OnFunctionChanged");
+            }
         }
 
         public bool GoOffline()
