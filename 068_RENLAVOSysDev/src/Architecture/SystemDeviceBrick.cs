@@ -1158,6 +1158,7 @@ namespace RENLAVO.SysDev.Architecture
             if (!alreadyInited)
             {
                 this.StartTopologyCreation();
+                this.CheckConsistencyAlgorythm();
             }
         }
 
