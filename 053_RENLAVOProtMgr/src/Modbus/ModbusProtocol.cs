@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
@@ -65,14 +66,15 @@ namespace RENLAVO.ProtMgr.Modbus
             return new ModbusConnectionParams(arguments);
         }
 
+        // The system device's abort disconnects with a flag in place of an id: it names no connection.
         protected override string GetConnectionIdFromDisconnect(params object[] arguments)
         {
-            return (string)arguments[0];
+            return Convert.ToString(arguments[0]);
         }
 
         protected override string GetConnectionIdFromAbort(params object[] arguments)
         {
-            return (string)arguments[0];
+            return Convert.ToString(arguments[0]);
         }
 
         public override void SetUserConnectionInfo(XmlReader inputReader)
