@@ -24,6 +24,7 @@ namespace GUILibraryInterfaces.DialogBox
             buttonHelp = CreateButton("buttonHelp", "Help", (int)DialogBoxResult.Help);
             buttonCancel = CreateButton("buttonCancel", "Cancel", (int)DialogBoxResult.CancelOrNo);
             buttonOK = CreateButton("buttonOK", "OK", (int)DialogBoxResult.YesOrOK);
+            buttonOK.DialogResult = DialogResult.OK;
             Controls.Add(buttonsPanel);
             Dock = DockStyle.Bottom;
             Height = 36;

@@ -51,7 +51,7 @@ namespace Servo4.ApplicativeFunctions.RstFactory {
                
                 // Upload and refresh failures are only logged; they do not change result[0].
                 r1 = drive.parametersManager.ExecuteCommand(_UploadMSMServiceId, true);
-                if ((r1 != null) && ((bool)r1[0])) {
+                if ((r1 != null) && (r1.Length > 0) && (r1[0] is bool) && ((bool)r1[0])) {
                     DebugOutput.WriteDebug("ExecuteCommand UploadMSM is OK");
                 }
                 else {
@@ -59,7 +59,7 @@ namespace Servo4.ApplicativeFunctions.RstFactory {
                 }
 
                 r1 = drive.parametersManager.ExecuteCommand(_RefreshConfigurationServiceId, true);
-                if ((r1 != null) && ((bool)r1[0])) {
+                if ((r1 != null) && (r1.Length > 0) && (r1[0] is bool) && ((bool)r1[0])) {
                     DebugOutput.WriteDebug("ExecuteCommand RefreshConfiguration is OK");
                 }
                 else {
