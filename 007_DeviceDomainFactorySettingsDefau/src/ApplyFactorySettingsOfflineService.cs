@@ -103,9 +103,9 @@ namespace DeviceDomain.FactorySettingsDefaultServices.Services
                 if (myModel != null)
                 {
                     IFilesManager myFilesManager = kernel.FilesManager;
-                    // The reader is built with the schema path resolved against the data
-                    // directory, so the file is read against the DD.SysDev.SGH schema.
-                    XmlReader myXmlReader = myFilesManager.CreateXmlReader(myFilename, false, false, true, kernel.GetFullAbsoluteDataPath(null, _FactorySettingsXsdPath));
+                    // The reader is built on the hierarchy text with the schema path resolved against
+                    // the data directory, so it is read against the DD.SysDev.SGH schema.
+                    XmlReader myXmlReader = Reading.CreateXmlReader(myFilesManager, myFilename, false, false, true, kernel.GetFullAbsoluteDataPath(null, _FactorySettingsXsdPath));
                     // Advances the reader onto the first node so the loader starts on content
                     // rather than on the initial empty state.
                     myXmlReader.Read();
