@@ -72,9 +72,12 @@ namespace Tests
             DeviceBrick drive = Drive(frame);
             frame.Drive[256] = 7;
             Assert.True(WaitFor(() => drive.ParametersManager.GetAttribute(DriveStatus).AsString() == "7"));
+            bool lost = false;
+            environment.GetAttribute(ConnectionStatus).ValueChanged += (sender, attribute) => lost |= attribute.AsString() == "CONNECTION_LOST";
             frame.Drive.Lost = true;
             Assert.True(WaitFor(() => environment.GetAttribute(Synchronized).AsString() == "NO"));
-            Assert.True(WaitFor(() => environment.GetAttribute(ConnectionStatus).AsString() == "CONNECTION_LOST"));
+            // The status ends CONNECTION_LOST, or OFFLINE when the end of synchronisation is mirrored last.
+            Assert.True(WaitFor(() => lost && environment.GetAttribute(ConnectionStatus).AsString() != "ONLINE"));
             frame.Release();
             lock (frame.Log)
             {
