@@ -1,5 +1,6 @@
 // Stand-in for the FDT frame application: creates the DTM from its ProgId, drives its functions, hosts its ActiveX controls and answers what the DTM asks of its frame.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -19,7 +20,7 @@ namespace Frame
         private const string OperationPhase = "engineering";
         private const string UserInfo = "<FDT xmlns=\"x-schema:FDTUserInformationSchema.xml\"><FDTUserInformation projectName=\"Frame\" userName=\"frame\" userLevel=\"planningEngineer\"/></FDT>";
 
-        public readonly List<string> Log = new List<string>();
+        public readonly ConcurrentQueue<string> Log = new ConcurrentQueue<string>();
         public readonly Dictionary<string, bool> Functions = new Dictionary<string, bool>();
         public bool Interactive = true;
         public string Bus = "canopen";
@@ -362,7 +363,7 @@ namespace Frame
             // The DTM writes from its worker threads too: one line at a time.
             lock (Log)
             {
-                Log.Add(line);
+                Log.Enqueue(line);
                 Console.WriteLine(line);
                 if (logPane.IsHandleCreated)
                 {
