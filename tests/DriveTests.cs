@@ -81,7 +81,7 @@ namespace Tests
             frame.Release();
             lock (frame.Log)
             {
-                Assert.Contains("event OnErrorMessage Communication lost with device {0}.", frame.Log);
+                Assert.Contains("event OnErrorMessage Communication lost with device Lexium28_1.", frame.Log);
             }
         }
 

@@ -467,7 +467,7 @@ namespace RENLAVO.SysDev.System
                             {
                                 this.systemDevice.functionManager.ExecuteFunctionId("Disconnect", this);
                             }
-                            kernel.ServicesManager.NotifyError(ErrorLevel.Information, Resources.CONNECTION_LOST);
+                            kernel.ServicesManager.NotifyError(ErrorLevel.Information, String.Format(Resources.CONNECTION_LOST, kernel.SystemTag));
                         }
                     }
                     // During a warm start the release and after-synchronisation steps are skipped
