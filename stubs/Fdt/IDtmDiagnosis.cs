@@ -3,6 +3,8 @@ namespace Jigfdt.Fdt100
 {
     public interface IDtmDiagnosis
     {
+        bool InitCompare(string systemTag);
         bool Compare();
+        bool ReleaseCompare();
     }
 }

@@ -16,7 +16,7 @@ namespace Frame
 {
     public class FrameWindow : Form, IFdtContainer, IDtmEvents, IDtmEvents2, IFdtActiveX, IFdtActiveX2, IFdtDialog, IFdtTopology, ICetFrame, IDtmSingleDeviceDataAccessEvents
     {
-        public const string SystemTag = "Lexium28_1";
+        public string SystemTag = "Lexium28_1";
         private const string OperationPhase = "engineering";
         private const string UserInfo = "<FDT xmlns=\"x-schema:FDTUserInformationSchema.xml\"><FDTUserInformation projectName=\"Frame\" userName=\"frame\" userLevel=\"planningEngineer\"/></FDT>";
 
@@ -33,6 +33,7 @@ namespace Frame
         private readonly HashSet<string> finishedInvokes = new HashSet<string>();
         private int invokeIds;
         private bool online;
+        private FrameWindow compared;
 
         public object Dtm { get; private set; }
 
@@ -59,7 +60,8 @@ namespace Frame
             menu.Items.Add(functionsMenu);
             menu.Items.Add(new ToolStripMenuItem("Communication", null,
                 new ToolStripMenuItem("Connect the drive", null, (s, e) => GoOnline()),
-                new ToolStripMenuItem("Release the communication", null, (s, e) => GoOffline())));
+                new ToolStripMenuItem("Release the communication", null, (s, e) => GoOffline()),
+                new ToolStripMenuItem("Compare with the drive", null, (s, e) => CompareWithDrive())));
             menu.Items.Add(new ToolStripMenuItem("Language", null,
                 new ToolStripMenuItem("English", null, (s, e) => SetLanguage(1033)),
                 new ToolStripMenuItem("French", null, (s, e) => SetLanguage(1036))));
@@ -297,7 +299,7 @@ namespace Frame
 
         public bool GoOnline()
         {
-            Drive = new SimulatedDrive(Bus, Write);
+            Drive = Drive ?? new SimulatedDrive(Bus, Write);
             int logged = Log.Count;
             online = Call("SetCommunication(" + Bus + ")", () => Idtm.SetCommunication(Drive)) is true;
             // Without a user the frame waits for the connection to settle: the DTM then changes its functions.
@@ -316,6 +318,41 @@ namespace Frame
             {
                 return Log.Skip(logged).Contains("event OnFunctionChanged");
             }
+        }
+
+        /// <summary>Uploads the drive's values into the DTM; without a user the frame waits for the upload's end.</summary>
+        public bool Upload()
+        {
+            int logged = Log.Count;
+            bool started = Call("UploadRequest", () => ((IDtmOnlineParameter)Dtm).UploadRequest(NewInvokeId(), "")) is true;
+            DateTime end = DateTime.Now.AddSeconds(30);
+            while (started && !Interactive && DateTime.Now < end && !Logged(logged, "event OnUploadFinished"))
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+            return Logged(logged, "event OnUploadFinished True");
+        }
+
+        private bool Logged(int logged, string line)
+        {
+            lock (Log)
+            {
+                return Log.Skip(logged).Any(l => l.StartsWith(line));
+            }
+        }
+
+        /// <summary>Compares the project with the drive: a second instance of the DTM uploads the drive, and the project's DTM compares its data with it. True when they are the same.</summary>
+        public bool CompareWithDrive()
+        {
+            compared = new FrameWindow { Interactive = false, Bus = Bus, SystemTag = SystemTag + "_drive", Drive = Drive };
+            bool same = compared.Start(null) && compared.GoOnline() && compared.Upload()
+                && Call("InitCompare(" + compared.SystemTag + ")", () => ((IDtmDiagnosis)Dtm).InitCompare(compared.SystemTag)) is true
+                && Call("Compare", () => ((IDtmDiagnosis)Dtm).Compare()) is true;
+            Call("ReleaseCompare", () => ((IDtmDiagnosis)Dtm).ReleaseCompare());
+            compared.Release();
+            compared = null;
+            return same;
         }
 
         public bool GoOffline()
@@ -446,7 +483,7 @@ namespace Frame
             return new XElement("FDT", new XElement("FDTUserMessage", new XAttribute("resultMessage", "button" + answer), new XAttribute("resultStatus", "ok"))).ToString();
         }
 
-        // IFdtTopology: the project holds this one DTM.
+        // IFdtTopology: the project holds this one DTM, and the one it is compared with.
         public string GetParentNodes(string systemTag)
         {
             return "<FDT/>";
@@ -454,7 +491,7 @@ namespace Frame
 
         public IDtm GetDtmForSystemTag(string systemTag)
         {
-            return systemTag == SystemTag ? Idtm : null;
+            return systemTag == SystemTag ? Idtm : compared != null && systemTag == compared.SystemTag ? (IDtm)compared.Dtm : null;
         }
 
         public bool ReleaseDtmForSystemTag(string systemTag)

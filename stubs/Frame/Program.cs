@@ -1,5 +1,5 @@
 // Stand-in for the FDT frame application: its entry point. Flags: --load FILE (open a saved project), --online (connect the simulated drive),
-// --bus canopen|modbustcp|modbusserial, --run FUNCTIONID, --documentation (ask for the documentation), --save FILE, --exit (no window: run the steps, print the log, release, exit).
+// --bus canopen|modbustcp|modbusserial, --compare (compare the project with the drive), --run FUNCTIONID, --documentation (ask for the documentation), --save FILE, --exit (no window: run the steps, print the log, release, exit).
 using System;
 using System.Linq;
 using System.Windows.Forms;
@@ -18,6 +18,10 @@ namespace Frame
             if (args.Contains("--online"))
             {
                 ok &= frame.GoOnline();
+            }
+            if (args.Contains("--compare"))
+            {
+                frame.CompareWithDrive();
             }
             if (arg("--run") != null)
             {

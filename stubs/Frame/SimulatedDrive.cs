@@ -33,7 +33,8 @@ namespace Frame
         public readonly HashSet<int> Refused = new HashSet<int>();
         /// <summary>Set when the link to the drive is lost: the channel refuses every transaction.</summary>
         public volatile bool Lost;
-        private IFdtCommunicationEvents2 caller;
+        /// <summary>The caller of each connection: several DTMs may be connected at once.</summary>
+        private readonly Dictionary<string, IFdtCommunicationEvents2> callers = new Dictionary<string, IFdtCommunicationEvents2>();
         private int connections;
 
         public SimulatedDrive(string bus, Action<string> log)
@@ -57,15 +58,20 @@ namespace Frame
 
         public bool ConnectRequest(IFdtCommunicationEvents callback, string invokeId, string protocolId, string connectRequest)
         {
-            caller = (IFdtCommunicationEvents2)callback;
             string reference = "drive" + Interlocked.Increment(ref connections);
-            return Answer(invokeId, new XElement("ConnectResponse", new XAttribute("communicationReference", reference)), caller.OnConnectResponse);
+            lock (callers) callers[reference] = (IFdtCommunicationEvents2)callback;
+            return Answer(invokeId, new XElement("ConnectResponse", new XAttribute("communicationReference", reference)), Caller(reference).OnConnectResponse);
         }
 
         public bool DisconnectRequest(string invokeId, string disconnectRequest)
         {
             XElement request = Request(disconnectRequest);
-            return Answer(invokeId, new XElement("DisconnectResponse", request.Attribute("communicationReference")), caller.OnDisconnectResponse);
+            return Answer(invokeId, new XElement("DisconnectResponse", request.Attribute("communicationReference")), Caller((string)request.Attribute("communicationReference")).OnDisconnectResponse);
+        }
+
+        private IFdtCommunicationEvents2 Caller(string reference)
+        {
+            lock (callers) return callers[reference];
         }
 
         public bool TransactionRequest(string invokeId, string transactionRequest)
@@ -82,7 +88,7 @@ namespace Frame
                 log("drive: unknown transaction " + request.Name.LocalName);
                 return false;
             }
-            return Answer(invokeId, response, caller.OnTransactionResponse);
+            return Answer(invokeId, response, Caller((string)request.Attribute("communicationReference")).OnTransactionResponse);
         }
 
         public void Abort(string communicationReference)
