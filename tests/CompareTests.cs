@@ -1,7 +1,12 @@
+using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
+using System.Xml.Linq;
 using ArchitectureLayer.Architecture;
 using Frame;
+using GroupHierarchyTools.Screen;
 using RENLAVO.SysDev.Architecture;
+using RENLAVO.SysDev.Panels;
 using Servo4utils;
 using TechnologicalKernel.DtmCore;
 using Xunit;
@@ -38,6 +43,42 @@ namespace Tests
             Assert.False(same);
             Assert.Equal("True", different);
             Assert.Equal("5", driveValue);
+        }
+    
+
+        // The frame runs the system's factory settings or macro configurations function: its screen shows the hierarchy,
+        // a group is checked and OK applies it.
+        [Theory]
+        [InlineData("SetFactorySettings", "FactorySettings_Ramps", "200")]
+        [InlineData("SetMacroConfigurations", "MacroConfiguration_FastRamps", "50")]
+        public void TheScreenAppliesTheCheckedGroup(string function, string group, string expected)
+        {
+            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            frame.Start(null);
+            DeviceBrick drive = Drive(frame);
+            drive.ParametersManager.GetAttribute("MDL#DeviceParameters|CFG#Settings|PRM#AccelerationTime|ATB#Value").ChangeFromString(this, "321");
+            string functions = ((Jigfdt.Fdt100.IDtm)frame.Dtm).GetFunctions("<FDT/>");
+            string id = XElement.Parse(functions).Descendants().First(e => e.Attributes().Any(a => a.Name.LocalName == "name" && a.Value == function)).Attribute("functionId").Value;
+            Assert.True(frame.OpenFunction(id));
+            SetFactorySettingsScreen screen = frame.ControlWindows.SelectMany(w => Descendants(w)).OfType<SetFactorySettingsScreen>().Single();
+            TreeView tree = Descendants(screen).OfType<TreeView>().Single();
+            TreeNode ramps = Nodes(tree.Nodes).Single(n => n.Tag is ScreenTools.GroupHierarchyNodeData && ((ScreenTools.GroupHierarchyNodeData)n.Tag).GroupId == group);
+            ((HierarchyTreeViewNodeData)ramps.Tag).IsSelected = true;
+            Button ok = Descendants(screen).OfType<Button>().Single(b => b.DialogResult == DialogResult.OK);
+            typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(ok, new object[] { System.EventArgs.Empty });
+            string value = drive.ParametersManager.GetAttribute("MDL#DeviceParameters|CFG#Settings|PRM#AccelerationTime|ATB#Value").AsString();
+            frame.Release();
+            Assert.Equal(expected, value);
+        }
+
+        private static System.Collections.Generic.IEnumerable<Control> Descendants(Control control)
+        {
+            return control.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(Descendants(child)));
+        }
+
+        private static System.Collections.Generic.IEnumerable<TreeNode> Nodes(TreeNodeCollection nodes)
+        {
+            return nodes.Cast<TreeNode>().SelectMany(node => new[] { node }.Concat(Nodes(node.Nodes)));
         }
     }
 }
