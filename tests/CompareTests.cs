@@ -71,6 +71,24 @@ namespace Tests
             Assert.Equal(expected, value);
         }
 
+        // A frame naming the "Loader" format exports the system configuration file: the drive's configuration file holds
+        // each parameter of its group as address, type and value in hexadecimal.
+        [Fact]
+        public void TheLoaderExportWritesTheDrivesConfigurationFile()
+        {
+            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial", Format = "Loader" };
+            frame.Start(null);
+            Drive(frame).ParametersManager.GetAttribute("MDL#DeviceParameters|CFG#Settings|PRM#AccelerationTime|ATB#Value").ChangeFromString(this, "321");
+            SystemJobsTests.MemoryUcomStream exported = new SystemJobsTests.MemoryUcomStream();
+            bool done = ((DtmWrapper)frame.Dtm).Export(exported);
+            frame.Release();
+            Assert.True(done);
+            XElement file = XElement.Parse(System.Text.Encoding.UTF8.GetString(exported.Data.ToArray()));
+            Assert.Equal("SystemConfigurationFile", file.Name.LocalName);
+            XElement configuration = file.Descendants("CfgFile").Single(f => (string)f.Attribute("CfgFileID") == "100.1.0");
+            Assert.StartsWith("0003DEAD0200000300000141", configuration.Element("Data").Value.Trim());
+        }
+
         private static System.Collections.Generic.IEnumerable<Control> Descendants(Control control)
         {
             return control.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(Descendants(child)));

@@ -102,7 +102,7 @@ namespace Tests
         }
 
         // The frame's stream of an import or export, in memory.
-        private class MemoryUcomStream : UCOMIStream
+        internal class MemoryUcomStream : UCOMIStream
         {
             public readonly MemoryStream Data = new MemoryStream();
 

@@ -24,6 +24,8 @@ namespace Frame
         public readonly Dictionary<string, bool> Functions = new Dictionary<string, bool>();
         public bool Interactive = true;
         public string Bus = "canopen";
+        /// <summary>The import and export format that the frame names to the DTM, or null for its default format.</summary>
+        public string Format;
         public string ProjectFile;
 
         private readonly TextBox logPane = new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, Dock = DockStyle.Fill, WordWrap = false };
@@ -92,6 +94,14 @@ namespace Frame
             {
                 ProjectFile = projectFile;
                 Call("Load(" + projectFile + ")", () => { persist.Load(PropertyBag.LoadFile(projectFile), null); return "done"; });
+            }
+            if (Format != null)
+            {
+                lock (properties)
+                {
+                    properties["fdtDomainId"] = "FDT";
+                    properties["ImportExportFormat"] = Format;
+                }
             }
             bool ok = Call("Environment", () => Idtm.Environment(SystemTag, this)) is true;
             Call("SetFrameCallback", () => ((ICetDtmCore)Dtm).SetFrameCallback(SystemTag, this));
