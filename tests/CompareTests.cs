@@ -24,6 +24,8 @@ namespace Tests
             return ServoUtils.GetDevice(kernel, "Drive");
         }
 
+        // The frame compares its project with the drive (a second DTM uploads it): the same value shows no difference,
+        // another value marks the parameter and holds the drive's value.
         [Fact]
         public void AParameterThatDiffersFromTheDriveShowsAsADifference()
         {
@@ -44,7 +46,6 @@ namespace Tests
             Assert.Equal("True", different);
             Assert.Equal("5", driveValue);
         }
-    
 
         // The frame runs the system's factory settings or macro configurations function: its screen shows the hierarchy,
         // a group is checked and OK applies it.
@@ -62,8 +63,8 @@ namespace Tests
             Assert.True(frame.OpenFunction(id));
             SetFactorySettingsScreen screen = frame.ControlWindows.SelectMany(w => Descendants(w)).OfType<SetFactorySettingsScreen>().Single();
             TreeView tree = Descendants(screen).OfType<TreeView>().Single();
-            TreeNode ramps = Nodes(tree.Nodes).Single(n => n.Tag is ScreenTools.GroupHierarchyNodeData && ((ScreenTools.GroupHierarchyNodeData)n.Tag).GroupId == group);
-            ((HierarchyTreeViewNodeData)ramps.Tag).IsSelected = true;
+            TreeNode node = Nodes(tree.Nodes).Single(n => n.Tag is ScreenTools.GroupHierarchyNodeData && ((ScreenTools.GroupHierarchyNodeData)n.Tag).GroupId == group);
+            ((HierarchyTreeViewNodeData)node.Tag).IsSelected = true;
             Button ok = Descendants(screen).OfType<Button>().Single(b => b.DialogResult == DialogResult.OK);
             typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(ok, new object[] { System.EventArgs.Empty });
             string value = drive.ParametersManager.GetAttribute("MDL#DeviceParameters|CFG#Settings|PRM#AccelerationTime|ATB#Value").AsString();
