@@ -47,9 +47,30 @@ namespace Servo4SketchViewBusinessPresenters.Operate
             return new List<ParamControlInfo>(currentDirectAccessParameters.Values);
         }
 
+        /// <summary>
+        /// The supported parameters as the selection dialog lists them and the panel names its
+        /// lines: "code , short label : long label", of which the dialog returns the code.
+        /// </summary>
+        public new IList<string> GetSupportedMonitoringParameters()
+        {
+            return SelectionEntries(supportedMonitoringParamList);
+        }
+
         public IList<string> GetSupportedSettingsParameters()
         {
-            return GetSupportedSettingParameters();
+            return SelectionEntries(supportedSettingParamList);
+        }
+
+        private IList<string> SelectionEntries(IList<IParameter> parameters)
+        {
+            var entries = new List<string>(parameters.Count);
+            foreach (var parameter in parameters)
+            {
+                var shortLabel = parameter.GetAttribute("ShortLabel");
+                entries.Add(string.Format(CultureInfo.InvariantCulture, "{0} , {1} : {2}", parameter.Id,
+                    shortLabel != null ? shortLabel.AsString() : parameter.Id, GetParameterLongLabelText(parameter)));
+            }
+            return entries;
         }
 
         public IList<string> GetSupportedIoParameters()

@@ -1,0 +1,81 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using ArchitectureLayer.Architecture;
+using Frame;
+using Servo4.SketchViews.CodedViews.Operate.Servo4OperateHMI;
+using Servo4.SketchViews.CodedViews.Operate.Servo4OperateHMIControls;
+using Servo4CommonUtils.Operate;
+using Servo4utils;
+using TechnologicalKernel.DtmCore;
+using Xunit;
+
+namespace Tests
+{
+    // The drive's sketch views opened from the frame's menu, online against the simulated drive.
+    public class OperateScreensTests
+    {
+        private const string Synchronized = "MDL#Environment|CFG#States|CFG#ApplicativeStates|PRM#Synchronized|ATB#value";
+
+        /// <summary>Waits, handling the screens' messages, until the condition holds.</summary>
+        private static bool WaitFor(Func<bool> condition)
+        {
+            for (int i = 0; i < 400 && !condition(); i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(50);
+            }
+            return condition();
+        }
+
+        private static FrameWindow Online()
+        {
+            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            frame.Start(null);
+            IKernel kernel = (IKernel)typeof(DtmWrapper).GetField("archiLayer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frame.Dtm);
+            Assert.True(frame.GoOnline());
+            Assert.True(WaitFor(() => ServoUtils.GetDevice(kernel, "System").ExtraDataParametersManager.GetAttribute(Synchronized).AsString() == "YES"));
+            return frame;
+        }
+
+        /// <summary>Opens the drive's function of that label from the frame's menu and returns the screen of that type.</summary>
+        private static T Open<T>(FrameWindow frame, string label) where T : Control
+        {
+            string id = XElement.Parse(frame.Log.First(line => line.StartsWith("GetFunctions -> ")).Substring("GetFunctions -> ".Length))
+                .Descendants().Single(e => (string)e.Attribute("label") == label).Attribute("functionId").Value;
+            Assert.True(frame.OpenFunction(id));
+            return ScreensTests.Find<T>(frame.ControlWindows.Last());
+        }
+
+        private static object Call(object target, string method, params object[] arguments)
+        {
+            return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(target, arguments);
+        }
+
+        [Fact]
+        public void TheOperateScreenMonitorsTheParameterChosenInItsSelectionList()
+        {
+            FrameWindow frame = Online();
+            Servo4OperatePanel operate = Open<Servo4OperatePanel>(frame, "Operate");
+            object presenter = typeof(Servo4OperatePanel).GetField("_hmiPresenter", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(operate);
+            IList<string> supported = (IList<string>)Call(presenter, "SendGetInfoRequest", "GetSupportedMonitoringParameters");
+            // The monitoring add button, once the selection dialog returned the chosen key.
+            string chosen = supported.Single().Split(',')[0].Trim();
+            foreach (ParamControlInfo info in (IList<ParamControlInfo>)Call(presenter, "SendPerformActionRequest", "MonitoringAddButtonClick", new List<string> { chosen }))
+            {
+                Call(operate, "AddMonitoringControl", info);
+            }
+            MonitoringParameterControl monitored = ScreensTests.Find<MonitoringParameterControl>(operate);
+            // A parameter is two registers, the high word first.
+            frame.Drive[711] = 42;
+            bool follows = WaitFor(() => monitored.Value == "42");
+            frame.Release();
+            Assert.Equal("ID_P0_09", chosen);
+            Assert.True(follows);
+        }
+    }
+}
