@@ -9,6 +9,7 @@ using ArchitectureLayer.Architecture;
 using Frame;
 using Servo4.SketchViews.CodedViews.Operate.Servo4OperateHMI;
 using Servo4.SketchViews.CodedViews.Operate.Servo4OperateHMIControls;
+using Servo4.SketchViews.CodedViews.Scaling;
 using Servo4CommonUtils.Operate;
 using Servo4utils;
 using TechnologicalKernel.DtmCore;
@@ -51,6 +52,12 @@ namespace Tests
             return ScreensTests.Find<T>(frame.ControlWindows.Last());
         }
 
+        // Raises a protected On<Event> of a control, as the user's action does.
+        private static void Raise(Control control, string onEvent)
+        {
+            typeof(Control).GetMethod(onEvent, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(EventArgs) }, null).Invoke(control, new object[] { EventArgs.Empty });
+        }
+
         private static object Call(object target, string method, params object[] arguments)
         {
             return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(target, arguments);
@@ -76,6 +83,26 @@ namespace Tests
             frame.Release();
             Assert.Equal("ID_P0_09", chosen);
             Assert.True(follows);
+        }
+
+        [Fact]
+        public void TheScalingScreenRescalesThroughTheDrivesCommandAndShowsItsResult()
+        {
+            FrameWindow frame = Online();
+            ScalingMainSketch scaling = Open<ScalingMainSketch>(frame, "Scaling");
+            TextBox numerator = ScreensTests.Find<TextBox>(scaling.Controls.Find("simpleEditControl1", true).Single());
+            Label result = (Label)scaling.Controls.Find("lblScaleInfo", true).Single();
+            // The position numerator typed in the mechanics panel.
+            Assert.True(WaitFor(() => scaling.Controls.Find("btnRescale", true).Single().Enabled));
+            Raise(numerator, "OnClick");
+            numerator.Text = "5";
+            Raise(numerator, "OnLeave");
+            Raise(scaling.Controls.Find("btnRescale", true).Single(), "OnClick");
+            bool shown = WaitFor(() => result.Text == "Rescaling ended without error");
+            frame.Release();
+            Assert.True(shown, result.Text);
+            Assert.Equal(5, frame.Drive[SimulatedDrive.ScalingFactors[0] + 1]);
+            Assert.Equal(2, frame.Drive[SimulatedDrive.RescaleCommand + 1]);
         }
     }
 }

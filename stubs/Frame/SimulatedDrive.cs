@@ -151,9 +151,37 @@ namespace Frame
                 // Register values are hexadecimal, 4 digits a register.
                 for (int index = 0; index + 4 <= values.Length; index += 4)
                 {
+                    if (address == RescaleCommand + 1)
+                    {
+                        Rescale(Convert.ToUInt16(values.Substring(index, 4), 16));
+                    }
                     registers[address++] = Convert.ToUInt16(values.Substring(index, 4), 16);
                 }
             }
+        }
+
+        /// <summary>The rescale command (two registers, the command in the low word), its status and its error, each a 32-bit parameter.</summary>
+        public const int RescaleCommand = 1650, RescaleInfo = 1652, RescaleErrorInfo = 1654;
+        /// <summary>The scaling factors, numerator and denominator of position, velocity and acceleration.</summary>
+        public static readonly int[] ScalingFactors = { 1600, 1602, 1604, 1606, 1608, 1610 };
+
+        /// <summary>
+        /// Command 1 prepares a rescale (status 4, initialised); command 2 rescales with the scaling
+        /// factors written meanwhile: status 2 (ended), or 3 (ended with error) with the address of
+        /// the first zero factor in the error's low word (its high word 0xFFFF: no motion sequence).
+        /// </summary>
+        private void Rescale(ushort command)
+        {
+            int status = command == 1 ? 4 : command == 2 && registers.TryGetValue(RescaleInfo + 1, out ushort current) && current == 4 ? 2 : 3;
+            int wrong = command == 2 ? ScalingFactors.FirstOrDefault(a => (registers.TryGetValue(a, out ushort high) ? high : 0) == 0 && (registers.TryGetValue(a + 1, out ushort low) ? low : 0) == 0) : 0;
+            if (status == 2 && wrong != 0)
+            {
+                status = 3;
+            }
+            registers[RescaleInfo] = 0;
+            registers[RescaleInfo + 1] = (ushort)status;
+            registers[RescaleErrorInfo] = wrong != 0 ? (ushort)0xFFFF : (ushort)0;
+            registers[RescaleErrorInfo + 1] = (ushort)wrong;
         }
 
         private static string ObjectKey(XElement request)

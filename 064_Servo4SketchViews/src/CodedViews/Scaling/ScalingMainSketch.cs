@@ -76,6 +76,22 @@ namespace Servo4.SketchViews.CodedViews.Scaling
 
             UnloadCurrentMechanicsPanel();
 
+            // What RetrieveObjects linked and hooked is released with the layout, so no change
+            // reaches the panel once it is gone.
+            if (Linker != null)
+            {
+                Linker.UnRegisterLink(SynchronizedState);
+                Linker.UnRegisterLink(EXCLUSIVE_ACCESS);
+            }
+            if (PARAM_USRRESCALEINFO_Attribute != null)
+            {
+                PARAM_USRRESCALEINFO_Attribute.ValueChanged -= PARAM_USRRESCALEINFO_Attribute_ValueChanged;
+            }
+            if (PARAM_USRRESCALERRINFO_Attribute != null)
+            {
+                PARAM_USRRESCALERRINFO_Attribute.ValueChanged -= PARAM_USRRESCALERRINFO_Attribute_ValueChanged;
+            }
+
             base.DestroyLayout();
         }
 
