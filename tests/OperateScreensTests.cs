@@ -11,6 +11,7 @@ using Servo4.SketchViews.CodedViews.Operate.Servo4OperateHMI;
 using Servo4.SketchViews.CodedViews.Operate.Servo4OperateHMIControls;
 using Servo4.SketchViews.CodedViews.Scaling;
 using Servo4CommonUtils.Operate;
+using Servo4Monitoring;
 using Servo4utils;
 using TechnologicalKernel.DtmCore;
 using Xunit;
@@ -103,6 +104,23 @@ namespace Tests
             Assert.True(shown, result.Text);
             Assert.Equal(5, frame.Drive[SimulatedDrive.ScalingFactors[0] + 1]);
             Assert.Equal(2, frame.Drive[SimulatedDrive.RescaleCommand + 1]);
+        }
+
+        [Fact]
+        public void AnOutputForcedInTheDeviceViewsIOTabIsWrittenToTheDrive()
+        {
+            FrameWindow frame = Online();
+            TabControl tabs = Open<TabControl>(frame, "Device view");
+            tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().Single(page => page.Text == "IO");
+            DigitalIOWidget output = null;
+            Assert.True(WaitFor(() => (output = ScreensTests.Find<DigitalIOWidget>(tabs.SelectedTab)) != null));
+            // The force check box: the output is forced to its present value (off).
+            Raise(output.Controls.Find("forceCheckBox", true).Single(), "OnClick");
+            int forced = frame.Drive[721];
+            bool shown = output.ForceActive;
+            frame.Release();
+            Assert.Equal(1, forced);
+            Assert.True(shown);
         }
     }
 }
