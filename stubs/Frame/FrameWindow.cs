@@ -233,17 +233,13 @@ namespace Frame
             window.FormClosing += (s, e) => e.Cancel = !(Call("PrepareToRelease(" + invokeId + ")", () => ((IDtmActiveXControl)control).PrepareToRelease()) is true);
             window.FormClosed += (s, e) => controlWindows.Remove(invokeId);
             controlWindows[invokeId] = window;
-            if (!Interactive && !modal)
-            {
-                // Without a user the window is still shown, so its screens load.
-                window.Show(this);
-            }
             if (Interactive && modal)
             {
                 window.ShowDialog(this);
             }
-            else if (Interactive)
+            else if (!modal)
             {
+                // Without a user too, so its screens load.
                 window.Show(this);
             }
             else if (modal)
