@@ -249,8 +249,9 @@ namespace Frame
             {
                 window.ShowDialog(this);
             }
-            else if (Interactive)
+            else if (!modal)
             {
+                // Without a user too, so its screens load.
                 window.Show(this);
             }
             else if (modal)

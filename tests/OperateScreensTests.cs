@@ -1,0 +1,126 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using ArchitectureLayer.Architecture;
+using Frame;
+using Servo4.SketchViews.CodedViews.Operate.Servo4OperateHMI;
+using Servo4.SketchViews.CodedViews.Operate.Servo4OperateHMIControls;
+using Servo4.SketchViews.CodedViews.Scaling;
+using Servo4CommonUtils.Operate;
+using Servo4Monitoring;
+using Servo4utils;
+using TechnologicalKernel.DtmCore;
+using Xunit;
+
+namespace Tests
+{
+    // The drive's sketch views opened from the frame's menu, online against the simulated drive.
+    public class OperateScreensTests
+    {
+        private const string Synchronized = "MDL#Environment|CFG#States|CFG#ApplicativeStates|PRM#Synchronized|ATB#value";
+
+        /// <summary>Waits, handling the screens' messages, until the condition holds.</summary>
+        private static bool WaitFor(Func<bool> condition)
+        {
+            for (int i = 0; i < 400 && !condition(); i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(50);
+            }
+            return condition();
+        }
+
+        private static FrameWindow Online()
+        {
+            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            frame.Start(null);
+            IKernel kernel = (IKernel)typeof(DtmWrapper).GetField("archiLayer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frame.Dtm);
+            Assert.True(frame.GoOnline());
+            Assert.True(WaitFor(() => ServoUtils.GetDevice(kernel, "System").ExtraDataParametersManager.GetAttribute(Synchronized).AsString() == "YES"));
+            return frame;
+        }
+
+        /// <summary>Opens the drive's function of that label from the frame's menu and returns the screen of that type.</summary>
+        private static T Open<T>(FrameWindow frame, string label) where T : Control
+        {
+            string id = XElement.Parse(frame.Log.First(line => line.StartsWith("GetFunctions -> ")).Substring("GetFunctions -> ".Length))
+                .Descendants().Single(e => (string)e.Attribute("label") == label).Attribute("functionId").Value;
+            Assert.True(frame.OpenFunction(id));
+            return ScreensTests.Find<T>(frame.ControlWindows.Last());
+        }
+
+        // Raises a protected On<Event> of a control, as the user's action does.
+        private static void Raise(Control control, string onEvent)
+        {
+            typeof(Control).GetMethod(onEvent, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(EventArgs) }, null).Invoke(control, new object[] { EventArgs.Empty });
+        }
+
+        private static object Call(object target, string method, params object[] arguments)
+        {
+            return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(target, arguments);
+        }
+
+        [Fact]
+        public void TheOperateScreenMonitorsTheParameterChosenInItsSelectionList()
+        {
+            FrameWindow frame = Online();
+            Servo4OperatePanel operate = Open<Servo4OperatePanel>(frame, "Operate");
+            object presenter = typeof(Servo4OperatePanel).GetField("_hmiPresenter", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(operate);
+            IList<string> supported = (IList<string>)Call(presenter, "SendGetInfoRequest", "GetSupportedMonitoringParameters");
+            // The monitoring add button, once the selection dialog returned the chosen key.
+            string chosen = supported.Single().Split(',')[0].Trim();
+            foreach (ParamControlInfo info in (IList<ParamControlInfo>)Call(presenter, "SendPerformActionRequest", "MonitoringAddButtonClick", new List<string> { chosen }))
+            {
+                Call(operate, "AddMonitoringControl", info);
+            }
+            MonitoringParameterControl monitored = ScreensTests.Find<MonitoringParameterControl>(operate);
+            // A parameter is two registers, the high word first.
+            frame.Drive[711] = 42;
+            bool follows = WaitFor(() => monitored.Value == "42");
+            frame.Release();
+            Assert.Equal("ID_P0_09", chosen);
+            Assert.True(follows);
+        }
+
+        [Fact]
+        public void TheScalingScreenRescalesThroughTheDrivesCommandAndShowsItsResult()
+        {
+            FrameWindow frame = Online();
+            ScalingMainSketch scaling = Open<ScalingMainSketch>(frame, "Scaling");
+            TextBox numerator = ScreensTests.Find<TextBox>(scaling.Controls.Find("simpleEditControl1", true).Single());
+            Label result = (Label)scaling.Controls.Find("lblScaleInfo", true).Single();
+            // The position numerator typed in the mechanics panel.
+            Assert.True(WaitFor(() => scaling.Controls.Find("btnRescale", true).Single().Enabled));
+            Raise(numerator, "OnClick");
+            numerator.Text = "5";
+            Raise(numerator, "OnLeave");
+            Raise(scaling.Controls.Find("btnRescale", true).Single(), "OnClick");
+            bool shown = WaitFor(() => result.Text == "Rescaling ended without error");
+            frame.Release();
+            Assert.True(shown, result.Text);
+            Assert.Equal(5, frame.Drive[SimulatedDrive.ScalingFactors[0] + 1]);
+            Assert.Equal(2, frame.Drive[SimulatedDrive.RescaleCommand + 1]);
+        }
+
+        [Fact]
+        public void AnOutputForcedInTheDeviceViewsIOTabIsWrittenToTheDrive()
+        {
+            FrameWindow frame = Online();
+            TabControl tabs = Open<TabControl>(frame, "Device view");
+            tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().Single(page => page.Text == "IO");
+            DigitalIOWidget output = null;
+            Assert.True(WaitFor(() => (output = ScreensTests.Find<DigitalIOWidget>(tabs.SelectedTab)) != null));
+            // The force check box: the output is forced to its present value (off).
+            Raise(output.Controls.Find("forceCheckBox", true).Single(), "OnClick");
+            int forced = frame.Drive[721];
+            bool shown = output.ForceActive;
+            frame.Release();
+            Assert.Equal(1, forced);
+            Assert.True(shown);
+        }
+    }
+}
