@@ -1694,6 +1694,27 @@ namespace Servo4Topology
                         }
                     }
 
+            private void btnImportCT_Click(object sender, EventArgs e)
+            {
+                OpenFileDialog openFileDialog = new OpenFileDialog();
+                if (openFileDialog.ShowDialog(this) == DialogResult.OK)
+                {
+                    StartImport(openFileDialog.FileName);
+                }
+            }
+
+            // The import function reports its progress and messages to this panel, and its end
+            // through NotifyAsynchronousServiceExecutionFinished.
+            private void StartImport(string fileToImport)
+            {
+                ImportContext importContext = new ImportContext { FileToImport = fileToImport, ProgressEventHandler = SetProgress, MessageEventHandler = ShowMessage };
+                dlg.Show(this);
+                if (!system.ExecuteAsynchronousDeviceService(_IMPORT_SERVICE_ID, this, importContext))
+                {
+                    dlg.Close();
+                }
+            }
+
             private void psButtonCancel_Click(object sender, EventArgs e)
             {
                 // Drops unconfirmed selections by copying System_Current back over System_Temp.
@@ -2068,6 +2089,7 @@ namespace Servo4Topology
             resources.ApplyResources(this.btnImportCT, "btnImportCT");
             this.btnImportCT.Name = "btnImportCT";
             this.btnImportCT.UseVisualStyleBackColor = true;
+            this.btnImportCT.Click += new System.EventHandler(this.btnImportCT_Click);
             // 
             // panel1
             // 
