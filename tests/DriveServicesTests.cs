@@ -56,6 +56,7 @@ namespace Tests
             int reconnected = Array.LastIndexOf(log, "drive: ReadDeviceIdentificationRsp");
             int finished = Array.FindIndex(log, line => line.StartsWith("event OnInvokedFunctionFinished") && line.EndsWith(" True"));
             Assert.InRange(reconnected, 0, finished);
+            Assert.InRange(Array.IndexOf(log, "shows HMIManager.GUIUserScreen, Servo4.ApplicativeFunctions.Servo4ProgressDialogPanel"), 0, finished);
         }
 
         [Fact]
