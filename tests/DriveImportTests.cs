@@ -6,6 +6,9 @@ using System.Threading;
 using System.Windows.Forms;
 using ArchitectureLayer.Architecture;
 using Frame;
+using ParametersManager.Architecture;
+using ParametersManager.Services;
+using ParametersManager.Valorizations.Attributes;
 using Servo4Import;
 using Servo4utils;
 using TechnologicalKernel.DtmCore;
@@ -14,11 +17,12 @@ using Xunit;
 namespace Tests
 {
     // Import of a "BLCT 1" parameter file (060), started from the drive's topology dialog (066),
-    // and the rules it rests on.
+    // and the rules it rests on; a drive of an unsupported reference refused at connect (026).
     public class DriveImportTests
     {
         private const string AccelerationTime = "MDL#DeviceParameters|CFG#Settings|PRM#AccelerationTime|ATB#Value";
         private const string SpeedLimit = "MDL#DeviceParameters|CFG#Settings|PRM#SpeedLimit|ATB#Value";
+        private const string ConnectionStatus = "MDL#Environment|CFG#ApplicativeStates|PRM#ConnexionStatus|ATB#value";
 
         private static string TestData(string file)
         {
@@ -79,6 +83,23 @@ namespace Tests
         }
 
         [Fact]
+        public void ConnectRefusesADriveOfAnUnsupportedReference()
+        {
+            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            frame.Start(null);
+            IKernel kernel = Kernel(frame);
+            Func<string> connection = () => ServoUtils.GetDevice(kernel, "System").ExtraDataParametersManager.GetAttribute(ConnectionStatus).AsString();
+            Assert.True(frame.GoOnline());
+            Assert.True(frame.OpenFunction("1"));
+            Assert.True(WaitFor(() => connection() == "OFFLINE"));
+            frame.Drive.Identification[0x05] = "LXM32M";
+            Assert.True(frame.OpenFunction("0"));
+            Assert.True(WaitFor(() => frame.Log.Contains("event OnErrorMessage Reference [LXM32M] is not supported.")));
+            Assert.Equal("OFFLINE", connection());
+            frame.Release();
+        }
+
+        [Fact]
         public void TheParserReadsTagsAndRecordsAndReportsABadSection()
         {
             Blct1File file = new Blct1File();
@@ -92,6 +113,31 @@ namespace Tests
             Assert.Equal(new[] { -1 }, file.Faults.Keys);
             Assert.Throws<ArgumentException>(() => new Blct1File().ReadFromContent(File.ReadAllLines(TestData("BadSection.blct1")).Concat(new[] { "[Parameter]" }).ToArray()));
             Assert.False(new Blct1File().ReadFromContent(new[] { "#FileFormat=BLCT 2" }));
+        }
+    }
+
+    // The display and edit texts that the system device's parameters-manager services (034) give
+    // for the scaled jog speed of drivescreenstestdata (one decimal, in rpm).
+    public class DriveConversionTests : KernelHost
+    {
+        public DriveConversionTests() : base("drivescreenstestdata") { }
+
+        [Fact]
+        public void AScaledParameterIsShownWithItsDecimalsAndUnitAndEditedAsTheScaledNumber()
+        {
+            IKernel kernel = (IKernel)StartKernel(true);
+            ParametersManagerBrick device = kernel.ElementsProvider.GetElement<ParametersManagerBrick>("DriveScreensTestDomain#DriveScreensTestModule#DevicePM");
+            kernel.ServicesManager.RegisterSynchronousService(new TestServices.Servo4ParametersManagerServices(device));
+            IAttribute speed = device.parameterManagerPort.GetAttribute("MDL#DeviceParameters|CFG#Main|CFG#EEPROM|PRM#ID_P4_05|ATB#Value");
+            Func<object[], object> service = arguments => kernel.ServicesManager.ExecuteInternalService("ParametersManagerServices", arguments)[0];
+
+            Assert.Equal("100.0 rpm", service(new object[] { PMServicesType.GetDisplayModeValueOfAttribute, speed }));
+            Assert.Equal("100.0", service(new object[] { PMServicesType.GetEditModeValueOfAttribute, speed }));
+            Assert.Equal("101.0", service(new object[] { PMServicesType.GetEditModeIncrementedValue, speed, "100.0" }));
+            Assert.Equal(true, service(new object[] { PMServicesType.WriteEditModeValueToAttribute, speed, "12.5 rpm" }));
+            Assert.Equal("125", speed.AsString());
+            Assert.Equal(false, service(new object[] { PMServicesType.WriteEditModeValueToAttribute, speed, "600" }));
+            Assert.Equal("12.5 rpm", service(new object[] { PMServicesType.GetDisplayModeValueOfAttribute, speed }));
         }
     }
 }
