@@ -1,15 +1,18 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
+using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Groups;
 using ParametersManager.Valorizations.Model;
 using ParametersManager.Valorizations.Parameters;
 using Servo4GraphicControls;
+using Servo4GraphicControls.Base;
 
 namespace Servo4Monitoring
 {
 	/// <summary>
 	/// The drive's panel of the IO tab (SafetyIOPanel loads it as "SafetyIODrivePanel"): one
-	/// DigitalIOWidget per parameter of the drive's group of that name. A force that a widget asks
+	/// DigitalIOWidget per parameter of the drive's group of that name whose state is a boolean, one
+	/// AnalogIOWidget per other parameter of the group, showing its state. A force that a widget asks
 	/// for is written to the drive, at the parameter's address: bit 0 forces the IO, bit 1 holds
 	/// the forced value; 0 releases it.
 	/// </summary>
@@ -18,7 +21,7 @@ namespace Servo4Monitoring
 		private const string IO_GROUP = "SafetyIODrivePanel";
 		private const string DOWNLOAD_PARAMETER_SERVICE_ID = "DownloadParameter";
 
-		private readonly List<DigitalIOWidget> widgets = new List<DigitalIOWidget>();
+		private readonly List<BaseControl> widgets = new List<BaseControl>();
 		private readonly FlowLayoutPanel widgetsPanel = new FlowLayoutPanel { Dock = DockStyle.Fill, FlowDirection = FlowDirection.TopDown };
 
 		public SafetyIODrivePanel()
@@ -37,7 +40,10 @@ namespace Servo4Monitoring
 				{
 					foreach (IParameter parameter in group.GetParameters())
 					{
-						AddWidget(parameter);
+						if (parameter.GetAttribute("State") is BooleanAttribute)
+							AddWidget(parameter);
+						else
+							AddAnalogWidget(parameter);
 					}
 				}
 			}
@@ -45,7 +51,7 @@ namespace Servo4Monitoring
 
 		public override void DestroyLayout()
 		{
-			foreach (DigitalIOWidget widget in widgets)
+			foreach (BaseControl widget in widgets)
 			{
 				widget.Destroy();
 			}
@@ -68,6 +74,21 @@ namespace Servo4Monitoring
 			widget.InitializeFromParameter(parameter);
 			widget.ForceRequired += (sender, forcedValue, controlIsActive) => Force(sender.ForceParameter, true, forcedValue);
 			widget.UnforceRequired += (sender, unforcedValue, controlIsActive) => Force(sender.ForceParameter, false, unforcedValue);
+			widgets.Add(widget);
+			widgetsPanel.Controls.Add(widget);
+		}
+
+		private void AddAnalogWidget(IParameter parameter)
+		{
+			AnalogIOWidget widget = new AnalogIOWidget
+			{
+				UnforcedValueAttribute = "ATB#State",
+				ShortLabelAttribute = "ATB#ShortLabel",
+				LongLabelAttribute = "ATB#LongLabel"
+			};
+			widget.InitializeFromParameter(parameter);
+			// The drive's force word holds a bit: an analog IO is shown, not forced.
+			widget.Forceable = false;
 			widgets.Add(widget);
 			widgetsPanel.Controls.Add(widget);
 		}
