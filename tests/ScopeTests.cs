@@ -295,7 +295,7 @@ namespace Tests
 
             // The drive's scope service writes the captured points into the trace of the first
             // channel, the first free slot.
-            kernel.ElementsProvider.GetElement<ParametersManagerBrick>("ScopeTestDomain#ScopeTestModule#ScopePM").parameterManagerPort.GetAttribute("MDL#ExtraDataPM|CFG#ScopeTraces|PRM#Slot1|ATB#Trace").ChangeFromString(this, "{(-0.001;5)§(0;10)§(0.001;20)}");
+            kernel.ElementsProvider.GetElement<ParametersManagerBrick>("ScopeTestDomain#ScopeTestModule#ScopePM").parameterManagerPort.GetAttribute("MDL#ExtraDataPM|CFG#ScopeTraces|PRM#TraceDatas1|ATB#Trace").ChangeFromString(this, "{(-0.001;5)§(0;10)§(0.001;20)}");
 
             Oscilloscope.Graph.Components.ScopeControl chart = ((ScopePanel.Widgets.Trace.TraceWidget)view.GetWidget<ITraceView>(WidgetType.Trace)).ScopeControl;
             Syncfusion.Windows.Forms.Chart.ChartSeries series = chart.Channels.Values.SelectMany(channel => channel.Traces.Values).Single(trace => trace.Id == speedTrace).Series;

@@ -35,6 +35,11 @@ namespace Frame
         public volatile bool Lost;
         /// <summary>The caller of each connection: several DTMs may be connected at once.</summary>
         private readonly Dictionary<string, IFdtCommunicationEvents2> callers = new Dictionary<string, IFdtCommunicationEvents2>();
+        /// <summary>Modbus addresses of the scope parameters P10-11 (command) … P10-24 (trigger address), two registers each, high word first.</summary>
+        public const int ScopeCommand = 2582, ScopeChannelCount = 2584, ScopeTimeBase = 2588, ScopeStatus = 2590, ScopeBufferSize = 2592,
+            ScopeTriggerType = 2594, ScopeTriggerDelay = 2596, ScopeTriggerValue = 2598, ScopeChannels = 2600, ScopeTrigger = 2608;
+        private readonly DateTime powerOn = DateTime.Now;
+        private byte[] capture = new byte[0];
         private int connections;
 
         public SimulatedDrive(string bus, Action<string> log)
@@ -132,6 +137,16 @@ namespace Frame
                         new XAttribute("conformityLevel", "3"), new XAttribute("moreFollows", "0"), new XAttribute("nextObjectId", "0"),
                         new XAttribute("numberOfObjects", Identification.Count),
                         Identification.Select(o => new XElement("IdentificationObject", new XAttribute("objectId", o.Key), new XAttribute("objectValue", o.Value))));
+                case "PrivateModbusReq":
+                    // Answers a UMAS upload ('S', 'E') of the scope's capture buffer, file 0x64/0x64.
+                    if (((string)request.Attribute("privateRequest")).IndexOf("53456464", StringComparison.Ordinal) != 4)
+                    {
+                        return null;
+                    }
+                    lock (registers)
+                    {
+                        return new XElement("PrivateModbusRsp", reference, new XAttribute("privateResponse", string.Concat(capture.Select(b => b.ToString("X2")))));
+                    }
                 case "SDOUploadRequest":
                     string data;
                     lock (objects)
@@ -155,6 +170,7 @@ namespace Frame
             lock (registers)
             {
                 // Register values are hexadecimal, 4 digits a register.
+                int first = address;
                 for (int index = 0; index + 4 <= values.Length; index += 4)
                 {
                     if (address == RescaleCommand + 1)
@@ -162,6 +178,10 @@ namespace Frame
                         Rescale(Convert.ToUInt16(values.Substring(index, 4), 16));
                     }
                     registers[address++] = Convert.ToUInt16(values.Substring(index, 4), 16);
+                }
+                if (first <= ScopeCommand + 1 && ScopeCommand < address)
+                {
+                    RunScope();
                 }
             }
         }
@@ -188,6 +208,54 @@ namespace Frame
             registers[RescaleInfo + 1] = (ushort)status;
             registers[RescaleErrorInfo] = wrong != 0 ? (ushort)0xFFFF : (ushort)0;
             registers[RescaleErrorInfo + 1] = (ushort)wrong;
+        }
+
+        private uint Long(int address)
+        {
+            return (uint)(this[address] << 16 | this[address + 1]);
+        }
+
+        // The scope: command 0 stops it (status 0, STOPPED); a trigger mode (1 single, 2 auto) samples
+        // the configured channels' registers into the capture buffer at once and leaves it READY
+        // (status 3). The buffer: version, channel and point counts, four channel addresses, trigger
+        // address, time base, trigger value, trigger type, delay, trigger position, mode, power-on
+        // time, then the samples interleaved by point, all big-endian.
+        private void RunScope()
+        {
+            uint command = Long(ScopeCommand);
+            List<byte> buffer = new List<byte>();
+            Action<long, int> put = (value, size) => buffer.AddRange(Enumerable.Range(0, size).Select(i => (byte)(value >> (8 * (size - 1 - i)))));
+            if (command != 0)
+            {
+                int channels = (int)Math.Min(Long(ScopeChannelCount), 4);
+                int points = (int)Long(ScopeBufferSize);
+                put(1, 4);
+                put(channels, 2);
+                put(points, 2);
+                for (int i = 0; i < 4; i++)
+                {
+                    put(Long(ScopeChannels + 2 * i), 4);
+                }
+                foreach (int address in new[] { ScopeTrigger, ScopeTimeBase, ScopeTriggerValue })
+                {
+                    put(Long(address), 4);
+                }
+                put(Long(ScopeTriggerType), 2);
+                put(Long(ScopeTriggerDelay), 2);
+                put(Long(ScopeTriggerDelay), 2);
+                put(command, 2);
+                put((long)(DateTime.Now - powerOn).TotalSeconds, 4);
+                for (int point = 0; point < points; point++)
+                {
+                    for (int channel = 0; channel < channels; channel++)
+                    {
+                        put(this[(int)Long(ScopeChannels + 2 * channel)], 4);
+                    }
+                }
+                capture = buffer.ToArray();
+            }
+            this[ScopeStatus] = 0;
+            this[ScopeStatus + 1] = (ushort)(command == 0 ? 0 : 3);
         }
 
         private static string ObjectKey(XElement request)

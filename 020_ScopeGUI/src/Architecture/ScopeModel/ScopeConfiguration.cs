@@ -574,7 +574,7 @@ namespace ScopeGUI.Architecture.ScopeModel
                 throw new InvalidDataException();
             }
 
-            Regex regex = new Regex(@"\(((?<X>-{0,1}\d*.\d*);(?<Y>-{0,1}\d*.\d*))\)");
+            Regex regex = new Regex(@"\(((?<X>-{0,1}\d*.\d*([eE][-+]?\d+)?);(?<Y>-{0,1}\d*.\d*([eE][-+]?\d+)?))\)");
 
             foreach (Match match in regex.Matches(dataPoints)) 
             {
