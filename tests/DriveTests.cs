@@ -140,9 +140,10 @@ namespace Tests
             frame.Drive[512] = 777;
             DeviceBrick drive = Drive(frame);
             object[] result = drive.ExecuteSynchronousDeviceService("UploadDevice");
+            string uploaded = drive.ParametersManager.GetAttribute(AccelerationTime).AsString();
             frame.Release();
             Assert.Equal(true, result[0]);
-            Assert.Equal("777", drive.ParametersManager.GetAttribute(AccelerationTime).AsString());
+            Assert.Equal("777", uploaded);
         }
 
         [Fact]

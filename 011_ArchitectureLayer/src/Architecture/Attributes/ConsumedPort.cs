@@ -18,11 +18,11 @@ namespace ArchitectureLayer.Architecture.Attributes
         /// Initializes a new instance of the ConsumedPort.
         /// </summary>
         /// <param name="publishedPortId">Literraly name of the port wich is consumed by this.</param>
-        public ConsumedPort(string publishedPortId, InitializationRequired initializationIsRequired = InitializationRequired.Without)
+        public ConsumedPort(string publishedPortId, InitializationRequired initializationIsRequired = InitializationRequired.YES)
             : base (publishedPortId)
         {
-            // Any value other than InitializationRequired.YES yields false, so only an explicit
-            // YES marks the port as needing initialization before all FBs.
+            // Any value other than InitializationRequired.YES yields false, so only YES (also
+            // when the value is left out) marks the port as needing initialization before all FBs.
             initializationRequired = initializationIsRequired.Equals(InitializationRequired.YES);
         }
 
