@@ -4,11 +4,18 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using System.Drawing;
+using System.Windows.Forms;
+using System.Xml.Linq;
 using ArchitectureLayer.Architecture;
 using Frame;
 using ParametersManager.Architecture;
 using ScopeGUI;
 using ScopeGUI.Architecture.ScopeModel;
+using ScopeGUI.IView;
+using ScopePanel.Widgets.Trace;
+using Oscilloscope.Graph.Components;
+using Oscilloscope.Graph.Data;
 using Servo4utils;
 using TechnologicalKernel.DtmCore;
 using Xunit;
@@ -120,6 +127,53 @@ namespace Tests
                 new[] { cell(11, 1), cell(11, 2), cell(12, 1), cell(12, 2), cell(13, 1), cell(13, 2) });
             File.Delete(trace);
             File.Delete(file);
+        }
+
+        private static IEnumerable<Control> Descendants(Control control)
+        {
+            return control.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(Descendants(child)));
+        }
+
+        [Fact]
+        public void TheAddTraceCommentFunctionWritesTheCommentTypedInItsDialog()
+        {
+            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            frame.Start(null);
+            Func<string, string> function = label =>
+            {
+                lock (frame.Log)
+                {
+                    return XElement.Parse(frame.Log.First(line => line.StartsWith("GetFunctions -> ")).Substring("GetFunctions -> ".Length))
+                        .Descendants().Single(e => (string)e.Attribute("label") == label).Attribute("functionId").Value;
+                }
+            };
+            string trace = TraceFile("[3]{(0;1.5),(0.25;-2.75),(0.5;1000.125)}");
+            Assert.True(frame.OpenFunction(function("Device view")));
+            Control window = frame.ControlWindows.Single();
+            TabControl tabs = Descendants(window).OfType<TabControl>().First();
+            tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().Single(page => page.Text == "Scope");
+            for (int i = 0; i < 100 && Scope(frame).Controller.View == null; i++) { Application.DoEvents(); Thread.Sleep(20); }
+            Assert.True(Scope(frame).Controller.ImportTrace(trace));
+            ScopeControl chart = ((TraceWidget)Scope(frame).Controller.View.GetWidget<ITraceView>(WidgetType.Trace)).ScopeControl;
+            for (int i = 0; i < 100 && chart.Channels.Count == 0; i++) { Application.DoEvents(); Thread.Sleep(20); }
+            // The user clicks the trace's line in the chart, then types the comment in the dialog.
+            GraphControl graph = Descendants(window).OfType<GraphControl>().First(control => control.Series.Count > 0);
+            graph.Refresh();
+            Rectangle plot = graph.ChartArea.RenderBounds;
+            for (int y = plot.Top; y < plot.Bottom && !chart.GetChannelAndTraceSelected(out TraceGraphInfo selected, out ChannelGraphInfo channel); y += 2)
+            {
+                typeof(Control).GetMethod("OnMouseClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(graph, new object[] { new MouseEventArgs(MouseButtons.Left, 1, plot.Left + plot.Width / 2, y, 0) });
+            }
+            frame.DialogInput = "overshoot at 0.5 s";
+
+            Assert.True(frame.OpenFunction(function("Add trace comment")));
+
+            TraceData traceData = Scope(frame).ScopeConfiguration.TraceDataList[0];
+            frame.Release();
+            Assert.Contains(frame.Log, line => line.StartsWith("shows ") && line.Contains("ScopePanel.CommonControls.PSTraceComments"));
+            Assert.Contains("dialog Lexium28.ActiveX -> buttonOK", frame.Log);
+            Assert.Equal("overshoot at 0.5 s", traceData.Comments);
+            File.Delete(trace);
         }
     }
 }

@@ -23,6 +23,8 @@ namespace Frame
         public readonly ConcurrentQueue<string> Log = new ConcurrentQueue<string>();
         public readonly Dictionary<string, bool> Functions = new Dictionary<string, bool>();
         public bool Interactive = true;
+        /// <summary>Without a user, the text typed into the text boxes of a dialog before its accept button answers.</summary>
+        public string DialogInput;
         public string Bus = "canopen";
         /// <summary>The import and export format that the frame names to the DTM, or null for its default format.</summary>
         public string Format;
@@ -260,6 +262,10 @@ namespace Frame
                 foreach (Control child in new[] { window }.Concat(Descendants(window)))
                 {
                     child.Handle.ToString();
+                }
+                foreach (TextBoxBase box in Descendants(control).OfType<TextBoxBase>().Where(box => DialogInput != null))
+                {
+                    box.Text = DialogInput;
                 }
                 Button accept = Descendants(control).OfType<Button>().FirstOrDefault(b => b.DialogResult == DialogResult.OK);
                 if (accept != null)
