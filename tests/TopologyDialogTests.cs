@@ -1,6 +1,8 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using ArchitectureLayer.Architecture;
 using Frame;
@@ -11,10 +13,12 @@ using Xunit;
 namespace Tests
 {
     // The system's "Edit topology" opens the drive's topology dialog (066) from the frame; a user
-    // chooses a drive reference in it and OK applies the topology through the system device.
+    // chooses a drive reference in it and OK applies the topology through the system device, or
+    // imports a BLCT 1 file through the dialog's import button and the DTM's file dialog.
     public class TopologyDialogTests
     {
         private const string CurrentDriveReference = "MDL#Topology|CFG#Drive_Current|PRM#Drive_Identification|ATB#Drive_Reference";
+        private const string AccelerationTime = "MDL#DeviceParameters|CFG#Settings|PRM#AccelerationTime|ATB#Value";
 
         private static Control Find(Control control, string name)
         {
@@ -27,34 +31,65 @@ namespace Tests
             typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(button, new object[] { EventArgs.Empty });
         }
 
-        [Fact]
-        public void EditTopologyOpensTheDriveTopologyDialogAndOkAppliesTheChosenDrive()
+        /// <summary>Runs "Edit topology" from the frame; the user acts on the dialog once the frame shows it.</summary>
+        private static IKernel EditTopology(FrameWindow frame, Action<Servo4Topology.Servo4TopologyPanel> user)
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             frame.Start(null);
-            IKernel kernel = (IKernel)typeof(DtmWrapper).GetField("archiLayer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frame.Dtm);
-            object[] shown = null;
-            // The user: once the dialog is shown in the frame, chooses the second drive and presses OK.
-            Timer user = new Timer { Interval = 50 };
-            user.Tick += (s, e) =>
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
             {
                 Servo4Topology.Servo4TopologyPanel dialog = frame.ControlWindows.Select(w => Find(w, "Servo4TopologyPanel")).OfType<Servo4Topology.Servo4TopologyPanel>().FirstOrDefault();
                 if (dialog != null)
                 {
-                    user.Stop();
-                    ComboBox drives = (ComboBox)Find(dialog, "PSComboBoxAdvDrivePartNumber");
-                    shown = drives.Items.Cast<object>().Concat(new object[] { drives.SelectedItem }).ToArray();
-                    drives.SelectedItem = "DRV02";
-                    Click(Find(dialog, "psButtonOK"));
+                    timer.Stop();
+                    user(dialog);
                 }
             };
-            user.Start();
+            timer.Start();
             Assert.True(frame.OpenFunction("5"));
-            user.Dispose();
+            timer.Dispose();
+            return (IKernel)typeof(DtmWrapper).GetField("archiLayer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frame.Dtm);
+        }
+
+        [Fact]
+        public void EditTopologyOpensTheDriveTopologyDialogAndOkAppliesTheChosenDrive()
+        {
+            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            object[] shown = null;
+            IKernel kernel = EditTopology(frame, dialog =>
+            {
+                ComboBox drives = (ComboBox)Find(dialog, "PSComboBoxAdvDrivePartNumber");
+                shown = drives.Items.Cast<object>().Concat(new object[] { drives.SelectedItem }).ToArray();
+                drives.SelectedItem = "DRV02";
+                Click(Find(dialog, "psButtonOK"));
+            });
 
             Assert.Equal(new object[] { "DRV01", "DRV02", "DRV01" }, shown);
             Assert.Equal("DRV02", ServoUtils.GetDevice(kernel, "System").ParametersManager.GetAttribute(CurrentDriveReference).AsString());
             Assert.Empty(frame.ControlWindows);
+            frame.Release();
+        }
+
+        [Fact]
+        public void TheImportButtonImportsTheFileChosenInTheFileDialog()
+        {
+            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            string file = Path.Combine(Path.GetDirectoryName(typeof(TopologyDialogTests).Assembly.Location), "driveimporttestdata", "Drive.blct1");
+            IKernel kernel = EditTopology(frame, dialog =>
+            {
+                // Without a user the frame types this into the file dialog before its OK button answers.
+                frame.DialogInput = file;
+                Click(Find(dialog, "btnImportCT"));
+            });
+
+            Func<string> acceleration = () => ServoUtils.GetDevice(kernel, "Drive").ParametersManager.GetAttribute(AccelerationTime).AsString();
+            for (int i = 0; i < 400 && acceleration() != "345"; i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(50);
+            }
+            Assert.Equal("345", acceleration());
+            Assert.Contains(frame.Log, line => line.StartsWith("dialog Lexium28.ActiveX -> buttonOK"));
             frame.Release();
         }
     }

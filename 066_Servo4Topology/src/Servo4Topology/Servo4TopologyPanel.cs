@@ -1694,12 +1694,14 @@ namespace Servo4Topology
                         }
                     }
 
+            // The file is chosen in the DTM's file dialog, which the frame shows as the DTM's other
+            // dialogs.
             private void btnImportCT_Click(object sender, EventArgs e)
             {
-                OpenFileDialog openFileDialog = new OpenFileDialog();
-                if (openFileDialog.ShowDialog(this) == DialogResult.OK)
+                object[] result = system.functionManager.DisplayFileDialogBox(new FileDialogSettings(FileDialogSettings._OpenFileDialog, Environment.GetFolderPath(Environment.SpecialFolder.Desktop), string.Empty, "*.*", false));
+                if (result != null && result.Length > 1 && (int)result[0] == (int)DialogBoxResult.OK)
                 {
-                    StartImport(openFileDialog.FileName);
+                    StartImport(((FileDialogSettings)result[1]).SelectedFile);
                 }
             }
 
