@@ -222,6 +222,8 @@ namespace Servo4CommonUtils
             // style rejects group separators and decimal points, so "1,000" fails in any culture.
             if (value != null)
             {
+                // An enumeration value stands for its number, not for its name.
+                if (value is Enum) value = Convert.ToInt64(value, culture);
                 isSuccess = Int64.TryParse(value.ToString(), System.Globalization.NumberStyles.Integer, culture, out actualNumericValue);
             }
 

@@ -2744,7 +2744,9 @@ namespace RENLAVO.SysDev.Architecture
               foreach (KeyValuePair<string, IList<string>> tabsPanelFile in tabsPanelFilesAttributesValues)
               {
                 // Only the first value of each attribute list is used, resolved to an absolute
-                // data path.
+                // data path; the device view files may name command panels only.
+                if (tabsPanelFile.Value.Count == 0)
+                  continue;
                 string filePath = this.kernel.GetFullAbsoluteDataPath(this, tabsPanelFile.Value[0]);
                 this.DeviceViewTabsPanelFiles.Add(tabsPanelFile.Key, filePath);
               }

@@ -1,0 +1,193 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using Frame;
+using Servo4;
+using Xunit;
+
+namespace Tests
+{
+    // The drive's command panel (065) and its zones, loaded in the system device's command panel of
+    // the device view that the frame opened, against the simulated drive while online.
+    public class CommandZonesTests
+    {
+        private const int StatusWord = 800, AccessInfo = 802, ExclusiveAccess = 804, Inhibit = 808, Jog = 810, JogSpeed = 812;
+
+        private static object Field(object owner, string name)
+        {
+            for (Type type = owner.GetType(); type != null; type = type.BaseType)
+            {
+                FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+                if (field != null)
+                    return field.GetValue(owner);
+            }
+            return null;
+        }
+
+        private static bool WaitFor(Func<bool> condition)
+        {
+            for (int i = 0; i < 400 && !condition(); i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(50);
+            }
+            return condition();
+        }
+
+        private static T Find<T>(Control control, string name) where T : Control
+        {
+            return (T)control.Controls.Find(name, true).First();
+        }
+
+        // Goes online, opens the device view and shows the system device's command panel.
+        private static Control Open(FrameWindow frame)
+        {
+            Assert.True(frame.Start(null));
+            Assert.True(frame.GoOnline());
+            // The motor stands still.
+            frame.Drive[StatusWord] = 0x0004;
+            string deviceView = XElement.Parse(frame.Log.First(line => line.StartsWith("GetFunctions -> ")).Substring("GetFunctions -> ".Length))
+                .Descendants().Single(e => (string)e.Attribute("label") == "Device view").Attribute("functionId").Value;
+            Assert.True(frame.OpenFunction(deviceView));
+            HMIManager.Manager.HMIManager hmiManager = (HMIManager.Manager.HMIManager)Field(frame.ControlWindows.Single().Controls[0], "iHmiManager");
+            Servo4SystemCommandPanel panel = Assert.IsType<Servo4SystemCommandPanel>(hmiManager.GetPanel("Servo4SystemCommandPanel"));
+            Form window = new Form { ClientSize = new System.Drawing.Size(1400, 300) };
+            window.Controls.Add(panel);
+            window.Show();
+            panel.BuildLayout(string.Empty);
+            return panel;
+        }
+
+        private static System.Collections.Generic.IEnumerable<Control> Descendants(Control control)
+        {
+            return control.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(Descendants(child)));
+        }
+
+        private static void Click(Control control)
+        {
+            typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { EventArgs.Empty });
+        }
+
+        // The drive grants the exclusive access that it is asked for, on the Modbus channel.
+        private static void GrantAccess(FrameWindow frame)
+        {
+            new Thread(() =>
+            {
+                for (int i = 0; i < 400 && frame.Drive[ExclusiveAccess + 1] != 1; i++)
+                    Thread.Sleep(50);
+                frame.Drive[AccessInfo + 1] = 0x0301;
+            }) { IsBackground = true }.Start();
+        }
+
+        // Grabs the control of the drive from the access zone, the drive granting it.
+        private static bool Grab(FrameWindow frame, Control panel)
+        {
+            Control access = Find<Control>(panel, "AccessZone");
+            Button enable = Find<Button>(access, "enableButton");
+            if (!WaitFor(() => enable.Enabled))
+                return false;
+            GrantAccess(frame);
+            Click(enable);
+            return WaitFor(() => Find<Button>(access, "disableButton").Enabled);
+        }
+
+        private static ComboBox OpModes(Control panel)
+        {
+            return Find<ComboBox>(Find<Control>(panel, "OpModeZone"), "opModesComboBox");
+        }
+
+        // Chooses the operating mode of that title in the operating mode zone, as the user does.
+        private static void Choose(Control panel, string title)
+        {
+            ComboBox modes = OpModes(panel);
+            WaitFor(() => modes.Items.Count > 1);
+            modes.SelectedItem = modes.Items.Cast<object>().Single(item => item.ToString() == title);
+            typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(modes, new object[] { EventArgs.Empty });
+        }
+
+        private static FrameWindow NewFrame()
+        {
+            return new FrameWindow { Interactive = false, Bus = "modbusserial" };
+        }
+
+        [Fact]
+        public void GrabControlTakesTheDrivesExclusiveAccess()
+        {
+            FrameWindow frame = NewFrame();
+            Control panel = Open(frame);
+            bool controlled = Grab(frame, panel);
+            int exclusive = frame.Drive[ExclusiveAccess + 1];
+            frame.Release();
+            Assert.True(controlled);
+            Assert.Equal(1, exclusive);
+        }
+
+        [Fact]
+        public void PowerOnEnablesThePowerStageOfTheDrive()
+        {
+            FrameWindow frame = NewFrame();
+            Control panel = Open(frame);
+            Assert.True(Grab(frame, panel));
+            Control power = Find<Control>(panel, "PowerZone");
+            Button on = Find<Button>(power, "enableButton");
+            Assert.True(WaitFor(() => on.Enabled));
+            Click(on);
+            bool written = WaitFor(() => frame.Drive[Inhibit + 1] == 1);
+            // The drive switches its power stage on.
+            frame.Drive[StatusWord] = 0x0007;
+            bool shown = WaitFor(() => on.Font.Bold);
+            frame.Release();
+            Assert.True(written);
+            Assert.True(shown);
+        }
+
+        [Fact]
+        public void AnOperatingModeIsRefusedWithoutControlAndChosenWithIt()
+        {
+            FrameWindow frame = NewFrame();
+            Control panel = Open(frame);
+            Control zone = Find<Control>(panel, "OpModeZone");
+            bool refused = WaitFor(() => Find<Button>(panel, "enableButton").Enabled) && !zone.Enabled;
+            Assert.True(Grab(frame, panel));
+            bool allowed = WaitFor(() => zone.Enabled);
+            Choose(panel, "Jog");
+            bool loaded = WaitFor(() => Descendants(zone).Any(c => c.GetType().Name == "JogPanel"));
+            frame.Release();
+            Assert.True(refused);
+            Assert.True(allowed);
+            Assert.True(loaded);
+        }
+
+        [Fact]
+        public void JogSendsItsSpeedAndDirectionAndStopsWhenReleased()
+        {
+            FrameWindow frame = NewFrame();
+            Control panel = Open(frame);
+            Assert.True(Grab(frame, panel));
+            Control zone = Find<Control>(panel, "OpModeZone");
+            Assert.True(WaitFor(() => zone.Enabled));
+            Choose(panel, "Jog");
+            Assert.True(WaitFor(() => Descendants(zone).Any(c => c.GetType().Name == "JogPanel")));
+            Control jog = Descendants(zone).First(c => c.GetType().Name == "JogPanel");
+            TextBox speed = Descendants(Find<Control>(jog, "stepInControl")).OfType<TextBox>().First();
+            typeof(Control).GetMethod("OnEnter", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(speed, new object[] { EventArgs.Empty });
+            speed.Text = "300";
+            typeof(Control).GetMethod("OnLeave", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(speed, new object[] { EventArgs.Empty });
+            bool speedSent = WaitFor(() => frame.Drive[JogSpeed + 1] == 300);
+            Button forward = Descendants(Find<Control>(panel, "ProceedZone")).OfType<Button>().Single(b => b.Text == ">");
+            Assert.True(WaitFor(() => forward.Enabled));
+            MouseEventArgs left = new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0);
+            typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(forward, new object[] { left });
+            bool forwardSent = WaitFor(() => frame.Drive[Jog + 1] == 1);
+            typeof(Control).GetMethod("OnMouseUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(forward, new object[] { left });
+            bool stopped = WaitFor(() => frame.Drive[Jog + 1] == 0);
+            frame.Release();
+            Assert.True(speedSent);
+            Assert.True(forwardSent);
+            Assert.True(stopped);
+        }
+    }
+}
