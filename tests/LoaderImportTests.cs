@@ -1,0 +1,51 @@
+using System.Reflection;
+using ArchitectureLayer.Architecture;
+using Frame;
+using ParametersManager.Architecture;
+using RENLAVO.SysDev.Architecture;
+using Servo4utils;
+using TechnologicalKernel.DtmCore;
+using Xunit;
+
+namespace Tests
+{
+    // The loader's system configuration file, from the frame stand-in naming the "Loader" format.
+    public class LoaderImportTests
+    {
+        private const string Identification = "MDL#Topology|CFG#Drive_Temp|PRM#Drive_Identification|ATB#";
+        private const string Acceleration = "MDL#DeviceParameters|CFG#Settings|PRM#AccelerationTime|ATB#Value";
+
+        private static DeviceBrick Device(FrameWindow frame, string id)
+        {
+            IKernel kernel = (IKernel)typeof(DtmWrapper).GetField("archiLayer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frame.Dtm);
+            return ServoUtils.GetDevice(kernel, id);
+        }
+
+        // A project whose drive is one of the drive database exports the file; a new DTM imports it: the file's drive
+        // becomes its topology and the drive's values of the configuration files land in its parameters.
+        [Fact]
+        public void ALoaderFileExportedByOneDtmIsImportedByANewDtm()
+        {
+            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial", Format = "Loader" };
+            frame.Start(null);
+            IParametersManagerPort topology = Device(frame, "System").ParametersManager;
+            topology.GetAttribute(Identification + "Drive_Reference").ChangeFromString(this, "LXM28AU01M3X");
+            topology.GetAttribute(Identification + "Drive_Firmware version").ChangeFromString(this, "P0100.01V00.12");
+            Device(frame, "Drive").ParametersManager.GetAttribute(Acceleration).ChangeFromString(this, "321");
+            SystemJobsTests.MemoryUcomStream exported = new SystemJobsTests.MemoryUcomStream();
+            Assert.True(((DtmWrapper)frame.Dtm).Export(exported));
+            frame.Release();
+
+            FrameWindow imported = new FrameWindow { Interactive = false, Bus = "modbusserial", Format = "Loader" };
+            imported.Start(null);
+            exported.Data.Position = 0;
+            bool accepted = ((DtmWrapper)imported.Dtm).Import(exported);
+            string reference = Device(imported, "System").ParametersManager.GetAttribute(Identification + "Drive_Reference").AsString();
+            string value = Device(imported, "Drive").ParametersManager.GetAttribute(Acceleration).AsString();
+            imported.Release();
+            Assert.True(accepted);
+            Assert.Equal("LXM28AU01M3X", reference);
+            Assert.Equal("321", value);
+        }
+    }
+}
