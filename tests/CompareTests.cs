@@ -87,7 +87,7 @@ namespace Tests
             XElement file = XElement.Parse(System.Text.Encoding.UTF8.GetString(exported.Data.ToArray()));
             Assert.Equal("SystemConfigurationFile", file.Name.LocalName);
             XElement configuration = file.Descendants("CfgFile").Single(f => (string)f.Attribute("CfgFileID") == "100.1.0");
-            Assert.StartsWith("0003DEAD0200000300000141", configuration.Element("Data").Value.Trim());
+            Assert.StartsWith("000300120200000300000141", configuration.Element("Data").Value.Trim());
         }
 
         private static System.Collections.Generic.IEnumerable<Control> Descendants(Control control)

@@ -60,12 +60,12 @@ namespace Tests
             {
                 ComboBox drives = (ComboBox)Find(dialog, "PSComboBoxAdvDrivePartNumber");
                 shown = drives.Items.Cast<object>().Concat(new object[] { drives.SelectedItem }).ToArray();
-                drives.SelectedItem = "DRV02";
+                drives.SelectedItem = "LXM28AU02M3X";
                 Click(Find(dialog, "psButtonOK"));
             });
 
-            Assert.Equal(new object[] { "DRV01", "DRV02", "DRV01" }, shown);
-            Assert.Equal("DRV02", ServoUtils.GetDevice(kernel, "System").ParametersManager.GetAttribute(CurrentDriveReference).AsString());
+            Assert.Equal(new object[] { "LXM28AU01M3X", "LXM28AU02M3X", "LXM28AU01M3X" }, shown);
+            Assert.Equal("LXM28AU02M3X", ServoUtils.GetDevice(kernel, "System").ParametersManager.GetAttribute(CurrentDriveReference).AsString());
             Assert.Empty(frame.ControlWindows);
             frame.Release();
         }

@@ -26,7 +26,7 @@ namespace Frame
         /// <summary>The identification objects of the drive (Modbus read device identification), by object id.</summary>
         public readonly Dictionary<int, string> Identification = new Dictionary<int, string>
         {
-            { 0x00, "Zallanex" }, { 0x01, "DRV01" }, { 0x02, "P0100V010012" }, { 0x04, "Servo drive" }, { 0x05, "LXM28A" },
+            { 0x00, "Zallanex" }, { 0x01, "LXM28AU01M3X" }, { 0x02, "P010001V001200" }, { 0x04, "Servo drive" }, { 0x05, "LXM28A" },
             { 0x81, "SN0001" }, { 0x82, "1234" }, { 0x83, "Motor1234" },
         };
         /// <summary>Holding registers whose writes the drive refuses with a Modbus exception (illegal data value).</summary>
