@@ -50,7 +50,9 @@ namespace Servo4utils
 
         public static string GetEditModeValue(IAttribute attribute, IAttribute unitAttribute, CultureInfo culture, FormatType format = FormatType.Default)
         {
-            return FormatValue(attribute, attribute.AsObject(), attribute.AsDisplayedValue(), false, unitAttribute, culture, format);
+            // A register is edited in the form of its bits and fields.
+            string edited = attribute is RegisterBaseAttribute ? ((RegisterBaseAttribute)attribute).AsEditedValue() : attribute.AsDisplayedValue();
+            return FormatValue(attribute, attribute.AsObject(), edited, false, unitAttribute, culture, format);
         }
 
         /// <summary>

@@ -792,9 +792,11 @@ namespace ExtGUILibrary.Panels
                         TabPageAdv tabPage = CreateTabPage(tabSettings);
                         tabPage.Controls.Add(treeView);
 
-                        treeViewTabsControl.Controls.Add(tabPage);
                         KeyValuePair<TabPageAdv, ExtPSTreeView> tabTvPair = new KeyValuePair<TabPageAdv, ExtPSTreeView>(tabPage, treeView);
                         treeViewTabs.Add(tabId, tabTvPair);
+                        // Added once known: adding the first page selects it, and the selection
+                        // looks its tree view up.
+                        treeViewTabsControl.Controls.Add(tabPage);
 
                         IList<string> tabIds = null;
                         if (!treeViewTabsClientOwner.ContainsKey(clientOwnId))

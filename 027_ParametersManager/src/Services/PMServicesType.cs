@@ -10,7 +10,6 @@ namespace ParametersManager.Services
 
         // (attribute[, sender]) -> display mode value
         GetDisplayModeValueOfAttribute,
-        GetDisplayedValue = GetDisplayModeValueOfAttribute,
         DisplayedValue = GetDisplayModeValueOfAttribute,
         GETDISPLAYVALUE = GetDisplayModeValueOfAttribute,
         GetParameterDisplayedValue = GetDisplayModeValueOfAttribute,
@@ -20,6 +19,7 @@ namespace ParametersManager.Services
         // (attribute[, sender]) -> edit mode value
         GetEditModeValueOfAttribute,
         GETDISPLAYACCESVALUE = GetEditModeValueOfAttribute,
+        GetDisplayedValue = GetEditModeValueOfAttribute,
         GetAttributeValueResultAsString = GetEditModeValueOfAttribute,
 
         // (attribute, edit mode value[, sender]) -> incremented edit mode value

@@ -10,6 +10,14 @@ namespace ParametersManager.Valorizations.Attributes
     {
         public abstract IAttribute Value { get; set; }
 
+        /// <summary>
+        /// The value as the register's editor edits it; its displayed value by default.
+        /// </summary>
+        public virtual string AsEditedValue()
+        {
+            return AsDisplayedValue();
+        }
+
         protected RegisterBaseAttribute(IDataType myDataType, string myId, bool asConstant, string myInitialValue)
             : base(myDataType, myId, asConstant, myInitialValue)
         {

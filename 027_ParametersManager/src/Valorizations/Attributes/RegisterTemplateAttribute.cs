@@ -426,6 +426,76 @@ namespace ParametersManager.Valorizations.Attributes
         }
         #endregion
 
+        /// <summary>
+        /// The edited form of the register, as its bit-field editor reads it: the bits that no
+        /// field holds ("BIT#Id#True") and the fields ("REG#Id#number"), by position, separated by
+        /// '|'; a register without bits gives its number.
+        /// </summary>
+        public override string AsEditedValue()
+        {
+            List<KeyValuePair<Int32, String>> items = new List<KeyValuePair<Int32, String>>();
+            List<String> fieldBits = new List<String>();
+            foreach (FieldAttribute field in FieldsByIdDico.Values)
+            {
+                fieldBits.AddRange(field._bitsIdList);
+                Int32 position = field._bitsIdList.Count > 0 ? BitsByIdDico[field._bitsIdList[0]]._registerPosition : 0;
+                items.Add(new KeyValuePair<Int32, String>(position, "REG#" + field._id + "#" + field._value.AsString()));
+            }
+            foreach (BitAttribute bit in BitsByIdDico.Values)
+            {
+                if (!fieldBits.Contains(bit._id))
+                {
+                    items.Add(new KeyValuePair<Int32, String>(bit._registerPosition, "BIT#" + bit._id + "#" + bit._boolAttribute.Value));
+                }
+            }
+            if (items.Count == 0)
+            {
+                return AsDisplayedValue();
+            }
+            items.Sort((a, b) => a.Key.CompareTo(b.Key));
+            return String.Join("|", items.ConvertAll(item => item.Value).ToArray());
+        }
+
+        /// <summary>
+        /// Reads the edited form (see AsEditedValue) as well as a number; the bits and fields that
+        /// the text names change, the others keep their value.
+        /// </summary>
+        protected override Boolean FromDisplayedValue(object sender, String displayedValue)
+        {
+            if (displayedValue == null || displayedValue.IndexOf('#') < 0)
+            {
+                return base.FromDisplayedValue(sender, displayedValue);
+            }
+            BitArray bits = new BitArray(GetInternalValueInByteArray());
+            foreach (String part in displayedValue.Split('|'))
+            {
+                String[] items = part.Split('#');
+                Boolean bit;
+                UInt64 number;
+                if (part.Trim().Length == 0)
+                {
+                    continue;
+                }
+                if (items.Length == 3 && items[0].Trim() == "BIT" && BitsByIdDico.ContainsKey(items[1].Trim()) && Boolean.TryParse(items[2].Trim(), out bit))
+                {
+                    bits[BitsByIdDico[items[1].Trim()]._registerPosition] = bit;
+                }
+                else if (items.Length == 3 && items[0].Trim() == "REG" && FieldsByIdDico.ContainsKey(items[1].Trim()) && UInt64.TryParse(items[2].Trim(), out number))
+                {
+                    List<String> fieldBits = FieldsByIdDico[items[1].Trim()]._bitsIdList;
+                    for (int i = 0; i < fieldBits.Count; i++)
+                    {
+                        bits[BitsByIdDico[fieldBits[i]]._registerPosition] = ((number >> i) & 1) == 1;
+                    }
+                }
+                else
+                {
+                    return false;
+                }
+            }
+            return InternalValue.ChangeFrom(sender, ConvertBitArrayToBaseTypeValue(bits));
+        }
+
         #region IElement impementation
 
         protected override IElement getIdentifiedChild(String childType, String childId)

@@ -1,0 +1,81 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using ArchitectureLayer.Architecture;
+using ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping;
+using ExtGUILibrary.Controls.Syncfusion.ExtPSTreeView;
+using ExtGUILibrary.Panels;
+using Frame;
+using Servo4DeviceView;
+using Servo4utils;
+using Syncfusion.Grouping;
+using Syncfusion.Windows.Forms;
+using Syncfusion.Windows.Forms.Grid;
+using TechnologicalKernel.DtmCore;
+using Xunit;
+
+namespace Tests
+{
+    // The device view's Parameters tab (057's parameters list and grid), online against the
+    // simulated drive: a register's bits edited in the grid's register editor.
+    public class DriveGridTests
+    {
+        private const string Synchronized = "MDL#Environment|CFG#States|CFG#ApplicativeStates|PRM#Synchronized|ATB#value";
+        private const string DriveOptions = "MDL#DeviceParameters|CFG#Settings|PRM#DriveOptions|ATB#Value";
+
+        private static bool WaitFor(Func<bool> condition)
+        {
+            for (int i = 0; i < 400 && !condition(); i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(50);
+            }
+            return condition();
+        }
+
+        [Fact]
+        public void ARegistersBitsEditedInTheParametersGridReachTheParameterAndTheDrive()
+        {
+            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            frame.Start(null);
+            IKernel kernel = (IKernel)typeof(DtmWrapper).GetField("archiLayer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frame.Dtm);
+            Assert.True(frame.GoOnline());
+            Assert.True(WaitFor(() => ServoUtils.GetDevice(kernel, "System").ExtraDataParametersManager.GetAttribute(Synchronized).AsString() == "YES"));
+            string id = XElement.Parse(frame.Log.First(line => line.StartsWith("GetFunctions -> ")).Substring("GetFunctions -> ".Length))
+                .Descendants().Single(e => (string)e.Attribute("label") == "Device view").Attribute("functionId").Value;
+            Assert.True(frame.OpenFunction(id));
+            TabControl tabs = ScreensTests.Find<TabControl>(frame.ControlWindows.Last());
+            tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().Single(page => page.Text == "Parameters");
+            ServoParameterListPanel list = null;
+            Assert.True(WaitFor(() => (list = ScreensTests.Find<ServoParameterListPanel>(tabs.SelectedTab)) != null));
+            ExtPSTreeView tree = list.GetTabTreeView("Tab.PARAMETERS");
+            tree.SelectedNode = tree.Nodes[0];
+            GridPanel grid = Assert.IsAssignableFrom<GridPanel>(list.CurrentSelectedPanel);
+            ExtPSGridGrouping table = ScreensTests.Find<ExtPSGridGrouping>(grid);
+            Assert.Equal(new[] { "AccelerationTime", "DecelerationTime", "SpeedLimit", "DriveOptions" }, GridTests.ShownRows(table));
+
+            // The register's cell opens 057's editor with its bits; Option1 and Option4 checked.
+            int row = table.Table.DisplayElements.ToList().FindIndex(e => Element.IsRecord(e) && ((string)((DataRowView)Element.GetRecord(e).GetData())["ExtPSGridGrouping_ItemId"]).EndsWith("DriveOptions"));
+            GridCurrentCell cell = table.TableControl.CurrentCell;
+            Assert.True(cell.MoveTo(row, 2));
+            GridDropDownCellRenderer renderer = Assert.IsAssignableFrom<GridDropDownCellRenderer>(cell.Renderer);
+            typeof(GridCellRendererBase).GetMethod("OnButtonClicked", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(renderer, new object[] { row, 2, 0 });
+            CheckBox[] bits = renderer.DropDownContainer.Controls.Find("bitCheckBox", true).Cast<CheckBox>().ToArray();
+            Assert.Equal(new[] { "Option0", "Option1", "Option4" }, bits.Select(bit => bit.Text));
+            bits[1].Checked = true;
+            bits[2].Checked = true;
+            renderer.DropDownContainer.HidePopup(PopupCloseType.Done);
+
+            ParametersManager.Valorizations.Attributes.IAttribute options = ServoUtils.GetDevice(kernel, "Drive").ParametersManager.GetAttribute(DriveOptions);
+            bool written = WaitFor(() => frame.Drive[900] == 18);
+            string value = options.AsString();
+            frame.Release();
+            Assert.Equal("18", value);
+            Assert.True(written);
+        }
+    }
+}
