@@ -17,6 +17,7 @@ namespace Tests
     public class TopologyConnectTests
     {
         private const string FirmwareVersion = "MDL#Topology|CFG#System_Current|CFG#Drive_Current|PRM#Drive_Identification|ATB#Drive_Firmware version";
+        private const string DriveReference = "MDL#Topology|CFG#System_Current|CFG#Drive_Current|PRM#Drive_Identification|ATB#Drive_Reference";
         private const string ConnectionStatus = "MDL#Environment|CFG#ApplicativeStates|PRM#ConnexionStatus|ATB#value";
 
         private static bool WaitFor(Func<bool> condition)
@@ -49,7 +50,7 @@ namespace Tests
         }
 
         [Fact]
-        public void AfterEditingTheTopologyConnectPassesItsCheckAndADriveOfAnotherReferenceIsReported()
+        public void AfterEditingTheTopologyConnectPassesItsCheckAndADriveOfAnotherReferenceUpdatesTheTopology()
         {
             FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             frame.Start(null);
@@ -64,13 +65,14 @@ namespace Tests
             Assert.DoesNotContain(frame.Log, line => line.StartsWith("event OnErrorMessage"));
 
             // Connect again to a drive answering another reference than the topology's: its topology check
-            // reports the mismatch and the DTM stays offline.
+            // reports the mismatch, connect updates the topology from the drive and goes online.
             Assert.True(frame.OpenFunction("1"));
             Assert.True(WaitFor(() => connection() == "OFFLINE"));
             frame.Drive.Identification[0x01] = "LXM28AU02M3X";
-            Assert.True(frame.OpenFunction("0"));
-            Assert.Equal("OFFLINE", connection());
             Assert.Equal(new object[] { true, false }, system.ExecuteSynchronousDeviceService("CheckPhysicalTopology", system));
+            Assert.True(frame.OpenFunction("0"));
+            Assert.True(WaitFor(() => connection() == "ONLINE" && system.ParametersManager.GetAttribute(DriveReference).AsString() == "LXM28AU02M3X"));
+            Assert.DoesNotContain(frame.Log, line => line.StartsWith("event OnErrorMessage"));
             frame.Release();
         }
     }

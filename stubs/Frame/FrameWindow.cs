@@ -319,9 +319,12 @@ namespace Frame
             Drive = Drive ?? new SimulatedDrive(Bus, Write);
             int logged = Log.Count;
             online = Call("SetCommunication(" + Bus + ")", () => Idtm.SetCommunication(Drive)) is true;
-            // Without a user the frame waits for the connection to settle: the DTM then changes its functions.
+            // Without a user the frame waits for the connection to settle: the DTM then changes its functions,
+            // twice when connect first rebuilds the topology from the drive, so the frame waits for a quiet half second.
             DateTime end = DateTime.Now.AddSeconds(30);
-            while (online && !Interactive && DateTime.Now < end && !ConnectionSettled(logged))
+            int changes = 0;
+            DateTime changed = DateTime.Now;
+            while (online && !Interactive && DateTime.Now < end && !ConnectionSettled(logged, ref changes, ref changed))
             {
                 Application.DoEvents();
                 System.Threading.Thread.Sleep(10);
@@ -329,12 +332,19 @@ namespace Frame
             return online;
         }
 
-        private bool ConnectionSettled(int logged)
+        private bool ConnectionSettled(int logged, ref int changes, ref DateTime changed)
         {
+            int count;
             lock (Log)
             {
-                return Log.Skip(logged).Contains("event OnFunctionChanged");
+                count = Log.Skip(logged).Count(line => line == "event OnFunctionChanged");
             }
+            if (count != changes)
+            {
+                changes = count;
+                changed = DateTime.Now;
+            }
+            return changes > 0 && DateTime.Now - changed > TimeSpan.FromMilliseconds(500);
         }
 
         /// <summary>Uploads the drive's values into the DTM; without a user the frame waits for the upload's end.</summary>
