@@ -1,0 +1,122 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using ArchitectureLayer.Architecture;
+using DeviceView.CommandPanel.Commands.Generic;
+using DeviceView.CommandPanel.Panels.Generic;
+using Frame;
+using ParametersManager.Valorizations;
+using TechnologicalKernel.DtmCore;
+using Xunit;
+
+namespace Tests
+{
+    // The device view's command panel (008 on 022) from the frame stand-in, against the simulated
+    // drive: each command's request goes through the system's command service to the drive, whose
+    // parameters are written one register above their Modbus address.
+    public class CommandPanelTests
+    {
+        private const int RemoteControl = 321;
+        private const string Commands = "Lexium28#SystemDeviceModule#SystemDeviceModule.CD.ExtraData.ParameterModel|MDL#CommandPanel|CFG#Commands|PRM#";
+
+        private FrameWindow frame;
+        private CommandPanelBase panel;
+
+        /// <summary>Goes online, opens the drive's device view in a shown window and shows its command panel.</summary>
+        private void OpenOnline()
+        {
+            frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            Assert.True(frame.Start(null));
+            Assert.True(frame.GoOnline());
+            Assert.True(frame.OpenFunction(Function("Device view")));
+            Form window = frame.ControlWindows.Single();
+            window.Show();
+            // As a shown frame window does, the controls get their handles on the frame's thread.
+            foreach (Control control in new[] { window }.Concat(Descendants(window)))
+            {
+                control.Handle.ToString();
+            }
+            // The frame's "Command panel" function shows the panel in the device view.
+            Assert.True(frame.OpenFunction(Function("Command panel")));
+            panel = ScreensTests.Find<CommandPanelBase>(window);
+            Assert.True(WaitFor(() => panel.Visible));
+        }
+
+        private static IEnumerable<Control> Descendants(Control control)
+        {
+            return control.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(Descendants(child)));
+        }
+
+        private string Function(string label)
+        {
+            return XElement.Parse(frame.Log.Last(line => line.StartsWith("GetFunctions -> ")).Substring("GetFunctions -> ".Length))
+                .Descendants().Single(e => (string)e.Attribute("label") == label).Attribute("functionId").Value;
+        }
+
+        private CommandBase Command(string id)
+        {
+            IDictionary<string, ICommand> commands = (IDictionary<string, ICommand>)typeof(CommandPanelBase)
+                .GetProperty("RegisteredCommands", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(panel);
+            return (CommandBase)commands[id];
+        }
+
+        /// <summary>The request state of a command, as the command service sees it (0 when none is pending).</summary>
+        private string Request(string name)
+        {
+            IKernel kernel = (IKernel)typeof(DtmWrapper).GetField("archiLayer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frame.Dtm);
+            return ElementPath.GetAttribute(Commands + name + "|ATB#request", kernel).AsString();
+        }
+
+        private static bool WaitFor(Func<bool> condition)
+        {
+            for (int i = 0; i < 600 && !condition(); i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(50);
+            }
+            return condition();
+        }
+
+        /// <summary>Launches a command as a click on it does, off the frame's thread so that the frame can show the dialogs it opens.</summary>
+        private void Launch(string command, object argument)
+        {
+            Thread click = new Thread(() => Command(command).LaunchCommand(this, argument));
+            click.Start();
+            Assert.True(WaitFor(() => !click.IsAlive));
+        }
+
+        /// <summary>Launches a command and waits until the drive's register holds the value and the request is done.</summary>
+        private void LaunchOnDrive(string command, object argument, string request, int register, int value)
+        {
+            Launch(command, argument);
+            Assert.True(WaitFor(() => frame.Drive[register] == value && Request(request) == "0"));
+        }
+
+        private void Activate()
+        {
+            LaunchOnDrive("ActivateCommandGalrivan", true, "ConnectDisconnectRequest", RemoteControl, 1);
+            Assert.True(WaitFor(() => panel.IsActive));
+        }
+
+        // The test does not close the frame: with the panel active, the frame's release waits for
+        // the command service, whose last updates wait for the frame's thread.
+        [Fact]
+        public void ActivationPassesTheDangerScreenIsRefusedWhileTheValidatorSaysNoAndTakesControlOfTheDrive()
+        {
+            OpenOnline();
+            ActivationRequestValidatorDelegate validator = panel.ActivationRequestValidator;
+            panel.ActivationRequestValidator = wanted => false;
+            Launch("ActivateCommandGalrivan", true);
+            Assert.Contains("shows HMIManager.GUIUserScreen, GUIDeviceLibrary.SafetyPopup.FirstActivationDangerScreen, GUIDeviceLibrary.SafetyPopup.SafetyPopupControl", frame.Log.Skip(frame.Log.ToList().FindIndex(line => line.StartsWith("InvokeFunctionRequest("))));
+            Assert.False(panel.IsActive);
+            Assert.Equal(0, frame.Drive[RemoteControl]);
+
+            panel.ActivationRequestValidator = validator;
+            Activate();
+        }
+    }
+}
