@@ -122,6 +122,7 @@ namespace Frame
                     string values;
                     lock (registers)
                     {
+                        AdvanceAutotune();
                         values = string.Concat(Enumerable.Range(start, (int)request.Attribute("quantity"))
                             .Select(a => (registers.TryGetValue(a, out ushort v) ? v : 0).ToString("X4")));
                     }
@@ -183,6 +184,10 @@ namespace Frame
                 {
                     RunScope();
                 }
+                if (first <= AutotuneMode + 1 && AutotuneMode < address)
+                {
+                    Autotune();
+                }
             }
         }
 
@@ -208,6 +213,41 @@ namespace Frame
             registers[RescaleInfo + 1] = (ushort)status;
             registers[RescaleErrorInfo] = wrong != 0 ? (ushort)0xFFFF : (ushort)0;
             registers[RescaleErrorInfo + 1] = (ushort)wrong;
+        }
+
+        /// <summary>The autotune mode P2-32 (1 easy, 0 cancel), its progress P9-34, the post tune status P9-30 and the tuned position loop gain P2-00.</summary>
+        public const int AutotuneMode = 960, AutotuneProgress = 962, PostTuneStatus = 966, PositionGain = 968;
+        private DateTime autotuneStart;
+        private int autotuneSteps = -1;
+
+        /// <summary>
+        /// Mode 1 starts an easy tuning: every 100 ms the drive raises the position loop gain a step
+        /// and the progress by 10 %; at 100 % the post tune status is 2 (finished) and the mode 0
+        /// again. Mode 0 cancels a running tuning (status 0).
+        /// </summary>
+        private void Autotune()
+        {
+            autotuneSteps = Long(AutotuneMode) == 1 ? 0 : -1;
+            autotuneStart = DateTime.Now;
+            registers[AutotuneProgress + 1] = 0;
+            registers[PostTuneStatus + 1] = (ushort)(autotuneSteps + 1);
+        }
+
+        // The steps of the running tuning that the time elapsed since its start has brought.
+        private void AdvanceAutotune()
+        {
+            for (; autotuneSteps >= 0 && autotuneSteps < (DateTime.Now - autotuneStart).TotalMilliseconds / 100; )
+            {
+                autotuneSteps++;
+                registers[PositionGain + 1] = (ushort)(registers.TryGetValue(PositionGain + 1, out ushort gain) ? gain + 5 : 5);
+                registers[AutotuneProgress + 1] = (ushort)(10 * autotuneSteps);
+                if (autotuneSteps == 10)
+                {
+                    registers[PostTuneStatus + 1] = 2;
+                    registers[AutotuneMode + 1] = 0;
+                    autotuneSteps = -1;
+                }
+            }
         }
 
         private uint Long(int address)
