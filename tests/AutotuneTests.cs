@@ -3,7 +3,6 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
-using System.Xml.Linq;
 using Frame;
 using Servo4;
 using Xunit;
@@ -14,16 +13,6 @@ namespace Tests
     public class AutotuneTests
     {
         private const int StatusWord = 800, AccessInfo = 802, ExclusiveAccess = 804, AutotuneMode = 960, Progress = 962, PostTuneStatus = 966, PositionGain = 968;
-
-        private static bool WaitFor(Func<bool> condition)
-        {
-            for (int i = 0; i < 400 && !condition(); i++)
-            {
-                Application.DoEvents();
-                Thread.Sleep(50);
-            }
-            return condition();
-        }
 
         private static System.Collections.Generic.IEnumerable<Control> Descendants(Control control)
         {
@@ -62,8 +51,7 @@ namespace Tests
             Assert.True(frame.Start(null));
             Assert.True(frame.GoOnline());
             frame.Drive[StatusWord] = 0x0004;
-            string deviceView = XElement.Parse(frame.Log.First(line => line.StartsWith("GetFunctions -> ")).Substring("GetFunctions -> ".Length))
-                .Descendants().Single(e => (string)e.Attribute("label") == "Device view").Attribute("functionId").Value;
+            string deviceView = DriveFunctionsTests.FunctionId(frame, "Device view");
             Assert.True(frame.OpenFunction(deviceView));
             Control host = frame.ControlWindows.Single().Controls[0];
             HMIManager.Manager.HMIManager hmiManager = (HMIManager.Manager.HMIManager)Field(host, "iHmiManager");
@@ -75,7 +63,7 @@ namespace Tests
 
             // Grab the control, the drive granting it.
             Button enable = (Button)Named(Named(panel, "AccessZone"), "enableButton");
-            Assert.True(WaitFor(() => enable.Enabled));
+            Assert.True(IoStateTests.WaitFor(() => enable.Enabled));
             new Thread(() =>
             {
                 for (int i = 0; i < 400 && frame.Drive[ExclusiveAccess + 1] != 1; i++)
@@ -84,16 +72,16 @@ namespace Tests
             }) { IsBackground = true }.Start();
             Call(enable, "OnClick", EventArgs.Empty);
             Control zone = Named(panel, "OpModeZone");
-            Assert.True(WaitFor(() => zone.Enabled));
+            Assert.True(IoStateTests.WaitFor(() => zone.Enabled));
 
             // The Autotune operating mode, then the easy tuning as the AutoTune tab's Easy button sets it.
             ComboBox modes = (ComboBox)Named(zone, "opModesComboBox");
-            Assert.True(WaitFor(() => modes.Items.Cast<object>().Any(item => item.ToString() == "Autotune")));
+            Assert.True(IoStateTests.WaitFor(() => modes.Items.Cast<object>().Any(item => item.ToString() == "Autotune")));
             modes.SelectedItem = modes.Items.Cast<object>().Single(item => item.ToString() == "Autotune");
             Call(modes, "OnSelectionChangeCommitted", EventArgs.Empty);
-            Assert.True(WaitFor(() => Descendants(zone).Any(c => c.GetType().Name == "AutoTunePanel")));
+            Assert.True(IoStateTests.WaitFor(() => Descendants(zone).Any(c => c.GetType().Name == "AutoTunePanel")));
             ((Servo4.OpModes.AutoTunePanel)Descendants(zone).First(c => c.GetType().Name == "AutoTunePanel")).SetPropertyValue("AUTOTUNETYPE", "Easy");
-            Assert.True(WaitFor(() => Descendants(zone).Any(c => c.GetType().Name == "AutoTuneEasyPanel")));
+            Assert.True(IoStateTests.WaitFor(() => Descendants(zone).Any(c => c.GetType().Name == "AutoTuneEasyPanel")));
             Control easy = Descendants(zone).First(c => c.GetType().Name == "AutoTuneEasyPanel");
             ProgressBar bar = Descendants(easy).OfType<ProgressBar>().First();
             ParametersManager.Valorizations.Attributes.IAttribute gain = ((Servo4CommandServices.ICommandManager)Field(easy, "commandManager")).DriveDevicePM
@@ -101,16 +89,16 @@ namespace Tests
 
             // Start: the drive tunes step by step up to 100 %, and the tuned gain comes back.
             Button start = Descendants(Named(panel, "ProceedZone")).OfType<Button>().Single(b => b.Text == "Start");
-            Assert.True(WaitFor(() => start.Enabled));
+            Assert.True(IoStateTests.WaitFor(() => start.Enabled));
             Call(start, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0));
             Call(start, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0));
-            bool started = WaitFor(() => frame.Drive[PostTuneStatus + 1] != 0);
-            bool ended = WaitFor(() => frame.Drive[PostTuneStatus + 1] == 2 && bar.Value == 100);
-            bool tuned = WaitFor(() => gain.AsString() == frame.Drive[PositionGain + 1].ToString());
+            bool started = IoStateTests.WaitFor(() => frame.Drive[PostTuneStatus + 1] != 0);
+            bool ended = IoStateTests.WaitFor(() => frame.Drive[PostTuneStatus + 1] == 2 && bar.Value == 100);
+            bool tuned = IoStateTests.WaitFor(() => gain.AsString() == frame.Drive[PositionGain + 1].ToString());
             // The autotune panel unloads its sub-panel on the UI thread: it keeps pumping while the frame releases.
             Thread release = new Thread(frame.Release);
             release.Start();
-            WaitFor(() => !release.IsAlive);
+            IoStateTests.WaitFor(() => !release.IsAlive);
             Assert.True(started);
             Assert.True(ended);
             Assert.True(tuned);

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
-using System.Xml.Linq;
 using Frame;
 using Servo4;
 using Xunit;
@@ -27,16 +26,6 @@ namespace Tests
             return null;
         }
 
-        private static bool WaitFor(Func<bool> condition)
-        {
-            for (int i = 0; i < 400 && !condition(); i++)
-            {
-                Application.DoEvents();
-                Thread.Sleep(50);
-            }
-            return condition();
-        }
-
         private static T Find<T>(Control control, string name) where T : Control
         {
             return (T)control.Controls.Find(name, true).First();
@@ -49,8 +38,7 @@ namespace Tests
             Assert.True(frame.GoOnline());
             // The motor stands still.
             frame.Drive[StatusWord] = 0x0004;
-            string deviceView = XElement.Parse(frame.Log.First(line => line.StartsWith("GetFunctions -> ")).Substring("GetFunctions -> ".Length))
-                .Descendants().Single(e => (string)e.Attribute("label") == "Device view").Attribute("functionId").Value;
+            string deviceView = DriveFunctionsTests.FunctionId(frame, "Device view");
             Assert.True(frame.OpenFunction(deviceView));
             HMIManager.Manager.HMIManager hmiManager = (HMIManager.Manager.HMIManager)Field(frame.ControlWindows.Single().Controls[0], "iHmiManager");
             Servo4SystemCommandPanel panel = Assert.IsType<Servo4SystemCommandPanel>(hmiManager.GetPanel("Servo4SystemCommandPanel"));
@@ -87,11 +75,11 @@ namespace Tests
         {
             Control access = Find<Control>(panel, "AccessZone");
             Button enable = Find<Button>(access, "enableButton");
-            if (!WaitFor(() => enable.Enabled))
+            if (!IoStateTests.WaitFor(() => enable.Enabled))
                 return false;
             GrantAccess(frame);
             Click(enable);
-            return WaitFor(() => Find<Button>(access, "disableButton").Enabled);
+            return IoStateTests.WaitFor(() => Find<Button>(access, "disableButton").Enabled);
         }
 
         private static ComboBox OpModes(Control panel)
@@ -103,7 +91,7 @@ namespace Tests
         private static void Choose(Control panel, string title)
         {
             ComboBox modes = OpModes(panel);
-            WaitFor(() => modes.Items.Count > 1);
+            IoStateTests.WaitFor(() => modes.Items.Count > 1);
             modes.SelectedItem = modes.Items.Cast<object>().Single(item => item.ToString() == title);
             typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(modes, new object[] { EventArgs.Empty });
         }
@@ -133,12 +121,12 @@ namespace Tests
             Assert.True(Grab(frame, panel));
             Control power = Find<Control>(panel, "PowerZone");
             Button on = Find<Button>(power, "enableButton");
-            Assert.True(WaitFor(() => on.Enabled));
+            Assert.True(IoStateTests.WaitFor(() => on.Enabled));
             Click(on);
-            bool written = WaitFor(() => frame.Drive[Inhibit + 1] == 1);
+            bool written = IoStateTests.WaitFor(() => frame.Drive[Inhibit + 1] == 1);
             // The drive switches its power stage on.
             frame.Drive[StatusWord] = 0x0007;
-            bool shown = WaitFor(() => on.Font.Bold);
+            bool shown = IoStateTests.WaitFor(() => on.Font.Bold);
             frame.Release();
             Assert.True(written);
             Assert.True(shown);
@@ -150,11 +138,11 @@ namespace Tests
             FrameWindow frame = NewFrame();
             Control panel = Open(frame);
             Control zone = Find<Control>(panel, "OpModeZone");
-            bool refused = WaitFor(() => Find<Button>(panel, "enableButton").Enabled) && !zone.Enabled;
+            bool refused = IoStateTests.WaitFor(() => Find<Button>(panel, "enableButton").Enabled) && !zone.Enabled;
             Assert.True(Grab(frame, panel));
-            bool allowed = WaitFor(() => zone.Enabled);
+            bool allowed = IoStateTests.WaitFor(() => zone.Enabled);
             Choose(panel, "Jog");
-            bool loaded = WaitFor(() => Descendants(zone).Any(c => c.GetType().Name == "JogPanel"));
+            bool loaded = IoStateTests.WaitFor(() => Descendants(zone).Any(c => c.GetType().Name == "JogPanel"));
             frame.Release();
             Assert.True(refused);
             Assert.True(allowed);
@@ -168,22 +156,22 @@ namespace Tests
             Control panel = Open(frame);
             Assert.True(Grab(frame, panel));
             Control zone = Find<Control>(panel, "OpModeZone");
-            Assert.True(WaitFor(() => zone.Enabled));
+            Assert.True(IoStateTests.WaitFor(() => zone.Enabled));
             Choose(panel, "Jog");
-            Assert.True(WaitFor(() => Descendants(zone).Any(c => c.GetType().Name == "JogPanel")));
+            Assert.True(IoStateTests.WaitFor(() => Descendants(zone).Any(c => c.GetType().Name == "JogPanel")));
             Control jog = Descendants(zone).First(c => c.GetType().Name == "JogPanel");
             TextBox speed = Descendants(Find<Control>(jog, "stepInControl")).OfType<TextBox>().First();
             typeof(Control).GetMethod("OnEnter", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(speed, new object[] { EventArgs.Empty });
             speed.Text = "300";
             typeof(Control).GetMethod("OnLeave", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(speed, new object[] { EventArgs.Empty });
-            bool speedSent = WaitFor(() => frame.Drive[JogSpeed + 1] == 300);
+            bool speedSent = IoStateTests.WaitFor(() => frame.Drive[JogSpeed + 1] == 300);
             Button forward = Descendants(Find<Control>(panel, "ProceedZone")).OfType<Button>().Single(b => b.Text == ">");
-            Assert.True(WaitFor(() => forward.Enabled));
+            Assert.True(IoStateTests.WaitFor(() => forward.Enabled));
             MouseEventArgs left = new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0);
             typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(forward, new object[] { left });
-            bool forwardSent = WaitFor(() => frame.Drive[Jog + 1] == 1);
+            bool forwardSent = IoStateTests.WaitFor(() => frame.Drive[Jog + 1] == 1);
             typeof(Control).GetMethod("OnMouseUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(forward, new object[] { left });
-            bool stopped = WaitFor(() => frame.Drive[Jog + 1] == 0);
+            bool stopped = IoStateTests.WaitFor(() => frame.Drive[Jog + 1] == 0);
             frame.Release();
             Assert.True(speedSent);
             Assert.True(forwardSent);

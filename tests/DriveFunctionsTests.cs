@@ -18,7 +18,7 @@ namespace Tests
             return frame;
         }
 
-        private static string FunctionId(FrameWindow frame, string label)
+        internal static string FunctionId(FrameWindow frame, string label)
         {
             return XElement.Parse(frame.Log.First(line => line.StartsWith("GetFunctions -> ")).Substring("GetFunctions -> ".Length))
                 .Descendants().Single(e => (string)e.Attribute("label") == label).Attribute("functionId").Value;

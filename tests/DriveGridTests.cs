@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
-using System.Xml.Linq;
 using ArchitectureLayer.Architecture;
 using ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping;
 using ExtGUILibrary.Controls.Syncfusion.ExtPSTreeView;
@@ -27,16 +26,6 @@ namespace Tests
         private const string Synchronized = "MDL#Environment|CFG#States|CFG#ApplicativeStates|PRM#Synchronized|ATB#value";
         private const string DriveOptions = "MDL#DeviceParameters|CFG#Settings|PRM#DriveOptions|ATB#Value";
 
-        private static bool WaitFor(Func<bool> condition)
-        {
-            for (int i = 0; i < 400 && !condition(); i++)
-            {
-                Application.DoEvents();
-                Thread.Sleep(50);
-            }
-            return condition();
-        }
-
         [Fact]
         public void ARegistersBitsEditedInTheParametersGridReachTheParameterAndTheDrive()
         {
@@ -44,14 +33,13 @@ namespace Tests
             frame.Start(null);
             IKernel kernel = (IKernel)typeof(DtmWrapper).GetField("archiLayer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frame.Dtm);
             Assert.True(frame.GoOnline());
-            Assert.True(WaitFor(() => ServoUtils.GetDevice(kernel, "System").ExtraDataParametersManager.GetAttribute(Synchronized).AsString() == "YES"));
-            string id = XElement.Parse(frame.Log.First(line => line.StartsWith("GetFunctions -> ")).Substring("GetFunctions -> ".Length))
-                .Descendants().Single(e => (string)e.Attribute("label") == "Device view").Attribute("functionId").Value;
+            Assert.True(IoStateTests.WaitFor(() => ServoUtils.GetDevice(kernel, "System").ExtraDataParametersManager.GetAttribute(Synchronized).AsString() == "YES"));
+            string id = DriveFunctionsTests.FunctionId(frame, "Device view");
             Assert.True(frame.OpenFunction(id));
             TabControl tabs = ScreensTests.Find<TabControl>(frame.ControlWindows.Last());
             tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().Single(page => page.Text == "Parameters");
             ServoParameterListPanel list = null;
-            Assert.True(WaitFor(() => (list = ScreensTests.Find<ServoParameterListPanel>(tabs.SelectedTab)) != null));
+            Assert.True(IoStateTests.WaitFor(() => (list = ScreensTests.Find<ServoParameterListPanel>(tabs.SelectedTab)) != null));
             ExtPSTreeView tree = list.GetTabTreeView("Tab.PARAMETERS");
             tree.SelectedNode = tree.Nodes[0];
             GridPanel grid = Assert.IsAssignableFrom<GridPanel>(list.CurrentSelectedPanel);
@@ -71,7 +59,7 @@ namespace Tests
             renderer.DropDownContainer.HidePopup(PopupCloseType.Done);
 
             ParametersManager.Valorizations.Attributes.IAttribute options = ServoUtils.GetDevice(kernel, "Drive").ParametersManager.GetAttribute(DriveOptions);
-            bool written = WaitFor(() => frame.Drive[900] == 18);
+            bool written = IoStateTests.WaitFor(() => frame.Drive[900] == 18);
             string value = options.AsString();
             frame.Release();
             Assert.Equal("18", value);

@@ -34,16 +34,6 @@ namespace Tests
             return (IKernel)typeof(DtmWrapper).GetField("archiLayer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frame.Dtm);
         }
 
-        private static bool WaitFor(Func<bool> condition)
-        {
-            for (int i = 0; i < 400 && !condition(); i++)
-            {
-                Application.DoEvents();
-                Thread.Sleep(50);
-            }
-            return condition();
-        }
-
         /// <summary>
         /// Starts the import of a file from the topology dialog, as its import button does once a
         /// file is chosen; returns the dialog's progress window, which the end of the import closes.
@@ -64,7 +54,7 @@ namespace Tests
             frame.Start(null);
             IKernel kernel = Kernel(frame);
             Form progress = ImportFromTheTopologyDialog(kernel, "Drive.blct1");
-            Assert.True(WaitFor(() => progress.IsDisposed));
+            Assert.True(IoStateTests.WaitFor(() => progress.IsDisposed));
             Assert.Equal("345", ServoUtils.GetDevice(kernel, "Drive").ParametersManager.GetAttribute(AccelerationTime).AsString());
             Assert.Equal("2500", ServoUtils.GetDevice(kernel, "Drive").ParametersManager.GetAttribute(SpeedLimit).AsString());
             frame.Release();
@@ -77,7 +67,7 @@ namespace Tests
             frame.Start(null);
             IKernel kernel = Kernel(frame);
             ImportFromTheTopologyDialog(kernel, "OtherFamily.blct1");
-            Assert.True(WaitFor(() => frame.Log.Any(line => line.StartsWith("dialog 'File incompatibility"))));
+            Assert.True(IoStateTests.WaitFor(() => frame.Log.Any(line => line.StartsWith("dialog 'File incompatibility"))));
             Assert.Equal("200", ServoUtils.GetDevice(kernel, "Drive").ParametersManager.GetAttribute(AccelerationTime).AsString());
             frame.Release();
         }
@@ -91,10 +81,10 @@ namespace Tests
             Func<string> connection = () => ServoUtils.GetDevice(kernel, "System").ExtraDataParametersManager.GetAttribute(ConnectionStatus).AsString();
             Assert.True(frame.GoOnline());
             Assert.True(frame.OpenFunction("1"));
-            Assert.True(WaitFor(() => connection() == "OFFLINE"));
+            Assert.True(IoStateTests.WaitFor(() => connection() == "OFFLINE"));
             frame.Drive.Identification[0x05] = "LXM32M";
             Assert.True(frame.OpenFunction("0"));
-            Assert.True(WaitFor(() => frame.Log.Contains("event OnErrorMessage Reference [LXM32M] is not supported.")));
+            Assert.True(IoStateTests.WaitFor(() => frame.Log.Contains("event OnErrorMessage Reference [LXM32M] is not supported.")));
             Assert.Equal("OFFLINE", connection());
             frame.Release();
         }

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
-using System.Xml.Linq;
 using ArchitectureLayer.Architecture;
 using Frame;
 using RENLAVO.SysDev.Architecture;
@@ -23,23 +22,13 @@ namespace Tests
             return ServoUtils.GetDevice(kernel, "Drive");
         }
 
-        private static bool WaitFor(Func<bool> condition)
-        {
-            for (int i = 0; i < 400 && !condition(); i++)
-            {
-                Thread.Sleep(50);
-            }
-            return condition();
-        }
-
         [Fact]
         public void RestartDriveUnlocksAndResetsTheCpuThenReconnects()
         {
             FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             frame.Start(null);
             Assert.True(frame.GoOnline());
-            string id = XElement.Parse(frame.Log.First(line => line.StartsWith("GetFunctions -> ")).Substring("GetFunctions -> ".Length))
-                .Descendants().Single(e => (string)e.Attribute("label") == "Restart drive").Attribute("functionId").Value;
+            string id = DriveFunctionsTests.FunctionId(frame, "Restart drive");
             int before = frame.Log.Count;
             Assert.True(frame.OpenFunction(id));
             // MAND_ACCESSLEVEL (278) gets "TEST", then MAND_CPURESET (314) gets 0xA55A.
@@ -68,9 +57,9 @@ namespace Tests
             Assert.True(frame.GoOnline());
             // A parameter of this drive is two registers, the high word first.
             frame.Drive[701] = 1234;
-            Assert.True(WaitFor(() => drive.ParametersManager.GetAttribute(ActualSpeed).AsString() == "1234"));
+            Assert.True(DriveTests.WaitFor(() => drive.ParametersManager.GetAttribute(ActualSpeed).AsString() == "1234"));
             frame.Drive[701] = 321;
-            Assert.True(WaitFor(() => drive.ParametersManager.GetAttribute(ActualSpeed).AsString() == "321"));
+            Assert.True(DriveTests.WaitFor(() => drive.ParametersManager.GetAttribute(ActualSpeed).AsString() == "321"));
             frame.Release();
         }
     }

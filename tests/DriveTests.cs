@@ -33,7 +33,7 @@ namespace Tests
             return frame.GoOnline() && WaitFor(() => environment.GetAttribute(ConnectionStatus).AsString() == "ONLINE");
         }
 
-        private static bool WaitFor(Func<bool> condition)
+        internal static bool WaitFor(Func<bool> condition)
         {
             for (int i = 0; i < 400 && !condition(); i++)
             {

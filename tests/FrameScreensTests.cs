@@ -36,8 +36,7 @@ namespace Tests
         {
             FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             Assert.True(frame.Start(null));
-            string deviceView = XElement.Parse(frame.Log.First(line => line.StartsWith("GetFunctions -> ")).Substring("GetFunctions -> ".Length))
-                .Descendants().Single(e => (string)e.Attribute("label") == "Device view").Attribute("functionId").Value;
+            string deviceView = DriveFunctionsTests.FunctionId(frame, "Device view");
             Assert.True(frame.OpenFunction(deviceView));
             Control view = frame.ControlWindows.Single();
             foreach (Control control in new[] { view }.Concat(Descendants(view)))

@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using System.Xml.Linq;
 using Frame;
 using GUILibraryInterfaces.BaseClassContainer;
 using Xunit;
@@ -32,8 +31,7 @@ namespace Tests
         private static Control OpenDeviceView(FrameWindow frame, out HMIManager.Manager.HMIManager hmiManager)
         {
             Assert.True(frame.Start(null));
-            string deviceView = XElement.Parse(frame.Log.First(line => line.StartsWith("GetFunctions -> ")).Substring("GetFunctions -> ".Length))
-                .Descendants().Single(e => (string)e.Attribute("label") == "Device view").Attribute("functionId").Value;
+            string deviceView = DriveFunctionsTests.FunctionId(frame, "Device view");
             Assert.True(frame.OpenFunction(deviceView));
             Control activeX = frame.ControlWindows.Single().Controls[0];
             hmiManager = (HMIManager.Manager.HMIManager)Field(activeX, "iHmiManager");

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
-using System.Xml.Linq;
 using ArchitectureLayer.Architecture;
 using Frame;
 using Servo4.SketchViews.CodedViews.Operate.Servo4OperateHMI;
@@ -22,7 +21,7 @@ namespace Tests
         private const string Synchronized = "MDL#Environment|CFG#States|CFG#ApplicativeStates|PRM#Synchronized|ATB#value";
         private const string Ram = "MDL#DeviceParameters|CFG#Main|CFG#RAM|PRM#";
 
-        private static bool WaitFor(Func<bool> condition)
+        internal static bool WaitFor(Func<bool> condition)
         {
             for (int i = 0; i < 400 && !condition(); i++)
             {
@@ -45,8 +44,7 @@ namespace Tests
 
         private static T Open<T>(FrameWindow frame, string label) where T : Control
         {
-            string id = XElement.Parse(frame.Log.First(line => line.StartsWith("GetFunctions -> ")).Substring("GetFunctions -> ".Length))
-                .Descendants().Single(e => (string)e.Attribute("label") == label).Attribute("functionId").Value;
+            string id = DriveFunctionsTests.FunctionId(frame, label);
             Assert.True(frame.OpenFunction(id));
             return ScreensTests.Find<T>(frame.ControlWindows.Last());
         }

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
-using System.Xml.Linq;
 using ArchitectureLayer.Architecture;
 using Frame;
 using Servo4.SketchViews.CodedViews.Operate.Servo4OperateHMI;
@@ -24,31 +23,20 @@ namespace Tests
         private const string Synchronized = "MDL#Environment|CFG#States|CFG#ApplicativeStates|PRM#Synchronized|ATB#value";
 
         /// <summary>Waits, handling the screens' messages, until the condition holds.</summary>
-        private static bool WaitFor(Func<bool> condition)
-        {
-            for (int i = 0; i < 400 && !condition(); i++)
-            {
-                Application.DoEvents();
-                Thread.Sleep(50);
-            }
-            return condition();
-        }
-
         private static FrameWindow Online()
         {
             FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             frame.Start(null);
             IKernel kernel = (IKernel)typeof(DtmWrapper).GetField("archiLayer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frame.Dtm);
             Assert.True(frame.GoOnline());
-            Assert.True(WaitFor(() => ServoUtils.GetDevice(kernel, "System").ExtraDataParametersManager.GetAttribute(Synchronized).AsString() == "YES"));
+            Assert.True(IoStateTests.WaitFor(() => ServoUtils.GetDevice(kernel, "System").ExtraDataParametersManager.GetAttribute(Synchronized).AsString() == "YES"));
             return frame;
         }
 
         /// <summary>Opens the drive's function of that label from the frame's menu and returns the screen of that type.</summary>
         private static T Open<T>(FrameWindow frame, string label) where T : Control
         {
-            string id = XElement.Parse(frame.Log.First(line => line.StartsWith("GetFunctions -> ")).Substring("GetFunctions -> ".Length))
-                .Descendants().Single(e => (string)e.Attribute("label") == label).Attribute("functionId").Value;
+            string id = DriveFunctionsTests.FunctionId(frame, label);
             Assert.True(frame.OpenFunction(id));
             return ScreensTests.Find<T>(frame.ControlWindows.Last());
         }
@@ -80,7 +68,7 @@ namespace Tests
             MonitoringParameterControl monitored = ScreensTests.Find<MonitoringParameterControl>(operate);
             // A parameter is two registers, the high word first.
             frame.Drive[711] = 42;
-            bool follows = WaitFor(() => monitored.Value == "42");
+            bool follows = IoStateTests.WaitFor(() => monitored.Value == "42");
             frame.Release();
             Assert.Equal("ID_P0_09", chosen);
             Assert.True(follows);
@@ -94,12 +82,12 @@ namespace Tests
             TextBox numerator = ScreensTests.Find<TextBox>(scaling.Controls.Find("simpleEditControl1", true).Single());
             Label result = (Label)scaling.Controls.Find("lblScaleInfo", true).Single();
             // The position numerator typed in the mechanics panel.
-            Assert.True(WaitFor(() => scaling.Controls.Find("btnRescale", true).Single().Enabled));
+            Assert.True(IoStateTests.WaitFor(() => scaling.Controls.Find("btnRescale", true).Single().Enabled));
             Raise(numerator, "OnClick");
             numerator.Text = "5";
             Raise(numerator, "OnLeave");
             Raise(scaling.Controls.Find("btnRescale", true).Single(), "OnClick");
-            bool shown = WaitFor(() => result.Text == "Rescaling ended without error");
+            bool shown = IoStateTests.WaitFor(() => result.Text == "Rescaling ended without error");
             frame.Release();
             Assert.True(shown, result.Text);
             Assert.Equal(5, frame.Drive[SimulatedDrive.ScalingFactors[0] + 1]);
@@ -113,7 +101,7 @@ namespace Tests
             TabControl tabs = Open<TabControl>(frame, "Device view");
             tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().Single(page => page.Text == "IO");
             DigitalIOWidget output = null;
-            Assert.True(WaitFor(() => (output = ScreensTests.Find<DigitalIOWidget>(tabs.SelectedTab)) != null));
+            Assert.True(IoStateTests.WaitFor(() => (output = ScreensTests.Find<DigitalIOWidget>(tabs.SelectedTab)) != null));
             // The force check box: the output is forced to its present value (off).
             Raise(output.Controls.Find("forceCheckBox", true).Single(), "OnClick");
             int forced = frame.Drive[721];

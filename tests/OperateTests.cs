@@ -20,22 +20,13 @@ namespace Tests
     {
         private const string Synchronized = "MDL#Environment|CFG#States|CFG#ApplicativeStates|PRM#Synchronized|ATB#value";
 
-        private static bool WaitFor(Func<bool> condition)
-        {
-            for (int i = 0; i < 400 && !condition(); i++)
-            {
-                Thread.Sleep(50);
-            }
-            return condition();
-        }
-
         /// <summary>Goes online and returns the Operate presenter, initialised as the panel does.</summary>
         private static Servo4OperateBusinessPresenter Operate(FrameWindow frame)
         {
             frame.Start(null);
             IKernel kernel = (IKernel)typeof(DtmWrapper).GetField("archiLayer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frame.Dtm);
             Assert.True(frame.GoOnline());
-            Assert.True(WaitFor(() => ServoUtils.GetDevice(kernel, "System").ExtraDataParametersManager.GetAttribute(Synchronized).AsString() == "YES"));
+            Assert.True(DriveTests.WaitFor(() => ServoUtils.GetDevice(kernel, "System").ExtraDataParametersManager.GetAttribute(Synchronized).AsString() == "YES"));
             Servo4OperateBusinessPresenter presenter = new Servo4OperateBusinessPresenter();
             presenter.SetKernel(kernel);
             presenter.InitializePresenter("Servo4OperatePanel");
@@ -71,7 +62,7 @@ namespace Tests
             Servo4OperateBusinessPresenter presenter = Operate(frame);
             ParamControlInfo info = (ParamControlInfo)((object[])Perform(presenter, "MonitorDirectAccessParameter", "514"))[0];
             frame.Drive[515] = 77;
-            bool followed = WaitFor(() => info.Value == "77");
+            bool followed = DriveTests.WaitFor(() => info.Value == "77");
             presenter.ReleasePresenter();
             frame.Release();
             Assert.True(followed);

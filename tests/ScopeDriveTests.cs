@@ -6,7 +6,6 @@ using System.Reflection;
 using System.Threading;
 using System.Drawing;
 using System.Windows.Forms;
-using System.Xml.Linq;
 using ArchitectureLayer.Architecture;
 using Frame;
 using ParametersManager.Architecture;
@@ -30,15 +29,6 @@ namespace Tests
             return (IKernel)typeof(DtmWrapper).GetField("archiLayer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frame.Dtm);
         }
 
-        private static bool WaitFor(Func<bool> condition)
-        {
-            for (int i = 0; i < 400 && !condition(); i++)
-            {
-                Thread.Sleep(50);
-            }
-            return condition();
-        }
-
         [Fact]
         public void ACaptureOnTheDriveLandsInTheTraceOfItsChannel()
         {
@@ -49,7 +39,7 @@ namespace Tests
             Action<string, string> set = (path, value) => Assert.True(scope.GetAttribute("MDL#ExtraDataPM|" + path).ChangeFromString(this, value));
             Func<string, string> get = path => scope.GetAttribute("MDL#ExtraDataPM|" + path).AsString();
             Assert.True(frame.GoOnline());
-            Assert.True(WaitFor(() => scope.GetAttribute("MDL#Environment|CFG#ApplicativeStates|PRM#ConnexionStatus|ATB#value").AsString() == "ONLINE"));
+            Assert.True(DriveTests.WaitFor(() => scope.GetAttribute("MDL#Environment|CFG#ApplicativeStates|PRM#ConnexionStatus|ATB#value").AsString() == "ONLINE"));
             frame.Drive[700] = 42;
 
             // The capture set-up as the scope's widgets write it: the drive's speed on channel 1,
@@ -64,16 +54,16 @@ namespace Tests
 
             set("CFG#ScopeServices|ATB#SystemStartAcquisition", "ExecuteServiceAsked");
 
-            Assert.True(WaitFor(() => get("CFG#ScopeTraces|PRM#TraceDatas1|ATB#Trace").EndsWith("{(0;42)§(0.25;42)§(0.5;42)§(0.75;42)§(1;42)}")));
+            Assert.True(DriveTests.WaitFor(() => get("CFG#ScopeTraces|PRM#TraceDatas1|ATB#Trace").EndsWith("{(0;42)§(0.25;42)§(0.5;42)§(0.75;42)§(1;42)}")));
             TraceData trace = kernel.ElementsProvider.GetElements<ScopeGUIBrick>()[0].ScopeConfiguration.TraceDataList.Single(data => data.TraceId == "TraceDatas1");
-            Assert.True(WaitFor(() => trace.RealData.Count == 5));
+            Assert.True(DriveTests.WaitFor(() => trace.RealData.Count == 5));
             Assert.Equal(new Dictionary<double, double> { { 0, 42 }, { 0.25, 42 }, { 0.5, 42 }, { 0.75, 42 }, { 1, 42 } }, trace.RealData);
             Assert.Equal(new object[] { 1, 1, 5, 250, 700 }, new object[] { (int)frame.Drive[SimulatedDrive.ScopeCommand + 1], (int)frame.Drive[SimulatedDrive.ScopeChannelCount + 1],
                 (int)frame.Drive[SimulatedDrive.ScopeBufferSize + 1], (int)frame.Drive[SimulatedDrive.ScopeTimeBase + 1], (int)frame.Drive[SimulatedDrive.ScopeChannels + 1] });
 
             // Stopped, the drive lets the DTM go offline.
             set("CFG#ScopeServices|ATB#SystemStopAcquisition", "ExecuteServiceAsked");
-            Assert.True(WaitFor(() => get("CFG#ScopeAcquisition|ATB#ScopeStateCurrent") == "STOPPED"));
+            Assert.True(DriveTests.WaitFor(() => get("CFG#ScopeAcquisition|ATB#ScopeStateCurrent") == "STOPPED"));
             Assert.True(frame.GoOffline());
             frame.Release();
         }
@@ -143,8 +133,7 @@ namespace Tests
             {
                 lock (frame.Log)
                 {
-                    return XElement.Parse(frame.Log.First(line => line.StartsWith("GetFunctions -> ")).Substring("GetFunctions -> ".Length))
-                        .Descendants().Single(e => (string)e.Attribute("label") == label).Attribute("functionId").Value;
+                    return DriveFunctionsTests.FunctionId(frame, label);
                 }
             };
             string trace = TraceFile("[3]{(0;1.5),(0.25;-2.75),(0.5;1000.125)}");

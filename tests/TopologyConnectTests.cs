@@ -20,16 +20,6 @@ namespace Tests
         private const string DriveReference = "MDL#Topology|CFG#System_Current|CFG#Drive_Current|PRM#Drive_Identification|ATB#Drive_Reference";
         private const string ConnectionStatus = "MDL#Environment|CFG#ApplicativeStates|PRM#ConnexionStatus|ATB#value";
 
-        private static bool WaitFor(Func<bool> condition)
-        {
-            for (int i = 0; i < 400 && !condition(); i++)
-            {
-                Application.DoEvents();
-                Thread.Sleep(50);
-            }
-            return condition();
-        }
-
         /// <summary>Runs "Edit topology" from the frame, chooses the drive in the dialog and presses OK.</summary>
         private static void EditTopology(FrameWindow frame, string drive)
         {
@@ -61,17 +51,17 @@ namespace Tests
             EditTopology(frame, "LXM28AU01M3X");
             Assert.Equal("P0100.01V00.12", system.ParametersManager.GetAttribute(FirmwareVersion).AsString());
             Assert.True(frame.GoOnline());
-            Assert.True(WaitFor(() => connection() == "ONLINE"));
+            Assert.True(IoStateTests.WaitFor(() => connection() == "ONLINE"));
             Assert.DoesNotContain(frame.Log, line => line.StartsWith("event OnErrorMessage"));
 
             // Connect again to a drive answering another reference than the topology's: its topology check
             // reports the mismatch, connect updates the topology from the drive and goes online.
             Assert.True(frame.OpenFunction("1"));
-            Assert.True(WaitFor(() => connection() == "OFFLINE"));
+            Assert.True(IoStateTests.WaitFor(() => connection() == "OFFLINE"));
             frame.Drive.Identification[0x01] = "LXM28AU02M3X";
             Assert.Equal(new object[] { true, false }, system.ExecuteSynchronousDeviceService("CheckPhysicalTopology", system));
             Assert.True(frame.OpenFunction("0"));
-            Assert.True(WaitFor(() => connection() == "ONLINE" && system.ParametersManager.GetAttribute(DriveReference).AsString() == "LXM28AU02M3X"));
+            Assert.True(IoStateTests.WaitFor(() => connection() == "ONLINE" && system.ParametersManager.GetAttribute(DriveReference).AsString() == "LXM28AU02M3X"));
             Assert.DoesNotContain(frame.Log, line => line.StartsWith("event OnErrorMessage"));
             frame.Release();
         }
