@@ -20,7 +20,7 @@ namespace Tests
         private const string Synchronized = "MDL#Environment|CFG#States|CFG#ApplicativeStates|PRM#Synchronized|ATB#value";
         private const string ConnectionStatus = "MDL#Environment|CFG#ApplicativeStates|PRM#ConnexionStatus|ATB#value";
 
-        private static DeviceBrick Drive(FrameWindow frame)
+        internal static DeviceBrick Drive(FrameWindow frame)
         {
             IKernel kernel = (IKernel)typeof(DtmWrapper).GetField("archiLayer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frame.Dtm);
             return ServoUtils.GetDevice(kernel, "Drive");

@@ -384,7 +384,15 @@ namespace Frame
 
         public bool GoOffline()
         {
-            Call("PrepareToReleaseCommunication", () => Idtm.PrepareToReleaseCommunication());
+            int logged = Log.Count;
+            // The DTM tells when it is ready to release the communication; meanwhile the frame handles the dialogs it opens.
+            bool preparing = Call("PrepareToReleaseCommunication", () => Idtm.PrepareToReleaseCommunication()) is true;
+            DateTime end = DateTime.Now.AddSeconds(30);
+            while (preparing && DateTime.Now < end && !Logged(logged, "event OnPreparedToReleaseCommunication"))
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
             online = !(Call("ReleaseCommunication", () => Idtm.ReleaseCommunication()) is true);
             return !online;
         }

@@ -1,5 +1,4 @@
 using System.Text;
-using System.Threading;
 using System.Xml;
 using ArchitectureLayer.Services;
 using RENLAVO.SysDev.Architecture;
@@ -7,22 +6,17 @@ using RENLAVO.SysDev.Architecture;
 namespace RENLAVO.SysDev.System
 {
     /// <summary>
-    /// Service that prepares the release of the current protocol: it runs PrepareToReleaseCurrentProtocolAsync
-    /// (the device goes offline, then the protocols manager is asked to release the protocol) and waits for its end.
+    /// Service that prepares the release of the current protocol: it starts PrepareToReleaseCurrentProtocolAsync
+    /// (the device goes offline, then the protocols manager is asked to release the protocol), and its end is told
+    /// to the frame by the event OnReadyToReleaseProtocol. The caller, the frame's thread, is not held meanwhile:
+    /// the device's disconnect may open dialogs on that thread.
     /// Input : PrepareToReleaseCurrentProtocol
-    /// Output : PrepareToReleaseCurrentProtocolRet@ready
+    /// Output : PrepareToReleaseCurrentProtocolRet@ready (the preparation started)
     /// </summary>
     [ArchitectureLayer.Architecture.Attributes.DefaultService(true)]
     internal class PrepareToReleaseCurrentProtocolService : InputService, IAsynchronousServiceLauncher
     {
         private SystemDeviceBrick systemDevice;
-
-        /// <summary>
-        /// Set when PrepareToReleaseCurrentProtocolAsync has finished
-        /// </summary>
-        private readonly ManualResetEvent releasePrepared = new ManualResetEvent(false);
-
-        private bool ready;
 
         public PrepareToReleaseCurrentProtocolService(SystemDeviceBrick serviceOwner)
             : base("PrepareToReleaseCurrentProtocol", serviceOwner)
@@ -37,15 +31,10 @@ namespace RENLAVO.SysDev.System
 
         protected override object[] ExecuteService(object[] parameters)
         {
-            this.ready = false;
-            this.releasePrepared.Reset();
             ServiceResult startResult;
-            // A cancelled start returns true but never runs, so the wait is only for an accepted one.
-            if (this.kernel.ServicesManager.Start(PrepareToReleaseCurrentProtocolAsync.SERVICE_ID, this, out startResult) && (startResult == ServiceResult.Accepted))
-            {
-                this.releasePrepared.WaitOne();
-            }
-            return new object[] { this.ready };
+            // A cancelled start returns true but never runs, so only an accepted one is ready to end.
+            bool started = this.kernel.ServicesManager.Start(PrepareToReleaseCurrentProtocolAsync.SERVICE_ID, this, out startResult) && (startResult == ServiceResult.Accepted);
+            return new object[] { started };
         }
 
         protected override object[] EncodeResult(object[] parameters)
@@ -60,8 +49,7 @@ namespace RENLAVO.SysDev.System
 
         public void NotifyAsynchronousServiceExecutionFinished(string serviceId, IServiceOwner owner, object[] result)
         {
-            this.ready = (result != null) && (result.Length > 0) && (result[0] is bool) && (bool)result[0];
-            this.releasePrepared.Set();
+            this.kernel.ServicesManager.NotifyEvent("OnReadyToReleaseProtocol", string.Empty);
         }
     }
 }

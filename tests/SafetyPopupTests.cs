@@ -1,0 +1,52 @@
+using System.Linq;
+using ArchitectureLayer.Architecture;
+using Frame;
+using GUILibraryInterfaces.DialogBox;
+using RENLAVO.SysDev.Architecture;
+using Servo4utils;
+using Xunit;
+
+namespace Tests
+{
+    // The system device's command-active safety popup (047), from the frame stand-in.
+    public class SafetyPopupTests
+    {
+        private const string CommandActive = "MDL#Environment|CFG#CommandStates|PRM#Command.Connect|ATB#command.state";
+        private const string ConnectionStatus = "MDL#Environment|CFG#ApplicativeStates|PRM#ConnexionStatus|ATB#value";
+        private const string Popup = "shows HMIManager.GUIUserScreen, GUIDeviceLibrary.SafetyPopup.SafetyCommandActiveDanger, GUIDeviceLibrary.SafetyPopup.SafetyPopupControl";
+
+        private static bool PopupShown(FrameWindow frame, int logged)
+        {
+            return frame.Log.Skip(logged).SkipWhile(line => line != Popup).Contains("dialog Lexium28.ActiveX -> buttonOk");
+        }
+
+        [Fact]
+        public void ADisconnectWhileTheCommandPanelHoldsTheDriveShowsThePopupAndIsRefused()
+        {
+            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            Assert.True(frame.Start(null));
+            Assert.True(frame.GoOnline());
+            DeviceBrick system = ServoUtils.GetDevice((IKernel)DriveTests.Drive(frame).Kernel, "System");
+            Assert.True(DriveTests.WaitFor(() => system.ExtraDataParametersManager.GetAttribute(ConnectionStatus).AsString() == "ONLINE"));
+            system.ExtraDataParametersManager.GetAttribute(CommandActive).ChangeFrom(this, true);
+
+            // The system's Disconnect function: the popup is answered by the frame, and the function is refused.
+            int logged = frame.Log.Count;
+            Assert.False(frame.OpenFunction(DriveFunctionsTests.FunctionId(frame, "Disconnect")));
+            Assert.True(PopupShown(frame, logged));
+            Assert.Equal((int)DialogBoxResult.YesOrOK, system.guiManager.GetDialogBoxResult("SafetyPopup.SafetyCommandActiveDanger")[0]);
+            Assert.Equal("ONLINE", system.ExtraDataParametersManager.GetAttribute(ConnectionStatus).AsString());
+
+            // The frame releasing the communication: the popup shows on the frame's thread, and the release is refused.
+            logged = frame.Log.Count;
+            Assert.False(frame.GoOffline());
+            Assert.True(PopupShown(frame, logged));
+
+            // Once the command panel lets the drive go, the frame releases the communication.
+            system.ExtraDataParametersManager.GetAttribute(CommandActive).ChangeFrom(this, false);
+            Assert.True(frame.GoOffline());
+            Assert.True(DriveTests.WaitFor(() => system.ExtraDataParametersManager.GetAttribute(ConnectionStatus).AsString() == "OFFLINE"));
+            frame.Release();
+        }
+    }
+}
