@@ -26,13 +26,13 @@ namespace Tests
             return null;
         }
 
-        private static T Find<T>(Control control, string name) where T : Control
+        internal static T Find<T>(Control control, string name) where T : Control
         {
             return (T)control.Controls.Find(name, true).First();
         }
 
         // Goes online, opens the device view and shows the system device's command panel.
-        private static Control Open(FrameWindow frame)
+        internal static Control Open(FrameWindow frame)
         {
             Assert.True(frame.Start(null));
             Assert.True(frame.GoOnline());
@@ -54,7 +54,7 @@ namespace Tests
             return control.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(Descendants(child)));
         }
 
-        private static void Click(Control control)
+        internal static void Click(Control control)
         {
             typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { EventArgs.Empty });
         }
@@ -71,7 +71,7 @@ namespace Tests
         }
 
         // Grabs the control of the drive from the access zone, the drive granting it.
-        private static bool Grab(FrameWindow frame, Control panel)
+        internal static bool Grab(FrameWindow frame, Control panel)
         {
             Control access = Find<Control>(panel, "AccessZone");
             Button enable = Find<Button>(access, "enableButton");
