@@ -25,6 +25,8 @@ namespace Frame
         public bool Interactive = true;
         /// <summary>Without a user, the text typed into the text boxes of a dialog before its accept button answers.</summary>
         public string DialogInput;
+        /// <summary>Without a user, what is done in a dialog (its control) before its accept button answers.</summary>
+        public Action<Control> DialogUser;
         public string Bus = "canopen";
         /// <summary>The import and export format that the frame names to the DTM, or null for its default format.</summary>
         public string Format;
@@ -267,6 +269,7 @@ namespace Frame
                 {
                     box.Text = DialogInput;
                 }
+                DialogUser?.Invoke(control);
                 Button accept = Descendants(control).OfType<Button>().FirstOrDefault(b => b.DialogResult == DialogResult.OK);
                 if (accept != null)
                 {

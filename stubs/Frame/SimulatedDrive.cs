@@ -215,19 +215,29 @@ namespace Frame
             registers[RescaleErrorInfo + 1] = (ushort)wrong;
         }
 
-        /// <summary>The autotune mode P2-32 (1 easy, 0 cancel), its progress P9-34, the post tune status P9-30 and the tuned position loop gain P2-00.</summary>
-        public const int AutotuneMode = 960, AutotuneProgress = 962, PostTuneStatus = 966, PositionGain = 968;
+        /// <summary>
+        /// The autotune mode P2-32 (1 easy, 2, 3, 52, 53 comfort, 5, 6, 55, 56 machine cycle, 0 cancel), its progress P9-34,
+        /// the post tune status P9-30, the tuned position loop gain P2-00, the comfort tuning's cycles P9-20 and stiffness
+        /// P9-23, and the machine cycle tuning's effort P2-31.
+        /// </summary>
+        public const int AutotuneMode = 960, AutotuneProgress = 962, PostTuneStatus = 966, PositionGain = 968,
+            ComfortCycles = 980, ComfortStiffness = 982, MachineCycleEffort = 984;
         private DateTime autotuneStart;
-        private int autotuneSteps = -1;
+        private int autotuneSteps = -1, autotuneStepCount, autotuneGainStep;
 
         /// <summary>
-        /// Mode 1 starts an easy tuning: every 100 ms the drive raises the position loop gain a step
-        /// and the progress by 10 %; at 100 % the post tune status is 2 (finished) and the mode 0
-        /// again. Mode 0 cancels a running tuning (status 0).
+        /// A tuning mode starts its tuning: every 100 ms the drive takes a step that raises the position
+        /// loop gain and the progress; at 100 % the post tune status is 2 (finished) and the mode 0 again.
+        /// The easy tuning takes ten steps of 5, the comfort tuning one step of its stiffness a cycle, the
+        /// machine cycle tuning ten steps of its effort. Mode 0 cancels a running tuning (status 0).
         /// </summary>
         private void Autotune()
         {
-            autotuneSteps = Long(AutotuneMode) == 1 ? 0 : -1;
+            uint mode = Long(AutotuneMode);
+            bool comfort = new uint[] { 2, 3, 52, 53 }.Contains(mode), machineCycle = new uint[] { 5, 6, 55, 56 }.Contains(mode);
+            autotuneSteps = mode == 1 || comfort || machineCycle ? 0 : -1;
+            autotuneStepCount = comfort ? (int)Math.Max(1, Long(ComfortCycles)) : 10;
+            autotuneGainStep = (int)(comfort ? Long(ComfortStiffness) : machineCycle ? Long(MachineCycleEffort) : 5);
             autotuneStart = DateTime.Now;
             registers[AutotuneProgress + 1] = 0;
             registers[PostTuneStatus + 1] = (ushort)(autotuneSteps + 1);
@@ -239,9 +249,9 @@ namespace Frame
             for (; autotuneSteps >= 0 && autotuneSteps < (DateTime.Now - autotuneStart).TotalMilliseconds / 100; )
             {
                 autotuneSteps++;
-                registers[PositionGain + 1] = (ushort)(registers.TryGetValue(PositionGain + 1, out ushort gain) ? gain + 5 : 5);
-                registers[AutotuneProgress + 1] = (ushort)(10 * autotuneSteps);
-                if (autotuneSteps == 10)
+                registers[PositionGain + 1] = (ushort)((registers.TryGetValue(PositionGain + 1, out ushort gain) ? gain : 0) + autotuneGainStep);
+                registers[AutotuneProgress + 1] = (ushort)(100 * autotuneSteps / autotuneStepCount);
+                if (autotuneSteps == autotuneStepCount)
                 {
                     registers[PostTuneStatus + 1] = 2;
                     registers[AutotuneMode + 1] = 0;
