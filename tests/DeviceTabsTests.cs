@@ -1,0 +1,70 @@
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using ArchitectureLayer.Architecture;
+using ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping;
+using ExtGUILibrary.Controls.Syncfusion.ExtPSTreeView;
+using ExtGUILibrary.Panels;
+using Frame;
+using RENLAVO.Fault.Panel;
+using Servo4utils;
+using Syncfusion.Grouping;
+using TechnologicalKernel.DtmCore;
+using Xunit;
+
+namespace Tests
+{
+    // The device view's tree-view tabs opened from the frame stand-in on the drive's data: the
+    // Faults tab (002's FaultPanel).
+    public class DeviceTabsTests
+    {
+        private const string Synchronized = "MDL#Environment|CFG#States|CFG#ApplicativeStates|PRM#Synchronized|ATB#value";
+        private const string LastFault = "MDL#DeviceParameters|CFG#States|PRM#LastFault|ATB#Value";
+
+        private static T OpenTab<T>(FrameWindow frame, string title) where T : Control
+        {
+            Assert.True(frame.OpenFunction(DriveFunctionsTests.FunctionId(frame, "Device view")));
+            TabControl tabs = ScreensTests.Find<TabControl>(frame.ControlWindows.Last());
+            tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().Single(page => page.Text == title);
+            T panel = null;
+            Assert.True(IoStateTests.WaitFor(() => (panel = ScreensTests.Find<T>(tabs.SelectedTab)) != null));
+            return panel;
+        }
+
+        private static string[] Shown(ExtPSGridGrouping grid, string column)
+        {
+            return grid.Table.DisplayElements.Where(Element.IsRecord).Select(e => ((DataRowView)Element.GetRecord(e).GetData())[column].ToString()).ToArray();
+        }
+
+        [Fact]
+        public void TheFaultsTabShowsTheDrivesFaultGroupsAndItsLastFault()
+        {
+            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            frame.Start(null);
+            IKernel kernel = (IKernel)typeof(DtmWrapper).GetField("archiLayer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frame.Dtm);
+            Assert.True(frame.GoOnline());
+            Assert.True(IoStateTests.WaitFor(() => ServoUtils.GetDevice(kernel, "System").ExtraDataParametersManager.GetAttribute(Synchronized).AsString() == "YES"));
+            frame.Drive[257] = 12;
+            Assert.True(IoStateTests.WaitFor(() => ServoUtils.GetDevice(kernel, "Drive").ParametersManager.GetAttribute(LastFault).AsString() == "12"));
+
+            FaultPanel faults = OpenTab<FaultPanel>(frame, "Faults");
+            ExtPSTreeView tree = faults.GetTabTreeView("Tab.FAULTS");
+            string[] groups = tree.Nodes.Cast<Syncfusion.Windows.Forms.Tools.TreeNodeAdv>().Select(node => (string)node.Tag).ToArray();
+            tree.SelectedNode = tree.Nodes[0];
+            ExtPSGridGrouping active = ScreensTests.Find<ExtPSGridGrouping>(Assert.IsAssignableFrom<GridPanel>(faults.CurrentSelectedPanel));
+            string[] activeRows = GridTests.ShownRows(active).ToArray();
+            string[] activeNames = Shown(active, "Name");
+            string[] activeValues = Shown(active, "Value");
+            tree.SelectedNode = tree.Nodes[1];
+            string[] historyRows = GridTests.ShownRows(ScreensTests.Find<ExtPSGridGrouping>((Control)faults.CurrentSelectedPanel)).ToArray();
+            frame.Release();
+
+            Assert.Equal(new[] { "Fault.ActiveFaults", "Fault.FaultHistory" }, groups);
+            Assert.Equal(new[] { "LastFault" }, activeRows);
+            Assert.Equal(new[] { "Last fault" }, activeNames);
+            Assert.Equal(new[] { "12" }, activeValues);
+            Assert.Equal(new[] { "FaultHistory1", "FaultHistory2" }, historyRows);
+        }
+    }
+}
