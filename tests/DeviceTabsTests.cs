@@ -8,6 +8,7 @@ using ExtGUILibrary.Controls.Syncfusion.ExtPSTreeView;
 using ExtGUILibrary.Panels;
 using Frame;
 using RENLAVO.Fault.Panel;
+using RENLAVO.ParametersList.Panel;
 using Servo4utils;
 using Syncfusion.Grouping;
 using TechnologicalKernel.DtmCore;
@@ -16,7 +17,8 @@ using Xunit;
 namespace Tests
 {
     // The device view's tree-view tabs opened from the frame stand-in on the drive's data: the
-    // Faults tab (002's FaultPanel).
+    // Faults tab (002's FaultPanel) and the Parameters tab (023's ParametersListPanel, as 057's
+    // ServoParameterListPanel).
     public class DeviceTabsTests
     {
         private const string Synchronized = "MDL#Environment|CFG#States|CFG#ApplicativeStates|PRM#Synchronized|ATB#value";
@@ -58,13 +60,54 @@ namespace Tests
             string[] activeValues = Shown(active, "Value");
             tree.SelectedNode = tree.Nodes[1];
             string[] historyRows = GridTests.ShownRows(ScreensTests.Find<ExtPSGridGrouping>((Control)faults.CurrentSelectedPanel)).ToArray();
+            // Closing the view and going offline: the disconnection hears the end of the
+            // synchronisation at once, rather than after its 30 s timeout.
+            System.Diagnostics.Stopwatch release = System.Diagnostics.Stopwatch.StartNew();
             frame.Release();
+            Assert.True(release.Elapsed.TotalSeconds < 15);
 
             Assert.Equal(new[] { "Fault.ActiveFaults", "Fault.FaultHistory" }, groups);
             Assert.Equal(new[] { "LastFault" }, activeRows);
             Assert.Equal(new[] { "Last fault" }, activeNames);
             Assert.Equal(new[] { "12" }, activeValues);
             Assert.Equal(new[] { "FaultHistory1", "FaultHistory2" }, historyRows);
+        }
+
+        [Fact]
+        public void TheParametersListShowsTheDrivesParametersByGroupAndItsSearchBarFindsOne()
+        {
+            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            frame.Start(null);
+            ParametersListPanel list = OpenTab<ParametersListPanel>(frame, "Parameters");
+            ExtPSTreeView tree = list.GetTabTreeView("Tab.PARAMETERS");
+            Syncfusion.Windows.Forms.Tools.TreeNodeAdv settings = tree.Nodes[0];
+            string[] groups = settings.Nodes.Cast<Syncfusion.Windows.Forms.Tools.TreeNodeAdv>().Select(node => (string)node.Tag).ToArray();
+            tree.SelectedNode = settings.Nodes[0];
+            string[] ramps = GridTests.ShownRows(ScreensTests.Find<ExtPSGridGrouping>((Control)list.CurrentSelectedPanel)).ToArray();
+            tree.SelectedNode = settings.Nodes[1];
+            string[] limits = GridTests.ShownRows(ScreensTests.Find<ExtPSGridGrouping>((Control)list.CurrentSelectedPanel)).ToArray();
+
+            // The search bar (any column) finds the speed limit's value in the whole settings group.
+            tree.SelectedNode = settings;
+            ExtPSGridGrouping grid = ScreensTests.Find<ExtPSGridGrouping>((Control)list.CurrentSelectedPanel);
+            SearchPanel search = ScreensTests.Find<SearchPanel>(list);
+            Control text = search.Controls.Find("textBoxExtSearch", true).Single();
+            text.Text = "3000";
+            search.Search(search, System.EventArgs.Empty);
+            string found = grid.GetSelectedCells()[0].RowId.Split('#').Last();
+            System.Drawing.Color foundColor = text.ForeColor;
+            text.Text = "4711";
+            search.Search(search, System.EventArgs.Empty);
+            System.Drawing.Color missedColor = text.ForeColor;
+            frame.Release();
+
+            Assert.Equal(new[] { "ParametersList.Ramps", "ParametersList.Limits" }, groups);
+            Assert.Equal(new[] { "AccelerationTime", "DecelerationTime" }, ramps);
+            Assert.Equal(new[] { "SpeedLimit" }, limits);
+            Assert.Equal(new[] { "AccelerationTime", "DecelerationTime", "SpeedLimit", "DriveOptions" }, GridTests.ShownRows(grid));
+            Assert.Equal("SpeedLimit", found);
+            Assert.Equal(System.Drawing.Color.Black, foundColor);
+            Assert.Equal(System.Drawing.Color.Red, missedColor);
         }
     }
 }

@@ -180,6 +180,19 @@ namespace RENLAVO.Fault.Panel
             }
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            // The attribute outlives a closed view, whose BeginInvoke would throw inside the
+            // attribute's change event and keep its later handlers (the disconnection waiting for
+            // the end of the synchronisation) from hearing it.
+            if (disposing && synchronizedAttr != null)
+            {
+                synchronizedAttr.ValueChanged -= OnSynchronizationChanged;
+            }
+
+            base.Dispose(disposing);
+        }
+
         #region Private methods
         private void InitDisplayArea()
         {

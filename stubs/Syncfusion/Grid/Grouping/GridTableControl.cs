@@ -70,6 +70,14 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
             Invalidate();
         }
 
+        /// <summary>A paint between a data change and its deferred refresh first gives the grid its new rows, so that no row is drawn without its element.</summary>
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            if (RowCount != Table.DisplayElements.Count)
+                SyncRows();
+            base.OnPaint(e);
+        }
+
         internal override void SaveCellValue(int rowIndex, int colIndex, object value)
         {
             GridTableCellStyleInfoIdentity identity = ((GridTableCellStyleInfo)Model[rowIndex, colIndex]).TableCellIdentity;
