@@ -54,11 +54,15 @@ namespace GUILibraryInterfaces.FunctionalPanel
         public override void SetPropertyValue(string propertyName, object propertyValue)
         {
             // Adds the value or overwrites it, with no thread marshalling. A null name throws
-            // ArgumentNullException.
-            if (!functionalProperties.ContainsKey(propertyName))
-                functionalProperties.Add(propertyName, propertyValue);
-            else
-                functionalProperties[propertyName] = propertyValue;
+            // ArgumentNullException. The screen's loading and the messaging thread's events set
+            // properties at the same time, so one at a time.
+            lock (functionalProperties)
+            {
+                if (!functionalProperties.ContainsKey(propertyName))
+                    functionalProperties.Add(propertyName, propertyValue);
+                else
+                    functionalProperties[propertyName] = propertyValue;
+            }
         }
 
         /// <summary>
