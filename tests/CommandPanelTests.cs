@@ -7,6 +7,8 @@ using System.Windows.Forms;
 using System.Xml.Linq;
 using ArchitectureLayer.Architecture;
 using DeviceView.CommandPanel.Commands.Generic;
+using DeviceView.CommandPanel.Commands.Generic.Switch;
+using DeviceView.CommandPanel.Commands.Generic.Trigger;
 using DeviceView.CommandPanel.Panels.Generic;
 using Frame;
 using ParametersManager.Valorizations;
@@ -20,7 +22,7 @@ namespace Tests
     // parameters are written one register above their Modbus address.
     public class CommandPanelTests
     {
-        private const int RemoteControl = 321;
+        private const int RemoteControl = 321, RunCommand = 323, Direction = 325, DriveStatus = 256;
         private const string Commands = "Lexium28#SystemDeviceModule#SystemDeviceModule.CD.ExtraData.ParameterModel|MDL#CommandPanel|CFG#Commands|PRM#";
 
         private FrameWindow frame;
@@ -89,11 +91,17 @@ namespace Tests
             Assert.True(WaitFor(() => !click.IsAlive));
         }
 
-        /// <summary>Launches a command and waits until the drive's register holds the value and the request is done.</summary>
+        /// <summary>Launches a command and waits until the drive's register holds the value, the request is done and the command takes clicks again.</summary>
         private void LaunchOnDrive(string command, object argument, string request, int register, int value)
         {
             Launch(command, argument);
-            Assert.True(WaitFor(() => frame.Drive[register] == value && Request(request) == "0"));
+            Assert.True(WaitFor(() => frame.Drive[register] == value && Request(request) == "0" && Ready(command)));
+        }
+
+        // The request's end reaches the command after its attribute: the command takes clicks once its states are enabled again.
+        private bool Ready(string command)
+        {
+            return Command(command) is SwitchCommand states ? states.FirstStateEnabled && states.SecondStateEnabled : ((TriggerCommand)Command(command)).TriggerEnabled;
         }
 
         private void Activate()
@@ -102,8 +110,15 @@ namespace Tests
             Assert.True(WaitFor(() => panel.IsActive));
         }
 
-        // The test does not close the frame: with the panel active, the frame's release waits for
-        // the command service, whose last updates wait for the frame's thread.
+        /// <summary>The text that a report command of the panel shows.</summary>
+        private string Report(string command)
+        {
+            return ScreensTests.Find<Label>(Command(command).Control).Text;
+        }
+
+        // The tests do not close the frame: with the panel active, the frame's release waits on its
+        // thread for the command service to stop, whose screen updates (Control.Invoke) wait for that
+        // thread, and the panel's own release reaches the frame's thread after the test has ended.
         [Fact]
         public void ActivationPassesTheDangerScreenIsRefusedWhileTheValidatorSaysNoAndTakesControlOfTheDrive()
         {
@@ -117,6 +132,42 @@ namespace Tests
 
             panel.ActivationRequestValidator = validator;
             Activate();
+        }
+
+        [Fact]
+        public void RunThenStopWritesTheRunCommandToTheDrive()
+        {
+            OpenOnline();
+            Activate();
+            LaunchOnDrive("RunStopCommandGalrivan", "Run", "RunStopRequest", RunCommand, 1);
+            LaunchOnDrive("RunStopCommandGalrivan", "Stop", "RunStopRequest", RunCommand, 0);
+        }
+
+        [Fact]
+        public void ReverseThenForwardWritesTheDirectionToTheDrive()
+        {
+            OpenOnline();
+            Activate();
+            LaunchOnDrive("ForwardReverseCommandGalrivan", "Reverse", "ForwardReverseRequest", Direction, 1);
+            LaunchOnDrive("ForwardReverseCommandGalrivan", "Forward", "ForwardReverseRequest", Direction, 0);
+        }
+
+        [Fact]
+        public void ResetClearsTheDrivesFault()
+        {
+            OpenOnline();
+            Activate();
+            frame.Drive[SimulatedDrive.LastFault] = 7;
+            LaunchOnDrive("ResetCommandGalrivan", "Reset", "ResetRequest", SimulatedDrive.LastFault, 0);
+        }
+
+        [Fact]
+        public void TheStateAndFaultReportsShowTheDrivesStatusAndFault()
+        {
+            OpenOnline();
+            frame.Drive[DriveStatus] = 5;
+            frame.Drive[SimulatedDrive.LastFault] = 7;
+            Assert.True(WaitFor(() => Report("StateCommandGalrivan") == "5" && Report("FaultCommandGalrivan") == "7"));
         }
     }
 }

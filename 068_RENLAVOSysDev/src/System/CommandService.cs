@@ -1040,6 +1040,9 @@ namespace RENLAVO.SysDev.System
                             {
                                 commandState = CommandStateIds.Active;
                                 connectDisconnectRequestDataComponent.SetValue(this, _CommandRequestStateExecuted);
+                                // The connected panel may already send its other requests: the
+                                // next step handles them in the Active state.
+                                break;
                             }
                             else
                             {
