@@ -15,7 +15,7 @@ namespace Tests
     {
         private const int StatusWord = 800, AccessInfo = 802, ExclusiveAccess = 804, Inhibit = 808, Jog = 810, JogSpeed = 812;
 
-        private static object Field(object owner, string name)
+        internal static object Field(object owner, string name)
         {
             for (Type type = owner.GetType(); type != null; type = type.BaseType)
             {
@@ -49,7 +49,7 @@ namespace Tests
             return panel;
         }
 
-        private static System.Collections.Generic.IEnumerable<Control> Descendants(Control control)
+        internal static System.Collections.Generic.IEnumerable<Control> Descendants(Control control)
         {
             return control.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(Descendants(child)));
         }
@@ -57,6 +57,14 @@ namespace Tests
         internal static void Click(Control control)
         {
             typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { EventArgs.Empty });
+        }
+
+        // Presses and releases a button, as the proceed zone's buttons act on the mouse.
+        internal static void Press(Control button)
+        {
+            MouseEventArgs left = new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0);
+            typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(button, new object[] { left });
+            typeof(Control).GetMethod("OnMouseUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(button, new object[] { left });
         }
 
         // The drive grants the exclusive access that it is asked for, on the Modbus channel.
@@ -88,7 +96,7 @@ namespace Tests
         }
 
         // Chooses the operating mode of that title in the operating mode zone, as the user does.
-        private static void Choose(Control panel, string title)
+        internal static void Choose(Control panel, string title)
         {
             ComboBox modes = OpModes(panel);
             IoStateTests.WaitFor(() => modes.Items.Count > 1);
