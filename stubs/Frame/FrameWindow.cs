@@ -440,6 +440,11 @@ namespace Frame
             {
                 Log.Enqueue(line);
                 Console.WriteLine(line);
+                // Without a user the log pane is not shown: the console has the log.
+                if (!Interactive)
+                {
+                    return;
+                }
                 if (logPane.IsHandleCreated)
                 {
                     logPane.BeginInvoke(new Action(() => logPane.AppendText(line + Environment.NewLine)));
