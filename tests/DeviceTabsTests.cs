@@ -24,7 +24,7 @@ namespace Tests
         private const string Synchronized = "MDL#Environment|CFG#States|CFG#ApplicativeStates|PRM#Synchronized|ATB#value";
         private const string LastFault = "MDL#DeviceParameters|CFG#States|PRM#LastFault|ATB#Value";
 
-        private static T OpenTab<T>(FrameWindow frame, string title) where T : Control
+        internal static T OpenTab<T>(FrameWindow frame, string title) where T : Control
         {
             Assert.True(frame.OpenFunction(DriveFunctionsTests.FunctionId(frame, "Device view")));
             TabControl tabs = ScreensTests.Find<TabControl>(frame.ControlWindows.Last());
@@ -32,6 +32,16 @@ namespace Tests
             T panel = null;
             Assert.True(IoStateTests.WaitFor(() => (panel = ScreensTests.Find<T>(tabs.SelectedTab)) != null));
             return panel;
+        }
+
+        // Starts the DTM, goes online and waits for the synchronised data set; gives the DTM's kernel.
+        internal static IKernel Online(FrameWindow frame)
+        {
+            frame.Start(null);
+            IKernel kernel = (IKernel)typeof(DtmWrapper).GetField("archiLayer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frame.Dtm);
+            Assert.True(frame.GoOnline());
+            Assert.True(IoStateTests.WaitFor(() => ServoUtils.GetDevice(kernel, "System").ExtraDataParametersManager.GetAttribute(Synchronized).AsString() == "YES"));
+            return kernel;
         }
 
         private static string[] Shown(ExtPSGridGrouping grid, string column)
@@ -43,10 +53,7 @@ namespace Tests
         public void TheFaultsTabShowsTheDrivesFaultGroupsAndItsLastFault()
         {
             FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
-            frame.Start(null);
-            IKernel kernel = (IKernel)typeof(DtmWrapper).GetField("archiLayer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frame.Dtm);
-            Assert.True(frame.GoOnline());
-            Assert.True(IoStateTests.WaitFor(() => ServoUtils.GetDevice(kernel, "System").ExtraDataParametersManager.GetAttribute(Synchronized).AsString() == "YES"));
+            IKernel kernel = Online(frame);
             frame.Drive[257] = 12;
             Assert.True(IoStateTests.WaitFor(() => ServoUtils.GetDevice(kernel, "Drive").ParametersManager.GetAttribute(LastFault).AsString() == "12"));
 

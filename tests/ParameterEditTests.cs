@@ -1,6 +1,5 @@
 using System.Data;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using ArchitectureLayer.Architecture;
 using ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping;
@@ -9,7 +8,6 @@ using RENLAVO.ParametersList.Panel;
 using Servo4utils;
 using Syncfusion.Grouping;
 using Syncfusion.Windows.Forms.Grid;
-using TechnologicalKernel.DtmCore;
 using Xunit;
 
 namespace Tests
@@ -18,22 +16,14 @@ namespace Tests
     // the acceleration time's cell (range 0 to 30000 in the drive's parameters) is range-checked.
     public class ParameterEditTests
     {
-        private const string Synchronized = "MDL#Environment|CFG#States|CFG#ApplicativeStates|PRM#Synchronized|ATB#value";
         private const string AccelerationTime = "MDL#DeviceParameters|CFG#Settings|PRM#AccelerationTime|ATB#Value";
 
         [Fact]
         public void AnEditedValueIsKeptInRangeAndRefusedOutOfIt()
         {
             FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
-            frame.Start(null);
-            IKernel kernel = (IKernel)typeof(DtmWrapper).GetField("archiLayer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frame.Dtm);
-            Assert.True(frame.GoOnline());
-            Assert.True(IoStateTests.WaitFor(() => ServoUtils.GetDevice(kernel, "System").ExtraDataParametersManager.GetAttribute(Synchronized).AsString() == "YES"));
-            Assert.True(frame.OpenFunction(DriveFunctionsTests.FunctionId(frame, "Device view")));
-            TabControl tabs = ScreensTests.Find<TabControl>(frame.ControlWindows.Last());
-            tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().Single(page => page.Text == "Parameters");
-            ParametersListPanel list = null;
-            Assert.True(IoStateTests.WaitFor(() => (list = ScreensTests.Find<ParametersListPanel>(tabs.SelectedTab)) != null));
+            IKernel kernel = DeviceTabsTests.Online(frame);
+            ParametersListPanel list = DeviceTabsTests.OpenTab<ParametersListPanel>(frame, "Parameters");
             list.GetTabTreeView("Tab.PARAMETERS").SelectedNode = list.GetTabTreeView("Tab.PARAMETERS").Nodes[0];
             ExtPSGridGrouping grid = ScreensTests.Find<ExtPSGridGrouping>((Control)list.CurrentSelectedPanel);
             int row = grid.Table.DisplayElements.ToList().FindIndex(e => Element.IsRecord(e) && ((string)((DataRowView)Element.GetRecord(e).GetData())["ExtPSGridGrouping_ItemId"]).EndsWith("AccelerationTime"));
