@@ -38,10 +38,7 @@ namespace Tests
             bool started = IoStateTests.WaitFor(() => frame.Drive[PostTuneStatus + 1] != 0);
             bool ended = IoStateTests.WaitFor(() => frame.Drive[PostTuneStatus + 1] == 2 && bar.Value == 100);
             bool tuned = IoStateTests.WaitFor(() => gain.AsString() == frame.Drive[PositionGain + 1].ToString());
-            // The autotune panel unloads its sub-panel on the UI thread: it keeps pumping while the frame releases.
-            Thread release = new Thread(frame.Release);
-            release.Start();
-            IoStateTests.WaitFor(() => !release.IsAlive);
+            frame.Release();
             Assert.True(started);
             Assert.True(ended);
             Assert.True(tuned);

@@ -20,7 +20,7 @@ namespace Tests
     // The device view's command panel (008 on 022) from the frame stand-in, against the simulated
     // drive: each command's request goes through the system's command service to the drive, whose
     // parameters are written one register above their Modbus address.
-    public class CommandPanelTests
+    public class CommandPanelTests : IDisposable
     {
         private const int RemoteControl = 321, RunCommand = 323, Direction = 325, DriveStatus = 256;
         private const string Commands = "Lexium28#SystemDeviceModule#SystemDeviceModule.CD.ExtraData.ParameterModel|MDL#CommandPanel|CFG#Commands|PRM#";
@@ -46,6 +46,11 @@ namespace Tests
             Assert.True(frame.OpenFunction(Function("Command panel")));
             panel = ScreensTests.Find<CommandPanelBase>(window);
             Assert.True(WaitFor(() => panel.Visible));
+        }
+
+        public void Dispose()
+        {
+            frame?.Release();
         }
 
         private static IEnumerable<Control> Descendants(Control control)

@@ -203,7 +203,10 @@ namespace ArchitectureLayer.Messages
 
             CustomAsyncResult customAsyncResult = (CustomAsyncResult)asyncResult;
             // L'objet passé peut être un faux. Il faut le retrouver.
-            customAsyncResult = asyncResults[customAsyncResult.Id];
+            lock (lockerAsyncResults)
+            {
+                customAsyncResult = asyncResults[customAsyncResult.Id];
+            }
 
             if (customAsyncResult != null)
             {
