@@ -47,12 +47,12 @@ namespace Tests
             Assert.Equal("5", driveValue);
         }
 
-        // The frame runs the system's factory settings or macro configurations function: its screen shows the hierarchy,
-        // a group is checked and OK applies it.
+        // The frame runs the system's factory settings or macro configurations function: its screen shows the hierarchy
+        // with the groups' labels, a group is checked and OK applies it.
         [Theory]
-        [InlineData("SetFactorySettings", "FactorySettings_Ramps", "200")]
-        [InlineData("SetMacroConfigurations", "MacroConfiguration_FastRamps", "50")]
-        public void TheScreenAppliesTheCheckedGroup(string function, string group, string expected)
+        [InlineData("SetFactorySettings", "FactorySettings_Ramps", "Ramps", "200")]
+        [InlineData("SetMacroConfigurations", "MacroConfiguration_FastRamps", "Fast ramps", "50")]
+        public void TheScreenAppliesTheCheckedGroup(string function, string group, string label, string expected)
         {
             FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             frame.Start(null);
@@ -64,11 +64,13 @@ namespace Tests
             SetFactorySettingsScreen screen = frame.ControlWindows.SelectMany(w => Descendants(w)).OfType<SetFactorySettingsScreen>().Single();
             TreeView tree = Descendants(screen).OfType<TreeView>().Single();
             TreeNode node = Nodes(tree.Nodes).Single(n => n.Tag is ScreenTools.GroupHierarchyNodeData && ((ScreenTools.GroupHierarchyNodeData)n.Tag).GroupId == group);
+            string shown = node.Text;
             ((HierarchyTreeViewNodeData)node.Tag).IsSelected = true;
             Button ok = Descendants(screen).OfType<Button>().Single(b => b.DialogResult == DialogResult.OK);
             typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(ok, new object[] { System.EventArgs.Empty });
             string value = drive.ParametersManager.GetAttribute("MDL#DeviceParameters|CFG#Settings|PRM#AccelerationTime|ATB#Value").AsString();
             frame.Release();
+            Assert.Equal(label, shown);
             Assert.Equal(expected, value);
         }
 
