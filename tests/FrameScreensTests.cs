@@ -1,6 +1,8 @@
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Linq;
+using System.Xml.Xsl;
 using Frame;
 using Xunit;
 
@@ -21,9 +23,23 @@ namespace Tests
             Assert.Contains("shows HMIManager.GUIUserScreen, SYSATIX.PrintManager.Screens.PrintManagerScreen", frame.Log);
             Assert.Contains("dialog Lexium28.ActiveX -> okButton", frame.Log);
             XElement data = XElement.Parse(documentation).Elements().Single(e => e.Name.LocalName == "DTMSpecificXMLData");
-            Assert.Single(data.Elements("TopologyTable"));
+            Assert.Contains(data.Element("TopologyTable").Elements("TopologyInfo"), info => (string)info.Attribute("descriptor") == "Reference" && (string)info.Attribute("value") == "LXM28AU01M3X");
+            string html = Render(documentation);
+            Assert.Contains("<td>LXM28AU01M3X</td>", html);
+            Assert.Contains("<td>AccelerationTime</td>", html);
             XElement acceleration = data.Element("ParameterTable").Elements("Parameter").Single(p => (string)p.Attribute("id") == "AccelerationTime");
             Assert.Equal(new[] { "200", "512" }, acceleration.Elements("Attribute").Select(a => (string)a.Attribute("value")));
+        }
+
+        /// <summary>The documentation as its own stylesheet renders it.</summary>
+        private static string Render(string documentation)
+        {
+            XElement document = XElement.Parse(documentation);
+            XslCompiledTransform style = new XslCompiledTransform();
+            style.Load(document.Descendants().Single(e => e.Name.LocalName == "DTMStyleForCompleteDocument").Elements().Single().CreateReader());
+            StringWriter html = new StringWriter();
+            style.Transform(document.CreateReader(), null, html);
+            return html.ToString();
         }
 
         private static System.Collections.Generic.IEnumerable<Control> Descendants(Control control)
