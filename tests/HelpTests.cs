@@ -59,23 +59,39 @@ namespace Tests
             Assert.True(File.Exists(Path.Combine(binPath, (string)help[0])));
         }
 
+        private static string[] FunctionsMenu(FrameWindow frame)
+        {
+            ToolStripMenuItem functions = frame.MainMenuStrip.Items.OfType<ToolStripMenuItem>().Single(item => item.Text == "Functions");
+            return functions.DropDownItems.Cast<ToolStripItem>().Select(item => item.Text).ToArray();
+        }
+
+        // The DTM's translation files (data/<Module>/lang) translate its functions in the frame's menu and the device view's tabs.
         [Fact]
-        public void ALanguageChangeThroughTheFrameRetranslatesTheOpenScreen()
+        public void ALanguageChangeThroughTheFrameRetranslatesTheFunctionsAndTheOpenScreen()
         {
             System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentUICulture;
             FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             try
             {
                 HMIManager.Manager.HMIManager hmiManager;
-                Control button = Descendants(OpenDeviceView(frame, out hmiManager)).Single(c => c.Name == "editTopologyButton");
+                Control deviceView = OpenDeviceView(frame, out hmiManager);
+                Control button = Descendants(deviceView).Single(c => c.Name == "editTopologyButton");
+                TabPage topology = Descendants(deviceView).OfType<TabPage>().Single(page => page.Text == "Topology");
                 string before = button.Text;
                 Assert.True(frame.SetLanguage(1036));
                 string french = button.Text;
+                bool frenchFunctions = IoStateTests.WaitFor(() => FunctionsMenu(frame).Contains("Vue de l'appareil"));
+                string frenchTab = topology.Text;
                 Assert.True(frame.SetLanguage(1033));
+                bool englishFunctions = IoStateTests.WaitFor(() => FunctionsMenu(frame).Contains("Device view"));
 
                 Assert.Equal("Edit topology", before);
                 Assert.Equal("Modifier la topologie", french);
                 Assert.Equal("Edit topology", button.Text);
+                Assert.True(frenchFunctions);
+                Assert.Equal("Topologie", frenchTab);
+                Assert.True(englishFunctions);
+                Assert.Equal("Topology", topology.Text);
             }
             finally
             {
