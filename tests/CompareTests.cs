@@ -80,11 +80,12 @@ namespace Tests
             FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial", Format = "Loader" };
             frame.Start(null);
             Drive(frame).ParametersManager.GetAttribute("MDL#DeviceParameters|CFG#Settings|PRM#AccelerationTime|ATB#Value").ChangeFromString(this, "321");
-            SystemJobsTests.MemoryUcomStream exported = new SystemJobsTests.MemoryUcomStream();
-            bool done = ((DtmWrapper)frame.Dtm).Export(exported);
+            string exported = System.IO.Path.GetTempFileName();
+            bool done = frame.Export(exported);
             frame.Release();
             Assert.True(done);
-            XElement file = XElement.Parse(System.Text.Encoding.UTF8.GetString(exported.Data.ToArray()));
+            XElement file = XElement.Load(exported);
+            System.IO.File.Delete(exported);
             Assert.Equal("SystemConfigurationFile", file.Name.LocalName);
             XElement configuration = file.Descendants("CfgFile").Single(f => (string)f.Attribute("CfgFileID") == "100.1.0");
             Assert.StartsWith("000300120200000300000141", configuration.Element("Data").Value.Trim());

@@ -21,7 +21,7 @@ namespace Tests
             return ServoUtils.GetDevice(kernel, id);
         }
 
-        // A project whose drive is one of the drive database exports the file; a new DTM imports it: the file's drive
+        // A project whose drive is one of the drive database exports the file through the frame; a new DTM imports it: the file's drive
         // becomes its topology and the drive's values of the configuration files land in its parameters.
         [Fact]
         public void ALoaderFileExportedByOneDtmIsImportedByANewDtm()
@@ -32,17 +32,17 @@ namespace Tests
             topology.GetAttribute(Identification + "Drive_Reference").ChangeFromString(this, "LXM28AU01M3X");
             topology.GetAttribute(Identification + "Drive_Firmware version").ChangeFromString(this, "P0100.01V00.12");
             Device(frame, "Drive").ParametersManager.GetAttribute(Acceleration).ChangeFromString(this, "321");
-            SystemJobsTests.MemoryUcomStream exported = new SystemJobsTests.MemoryUcomStream();
-            Assert.True(((DtmWrapper)frame.Dtm).Export(exported));
+            string file = System.IO.Path.GetTempFileName();
+            Assert.True(frame.Export(file));
             frame.Release();
 
             FrameWindow imported = new FrameWindow { Interactive = false, Bus = "modbusserial", Format = "Loader" };
             imported.Start(null);
-            exported.Data.Position = 0;
-            bool accepted = ((DtmWrapper)imported.Dtm).Import(exported);
+            bool accepted = imported.Import(file);
             string reference = Device(imported, "System").ParametersManager.GetAttribute(Identification + "Drive_Reference").AsString();
             string value = Device(imported, "Drive").ParametersManager.GetAttribute(Acceleration).AsString();
             imported.Release();
+            System.IO.File.Delete(file);
             Assert.True(accepted);
             Assert.Equal("LXM28AU01M3X", reference);
             Assert.Equal("321", value);

@@ -1,5 +1,7 @@
 using System.Linq;
 using Frame;
+using RENLAVO.Fault.Panel;
+using RENLAVO.ParametersList.Panel;
 using Xunit;
 
 namespace Tests
@@ -16,6 +18,27 @@ namespace Tests
             lock (frame.Log)
             {
                 Assert.Contains("PrepareToRelease -> True", frame.Log);
+                Assert.DoesNotContain(frame.Log, line => line.StartsWith("event OnErrorMessage Kernel error while preparing to release"));
+            }
+        }
+
+        // After the device view showed its Parameters and then its Faults tab, the faults panel unloads on a tab control whose pages are gone.
+        [Fact]
+        public void TheDtmIsReleasedWithoutAKernelErrorAfterTheParametersAndFaultsTabs()
+        {
+            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            try
+            {
+                frame.Start(null);
+                DeviceTabsTests.OpenTab<ParametersListPanel>(frame, "Parameters");
+                DeviceTabsTests.OpenTab<FaultPanel>(frame, "Faults");
+            }
+            finally
+            {
+                frame.Release();
+            }
+            lock (frame.Log)
+            {
                 Assert.DoesNotContain(frame.Log, line => line.StartsWith("event OnErrorMessage Kernel error while preparing to release"));
             }
         }

@@ -1,8 +1,6 @@
-using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using ArchitectureLayer.Architecture;
 using Frame;
@@ -85,52 +83,20 @@ namespace Tests
         {
             FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             frame.Start(null);
-            MemoryUcomStream exported = new MemoryUcomStream();
-            Assert.True(((DtmWrapper)frame.Dtm).Export(exported));
+            string exported = Path.GetTempFileName();
+            Assert.True(frame.Export(exported));
             frame.Release();
             System.Xml.XmlDocument dataSet = new System.Xml.XmlDocument();
-            dataSet.LoadXml(System.Text.Encoding.UTF8.GetString(exported.Data.ToArray()));
+            dataSet.Load(exported);
             Assert.Equal("ZippedSavedData", dataSet.DocumentElement.Name);
             Assert.Contains("moduleId=\"DEV#Drive\"", CommonTools.IO.FilesManager.Decompress(dataSet.DocumentElement.InnerText));
 
             FrameWindow imported = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             imported.Start(null);
-            exported.Data.Position = 0;
-            bool accepted = ((DtmWrapper)imported.Dtm).Import(exported);
+            bool accepted = imported.Import(exported);
             imported.Release();
+            File.Delete(exported);
             Assert.True(accepted);
-        }
-
-        // The frame's stream of an import or export, in memory.
-        internal class MemoryUcomStream : UCOMIStream
-        {
-            public readonly MemoryStream Data = new MemoryStream();
-
-            public void Read(byte[] pv, int cb, IntPtr pcbRead)
-            {
-                int read = Data.Read(pv, 0, cb);
-                if (pcbRead != IntPtr.Zero) Marshal.WriteInt32(pcbRead, read);
-            }
-
-            public void Write(byte[] pv, int cb, IntPtr pcbWritten)
-            {
-                Data.Write(pv, 0, cb);
-                if (pcbWritten != IntPtr.Zero) Marshal.WriteInt32(pcbWritten, cb);
-            }
-
-            public void Stat(out STATSTG pstatstg, int grfStatFlag)
-            {
-                pstatstg = new STATSTG { cbSize = Data.Length };
-            }
-
-            public void Seek(long dlibMove, int dwOrigin, IntPtr plibNewPosition) { Data.Seek(dlibMove, (SeekOrigin)dwOrigin); }
-            public void SetSize(long libNewSize) { Data.SetLength(libNewSize); }
-            public void CopyTo(UCOMIStream pstm, long cb, IntPtr pcbRead, IntPtr pcbWritten) { throw new NotSupportedException(); }
-            public void Commit(int grfCommitFlags) { }
-            public void Revert() { }
-            public void LockRegion(long libOffset, long cb, int dwLockType) { }
-            public void UnlockRegion(long libOffset, long cb, int dwLockType) { }
-            public void Clone(out UCOMIStream ppstm) { throw new NotSupportedException(); }
         }
     }
 }

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
@@ -60,13 +61,20 @@ namespace Frame
             MenuStrip menu = new MenuStrip();
             menu.Items.Add(new ToolStripMenuItem("Project", null,
                 new ToolStripMenuItem("Save", null, (s, e) => Save(ProjectFile ?? "project.xml")),
-                new ToolStripMenuItem("Load", null, (s, e) => { Release(); Start(ProjectFile ?? "project.xml"); }),
+                // The file to load is not saved into when the DTM asks to be saved before its release.
+                new ToolStripMenuItem("Load", null, (s, e) => { string file = ProjectFile ?? "project.xml"; ProjectFile = null; Release(); Start(file); }),
+                new ToolStripMenuItem("Export data set...", null, (s, e) => AskFile(new SaveFileDialog(), null, Export)),
+                new ToolStripMenuItem("Export Loader file...", null, (s, e) => AskFile(new SaveFileDialog(), "Loader", Export)),
+                new ToolStripMenuItem("Import data set...", null, (s, e) => AskFile(new OpenFileDialog(), null, Import)),
+                new ToolStripMenuItem("Import Loader file...", null, (s, e) => AskFile(new OpenFileDialog(), "Loader", Import)),
                 new ToolStripMenuItem("Documentation", null, (s, e) => Documentation()),
                 new ToolStripMenuItem("Exit", null, (s, e) => Close())));
             menu.Items.Add(functionsMenu);
             menu.Items.Add(new ToolStripMenuItem("Communication", null,
                 new ToolStripMenuItem("Connect the drive", null, (s, e) => GoOnline()),
                 new ToolStripMenuItem("Release the communication", null, (s, e) => GoOffline()),
+                new ToolStripMenuItem("Upload from the drive", null, (s, e) => Upload()),
+                new ToolStripMenuItem("Download to the drive", null, (s, e) => Download()),
                 new ToolStripMenuItem("Compare with the drive", null, (s, e) => CompareWithDrive())));
             menu.Items.Add(new ToolStripMenuItem("Language", null,
                 new ToolStripMenuItem("English", null, (s, e) => SetLanguage(1033)),
@@ -99,13 +107,9 @@ namespace Frame
                 ProjectFile = projectFile;
                 Call("Load(" + projectFile + ")", () => { persist.Load(PropertyBag.LoadFile(projectFile), null); return "done"; });
             }
-            if (Format != null)
+            lock (properties)
             {
-                lock (properties)
-                {
-                    properties["fdtDomainId"] = "FDT";
-                    properties["ImportExportFormat"] = Format;
-                }
+                properties["fdtDomainId"] = "FDT";
             }
             bool ok = Call("Environment", () => Idtm.Environment(SystemTag, this)) is true;
             Call("SetFrameCallback", () => ((ICetDtmCore)Dtm).SetFrameCallback(SystemTag, this));
@@ -154,7 +158,8 @@ namespace Frame
         {
             Functions.Clear();
             functionsMenu.DropDownItems.Clear();
-            string list = Call("GetFunctions", () => Idtm.GetFunctions(new XElement("FDT", new XAttribute("operationPhase", OperationPhase)).ToString())) as string;
+            // A function change queued before the release finds no DTM.
+            string list = Dtm == null ? null : Call("GetFunctions", () => Idtm.GetFunctions(new XElement("FDT", new XAttribute("operationPhase", OperationPhase)).ToString())) as string;
             if (string.IsNullOrEmpty(list))
             {
                 return;
@@ -163,6 +168,7 @@ namespace Frame
             {
                 // A frame leaves the functions that the DTM marks hidden off its menu.
                 XAttribute hidden = function.Elements().Where(e => e.Name.LocalName == "Status").Select(e => e.Attribute("hidden")).FirstOrDefault();
+                string enabled = function.Elements().Where(e => e.Name.LocalName == "Status").Select(e => (string)e.Attribute("enabled")).FirstOrDefault();
                 if ((string)hidden == "1" || (string)hidden == "true")
                 {
                     continue;
@@ -170,7 +176,7 @@ namespace Frame
                 string id = (string)function.Attribute("functionId");
                 string label = (string)function.Attribute("label") ?? function.Attributes().FirstOrDefault(a => a.Name.LocalName == "name")?.Value ?? id;
                 Functions[id] = (string)function.Attribute("hasGUI") == "true" || (string)function.Attribute("hasGUI") == "1";
-                functionsMenu.DropDownItems.Add(label, null, (s, e) => OpenFunction(id));
+                functionsMenu.DropDownItems.Add(label, null, (s, e) => OpenFunction(id)).Enabled = enabled != "0" && enabled != "false";
             }
             Write("functions: " + string.Join(", ", Functions.Keys));
         }
@@ -251,7 +257,14 @@ namespace Frame
             controlWindows[invokeId] = window;
             if (Interactive && modal)
             {
+                // Under Mono a button's dialog result closes the window before the button's click handlers answer: the DTM
+                // closes its dialogs itself. A closed dialog is not disposed by itself: its control hands the answer on when disposed.
+                foreach (Button button in Descendants(control).OfType<Button>())
+                {
+                    button.DialogResult = DialogResult.None;
+                }
                 window.ShowDialog(this);
+                window.Dispose();
             }
             else if (!modal)
             {
@@ -353,15 +366,58 @@ namespace Frame
         /// <summary>Uploads the drive's values into the DTM; without a user the frame waits for the upload's end.</summary>
         public bool Upload()
         {
+            return Transfer("Upload", invokeId => ((IDtmOnlineParameter)Dtm).UploadRequest(invokeId, ""));
+        }
+
+        /// <summary>Downloads the DTM's values into the drive; without a user the frame waits for the download's end.</summary>
+        public bool Download()
+        {
+            return Transfer("Download", invokeId => ((IDtmOnlineParameter)Dtm).DownloadRequest(invokeId, ""));
+        }
+
+        private bool Transfer(string name, Func<string, bool> request)
+        {
             int logged = Log.Count;
-            bool started = Call("UploadRequest", () => ((IDtmOnlineParameter)Dtm).UploadRequest(NewInvokeId(), "")) is true;
+            bool started = Call(name + "Request", () => request(NewInvokeId())) is true;
             DateTime end = DateTime.Now.AddSeconds(30);
-            while (started && !Interactive && DateTime.Now < end && !Logged(logged, "event OnUploadFinished"))
+            while (started && !Interactive && DateTime.Now < end && !Logged(logged, "event On" + name + "Finished"))
             {
                 Application.DoEvents();
                 System.Threading.Thread.Sleep(10);
             }
-            return Logged(logged, "event OnUploadFinished True");
+            return Logged(logged, "event On" + name + "Finished True");
+        }
+
+        /// <summary>Exports the DTM's data into the file, through the frame's stream, in the format that the frame names.</summary>
+        public bool Export(string file)
+        {
+            NameFormat();
+            return Call("Export(" + file + ")", () => { using (FrameStream stream = new FrameStream(File.Create(file))) return ((IDtmImportExport)Dtm).Export(stream); }) is true;
+        }
+
+        /// <summary>Imports the file's data into the DTM, through the frame's stream, in the format that the frame names.</summary>
+        public bool Import(string file)
+        {
+            NameFormat();
+            return Call("Import(" + file + ")", () => { using (FrameStream stream = new FrameStream(File.OpenRead(file))) return ((IDtmImportExport)Dtm).Import(stream); }) is true;
+        }
+
+        private void NameFormat()
+        {
+            lock (properties)
+            {
+                properties["ImportExportFormat"] = Format;
+            }
+        }
+
+        private void AskFile(FileDialog dialog, string format, Func<string, bool> job)
+        {
+            Format = format;
+            if (dialog.ShowDialog(this) == DialogResult.OK)
+            {
+                job(dialog.FileName);
+            }
+            dialog.Dispose();
         }
 
         private bool Logged(int logged, string line)

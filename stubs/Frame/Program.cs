@@ -1,5 +1,6 @@
 // Stand-in for the FDT frame application: its entry point. Flags: --load FILE (open a saved project), --online (connect the simulated drive),
-// --bus canopen|modbustcp|modbusserial, --compare (compare the project with the drive), --run FUNCTIONID, --documentation (ask for the documentation), --save FILE, --exit (no window: run the steps, print the log, release, exit).
+// --bus canopen|modbustcp|modbusserial, --format Loader (the import and export format), --import FILE, --upload, --download, --compare (compare the project with the drive),
+// --run FUNCTIONID, --documentation (ask for the documentation), --export FILE, --save FILE, --exit (no window: run the steps, print the log, release, exit).
 using System;
 using System.Linq;
 using System.Windows.Forms;
@@ -13,11 +14,23 @@ namespace Frame
         {
             Func<string, string> arg = flag => args.SkipWhile(a => a != flag).Skip(1).FirstOrDefault();
             Application.EnableVisualStyles();
-            FrameWindow frame = new FrameWindow { Interactive = !args.Contains("--exit"), Bus = arg("--bus") ?? "canopen" };
+            FrameWindow frame = new FrameWindow { Interactive = !args.Contains("--exit"), Bus = arg("--bus") ?? "canopen", Format = arg("--format") };
             bool ok = frame.Start(arg("--load"));
+            if (arg("--import") != null)
+            {
+                ok &= frame.Import(arg("--import"));
+            }
             if (args.Contains("--online"))
             {
                 ok &= frame.GoOnline();
+            }
+            if (args.Contains("--upload"))
+            {
+                ok &= frame.Upload();
+            }
+            if (args.Contains("--download"))
+            {
+                ok &= frame.Download();
             }
             if (args.Contains("--compare"))
             {
@@ -30,6 +43,10 @@ namespace Frame
             if (args.Contains("--documentation"))
             {
                 ok &= !string.IsNullOrEmpty(frame.Documentation());
+            }
+            if (arg("--export") != null)
+            {
+                ok &= frame.Export(arg("--export"));
             }
             if (arg("--save") != null)
             {

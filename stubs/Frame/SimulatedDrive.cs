@@ -168,6 +168,7 @@ namespace Frame
 
         private void Store(int address, string values)
         {
+            log("drive: write " + address + ": " + string.Join(", ", Enumerable.Range(0, values.Length / 4).Select(i => Convert.ToUInt16(values.Substring(4 * i, 4), 16))));
             lock (registers)
             {
                 // Register values are hexadecimal, 4 digits a register.

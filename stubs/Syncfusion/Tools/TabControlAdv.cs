@@ -18,7 +18,8 @@ namespace Syncfusion.Windows.Forms.Tools
 
         public new TabPageAdv SelectedTab
         {
-            get { return base.SelectedTab as TabPageAdv; }
+            // The selected index may outlive the pages: a control with no page there has no selected tab.
+            get { return SelectedIndex < TabPages.Count ? base.SelectedTab as TabPageAdv : null; }
             set { base.SelectedTab = value; }
         }
 
