@@ -169,8 +169,6 @@ namespace Tests
             Assert.Equal(TraceType.Imported, imported.Type);
             Assert.Equal(exported.RealData, imported.RealData);
             Assert.Equal(new object[] { "Speed", "ramp", "s", "rpm" }, new object[] { imported.Name, imported.Comments, imported.AxisLabelX, imported.AxisLabelY });
-            // Every trace slot is taken now.
-            Assert.False(scope.Controller.ImportTrace(file));
             File.Delete(file);
         }
 

@@ -36,8 +36,8 @@ namespace Frame
         /// <summary>The caller of each connection: several DTMs may be connected at once.</summary>
         private readonly Dictionary<string, IFdtCommunicationEvents2> callers = new Dictionary<string, IFdtCommunicationEvents2>();
         /// <summary>Modbus addresses of the scope parameters P10-11 (command) … P10-24 (trigger address), two registers each, high word first.</summary>
-        public const int ScopeCommand = 2582, ScopeChannelCount = 2584, ScopeTimeBase = 2588, ScopeStatus = 2590, ScopeBufferSize = 2592,
-            ScopeTriggerType = 2594, ScopeTriggerDelay = 2596, ScopeTriggerValue = 2598, ScopeChannels = 2600, ScopeTrigger = 2608;
+        public const int ScopeCommand = 2682, ScopeChannelCount = 2684, ScopeTimeBase = 2688, ScopeStatus = 2690, ScopeBufferSize = 2692,
+            ScopeTriggerType = 2694, ScopeTriggerDelay = 2696, ScopeTriggerValue = 2698, ScopeChannels = 2700, ScopeTrigger = 2708;
         private readonly DateTime powerOn = DateTime.Now;
         private byte[] capture = new byte[0];
         private int connections;

@@ -5,6 +5,10 @@ namespace ScopeGUI.Architecture
     /// </summary>
     public interface IScopeServices
     {
+        event System.EventHandler<PrepareToExecuteEventArgs> PrepareToExecute;
+
+        event System.EventHandler<ScopeStateEnableEventArgs> ProcessKeepTrace;
+
         void PrepareStartAcquisition();
 
         void StartAcquisition();

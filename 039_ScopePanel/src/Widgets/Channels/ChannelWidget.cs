@@ -7,6 +7,7 @@ using ScopeGUI;
 using ScopeGUI.Architecture.ScopeModel;
 using ScopeGUI.Controller;
 using ScopeGUI.IView;
+using ScopePanel.CommonControls;
 using ScopePanel.Properties;
 
 namespace ScopePanel.Widgets.Channels
@@ -23,6 +24,7 @@ namespace ScopePanel.Widgets.Channels
         private ChannelController presenter;
         private ScopeGUI.ScopeData.ChannelData channelData;
         private bool loading;
+        private readonly TraceColorManager colors = new TraceColorManager();
 
         public ChannelWidget(IKernel kernel)
             : base(kernel)
@@ -100,6 +102,9 @@ namespace ScopePanel.Widgets.Channels
         {
             foreach (ChannelParameterInfo parameter in SelectParameters(presenter.GetParameterList(), presenter.GetSelectedParameters(), WidgetType.Channel, channelData.ScopeMaxParameters))
             {
+                // Each new channel's trace gets a colour of its own.
+                parameter.ChannelColor = colors.GetUnUsedColor();
+                colors.SetColorAsUsed(parameter.ChannelColor);
                 if (presenter.AddParameter(parameter))
                 {
                     flpWorkspace.Controls.Add(NewRow(parameter));
@@ -127,6 +132,7 @@ namespace ScopePanel.Widgets.Channels
             CheckBox row = SelectedRow();
             if (row != null && presenter.RemoveParameter((ChannelParameterInfo)row.Tag))
             {
+                colors.SetColorAsUnUsed(row.ForeColor);
                 flpWorkspace.Controls.Remove(row);
                 row.Dispose();
             }
@@ -199,11 +205,13 @@ namespace ScopePanel.Widgets.Channels
 
         private System.Windows.Forms.ComboBox AddSampling(string label)
         {
-            System.Windows.Forms.ComboBox comboBox = new System.Windows.Forms.ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Dock = DockStyle.Top, DisplayMember = "Label" };
-            Label lblSampling = new Label { Text = label, Dock = DockStyle.Top, Height = comboBox.Height };
-            pnlWidgetSpecificControls.Controls.Add(comboBox);
-            pnlWidgetSpecificControls.Controls.Add(lblSampling);
-            pnlWidgetSpecificControls.Height += comboBox.Height + lblSampling.Height;
+            // The label beside its list, so that the sampling leaves the channels' list its room.
+            System.Windows.Forms.ComboBox comboBox = new System.Windows.Forms.ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Dock = DockStyle.Fill, DisplayMember = "Label" };
+            Panel row = new Panel { Dock = DockStyle.Top, Height = comboBox.Height };
+            row.Controls.Add(comboBox);
+            row.Controls.Add(new Label { Text = label, Dock = DockStyle.Left, Width = 70, TextAlign = ContentAlignment.MiddleLeft });
+            pnlWidgetSpecificControls.Controls.Add(row);
+            pnlWidgetSpecificControls.Height += row.Height;
             return comboBox;
         }
 

@@ -235,13 +235,15 @@ namespace ScopePanel.Widgets.Scope
             traceWidget.ColorManager = new TraceColorManager();
 
             TableLayoutPanel widgets = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 1, RowCount = 4 };
+            // The channels' list and sampling and the trigger's conditions need the most room.
+            float[] heights = { 40, 30, 15, 15 };
             foreach (WidgetBase widget in new WidgetBase[] { channelWidget, triggerWidget, settingsWidget, captureWidget })
             {
                 widget.Dock = DockStyle.Fill;
-                widgets.RowStyles.Add(new RowStyle(SizeType.Percent, 25));
+                widgets.RowStyles.Add(new RowStyle(SizeType.Percent, heights[widgets.Controls.Count]));
                 widgets.Controls.Add(widget);
             }
-            splitContainer = new SplitContainer { Dock = DockStyle.Fill };
+            splitContainer = new SplitContainer { Dock = DockStyle.Fill, FixedPanel = FixedPanel.Panel1 };
             splitContainer.Panel1.Controls.Add(widgets);
             splitContainer.Panel2.Controls.Add(traceWidget);
             splitContainer.Panel2.Controls.Add(tools);
@@ -264,6 +266,11 @@ namespace ScopePanel.Widgets.Scope
             }
             ApplyCapabilities();
             ApplyUserPreference();
+            // The split container has its size once the view is docked in its tab: the setting
+            // panel's width is applied again then, and kept as the view grows.
+            EventHandler sized = null;
+            sized = delegate { splitContainer.SizeChanged -= sized; ApplyUserPreference(); };
+            splitContainer.SizeChanged += sized;
             SetScopeState();
         }
 

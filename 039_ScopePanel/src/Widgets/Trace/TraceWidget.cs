@@ -589,6 +589,14 @@ namespace ScopePanel.Widgets.Trace
 			btnKeepTrace.Enabled = scopeConfiguration.Acquisition.StartEnable;
 
 			lblRecordingStatus.Text = scopeConfiguration.Acquisition.Status;
+
+			// Start prepares the acquisition here, and each new capture with keep trace moves on to the next trace.
+			ScopeGUI.Architecture.IScopeServices scopeServices = kernel.ElementsProvider.GetElements<ScopeGUIBrick>()[0].ServicesManager.GetService<ScopeGUI.Architecture.IScopeServices>();
+			EventHandler<ScopeGUI.Architecture.PrepareToExecuteEventArgs> prepare = delegate { PrepareScopeDataAcquisition(); };
+			EventHandler<ScopeGUI.Architecture.ScopeStateEnableEventArgs> keepTrace = delegate { ManageKeepTrace(); };
+			scopeServices.PrepareToExecute += prepare;
+			scopeServices.ProcessKeepTrace += keepTrace;
+			Disposed += delegate { scopeServices.PrepareToExecute -= prepare; scopeServices.ProcessKeepTrace -= keepTrace; };
 		}
 
 		private void Acquisition_StopEnableChange(object sender, EventArgs e)
