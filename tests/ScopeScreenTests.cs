@@ -249,5 +249,25 @@ namespace Tests
                 File.Delete(file + ".png");
             }
         }
+
+        [Fact]
+        public void TheFftConfigurationFunctionOpensItsDialog()
+        {
+            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            try
+            {
+                frame.Start(null);
+                DeviceTabsTests.OpenTab<ScopeView>(frame, "Scope");
+
+                Assert.True(frame.OpenFunction(DriveFunctionsTests.FunctionId(frame, "FFT configuration")));
+
+                Assert.Contains(frame.Log, line => line.StartsWith("shows ") && line.Contains("ScopePanel.CommonControls.PSFftConfiguration"));
+                Assert.DoesNotContain(frame.Log, line => line.Contains("FftConfiguration") && line.StartsWith("dialog '"));
+            }
+            finally
+            {
+                frame.Release();
+            }
+        }
     }
 }
