@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using Frame;
 using ParametersManager.Architecture;
@@ -44,17 +43,14 @@ namespace Tests
             Press(start);
             bool ended = IoStateTests.WaitFor(() => frame.Drive[PostTuneStatus + 1] == 2 && bar.Value == 100)
                 && IoStateTests.WaitFor(() => pm.GetAttribute(Ram + "ID_P2_00|ATB#Value").AsString() == frame.Drive[PositionGain + 1].ToString());
-            // The autotune panel unloads its sub-panel on the UI thread: it keeps pumping while the frame releases.
-            Thread release = new Thread(frame.Release);
-            release.Start();
-            IoStateTests.WaitFor(() => !release.IsAlive);
+            frame.Release();
             return ended && frame.Drive[AutotuneMode + 1] == 0 && frame.Drive[Progress + 1] == 100;
         }
 
         [Fact]
         public void ComfortAutotuneRunsItsCyclesOnTheDriveAndEnds()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             Assert.True(Tune(frame, "Comfort", "ID_P9_20", "10", "ID_P9_23", "3"));
             // 10 cycles of stiffness 3 raised the gain from 35.
             Assert.Equal(new ushort[] { 10, 3, 65 }, new[] { frame.Drive[ComfortCycles + 1], frame.Drive[ComfortStiffness + 1], frame.Drive[PositionGain + 1] });
@@ -63,7 +59,7 @@ namespace Tests
         [Fact]
         public void MachineCycleAutotuneRunsItsStepsOnTheDriveAndEnds()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             Assert.True(Tune(frame, "MachineCycle", "ID_P2_31", "2"));
             // 10 steps of effort 2 raised the gain from 35.
             Assert.Equal(new ushort[] { 2, 55 }, new[] { frame.Drive[MachineCycleEffort + 1], frame.Drive[PositionGain + 1] });
@@ -72,7 +68,7 @@ namespace Tests
         [Fact]
         public void GlobalGainAdjustmentShowsTheDrivesGainAndAppliesTheRaisedOne()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             Assert.True(frame.Start(null));
             Assert.True(frame.GoOnline());
             frame.Drive[GlobalGain + 1] = 120;

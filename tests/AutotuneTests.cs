@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using Frame;
 using Xunit;
@@ -15,7 +14,7 @@ namespace Tests
         [Fact]
         public void EasyAutotuneRunsItsStepsOnTheDriveAndEnds()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             Control panel = Open(frame);
             Assert.True(Grab(frame, panel));
             Control zone = Find<Control>(panel, "OpModeZone");

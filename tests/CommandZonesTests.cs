@@ -112,7 +112,7 @@ namespace Tests
         [Fact]
         public void GrabControlTakesTheDrivesExclusiveAccess()
         {
-            FrameWindow frame = NewFrame();
+            using FrameWindow frame = NewFrame();
             Control panel = Open(frame);
             bool controlled = Grab(frame, panel);
             int exclusive = frame.Drive[ExclusiveAccess + 1];
@@ -124,7 +124,7 @@ namespace Tests
         [Fact]
         public void PowerOnEnablesThePowerStageOfTheDrive()
         {
-            FrameWindow frame = NewFrame();
+            using FrameWindow frame = NewFrame();
             Control panel = Open(frame);
             Assert.True(Grab(frame, panel));
             Control power = Find<Control>(panel, "PowerZone");
@@ -143,7 +143,7 @@ namespace Tests
         [Fact]
         public void AnOperatingModeIsRefusedWithoutControlAndChosenWithIt()
         {
-            FrameWindow frame = NewFrame();
+            using FrameWindow frame = NewFrame();
             Control panel = Open(frame);
             Control zone = Find<Control>(panel, "OpModeZone");
             bool refused = IoStateTests.WaitFor(() => Find<Button>(panel, "enableButton").Enabled) && !zone.Enabled;
@@ -160,7 +160,7 @@ namespace Tests
         [Fact]
         public void JogSendsItsSpeedAndDirectionAndStopsWhenReleased()
         {
-            FrameWindow frame = NewFrame();
+            using FrameWindow frame = NewFrame();
             Control panel = Open(frame);
             Assert.True(Grab(frame, panel));
             Control zone = Find<Control>(panel, "OpModeZone");

@@ -29,7 +29,7 @@ namespace Tests
         [Fact]
         public void AParameterThatDiffersFromTheDriveShowsAsADifference()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             frame.Start(null);
             DeviceBrick drive = Drive(frame);
             drive.ParametersManager.GetAttribute(Parameter + "Value").ChangeFromString(this, "3");
@@ -54,7 +54,7 @@ namespace Tests
         [InlineData("SetMacroConfigurations", "MacroConfiguration_FastRamps", "Fast ramps", "50")]
         public void TheScreenAppliesTheCheckedGroup(string function, string group, string label, string expected)
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             frame.Start(null);
             DeviceBrick drive = Drive(frame);
             drive.ParametersManager.GetAttribute("MDL#DeviceParameters|CFG#Settings|PRM#AccelerationTime|ATB#Value").ChangeFromString(this, "321");
@@ -79,7 +79,7 @@ namespace Tests
         [Fact]
         public void TheLoaderExportWritesTheDrivesConfigurationFile()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial", Format = "Loader" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial", Format = "Loader" };
             frame.Start(null);
             Drive(frame).ParametersManager.GetAttribute("MDL#DeviceParameters|CFG#Settings|PRM#AccelerationTime|ATB#Value").ChangeFromString(this, "321");
             string exported = System.IO.Path.GetTempFileName();

@@ -52,7 +52,7 @@ namespace Tests
         [Fact]
         public void TheFaultsTabShowsTheDrivesFaultGroupsAndItsLastFault()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             IKernel kernel = Online(frame);
             frame.Drive[257] = 12;
             Assert.True(IoStateTests.WaitFor(() => ServoUtils.GetDevice(kernel, "Drive").ParametersManager.GetAttribute(LastFault).AsString() == "12"));
@@ -83,7 +83,7 @@ namespace Tests
         [Fact]
         public void TheParametersListShowsTheDrivesParametersByGroupAndItsSearchBarFindsOne()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             frame.Start(null);
             ParametersListPanel list = OpenTab<ParametersListPanel>(frame, "Parameters");
             ExtPSTreeView tree = list.GetTabTreeView("Tab.PARAMETERS");

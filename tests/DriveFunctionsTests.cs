@@ -27,7 +27,7 @@ namespace Tests
         [Fact]
         public void AFactoryResetAsksFirstThenSendsTheResetCommand()
         {
-            FrameWindow frame = Online();
+            using FrameWindow frame = Online();
             int before = frame.Log.Count;
             Assert.True(frame.OpenFunction(FunctionId(frame, "Factory settings")));
             int reset = frame.Drive[605];
@@ -47,7 +47,7 @@ namespace Tests
         [Fact]
         public void ClearFaultWritesItsCommandToTheDrive()
         {
-            FrameWindow frame = Online();
+            using FrameWindow frame = Online();
             frame.Drive[601] = 5;
             Assert.True(frame.OpenFunction(FunctionId(frame, "Clear fault")));
             int command = frame.Drive[601];
@@ -59,7 +59,7 @@ namespace Tests
         [Fact]
         public void SaveToEepromWritesItsCommandAndWaitsForTheDrive()
         {
-            FrameWindow frame = Online();
+            using FrameWindow frame = Online();
             bool commanded = false;
             // The drive clears the command once the parameters are stored.
             Thread drive = new Thread(() => { for (int i = 0; i < 200 && !commanded; i++) { commanded = frame.Drive[603] == 1; Thread.Sleep(50); } frame.Drive[603] = 0; }) { IsBackground = true };

@@ -29,7 +29,7 @@ namespace Tests
         [Fact]
         public void ARegistersBitsEditedInTheParametersGridReachTheParameterAndTheDrive()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             frame.Start(null);
             IKernel kernel = (IKernel)typeof(DtmWrapper).GetField("archiLayer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frame.Dtm);
             Assert.True(frame.GoOnline());

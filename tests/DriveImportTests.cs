@@ -50,7 +50,7 @@ namespace Tests
         [Fact]
         public void TheParametersOfAnImportedFileLandInTheProject()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             frame.Start(null);
             IKernel kernel = Kernel(frame);
             Form progress = ImportFromTheTopologyDialog(kernel, "Drive.blct1");
@@ -63,7 +63,7 @@ namespace Tests
         [Fact]
         public void AFileOfAnUnsupportedDriveIsRefused()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             frame.Start(null);
             IKernel kernel = Kernel(frame);
             ImportFromTheTopologyDialog(kernel, "OtherFamily.blct1");
@@ -75,7 +75,7 @@ namespace Tests
         [Fact]
         public void ConnectRefusesADriveOfAnUnsupportedReference()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             frame.Start(null);
             IKernel kernel = Kernel(frame);
             Func<string> connection = () => ServoUtils.GetDevice(kernel, "System").ExtraDataParametersManager.GetAttribute(ConnectionStatus).AsString();

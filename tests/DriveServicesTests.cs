@@ -25,7 +25,7 @@ namespace Tests
         [Fact]
         public void RestartDriveUnlocksAndResetsTheCpuThenReconnects()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             frame.Start(null);
             Assert.True(frame.GoOnline());
             string id = DriveFunctionsTests.FunctionId(frame, "Restart drive");
@@ -51,7 +51,7 @@ namespace Tests
         [Fact]
         public void MonitoringRefreshesAValueChangedInTheDrive()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             frame.Start(null);
             DeviceBrick drive = Drive(frame);
             Assert.True(frame.GoOnline());

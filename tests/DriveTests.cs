@@ -45,7 +45,7 @@ namespace Tests
         [Fact]
         public void ConnectIdentifiesTheDriveAndSynchronisesItsStatesUntilDisconnect()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             frame.Start(null);
             DeviceBrick drive = Drive(frame);
             ParametersManager.Architecture.IParametersManagerPort environment = ServoUtils.GetDevice((IKernel)drive.Kernel, "System").ExtraDataParametersManager;
@@ -65,7 +65,7 @@ namespace Tests
         [Fact]
         public void AConnectionLostMidwayTakesTheDtmOffline()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             frame.Start(null);
             ParametersManager.Architecture.IParametersManagerPort environment = ServoUtils.GetDevice((IKernel)Drive(frame).Kernel, "System").ExtraDataParametersManager;
             Assert.True(GoOnline(frame));
@@ -88,7 +88,7 @@ namespace Tests
         [Fact]
         public void AWriteThatTheDriveRefusesIsReportedBack()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             frame.Start(null);
             Assert.True(GoOnline(frame));
             frame.Drive.Refused.Add(512);
@@ -105,7 +105,7 @@ namespace Tests
         [Fact]
         public void PredefinedTopologyHoldsTheDrive()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             Assert.True(frame.Start(null));
             DeviceBrick drive = Drive(frame);
             Assert.NotNull(drive);
@@ -118,13 +118,13 @@ namespace Tests
         public void SaveAndLoadKeepTheEditedValue()
         {
             string project = Path.GetTempFileName();
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             frame.Start(null);
             Drive(frame).ParametersManager.GetAttribute(AccelerationTime).ChangeFromString(this, "345");
             Assert.True(frame.Save(project));
             frame.Release();
 
-            FrameWindow loaded = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow loaded = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             Assert.True(loaded.Start(project));
             Assert.Equal("345", Drive(loaded).ParametersManager.GetAttribute(AccelerationTime).AsString());
             loaded.Release();
@@ -134,7 +134,7 @@ namespace Tests
         [Fact]
         public void UploadReadsTheDriveValuesIntoTheParameters()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             frame.Start(null);
             Assert.True(GoOnline(frame));
             frame.Drive[512] = 777;
@@ -149,7 +149,7 @@ namespace Tests
         [Fact]
         public void AnEditedParameterIsWrittenToTheDrive()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             frame.Start(null);
             Assert.True(GoOnline(frame));
             DeviceBrick drive = Drive(frame);
@@ -163,7 +163,7 @@ namespace Tests
         [Fact]
         public void DownloadWritesTheParametersToTheDrive()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             frame.Start(null);
             Assert.True(GoOnline(frame));
             DeviceBrick drive = Drive(frame);
@@ -178,7 +178,7 @@ namespace Tests
         [Fact]
         public void TheFirstConnectionShowsTheDangerScreenThatTheFrameAccepts()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             frame.Start(null);
             Assert.True(GoOnline(frame));
             frame.Release();

@@ -73,7 +73,7 @@ namespace Tests
         [InlineData(true)]
         public void ASelectedGroupTakesItsValuesAndAnUnselectedGroupKeepsItsValues(bool macroConfiguration)
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             frame.Start(null);
             try
             {

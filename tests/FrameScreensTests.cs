@@ -14,7 +14,7 @@ namespace Tests
         [Fact]
         public void PrintOpensThePrintManagerScreenAndTheDocumentationHoldsTheSelectedData()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             Assert.True(frame.Start(null));
             Assert.True(frame.OpenFunction("4"));
             string documentation = frame.Documentation();
@@ -50,7 +50,7 @@ namespace Tests
         [Fact]
         public void TheDeviceViewOpensWithItsIdentificationTabsCommandPanelAndStatusBar()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             Assert.True(frame.Start(null));
             string deviceView = DriveFunctionsTests.FunctionId(frame, "Device view");
             Assert.True(frame.OpenFunction(deviceView));

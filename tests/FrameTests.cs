@@ -40,7 +40,7 @@ namespace Tests
         public void TheFrameStartsTheDtmAndASavedProjectLoadsBack()
         {
             string saved = Path.GetTempFileName();
-            FrameWindow frame = new FrameWindow { Interactive = false };
+            using FrameWindow frame = new FrameWindow { Interactive = false };
             Assert.True(frame.Start(null), string.Join("\n", frame.Log));
             Assert.Contains("Environment -> True", frame.Log);
             Assert.NotEmpty(frame.Functions);
@@ -48,7 +48,7 @@ namespace Tests
             frame.Release();
             Assert.Contains("PrepareToRelease -> True", frame.Log);
 
-            FrameWindow loaded = new FrameWindow { Interactive = false };
+            using FrameWindow loaded = new FrameWindow { Interactive = false };
             Assert.True(loaded.Start(saved), string.Join("\n", loaded.Log));
             loaded.Release();
             Assert.Contains("Load(" + saved + ") -> done", loaded.Log);
@@ -58,7 +58,7 @@ namespace Tests
         [Fact]
         public void DownloadWritesTheEditedValueThatUploadReadsBack()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             try
             {
                 frame.Start(null);
@@ -81,7 +81,7 @@ namespace Tests
         public void LoadAfterAnUnsavedEditGivesTheSavedValue()
         {
             string saved = Path.GetTempFileName();
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             try
             {
                 frame.Start(null);

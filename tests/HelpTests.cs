@@ -41,7 +41,7 @@ namespace Tests
         [Fact]
         public void F1OnTheDeviceViewFindsItsHelpContextAndTheHelpFileThatTheDataNames()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             HMIManager.Manager.HMIManager hmiManager;
             Control activeX = OpenDeviceView(frame, out hmiManager);
             PanelContainer panel = Descendants(activeX).OfType<PanelContainer>().First();
@@ -70,7 +70,7 @@ namespace Tests
         public void ALanguageChangeThroughTheFrameRetranslatesTheFunctionsAndTheOpenScreen()
         {
             System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentUICulture;
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             try
             {
                 HMIManager.Manager.HMIManager hmiManager;

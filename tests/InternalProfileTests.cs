@@ -18,7 +18,7 @@ namespace Tests
         [Fact]
         public void TheInternalProfileOpensWithItsScopeSettingsAndStartsAndStopsOnTheDrive()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             Control panel = Open(frame);
             IKernel kernel = (IKernel)Field(frame.Dtm, "archiLayer");
             ScopeGUIBrick scope = kernel.ElementsProvider.GetElements<ScopeGUIBrick>()[0];

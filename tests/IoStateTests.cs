@@ -52,7 +52,7 @@ namespace Tests
         [Fact]
         public void TheIOTabShowsTheDrivesOutputAndAnalogInput()
         {
-            FrameWindow frame = Online(out IKernel kernel);
+            using FrameWindow frame = Online(out IKernel kernel);
             TabControl tabs = Open<TabControl>(frame, "Device view");
             tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().Single(page => page.Text == "IO");
             DigitalIOWidget output = null;
@@ -75,7 +75,7 @@ namespace Tests
         [Fact]
         public void TheOperateIOListShowsTheDrivesInputsOutputsAndAnalogInput()
         {
-            FrameWindow frame = Online(out IKernel kernel);
+            using FrameWindow frame = Online(out IKernel kernel);
             // DI1 on and assigned function 3, DO1 off, AI1 at 5.
             frame.Drive[733] = 1;
             frame.Drive[741] = 3;

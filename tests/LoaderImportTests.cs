@@ -26,7 +26,7 @@ namespace Tests
         [Fact]
         public void ALoaderFileExportedByOneDtmIsImportedByANewDtm()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial", Format = "Loader" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial", Format = "Loader" };
             frame.Start(null);
             IParametersManagerPort topology = Device(frame, "System").ParametersManager;
             topology.GetAttribute(Identification + "Drive_Reference").ChangeFromString(this, "LXM28AU01M3X");
@@ -36,7 +36,7 @@ namespace Tests
             Assert.True(frame.Export(file));
             frame.Release();
 
-            FrameWindow imported = new FrameWindow { Interactive = false, Bus = "modbusserial", Format = "Loader" };
+            using FrameWindow imported = new FrameWindow { Interactive = false, Bus = "modbusserial", Format = "Loader" };
             imported.Start(null);
             bool accepted = imported.Import(file);
             string reference = Device(imported, "System").ParametersManager.GetAttribute(Identification + "Drive_Reference").AsString();

@@ -55,7 +55,7 @@ namespace Tests
         [Fact]
         public void TheOperateScreenMonitorsTheParameterChosenInItsSelectionList()
         {
-            FrameWindow frame = Online();
+            using FrameWindow frame = Online();
             Servo4OperatePanel operate = Open<Servo4OperatePanel>(frame, "Operate");
             object presenter = typeof(Servo4OperatePanel).GetField("_hmiPresenter", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(operate);
             IList<string> supported = (IList<string>)Call(presenter, "SendGetInfoRequest", "GetSupportedMonitoringParameters");
@@ -77,7 +77,7 @@ namespace Tests
         [Fact]
         public void TheScalingScreenRescalesThroughTheDrivesCommandAndShowsItsResult()
         {
-            FrameWindow frame = Online();
+            using FrameWindow frame = Online();
             ScalingMainSketch scaling = Open<ScalingMainSketch>(frame, "Scaling");
             TextBox numerator = ScreensTests.Find<TextBox>(scaling.Controls.Find("simpleEditControl1", true).Single());
             Label result = (Label)scaling.Controls.Find("lblScaleInfo", true).Single();
@@ -97,7 +97,7 @@ namespace Tests
         [Fact]
         public void AnOutputForcedInTheDeviceViewsIOTabIsWrittenToTheDrive()
         {
-            FrameWindow frame = Online();
+            using FrameWindow frame = Online();
             TabControl tabs = Open<TabControl>(frame, "Device view");
             tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().Single(page => page.Text == "IO");
             DigitalIOWidget output = null;

@@ -42,7 +42,7 @@ namespace Tests
         [Fact]
         public void OneParameterIsReadAndWrittenByItsModbusAddress()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             Servo4OperateBusinessPresenter presenter = Operate(frame);
             frame.Drive[514] = 1;
             frame.Drive[515] = 321;
@@ -58,7 +58,7 @@ namespace Tests
         [Fact]
         public void AMonitoredModbusAddressFollowsTheDrive()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             Servo4OperateBusinessPresenter presenter = Operate(frame);
             ParamControlInfo info = (ParamControlInfo)((object[])Perform(presenter, "MonitorDirectAccessParameter", "514"))[0];
             frame.Drive[515] = 77;

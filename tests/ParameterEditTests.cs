@@ -21,7 +21,7 @@ namespace Tests
         [Fact]
         public void AnEditedValueIsKeptInRangeAndRefusedOutOfIt()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             IKernel kernel = DeviceTabsTests.Online(frame);
             ParametersListPanel list = DeviceTabsTests.OpenTab<ParametersListPanel>(frame, "Parameters");
             list.GetTabTreeView("Tab.PARAMETERS").SelectedNode = list.GetTabTreeView("Tab.PARAMETERS").Nodes[0];

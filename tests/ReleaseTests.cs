@@ -12,7 +12,7 @@ namespace Tests
         [Fact]
         public void TheDtmIsReleasedWithoutAKernelError()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             Assert.True(frame.Start(null));
             frame.Release();
             lock (frame.Log)
@@ -26,7 +26,7 @@ namespace Tests
         [Fact]
         public void TheDtmIsReleasedWithoutAKernelErrorAfterTheParametersAndFaultsTabs()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             try
             {
                 frame.Start(null);

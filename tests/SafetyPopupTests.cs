@@ -25,7 +25,7 @@ namespace Tests
         [Fact]
         public void ADisconnectWhileTheCommandPanelHoldsTheDriveShowsThePopupAndIsRefused()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             Control panel = CommandZonesTests.Open(frame);
             DeviceBrick system = ServoUtils.GetDevice((IKernel)DriveTests.Drive(frame).Kernel, "System");
             Assert.True(CommandZonesTests.Grab(frame, panel));

@@ -32,7 +32,7 @@ namespace Tests
         [Fact]
         public void ACaptureOnTheDriveLandsInTheTraceOfItsChannel()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             frame.Start(null);
             IKernel kernel = Kernel(frame);
             IParametersManagerPort scope = ServoUtils.GetDevice(kernel, "System").ExtraDataParametersManager;
@@ -83,7 +83,7 @@ namespace Tests
         [Fact]
         public void APs3traceImportKeepsTheValuesWrittenWithAnExponent()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             frame.Start(null);
             string file = TraceFile("[2]{(1E-05;2.5E-05),(2E-05;-1E+20)}");
 
@@ -97,7 +97,7 @@ namespace Tests
         [Fact]
         public void ATraceExportedAsXlsHoldsItsPointsOnTheTraceDataSheet()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             frame.Start(null);
             string trace = TraceFile("[3]{(0;1.5),(0.25;-2.75),(0.5;1000.125)}");
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xls");
@@ -127,7 +127,7 @@ namespace Tests
         [Fact]
         public void TheAddTraceCommentFunctionWritesTheCommentTypedInItsDialog()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             frame.Start(null);
             Func<string, string> function = label =>
             {

@@ -134,7 +134,7 @@ namespace Tests
         [Fact]
         public void StartInSingleModeCapturesTheNamedChannelsRegistersOntoTheChart()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             try
             {
                 ScopeView view = SetUp(frame);
@@ -165,7 +165,7 @@ namespace Tests
         [Fact]
         public void KeepTraceKeepsTheFirstCaptureBesideTheSecond()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             try
             {
                 ScopeView view = SetUp(frame);
@@ -189,7 +189,7 @@ namespace Tests
         [Fact]
         public void TheSavedConfigurationOpensAgainThroughTheFunctionsAndTheirFileDialog()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
             try
             {
@@ -218,7 +218,7 @@ namespace Tests
         [Fact]
         public void ACaptureExportedThroughItsFunctionImportsBackAndItsImageIsCopied()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
             try
             {
@@ -253,7 +253,7 @@ namespace Tests
         [Fact]
         public void TheFftConfigurationFunctionOpensItsDialog()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             try
             {
                 frame.Start(null);

@@ -27,7 +27,7 @@ namespace Tests
         // (component A 1.0 depending on B at the required version); the error dialog, if shown, is closed.
         private static bool CheckConsistency(string installedB, string requiredB, out string errors)
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             frame.Start(null);
             IKernel kernel = Kernel(frame);
             ProductDataBaseAccess database = (ProductDataBaseAccess)typeof(Kernel).GetField("ps3DataBase", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(kernel);
@@ -81,7 +81,7 @@ namespace Tests
         [Fact]
         public void ExportedDataSetIsAcceptedByANewDtm()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             frame.Start(null);
             string exported = Path.GetTempFileName();
             Assert.True(frame.Export(exported));
@@ -91,7 +91,7 @@ namespace Tests
             Assert.Equal("ZippedSavedData", dataSet.DocumentElement.Name);
             Assert.Contains("moduleId=\"DEV#Drive\"", CommonTools.IO.FilesManager.Decompress(dataSet.DocumentElement.InnerText));
 
-            FrameWindow imported = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow imported = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             imported.Start(null);
             bool accepted = imported.Import(exported);
             imported.Release();

@@ -42,7 +42,7 @@ namespace Tests
         [Fact]
         public void AfterEditingTheTopologyConnectPassesItsCheckAndADriveOfAnotherReferenceUpdatesTheTopology()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             frame.Start(null);
             IKernel kernel = (IKernel)typeof(DtmWrapper).GetField("archiLayer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frame.Dtm);
             DeviceBrick system = ServoUtils.GetDevice(kernel, "System");

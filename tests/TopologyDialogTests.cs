@@ -54,7 +54,7 @@ namespace Tests
         [Fact]
         public void EditTopologyOpensTheDriveTopologyDialogAndOkAppliesTheChosenDrive()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             object[] shown = null;
             IKernel kernel = EditTopology(frame, dialog =>
             {
@@ -73,7 +73,7 @@ namespace Tests
         [Fact]
         public void TheImportButtonImportsTheFileChosenInTheFileDialog()
         {
-            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             string file = Path.Combine(Path.GetDirectoryName(typeof(TopologyDialogTests).Assembly.Location), "driveimporttestdata", "Drive.blct1");
             IKernel kernel = EditTopology(frame, dialog =>
             {

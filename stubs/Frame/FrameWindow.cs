@@ -474,6 +474,16 @@ namespace Frame
             }
         }
 
+        /// <summary>A frame that is disposed releases its DTM first.</summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                Release();
+            }
+            base.Dispose(disposing);
+        }
+
         private object Call(string name, Func<object> call)
         {
             try
