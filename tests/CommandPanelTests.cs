@@ -22,7 +22,7 @@ namespace Tests
     // parameters are written one register above their Modbus address.
     public class CommandPanelTests
     {
-        private const int RemoteControl = 321, RunCommand = 323, Direction = 325, DriveStatus = 256;
+        private const int RemoteControl = 321, RunCommand = 323, Direction = 325, DriveStatus = 257;
         private const string Commands = "Lexium28#SystemDeviceModule#SystemDeviceModule.CD.ExtraData.ParameterModel|MDL#CommandPanel|CFG#Commands|PRM#";
 
         private FrameWindow frame;
@@ -157,8 +157,8 @@ namespace Tests
         {
             OpenOnline();
             Activate();
-            frame.Drive[SimulatedDrive.LastFault] = 7;
-            LaunchOnDrive("ResetCommandGalrivan", "Reset", "ResetRequest", SimulatedDrive.LastFault, 0);
+            frame.Drive[SimulatedDrive.LastFault + 1] = 7;
+            LaunchOnDrive("ResetCommandGalrivan", "Reset", "ResetRequest", SimulatedDrive.LastFault + 1, 0);
         }
 
         [Fact]
@@ -166,7 +166,7 @@ namespace Tests
         {
             OpenOnline();
             frame.Drive[DriveStatus] = 5;
-            frame.Drive[SimulatedDrive.LastFault] = 7;
+            frame.Drive[SimulatedDrive.LastFault + 1] = 7;
             Assert.True(WaitFor(() => Report("StateCommandGalrivan") == "5" && Report("FaultCommandGalrivan") == "7"));
         }
     }

@@ -34,10 +34,10 @@ namespace Tests
             DeviceBrick drive = Drive(frame);
             drive.ParametersManager.GetAttribute(Parameter + "Value").ChangeFromString(this, "3");
             Assert.True(frame.GoOnline());
-            frame.Drive[520] = 3;
+            frame.Drive[521] = 3;
             Assert.True(frame.CompareWithDrive());
             Assert.Equal("False", drive.ParametersManager.GetAttribute(Parameter + "IsDifferentFromValue").AsString());
-            frame.Drive[520] = 5;
+            frame.Drive[521] = 5;
             bool same = frame.CompareWithDrive();
             string different = drive.ParametersManager.GetAttribute(Parameter + "IsDifferentFromValue").AsString();
             string driveValue = drive.ParametersManager.GetAttribute(Parameter + "CompareValue").AsString();
@@ -87,7 +87,7 @@ namespace Tests
             XElement file = XElement.Parse(System.Text.Encoding.UTF8.GetString(exported.Data.ToArray()));
             Assert.Equal("SystemConfigurationFile", file.Name.LocalName);
             XElement configuration = file.Descendants("CfgFile").Single(f => (string)f.Attribute("CfgFileID") == "100.1.0");
-            Assert.StartsWith("000300120200000300000141", configuration.Element("Data").Value.Trim());
+            Assert.StartsWith("000300120200000100000141", configuration.Element("Data").Value.Trim());
         }
 
         private static System.Collections.Generic.IEnumerable<Control> Descendants(Control control)

@@ -54,7 +54,7 @@ namespace Tests
         {
             FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             IKernel kernel = Online(frame);
-            frame.Drive[257] = 12;
+            frame.Drive[259] = 12;
             Assert.True(IoStateTests.WaitFor(() => ServoUtils.GetDevice(kernel, "Drive").ParametersManager.GetAttribute(LastFault).AsString() == "12"));
 
             FaultPanel faults = OpenTab<FaultPanel>(frame, "Faults");

@@ -59,7 +59,7 @@ namespace Tests
             renderer.DropDownContainer.HidePopup(PopupCloseType.Done);
 
             ParametersManager.Valorizations.Attributes.IAttribute options = ServoUtils.GetDevice(kernel, "Drive").ParametersManager.GetAttribute(DriveOptions);
-            bool written = IoStateTests.WaitFor(() => frame.Drive[900] == 18);
+            bool written = IoStateTests.WaitFor(() => frame.Drive[901] == 18);
             string value = options.AsString();
             frame.Release();
             Assert.Equal("18", value);

@@ -97,7 +97,7 @@ namespace Tests
             Assert.Equal("M", file.DtmFamily);
             Assert.Equal("P0100.01V00.12", file.FirmwareVersion);
             ParameterRecord speedLimit = Assert.Single(file.Parameters);
-            Assert.Equal(514, speedLimit.MbAddress);
+            Assert.Equal(516, speedLimit.MbAddress);
             Assert.Equal("2500", speedLimit.Value);
             // A fault section whose number does not parse is kept under a negative key, which the import refuses.
             Assert.Equal(new[] { -1 }, file.Faults.Keys);

@@ -50,7 +50,7 @@ namespace Tests
             DeviceBrick drive = Drive(frame);
             ParametersManager.Architecture.IParametersManagerPort environment = ServoUtils.GetDevice((IKernel)drive.Kernel, "System").ExtraDataParametersManager;
             Assert.True(frame.GoOnline());
-            frame.Drive[256] = 5;
+            frame.Drive[257] = 5;
             Assert.True(WaitFor(() => drive.ParametersManager.GetAttribute(DriveStatus).AsString() == "5"));
             Assert.Equal("ONLINE", environment.GetAttribute(ConnectionStatus).AsString());
             lock (frame.Log)
@@ -70,7 +70,7 @@ namespace Tests
             ParametersManager.Architecture.IParametersManagerPort environment = ServoUtils.GetDevice((IKernel)Drive(frame).Kernel, "System").ExtraDataParametersManager;
             Assert.True(GoOnline(frame));
             DeviceBrick drive = Drive(frame);
-            frame.Drive[256] = 7;
+            frame.Drive[257] = 7;
             Assert.True(WaitFor(() => drive.ParametersManager.GetAttribute(DriveStatus).AsString() == "7"));
             bool lost = false;
             environment.GetAttribute(ConnectionStatus).ValueChanged += (sender, attribute) => lost |= attribute.AsString() == "CONNECTION_LOST";
@@ -99,7 +99,7 @@ namespace Tests
             frame.Release();
             Assert.Equal(false, result[0]);
             Assert.Equal("3", errorCode);
-            Assert.Equal(0, frame.Drive[512]);
+            Assert.Equal(0, frame.Drive[513]);
         }
 
         [Fact]
@@ -137,7 +137,7 @@ namespace Tests
             FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             frame.Start(null);
             Assert.True(GoOnline(frame));
-            frame.Drive[512] = 777;
+            frame.Drive[513] = 777;
             DeviceBrick drive = Drive(frame);
             object[] result = drive.ExecuteSynchronousDeviceService("UploadDevice");
             string uploaded = drive.ParametersManager.GetAttribute(AccelerationTime).AsString();
@@ -157,7 +157,7 @@ namespace Tests
             object[] result = drive.ExecuteSynchronousDeviceService("WriteSynchronizedParameter", drive.ParametersManager.GetElement(AccelerationTime.Replace("|ATB#Value", "")));
             frame.Release();
             Assert.Equal(true, result[0]);
-            Assert.Equal(321, frame.Drive[512]);
+            Assert.Equal(321, frame.Drive[513]);
         }
 
         [Fact]
@@ -171,8 +171,8 @@ namespace Tests
             object[] result = drive.ExecuteSynchronousDeviceService("DownloadDevice");
             frame.Release();
             Assert.Equal(true, result[0]);
-            Assert.Equal(200, frame.Drive[512]);
-            Assert.Equal(150, frame.Drive[513]);
+            Assert.Equal(200, frame.Drive[513]);
+            Assert.Equal(150, frame.Drive[515]);
         }
 
         [Fact]

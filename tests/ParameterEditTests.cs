@@ -34,7 +34,7 @@ namespace Tests
             Assert.True(cell.BeginEdit());
             cell.Renderer.ControlText = "500";
             cell.EndEdit();
-            bool written = IoStateTests.WaitFor(() => frame.Drive[512] == 500);
+            bool written = IoStateTests.WaitFor(() => frame.Drive[513] == 500);
             string kept = acceleration.AsString();
 
             Assert.True(cell.BeginEdit());
@@ -42,7 +42,7 @@ namespace Tests
             cell.EndEdit();
             System.Threading.Thread.Sleep(500);
             string refused = acceleration.AsString();
-            int register = frame.Drive[512];
+            int register = frame.Drive[513];
             frame.Release();
 
             Assert.Equal("500", kept);

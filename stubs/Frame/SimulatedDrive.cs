@@ -190,13 +190,13 @@ namespace Frame
                 }
                 if (first <= ClearFault + 1 && ClearFault < address)
                 {
-                    registers[LastFault] = 0;
+                    registers[LastFault] = registers[LastFault + 1] = 0;
                 }
             }
         }
 
-        /// <summary>The last fault's code (DriveStatus is the register below), which a write of the clear fault command P4-10 clears.</summary>
-        public const int LastFault = 257, ClearFault = 600;
+        /// <summary>The last fault's code (two registers, the code in the low word; DriveStatus is the pair below), which a write of the clear fault command P4-10 clears.</summary>
+        public const int LastFault = 258, ClearFault = 600;
 
         /// <summary>The rescale command (two registers, the command in the low word), its status and its error, each a 32-bit parameter.</summary>
         public const int RescaleCommand = 1650, RescaleInfo = 1652, RescaleErrorInfo = 1654;

@@ -118,7 +118,7 @@ namespace DefaultServicesModbus.Connect
                 IDataType dataType = valueAttribute.DataType;
                 ushort numReg = 1;
                 // 32-bit types span two 16-bit registers; every other type reads one.
-                if ((dataType.GetType() == typeof(UInt32Type)) || (dataType.GetType() == typeof(Int32Type)))
+                if ((dataType.GetType() == typeof(UInt32Type)) || (dataType.GetType() == typeof(Int32Type)) || dataType is RegisterUInt32Type)
                 {
                     numReg = 2;
                 }

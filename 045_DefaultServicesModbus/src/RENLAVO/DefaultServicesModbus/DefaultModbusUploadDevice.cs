@@ -182,7 +182,8 @@ namespace RENLAVO.DefaultServicesModbus
       //parameter is 4 byte at maximum so we shall retrieve not more than 2 registers
       UInt16 registerNumber = 1;
       if((type.GetType() == typeof(ParametersManager.Descriptors.DataTypes.UInt32Type)) ||
-         (type.GetType() == typeof(ParametersManager.Descriptors.DataTypes.Int32Type)))
+         (type.GetType() == typeof(ParametersManager.Descriptors.DataTypes.Int32Type)) ||
+         type is ParametersManager.Descriptors.DataTypes.RegisterUInt32Type)
       {
       	registerNumber = 2;
       }

@@ -120,7 +120,8 @@ namespace RENLAVO.DefaultServicesModbus.Common
       // register. Negative 16-bit values still format as 8 digits, for example -1 gives
       // "FFFFFFFF", which becomes two register writes.
       if((type.GetType() == typeof(ParametersManager.Descriptors.DataTypes.UInt32Type)) ||
-         (type.GetType() == typeof(ParametersManager.Descriptors.DataTypes.Int32Type)))
+         (type.GetType() == typeof(ParametersManager.Descriptors.DataTypes.Int32Type)) ||
+         type is ParametersManager.Descriptors.DataTypes.RegisterUInt32Type)
       {
         hexString = valueInDevice.ToString("X8");
       }
