@@ -95,11 +95,13 @@ namespace Tests
             DeviceBrick drive = Drive(frame);
             drive.ParametersManager.GetAttribute(AccelerationTime).ChangeFromString(this, "321");
             object[] result = drive.ExecuteSynchronousDeviceService("WriteSynchronizedParameter", drive.ParametersManager.GetElement(AccelerationTime.Replace("|ATB#Value", "")));
-            string errorCode = drive.ProtocolsManager.GetLastErrorCode();
+            string value = drive.ParametersManager.GetAttribute(AccelerationTime).AsString();
             frame.Release();
             Assert.Equal(false, result[0]);
-            Assert.Equal("3", errorCode);
+            Assert.Contains("drive: ModbusExceptionRsp", frame.Log);
             Assert.Equal(0, frame.Drive[513]);
+            // The project's value is read back from the drive.
+            Assert.Equal("0", value);
         }
 
         [Fact]
@@ -139,10 +141,10 @@ namespace Tests
             Assert.True(GoOnline(frame));
             frame.Drive[513] = 777;
             DeviceBrick drive = Drive(frame);
-            object[] result = drive.ExecuteSynchronousDeviceService("UploadDevice");
+            bool uploadedAll = frame.Upload();
             string uploaded = drive.ParametersManager.GetAttribute(AccelerationTime).AsString();
             frame.Release();
-            Assert.Equal(true, result[0]);
+            Assert.True(uploadedAll);
             Assert.Equal("777", uploaded);
         }
 

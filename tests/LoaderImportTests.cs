@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Reflection;
 using ArchitectureLayer.Architecture;
 using Frame;
@@ -13,7 +14,7 @@ namespace Tests
     public class LoaderImportTests
     {
         private const string Identification = "MDL#Topology|CFG#Drive_Temp|PRM#Drive_Identification|ATB#";
-        private const string Acceleration = "MDL#DeviceParameters|CFG#Settings|PRM#AccelerationTime|ATB#Value";
+        private const string Settings = "MDL#DeviceParameters|CFG#Settings|PRM#";
 
         private static DeviceBrick Device(FrameWindow frame, string id)
         {
@@ -22,7 +23,8 @@ namespace Tests
         }
 
         // A project whose drive is one of the drive database exports the file; a new DTM imports it: the file's drive
-        // becomes its topology and the drive's values of the configuration files land in its parameters.
+        // becomes its topology and the drive's values of the configuration files land in its parameters, every one
+        // of the file's group (100.1.0: AccelerationTime, DecelerationTime, SpeedLimit).
         [Fact]
         public void ALoaderFileExportedByOneDtmIsImportedByANewDtm()
         {
@@ -31,7 +33,11 @@ namespace Tests
             IParametersManagerPort topology = Device(frame, "System").ParametersManager;
             topology.GetAttribute(Identification + "Drive_Reference").ChangeFromString(this, "LXM28AU01M3X");
             topology.GetAttribute(Identification + "Drive_Firmware version").ChangeFromString(this, "P0100.01V00.12");
-            Device(frame, "Drive").ParametersManager.GetAttribute(Acceleration).ChangeFromString(this, "321");
+            string[] values = { "321", "432", "2500" }, names = { "AccelerationTime", "DecelerationTime", "SpeedLimit" };
+            for (int i = 0; i < names.Length; i++)
+            {
+                Device(frame, "Drive").ParametersManager.GetAttribute(Settings + names[i] + "|ATB#Value").ChangeFromString(this, values[i]);
+            }
             SystemJobsTests.MemoryUcomStream exported = new SystemJobsTests.MemoryUcomStream();
             Assert.True(((DtmWrapper)frame.Dtm).Export(exported));
             frame.Release();
@@ -41,11 +47,11 @@ namespace Tests
             exported.Data.Position = 0;
             bool accepted = ((DtmWrapper)imported.Dtm).Import(exported);
             string reference = Device(imported, "System").ParametersManager.GetAttribute(Identification + "Drive_Reference").AsString();
-            string value = Device(imported, "Drive").ParametersManager.GetAttribute(Acceleration).AsString();
+            string[] imports = names.Select(name => Device(imported, "Drive").ParametersManager.GetAttribute(Settings + name + "|ATB#Value").AsString()).ToArray();
             imported.Release();
             Assert.True(accepted);
             Assert.Equal("LXM28AU01M3X", reference);
-            Assert.Equal("321", value);
+            Assert.Equal(values, imports);
         }
     }
 }

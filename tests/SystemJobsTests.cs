@@ -78,6 +78,28 @@ namespace Tests
             Assert.Contains("Error 008", errors);
             Assert.Contains(@"The installed version of \b B \b0 is older than the version of \b B \b0 that \b A \b0 requires.", errors);
         }
+
+        // Online, the system's "Refresh configuration" (026's RefreshConfigurationSystem and the drive's
+        // RefreshConfigurationDevice over its ModbusSL_RefreshDevice group) takes the drive's values into the project.
+        [Fact]
+        public void RefreshConfigurationTakesTheDrivesValuesIntoTheProject()
+        {
+            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            try
+            {
+                ParametersManager.Architecture.IParametersManagerPort drive = ServoUtils.GetDevice(DeviceTabsTests.Online(frame), "Drive").ParametersManager;
+                frame.Drive[513] = 4444;
+                frame.Drive[515] = 555;
+                Assert.True(frame.OpenFunction(DriveFunctionsTests.FunctionId(frame, "Refresh configuration")));
+                Assert.True(IoStateTests.WaitFor(() => drive.GetAttribute("MDL#DeviceParameters|CFG#Settings|PRM#AccelerationTime|ATB#Value").AsString() == "4444"
+                    && drive.GetAttribute("MDL#DeviceParameters|CFG#Settings|PRM#DecelerationTime|ATB#Value").AsString() == "555"));
+            }
+            finally
+            {
+                frame.Release();
+            }
+        }
+
         // The standard export writes the data set (the saved data, zipped) and a new DTM accepts it as its import;
         // its predefined topology being applied already, the drive's values of the data set are not taken over.
         [Fact]

@@ -138,6 +138,9 @@ namespace Frame
                         new XAttribute("conformityLevel", "3"), new XAttribute("moreFollows", "0"), new XAttribute("nextObjectId", "0"),
                         new XAttribute("numberOfObjects", Identification.Count),
                         Identification.Select(o => new XElement("IdentificationObject", new XAttribute("objectId", o.Key), new XAttribute("objectValue", o.Value))));
+                case "DiagnosticsReq":
+                    // The drive's diagnostic register records no error code.
+                    return new XElement("DiagnosticsRsp", reference, request.Attribute("diagnosticsSubFct"), new XAttribute("diagnosticsData", "0000"));
                 case "PrivateModbusReq":
                     // Answers a UMAS upload ('S', 'E') of the scope's capture buffer, file 0x64/0x64.
                     if (((string)request.Attribute("privateRequest")).IndexOf("53456464", StringComparison.Ordinal) != 4)
