@@ -138,6 +138,9 @@ namespace Frame
                         new XAttribute("conformityLevel", "3"), new XAttribute("moreFollows", "0"), new XAttribute("nextObjectId", "0"),
                         new XAttribute("numberOfObjects", Identification.Count),
                         Identification.Select(o => new XElement("IdentificationObject", new XAttribute("objectId", o.Key), new XAttribute("objectValue", o.Value))));
+                case "DiagnosticsReq":
+                    // The drive's diagnostic register records no error code.
+                    return new XElement("DiagnosticsRsp", reference, request.Attribute("diagnosticsSubFct"), new XAttribute("diagnosticsData", "0000"));
                 case "PrivateModbusReq":
                     // Answers a UMAS upload ('S', 'E') of the scope's capture buffer, file 0x64/0x64.
                     if (((string)request.Attribute("privateRequest")).IndexOf("53456464", StringComparison.Ordinal) != 4)
@@ -191,13 +194,13 @@ namespace Frame
                 }
                 if (first <= ClearFault + 1 && ClearFault < address)
                 {
-                    registers[LastFault] = 0;
+                    registers[LastFault] = registers[LastFault + 1] = 0;
                 }
             }
         }
 
-        /// <summary>The last fault's code (DriveStatus is the register below), which a write of the clear fault command P4-10 clears.</summary>
-        public const int LastFault = 257, ClearFault = 600;
+        /// <summary>The last fault's code (two registers, the code in the low word; DriveStatus is the pair below), which a write of the clear fault command P4-10 clears.</summary>
+        public const int LastFault = 258, ClearFault = 600;
 
         /// <summary>The rescale command (two registers, the command in the low word), its status and its error, each a 32-bit parameter.</summary>
         public const int RescaleCommand = 1650, RescaleInfo = 1652, RescaleErrorInfo = 1654;
