@@ -13,8 +13,20 @@ namespace Tests
     public class AutotuneModesTests
     {
         private const int AutotuneMode = 960, Progress = 962, PostTuneStatus = 966, PositionGain = 968,
-            ComfortCycles = 980, ComfortStiffness = 982, MachineCycleEffort = 984, GlobalGain = 986;
+            MachineCycleEffort = 984, GlobalGain = 986, PositiveDistance = 2356, NegativeDistance = 2358;
         private const string Ram = "MDL#DeviceParameters|CFG#Main|CFG#RAM|PRM#";
+
+        /// <summary>Opens the drive's command panel, grabs the control and chooses the Autotune operating mode.</summary>
+        private static Control ChooseAutotune(FrameWindow frame)
+        {
+            Control panel = Open(frame);
+            frame.Drive[PositionGain + 1] = 35;
+            Assert.True(Grab(frame, panel));
+            Control zone = Find<Control>(panel, "OpModeZone");
+            Assert.True(IoStateTests.WaitFor(() => zone.Enabled));
+            Choose(panel, "Autotune");
+            return panel;
+        }
 
         /// <summary>
         /// Grabs the control, chooses the Autotune operating mode and the tuning of that type (as the
@@ -23,12 +35,8 @@ namespace Tests
         /// </summary>
         private static bool Tune(FrameWindow frame, string type, params string[] settings)
         {
-            Control panel = Open(frame);
-            frame.Drive[PositionGain + 1] = 35;
-            Assert.True(Grab(frame, panel));
+            Control panel = ChooseAutotune(frame);
             Control zone = Find<Control>(panel, "OpModeZone");
-            Assert.True(IoStateTests.WaitFor(() => zone.Enabled));
-            Choose(panel, "Autotune");
             Assert.True(IoStateTests.WaitFor(() => Descendants(zone).Any(c => c is Servo4.OpModes.AutoTunePanel)));
             Descendants(zone).OfType<Servo4.OpModes.AutoTunePanel>().First().SetPropertyValue("AUTOTUNETYPE", type);
             string panelName = "AutoTune" + type + "Panel";
@@ -52,12 +60,39 @@ namespace Tests
         }
 
         [Fact]
-        public void ComfortAutotuneRunsItsCyclesOnTheDriveAndEnds()
+        public void TheAutoTuneTabChoosesTheComfortTuningAndItsSettingsAndStartTunesTheDrive()
         {
             FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
-            Assert.True(Tune(frame, "Comfort", "ID_P9_20", "10", "ID_P9_23", "3"));
-            // 10 cycles of stiffness 3 raised the gain from 35.
-            Assert.Equal(new ushort[] { 10, 3, 65 }, new[] { frame.Drive[ComfortCycles + 1], frame.Drive[ComfortStiffness + 1], frame.Drive[PositionGain + 1] });
+            // The Autotune operating mode brings the AutoTune tab forward, where the user clicks Comfort.
+            Control panel = ChooseAutotune(frame);
+            Control zone = Find<Control>(panel, "OpModeZone");
+            Form window = frame.ControlWindows.Single();
+            TabControl tabs = ScreensTests.Find<TabControl>(window);
+            Assert.True(IoStateTests.WaitFor(() => tabs.SelectedTab.Text == "AutoTune"));
+            Control comfort = null;
+            Assert.True(IoStateTests.WaitFor(() => (comfort = Descendants(tabs.SelectedTab).FirstOrDefault(c => c.Name == "comfortButton")) != null && comfort.Parent != null));
+            Click(comfort);
+            Servo4.TabPanel.AutoTuneTabPanelComfort settings = null;
+            Assert.True(IoStateTests.WaitFor(() => (settings = ScreensTests.Find<Servo4.TabPanel.AutoTuneTabPanelComfort>(tabs.SelectedTab)) != null));
+            Assert.True(IoStateTests.WaitFor(() => Descendants(zone).Any(c => c is Servo4.OpModes.AutoTune.AutoTuneComfortPanel)));
+            // The positive distance of the movement; the negative one follows it (bidirectional cycle).
+            TextBox distance = Descendants(Find<Control>(settings, "hdTuneDistPosEditControl")).OfType<TextBox>().First();
+            typeof(Control).GetMethod("OnEnter", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(distance, new object[] { System.EventArgs.Empty });
+            distance.Text = "500";
+            typeof(Control).GetMethod("OnLeave", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(distance, new object[] { System.EventArgs.Empty });
+            bool set = IoStateTests.WaitFor(() => frame.Drive[PositiveDistance + 1] == 500 && frame.Drive[NegativeDistance + 1] == unchecked((ushort)-500));
+            // Start, in the command panel's proceed zone: the drive runs the comfort tuning and ends.
+            Select(window, "Command");
+            Button start = Descendants(Find<Control>(panel, "ProceedZone")).OfType<Button>().Single(b => b.Text == "Start");
+            Assert.True(IoStateTests.WaitFor(() => start.Enabled));
+            Press(start);
+            bool ended = IoStateTests.WaitFor(() => frame.Drive[PostTuneStatus + 1] == 2 && frame.Drive[Progress + 1] == 100);
+            Thread release = new Thread(frame.Release);
+            release.Start();
+            IoStateTests.WaitFor(() => !release.IsAlive);
+            Assert.True(set);
+            Assert.True(ended);
+            Assert.True(frame.Drive[PositionGain + 1] > 35);
         }
 
         [Fact]

@@ -9,8 +9,8 @@ using Xunit;
 
 namespace Tests
 {
-    // The drive's command panel (065) and its zones, loaded in the system device's command panel of
-    // the device view that the frame opened, against the simulated drive while online.
+    // The drive's command panel (065) and its zones, in the Command tab of the device view that the
+    // frame opened, against the simulated drive while online.
     public class CommandZonesTests
     {
         private const int StatusWord = 800, AccessInfo = 802, ExclusiveAccess = 804, Inhibit = 808, Jog = 810, JogSpeed = 812;
@@ -31,7 +31,7 @@ namespace Tests
             return (T)control.Controls.Find(name, true).First();
         }
 
-        // Goes online, opens the device view and shows the system device's command panel.
+        // Goes online, opens the device view and its Command tab, the drive's command panel.
         internal static Control Open(FrameWindow frame)
         {
             Assert.True(frame.Start(null));
@@ -40,13 +40,19 @@ namespace Tests
             frame.Drive[StatusWord] = 0x0004;
             string deviceView = DriveFunctionsTests.FunctionId(frame, "Device view");
             Assert.True(frame.OpenFunction(deviceView));
-            HMIManager.Manager.HMIManager hmiManager = (HMIManager.Manager.HMIManager)Field(frame.ControlWindows.Single().Controls[0], "iHmiManager");
-            Servo4SystemCommandPanel panel = Assert.IsType<Servo4SystemCommandPanel>(hmiManager.GetPanel("Servo4SystemCommandPanel"));
-            Form window = new Form { ClientSize = new System.Drawing.Size(1400, 300) };
-            window.Controls.Add(panel);
+            Form window = frame.ControlWindows.Single();
             window.Show();
-            panel.BuildLayout(string.Empty);
+            Select(window, "Command");
+            Servo4SystemCommandPanel panel = null;
+            Assert.True(IoStateTests.WaitFor(() => (panel = ScreensTests.Find<Servo4SystemCommandPanel>(window)) != null && Descendants(panel).Any(c => c.Name == "AccessZone")));
             return panel;
+        }
+
+        // Selects the device view's tab of that title, as the user clicks it.
+        internal static void Select(Control window, string title)
+        {
+            TabControl tabs = ScreensTests.Find<TabControl>(window);
+            tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().Single(page => page.Text == title);
         }
 
         internal static System.Collections.Generic.IEnumerable<Control> Descendants(Control control)
@@ -67,17 +73,6 @@ namespace Tests
             typeof(Control).GetMethod("OnMouseUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(button, new object[] { left });
         }
 
-        // The drive grants the exclusive access that it is asked for, on the Modbus channel.
-        private static void GrantAccess(FrameWindow frame)
-        {
-            new Thread(() =>
-            {
-                for (int i = 0; i < 400 && frame.Drive[ExclusiveAccess + 1] != 1; i++)
-                    Thread.Sleep(50);
-                frame.Drive[AccessInfo + 1] = 0x0301;
-            }) { IsBackground = true }.Start();
-        }
-
         // Grabs the control of the drive from the access zone, the drive granting it.
         internal static bool Grab(FrameWindow frame, Control panel)
         {
@@ -85,7 +80,6 @@ namespace Tests
             Button enable = Find<Button>(access, "enableButton");
             if (!IoStateTests.WaitFor(() => enable.Enabled))
                 return false;
-            GrantAccess(frame);
             Click(enable);
             return IoStateTests.WaitFor(() => Find<Button>(access, "disableButton").Enabled);
         }
@@ -110,15 +104,21 @@ namespace Tests
         }
 
         [Fact]
-        public void GrabControlTakesTheDrivesExclusiveAccess()
+        public void GrabControlTakesTheDrivesExclusiveAccessAndReleaseGivesItBack()
         {
             FrameWindow frame = NewFrame();
             Control panel = Open(frame);
             bool controlled = Grab(frame, panel);
-            int exclusive = frame.Drive[ExclusiveAccess + 1];
+            int exclusive = frame.Drive[ExclusiveAccess + 1], granted = frame.Drive[AccessInfo + 1];
+            // Release: the drive releases the access, and the control can be grabbed again.
+            Click(Find<Button>(Find<Control>(panel, "AccessZone"), "disableButton"));
+            bool released = IoStateTests.WaitFor(() => Find<Button>(Find<Control>(panel, "AccessZone"), "enableButton").Enabled && !Find<Control>(panel, "OpModeZone").Enabled);
+            int exclusiveAfter = frame.Drive[ExclusiveAccess + 1], grantedAfter = frame.Drive[AccessInfo + 1];
             frame.Release();
             Assert.True(controlled);
-            Assert.Equal(1, exclusive);
+            Assert.Equal(new[] { 1, 0x0301 }, new[] { exclusive, granted });
+            Assert.True(released);
+            Assert.Equal(new[] { 0, 0 }, new[] { exclusiveAfter, grantedAfter });
         }
 
         [Fact]

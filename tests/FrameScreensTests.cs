@@ -57,7 +57,7 @@ namespace Tests
             Assert.Contains(frame.Log, line => line.StartsWith("shows ") && new[] { "DeviceView.DeviceViewPanel", "DeviceView.IdentificationPanel_Description", "DeviceView.TabsPanel.TabsPanel",
                 "DeviceViewSynchronizationStatusPanel.SynchronizationStatusPanel", "DeviceView.CommandPanelGalrivanStandard.Panels.CommandPanelGalrivanStandard", "DeviceViewStatusBarPanel.DeviceStatusBarPanel" }.All(line.Contains));
             Assert.Equal("LXM28A", identification);
-            Assert.Equal(new[] { "Topology", "IO", "Scope", "Parameters", "Monitoring", "Faults" }, tabs);
+            Assert.Equal(new[] { "Topology", "IO", "Scope", "Parameters", "Monitoring", "Faults", "Command", "AutoTune" }, tabs);
             Assert.Equal("Offline", connexion);
         }
     }

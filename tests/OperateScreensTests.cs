@@ -9,6 +9,7 @@ using Frame;
 using Servo4.SketchViews.CodedViews.Operate.Servo4OperateHMI;
 using Servo4.SketchViews.CodedViews.Operate.Servo4OperateHMIControls;
 using Servo4.SketchViews.CodedViews.Scaling;
+using Servo4.SketchViews.CodedViews.SIMCard;
 using Servo4CommonUtils.Operate;
 using Servo4Monitoring;
 using Servo4utils;
@@ -79,6 +80,13 @@ namespace Tests
         {
             FrameWindow frame = Online();
             ScalingMainSketch scaling = Open<ScalingMainSketch>(frame, "Scaling");
+            frame.ControlWindows.Last().Show();
+            // The button is the control that the mouse finds at its centre, and every label reads a text.
+            Control rescale = scaling.Controls.Find("btnRescale", true).Single(), hit = scaling;
+            System.Drawing.Point centre = rescale.PointToScreen(new System.Drawing.Point(rescale.Width / 2, rescale.Height / 2));
+            for (Control next; (next = hit.GetChildAtPoint(hit.PointToClient(centre), GetChildAtPointSkip.Invisible)) != null; )
+                hit = next;
+            string[] labels = CommandZonesTests.Descendants(scaling).OfType<Servo4GraphicControls.Labels.LabelControl>().Select(label => label.Text).ToArray();
             TextBox numerator = ScreensTests.Find<TextBox>(scaling.Controls.Find("simpleEditControl1", true).Single());
             Label result = (Label)scaling.Controls.Find("lblScaleInfo", true).Single();
             // The position numerator typed in the mechanics panel.
@@ -90,8 +98,24 @@ namespace Tests
             bool shown = IoStateTests.WaitFor(() => result.Text == "Rescaling ended without error");
             frame.Release();
             Assert.True(shown, result.Text);
+            Assert.Same(rescale, hit);
+            Assert.Equal(7, labels.Length);
+            Assert.DoesNotContain(labels, text => text == "servo4Label1" || text == "");
             Assert.Equal(5, frame.Drive[SimulatedDrive.ScalingFactors[0] + 1]);
             Assert.Equal(2, frame.Drive[SimulatedDrive.RescaleCommand + 1]);
+        }
+
+        [Fact]
+        public void TheSIMCardScreenOpensFromTheMenuAndTellsThatTheDriveHasNoCard()
+        {
+            FrameWindow frame = Online();
+            SIMCardPanel card = Open<SIMCardPanel>(frame, "SIM card");
+            Label status = (Label)card.Controls.Find("lblMemoryCardStatus", true).Single();
+            bool told = IoStateTests.WaitFor(() => status.Text.Contains("The SIM card is not supported by this device."));
+            bool disabled = !card.Controls.Find("SIMCardMainSplitterContainer", true).Single().Enabled;
+            frame.Release();
+            Assert.True(told, status.Text);
+            Assert.True(disabled);
         }
 
         [Fact]

@@ -192,11 +192,19 @@ namespace Frame
                 {
                     registers[LastFault] = 0;
                 }
+                if (first <= ExclusiveAccess + 1 && ExclusiveAccess < address)
+                {
+                    // Granted to the Modbus channel (3) with the access reserved (bit 0), or released.
+                    registers[AccessInfo + 1] = (ushort)(this[ExclusiveAccess + 1] == 1 ? 0x0301 : 0);
+                }
             }
         }
 
         /// <summary>The last fault's code (DriveStatus is the register below), which a write of the clear fault command P4-10 clears.</summary>
         public const int LastFault = 257, ClearFault = 600;
+
+        /// <summary>The access information P10-31 (channel in the high byte, reservation in bit 0) and the exclusive access request P10-32 (1 get, 0 release).</summary>
+        public const int AccessInfo = 802, ExclusiveAccess = 804;
 
         /// <summary>The rescale command (two registers, the command in the low word), its status and its error, each a 32-bit parameter.</summary>
         public const int RescaleCommand = 1650, RescaleInfo = 1652, RescaleErrorInfo = 1654;
