@@ -10,7 +10,7 @@ namespace Tests
     // The drive's applicative functions (055), run from the frame's menu against the simulated drive.
     public class DriveFunctionsTests
     {
-        private static FrameWindow Online()
+        internal static FrameWindow Online()
         {
             FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             frame.Start(null);

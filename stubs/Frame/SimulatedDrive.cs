@@ -123,6 +123,7 @@ namespace Frame
                     lock (registers)
                     {
                         AdvanceAutotune();
+                        StoreToEeprom();
                         values = string.Concat(Enumerable.Range(start, (int)request.Attribute("quantity"))
                             .Select(a => (registers.TryGetValue(a, out ushort v) ? v : 0).ToString("X4")));
                     }
@@ -192,11 +193,56 @@ namespace Frame
                 {
                     registers[LastFault] = 0;
                 }
+                if (first <= SaveToEeprom + 1 && SaveToEeprom < address)
+                {
+                    eepromCommand = DateTime.Now;
+                }
+                if (first <= ParameterSetCopy + 1 && ParameterSetCopy < address && Long(ParameterSetCopy) != 0)
+                {
+                    int from = Long(ParameterSetCopy) == 1 ? PositionGain : PositionGain2;
+                    SetLong(from == PositionGain ? PositionGain2 : PositionGain, Long(from));
+                }
+                if (first <= CalculateController + 1 && CalculateController < address && Long(CalculateController) == 1)
+                {
+                    SetLong(PositionGain, CalculatedGain);
+                    SetLong(PositionGain2, CalculatedGain);
+                }
+                if (first <= UserReset + 1 && UserReset < address && Long(UserReset) == 0xFFFF)
+                {
+                    SetLong(PositionGain, FactoryGain);
+                    SetLong(PositionGain2, FactoryGain);
+                }
+                if (first <= PositionRegisterStart + 1 && PositionRegisterStart < address)
+                {
+                    SetLong(PositionRegisterStatus, Long(PositionRegisterStatus) & ~1u | (Long(PositionRegisterStart) != 0 ? 1u : 0u));
+                }
             }
         }
 
         /// <summary>The last fault's code (DriveStatus is the register below), which a write of the clear fault command P4-10 clears.</summary>
         public const int LastFault = 257, ClearFault = 600;
+
+        /// <summary>
+        /// The save to EEPROM command P10-08, which the drive clears once it stored the parameters (200 ms after it was
+        /// written); the copy of a controller parameter set (1: set 1 to set 2, 2: set 2 to set 1), the calculation of the
+        /// controller parameters (1) and the reset of the user parameters (0xFFFF), which act on the position loop gains
+        /// of both sets (P2-00 and set 2's); a position register channel's start, whose state is the bit 0 of the
+        /// registers' status.
+        /// </summary>
+        public const int SaveToEeprom = 602, ParameterSetCopy = 1202, PositionGain2 = 1204, CalculateController = 1206, UserReset = 1208,
+            PositionRegisterStatus = 1212, PositionRegisterStart = 1214;
+        /// <summary>The position loop gain that the drive calculates, and its factory value.</summary>
+        private const uint CalculatedGain = 40, FactoryGain = 35;
+        private DateTime? eepromCommand;
+
+        private void StoreToEeprom()
+        {
+            if (eepromCommand.HasValue && (DateTime.Now - eepromCommand.Value).TotalMilliseconds >= 200)
+            {
+                SetLong(SaveToEeprom, 0);
+                eepromCommand = null;
+            }
+        }
 
         /// <summary>The rescale command (two registers, the command in the low word), its status and its error, each a 32-bit parameter.</summary>
         public const int RescaleCommand = 1650, RescaleInfo = 1652, RescaleErrorInfo = 1654;
@@ -270,6 +316,12 @@ namespace Frame
         private uint Long(int address)
         {
             return (uint)(this[address] << 16 | this[address + 1]);
+        }
+
+        private void SetLong(int address, uint value)
+        {
+            registers[address] = (ushort)(value >> 16);
+            registers[address + 1] = (ushort)value;
         }
 
         // The scope: command 0 stops it (status 0, STOPPED); a trigger mode (1 single, 2 auto) samples

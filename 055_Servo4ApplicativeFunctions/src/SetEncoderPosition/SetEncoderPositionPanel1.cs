@@ -38,7 +38,7 @@ namespace Servo4.ApplicativeFunctions.SetEncoderPosition
             Button okButton = new Button();
             okButton.Text = "OK";
             okButton.Location = new Point(156, 104);
-            okButton.Enabled = manager.SynchronizedAttribute == null || manager.SynchronizedAttribute.AsBoolean();
+            okButton.Enabled = manager.SynchronizedAttribute == null || manager.SynchronizedAttribute.AsString() == "YES";
             okButton.Click += this.okButton_Click;
             Button cancelButton = new Button();
             cancelButton.Text = "Cancel";

@@ -12,7 +12,7 @@ using Servo4.ApplicativeFunctions.Interfaces;
 
 namespace Servo4.ApplicativeFunctions.TabCapturePanel
 {
-    class PositionCaptureDisplayManager : TabsPanelManager
+    class PositionCaptureDisplayManager : TabsPanelManager, Linker.ILinkerOwner
     {
 
         #region Constants
@@ -114,6 +114,11 @@ namespace Servo4.ApplicativeFunctions.TabCapturePanel
                     state.ToString());
         }
 
+        public void NotificationLinkedDataHasChanged(object objectId, object newValue)
+        {
+            DisplayCapturePositiontabPanel(newValue is bool && (bool)newValue);
+        }
+
         protected void DisplayCapturePositiontabPanel(bool show)
         {
             if (show)
@@ -135,6 +140,13 @@ namespace Servo4.ApplicativeFunctions.TabCapturePanel
         {
             try
             {
+                // The tab follows the function's checked state; the functions' model is loaded
+                // after this service is built.
+                if (linker == null)
+                {
+                    linker = new Linker.Linker(this, deviceBrick.Kernel);
+                    linker.RegisterLink(_ToggleButtonStateId, functionsPM.PMId + "|" + _ToggleButtonStatePath);
+                }
                 ChangeCapturePositionToggleButtonState();
             }
             catch (Exception e)

@@ -19,7 +19,7 @@ namespace Servo4.ApplicativeFunctions.TabPositionRegisterPanel
     /// Toggles the position-register tab through a function state, and shows or hides the tab
     /// panel. It is set up only for drive devices.
     /// </summary>
-    class PositionRegisterDisplayManager : TabsPanelManager
+    class PositionRegisterDisplayManager : TabsPanelManager, ILinkerOwner
     {
 
         #region Constants
@@ -148,6 +148,11 @@ namespace Servo4.ApplicativeFunctions.TabPositionRegisterPanel
             deviceBrick = null;
         }
 
+        public void NotificationLinkedDataHasChanged(object objectId, object newValue)
+        {
+            DisplayPositionRegisterTabPanel(newValue is bool && (bool)newValue);
+        }
+
         #endregion
 
         #region Protected methods
@@ -176,6 +181,13 @@ namespace Servo4.ApplicativeFunctions.TabPositionRegisterPanel
         {
             try
             {
+                // The tab follows the function's checked state, which the function and the tab's
+                // close button change; the functions' model is loaded after this service is built.
+                if (linker == null)
+                {
+                    linker = new Linker.Linker(this, deviceBrick.Kernel);
+                    linker.RegisterLink(_ToggleButtonStateId, functionsPM.PMId + "|" + _ToggleButtonStatePath);
+                }
                 ChangePositionRegisterToggleButtonState();
             }
             catch (Exception exc)
