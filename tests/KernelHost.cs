@@ -40,10 +40,17 @@ namespace Tests
 
         public void Dispose()
         {
-            kernels.ForEach(kernel => kernel.PrepareToRelease());
-            foreach (KeyValuePair<string, string> file in replacedFiles)
+            // The bin files are put back even when a release throws, or every later test would start on this test's kernel.
+            try
             {
-                if (file.Value == null) File.Delete(file.Key); else File.WriteAllText(file.Key, file.Value);
+                kernels.ForEach(kernel => kernel.PrepareToRelease());
+            }
+            finally
+            {
+                foreach (KeyValuePair<string, string> file in replacedFiles)
+                {
+                    if (file.Value == null) File.Delete(file.Key); else File.WriteAllText(file.Key, file.Value);
+                }
             }
         }
 

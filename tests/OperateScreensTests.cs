@@ -108,7 +108,7 @@ namespace Tests
         [Fact]
         public void TheSIMCardScreenOpensFromTheMenuAndTellsThatTheDriveHasNoCard()
         {
-            FrameWindow frame = Online();
+            using FrameWindow frame = Online();
             SIMCardPanel card = Open<SIMCardPanel>(frame, "SIM card");
             Label status = (Label)card.Controls.Find("lblMemoryCardStatus", true).Single();
             bool told = IoStateTests.WaitFor(() => status.Text.Contains("The SIM card is not supported by this device."));

@@ -231,8 +231,8 @@ namespace Tests
 
                 Assert.True(frame.OpenFunction(DriveFunctionsTests.FunctionId(frame, "Import trace")));
 
-                TraceData imported = Scope(frame).ScopeConfiguration.TraceDataList.Single(trace => trace.Type == TraceType.Imported && trace.Name == "Speed");
-                Pump(() => Holds(view, imported, 500, 1234));
+                TraceData imported = null;
+                Pump(() => (imported = Scope(frame).ScopeConfiguration.TraceDataList.SingleOrDefault(trace => trace.Type == TraceType.Imported && trace.Name == "Speed")) != null && Holds(view, imported, 500, 1234));
                 Assert.Equal(speed.RealData, imported.RealData);
 
                 frame.DialogInput = file + ".png";
