@@ -50,6 +50,47 @@ namespace Tests
         }
 
         [Fact]
+        public void TheTopologyTabShowsTheProjectsDrive()
+        {
+            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            try
+            {
+                frame.Start(null);
+                Servo4Topology.InformationTopologyPanel topology = OpenTab<Servo4Topology.InformationTopologyPanel>(frame, "Topology");
+                Assert.Equal(new object[] { "Drive", "LXM28AU01M3X", "P0100.01", "V00.12" }, topology.grid.Rows[0].Cells.Cast<DataGridViewCell>().Where(cell => cell.ColumnIndex != 2 && cell.ColumnIndex < 5).Select(cell => cell.Value));
+                Assert.Equal("Motor1234", topology.grid.Rows[1].Cells[1].Value);
+            }
+            finally
+            {
+                frame.Release();
+            }
+        }
+
+        [Fact]
+        public void TheMonitoringTabShowsTheDrivesSpeedAndFollowsIt()
+        {
+            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            try
+            {
+                Online(frame);
+                frame.Drive[701] = 1234;
+                DeviceView.TabsPanel.MonitoringPanel.SubPanels.MonitoringDynamicPanel monitoring = OpenTab<DeviceView.TabsPanel.MonitoringPanel.SubPanels.MonitoringDynamicPanel>(frame, "Monitoring");
+                // A click on the area drops the instrument of the drive's monitored parameter.
+                typeof(Control).GetMethod("OnMouseClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(monitoring, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 20, 20, 0) });
+                DeviceView.TabsPanel.MonitoringPanel.SubPanels.MonitoringDynamicPanelChild instrument = ScreensTests.Find<DeviceView.TabsPanel.MonitoringPanel.SubPanels.MonitoringDynamicPanelChild>(monitoring);
+                Control value = ScreensTests.Find<GUILibrary.Controls.WindowsForms.PSLabel>(instrument);
+                Assert.True(IoStateTests.WaitFor(() => value.Text == "1234"));
+                frame.Drive[701] = 321;
+                Assert.True(IoStateTests.WaitFor(() => value.Text == "321"));
+                Assert.Equal("ActualSpeed > Actual speed", instrument.CaptionTitle);
+            }
+            finally
+            {
+                frame.Release();
+            }
+        }
+
+        [Fact]
         public void TheFaultsTabShowsTheDrivesFaultGroupsAndItsLastFault()
         {
             FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
@@ -60,6 +101,7 @@ namespace Tests
             FaultPanel faults = OpenTab<FaultPanel>(frame, "Faults");
             ExtPSTreeView tree = faults.GetTabTreeView("Tab.FAULTS");
             string[] groups = tree.Nodes.Cast<Syncfusion.Windows.Forms.Tools.TreeNodeAdv>().Select(node => (string)node.Tag).ToArray();
+            string[] labels = tree.Nodes.Cast<Syncfusion.Windows.Forms.Tools.TreeNodeAdv>().Select(node => node.Text).ToArray();
             tree.SelectedNode = tree.Nodes[0];
             ExtPSGridGrouping active = ScreensTests.Find<ExtPSGridGrouping>(Assert.IsAssignableFrom<GridPanel>(faults.CurrentSelectedPanel));
             string[] activeRows = GridTests.ShownRows(active).ToArray();
@@ -74,6 +116,7 @@ namespace Tests
             Assert.True(release.Elapsed.TotalSeconds < 15);
 
             Assert.Equal(new[] { "Fault.ActiveFaults", "Fault.FaultHistory" }, groups);
+            Assert.Equal(new[] { "Active faults", "Fault history" }, labels);
             Assert.Equal(new[] { "LastFault" }, activeRows);
             Assert.Equal(new[] { "Last fault" }, activeNames);
             Assert.Equal(new[] { "12" }, activeValues);
@@ -89,6 +132,7 @@ namespace Tests
             ExtPSTreeView tree = list.GetTabTreeView("Tab.PARAMETERS");
             Syncfusion.Windows.Forms.Tools.TreeNodeAdv settings = tree.Nodes[0];
             string[] groups = settings.Nodes.Cast<Syncfusion.Windows.Forms.Tools.TreeNodeAdv>().Select(node => (string)node.Tag).ToArray();
+            string[] labels = new[] { settings }.Concat(settings.Nodes.Cast<Syncfusion.Windows.Forms.Tools.TreeNodeAdv>()).Select(node => node.Text).ToArray();
             tree.SelectedNode = settings.Nodes[0];
             string[] ramps = GridTests.ShownRows(ScreensTests.Find<ExtPSGridGrouping>((Control)list.CurrentSelectedPanel)).ToArray();
             tree.SelectedNode = settings.Nodes[1];
@@ -102,6 +146,7 @@ namespace Tests
             text.Text = "3000";
             search.Search(search, System.EventArgs.Empty);
             string found = grid.GetSelectedCells()[0].RowId.Split('#').Last();
+            string[] names = Shown(grid, "Name");
             System.Drawing.Color foundColor = text.ForeColor;
             text.Text = "4711";
             search.Search(search, System.EventArgs.Empty);
@@ -109,6 +154,8 @@ namespace Tests
             frame.Release();
 
             Assert.Equal(new[] { "ParametersList.Ramps", "ParametersList.Limits" }, groups);
+            Assert.Equal(new[] { "Settings", "Ramps", "Limits" }, labels);
+            Assert.Equal(new[] { "Acceleration time", "Deceleration time", "Maximum speed of the motor", "Drive options" }, names);
             Assert.Equal(new[] { "AccelerationTime", "DecelerationTime" }, ramps);
             Assert.Equal(new[] { "SpeedLimit" }, limits);
             Assert.Equal(new[] { "AccelerationTime", "DecelerationTime", "SpeedLimit", "DriveOptions" }, GridTests.ShownRows(grid));

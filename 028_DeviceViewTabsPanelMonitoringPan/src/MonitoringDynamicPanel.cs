@@ -341,8 +341,10 @@ namespace DeviceView.TabsPanel.MonitoringPanel.SubPanels
                     notificationTooltip.ToolTipTitle = parameterLabel;
                 }
 
-                // Shows at (5, 5) inside the panel for 5000 ms.
-                notificationTooltip.Show(Properties.Resources.TOOLTIP_TEXT, this, new Point(5, 5), 5000);
+                // Shows at (5, 5) inside the panel for 5000 ms, once the panel is on a form (Mono's
+                // tooltip throws for a panel that is not).
+                if (FindForm() != null)
+                    notificationTooltip.Show(Properties.Resources.TOOLTIP_TEXT, this, new Point(5, 5), 5000);
             }
         }
 

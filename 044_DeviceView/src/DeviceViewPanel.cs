@@ -159,9 +159,11 @@ namespace DeviceView
 		private void UpdateCommandPanelVisibility(object sender, IAttribute attribute)
 		{
 			// Attribute change events may arrive on a non-UI thread. The update is posted to the
-			// control's thread instead of touching Visible directly.
-			if (commandPanelContainer.InvokeRequired)
-				commandPanelContainer.BeginInvoke(
+			// view's thread instead of touching Visible directly (under Mono a container whose
+			// handle is not created yet never requires an invoke, and showing it from that thread
+			// created the command panel's windows there, which then never painted).
+			if (InvokeRequired)
+				BeginInvoke(
 					new UpdateCommandPanelVisibilityDelegate(UpdateCommandPanelVisibilityEvent));
 			else
 				UpdateCommandPanelVisibilityEvent();

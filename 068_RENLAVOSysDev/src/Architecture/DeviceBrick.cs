@@ -1821,6 +1821,7 @@ namespace RENLAVO.SysDev.Architecture
         if (toAdd != null)
           toAdd = toAdd.Replace(_ModuleIdDynamicTag, this.deviceId);
         registerClientArguments = new object[] { this.deviceId, this.extraDataParametersManager, this.parametersManager, toAdd };
+        InitializeMonitoringPanel();
       }
       else
         registerClientArguments = new object[] { this.deviceId, this.extraDataParametersManager, this.parametersManager };
@@ -1828,6 +1829,17 @@ namespace RENLAVO.SysDev.Architecture
       // The property id embeds the device id, for example "REGISTER_CLIENT#Dev1".
       // ReleaseDeviceView uses the matching "UNREGISTER_CLIENT#Dev1".
       this.guiManager.SetFunctionalProperty(_REGISTER_CLIENT + "#" + this.deviceId, registerClientArguments);
+    }
+
+    /// <summary>
+    /// Gives the monitoring panel of the device's tabs the device's parameters as its data source,
+    /// and shows it
+    /// </summary>
+    private void InitializeMonitoringPanel()
+    {
+      this.guiManager.SetFunctionalProperty(MONITORING_PANEL_ID, "DATA_SOURCE_PMPORT_MODELID", new KeyValuePair<IParametersManagerPort, string>(this.parametersManager, "DeviceParameters"));
+      this.guiManager.SetFunctionalProperty(MONITORING_PANEL_ID, "DATA_SOURCE_DATASET", "MonitoringParameters");
+      this.guiManager.SetFunctionalProperty(MONITORING_PANEL_ID, "SHOW_DYNAMIC_PANEL", true);
     }
 
     /// <summary>

@@ -102,6 +102,10 @@ namespace Syncfusion.Windows.Forms
         {
             base.OnPaint(e);
             Rectangle r = ClientRectangle;
+            // Mono's button leaves out a caption taller than its content area (the client area less
+            // 4 pixels a side and the padding); ButtonAdv draws it centred all the same.
+            if (Image == null && TextRenderer.MeasureText(Text, Font).Height > r.Height - 8 - Padding.Vertical)
+                TextRenderer.DrawText(e.Graphics, Text, Font, r, Enabled ? ForeColor : SystemColors.GrayText, TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter | TextFormatFlags.SingleLine);
             if (IsPressed)
             {
                 using (Brush shade = new SolidBrush(Color.FromArgb(60, Color.Black)))
