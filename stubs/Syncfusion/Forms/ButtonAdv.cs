@@ -98,14 +98,33 @@ namespace Syncfusion.Windows.Forms
             base.OnClick(e);
         }
 
+        private bool captionDrawnHere;
+
+        /// <summary>Empty while the button's face is painted when this class draws the caption itself.</summary>
+        public override string Text
+        {
+            get { return captionDrawnHere ? string.Empty : base.Text; }
+            set { base.Text = value; }
+        }
+
         protected override void OnPaint(PaintEventArgs e)
         {
-            base.OnPaint(e);
             Rectangle r = ClientRectangle;
-            // Mono's button leaves out a caption taller than its content area (the client area less
-            // 4 pixels a side and the padding); ButtonAdv draws it centred all the same.
-            if (Image == null && TextRenderer.MeasureText(Text, Font).Height > r.Height - 8 - Padding.Vertical)
-                TextRenderer.DrawText(e.Graphics, Text, Font, r, Enabled ? ForeColor : SystemColors.GrayText, TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter | TextFormatFlags.SingleLine);
+            // Mono's button leaves out or shifts a caption taller than its content area (the client
+            // area less 4 pixels a side and the padding); ButtonAdv draws it centred all the same.
+            string caption = base.Text;
+            bool drawCaption = TextRenderer.MeasureText(caption, Font).Height > r.Height - 8 - Padding.Vertical;
+            captionDrawnHere = drawCaption;
+            try
+            {
+                base.OnPaint(e);
+            }
+            finally
+            {
+                captionDrawnHere = false;
+            }
+            if (drawCaption)
+                TextRenderer.DrawText(e.Graphics, caption, Font, r, Enabled ? ForeColor : SystemColors.GrayText, TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter | TextFormatFlags.SingleLine);
             if (IsPressed)
             {
                 using (Brush shade = new SolidBrush(Color.FromArgb(60, Color.Black)))

@@ -51,7 +51,9 @@ namespace DeviceView.CommandPanel.Commands.Generic.GraphicalInterface
             Padding = new Padding(2);
             BorderStyle = BorderStyle.FixedSingle;
             Size = defaultSize;
-            ResumeLayout(false);
+            // Laid out now, so that the controls a derived interface anchors in ControlsPanel keep
+            // their distances to its real size, not to a new panel's default size.
+            ResumeLayout(true);
         }
 
         /// <summary>
