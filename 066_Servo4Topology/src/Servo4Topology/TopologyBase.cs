@@ -693,8 +693,8 @@ namespace Servo4Topology
             foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
             {
                 // The match is a substring test on the assembly full name, and the first loaded
-                // match wins. If that assembly is not loaded, the result stays "-----".
-                if (assembly.FullName.Contains(kernel.DomainId + "Dtm.Kernel"))
+                // match wins. Built as one assembly, the DTM's kernel is in this one.
+                if (assembly.FullName.Contains(kernel.DomainId + "Dtm.Kernel") || assembly == typeof(TopologyBase).Assembly)
                 {
                     str = "V" + assembly.GetName().Version + " " + Servo4utils.ServoUtils.ExtraVersion(assembly.Location);
                     DebugOutput.WriteDebug(kernel.DomainId + "DTM Version " + str);
