@@ -1,13 +1,18 @@
+using System.Data;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using ArchitectureLayer.Architecture;
+using ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping;
+using ExtGUILibrary.Controls.Syncfusion.ExtPSTreeView;
 using Frame;
 using GroupHierarchyTools.Screen;
 using RENLAVO.SysDev.Architecture;
+using RENLAVO.ParametersList.Panel;
 using RENLAVO.SysDev.Panels;
 using Servo4utils;
+using Syncfusion.Grouping;
 using TechnologicalKernel.DtmCore;
 using Xunit;
 
@@ -45,6 +50,91 @@ namespace Tests
             Assert.False(same);
             Assert.Equal("True", different);
             Assert.Equal("5", driveValue);
+        }
+
+        // After the frame's compare with the drive, the device view's parameters grid shows the drive's value in its compare
+        // column, the differing row marked; "Remove project compare", shown by the compare, hides the column.
+        [Fact]
+        public void TheParametersGridShowsTheDrivesValueUntilTheProjectCompareIsRemoved()
+        {
+            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            try
+            {
+                frame.Start(null);
+                Drive(frame).ParametersManager.GetAttribute(Parameter + "Value").ChangeFromString(this, "6");
+                Assert.True(frame.GoOnline());
+                Assert.DoesNotContain(DriveFunctionsTests.FunctionId(frame, "Remove project compare"), frame.Functions.Keys);
+                frame.Drive[520] = 11;
+                Assert.False(frame.CompareWithDrive());
+                ExtPSGridGrouping grid = SettingsGrid(frame);
+                DataRowView row = Rows(grid).Single(r => ((string)r["ExtPSGridGrouping_ItemId"]).EndsWith("ID_P1_01"));
+                Assert.Contains("CompareValue", grid.GetColumnOrder().Cast<ColumnDescriptor>().Select(c => c.Id));
+                Assert.Equal("11", row["CompareValue"].ToString());
+                Assert.Equal("6", row["Value"].ToString());
+                Assert.Equal(System.Drawing.Color.Orange, BackColor(grid, "ID_P1_01", "Value"));
+                Assert.NotEqual(System.Drawing.Color.Orange, BackColor(grid, "AccelerationTime", "Value"));
+
+                string remove = DriveFunctionsTests.FunctionId(frame, "Remove project compare");
+                Assert.True(IoStateTests.WaitFor(() => frame.Functions.ContainsKey(remove)));
+                Assert.True(frame.OpenFunction(remove));
+                Assert.True(IoStateTests.WaitFor(() => !grid.GetColumnOrder().Cast<ColumnDescriptor>().Any(c => c.Id == "CompareValue")));
+                Assert.True(IoStateTests.WaitFor(() => !frame.Functions.ContainsKey(remove)));
+            }
+            finally
+            {
+                frame.Release();
+            }
+        }
+
+        // The online compare from the frame: the DTM reads the drive and reports the difference, marking the parameter with
+        // the drive's value.
+        [Fact]
+        public void TheOnlineCompareReportsTheParameterThatDiffersFromTheDrive()
+        {
+            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            try
+            {
+                frame.Start(null);
+                DeviceBrick drive = Drive(frame);
+                drive.ParametersManager.GetAttribute(Parameter + "Value").ChangeFromString(this, "6");
+                Assert.True(frame.GoOnline());
+                frame.Drive[520] = 6;
+                XElement same = XElement.Parse(frame.OnlineCompare());
+                frame.Drive[520] = 11;
+                XElement different = XElement.Parse(frame.OnlineCompare());
+
+                Assert.Equal("equal", (string)same.Elements().Single(e => e.Name.LocalName == "CompareResult").Attribute("statusFlag"));
+                Assert.Equal("notEqual", (string)different.Elements().Single(e => e.Name.LocalName == "CompareResult").Attribute("statusFlag"));
+                Assert.Equal("True", drive.ParametersManager.GetAttribute(Parameter + "IsDifferentFromValue").AsString());
+                Assert.Equal("11", drive.ParametersManager.GetAttribute(Parameter + "CompareValue").AsString());
+                Assert.Equal("6", drive.ParametersManager.GetAttribute(Parameter + "Value").AsString());
+            }
+            finally
+            {
+                frame.Release();
+            }
+        }
+
+        private static ExtPSGridGrouping SettingsGrid(FrameWindow frame)
+        {
+            ParametersListPanel list = DeviceTabsTests.OpenTab<ParametersListPanel>(frame, "Parameters");
+            ExtPSTreeView tree = list.GetTabTreeView("Tab.PARAMETERS");
+            tree.SelectedNode = tree.Nodes[0];
+            return ScreensTests.Find<ExtPSGridGrouping>((Control)list.CurrentSelectedPanel);
+        }
+
+        // The colour that the grid paints the cell of the parameter's row in the column with.
+        private static System.Drawing.Color BackColor(ExtPSGridGrouping grid, string parameter, string column)
+        {
+            int row = Enumerable.Range(0, grid.Table.DisplayElements.Count).Single(i => Element.IsRecord(grid.Table.DisplayElements[i])
+                && ((string)((DataRowView)Element.GetRecord(grid.Table.DisplayElements[i]).GetData())["ExtPSGridGrouping_ItemId"]).EndsWith(parameter));
+            int col = 1 + grid.GetColumnOrder().Cast<ColumnDescriptor>().ToList().FindIndex(c => c.Id == column);
+            return grid.TableModel[row, col].BackColor;
+        }
+
+        private static System.Collections.Generic.IEnumerable<DataRowView> Rows(ExtPSGridGrouping grid)
+        {
+            return grid.Table.DisplayElements.Where(Element.IsRecord).Select(e => (DataRowView)Element.GetRecord(e).GetData());
         }
 
         // The frame runs the system's factory settings or macro configurations function: its screen shows the hierarchy,

@@ -111,7 +111,7 @@ namespace Tests
             Assert.Equal(new[] { "ParametersList.Ramps", "ParametersList.Limits" }, groups);
             Assert.Equal(new[] { "AccelerationTime", "DecelerationTime" }, ramps);
             Assert.Equal(new[] { "SpeedLimit" }, limits);
-            Assert.Equal(new[] { "AccelerationTime", "DecelerationTime", "SpeedLimit", "DriveOptions" }, GridTests.ShownRows(grid));
+            Assert.Equal(new[] { "AccelerationTime", "DecelerationTime", "SpeedLimit", "DriveOptions", "ID_P1_01" }, GridTests.ShownRows(grid));
             Assert.Equal("SpeedLimit", found);
             Assert.Equal(System.Drawing.Color.Black, foundColor);
             Assert.Equal(System.Drawing.Color.Red, missedColor);

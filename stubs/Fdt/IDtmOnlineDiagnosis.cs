@@ -1,7 +1,8 @@
-// Stand-in for the FDT interop interface IDtmOnlineDiagnosis (the DTM implements it; no member is called yet).
+// Stand-in for the FDT interop interface IDtmOnlineDiagnosis: the online compare of the project with the device.
 namespace Jigfdt.Fdt100
 {
     public interface IDtmOnlineDiagnosis
     {
+        string Compare();
     }
 }

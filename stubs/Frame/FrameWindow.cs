@@ -37,6 +37,10 @@ namespace Frame
         private readonly Dictionary<string, Form> controlWindows = new Dictionary<string, Form>();
         private readonly Dictionary<string, string> properties = new Dictionary<string, string>();
         private readonly HashSet<string> finishedInvokes = new HashSet<string>();
+        /// <summary>The DTM's subscriptions to the frame's properties, by property id.</summary>
+        private readonly Dictionary<string, ICetEventable> subscribers = new Dictionary<string, ICetEventable>();
+        /// <summary>The frame's properties that tell a compare: its mode (PROJECT_COMPARE, DOWNLOAD_COMPARE, UPLOAD_COMPARE) and the compared project's name.</summary>
+        private static readonly string[] CompareProperties = { "CompareMode", "ProjectCompareName" };
         private int invokeIds;
         private bool online;
         private FrameWindow compared;
@@ -67,7 +71,8 @@ namespace Frame
             menu.Items.Add(new ToolStripMenuItem("Communication", null,
                 new ToolStripMenuItem("Connect the drive", null, (s, e) => GoOnline()),
                 new ToolStripMenuItem("Release the communication", null, (s, e) => GoOffline()),
-                new ToolStripMenuItem("Compare with the drive", null, (s, e) => CompareWithDrive())));
+                new ToolStripMenuItem("Compare with the drive", null, (s, e) => CompareWithDrive()),
+                new ToolStripMenuItem("Online compare with the drive", null, (s, e) => OnlineCompare())));
             menu.Items.Add(new ToolStripMenuItem("Language", null,
                 new ToolStripMenuItem("English", null, (s, e) => SetLanguage(1033)),
                 new ToolStripMenuItem("French", null, (s, e) => SetLanguage(1036))));
@@ -98,6 +103,13 @@ namespace Frame
             {
                 ProjectFile = projectFile;
                 Call("Load(" + projectFile + ")", () => { persist.Load(PropertyBag.LoadFile(projectFile), null); return "done"; });
+            }
+            lock (properties)
+            {
+                foreach (string name in CompareProperties.Where(name => !properties.ContainsKey(name)))
+                {
+                    properties[name] = "";
+                }
             }
             if (Format != null)
             {
@@ -372,9 +384,11 @@ namespace Frame
             }
         }
 
-        /// <summary>Compares the project with the drive: a second instance of the DTM uploads the drive, and the project's DTM compares its data with it. True when they are the same.</summary>
-        public bool CompareWithDrive()
+        /// <summary>Compares the project with the drive: a second instance of the DTM uploads the drive, and the project's DTM compares its data with it, in the compare mode that the frame tells. True when they are the same.</summary>
+        public bool CompareWithDrive(string mode = "PROJECT_COMPARE")
         {
+            SetProperty("CompareMode", mode);
+            SetProperty("ProjectCompareName", "Drive");
             compared = new FrameWindow { Interactive = false, Bus = Bus, SystemTag = SystemTag + "_drive", Drive = Drive };
             bool same = compared.Start(null) && compared.GoOnline() && compared.Upload()
                 && Call("InitCompare(" + compared.SystemTag + ")", () => ((IDtmDiagnosis)Dtm).InitCompare(compared.SystemTag)) is true
@@ -383,6 +397,24 @@ namespace Frame
             compared.Release();
             compared = null;
             return same;
+        }
+
+        /// <summary>Compares the project with the drive online (the DTM reads the drive itself); gives the DTM's result document.</summary>
+        public string OnlineCompare()
+        {
+            return Call("OnlineCompare", () => ((IDtmOnlineDiagnosis)Dtm).Compare()) as string;
+        }
+
+        /// <summary>Changes one of the frame's properties and tells the DTM that subscribed to it.</summary>
+        public void SetProperty(string propID, string value)
+        {
+            ICetEventable target;
+            lock (properties)
+            {
+                properties[propID] = value;
+                subscribers.TryGetValue(propID, out target);
+            }
+            target?.Event("FDT", propID, value);
         }
 
         public bool GoOffline()
@@ -547,6 +579,11 @@ namespace Frame
         {
             lock (properties)
             {
+                if (propID == "PropertyList")
+                {
+                    value = new XElement("PropertyList", properties.Keys.Select(name => new XElement("Property", new XAttribute("name", name)))).ToString();
+                    return (int)EnumCetDtmResult.SUCCESS;
+                }
                 return properties.TryGetValue(propID, out value) ? (int)EnumCetDtmResult.SUCCESS : (int)EnumCetDtmResult.NOT_IMPLEMENTED;
             }
         }
@@ -554,6 +591,10 @@ namespace Frame
         public int Subscribe(string targetID, string propID, ICetEventable target)
         {
             Write("cet Subscribe " + targetID + " " + propID);
+            lock (properties)
+            {
+                subscribers[propID.Substring(propID.LastIndexOf(':') + 1)] = target;
+            }
             return (int)EnumCetDtmResult.SUCCESS;
         }
 

@@ -1,5 +1,5 @@
 // Stand-in for the FDT frame application: its entry point. Flags: --load FILE (open a saved project), --online (connect the simulated drive),
-// --bus canopen|modbustcp|modbusserial, --compare (compare the project with the drive), --run FUNCTIONID, --documentation (ask for the documentation), --save FILE, --exit (no window: run the steps, print the log, release, exit).
+// --bus canopen|modbustcp|modbusserial, --compare (compare the project with the drive), --onlinecompare (compare it online), --run FUNCTIONID, --documentation (ask for the documentation), --save FILE, --exit (no window: run the steps, print the log, release, exit).
 using System;
 using System.Linq;
 using System.Windows.Forms;
@@ -22,6 +22,10 @@ namespace Frame
             if (args.Contains("--compare"))
             {
                 frame.CompareWithDrive();
+            }
+            if (args.Contains("--onlinecompare"))
+            {
+                ok &= !string.IsNullOrEmpty(frame.OnlineCompare());
             }
             if (arg("--run") != null)
             {

@@ -70,6 +70,7 @@ namespace RENLAVO.SysDev.System
                //run the system online compare
                onlineCompare = systemDevice.ExecuteSynchronousDeviceService("SystemOnlineCompare", null);
             }
+            systemDevice.ChangeUserActionsStateDuringTransfer(false);
             // An empty array means the comparison was not run.
             return onlineCompare;
         }

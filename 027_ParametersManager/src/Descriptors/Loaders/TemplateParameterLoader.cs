@@ -3,7 +3,7 @@ using System.Diagnostics.CodeAnalysis;
 namespace ParametersManager.Descriptors.Loaders
 {
     /// <summary>
-    /// Loads Template elements with exactly the rules of ordinary parameters; only the loader name
+    /// Loads TemplateParameter elements with exactly the rules of ordinary parameters; only the loader name
     /// and the XML node name differ.
     /// </summary>
     [SuppressMessage("Microsoft.Naming", "CA1720:IdentifiersShouldNotContainTypeNames", MessageId = "object")]
@@ -11,7 +11,7 @@ namespace ParametersManager.Descriptors.Loaders
     {
         public const string _LOADER_NAME = "TemplateParameter";
 
-        private const string _XML_PARAMETER_NODE_NAME = "Template";
+        private const string _XML_PARAMETER_NODE_NAME = "TemplateParameter";
 
         public TemplateParameterLoader(ILoadingContext myLoadingContext)
             : base(_LOADER_NAME, myLoadingContext)
