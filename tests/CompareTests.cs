@@ -115,6 +115,33 @@ namespace Tests
             }
         }
 
+        // A compare before a download (the frame's DOWNLOAD_COMPARE mode) opens the compare result dialog, which lists the
+        // parameter that differs with the drive's value.
+        [Fact]
+        public void TheDownloadCompareListsTheDifferenceInItsDialog()
+        {
+            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            try
+            {
+                frame.Start(null);
+                Drive(frame).ParametersManager.GetAttribute(Parameter + "Value").ChangeFromString(this, "6");
+                Assert.True(frame.GoOnline());
+                frame.Drive[520] = 11;
+                string[] listed = null;
+                frame.DialogUser = control =>
+                {
+                    listed = Rows(ScreensTests.Find<ExtPSGridGrouping>(control)).Select(r => r["Name"] + "=" + r["Value"] + "/" + r["CompareValue"]).ToArray();
+                    ScreensTests.Click(control.Controls.Find("btnOK", true).Single());
+                };
+                Assert.False(frame.CompareWithDrive("DOWNLOAD_COMPARE"));
+                Assert.Equal(new[] { "Control mode=6/11" }, listed);
+            }
+            finally
+            {
+                frame.Release();
+            }
+        }
+
         private static ExtPSGridGrouping SettingsGrid(FrameWindow frame)
         {
             ParametersListPanel list = DeviceTabsTests.OpenTab<ParametersListPanel>(frame, "Parameters");

@@ -44,7 +44,7 @@ namespace Tests
             tree.SelectedNode = tree.Nodes[0];
             GridPanel grid = Assert.IsAssignableFrom<GridPanel>(list.CurrentSelectedPanel);
             ExtPSGridGrouping table = ScreensTests.Find<ExtPSGridGrouping>(grid);
-            Assert.Equal(new[] { "AccelerationTime", "DecelerationTime", "SpeedLimit", "DriveOptions" }, GridTests.ShownRows(table));
+            Assert.Equal(new[] { "AccelerationTime", "DecelerationTime", "SpeedLimit", "DriveOptions", "ID_P1_01" }, GridTests.ShownRows(table));
 
             // The register's cell opens 057's editor with its bits; Option1 and Option4 checked.
             int row = table.Table.DisplayElements.ToList().FindIndex(e => Element.IsRecord(e) && ((string)((DataRowView)Element.GetRecord(e).GetData())["ExtPSGridGrouping_ItemId"]).EndsWith("DriveOptions"));
