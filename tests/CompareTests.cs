@@ -60,11 +60,8 @@ namespace Tests
             FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             try
             {
-                frame.Start(null);
-                Drive(frame).ParametersManager.GetAttribute(Parameter + "Value").ChangeFromString(this, "6");
-                Assert.True(frame.GoOnline());
+                Online(frame, "6", 11);
                 Assert.DoesNotContain(DriveFunctionsTests.FunctionId(frame, "Remove project compare"), frame.Functions.Keys);
-                frame.Drive[520] = 11;
                 Assert.False(frame.CompareWithDrive());
                 ExtPSGridGrouping grid = SettingsGrid(frame);
                 DataRowView row = Rows(grid).Single(r => ((string)r["ExtPSGridGrouping_ItemId"]).EndsWith("ID_P1_01"));
@@ -94,11 +91,7 @@ namespace Tests
             FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             try
             {
-                frame.Start(null);
-                DeviceBrick drive = Drive(frame);
-                drive.ParametersManager.GetAttribute(Parameter + "Value").ChangeFromString(this, "6");
-                Assert.True(frame.GoOnline());
-                frame.Drive[520] = 6;
+                DeviceBrick drive = Online(frame, "6", 6);
                 XElement same = XElement.Parse(frame.OnlineCompare());
                 frame.Drive[520] = 11;
                 XElement different = XElement.Parse(frame.OnlineCompare());
@@ -123,10 +116,7 @@ namespace Tests
             FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             try
             {
-                frame.Start(null);
-                Drive(frame).ParametersManager.GetAttribute(Parameter + "Value").ChangeFromString(this, "6");
-                Assert.True(frame.GoOnline());
-                frame.Drive[520] = 11;
+                Online(frame, "6", 11);
                 string[] listed = null;
                 frame.DialogUser = control =>
                 {
@@ -140,6 +130,17 @@ namespace Tests
             {
                 frame.Release();
             }
+        }
+
+        // Starts the DTM with the parameter at the project's value, goes online and gives the drive its value.
+        private static DeviceBrick Online(FrameWindow frame, string project, ushort drive)
+        {
+            frame.Start(null);
+            DeviceBrick device = Drive(frame);
+            device.ParametersManager.GetAttribute(Parameter + "Value").ChangeFromString(frame, project);
+            Assert.True(frame.GoOnline());
+            frame.Drive[520] = drive;
+            return device;
         }
 
         private static ExtPSGridGrouping SettingsGrid(FrameWindow frame)
