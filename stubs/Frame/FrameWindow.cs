@@ -38,6 +38,10 @@ namespace Frame
         private readonly Dictionary<string, Form> controlWindows = new Dictionary<string, Form>();
         private readonly Dictionary<string, string> properties = new Dictionary<string, string>();
         private readonly HashSet<string> finishedInvokes = new HashSet<string>();
+        /// <summary>The DTM's subscriptions to the frame's properties, by property id.</summary>
+        private readonly Dictionary<string, ICetEventable> subscribers = new Dictionary<string, ICetEventable>();
+        /// <summary>The frame's properties that tell a compare: its mode (PROJECT_COMPARE, DOWNLOAD_COMPARE, UPLOAD_COMPARE) and the compared project's name.</summary>
+        private static readonly string[] CompareProperties = { "CompareMode", "ProjectCompareName" };
         private int invokeIds;
         private bool online;
         private FrameWindow compared;
@@ -75,7 +79,8 @@ namespace Frame
                 new ToolStripMenuItem("Release the communication", null, (s, e) => GoOffline()),
                 new ToolStripMenuItem("Upload from the drive", null, (s, e) => Upload()),
                 new ToolStripMenuItem("Download to the drive", null, (s, e) => Download()),
-                new ToolStripMenuItem("Compare with the drive", null, (s, e) => CompareWithDrive())));
+                new ToolStripMenuItem("Compare with the drive", null, (s, e) => CompareWithDrive()),
+                new ToolStripMenuItem("Online compare with the drive", null, (s, e) => OnlineCompare())));
             menu.Items.Add(new ToolStripMenuItem("Language", null,
                 new ToolStripMenuItem("English", null, (s, e) => SetLanguage(1033)),
                 new ToolStripMenuItem("French", null, (s, e) => SetLanguage(1036))));
@@ -109,6 +114,10 @@ namespace Frame
             }
             lock (properties)
             {
+                foreach (string name in CompareProperties.Where(name => !properties.ContainsKey(name)))
+                {
+                    properties[name] = "";
+                }
                 properties["fdtDomainId"] = "FDT";
             }
             bool ok = Call("Environment", () => Idtm.Environment(SystemTag, this)) is true;
@@ -428,9 +437,11 @@ namespace Frame
             }
         }
 
-        /// <summary>Compares the project with the drive: a second instance of the DTM uploads the drive, and the project's DTM compares its data with it. True when they are the same.</summary>
-        public bool CompareWithDrive()
+        /// <summary>Compares the project with the drive: a second instance of the DTM uploads the drive, and the project's DTM compares its data with it, in the compare mode that the frame tells. True when they are the same.</summary>
+        public bool CompareWithDrive(string mode = "PROJECT_COMPARE")
         {
+            SetProperty("CompareMode", mode);
+            SetProperty("ProjectCompareName", "Drive");
             compared = new FrameWindow { Interactive = false, Bus = Bus, SystemTag = SystemTag + "_drive", Drive = Drive };
             bool same = compared.Start(null) && compared.GoOnline() && compared.Upload()
                 && Call("InitCompare(" + compared.SystemTag + ")", () => ((IDtmDiagnosis)Dtm).InitCompare(compared.SystemTag)) is true
@@ -439,6 +450,24 @@ namespace Frame
             compared.Release();
             compared = null;
             return same;
+        }
+
+        /// <summary>Compares the project with the drive online (the DTM reads the drive itself); gives the DTM's result document.</summary>
+        public string OnlineCompare()
+        {
+            return Call("OnlineCompare", () => ((IDtmOnlineDiagnosis)Dtm).Compare()) as string;
+        }
+
+        /// <summary>Changes one of the frame's properties and tells the DTM that subscribed to it.</summary>
+        public void SetProperty(string propID, string value)
+        {
+            ICetEventable target;
+            lock (properties)
+            {
+                properties[propID] = value;
+                subscribers.TryGetValue(propID, out target);
+            }
+            target?.Event("FDT", propID, value);
         }
 
         public bool GoOffline()
@@ -613,6 +642,11 @@ namespace Frame
         {
             lock (properties)
             {
+                if (propID == "PropertyList")
+                {
+                    value = new XElement("PropertyList", properties.Keys.Select(name => new XElement("Property", new XAttribute("name", name)))).ToString();
+                    return (int)EnumCetDtmResult.SUCCESS;
+                }
                 return properties.TryGetValue(propID, out value) ? (int)EnumCetDtmResult.SUCCESS : (int)EnumCetDtmResult.NOT_IMPLEMENTED;
             }
         }
@@ -620,6 +654,10 @@ namespace Frame
         public int Subscribe(string targetID, string propID, ICetEventable target)
         {
             Write("cet Subscribe " + targetID + " " + propID);
+            lock (properties)
+            {
+                subscribers[propID.Substring(propID.LastIndexOf(':') + 1)] = target;
+            }
             return (int)EnumCetDtmResult.SUCCESS;
         }
 

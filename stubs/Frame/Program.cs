@@ -1,5 +1,5 @@
 // Stand-in for the FDT frame application: its entry point. Flags: --load FILE (open a saved project), --online (connect the simulated drive),
-// --bus canopen|modbustcp|modbusserial, --format Loader (the import and export format), --import FILE, --upload, --download, --compare (compare the project with the drive),
+// --bus canopen|modbustcp|modbusserial, --format Loader (the import and export format), --import FILE, --upload, --download, --compare (compare the project with the drive), --onlinecompare (compare it online),
 // --run FUNCTIONID, --documentation (ask for the documentation), --export FILE, --save FILE, --exit (no window: run the steps, print the log, release, exit).
 using System;
 using System.Linq;
@@ -35,6 +35,10 @@ namespace Frame
             if (args.Contains("--compare"))
             {
                 frame.CompareWithDrive();
+            }
+            if (args.Contains("--onlinecompare"))
+            {
+                ok &= !string.IsNullOrEmpty(frame.OnlineCompare());
             }
             if (arg("--run") != null)
             {
