@@ -93,7 +93,7 @@ namespace Tests
             {
                 DeviceBrick drive = Online(frame, "6", 6);
                 XElement same = XElement.Parse(frame.OnlineCompare());
-                frame.Drive[520] = 11;
+                frame.Drive[521] = 11;
                 XElement different = XElement.Parse(frame.OnlineCompare());
 
                 Assert.Equal("equal", (string)same.Elements().Single(e => e.Name.LocalName == "CompareResult").Attribute("statusFlag"));
@@ -139,7 +139,7 @@ namespace Tests
             DeviceBrick device = Drive(frame);
             device.ParametersManager.GetAttribute(Parameter + "Value").ChangeFromString(frame, project);
             Assert.True(frame.GoOnline());
-            frame.Drive[520] = drive;
+            frame.Drive[521] = drive;
             return device;
         }
 

@@ -155,7 +155,7 @@ namespace Tests
 
             Assert.Equal(new[] { "ParametersList.Ramps", "ParametersList.Limits" }, groups);
             Assert.Equal(new[] { "Settings", "Ramps", "Limits" }, labels);
-            Assert.Equal(new[] { "Acceleration time", "Deceleration time", "Maximum speed of the motor", "Drive options" }, names);
+            Assert.Equal(new[] { "Acceleration time", "Deceleration time", "Maximum speed of the motor", "Drive options", "Control mode" }, names);
             Assert.Equal(new[] { "AccelerationTime", "DecelerationTime" }, ramps);
             Assert.Equal(new[] { "SpeedLimit" }, limits);
             Assert.Equal(new[] { "AccelerationTime", "DecelerationTime", "SpeedLimit", "DriveOptions", "ID_P1_01" }, GridTests.ShownRows(grid));
