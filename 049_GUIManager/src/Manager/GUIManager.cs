@@ -339,8 +339,9 @@ namespace GUIManager.Manager
         {
             // Process the request in the presenter
             IBusinessPresenter presenter = RetreivePresenter(request.PanelId);
-            // An unknown panel gives a null presenter here and this throws.
-            return presenter.TreatCurrentRequest(request);
+            // A panel whose presenter is already released (the SIM card panel unregisters its links
+            // while it unloads) gets no response.
+            return presenter == null ? null : presenter.TreatCurrentRequest(request);
         }
 
         /// <summary>

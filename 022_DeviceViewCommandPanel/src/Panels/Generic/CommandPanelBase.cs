@@ -376,6 +376,12 @@ namespace DeviceView.CommandPanel.Panels.Generic
 		/// <param name="disposing">True if managed resources should be disposed.</param>
 		protected override void Dispose(bool disposing)
 		{
+			// A panel disposed before the system device's RELEASE reached it releases its commands
+			// here, so that no command is left bound to its interface components.
+			if (disposing)
+			{
+				this.LaunchRelease();
+			}
 			if (disposing && (this.components != null))
 			{
 				this.components.Dispose();
