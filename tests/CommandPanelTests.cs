@@ -121,9 +121,6 @@ namespace Tests
             return ScreensTests.Find<Label>(Command(command).Control).Text;
         }
 
-        // The tests do not close the frame: with the panel active, the frame's release waits on its
-        // thread for the command service to stop, whose screen updates (Control.Invoke) wait for that
-        // thread, and the panel's own release reaches the frame's thread after the test has ended.
         [Fact]
         public void ActivationPassesTheDangerScreenIsRefusedWhileTheValidatorSaysNoAndTakesControlOfTheDrive()
         {

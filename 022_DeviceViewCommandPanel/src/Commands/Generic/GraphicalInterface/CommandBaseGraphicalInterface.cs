@@ -186,6 +186,38 @@ namespace DeviceView.CommandPanel.Commands.Generic.GraphicalInterface
         #endregion
 
         #region Thread-safe setters
+        /// <summary>
+        /// Enabled and Visible, which the commands set from the command service's thread, are
+        /// passed to the UI thread without waiting for it.
+        /// </summary>
+        public new bool Enabled
+        {
+            get { return base.Enabled; }
+            set
+            {
+                if (InvokeRequired)
+                {
+                    BeginInvoke(new SetBoolDelegate(enabled => base.Enabled = enabled), value);
+                    return;
+                }
+                base.Enabled = value;
+            }
+        }
+
+        public new bool Visible
+        {
+            get { return base.Visible; }
+            set
+            {
+                if (InvokeRequired)
+                {
+                    BeginInvoke(new SetBoolDelegate(visible => base.Visible = visible), value);
+                    return;
+                }
+                base.Visible = value;
+            }
+        }
+
         private void SetTitle(string title)
         {
             if (InvokeRequired)
