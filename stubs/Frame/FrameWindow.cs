@@ -34,6 +34,9 @@ namespace Frame
         public string ProjectFile;
 
         private readonly TextBox logPane = new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, Dock = DockStyle.Fill, WordWrap = false };
+        /// <summary>The lines that the log pane has not shown yet: it shows them a few times a second, as the drive's polling writes many.</summary>
+        private readonly ConcurrentQueue<string> paneLines = new ConcurrentQueue<string>();
+        private readonly Timer paneTimer = new Timer { Interval = 250 };
         private readonly ToolStripMenuItem functionsMenu = new ToolStripMenuItem("Functions");
         private readonly Dictionary<string, Form> controlWindows = new Dictionary<string, Form>();
         private readonly Dictionary<string, string> properties = new Dictionary<string, string>();
@@ -85,6 +88,8 @@ namespace Frame
                 new ToolStripMenuItem("English", null, (s, e) => SetLanguage(1033)),
                 new ToolStripMenuItem("French", null, (s, e) => SetLanguage(1036))));
             Controls.Add(logPane);
+            paneTimer.Tick += (s, e) => ShowPaneLines();
+            paneTimer.Start();
             Controls.Add(menu);
             MainMenuStrip = menu;
             FormClosing += (s, e) => Release();
@@ -540,14 +545,21 @@ namespace Frame
                 {
                     return;
                 }
-                if (logPane.IsHandleCreated)
-                {
-                    logPane.BeginInvoke(new Action(() => logPane.AppendText(line + Environment.NewLine)));
-                }
-                else
-                {
-                    logPane.AppendText(line + Environment.NewLine);
-                }
+                paneLines.Enqueue(line);
+            }
+        }
+
+        private void ShowPaneLines()
+        {
+            System.Text.StringBuilder lines = new System.Text.StringBuilder();
+            string line;
+            while (paneLines.TryDequeue(out line))
+            {
+                lines.AppendLine(line);
+            }
+            if (lines.Length > 0)
+            {
+                logPane.AppendText(lines.ToString());
             }
         }
 

@@ -113,7 +113,10 @@ namespace Syncfusion.Windows.Forms.Chart
 
         internal void OnContentChanged(object sender, EventArgs e)
         {
-            if (updateDepth == 0)
+            // The series change on the scope's threads too: the chart repaints on its own thread.
+            if (updateDepth == 0 && IsHandleCreated && InvokeRequired)
+                BeginInvoke(new Action(Invalidate));
+            else if (updateDepth == 0)
                 Invalidate();
         }
 

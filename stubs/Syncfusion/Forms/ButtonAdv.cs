@@ -1,4 +1,4 @@
-// Stands in for Syncfusion's ButtonAdv: a Button with state flags; a push button toggles Pressed per click, a Repeat button clicks while held.
+// Stands in for Syncfusion's ButtonAdv: a Button with state flags; a push button toggles its pushed state per click, a Repeat button clicks while held.
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -57,9 +57,12 @@ namespace Syncfusion.Windows.Forms
         }
 
         private Timer repeatTimer;
+        /// <summary>The state when the mouse pressed the button, which a push button's click toggles.</summary>
+        private ButtonAdvState? stateAtPress;
 
         protected override void OnMouseDown(MouseEventArgs mevent)
         {
+            stateAtPress = state;
             base.OnMouseDown(mevent);
             if (ButtonType != ButtonTypes.Repeat || mevent.Button != MouseButtons.Left)
                 return;
@@ -76,6 +79,7 @@ namespace Syncfusion.Windows.Forms
         {
             repeatTimer?.Stop();
             base.OnMouseUp(mevent);
+            stateAtPress = null;
         }
 
         protected override void OnMouseLeave(EventArgs e)
@@ -91,10 +95,16 @@ namespace Syncfusion.Windows.Forms
             base.Dispose(disposing);
         }
 
+        /// <summary>
+        /// A push button's click toggles its pushed state from the one it had when pressed (the
+        /// look that a derived button gives itself while held down aside): Pressed, and Hot, the
+        /// flag in which some callers keep the pushed state.
+        /// </summary>
         protected override void OnClick(EventArgs e)
         {
+            const ButtonAdvState pushed = ButtonAdvState.Pressed | ButtonAdvState.Hot;
             if (PushButton)
-                State ^= ButtonAdvState.Pressed;
+                State = (state & ~pushed) | (((stateAtPress ?? state) ^ pushed) & pushed);
             base.OnClick(e);
         }
 

@@ -41,5 +41,18 @@ namespace Servo4TopologyPanel.TopologyDialog
             this.stateLabel.Text = progressState;
             this.progressBar.Value = Math.Max(this.progressBar.Minimum, Math.Min(this.progressBar.Maximum, progressValue));
         }
+
+        /// <summary>
+        /// May be called from any thread too: the import's end closes the dialog from the service's thread.
+        /// </summary>
+        public new void Close()
+        {
+            if (this.IsHandleCreated && this.InvokeRequired)
+            {
+                this.BeginInvoke(new Action(this.Close));
+                return;
+            }
+            base.Close();
+        }
     }
 }
