@@ -88,18 +88,22 @@ namespace Tests
             return condition();
         }
 
-        /// <summary>Launches a command as a click on it does, off the frame's thread so that the frame can show the dialogs it opens.</summary>
-        private void Launch(string command, object argument)
+        /// <summary>Clicks the command's button of that caption as the user's mouse does: it presses the button, clicks and releases it.</summary>
+        private void Launch(string command, string caption)
         {
-            Thread click = new Thread(() => Command(command).LaunchCommand(this, argument));
-            click.Start();
-            Assert.True(WaitFor(() => !click.IsAlive));
+            Control button = null;
+            Assert.True(WaitFor(() => (button = Descendants(Command(command).Control).OfType<Syncfusion.Windows.Forms.ButtonAdv>().SingleOrDefault(b => b.Visible && b.Text == caption)) != null && button.Enabled));
+            MouseEventArgs left = new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0);
+            Func<string, MethodInfo> step = name => typeof(Control).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic);
+            step("OnMouseDown").Invoke(button, new object[] { left });
+            step("OnClick").Invoke(button, new object[] { EventArgs.Empty });
+            step("OnMouseUp").Invoke(button, new object[] { left });
         }
 
         /// <summary>Launches a command and waits until the drive's register holds the value, the request is done and the command takes clicks again.</summary>
-        private void LaunchOnDrive(string command, object argument, string request, int register, int value)
+        private void LaunchOnDrive(string command, string caption, string request, int register, int value)
         {
-            Launch(command, argument);
+            Launch(command, caption);
             Assert.True(WaitFor(() => frame.Drive[register] == value && Request(request) == "0" && Ready(command)));
         }
 
@@ -111,7 +115,7 @@ namespace Tests
 
         private void Activate()
         {
-            LaunchOnDrive("ActivateCommandGalrivan", true, "ConnectDisconnectRequest", RemoteControl, 1);
+            LaunchOnDrive("ActivateCommandGalrivan", "On", "ConnectDisconnectRequest", RemoteControl, 1);
             Assert.True(WaitFor(() => panel.IsActive));
         }
 
@@ -127,7 +131,10 @@ namespace Tests
             OpenOnline();
             ActivationRequestValidatorDelegate validator = panel.ActivationRequestValidator;
             panel.ActivationRequestValidator = wanted => false;
-            Launch("ActivateCommandGalrivan", true);
+            // A validator is code's, not the user's: the command asks for the activation itself, off the frame's thread so that the frame shows the danger screen.
+            Thread request = new Thread(() => Command("ActivateCommandGalrivan").LaunchCommand(this, true));
+            request.Start();
+            Assert.True(WaitFor(() => !request.IsAlive));
             Assert.Contains("shows HMIManager.GUIUserScreen, GUIDeviceLibrary.SafetyPopup.FirstActivationDangerScreen, GUIDeviceLibrary.SafetyPopup.SafetyPopupControl", frame.Log.Skip(frame.Log.ToList().FindIndex(line => line.StartsWith("InvokeFunctionRequest("))));
             Assert.False(panel.IsActive);
             Assert.Equal(0, frame.Drive[RemoteControl]);
