@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Windows.Forms;
 using ArchitectureLayer.Architecture;
 using GUILibraryInterfaces.DialogBox;
 using RENLAVO.FM;
@@ -39,6 +40,21 @@ namespace ScopePanel.UserFunction
                 }
                 return bricks[0];
             }
+        }
+
+        /// <summary>
+        /// The functions change the scope's view (its chart, toolbar and widgets): while the view
+        /// is shown they run on its thread, as its own buttons do.
+        /// </summary>
+        protected override void OnRun(params object[] arguments)
+        {
+            Control view = ScopeGui == null ? null : ScopeGui.Controller.View as Control;
+            if (view != null && view.InvokeRequired)
+            {
+                view.Invoke(new Action<object[]>(base.OnRun), new object[] { arguments });
+                return;
+            }
+            base.OnRun(arguments);
         }
 
         /// <summary>

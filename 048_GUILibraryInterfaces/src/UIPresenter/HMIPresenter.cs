@@ -69,6 +69,12 @@ namespace GUILibraryInterfaces.UIPresenter
         /// </summary>
         public virtual void SetMessagesFromExternal(UiEventMessage[] eventMessages)
         {
+            // The GUI manager sends them from its own threads: they reach the panel on its thread.
+            if (panel != null && panel.InvokeRequired)
+            {
+                panel.BeginInvoke((System.Windows.Forms.MethodInvoker)(() => SetMessagesFromExternal(eventMessages)));
+                return;
+            }
             foreach (UiEventMessage eventMessage in eventMessages)
             {
                 HMIEventMessage hmiEvent = eventMessage as HMIEventMessage;

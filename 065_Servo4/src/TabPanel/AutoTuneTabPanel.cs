@@ -270,8 +270,18 @@ namespace Servo4.TabPanel
                 case "KERNEL":
                     {
                         // RetrieveObjects needs kernel, so it is only started once the KERNEL
-                        // property arrives.
-                        MethodStarter.Start(new Action(this.RetrieveObjects));
+                        // property arrives, and once the panel has its handle: the link's first
+                        // notification then reaches the buttons on the UI thread.
+                        if (this.IsHandleCreated)
+                        {
+                            MethodStarter.Start(new Action(this.RetrieveObjects));
+                        }
+                        else
+                        {
+                            EventHandler created = null;
+                            created = delegate { this.HandleCreated -= created; MethodStarter.Start(new Action(this.RetrieveObjects)); };
+                            this.HandleCreated += created;
+                        }
 
                         break;
                     }
@@ -335,13 +345,14 @@ namespace Servo4.TabPanel
                     // into this panel.
                     tuningScreen.SetParent(this);
 
-                    // Build the panel
-                    tuningScreen.BuildLayout(string.Empty);
-
                     // Add a control in the table in its future position
                     this.controlsLayout.Controls.Add(tuningScreen, 0, 2);
                     this.controlsLayout.SetColumnSpan(tuningScreen, 6);
                     tuningScreen.Dock = DockStyle.Fill;
+
+                    // Build the panel once it is in the table: its controls have their handles,
+                    // so the drive's values that it asks for reach them on the UI thread
+                    tuningScreen.BuildLayout(string.Empty);
 
                     // Store the current screen
                     this.currentScreen = tuningScreen;
