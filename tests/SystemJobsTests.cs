@@ -16,6 +16,7 @@ namespace Tests
     // System jobs of the system device, through the frame stand-in.
     public class SystemJobsTests
     {
+        private const string AccelerationTime = "MDL#DeviceParameters|CFG#Settings|PRM#AccelerationTime|ATB#Value";
         private const string ConsistencyError = "MDL#Environment|CFG#States|CFG#ApplicativeStates|PRM#ConsistencyErrorMessages|ATB#ConsistencyError";
 
         private static IKernel Kernel(FrameWindow frame)
@@ -98,13 +99,14 @@ namespace Tests
             }
         }
 
-        // The standard export writes the data set (the saved data, zipped) and a new DTM accepts it as its import;
-        // its predefined topology being applied already, the drive's values of the data set are not taken over.
+        // The standard export writes the data set (the saved data, zipped) and a new DTM accepts it as its import:
+        // the set's topology replaces the predefined one, and the drive takes the set's values.
         [Fact]
         public void ExportedDataSetIsAcceptedByANewDtm()
         {
             using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             frame.Start(null);
+            DriveTests.Drive(frame).ParametersManager.GetAttribute(AccelerationTime).ChangeFromString(this, "444");
             string exported = Path.GetTempFileName();
             Assert.True(frame.Export(exported));
             frame.Release();
@@ -116,9 +118,11 @@ namespace Tests
             using FrameWindow imported = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             imported.Start(null);
             bool accepted = imported.Import(exported);
+            string value = DriveTests.Drive(imported).ParametersManager.GetAttribute(AccelerationTime).AsString();
             imported.Release();
             File.Delete(exported);
             Assert.True(accepted);
+            Assert.Equal("444", value);
         }
     }
 }

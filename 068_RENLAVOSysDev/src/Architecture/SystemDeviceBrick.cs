@@ -1166,6 +1166,20 @@ namespace RENLAVO.SysDev.Architecture
         {
             bool alreadyInited = this.BrickIsAlreadyStarted;
 
+            // data imported after the predefined topology was created: its modules are unloaded,
+            // so that the topology and the values of the data are created as a loaded project's
+            if (alreadyInited && this.predefinedTopoLoaded)
+            {
+                List<string> modulesToRemove = new List<string>(this.loadedDeviceBricks.Keys);
+                modulesToRemove.AddRange(this.loadedAdditionalModules.Keys);
+                Dictionary<string, string> toRemoveList = new Dictionary<string, string>();
+                modulesToRemove.ForEach(moduleKey => toRemoveList.Add(moduleKey, moduleKey));
+                base.Kernel.ServicesManager.ExecuteInternalService("TopologyService", TopologyServiceType.BeforeTopologyUpdate, toRemoveList, new Dictionary<string, string>());
+                base.Kernel.ModulesManager.UpdateDynamicModules(modulesToRemove, null, null);
+                base.Kernel.ServicesManager.ExecuteInternalService("TopologyService", TopologyServiceType.AfterTopologyUpdate, toRemoveList, new Dictionary<string, string>());
+                this.isTopologyInitialized = false;
+            }
+
             // if the brick is already started but Topology not created, that means it happen after loading
             // so we get the module and the context to load the subdevices
             if (alreadyInited && !this.isTopologyInitialized)
