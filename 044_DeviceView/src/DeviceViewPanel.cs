@@ -260,7 +260,7 @@ namespace DeviceView
 			// 
 			commandPanelContainer.Dock = DockStyle.Fill;
 			commandPanelContainer.Name = "commandPanelContainer";
-			commandPanelContainer.PSReferencedPanelId.identifierPanel = "DeviceView.CommandPanel";
+			commandPanelContainer.PSReferencedPanelId.identifierPanel = "DeviceView.GenericCommandPanel";
 			commandPanelContainer.TabIndex = _CommandPanelTabIndex;
 
 			// 

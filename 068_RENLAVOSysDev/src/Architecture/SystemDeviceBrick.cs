@@ -743,6 +743,7 @@ namespace RENLAVO.SysDev.Architecture
                 {
                     this.guiManager.SetFunctionalProperty(commandPanelOwnerUI, panelAssociation.Key, SystemDeviceBrick._CommandPanelArchitectureElementOwnerFunctionalPropertyId, this);
                     this.guiManager.SetFunctionalProperty(commandPanelOwnerUI, panelAssociation.Key, SystemDeviceBrick._CommandPanelInitializeCommandFunctionalPropertyId, null);
+                    this.guiManager.SetFunctionalProperty(commandPanelOwnerUI, panelAssociation.Key, SystemDeviceBrick._CommandPanelFunctionsManagerFunctionalPropertyId, this.FunctionManager);
                 }
                 this.guiManager.SetFunctionalProperty(commandPanelOwnerUI, panelAssociation.Key, SystemDeviceBrick._CommandPanelConfigureCommandFunctionalPropertyId, panelAssociation.Value);
             }
