@@ -15,7 +15,7 @@ namespace Servo4CommandServices
         private const string CONNECTION_STATUS_PATH = "MDL#Environment|CFG#States|CFG#ApplicativeStates|PRM#ConnexionStatus|ATB#value";
         private const string STATES_PATH = "MDL#DeviceParameters|CFG#Main|CFG#States|";
 
-        private static readonly string[] processors = { "DrivecomProcessor", "AccessProcessor", "CommandProcessor" };
+        private static readonly string[] processors = { "DrivecomProcessor", "AccessProcessor", "CommandProcessor", "SafetyProcessor" };
 
         private readonly DeviceBrick drive;
 

@@ -46,7 +46,15 @@ namespace Frame
         {
             busCategory = BusCategories[bus];
             this.log = log;
+            // The safe torque off input is not active.
+            registers[SafetyInputs + 1] = 1;
         }
+
+        /// <summary>The safety function's inputs P4-25: its bit 0 at 0 is the safe torque off.</summary>
+        public const int SafetyInputs = 1074;
+        /// <summary>The code that the drive's diagnostic register records when it refuses a written value.</summary>
+        public const ushort RefusedValueError = 0x1B02;
+        private ushort diagnostic;
 
         /// <summary>A holding register of the drive.</summary>
         public ushort this[int address]
@@ -113,6 +121,7 @@ namespace Frame
             if (output != null && Refused.Contains((int)output))
             {
                 // The drive refuses the value: Modbus exception 3, illegal data value.
+                diagnostic = RefusedValueError;
                 return new XElement("ModbusExceptionRsp", reference, new XAttribute("modbusExceptionCode", "3"));
             }
             switch (request.Name.LocalName)
@@ -140,8 +149,8 @@ namespace Frame
                         new XAttribute("numberOfObjects", Identification.Count),
                         Identification.Select(o => new XElement("IdentificationObject", new XAttribute("objectId", o.Key), new XAttribute("objectValue", o.Value))));
                 case "DiagnosticsReq":
-                    // The drive's diagnostic register records no error code.
-                    return new XElement("DiagnosticsRsp", reference, request.Attribute("diagnosticsSubFct"), new XAttribute("diagnosticsData", "0000"));
+                    // The drive's diagnostic register records the code of its last refusal, 0 when none.
+                    return new XElement("DiagnosticsRsp", reference, request.Attribute("diagnosticsSubFct"), new XAttribute("diagnosticsData", diagnostic.ToString("X4")));
                 case "PrivateModbusReq":
                     // Answers a UMAS upload ('S', 'E') of the scope's capture buffer, file 0x64/0x64.
                     if (((string)request.Attribute("privateRequest")).IndexOf("53456464", StringComparison.Ordinal) != 4)
