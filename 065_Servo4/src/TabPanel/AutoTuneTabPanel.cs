@@ -269,19 +269,10 @@ namespace Servo4.TabPanel
                     }
                 case "KERNEL":
                     {
-                        // RetrieveObjects needs kernel, so it is only started once the KERNEL
-                        // property arrives, and once the panel has its handle: the link's first
-                        // notification then reaches the buttons on the UI thread.
-                        if (this.IsHandleCreated)
-                        {
-                            MethodStarter.Start(new Action(this.RetrieveObjects));
-                        }
-                        else
-                        {
-                            EventHandler created = null;
-                            created = delegate { this.HandleCreated -= created; MethodStarter.Start(new Action(this.RetrieveObjects)); };
-                            this.HandleCreated += created;
-                        }
+                        // RetrieveObjects needs kernel, so it is only run once the KERNEL
+                        // property arrives; it runs on the panel's thread, where the link's first
+                        // notification changes the buttons.
+                        this.RetrieveObjects();
 
                         break;
                     }

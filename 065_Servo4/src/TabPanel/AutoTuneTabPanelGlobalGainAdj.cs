@@ -41,9 +41,6 @@ namespace Servo4.TabPanel
         public override void BuildLayout(string context) {
             base.BuildLayout(context);
 
-            // This reads the gain from the drive so the editor opens with the drive's current
-            // value. The parameter passed is the parent of the control's value attribute.
-            ServiceStarter.Start(drive, "UploadParameter", new object[] { globalGainUpDown.ValueAttribute.Parent });
         }
 
         public override void Destroy() {
@@ -66,6 +63,10 @@ namespace Servo4.TabPanel
             // Apply depends on this field, so the button is only meaningful once
             // InitializeFromConf has run.
             drive = ServoUtils.GetDevice(kernel, "DEV#Drive");
+            
+            // This reads the gain from the drive so the editor opens with the drive's current
+            // value. The parameter passed is the parent of the control's value attribute.
+            ServiceStarter.Start(drive, "UploadParameter", new object[] { globalGainUpDown.ValueAttribute.Parent });
         }
 
         void applyButton_Click(object sender, EventArgs e) {
