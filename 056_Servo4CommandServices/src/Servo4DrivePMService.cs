@@ -8,14 +8,16 @@ namespace Servo4CommandServices
     /// <summary>
     /// The drive's "Servo4DrivePMService", run by the parameters manager services on each value
     /// change: the connection status gives the drive's Synchronized state, and a change of a drive
-    /// parameter outside the computed states runs the state processors again.
+    /// parameter outside the computed states runs the state processors again, and a change of the
+    /// tool's user level its processor.
     /// </summary>
     public class Servo4DrivePMService : SynchronousService
     {
         private const string CONNECTION_STATUS_PATH = "MDL#Environment|CFG#States|CFG#ApplicativeStates|PRM#ConnexionStatus|ATB#value";
         private const string STATES_PATH = "MDL#DeviceParameters|CFG#Main|CFG#States|";
+        private const string USER_LEVEL_PATH = "MDL#DeviceParameters|CFG#SEM_States_helper|ATB#ToolExpertLevel_helper";
 
-        private static readonly string[] processors = { "DrivecomProcessor", "AccessProcessor", "CommandProcessor" };
+        private static readonly string[] processors = { "DrivecomProcessor", "AccessProcessor", "CommandProcessor", "AmpOffOnlyProcessor" };
 
         private readonly DeviceBrick drive;
 
@@ -40,6 +42,13 @@ namespace Servo4CommandServices
                 {
                     synchronized.ChangeFrom(this, attribute.AsString() == "ONLINE");
                 }
+                return new object[] { true };
+            }
+
+            if (attribute.Path == USER_LEVEL_PATH && ReferenceEquals(drive.ParametersManager.GetAttribute(attribute.Path), attribute)
+                && drive.SynchronousServiceExists("ToolExpertLevelProcessor"))
+            {
+                drive.ExecuteSynchronousDeviceService("ToolExpertLevelProcessor");
                 return new object[] { true };
             }
 

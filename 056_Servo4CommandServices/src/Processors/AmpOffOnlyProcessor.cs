@@ -46,14 +46,14 @@ namespace Servo4CommandServices.Processors
                 // The cast unboxes, so the power value must be a boxed short, e.g. POWER_ENABLED =
                 // 1.
                 short powerValue = (short)powerStateAttribute.AsObject();
-                // Level 1 is used when there is no System device or no level attribute.
+                // Level 1 is used when there is no Drive device or no level attribute.
                 short userLevel = 1;
 
-                DeviceBrick sysDevice = ServoUtils.GetDevice(kernel, "System");
-                if (sysDevice != null)
+                DeviceBrick driveDevice = ServoUtils.GetDevice(kernel, "Drive");
+                if (driveDevice != null)
                 {
                     IAttribute userLevelAttribute =
-                        sysDevice.ParametersManager
+                        driveDevice.ParametersManager
                         .GetAttribute(
                             "MDL#DeviceParameters|CFG#SEM_States_helper|ATB#ToolExpertLevel_helper"
                         );
