@@ -62,7 +62,7 @@ namespace Servo4.ApplicativeFunctions.TabCapturePanel
             if (propertyName == "KERNEL")
             {
                 kernel = propertyValue as IKernel;
-                deviceBrick = kernel.ElementsProvider.GetElement(kernel.DomainId + "#DEV#Drive#Drive.DD.Device") as DeviceBrick;
+                deviceBrick = kernel.ElementsProvider.GetElement(kernel.DomainId + "#DEV#Drive#DeviceModule.DD.Device") as DeviceBrick;
             }
         }
 

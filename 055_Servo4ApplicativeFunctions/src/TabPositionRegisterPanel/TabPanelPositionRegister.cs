@@ -430,7 +430,7 @@ namespace Servo4.ApplicativeFunctions.TabPositionRegisterPanel
 		private void InstanciateDeviceBrick(IKernel kernel)
 		{
 			//get the reference to the device
-			deviceBrick = kernel.ElementsProvider.GetElement (kernel.DomainId + "#DEV#Drive#Drive.DD.Device") as DeviceBrick;
+			deviceBrick = kernel.ElementsProvider.GetElement (kernel.DomainId + "#DEV#Drive#DeviceModule.DD.Device") as DeviceBrick;
 		}
 
 		private void SendValueToDrive(object sender, bool changeIsOk)
