@@ -121,7 +121,7 @@ namespace Servo4Services.DefaultValues
                     // file; a cancelled dialog skips both the export and the result message.
                     if (outputFile != null
                         && outputFile.Length > 1
-                        && outputFile[0] is DialogBoxResult
+                        && outputFile[0] is int
                         && ((DialogBoxResult)outputFile[0]) == DialogBoxResult.Ok)
                     {
                         var dialogResults = outputFile[1] as FileDialogSettings;
