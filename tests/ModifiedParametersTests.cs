@@ -15,11 +15,12 @@ namespace Tests
 {
     // The parameters that differ from their factory values (the ModifiedFS flag of their Value): the device view's
     // Parameters tab lists them under "Modified parameters" (057's Servo4ModifiedGrid), and the drive's function
-    // "Export modified parameters to CSV" writes them into the file that its file dialog names.
+    // "Export modified parameters to CSV" writes them into the file that its file dialog names. The parameters list
+    // finds the drive's device brick for its control-mode handling.
     public class ModifiedParametersTests
     {
         [Fact]
-        public void AValueEditedInTheParametersListShowsInTheModifiedGridAndTheExportedCsv()
+        public void AValueEditedInTheParametersListShowsInTheModifiedGridAndTheExportedCsvUntilItIsBackAtItsFactoryValue()
         {
             using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".csv");
@@ -51,6 +52,15 @@ namespace Tests
                 string[] lines = File.ReadAllLines(file);
                 Assert.Equal("Mnemo;ShortLabel;DisplayedValue;Value;FactoryValue;mbAddress;DisplayedMinValue;MinValue;DisplayedMaxValue;MaxValue;LongLabel;", lines[0]);
                 Assert.Equal(";;;2;0;520;;;;;Control mode;", lines.Skip(1).Single());
+
+                // Back at its factory value, the parameter leaves the modified grid.
+                tree.SelectedNode = tree.Nodes[0];
+                Assert.True(cell.MoveTo(row, 2));
+                Assert.True(cell.BeginEdit());
+                cell.Renderer.ControlText = "0";
+                cell.EndEdit();
+                tree.SelectedNode = tree.Nodes[1];
+                Assert.True(IoStateTests.WaitFor(() => !GridTests.ShownRows(modified).Any()));
             }
             finally
             {
