@@ -46,6 +46,7 @@ namespace Frame
         {
             busCategory = BusCategories[bus];
             this.log = log;
+            SetLong(Display, 0x00505E6E);
         }
 
         /// <summary>A holding register of the drive.</summary>
@@ -230,6 +231,9 @@ namespace Frame
 
         /// <summary>The last fault's code (two registers, the code in the low word; DriveStatus is the pair below), which a write of the clear fault command P4-10 clears.</summary>
         public const int LastFault = 258, ClearFault = 600;
+
+        /// <summary>The drive's display P10-01 (digits 1 to 4, a segment pattern a byte, bit 0 segment a), which shows " rdY" at power-on.</summary>
+        public const int Display = 2662;
 
         /// <summary>The access information P10-31 (channel in the high byte, reservation in bit 0) and the exclusive access request P10-32 (1 get, 0 release).</summary>
         public const int AccessInfo = 802, ExclusiveAccess = 804;
