@@ -48,6 +48,7 @@ namespace Frame
             this.log = log;
             // The safe torque off input is not active.
             registers[SafetyInputs + 1] = 1;
+            SetLong(Display, 0x00505E6E);
         }
 
         /// <summary>The safety function's inputs P4-25: its bit 0 at 0 is the safe torque off.</summary>
@@ -239,6 +240,9 @@ namespace Frame
 
         /// <summary>The last fault's code (two registers, the code in the low word; DriveStatus is the pair below), which a write of the clear fault command P4-10 clears.</summary>
         public const int LastFault = 258, ClearFault = 600;
+
+        /// <summary>The drive's display P10-01 (digits 1 to 4, a segment pattern a byte, bit 0 segment a), which shows " rdY" at power-on.</summary>
+        public const int Display = 2662;
 
         /// <summary>The access information P10-31 (channel in the high byte, reservation in bit 0) and the exclusive access request P10-32 (1 get, 0 release).</summary>
         public const int AccessInfo = 802, ExclusiveAccess = 804;
