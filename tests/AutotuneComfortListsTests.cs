@@ -34,6 +34,7 @@ namespace Tests
             cycle.SelectedItem = "Unidirectional";
             typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(cycle, new object[] { System.EventArgs.Empty });
             bool copied = IoStateTests.WaitFor(() => frame.Drive[TuningCycle + 1] == 1 && frame.Drive[NegativeDistance] == 0 && frame.Drive[NegativeDistance + 1] == 1000);
+            GiveBack(panel);
             frame.Release();
             Assert.Equal(new[] { "Bidirectional", "Unidirectional" }, cycles);
             Assert.Equal("Bidirectional", shown);

@@ -51,6 +51,7 @@ namespace Tests
             Press(start);
             bool ended = IoStateTests.WaitFor(() => frame.Drive[PostTuneStatus + 1] == 2 && bar.Value == 100)
                 && IoStateTests.WaitFor(() => pm.GetAttribute(Ram + "ID_P2_00|ATB#Value").AsString() == frame.Drive[PositionGain + 1].ToString());
+            GiveBack(panel);
             frame.Release();
             return ended && frame.Drive[AutotuneMode + 1] == 0 && frame.Drive[Progress + 1] == 100;
         }
@@ -83,6 +84,7 @@ namespace Tests
             Assert.True(IoStateTests.WaitFor(() => start.Enabled));
             Press(start);
             bool ended = IoStateTests.WaitFor(() => frame.Drive[PostTuneStatus + 1] == 2 && frame.Drive[Progress + 1] == 100);
+            GiveBack(panel);
             frame.Release();
             Assert.True(set);
             Assert.True(ended);

@@ -37,6 +37,7 @@ namespace Tests
             bool started = IoStateTests.WaitFor(() => frame.Drive[PostTuneStatus + 1] != 0);
             bool ended = IoStateTests.WaitFor(() => frame.Drive[PostTuneStatus + 1] == 2 && bar.Value == 100);
             bool tuned = IoStateTests.WaitFor(() => gain.AsString() == frame.Drive[PositionGain + 1].ToString());
+            GiveBack(panel);
             frame.Release();
             Assert.True(started);
             Assert.True(ended);

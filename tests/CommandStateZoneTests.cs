@@ -36,6 +36,7 @@ namespace Tests
             bool enabled = IoStateTests.WaitFor(() => reset.Enabled);
             Click(reset);
             bool cleared = IoStateTests.WaitFor(() => frame.Drive[AlarmCode + 1] == 0);
+            GiveBack(panel);
             frame.Release();
             Assert.True(ready);
             Assert.True(running);

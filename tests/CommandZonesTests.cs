@@ -84,6 +84,16 @@ namespace Tests
             return IoStateTests.WaitFor(() => Find<Button>(access, "disableButton").Enabled);
         }
 
+        // Gives the control of the drive back from the access zone, as the user does before the
+        // frame goes offline: while the command panel holds the drive, the DTM refuses to go
+        // offline and to be released, and its threads would go on polling the drive.
+        internal static void GiveBack(Control panel)
+        {
+            Control access = Find<Control>(panel, "AccessZone");
+            Click(Find<Button>(access, "disableButton"));
+            IoStateTests.WaitFor(() => Find<Button>(access, "enableButton").Enabled);
+        }
+
         private static ComboBox OpModes(Control panel)
         {
             return Find<ComboBox>(Find<Control>(panel, "OpModeZone"), "opModesComboBox");
@@ -135,6 +145,7 @@ namespace Tests
             // The drive switches its power stage on.
             frame.Drive[StatusWord] = 0x0007;
             bool shown = IoStateTests.WaitFor(() => on.Font.Bold);
+            GiveBack(panel);
             frame.Release();
             Assert.True(written);
             Assert.True(shown);
@@ -151,6 +162,7 @@ namespace Tests
             bool allowed = IoStateTests.WaitFor(() => zone.Enabled);
             Choose(panel, "Jog");
             bool loaded = IoStateTests.WaitFor(() => Descendants(zone).Any(c => c.GetType().Name == "JogPanel"));
+            GiveBack(panel);
             frame.Release();
             Assert.True(refused);
             Assert.True(allowed);
@@ -180,6 +192,7 @@ namespace Tests
             bool forwardSent = IoStateTests.WaitFor(() => frame.Drive[Jog + 1] == 1);
             typeof(Control).GetMethod("OnMouseUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(forward, new object[] { left });
             bool stopped = IoStateTests.WaitFor(() => frame.Drive[Jog + 1] == 0);
+            GiveBack(panel);
             frame.Release();
             Assert.True(speedSent);
             Assert.True(forwardSent);

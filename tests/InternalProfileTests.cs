@@ -53,6 +53,7 @@ namespace Tests
             bool started = IoStateTests.WaitFor(() => frame.Drive[ProfileControl + 1] == 0xFFFF && frame.Drive[Distance + 1] == 10);
             Press(stop);
             bool stopped = IoStateTests.WaitFor(() => frame.Drive[ProfileControl + 1] == 0);
+            GiveBack(panel);
             frame.Release();
             Assert.True(settings);
             Assert.True(startable);
