@@ -11,7 +11,8 @@ using Xunit;
 namespace Tests
 {
     // The drive's topology choices from the frame: a drive chosen in Edit topology brings its
-    // reference's defaults (034's CopyDefaultValueAccordingDriveReferenceService).
+    // reference's defaults (034's CopyDefaultValueAccordingDriveReferenceService); the Topology
+    // tab's Edit topology button asks 026's Servo4CheckOperationAllowed, whose warning comes first.
     public class TopologyChoiceTests
     {
         private const string SpeedLimit = "MDL#DeviceParameters|CFG#Settings|PRM#SpeedLimit|ATB#";
@@ -56,6 +57,52 @@ namespace Tests
             Assert.Equal("3000", before);
             Assert.Equal(new[] { "5000", "3000" }, other);
             Assert.Equal("3000", speedLimit("FactoryValue"));
+            frame.Release();
+        }
+    
+
+        [Fact]
+        public void TheTopologyTabsEditTopologyWarnsFirstAndItsRefusalOpensNoDialog()
+        {
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            frame.Start(null);
+            System.Collections.Concurrent.ConcurrentQueue<string> shown = new System.Collections.Concurrent.ConcurrentQueue<string>();
+            bool refuse = true;
+            frame.DialogUser = dialog =>
+            {
+                Control warning = CommandZonesTests.Descendants(dialog).FirstOrDefault(c => c.Name == "safetyPopupControl");
+                if (warning == null)
+                {
+                    shown.Enqueue(CommandZonesTests.Descendants(dialog).OfType<Servo4Topology.Servo4TopologyPanel>().Single().Name);
+                    return;
+                }
+                shown.Enqueue(string.Join("|", new[] { "labelTitle", "labelHazard", "richTextBoxAvoidance", "richTextBoxConsequence" }.Select(name => CommandZonesTests.Find<Control>(warning, name).Text)));
+                if (refuse)
+                {
+                    // The user's Cancel: the dialog has no accept button left to answer.
+                    CommandZonesTests.Find<Button>(warning, "buttonOk").DialogResult = DialogResult.None;
+                    CommandZonesTests.Click(CommandZonesTests.Find<Button>(warning, "buttonCancel"));
+                }
+            };
+            Control button = CommandZonesTests.Descendants(DeviceTabsTests.OpenTab<Servo4Topology.InformationTopologyPanel>(frame, "Topology").Parent.Parent).First(c => c.Name == "editTopologyButton");
+            Func<string[]> answered = () => { string[] all = shown.ToArray(); while (shown.TryDequeue(out string line)) { } return all; };
+
+            // Offline the user refuses, then accepts (the topology dialog follows, the frame's OK closes it); online he refuses.
+            CommandZonesTests.Click(button);
+            string[] refused = answered();
+            refuse = false;
+            CommandZonesTests.Click(button);
+            Assert.True(IoStateTests.WaitFor(() => shown.Count == 2));
+            string[] accepted = answered();
+            Assert.True(frame.GoOnline());
+            answered();
+            refuse = true;
+            CommandZonesTests.Click(button);
+
+            string warningTexts = "Warning|UNEXPECTED MOVEMENT|Disable the power stage of the drive before changing the topology.|Changing the topology while the power stage is enabled can move the motor unexpectedly.";
+            Assert.Equal(new[] { warningTexts }, refused);
+            Assert.Equal(new[] { warningTexts, "Servo4TopologyPanel" }, accepted);
+            Assert.Equal(new[] { warningTexts }, answered());
             frame.Release();
         }
     }

@@ -172,6 +172,15 @@ namespace GUIDeviceLibrary.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Warning.
+        /// </summary>
+        internal static string Message_WarningTitle {
+            get {
+                return ResourceManager.GetString("Message_WarningTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
         internal static System.Drawing.Bitmap PaperFrame {

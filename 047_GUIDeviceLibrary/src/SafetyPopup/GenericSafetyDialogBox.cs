@@ -1,6 +1,7 @@
 namespace GUIDeviceLibrary.SafetyPopup
 {
     using System;
+    using System.Linq;
     using System.Windows.Forms;
     using GUILibraryInterfaces.DialogBox;
     using RENLAVO.FM.Architecture;
@@ -137,6 +138,16 @@ namespace GUIDeviceLibrary.SafetyPopup
                 {
                     this.SetCategory((SafetyMessages.SafetyCategory)data, buttonType);
                 }
+            }
+
+            // Three texts are a warning's statements of hazard, avoidance and consequence.
+            string[] statements = userData.OfType<string>().ToArray();
+            if (statements.Length == 3)
+            {
+                this.safetyPopupControl.InitializeSafetyPopup(SafetyParams.eSafetyType.Warning, Properties.Resources.Message_WarningTitle, buttonType);
+                this.StatementOfHazard = statements[0];
+                this.StatementOfAvoidance = statements[1];
+                this.StatementOfConsequence = statements[2];
             }
         }
 
