@@ -105,5 +105,46 @@ namespace Tests
             Assert.Equal(new[] { warningTexts }, answered());
             frame.Release();
         }
+
+        [Fact]
+        public void ADriveWithAnUnsupportedFirmwareAsksForTheVersionAndItsRefusalKeepsTheDtmOffline()
+        {
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            frame.Start(null);
+            IKernel kernel = Kernel(frame);
+            Func<string> connection = () => ServoUtils.GetDevice(kernel, "System").ExtraDataParametersManager.GetAttribute("MDL#Environment|CFG#ApplicativeStates|PRM#ConnexionStatus|ATB#value").AsString();
+            Assert.True(frame.GoOnline());
+            Assert.True(frame.OpenFunction("1"));
+            Assert.True(IoStateTests.WaitFor(() => connection() == "OFFLINE"));
+            frame.Drive.Identification[0x02] = "P010002V001300";
+            System.Collections.Generic.List<string> shown = new System.Collections.Generic.List<string>();
+            bool refuse = true;
+            frame.DialogUser = dialog =>
+            {
+                Control popup = CommandZonesTests.Descendants(dialog).FirstOrDefault(c => c is RENLAVO.Servo4Modbus.VersionSelectPopupPanel);
+                if (popup == null)
+                {
+                    return;
+                }
+                shown.Add(string.Join("|", CommandZonesTests.Descendants(popup).OfType<Label>().Select(l => l.Text).Concat(CommandZonesTests.Find<ComboBox>(popup, "versions").Items.Cast<string>())));
+                if (refuse)
+                {
+                    CommandZonesTests.Find<Button>(popup, "buttonOK").DialogResult = DialogResult.None;
+                    CommandZonesTests.Click(CommandZonesTests.Find<Button>(popup, "buttonCancel"));
+                }
+            };
+
+            Assert.True(frame.OpenFunction("0"));
+            bool refusedOnline = connection() == "ONLINE";
+            refuse = false;
+            Assert.True(frame.OpenFunction("0"));
+
+            string popupTexts = "Drive|LXM28AU01M3X P0100.02V00.13.00: firmware not supported, choose the version to configure|Motor|Motor1234: supported|Drive and motor|The motor is supported with this drive.|P0100.01V00.12";
+            Assert.Equal(new[] { popupTexts, popupTexts }, shown);
+            Assert.False(refusedOnline);
+            Assert.True(IoStateTests.WaitFor(() => connection() == "ONLINE"));
+            Assert.Equal("P0100.01V00.12", ServoUtils.GetDevice(kernel, "System").ExtraDataParametersManager.GetAttribute("MDL#Environment|CFG#PhysicalTopology_Identification|PRM#Drive_Identification|ATB#UserSelectedVersion").AsString());
+            frame.Release();
+        }
     }
 }
