@@ -139,7 +139,7 @@ namespace Tests
             refuse = false;
             Assert.True(frame.OpenFunction("0"));
 
-            string popupTexts = "Drive|LXM28AU01M3X P0100.02V00.13.00: firmware not supported, choose the version to configure|Motor|Motor1234: supported|Drive and motor|The motor is supported with this drive.|P0100.01V00.12";
+            string popupTexts = "Drive|LXM28AU01M3X P0100.02V00.13.00: firmware not supported, configure as|Motor|Motor1234: supported|Drive and motor|The motor is supported with this drive.|P0100.01V00.12";
             Assert.Equal(new[] { popupTexts, popupTexts }, shown);
             Assert.False(refusedOnline);
             Assert.True(IoStateTests.WaitFor(() => connection() == "ONLINE"));

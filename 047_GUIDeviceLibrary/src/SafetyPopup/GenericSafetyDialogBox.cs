@@ -148,6 +148,7 @@ namespace GUIDeviceLibrary.SafetyPopup
                 this.StatementOfHazard = statements[0];
                 this.StatementOfAvoidance = statements[1];
                 this.StatementOfConsequence = statements[2];
+                this.ClientSize = this.safetyPopupControl.Size;
             }
         }
 

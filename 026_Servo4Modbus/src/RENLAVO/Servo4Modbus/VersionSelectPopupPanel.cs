@@ -16,6 +16,8 @@ namespace RENLAVO.Servo4Modbus
         public VersionSelectPopupPanel()
         {
             Name = "VersionSelectPopupPanel";
+            Size = new System.Drawing.Size(720, 150);
+            DialogBoxStyle = DialogBoxStyle.OkCancel;
             Title = global::Servo4Modbus.Properties.Resources.UpdateTopologyFromPhysical_ShowErrorMessageBox_Title_Text;
             Controls.Add(table);
             Controls.SetChildIndex(table, 0);
