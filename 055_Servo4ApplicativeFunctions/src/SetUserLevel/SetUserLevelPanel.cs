@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Drawing;
 using System.Windows.Forms;
 using ParametersManager.Valorizations.Attributes;
@@ -66,6 +67,14 @@ namespace Servo4.ApplicativeFunctions.SetUserLevel
         /// </summary>
         public static void ShowModal(SetUserLevelManager manager)
         {
+            // The function runs on its service's thread: the dialog shows on the thread of the
+            // frame's windows, as their own dialogs do.
+            Form frameWindow = Application.OpenForms.Cast<Form>().FirstOrDefault();
+            if (frameWindow != null && frameWindow.InvokeRequired)
+            {
+                frameWindow.Invoke(new Action<SetUserLevelManager>(ShowModal), manager);
+                return;
+            }
             IAttribute attribute = manager.DeviceBrick.ParametersManager.GetAttribute(_UserLevelAttributePath);
             if (attribute == null)
             {
