@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace Servo4utils
@@ -31,6 +33,22 @@ namespace Servo4utils
             {
                 control.Visible = visible;
             }
+        }
+
+        /// <summary>
+        /// Runs the method on the thread of the frame's windows and answers true, when that is not
+        /// this thread: a function runs on its service's thread, and its dialog shows there, as the
+        /// frame's own dialogs do.
+        /// </summary>
+        public static bool RunOnFrameThread(Delegate method, params object[] arguments)
+        {
+            Form frameWindow = Application.OpenForms.Cast<Form>().FirstOrDefault();
+            if (frameWindow == null || !frameWindow.InvokeRequired)
+            {
+                return false;
+            }
+            frameWindow.Invoke(method, arguments);
+            return true;
         }
     }
 }

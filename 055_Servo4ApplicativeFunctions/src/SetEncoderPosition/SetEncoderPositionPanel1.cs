@@ -58,6 +58,11 @@ namespace Servo4.ApplicativeFunctions.SetEncoderPosition
 
         public static void ShowModal(SetEncoderPositionManager manager)
         {
+            // The dialog shows on the thread of the frame's windows.
+            if (Servo4utils.GuiHelper.RunOnFrameThread(new System.Action<SetEncoderPositionManager>(ShowModal), manager))
+            {
+                return;
+            }
             using (SetEncoderPositionPanel1 panel = new SetEncoderPositionPanel1(manager))
             {
                 panel.ShowDialog();

@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using System.Drawing;
 using System.Windows.Forms;
 using ParametersManager.Valorizations.Attributes;
@@ -67,12 +66,9 @@ namespace Servo4.ApplicativeFunctions.SetUserLevel
         /// </summary>
         public static void ShowModal(SetUserLevelManager manager)
         {
-            // The function runs on its service's thread: the dialog shows on the thread of the
-            // frame's windows, as their own dialogs do.
-            Form frameWindow = Application.OpenForms.Cast<Form>().FirstOrDefault();
-            if (frameWindow != null && frameWindow.InvokeRequired)
+            // The dialog shows on the thread of the frame's windows.
+            if (Servo4utils.GuiHelper.RunOnFrameThread(new System.Action<SetUserLevelManager>(ShowModal), manager))
             {
-                frameWindow.Invoke(new Action<SetUserLevelManager>(ShowModal), manager);
                 return;
             }
             IAttribute attribute = manager.DeviceBrick.ParametersManager.GetAttribute(_UserLevelAttributePath);
