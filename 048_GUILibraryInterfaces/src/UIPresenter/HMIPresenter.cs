@@ -91,10 +91,7 @@ namespace GUILibraryInterfaces.UIPresenter
                     panel.Visible = (bool)value;
                     break;
                 case "Enabled":
-                    if (panel.InvokeRequired)
-                        panel.BeginInvoke((System.Windows.Forms.MethodInvoker)(() => panel.Enabled = (bool)value));
-                    else
-                        panel.Enabled = (bool)value;
+                    panel.Enabled = (bool)value;
                     break;
                 case "CanBeClosed":
                     panel.CanBeClosed = (bool)value;
