@@ -65,10 +65,13 @@ namespace DeviceView.CommandPanel.Commands.Standard.ActivateCommandPanel
                 lock ( lockObject )
                 {
                     canUpdateInactiveFunctionState = ProcessInactiveFunctionRequestCheck( callerId, false );
-                    if ( canUpdateInactiveFunctionState )
-                    {
-                        UpdateInactiveFunctionState( false );
-                    }
+                }
+
+                // The switch is updated outside the lock: its graphical interface waits for the
+                // window's thread, which takes this lock when the panel is deactivated as it closes.
+                if ( canUpdateInactiveFunctionState )
+                {
+                    UpdateInactiveFunctionState( false );
                 }
             }
 
@@ -79,10 +82,12 @@ namespace DeviceView.CommandPanel.Commands.Standard.ActivateCommandPanel
                 lock ( lockObject )
                 {
                     canUpdateInactiveFunctionState = ProcessInactiveFunctionRequestCheck( callerId, true );
-                    if ( canUpdateInactiveFunctionState )
-                    {
-                        UpdateInactiveFunctionState( true );
-                    }
+                }
+
+                // Outside the lock, as in DisableInactiveFunction.
+                if ( canUpdateInactiveFunctionState )
+                {
+                    UpdateInactiveFunctionState( true );
                 }
             }
 
