@@ -269,5 +269,28 @@ namespace Tests
                 frame.Release();
             }
         }
+
+        [Fact]
+        public void AWidgetsFunctionHidesTheWidgetAndRunAgainShowsIt()
+        {
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            try
+            {
+                frame.Start(null);
+                ScopeView view = DeviceTabsTests.OpenTab<ScopeView>(frame, "Scope");
+                Control trigger = (Control)view.GetWidget<ITriggerView>(WidgetType.Trigger);
+                Assert.True(trigger.Visible);
+
+                Assert.True(frame.OpenFunction(DriveFunctionsTests.FunctionId(frame, "Scope trigger")));
+                Assert.False(trigger.Visible);
+
+                Assert.True(frame.OpenFunction(DriveFunctionsTests.FunctionId(frame, "Scope trigger")));
+                Assert.True(trigger.Visible);
+            }
+            finally
+            {
+                frame.Release();
+            }
+        }
     }
 }
