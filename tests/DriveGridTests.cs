@@ -7,24 +7,26 @@ using System.Windows.Forms;
 using ArchitectureLayer.Architecture;
 using ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping;
 using ExtGUILibrary.Controls.Syncfusion.ExtPSTreeView;
-using ExtGUILibrary.Panels;
 using Frame;
 using Servo4DeviceView;
 using Servo4utils;
 using Syncfusion.Grouping;
 using Syncfusion.Windows.Forms;
 using Syncfusion.Windows.Forms.Grid;
+using Syncfusion.Windows.Forms.Tools;
 using TechnologicalKernel.DtmCore;
 using Xunit;
 
 namespace Tests
 {
-    // The device view's Parameters tab (057's parameters list and grid), online against the
-    // simulated drive: a register's bits edited in the grid's register editor.
+    // The device view's Parameters tab (057's parameters list and grid): a register's bits edited
+    // in the grid's register editor, online against the simulated drive; the Assistance tab's pages
+    // by control mode.
     public class DriveGridTests
     {
         private const string Synchronized = "MDL#Environment|CFG#States|CFG#ApplicativeStates|PRM#Synchronized|ATB#value";
         private const string DriveOptions = "MDL#DeviceParameters|CFG#Settings|PRM#DriveOptions|ATB#Value";
+        private const string ControlMode = "MDL#DeviceParameters|CFG#Main|CFG#EEPROM|PRM#ID_P1_01_AB|ATB#Value";
 
         [Fact]
         public void ARegistersBitsEditedInTheParametersGridReachTheParameterAndTheDrive()
@@ -42,8 +44,7 @@ namespace Tests
             Assert.True(IoStateTests.WaitFor(() => (list = ScreensTests.Find<ServoParameterListPanel>(tabs.SelectedTab)) != null));
             ExtPSTreeView tree = list.GetTabTreeView("Tab.PARAMETERS");
             tree.SelectedNode = tree.Nodes[0];
-            GridPanel grid = Assert.IsAssignableFrom<GridPanel>(list.CurrentSelectedPanel);
-            ExtPSGridGrouping table = ScreensTests.Find<ExtPSGridGrouping>(grid);
+            ExtPSGridGrouping table = ScreensTests.Find<ExtPSGridGrouping>((Control)list.CurrentSelectedPanel);
             Assert.Equal(new[] { "AccelerationTime", "DecelerationTime", "SpeedLimit", "DriveOptions", "ID_P1_01" }, GridTests.ShownRows(table));
 
             // The register's cell opens 057's editor with its bits; Option1 and Option4 checked.
@@ -64,6 +65,38 @@ namespace Tests
             frame.Release();
             Assert.Equal("18", value);
             Assert.True(written);
+        }
+
+        [Fact]
+        public void TheAssistanceTabOpensThePagesOfTheCurrentControlModeAndLocksTheControlMode()
+        {
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            frame.Start(null);
+            IKernel kernel = (IKernel)typeof(DtmWrapper).GetField("archiLayer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frame.Dtm);
+            ParametersManager.Valorizations.Attributes.IAttribute mode = ServoUtils.GetDevice(kernel, "Drive").ParametersManager.GetAttribute(ControlMode);
+            // The project's control mode is Speed (code 2) when the Parameters tab opens.
+            mode.ChangeFromDisplayedString(this, "Speed");
+            ServoParameterListPanel list = DeviceTabsTests.OpenTab<ServoParameterListPanel>(frame, "Parameters");
+            ExtPSTreeView wizard = list.GetTabTreeView("Tab.WIZARD");
+            TreeNodeAdv[] modes = wizard.Nodes[0].Nodes.Cast<TreeNodeAdv>().ToArray();
+            list.SelectTab("Tab.WIZARD");
+            bool speed = IoStateTests.WaitFor(() => wizard.SelectedNode == modes[2].FirstNode) && modes.Select(node => node.Expanded).SequenceEqual(new[] { false, false, true, false });
+            bool locked = mode.GetProperty("ReadOnly").AsString() == "True";
+            list.SelectTab("Tab.PARAMETERS");
+            bool unlocked = mode.GetProperty("ReadOnly").AsString() == "False";
+            // Back on the Assistance tab, the user chooses Torque (code 3) in the page's combo.
+            list.SelectTab("Tab.WIZARD");
+            ComboBox combo = ScreensTests.Find<ComboBox>(ScreensTests.Find<Servo4GraphicControls.Combos.ComboControl>(list));
+            string[] choices = combo.Items.Cast<string>().ToArray();
+            combo.SelectedItem = "Torque";
+            typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(combo, new object[] { EventArgs.Empty });
+            bool torque = IoStateTests.WaitFor(() => wizard.SelectedNode == modes[3].FirstNode) && modes.Select(node => node.Expanded).SequenceEqual(new[] { false, false, false, true });
+            frame.Release();
+            Assert.True(speed);
+            Assert.True(locked);
+            Assert.True(unlocked);
+            Assert.Equal(new[] { "Position, pulse train", "Position, internal sequences", "Speed", "Torque" }, choices);
+            Assert.True(torque);
         }
     }
 }

@@ -103,8 +103,8 @@ namespace RENLAVO.ParametersList.Panel
         private delegate void InvokeDisplayPanel(IPanelContainer panelToDisplay);
 
         /// <summary>
-        /// Shows the panel in the display area, in place of the previous one, and enables the
-        /// search bar when the panel can search
+        /// Shows the panel in the display area, in place of the previous one, builds its layout
+        /// (a grid page binds its controls there), and enables the search bar when the panel can search
         /// </summary>
         private void DisplayPanel(IPanelContainer panelToDisplay)
         {
@@ -122,6 +122,7 @@ namespace RENLAVO.ParametersList.Panel
                 Control control = (Control)panelToDisplay;
                 control.Dock = DockStyle.Fill;
                 displayPanel.Controls.Add(control);
+                panelToDisplay.BuildLayout(string.Empty);
                 searchSupported = GetPanelProperty(panelToDisplay, _SEARCH_SUPPORTED) is bool
                                   && (bool)GetPanelProperty(panelToDisplay, _SEARCH_SUPPORTED);
             }

@@ -184,11 +184,14 @@ namespace Servo4DeviceView
 
                 // (Re)Enregistrement dans la framework
                 case "REGISTER_CLIENT":
-                    // Only a "DEV#Drive" registration looks up the attribute. Any other
-                    // registration, while an attribute is held, detaches the handler but keeps the
-                    // references.
+                    // Only a "DEV#Drive" registration looks up the attribute; it replaces the
+                    // handler on the attribute held, and the other devices' registrations leave it.
                     if(( kernel != null) && ( propertyValue != null) && (((object[])propertyValue)[0] != null) && ((object[])propertyValue)[0].Equals("DEV#Drive"))
                     {
+                        if( controlModeAttribute != null)
+                        {
+                            controlModeAttribute.ValueChanged -= new IAttributeValueChangedHandler(OnControlModeAttributeChanged);
+                        }
                         // Optionnelle, sera nulle si le device ne la possède pas
                         deviceBrick = kernel.ElementsProvider.GetElement(kernel.DomainId + "#DEV#Drive#DeviceModule.DD.Device") as DeviceBrick;
                         if( deviceBrick != null)
@@ -213,12 +216,6 @@ namespace Servo4DeviceView
                         {
                             DebugOutput.WriteError("ParametersList:SetPropertyValue: device brick Not Found");
                         }
-                    }
-                    else if( controlModeAttribute != null)
-                    {
-                        // Removing a new delegate instance works because delegates compare equal
-                        // by target and method.
-                        controlModeAttribute.ValueChanged -= new IAttributeValueChangedHandler(OnControlModeAttributeChanged);
                     }
                     break;
 

@@ -127,8 +127,7 @@ namespace Servo4DeviceView.Grid
                         // list are skipped by Contains, so their initial state is not copied into
                         // the new group at this point.
                         InitializeAllParameterModifiedFSMonitoring();
-                        // Nothing builds the layout of a grid that the parameters list shows, so the
-                        // refresh service starts here too, once the dataset's group is known.
+                        // The refresh service starts here too, once the dataset's group is known.
                         LaunchDelayedRemoval();
                         break;
 

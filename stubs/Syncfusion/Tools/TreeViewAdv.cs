@@ -52,11 +52,11 @@ namespace Syncfusion.Windows.Forms.Tools
         /// <summary>The selected nodes; adding or removing goes through BeforeSelect/AfterSelect like a click.</summary>
         public SelectedNodesCollection SelectedNodes { get; }
 
-        /// <summary>The node selected last; setting it makes it the only selected node.</summary>
+        /// <summary>The node selected last; setting it makes it the only selected node (the node already selected alone: no change, no event).</summary>
         public TreeNodeAdv SelectedNode
         {
             get { return SelectedNodes.Contains(selectedNode) ? selectedNode : (SelectedNodes.Count > 0 ? (TreeNodeAdv)SelectedNodes[0] : null); }
-            set { ChangeSelection(value == null ? new ArrayList() : new ArrayList { value }, TreeViewAdvAction.Unknown, value); }
+            set { if (value != SelectedNode || SelectedNodes.Count > 1) ChangeSelection(value == null ? new ArrayList() : new ArrayList { value }, TreeViewAdvAction.Unknown, value); }
         }
 
         /// <summary>The node with the keyboard focus.</summary>
