@@ -29,7 +29,7 @@ namespace Tests
             return Path.Combine(Path.GetDirectoryName(typeof(DriveImportTests).Assembly.Location), "driveimporttestdata", file);
         }
 
-        private static IKernel Kernel(FrameWindow frame)
+        internal static IKernel Kernel(FrameWindow frame)
         {
             return (IKernel)typeof(DtmWrapper).GetField("archiLayer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frame.Dtm);
         }

@@ -21,7 +21,7 @@ namespace Tests
         private const string ConnectionStatus = "MDL#Environment|CFG#ApplicativeStates|PRM#ConnexionStatus|ATB#value";
 
         /// <summary>Runs "Edit topology" from the frame, chooses the drive in the dialog and presses OK.</summary>
-        private static void EditTopology(FrameWindow frame, string drive)
+        internal static void EditTopology(FrameWindow frame, string drive)
         {
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
             timer.Tick += (s, e) =>
