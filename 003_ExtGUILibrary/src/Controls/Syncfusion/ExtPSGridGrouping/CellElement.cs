@@ -869,7 +869,7 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping
             else
             {
                 double valueAsDouble = 0.0;
-                if (double.TryParse(oldValue, out valueAsDouble))
+                if (double.TryParse(oldValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out valueAsDouble))
                 {
                     strReturn = (valueAsDouble + 1.0).ToString(CultureInfo.InvariantCulture);
                 }
@@ -905,7 +905,7 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping
             else
             {
                 double valueAsDouble = 0.0;
-                if (double.TryParse(oldValue, out valueAsDouble))
+                if (double.TryParse(oldValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out valueAsDouble))
                 {
                     strReturn = (valueAsDouble - 1.0).ToString(CultureInfo.InvariantCulture);
                 }
