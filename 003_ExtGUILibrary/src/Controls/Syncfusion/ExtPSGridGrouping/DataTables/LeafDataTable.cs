@@ -110,7 +110,8 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping.DataTables
             if (cellIdentity.DisplayElement.ParentTableDescriptor.Name == this.InnerTable.TableName)
             {
                 if (cellIdentity.TableCellType == GridTableCellType.RecordCell ||
-                    cellIdentity.TableCellType == GridTableCellType.RecordFieldCell)
+                    cellIdentity.TableCellType == GridTableCellType.RecordFieldCell ||
+                    cellIdentity.TableCellType == GridTableCellType.AlternateRecordFieldCell)
                 {
 					global::Syncfusion.Grouping.Record record = global::Syncfusion.Grouping.Element.GetRecord(cellIdentity.DisplayElement);
                     string strItemId = string.Empty;
