@@ -62,7 +62,7 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping.Dictionaries
         public new bool ContainsKey(string key)
         {
             string s;
-            return base.ContainsKey(key) || ContainsDefaultKey(key, out s);
+            return ContainsDefaultKey(key, out s) || base.ContainsKey(key);
         }
 
         private bool ContainsDefaultKey(string key, out string defaultKey)
