@@ -1263,6 +1263,7 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping
                     }
                     else
                     {
+                        ShowNode(node.Path);
                         HideNodeWithNoChild(node);
                     }
                 }
@@ -3081,7 +3082,7 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping
                         {
                             // The empty-group pass starts from the optimized root group. The id is
                             // looked up as a group only.
-                            HideNodeWithNoChild(m_dataSourcePM.GetGroup(m_gridSetting.OptimizedRootDataSourceId));
+                            HideNodeWithNoChild((PM.Valorizations.IElement)m_dataSourcePM.GetGroup(m_gridSetting.OptimizedRootDataSourceId));
                         }
                     }
                 }
@@ -3396,6 +3397,7 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping
             nodeElmt.OnNodeSubNodeAdded += new NodeElement.NodeSubNodeAdded(nodeElement_OnNodeSubNodeAdded);
             nodeElmt.OnNodeSubNodeRemoved += new NodeElement.NodeSubNodeRemoved(nodeElement_OnNodeSubNodeRemoved);
             nodeElmt.OnNodeHideStatusChanged += new NodeElement.NodeHideStatusChanged(nodeElement_OnNodeHideStatusChanged);
+            nodeEltList.Add(nodeElmt);
 
             m_hierarchyLevelList.AddLevel(configPath);
 
