@@ -164,7 +164,12 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping
                 m_nameAttribute.ValueChanged -= new IAttributeValueChangedHandler(m_nameAttribute_ValueChanged);
             }
 
-            // The hide-status subscription made in the constructor is not removed here.
+            // The hide-status subscription made in the constructor is removed here.
+            if (m_hideNodeAttribute != null)
+            {
+                m_hideNodeAttribute.ValueChanged -= new IAttributeValueChangedHandler(OnHideNodeAttribute_ValueChanged);
+            }
+
             if (m_elemNode!=null && m_elemNode is IGroup)
             {
                 IGroup group = m_elemNode as IGroup;
