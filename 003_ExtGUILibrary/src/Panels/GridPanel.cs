@@ -284,11 +284,13 @@ namespace ExtGUILibrary.Panels
                         break;
                     case _SYNCHRONIZED_STATE:
                         isSynchronized = (bool)propertyValue;
+                        EnableDoEvents();
                         break;
                     case _DTM_THREADING_MODEL:
                         // Only the exact string "dtmThread" counts as the loader thread; any other
                         // value, including empty, clears the flag.
                         dtmThread = ((string)propertyValue == "dtmThread");
+                        EnableDoEvents();
                         break;
                     case _DATA_SOURCE_FILTERSET:
                         if (propertyValue is Dictionary<string, string> || propertyValue == null)
@@ -348,9 +350,11 @@ namespace ExtGUILibrary.Panels
                     break;
                 case _SYNCHRONIZED_STATE:
                     isSynchronized = (bool)propertyValue;
+                    EnableDoEvents();
                     break;
                 case _DTM_THREADING_MODEL:
                     dtmThread =  ((string)propertyValue == "dtmThread");
+                    EnableDoEvents();
                     break;
                 case _DATA_SOURCE_FILTERSET:
                     // Unlike the update path, a null filter set is ignored here, so existing
