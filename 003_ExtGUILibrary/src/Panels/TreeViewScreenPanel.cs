@@ -747,9 +747,8 @@ namespace ExtGUILibrary.Panels
                 {
                     RepresentationSetting repraSettings = panelConfig.RepresentationsSettings[representationId];
 
-                    // Representation ids are shared across owners. Only the first owner to declare
-                    // an id records it as its own, so it is removed again only when that owner
-                    // unregisters.
+                    // Representation ids are shared across owners. Every owner that declares an id
+                    // records it, so it is removed again only when the last of them unregisters.
                     if (!representationModes.Contains(representationId))
                     {
                         representationModes.Add(representationId);
@@ -772,6 +771,14 @@ namespace ExtGUILibrary.Panels
                         {
                             OnRepresentationAdded(representationId, repraSettings.LabelAttr, repraSettings.BitmapFileNameAttr);
                         }
+                    }
+                    else
+                    {
+                        if (!representationClientOwners.ContainsKey(clientOwnId))
+                        {
+                            representationClientOwners.Add(clientOwnId, new List<string>());
+                        }
+                        representationClientOwners[clientOwnId].Add(representationId);
                     }
                 }
 
@@ -969,6 +976,18 @@ namespace ExtGUILibrary.Panels
                 // mode button.
                 foreach (string representation in representations)
                 {
+                    bool usedByOtherOwner = false;
+                    foreach (KeyValuePair<string, IList<string>> ownerReprs in representationClientOwners)
+                    {
+                        if (ownerReprs.Key != clientOwnId && ownerReprs.Value.Contains(representation))
+                        {
+                            usedByOtherOwner = true;
+                        }
+                    }
+                    if (usedByOtherOwner)
+                    {
+                        continue;
+                    }
                     representationModes.Remove(representation);
                     representationModeAvailabilities.Remove(representation);
                     if (null != OnRepresentationRemoved)
@@ -1199,6 +1218,7 @@ namespace ExtGUILibrary.Panels
                                 }
                                 else
                                 {
+                                    newRegisteredUnRegisteredClientOwners.Remove(ownerId + ".REGISTER_CLIENT");
                                     string unregisterCode = ownerId + ".UNREGISTER_CLIENT";
                                     if (newRegisteredUnRegisteredClientOwners.ContainsKey(unregisterCode))
                                     {
@@ -1822,9 +1842,7 @@ namespace ExtGUILibrary.Panels
                 string propName = propertyAttr.AsString();
                 string paramName = parameterNameAttr.AsString();
 
-                string repId = UpdateRepresentationsModesAvailabilities(
-                                treeview,
-                                subNode);
+                string repId = FindNodeRepresentationMode(subNode);
 
                 if (null != repId)
                 {
@@ -1893,6 +1911,40 @@ namespace ExtGUILibrary.Panels
                 linker.RegisterLink(nodeLinkData, isHiddenAttr.PMId + "|" + isHiddenAttr.Path);
                 this.linkerDataMap[linkId] = nodeLinkData;
             }            
+        }
+
+        /// <summary>
+        /// Returns the representation mode that would show the node, without changing the
+        /// availability map or raising mode events.
+        /// </summary>
+        private string FindNodeRepresentationMode(TreeNodeAdv node)
+        {
+            if (null == node)
+            {
+                return null;
+            }
+            string nodeId = (string)node.Tag;
+            List<string> available = new List<string>();
+            foreach (string clientId in clientOwnerIds)
+            {
+                if (treeViewScreenPanelConfigs.ContainsKey(clientId)
+                    && treeViewScreenPanelConfigs[clientId].NodesRepresentationAvailabilities.ContainsKey(nodeId))
+                {
+                    available.AddRange(treeViewScreenPanelConfigs[clientId].NodesRepresentationAvailabilities[nodeId]);
+                }
+            }
+            if (null != currentRepresentationModeId && available.Contains(currentRepresentationModeId))
+            {
+                return currentRepresentationModeId;
+            }
+            foreach (string repModeId in representationModeAvailabilities.Keys)
+            {
+                if (available.Contains(repModeId))
+                {
+                    return repModeId;
+                }
+            }
+            return null;
         }
 
         /// <summary>
