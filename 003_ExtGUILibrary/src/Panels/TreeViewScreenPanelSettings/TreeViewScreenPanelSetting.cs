@@ -307,6 +307,10 @@ namespace ExtGUILibrary.Panels.TreeViewScreenPanelSettings
 
             m_linksSettings.Clear();
 
+            m_filterSettings.Clear();
+
+            m_treeViewStyleSettings.Clear();
+
             m_treeViewStructureTabLinks.Clear();
 
             // Node lists are emptied before the dictionary is cleared, so code still holding one
@@ -783,6 +787,7 @@ namespace ExtGUILibrary.Panels.TreeViewScreenPanelSettings
                     {
                         IList<IParameter> styleDefinitions = styleDefinitionsConfiguration.GetParameters();
 
+                        if (styleDefinitions != null)
                         foreach (IParameter styleDefinition in styleDefinitions)
                         {
                             StyleDefinitionSetting styleDefinitionSetting = new StyleDefinitionSetting(styleDefinition);
@@ -822,6 +827,7 @@ namespace ExtGUILibrary.Panels.TreeViewScreenPanelSettings
                     {
                         IList<IParameter> styleApplications = styleApplicationsConfiguration.GetParameters();
 
+                        if (styleApplications != null)
                         foreach (IParameter styleApplication in styleApplications)
                         {
                             StyleApplicationSetting styleApplicationSetting = new StyleApplicationSetting(
