@@ -66,6 +66,7 @@ namespace RENLAVO.SystemProtocol.Requests.Connection
                 do
                 {
                     retry += 1;
+                    maxIt = 0;
                     result = getAddress.Execute(arguments);
                     transmitted = getAddress.RequestSent();
                     if (transmitted)
