@@ -157,7 +157,7 @@ namespace RENLAVO.SystemProtocol.Requests.FileTransfert
                         success = false;
                     }
                 }
-                while (!end && success!=false);
+                while (!(end && ended) && success!=false);
                 
                 object[] iocResult3 = null;
                 if (success)
