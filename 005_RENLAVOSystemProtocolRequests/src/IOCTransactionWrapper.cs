@@ -153,7 +153,7 @@ namespace RENLAVO.SystemProtocol.Requests
                             // The "disconnection" transaction keeps whatever it returned, so a
                             // missing reply does not null it out or trigger the timeout handling
                             // below.
-                            if (embeddedTransaction.Id != "disconnection")
+                            if (embeddedTransaction.Id != "disconnection" && (result == null || result.Length == 0))
                             {
                                 result = null;
                             }
