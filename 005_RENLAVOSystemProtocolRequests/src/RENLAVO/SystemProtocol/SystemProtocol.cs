@@ -204,7 +204,10 @@ namespace RENLAVO.SystemProtocol
                 {
                     canDisconnect = false;
                 }
-                --openedConnections;
+                if (openedConnections > 0)
+                {
+                    --openedConnections;
+                }
             }
             return canDisconnect;
         }
