@@ -355,7 +355,7 @@ namespace DeviceDomain.FactorySettingsDefaultServices.Services
                 // The group is looked up by its groupId in the model. It is fetched before the
                 // selection test, but it is used only when the group is selected.
                 IGroup myFactorySettingsGroup = this.Context.MyParametersManagerModel.GetGroup(myFactorySettingsId);
-                if (this.IsSelected)
+                if (this.IsSelected && myFactorySettingsGroup != null)
                 {
                     IAttribute mySourceAttribute = myFactorySettingsGroup.GetAttribute(_FactorySettingsSourceAttributeIdParametersManagerId);
                     IAttribute myTargetAttribute = myFactorySettingsGroup.GetAttribute(_FactorySettingsTargetAttributeIdParametersManagerId);
