@@ -457,6 +457,11 @@ namespace Oscilloscope.Graph.Components
             }
             m_toolTipTimer.Enabled = false;
             m_toolTipTimer_Stop.Enabled = false;
+            if (m_toolTip_Visible)
+            {
+                m_toolTip.HidePopup(PopupCloseType.Accept);
+                m_toolTip_Visible = false;
+            }
         }
 
         /// <summary>
