@@ -2325,7 +2325,7 @@ namespace Oscilloscope.Graph.Components
 							if (defaultGraph.GraphControl.PrimaryXAxis.ScrollBar != null &&
 								defaultGraph.GraphControl.PrimaryXAxis.ZoomFactor != MinimumZoomfactor)
 							{
-								int val = ((defaultGraph.GraphControl.PrimaryXAxis.ScrollBar.Value) - (ConverToInt32(xAxisWheelValue)));
+								int val = Math.Max(defaultGraph.GraphControl.PrimaryXAxis.ScrollBar.Minimum, ((defaultGraph.GraphControl.PrimaryXAxis.ScrollBar.Value) - (ConverToInt32(xAxisWheelValue))));
 
 								if (((defaultGraph.GraphControl.PrimaryXAxis.ScrollBar.LargeChange) +
 									val) > (defaultGraph.GraphControl.PrimaryXAxis.ScrollBar.Maximum))
