@@ -698,7 +698,7 @@ namespace ArchitectureLayer.Architecture
 						// file text instead.
 						string stringReplaced = kernel.FilesManager.BuildStringReader(fileToBeChecked);
 						stringReplaced = stringReplaced.Replace(_ModuleIdDynamicTag, moduleId);
-						reader = XmlReader.Create(stringReplaced, settings);
+						reader = XmlReader.Create(new StringReader(stringReplaced), settings);
 					}
 				}
 			}
