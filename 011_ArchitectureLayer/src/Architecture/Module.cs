@@ -371,6 +371,7 @@ namespace ArchitectureLayer.Architecture
                     throw new Exception(_EXCEPTION_CONVERSION_CANCELED.Replace("%1", converterInformation.FromVersion.ToString()).Replace("%2", converterInformation.ToVersion.ToString()).Replace("%3", e.Message));
                 }
             }
+            errorMessageReceived = null;
             XmlNodeList bricksSavedDatas = currentCreatedElement.SelectNodes(_BRICKDATA_ELEMENTS_XPATH);
             foreach (XmlElement brickSavedData in bricksSavedDatas)
             {
@@ -381,9 +382,9 @@ namespace ArchitectureLayer.Architecture
                 {
                     loadedBricks[savedDataBrickId].LoadData(brickSavedData);
                 }
-                // errorMessageReceived is set by NotifyErrorMessage and is never reset in this
-                // class. Once any brick reports an error, this loop stops after the current brick
-                // and skips the rest, even on later loads.
+                // errorMessageReceived is set by NotifyErrorMessage and is reset before this
+                // loop. Once any brick reports an error, this loop stops after the current brick
+                // and skips the rest of this load.
                 if (errorMessageReceived != null)
                 {
                     break;
