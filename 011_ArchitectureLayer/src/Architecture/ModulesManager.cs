@@ -239,6 +239,10 @@ namespace ArchitectureLayer.Architecture
         /// </summary>
         private List<IArchitectureElement> orderedArchitectureElementsToInitialize = new List<IArchitectureElement>();
         /// <summary>
+        /// Architecture elements on the current dependency path while the initialization list is built.
+        /// </summary>
+        private List<IArchitectureElement> initializationPath = new List<IArchitectureElement>();
+        /// <summary>
         /// Manage message error.
         /// </summary>
         private ErrorMessage errorMessageReceived;
@@ -399,6 +403,7 @@ namespace ArchitectureLayer.Architecture
         {
             // first, we empty the treatment order list.
             orderedArchitectureElementsToInitialize.Clear();
+            initializationPath.Clear();
             // we prepare the infrastructure for treatment up.
             foreach (IArchitectureElement element in loadedModules.Values)
             {
@@ -450,14 +455,14 @@ namespace ArchitectureLayer.Architecture
                 // we apply to each dependencies, the executivefunction backward (for treatment up).
                 IArchitectureElement last = null;
                 int innerIndex;
+                initializationPath.Add(element);
                 foreach (IArchitectureElement dependency in dependencies)
                 {
                     // if dependency is start element, we find a cycle.
-                    if (originalElement == dependency)
+                    if (originalElement == dependency || initializationPath.Contains(dependency))
                     {
-                        // Only cycles that come back to the start element are caught here. A cycle
-                        // further down the path, such as B to C to B reached from A, is not
-                        // compared against the start element.
+                        // Cycles that come back to the start element or to any element on the
+                        // current path, such as B to C to B reached from A, are caught here.
                         throw new Exception( _EXCEPTION_CIRCULAR_DEPENDENCY.Replace( "%1", originalElement.FullId ) );
                     }
                     // retrieve index of the depedency used in initialization list.
@@ -475,6 +480,7 @@ namespace ArchitectureLayer.Architecture
                         last = dependency;
                     }
                 }
+                initializationPath.Remove(element);
 
                 // we compute the start index according to the dependencies.
                 int originalIndex = -1;
@@ -699,6 +705,7 @@ namespace ArchitectureLayer.Architecture
                 }
 
                 // load data of each module.
+                errorMessageReceived = null;
                 XmlNodeList moduleDatas = root.SelectNodes( _MODULEDATA_ELEMENTS_XPATH);
                 foreach (XmlElement moduleData in moduleDatas)
                 {
@@ -708,9 +715,9 @@ namespace ArchitectureLayer.Architecture
                         throw new Exception( _EXCEPTION_SAVEDDATA_UNKNOWN_MODULEID.Replace( "%1", moduleId ) );
                     }
                     loadedModules[moduleId].LoadData(moduleData);
-                    // errorMessageReceived is set by NotifyErrorMessage and is never reset in the
-                    // code shown. After the first error, any later call stops after its first
-                    // module and returns false.
+                    // errorMessageReceived is set by NotifyErrorMessage and is reset before the
+                    // modules load their data. After an error in this load, it stops and returns
+                    // false.
                     if (errorMessageReceived != null)
                     {
                         result = false;
@@ -977,8 +984,11 @@ namespace ArchitectureLayer.Architecture
             // remove references of unloaded modules.
             foreach (string moduleId in modulesIdsToUnload)
             {
-                loadedModules.Remove(moduleId);
-                loadedDynamicModules.Remove(moduleId);
+                if (loadedDynamicModules.Contains(moduleId))
+                {
+                    loadedModules.Remove(moduleId);
+                    loadedDynamicModules.Remove(moduleId);
+                }
             }
         }
 
