@@ -396,7 +396,7 @@ namespace ArchitectureLayer.Architecture.States
 				// To allow State.WasEnabled() common pattern
 				lock (parStateSource)
 				{
-					Monitor.Pulse(parStateSource);
+					Monitor.PulseAll(parStateSource);
 				}
 			}
 		}
@@ -511,14 +511,14 @@ namespace ArchitectureLayer.Architecture.States
 				{
 					// Waits at most 30000 ms, i.e. 30 s. Returns false on timeout; the caller gets
 					// no exception.
-					rcvedSignal = Monitor.Wait(state, 30000);
+					rcvedSignal = state.Activated || Monitor.Wait(state, 30000);
 				}
 				lock (awaitedStates)
 				{
-					// Removes every entry for the state, including those added by other threads
-					// waiting on it. Those threads still wake only by pulse or by their own
-					// timeout.
-					awaitedStates.RemoveAll(foundState => state == foundState);
+					// Removes only this thread's entry for the state, so entries added by other
+					// threads waiting on it remain. Those threads still wake only by pulse or by
+					// their own timeout.
+					awaitedStates.Remove(state);
 				}
 			}
 			return rcvedSignal;
