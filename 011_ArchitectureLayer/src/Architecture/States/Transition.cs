@@ -348,8 +348,8 @@ namespace ArchitectureLayer.Architecture.States
 		private bool disposed = false;
 
 		/// <summary>
-		/// Dispose unsubscribes from the states but not from the input conditions or
-		/// previousState.ExitingTransitions, so those still hold a reference to this transition.
+		/// Dispose unsubscribes from the states and from the input conditions, and removes the
+		/// transition from previousState.ExitingTransitions.
 		/// </summary>
 		public void Dispose()
 		{
@@ -369,7 +369,13 @@ namespace ArchitectureLayer.Architecture.States
 					{
 						this.previousState.ValueChanged -= 
 							new IValueChangedHandler(this.PreviousState_ValueChanged);
+						this.previousState.ExitingTransitions.Remove(this);
 					} // Test : this.previousState != null
+
+					foreach (Condition c in this.inputConditions.Values)
+					{
+						c.ValueChanged -= new IValueChangedHandler(this.InputCondition_ValueChanged);
+					}
 					
 					// Check for a null resource.  
 					if (this.nextState != null) 
