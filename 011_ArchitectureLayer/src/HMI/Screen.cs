@@ -88,14 +88,12 @@ namespace ArchitectureLayer.HMI
 
         protected void DecreaseLocks()
         {
-            // Decrementing from 1 to 0 only returns. The pending release runs on the following
-            // call, when the count is already zero.
+            // The pending release runs as soon as the count reaches zero.
             if (locksCount > 0)
             {
                 locksCount--;
-                return;
             }
-            else
+            if (locksCount == 0)
             {
                 if (releaseIsRequired)
                 {
@@ -111,10 +109,12 @@ namespace ArchitectureLayer.HMI
         private void Release()
         {
             // The layout is torn down before the owner is notified. Owner and container become
-            // null afterward, so Release must not run twice.
+            // null afterward.
+            releaseIsRequired = false;
             DestroyLayout(); //HACK: if user requested release on a user action stack (via mutex or pendinsgof) one of the IHM control of the userControl is being destroyed, the stack continue to execute until the end of
             //the user control. And an error will be raised. It is necessary to wait until the end of the stack before destroying the UserControl.
-            owner.ScreenReleased(this);
+            if (owner != null)
+                owner.ScreenReleased(this);
             screenContainer = null;
             owner = null;
         }
@@ -173,10 +173,9 @@ namespace ArchitectureLayer.HMI
         {
             StopAllActions();
 
-            if (isDisplayed)
+            if (isDisplayed && screenContainer != null)
             {
-                // A displayed screen is released through its container. This requires Display to
-                // have set one.
+                // A displayed screen is released through its container when it has one.
                 screenContainer.RequestToReleaseScreen();
             }
             else
