@@ -85,13 +85,13 @@ namespace ArchitectureLayer.HMI
         /// </summary>
         protected void DecreaseLocks()
         {
-            // The count must already be zero before a pending release runs; the call that brings
-            // it from one to zero only decrements it.
+            // A pending release runs once the count is zero, including on the call that brings
+            // it from one to zero.
             if (this.locksCount > 0)
             {
                 this.locksCount--;
             }
-            else if (this.releaseIsRequired)
+            if (this.locksCount == 0 && this.releaseIsRequired)
             {
                 // release is required and no more locks are present, specify the screen container to release the screen
                 this.Release();
