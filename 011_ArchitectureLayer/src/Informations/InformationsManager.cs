@@ -328,8 +328,11 @@ namespace ArchitectureLayer.Informations
         {
             // Fires for each registered information's change event: local domain subscribers
             // first, then remote public subscribers.
-            NotifyDomainInformationChanged(kernel.DomainId, infoId, newValue);
-            NotifyPublicInformationChanged(infoId, newValue);
+            lock (this)
+            {
+                NotifyDomainInformationChanged(kernel.DomainId, infoId, newValue);
+                NotifyPublicInformationChanged(infoId, newValue);
+            }
         }
 
         /// <summary>
@@ -408,6 +411,7 @@ namespace ArchitectureLayer.Informations
                 {
                     addedInformations.Remove(infoId);
                 }
+                remoteInformationsList[domainId] = newInformations;
 
                 if (addedInformations.Count > 0 || removedInformations.Count > 0)
                 {
