@@ -44,10 +44,10 @@ namespace ArchitectureLayer.Messages
             id = (string)info.GetValue("Identifier", typeof(string));
             result = info.GetValue("Result", typeof(object));
             // The exception, cancel flag, callback and state are not serialized; after
-            // deserialization they take their defaults. The wait handle must itself be
-            // serializable for this to work.
-            waitHandle = (System.Threading.ManualResetEvent)info.GetValue("AsyncWaitHandle", typeof(System.Threading.ManualResetEvent));
+            // deserialization they take their defaults. The wait handle is recreated from the
+            // completion state.
             isCompleted = info.GetBoolean("IsCompleted");
+            waitHandle = new System.Threading.ManualResetEvent(isCompleted);
         }
 
         /// <summary>
@@ -57,7 +57,6 @@ namespace ArchitectureLayer.Messages
 		{
             info.AddValue("Identifier", id);
 			info.AddValue("Result", result);
-			info.AddValue("AsyncWaitHandle", waitHandle);
 			// Written for symmetry with IAsyncResult only; the deserializer does not read it back.
 			info.AddValue("CompletedSynchronously", false);
 			info.AddValue("IsCompleted", isCompleted);
