@@ -159,16 +159,18 @@ namespace ArchitectureLayer.Services
 		/// </summary>
 		public void Pause()
 		{
-			// Pause blocks inside the lock until the service sets pausedEvent; if OnRun never sets
-			// it, this call never returns, and Stop and Continue wait on the same lock.
+			// Pause blocks inside the lock until the service sets pausedEvent or is no longer
+			// running; meanwhile Stop and Continue wait on the same lock.
 			lock(this.pauseRequiredEvent)
 			{
 				// switch pause off
 				this.wakeupEvent.Reset();
 				// switch pause on
 				this.pauseRequiredEvent.Set();
-				// waits until the service is paused
-				this.pausedEvent.WaitOne(); 
+				// waits until the service is paused or its loop has finished
+				while (!this.pausedEvent.WaitOne(1, false) && this.isRunning)
+				{
+				}
 				this.isRunning = false;
 			}
 			Thread.Sleep(1);
