@@ -166,14 +166,15 @@ namespace ArchitectureLayer.Services
 			}
 			catch(Exception ex)
 			{
-				// Any other exception also sets interrupted, so Finished is skipped; the built
+				// Any other exception also sets interrupted and Finished is called here; the built
 				// message is discarded.
 				this.interrupted = true;
 				this.GetExceptionMessage(ex);
+				this.Finished(true);
 			}
 			finally
 			{ // if the thread has been interrupted, the finished method will not be called.
-				if (!this.interrupted)
+				if (!this.interrupted && !this.serviceFinished)
 				{ // Called if the service have successfully finished its task
 					this.Finished(false);
 				}
@@ -258,9 +259,8 @@ namespace ArchitectureLayer.Services
 				}
 			} // end synchronized part of code
 
-			// WaitOne with no timeout returns only when signaled, so isFinished is always true and
-			// the abort branch never runs; Stop blocks until the service finishes.
-			isFinished = this.finished.WaitOne();
+			// Wait for the service to finish, up to the timeout; otherwise the abort branch runs.
+			isFinished = this.finished.WaitOne(TIMEOUT_BEFORE_CANCEL);
 			// if the service was not finished
 			if (!isFinished)
 			{ // stop it abruptly
