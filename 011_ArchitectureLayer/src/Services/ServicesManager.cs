@@ -1037,12 +1037,15 @@ namespace ArchitectureLayer.Services
         {
             currentUICulture = newCulture;
 
-            // This loop takes no lock, unlike the other walks over runningAsynchronousServices;
+            // This loop takes the same lock as the other walks over runningAsynchronousServices;
             // currentUICulture is updated first so services started afterwards get the new
             // culture.
-            foreach (AsynchronousServiceThread serv in runningAsynchronousServices.Values)
+            lock (runningAsynchronousServices)
             {
-                serv.ChangeUICulture(newCulture);
+                foreach (AsynchronousServiceThread serv in runningAsynchronousServices.Values)
+                {
+                    serv.ChangeUICulture(newCulture);
+                }
             }
         }
 
