@@ -38,8 +38,7 @@ namespace ArchitectureLayer.Services
 
             try
             {
-                // isRunning stays true when DoExecute throws, because only the success path clears
-                // it.
+                // isRunning is cleared in the finally block, whether or not DoExecute throws.
                 isRunning = true;
                 result    = DoExecute(arguments);
                 isRunning = false;
@@ -58,6 +57,10 @@ namespace ArchitectureLayer.Services
                 // and not its contents.
                 kernel.ServicesManager.NotifyError(ErrorLevel.Warning, "Error while executing service '" + id + "' with arguments '" + arguments + "' : " + GetExceptionMessage(e));
                 result = null;
+            }
+            finally
+            {
+                isRunning = false;
             }
 
             return result;
