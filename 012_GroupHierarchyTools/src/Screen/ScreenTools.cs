@@ -455,9 +455,8 @@ namespace GroupHierarchyTools.Screen
             protected override DeviceHierarchyNodeData CreateDeviceNodeData() {
                 DeviceHierarchyNodeData result =
                     new DeviceHierarchyNodeData(TreeViewNode, DeviceId, MyLabel);
-                // The translated text replaces the raw label in MyLabel, so saving writes the
-                // translation, not the label id.
-                result.MyLabel = MyLabelText;
+                // MyLabel keeps the raw label id, so saving writes the id, not the translation.
+                result.MyLabel = MyLabel;
                 return result;
             }
 
@@ -585,8 +584,8 @@ namespace GroupHierarchyTools.Screen
             protected override GroupHierarchyNodeData CreateGroupNodeData() {
                 GroupHierarchyNodeData result =
                     new GroupHierarchyNodeData(TreeViewNode, Context.CurrentDeviceId, GroupId, MyLabel);
-                // As with devices, the translated label replaces the raw label for saving.
-                result.MyLabel = MyLabelText;
+                // As with devices, the raw label id is kept for saving.
+                result.MyLabel = MyLabel;
 
                 return result;
             }
