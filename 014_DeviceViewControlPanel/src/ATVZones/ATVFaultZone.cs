@@ -137,10 +137,14 @@ namespace DeviceView.ControlPanel.ATVZones
         /// </summary>
         public override void DestroyLayout()
         {
-            // Only faultLabel and isInFault are unhooked here. mainFaultLabel was also subscribed
-            // to NotifyCurrentFaultStateChanged in StatesPathToRegister.
-            faultLabel.stateChanged -= new ZoneStateValueChangedHandler(NotifyCurrentFaultStateChanged);
-            isInFault.stateChanged -= new ZoneStateValueChangedHandler(NotifyIsInFaultStateChanged);
+            // faultLabel, mainFaultLabel and isInFault are unhooked here when they were resolved
+            // in StatesPathToRegister.
+            if (faultLabel != null)
+                faultLabel.stateChanged -= new ZoneStateValueChangedHandler(NotifyCurrentFaultStateChanged);
+            if (mainFaultLabel != null)
+                mainFaultLabel.stateChanged -= new ZoneStateValueChangedHandler(NotifyCurrentFaultStateChanged);
+            if (isInFault != null)
+                isInFault.stateChanged -= new ZoneStateValueChangedHandler(NotifyIsInFaultStateChanged);
         }
 
         /// <summary>
@@ -200,9 +204,14 @@ namespace DeviceView.ControlPanel.ATVZones
         public void NotifyCurrentFaultStateChanged(object sender)
         {
             // Both label states fire this handler, so the text is rebuilt from both values on
-            // either change. It reads both fields directly and marshals to the UI thread with no
-            // Invoke, unlike the fault-light handler.
-            textLabel.Text = mainFaultLabel.value + " : " + faultLabel.value;
+            // either change. Like the fault-light handler, it re-enters itself through Invoke when
+            // called off the UI thread.
+            if (this.InvokeRequired)
+            {
+                this.Invoke(new Action<object>(NotifyCurrentFaultStateChanged), new object[] { sender });
+                return;
+            }
+            textLabel.Text = (mainFaultLabel != null ? mainFaultLabel.value : null) + " : " + (faultLabel != null ? faultLabel.value : null);
         }
 
         private delegate void NotifyIsInFaultStateChangedDelegate(object sender);
