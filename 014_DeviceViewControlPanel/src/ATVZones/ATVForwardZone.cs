@@ -212,17 +212,16 @@ namespace DeviceView.ControlPanel.ATVZones
         #region ZoneBase virtual Methods
 
         /// <summary>
-        /// Unsubscribes every handler without null checks, so all five states and commands must
-        /// have been resolved at registration.
+        /// Unsubscribes every handler whose state or command was resolved at registration.
         /// </summary>
         public override void DestroyLayout()
         {
-            this.isForwarding.stateChanged -= new ZoneStateValueChangedHandler(this.NotifyForwardingStateChanged);
-            this.isConnected.stateChanged -= new ZoneStateValueChangedHandler(this.NotifyConnectedStateChanged);
+            if (this.isForwarding != null) this.isForwarding.stateChanged -= new ZoneStateValueChangedHandler(this.NotifyForwardingStateChanged);
+            if (this.isConnected != null) this.isConnected.stateChanged -= new ZoneStateValueChangedHandler(this.NotifyConnectedStateChanged);
 
-            this.forward.commandChanged -= new ZoneCommandValueChangedHandler(this.NotifyWriteForwardCommandSuccess);
-            this.reverse.commandChanged -= new ZoneCommandValueChangedHandler(this.NotifyWriteReverseCommandSuccess);
-            this.forwardAllowed.stateChanged -= new ZoneStateValueChangedHandler(this.NotifyForwardAllowedStateChanged);
+            if (this.forward != null) this.forward.commandChanged -= new ZoneCommandValueChangedHandler(this.NotifyWriteForwardCommandSuccess);
+            if (this.reverse != null) this.reverse.commandChanged -= new ZoneCommandValueChangedHandler(this.NotifyWriteReverseCommandSuccess);
+            if (this.forwardAllowed != null) this.forwardAllowed.stateChanged -= new ZoneStateValueChangedHandler(this.NotifyForwardAllowedStateChanged);
         }
 
         protected override List<State> StatesPathToRegister()
@@ -355,7 +354,7 @@ namespace DeviceView.ControlPanel.ATVZones
         public void NotifyWriteForwardCommandSuccess(object sender, object[] success)
         {
             // Success
-            if (success != null && success[0] is bool && (bool)success[0] == true)
+            if (success != null && success.Length > 0 && success[0] is bool && (bool)success[0] == true)
             {
                 // Update state in the extra PM
                 this.WriteCommand_StateInExtraPM("MDL#Environment|CFG#ATVCommandState|PRM#State_ForwardState|ATB#command.state", true);
@@ -372,7 +371,7 @@ namespace DeviceView.ControlPanel.ATVZones
         public void NotifyWriteReverseCommandSuccess(object sender, object[] success)
         {
             // Success
-            if (success != null && success[0] is bool && (bool)success[0] == true)
+            if (success != null && success.Length > 0 && success[0] is bool && (bool)success[0] == true)
             {
                 // Update state in the extra PM
                 this.WriteCommand_StateInExtraPM("MDL#Environment|CFG#ATVCommandState|PRM#State_ForwardState|ATB#command.state", false);
