@@ -222,16 +222,15 @@ namespace DeviceView.ControlPanel.ATVZones
 		//     Management of AtvRun zone
 		public override void DestroyLayout()
 		{
-			// Every field is dereferenced here, so each state and command must have been resolved
-			// at registration.
-			isRuning.stateChanged -= NotifyRuningStateChanged;
-			isConnected.stateChanged -= NotifyConnectedStateChanged;
-			Run.commandChanged -= NotifyWriteRunCommandSuccess;
-			Stop.commandChanged -= NotifyWriteStopCommandSuccess;
-			runCommandEnabled.stateChanged -= NotifyRunEnabledRuningStateChanged;
-			runAllowed.stateChanged -= NotifyRunAllowedStateChanged;
-			isInFault.stateChanged -= NotifyIsInFaultStateChanged;
-			localStopped.stateChanged -= NotifyLocalStoppedChanged;
+			// A state or command that was not resolved at registration is left null and skipped.
+			if (isRuning != null) isRuning.stateChanged -= NotifyRuningStateChanged;
+			if (isConnected != null) isConnected.stateChanged -= NotifyConnectedStateChanged;
+			if (Run != null) Run.commandChanged -= NotifyWriteRunCommandSuccess;
+			if (Stop != null) Stop.commandChanged -= NotifyWriteStopCommandSuccess;
+			if (runCommandEnabled != null) runCommandEnabled.stateChanged -= NotifyRunEnabledRuningStateChanged;
+			if (runAllowed != null) runAllowed.stateChanged -= NotifyRunAllowedStateChanged;
+			if (isInFault != null) isInFault.stateChanged -= NotifyIsInFaultStateChanged;
+			if (localStopped != null) localStopped.stateChanged -= NotifyLocalStoppedChanged;
 		}
 
 		//
