@@ -26,9 +26,11 @@ namespace DeviceView.ControlPanel.ATVZones
         /// </summary>
         public override void DestroyLayout()
         {
-            // Only statusLabel is unhooked here. mainStatusLabel was also subscribed to
-            // NotifyCurrentStatusStateChanged when its path resolved.
-            statusLabel.stateChanged -= new ZoneStateValueChangedHandler(NotifyCurrentStatusStateChanged);
+            // Each label state is unhooked from NotifyCurrentStatusStateChanged when its path resolved.
+            if (statusLabel != null)
+                statusLabel.stateChanged -= new ZoneStateValueChangedHandler(NotifyCurrentStatusStateChanged);
+            if (mainStatusLabel != null)
+                mainStatusLabel.stateChanged -= new ZoneStateValueChangedHandler(NotifyCurrentStatusStateChanged);
         }
 
 
@@ -82,8 +84,8 @@ namespace DeviceView.ControlPanel.ATVZones
         {
             // Either label state firing rebuilds the whole text from both values, for example
             // "Ready : Idle" built from mainStatusLabel "Ready" and statusLabel "Idle". It reads
-            // both fields directly and sets the label without marshalling to the UI thread.
-            textLabel.Text = mainStatusLabel.value + " : " + statusLabel.value;
+            // whichever fields resolved and sets the label without marshalling to the UI thread.
+            textLabel.Text = (mainStatusLabel != null ? mainStatusLabel.value : "") + " : " + (statusLabel != null ? statusLabel.value : "");
         }
 
 
