@@ -167,9 +167,9 @@ namespace DeviceView.ControlPanel.Architecture
                             zone = this.GetPanel(zoneId) as ZoneBase;
 
                             // zone is null if the panel does not inherits from ZoneBase
-                            zones.Add(zone);
                             if (zone != null)
                             {
+                                zones.Add(zone);
                                 // Register The states and commands
                                 List<State> states = zone.RegisterStates();
                                 if (states != null)
@@ -363,16 +363,16 @@ namespace DeviceView.ControlPanel.Architecture
         /// </summary>
         public void NotifyStopAllCommandPanel(object sender)
         {
-            // Both fields are read here without a null check, even though each is assigned only
-            // when its attribute was found.
-            if (this.isInLocalForcing.value == bool.TrueString)
+            // Each field is assigned only when its attribute was found, so each is checked for
+            // null before it is read.
+            if (this.isInLocalForcing != null && this.isInLocalForcing.value == bool.TrueString)
             {
                 DisplaySafetyDialogBox displaySafetyDialog = new DisplaySafetyDialogBox();
                 displaySafetyDialog.DisplayLocalForcingScreen(this.kernel);
             }
 
             // System is not synchronized anymore. Stop all command panel
-            if (this.isSynchronized.value == "NO" || this.isInLocalForcing.value == bool.TrueString)
+            if ((this.isSynchronized != null && this.isSynchronized.value == "NO") || (this.isInLocalForcing != null && this.isInLocalForcing.value == bool.TrueString))
             {
                 this.Enabled = false;
 
@@ -383,7 +383,7 @@ namespace DeviceView.ControlPanel.Architecture
                     zone.Initialize();
                 }
             }
-            else if (this.isSynchronized.value == "YES" && this.kernel.UserLevel != UserLevel.USER)
+            else if (this.isSynchronized != null && this.isSynchronized.value == "YES" && this.kernel.UserLevel != UserLevel.USER)
             {
                 this.Enabled = true;
             }
