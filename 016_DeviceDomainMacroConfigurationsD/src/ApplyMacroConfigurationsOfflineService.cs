@@ -251,10 +251,10 @@ namespace DeviceDomain.MacroConfigurationsDefaultServices.Services
                 string macroConfigurationsId = GetAttributeValue(_NodeMacroConfigurationsIdAttributeName);
 
                 // The group is looked up by the node's groupId attribute. If the model has no such
-                // group, the selected branch below has no null check on it.
+                // group, nothing is applied for this node.
                 IGroup macroConfigurationGroup =  Context.MyParametersManagerModel.GetGroup(macroConfigurationsId);
 
-                if (IsSelected)
+                if (IsSelected && macroConfigurationGroup != null)
                 {
                     IAttribute sourceConfigurationAttribute = macroConfigurationGroup.GetAttribute(_MacroConfigurationsSourceAttributeIdParametersManagerId);
                     IAttribute targetConfigurationAttribute = macroConfigurationGroup.GetAttribute(_MacroConfigurationsTargetAttributeIdParametersManagerId);
