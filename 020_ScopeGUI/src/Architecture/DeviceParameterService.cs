@@ -187,6 +187,7 @@ namespace ScopeGUI.Architecture
                     IDeviceModel subModel = model.GetSubDeviceById(childId);
                     if (subModel != null)
                     {
+                        RemoveSubDevicesModels(subModel);
                         subModel.Parent.DeviceModels.Remove(subModel);
                         deviceParameterTree.Remove(subModel.Id);
                         bRemoved = true;
@@ -470,11 +471,11 @@ namespace ScopeGUI.Architecture
 
                     // Data capture is available if any device supports it; the maximum is the
                     // smallest among those that support it.
-                    scopeCapabilities.CaptureDataSupported = scopeCapabilities.CaptureDataSupported || scopeSettings.DataCapture.DataCaptureSupported;
                     if (scopeSettings.DataCapture.DataCaptureSupported)
                     {
-                        scopeCapabilities.MaxSupportedCapturedData = Math.Min(scopeCapabilities.MaxSupportedCapturedData, scopeSettings.DataCapture.MaxDataCapture);
+                        scopeCapabilities.MaxSupportedCapturedData = scopeCapabilities.CaptureDataSupported ? Math.Min(scopeCapabilities.MaxSupportedCapturedData, scopeSettings.DataCapture.MaxDataCapture) : scopeSettings.DataCapture.MaxDataCapture;
                     }
+                    scopeCapabilities.CaptureDataSupported = scopeCapabilities.CaptureDataSupported || scopeSettings.DataCapture.DataCaptureSupported;
 
                     // Force trigger and trigger disable count as supported if any device supports
                     // them; the multi-trigger flag is only taken from the first device.
