@@ -322,7 +322,7 @@ namespace ScopeGUI.Architecture.ScopeModel
                 {
                     // The non-short-circuit & evaluates every bound check; the event only fires
                     // for indexes present in all compared lists.
-                    if ((i < modelParametersValues.Count) & (i < modelParameterDeviceNamesList.Count) & (i < modelParametersValues.Count))
+                    if ((i < modelParametersValues.Count) & (i < modelParameterDeviceNamesList.Count) & (i < modelParametersList.Count))
                         CaptureDataValueChange(this,
                             new CaptureDataValueChangeEventArgs(modelParameterDeviceNamesList.GetItem(i),
                                 modelParametersList.GetItem(i), modelParametersValues.GetItem(i)));
@@ -376,11 +376,10 @@ namespace ScopeGUI.Architecture.ScopeModel
             {
                 if (parameter.DeviceName.Equals(parameterInfo.DeviceName) & (parameter.Path.Equals(parameterInfo.Path)))
                 {
-                    // Remove by value drops the first matching device name, which may not be at
-                    // this index when several parameters share a device; the values list is
-                    // removed by index instead.
-                    modelParameterDeviceNamesList.Remove(parameterInfo.DeviceName);
-                    modelParametersList.Remove(parameterInfo.Path);
+                    // All three model lists are removed at this index, which assumes they still
+                    // line up with parametersList.
+                    modelParameterDeviceNamesList.RemoveAt(index);
+                    modelParametersList.RemoveAt(index);
                     if (index < modelParametersValues.AsList().Count)
                         modelParametersValues.RemoveAt(index);
                     // Removes the argument rather than the matched element, which relies on
@@ -415,8 +414,8 @@ namespace ScopeGUI.Architecture.ScopeModel
             {
                 if (parameter.DeviceName.Equals(oldParameterInfo.DeviceName) & (parameter.Path.Equals(oldParameterInfo.Path)))
                 {
-                    modelParameterDeviceNamesList.Remove(oldParameterInfo.DeviceName);
-                    modelParametersList.Remove(oldParameterInfo.Path);
+                    modelParameterDeviceNamesList.RemoveAt(index);
+                    modelParametersList.RemoveAt(index);
                     // Remove-then-insert at the cached index assumes the model lists still line up
                     // with parametersList.
                     modelParameterDeviceNamesList.Insert(index, newParameterInfo.DeviceName);
