@@ -676,7 +676,7 @@ namespace ScopeGUI.Architecture.ScopeModel
         {
             int i = 0;
 
-            for (; i < this.ChannelLinkList.Count; i++, i++)
+            for (; i < this.ChannelLinkList.Count; i++)
             {
                 this.ChannelLinkList[i].ActiveTrace = (int)TraceType.Free;
                 foreach (TraceData t in this.ChannelLinkList[i].Traces)
@@ -981,6 +981,14 @@ namespace ScopeGUI.Architecture.ScopeModel
         IList<IParameter> channelDataParameterList = model.GetConfiguration("ScopeTraceChannelLinks").GetParameters();
        
 
+
+        foreach (TraceData oldTraceData in TraceDataList)
+        {
+            oldTraceData.TraceDataUpdated -= traceData_TraceDataUpdated;
+            oldTraceData.TraceDataPointsCleared -= traceData_TraceDataPointsCleared;
+        }
+        TraceDataList.Clear();
+        ChannelLinkList.Clear();
 
         for (int i = 0;i< channelDataParameterList.Count ;i ++)
         {
