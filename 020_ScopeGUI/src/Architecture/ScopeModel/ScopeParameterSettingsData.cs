@@ -254,6 +254,18 @@ namespace ScopeGUI.Architecture.ScopeModel
             return null;
         }
 
+        private int GetModelIndex(string deviceName, string path)
+        {
+            for (int i = 0; i < modelParameterDeviceNamesList.Count; i++)
+            {
+                if (deviceName.Equals(modelParameterDeviceNamesList.GetItem(i)) && path.Equals(modelParamList.GetItem(i)))
+                {
+                    return i;
+                }
+            }
+            return -1;
+        }
+
         /// <summary>
         /// Returns false for a device name and path that are already present. Otherwise it appends
         /// to all three model lists and both local lists, keeping the positions aligned.
@@ -284,7 +296,7 @@ namespace ScopeGUI.Architecture.ScopeModel
             }
         }
         /// <summary>
-        /// Uses the same loop count as the index into the model lists and the value list. The local
+        /// Uses the loop count as the index into the value list and the matching model position for the model lists. The local
         /// entry is removed through the caller's object.
         /// </summary>
         internal bool RemoveParameter(SettingParameterInfo parameterInfo)
@@ -295,10 +307,10 @@ namespace ScopeGUI.Architecture.ScopeModel
             {
                 if ((l_ParameterInfo.DeviceName.Equals(parameterInfo.DeviceName)) & (l_ParameterInfo.Path.Equals(parameterInfo.Path)))
                 {
-
-                    modelParameterDeviceNamesList.RemoveAt(count);
-                    modelParamList.RemoveAt(count);
-                    modelParametersValues.RemoveAt(count);
+                    int modelIndex = GetModelIndex(l_ParameterInfo.DeviceName, l_ParameterInfo.Path);
+                    modelParameterDeviceNamesList.RemoveAt(modelIndex);
+                    modelParamList.RemoveAt(modelIndex);
+                    modelParametersValues.RemoveAt(modelIndex);
                     parameterList.Remove(parameterInfo);
                     parameterValue.RemoveAt(count);
                             
@@ -312,7 +324,7 @@ namespace ScopeGUI.Architecture.ScopeModel
 
         /// <summary>
         /// If the key is unchanged, only the value is updated. Otherwise the three model lists are
-        /// replaced at the same index. The local value list is not changed here.
+        /// replaced at the same index. The local value list takes the new DisplayValue.
         /// </summary>
         internal bool ModifyParameter(SettingParameterInfo oldParameterInfo, SettingParameterInfo newParameterInfo)
         {
@@ -321,22 +333,24 @@ namespace ScopeGUI.Architecture.ScopeModel
             {
                 if ((l_ParameterInfo.DeviceName.Equals(oldParameterInfo.DeviceName)) & (l_ParameterInfo.Path.Equals(oldParameterInfo.Path)))
                 {
+                    int modelIndex = GetModelIndex(l_ParameterInfo.DeviceName, l_ParameterInfo.Path);
                     if ((oldParameterInfo.DeviceName == newParameterInfo.DeviceName) && (oldParameterInfo.Path == newParameterInfo.Path))
                     {
-                        modelParametersValues.SetItem(count, newParameterInfo.DisplayValue);
+                        modelParametersValues.SetItem(modelIndex, newParameterInfo.DisplayValue);
                     }
                     else
                     {
-                        modelParameterDeviceNamesList.RemoveAt(count);
-                        modelParamList.RemoveAt(count);
-                        modelParametersValues.RemoveAt(count);
+                        modelParameterDeviceNamesList.RemoveAt(modelIndex);
+                        modelParamList.RemoveAt(modelIndex);
+                        modelParametersValues.RemoveAt(modelIndex);
                         
-                        modelParameterDeviceNamesList.Insert(count, newParameterInfo.DeviceName);
-                        modelParamList.Insert(count, newParameterInfo.Path);
-                        modelParametersValues.Insert(count, newParameterInfo.DisplayValue);
+                        modelParameterDeviceNamesList.Insert(modelIndex, newParameterInfo.DeviceName);
+                        modelParamList.Insert(modelIndex, newParameterInfo.Path);
+                        modelParametersValues.Insert(modelIndex, newParameterInfo.DisplayValue);
                     }
 
                     parameterList[count] = newParameterInfo;
+                    parameterValue[count] = newParameterInfo.DisplayValue;
 
                     return true;
                 }
@@ -381,9 +395,10 @@ namespace ScopeGUI.Architecture.ScopeModel
                 {
                     parameterList[count] = parameterInfo;
                     parameterValue[count] = parameterInfo.UserValue.ToString();
-                    modelParametersValues.RemoveAt(count);
+                    int modelIndex = GetModelIndex(l_ParameterInfo.DeviceName, l_ParameterInfo.Path);
+                    modelParametersValues.RemoveAt(modelIndex);
 
-                    modelParametersValues.Insert(count, parameterInfo.DisplayValue);
+                    modelParametersValues.Insert(modelIndex, parameterInfo.DisplayValue);
                     return;
                 }
                 count++;
