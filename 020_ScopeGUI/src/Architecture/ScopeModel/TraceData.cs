@@ -233,7 +233,7 @@ namespace ScopeGUI.Architecture.ScopeModel
       set
       {
         // The check on modelName is there because LoadModel lets the Name attribute be missing.
-        if (!name.Equals(value) && modelName != null)
+        if (modelName != null && !name.Equals(value))
         {
           name = value;
           modelName.Value = name;
@@ -359,10 +359,10 @@ namespace ScopeGUI.Architecture.ScopeModel
     {
       get {
         double sr = 100000.0; //100kHz
-        // Expected format is "$<rate>$..."; for example "$100000$Hz" splits into 3 pieces, not 2.
+        // Expected format is "$<rate>$..."; for example "$100000$Hz" splits into 3 pieces.
         string[] configDescriptionSplitted = ConfigDescription.Split(new[] { '$' }); //$100000$Hz
-        // With any other piece count the 100000 default is returned unscaled.
-        if (configDescriptionSplitted.Length == 2)
+        // With fewer than 2 pieces the 100000 default is returned unscaled.
+        if (configDescriptionSplitted.Length >= 2)
         {
           // If parsing fails, TryParse leaves sr at 0, so the result is 0.
           double.TryParse(configDescriptionSplitted[1], out sr);
