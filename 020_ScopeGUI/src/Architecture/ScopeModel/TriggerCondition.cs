@@ -372,7 +372,10 @@ namespace ScopeGUI.Architecture.ScopeModel
             var deviceParameterService = servicesManager.GetService<IDeviceParameterService>();
             // May become null when the device or path is no longer found; the getter then returns
             // null.
-            triggerParameter = (TriggerParameterInfo) Utility.GetParameterInfoFromDeviceModel<TriggerParameterInfo>(deviceParameterService.RootDeviceModel, scopeType, parameterDeviceName, parameterPath);
+            var device = (TriggerParameterInfo) Utility.GetParameterInfoFromDeviceModel<TriggerParameterInfo>(deviceParameterService.RootDeviceModel, scopeType, parameterDeviceName, parameterPath);
+            triggerParameter = device != null
+                ? new TriggerParameterInfo(device.Id, device.Parameter, device.ScopeMapping) { DeviceName = device.DeviceName, Tooltip = device.Tooltip }
+                : null;
         }
 
         #endregion
