@@ -221,8 +221,9 @@ namespace ScopeGUI.Architecture.ScopeModel
                 }
                 if (res)
                 {
-                    // LinkType is not part of the shift, so each slot keeps its own link type.
+                    // LinkType is part of the shift, so it moves along with its parameter.
                     conditions[i].ParameterPath = conditions[i + 1].ParameterPath;
+                    conditions[i].LinkType = conditions[i + 1].LinkType;
                     conditions[i].Enabled = conditions[i + 1].Enabled;
                     conditions[i].Type = conditions[i + 1].Type;
                     conditions[i].Linked = conditions[i + 1].Linked;
@@ -240,15 +241,22 @@ namespace ScopeGUI.Architecture.ScopeModel
             // The last slot is emptied so that it becomes free again for AddParameter. The list
             // must hold at least one condition here.
             i = conditions.Count - 1;
-            conditions[i].ParameterPath = string.Empty;
-            conditions[i].Enabled = false;
-            conditions[i].Linked = false;
-            conditions[i].Value1 = string.Empty;
-            conditions[i].Value2 = string.Empty;
-            conditions[i].ParameterDeviceName = string.Empty;
-            conditions[i].ParameterId = string.Empty;
-            conditions[i].TriggerParameter = null;
-            return false;
+            if (!res && string.Equals(conditions[i].ParameterPath, parameterInfo.Path) && string.Equals(conditions[i].ParameterDeviceName, parameterInfo.DeviceName))
+            {
+                res = true;
+            }
+            if (res)
+            {
+                conditions[i].ParameterPath = string.Empty;
+                conditions[i].Enabled = false;
+                conditions[i].Linked = false;
+                conditions[i].Value1 = string.Empty;
+                conditions[i].Value2 = string.Empty;
+                conditions[i].ParameterDeviceName = string.Empty;
+                conditions[i].ParameterId = string.Empty;
+                conditions[i].TriggerParameter = null;
+            }
+            return res;
         }
     }
 }
