@@ -248,11 +248,17 @@ using System.Windows.Forms;
                 // On parcourt chaque fils des fils
                 foreach (TreeNode childNode in node.Nodes)
                 {
+                    // Empty configuration nodes of the root device sit at this level
+                    if (childNode.Nodes.Count == 0 && childNode.Tag == null && !childToParent.ContainsKey(childNode))
+                    {
+                        childToParent.Add(childNode, node);
+                    }
+
                     // On parcourt chaque noeud final
                     foreach (TreeNode configNode in childNode.Nodes)
                     {
                         // On vérifie si le noeud ne comporte plus de fils et n'a pas déjà été ajouté au dico
-                        if (configNode.Nodes.Count == 0 && !childToParent.ContainsKey(configNode))
+                        if (configNode.Nodes.Count == 0 && configNode.Tag == null && !childToParent.ContainsKey(configNode))
                         {
                             // On ajoute au dico l'enfant et le parent
                             childToParent.Add(configNode, childNode);
