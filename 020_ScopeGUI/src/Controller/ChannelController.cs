@@ -235,15 +235,18 @@ namespace ScopeGUI.Controller
             // enumerating the collection would break the enumeration.
             Dictionary<TreeNode, TreeNode> cfgNodesToRemove = new Dictionary<TreeNode, TreeNode>();
 
-            // Looks exactly three levels down from the root: device or module, then configuration,
-            // then leaf. Every parameter leaf has no children, so any node at that depth is
-            // removed; module nodes nested under child devices sit one level deeper and are not
-            // visited.
+            // Looks three levels down from the root: device or module, then configuration, then
+            // leaf. A node without children that is not a parameter leaf (no Tag) is removed;
+            // module nodes nested under child devices sit one level deeper and are not visited.
             foreach (TreeNode parentNode in rootNode.Nodes)
                 foreach (TreeNode configNode in parentNode.Nodes)
+                {
+                    if (configNode.Nodes.Count == 0 && !cfgNodesToRemove.ContainsKey(configNode))
+                        cfgNodesToRemove.Add(configNode, parentNode);
                     foreach (TreeNode paramNode in configNode.Nodes)
-                        if (paramNode.Nodes.Count == 0 && !cfgNodesToRemove.ContainsKey(paramNode))
+                        if (paramNode.Nodes.Count == 0 && paramNode.Tag == null && !cfgNodesToRemove.ContainsKey(paramNode))
                             cfgNodesToRemove.Add(paramNode, configNode);
+                }
 
             foreach (KeyValuePair<TreeNode, TreeNode> entry in cfgNodesToRemove)
                 entry.Value.Nodes.Remove(entry.Key);
@@ -398,10 +401,14 @@ namespace ScopeGUI.Controller
                     traceController.View.RemoveChannel(this.iScopeConfiguration.ChannelLinkList[channelCounter]);
                     // Remove all data from the data channel
                     this.iScopeConfiguration.ChannelLinkList[channelCounter].ActiveTrace = 0;
-                    // Only the trace at index 0 is returned to the pool here.
-                    if (this.iScopeConfiguration.ChannelLinkList[channelCounter].Traces[0] != null)
+                    // Every trace slot still holding this parameter is returned to the pool here,
+                    // including any keep-trace slots.
+                    foreach (TraceData channelTrace in this.iScopeConfiguration.ChannelLinkList[channelCounter].Traces)
                     {
-                        this.iScopeConfiguration.SetFreeTraceByName(this.iScopeConfiguration.ChannelLinkList[channelCounter].Traces[0].TraceId);
+                        if (channelTrace != null && channelTrace.ParameterPath == parameterInfo.Path && channelTrace.ParameterDeviceName == parameterInfo.DeviceName)
+                        {
+                            this.iScopeConfiguration.SetFreeTraceByName(channelTrace.TraceId);
+                        }
                     }
 
                     ConfigureScopeService();
@@ -692,8 +699,8 @@ namespace ScopeGUI.Controller
         {
             foreach (ChannelData channelLink in this.iScopeConfiguration.ChannelLinkList)
             {
-                // A link whose parameter is null throws here, since this loop has no null check.
-                if (channelLink.ChannelParamInfo.Path.Equals(parameter.Path) && channelLink.ChannelParamInfo.DeviceName.Equals(parameter.DeviceName))
+                // A link whose parameter is null is skipped.
+                if (channelLink.ChannelParamInfo != null && channelLink.ChannelParamInfo.Path.Equals(parameter.Path) && channelLink.ChannelParamInfo.DeviceName.Equals(parameter.DeviceName))
                 {
                     channelLink.ActiveTraceData.Comments = comment;
                     break;
