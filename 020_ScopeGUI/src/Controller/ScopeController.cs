@@ -435,7 +435,7 @@ namespace ScopeGUI.Controller
                         usedSubDevicesList.Add(subDevice);
                     }
 
-                    string[] subDevicesFromConfig = configurationNode["DtmId"].Attributes["value"].Value.ToString().Split(',');
+                    string[] subDevicesFromConfig = configurationNode["UsedDevices"].Attributes["value"].Value.ToString().Split(',');
 
                     bool isMatched = true;
                     foreach (string deviceInConfig in subDevicesFromConfig)
@@ -590,7 +590,10 @@ namespace ScopeGUI.Controller
                 }
                 
                 // Must clean Trace HMI to avoid Dirty binding tos iScopeConfiguration
-                View.ClearTraceHMI();
+                if (View != null)
+                {
+                    View.ClearTraceHMI();
+                }
             }
             catch (DeviceMismatchException)
             {
@@ -990,6 +993,7 @@ namespace ScopeGUI.Controller
                 else
                 {
                     list[i].ChannelParamInfo = null;
+                    i++;
                 }
             }
         }
