@@ -174,9 +174,9 @@ namespace ScopeGUI.Controller
                 {
                     foreach (TreeNode subNode in node.Nodes)
                     {
-                        // Only the third level is inspected: any node there without children is
-                        // removed from its parent.
-                        if (subNode.Nodes.Count == 0 && !parent.ContainsKey(subNode))
+                        // Only the third level is inspected: any node there without children that
+                        // is not a parameter node is removed from its parent.
+                        if (subNode.Nodes.Count == 0 && !(subNode.Tag is ParameterInfo) && !parent.ContainsKey(subNode))
                         {
                             parent.Add(subNode, node);
                         }
