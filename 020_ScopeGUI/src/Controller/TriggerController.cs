@@ -149,7 +149,7 @@ namespace ScopeGUI.Controller
                 }
 
                 // This will force a representation regarding the MDL/CFG/PRM hierarchy
-                TreeNode forLastNode = new TreeNode();
+                TreeNode forLastNode = configNode;
                 string[] splitedPath = pInfo.Path.Split(SPLITTER);
                 foreach (string s in splitedPath)
                 {
@@ -243,7 +243,7 @@ namespace ScopeGUI.Controller
                     // the Config node
                     foreach (TreeNode cfgNode in deviceNode.Nodes)
                     {
-                        if (cfgNode.Nodes.Count == 0 && !delete.ContainsKey(cfgNode))
+                        if (cfgNode.Nodes.Count == 0 && cfgNode.Tag == null && !delete.ContainsKey(cfgNode))
                         {
                             delete.Add(cfgNode, deviceNode);
                         }
