@@ -60,12 +60,14 @@ namespace ScopeGUI
         }
 
         Int32 delta_start = fftSetting.StartingPoint;
-        // This test resets every positive starting point to 0, so only zero or negative values
-        // reach the call below.
-        if (delta_start >= iInSize || 0 < delta_start)
+        // This test resets every negative or out-of-range starting point to 0, so only values from
+        // 0 up to the data size reach the call below.
+        if (delta_start >= iInSize || delta_start < 0)
         {
             delta_start = 0;
         }
+        // The samples from the starting point on are moved to the front for the call below.
+        Array.Copy(data, delta_start, data, 0, iInSize - delta_start);
         // The window is always the rectangular one here, whatever the settings hold.
         psd(data, dSampleRateInSecond, (Int32)(iInSize - delta_start), WindowType.WINDOW_CARBOX, (Int32)iOutSize, dFFT, dFrequency, m_logarithm);
         nData = (Int32)iOutSize / 2;
@@ -97,7 +99,7 @@ namespace ScopeGUI
             }
         }
         out_data = data_for_display;
-        if (maxX == 0 || maxY == 0)
+        if (maxX == 0 || (!m_logarithm && maxY == 0))
         {
             out_data.Clear();
             return false;
@@ -136,11 +138,11 @@ namespace ScopeGUI
             y += i * pdft_data[i];
             z += pdft_data[i];
         }
-        // Evaluated left to right as (x / n) * n.
-        x = x / n_DataSize * n_DataSize;
+        // Evaluated left to right as (x / n) / n.
+        x = x / n_DataSize / n_DataSize;
         y = y / n_DataSize;
 
-        Double a = n_DataSize - 0.5;
+        Double a = (n_DataSize - 1) / 2.0;
         Double b = n_DataSize;
         Double D = x * b - a * a;
         Double A = b / D;
@@ -280,9 +282,9 @@ namespace ScopeGUI
 
             else
             {
-                // In log mode the division comes after taking the log, so the scaling is not the
+                // In log mode the division comes before taking the log, so the scaling is the
                 // same as in linear mode.
-                pdft_FFTData[i] = 10 * Math.Log10(pdft_FFTData[i]) / (k * d_win);
+                pdft_FFTData[i] = 10 * Math.Log10(pdft_FFTData[i] / (k * d_win));
             }
         }
 
