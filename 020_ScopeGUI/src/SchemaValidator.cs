@@ -16,6 +16,7 @@ namespace ScopeGUI
         XmlDocument xmlDocument;
         string xmlSchemaFile;
         bool isInValid = false;
+        bool schemaSetAdded = false;
         Collection<ValidationEventArgs> validationErrors;
 
         public SchemaValidator(XmlDocument xmlDocument, string xmlSchemaFile)
@@ -43,13 +44,18 @@ namespace ScopeGUI
             schemaSet.Add(null, this.xmlSchemaFile);
             ValidationEventHandler validationEventarg = new ValidationEventHandler(ValidationHandler);
 
+            isInValid = false;
             if (this.validationErrors != null)
             {
                 this.validationErrors.Clear();
             }
 
-            // The schema set is added to the document each time this runs.
-            this.xmlDocument.Schemas.Add(schemaSet);
+            // The schema set is added to the document only on the first run.
+            if (!this.schemaSetAdded)
+            {
+                this.xmlDocument.Schemas.Add(schemaSet);
+                this.schemaSetAdded = true;
+            }
             this.xmlDocument.Validate(validationEventarg);
 
             //to avoid trace file not getting written properly.
