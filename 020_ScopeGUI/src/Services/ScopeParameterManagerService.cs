@@ -281,6 +281,7 @@ namespace ScopeGUI.Services {
 
             if (!m_isInWriteEditModeValueOfEditionAttribute) {
                 m_isInWriteEditModeValueOfEditionAttribute = true;
+                try {
                 if (null != ExecuteInternalService) {
                     object[] resultArray;
                     try {
@@ -291,8 +292,8 @@ namespace ScopeGUI.Services {
                     }
                     if (null != resultArray && resultArray.Length > 0) {
                         // If the call throws, the catch sets the array to null and the flag is
-                        // cleared below. An exception from ChangeFromDisplayedString is not
-                        // caught, though, and would leave the flag set.
+                        // cleared below. An exception from ChangeFromDisplayedString or this
+                        // cast is not caught, though the finally block still clears the flag.
                         success = (bool)resultArray[0];
                     }
                 }
@@ -301,7 +302,10 @@ namespace ScopeGUI.Services {
                     // attribute with this service as the change source.
                     success = editAttrib.ChangeFromDisplayedString(this, newValue);
                 }
-                m_isInWriteEditModeValueOfEditionAttribute = false;
+                }
+                finally {
+                    m_isInWriteEditModeValueOfEditionAttribute = false;
+                }
             }
             return success;
         }
