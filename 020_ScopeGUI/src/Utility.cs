@@ -529,6 +529,8 @@ namespace ScopeGUI
             // info is saved as disabled with an empty color.
             foreach (ChannelInfo info in iScopeConfiguration.ActiveScope.Channels)
             {
+                if (string.IsNullOrEmpty(info.ChannelName))
+                    continue;
                 XmlElement elemtChannel = xmlDocument.CreateElement(info.ChannelName);
                 if (info.ChannelParamInfo != null)
                 {
