@@ -321,14 +321,14 @@ namespace Operate.HMI
 
                                 var safetyParams = new SafetyParams(safetyType, safetyParam, SafetyParams.ePopupButtonType.OKCancel, unit, message, code, String.Empty);
 
-                                var result = functionManager.DisplayComplexDialogBoxNoBorder("SafetyWarningDialogId", new object[] { safetyParams });
+                                var result = functionManager != null ? functionManager.DisplayComplexDialogBoxNoBorder("SafetyWarningDialogId", new object[] { safetyParams }) : null;
                                 if (result != null && result.Length > 0 && result[0] is int)
                                 {
                                     var dialogResult = (int)result[0];
-                                    // A dismissed dialog (None) blocks entry into the control.
+                                    // A dismissed or cancelled dialog (None or Cancel) blocks entry into the control.
                                     // Clearing currentParameter makes the next entry prompt again,
                                     // even for this same parameter.
-                                    if (dialogResult == (int)DialogResult.None)
+                                    if (dialogResult == (int)DialogResult.None || dialogResult == (int)DialogResult.Cancel)
                                     {
                                         previousSettingControlInfo.SafetyValidated = false;
                                         currentParameter = null;
@@ -337,9 +337,8 @@ namespace Operate.HMI
                                     }
                                     else if (dialogResult == (int)DialogResult.OK)
                                     {
-                                        // Only OK records the confirmation. Any other result, such
-                                        // as Cancel, still lets focus enter and leaves the flag as
-                                        // it was.
+                                        // Only OK records the confirmation. Any other result
+                                        // still lets focus enter and leaves the flag as it was.
                                         previousSettingControlInfo.SafetyValidated = true;
                                     }
                                 }
