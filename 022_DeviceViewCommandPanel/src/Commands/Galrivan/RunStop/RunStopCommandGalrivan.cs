@@ -204,8 +204,13 @@ namespace DeviceView.CommandPanel.Commands.Galrivan.RunStop
                 {
                     // Each state's control is shown only while that state is not active, so only
                     // the action that changes the current state is offered.
-                    FirstStateVisible = !FirstStateIsActivated();
-                    SecondStateVisible = !SecondStateIsActivated();
+                    if (!(LocalStopIsActivated
+                        || ForcedLocalIsActivated
+                        || ForceRunIsActivated))
+                    {
+                        FirstStateVisible = !FirstStateIsActivated();
+                        SecondStateVisible = !SecondStateIsActivated();
+                    }
                 }
                 else
                 {
