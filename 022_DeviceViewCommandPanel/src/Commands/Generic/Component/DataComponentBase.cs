@@ -1210,13 +1210,15 @@ namespace DeviceView.CommandPanel.Commands.Generic.Component
                             {
                                 // Si il contient déjà l'élément :
                                 // -------------------------------
-                                if (containsAlready)
+                                object valueCommandData = this.GetValueCommandData();
+
+                                if (this.Tool.CommandData.ContainsKey(this.ValueCommandDataId))
                                 {
-                                    this.Tool.CommandData[this.ValueCommandDataId] = this.GetValueCommandData();
+                                    this.Tool.CommandData[this.ValueCommandDataId] = valueCommandData;
                                 }
                                 else
                                 {
-                                    this.Tool.CommandData.Add(this.ValueCommandDataId, this.GetValueCommandData());
+                                    this.Tool.CommandData.Add(this.ValueCommandDataId, valueCommandData);
                                 }
 
                                 needTodelete = false;
@@ -1643,9 +1645,9 @@ namespace DeviceView.CommandPanel.Commands.Generic.Component
 
         public virtual void Release()
         {
-            this.Initialized = false;
-
             this.ValueAttribute = null;
+
+            this.Initialized = false;
 
             this.ValueIsInitialized = false;
         }
