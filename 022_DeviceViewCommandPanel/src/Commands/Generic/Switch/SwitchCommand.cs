@@ -1120,9 +1120,9 @@ namespace DeviceView.CommandPanel.Commands.Generic.Switch
 						}
 					case _3StatesCommandModeXmlValueName:
 						{
-							// Sets the field directly, so the graphical interface does not receive
-							// the mode here. Initialize pushes the mode later.
-							commandMode = CommandModes.ThreeStates;
+							// Sets the property, so an existing graphical interface receives the
+							// mode here. Initialize pushes the mode later.
+							CommandMode = CommandModes.ThreeStates;
 							break;
 						}
 					case _4StatesCommandModeXmlValueName:
