@@ -119,9 +119,8 @@ namespace DeviceView.CommandPanel.Commands.Generic.TextDisplay
         /// </summary>
         public virtual void SetTextValue(object sender, string textValue)
         {
-            // A null argument counts as modified, but the stored value becomes null and a later
-            // call will then throw on Equals.
-            bool valueModified = !this.textValue.Equals(textValue);
+            // A null argument counts as modified unless the stored value is already null.
+            bool valueModified = !string.Equals(this.textValue, textValue);
             if ((valueModified) && (TextEnabled))
             {
                 this.textValue = textValue;
