@@ -586,7 +586,7 @@ namespace DeviceView.CommandPanel.Commands.Generic.Value.GraphicalInterface
             }
             else
             {
-                bool valueChanged = !GetDisplayedValue().Equals(newValue);
+                bool valueChanged = (sender == DisplayedValueControl) || !GetDisplayedValue().Equals(newValue);
 
                 if (valueChanged)
                 {
@@ -773,7 +773,7 @@ namespace DeviceView.CommandPanel.Commands.Generic.Value.GraphicalInterface
 
                 if ((integerValueUnverted >= ValueScrollBarControl.Minimum) && (integerValueUnverted <= ValueScrollBarControl.Maximum))
                 {
-                    ValueScrollBarControl.Enabled = true;
+                    ValueScrollBarControl.Enabled = displayedValueIsEnabled;
                     ValueScrollBarControl.Value = integerValueUnverted;
                 }
                 else
@@ -819,7 +819,7 @@ namespace DeviceView.CommandPanel.Commands.Generic.Value.GraphicalInterface
 
                 if ((integerValueUnverted >= DisplayedValueScrollBarControl.Minimum) && (integerValueUnverted <= DisplayedValueScrollBarControl.Maximum))
                 {
-                    DisplayedValueScrollBarControl.Enabled = true;
+                    DisplayedValueScrollBarControl.Enabled = displayedValueIsEnabled;
                     DisplayedValueScrollBarControl.Value = integerValueUnverted;
                 }
                 else
@@ -960,8 +960,8 @@ namespace DeviceView.CommandPanel.Commands.Generic.Value.GraphicalInterface
         }
 
         /// <summary>
-        /// The enabled flag also drives both scroll bars. A later call to
-        /// UpdateValueScrollBarPosition can enable the horizontal bar again even when this flag is
+        /// The enabled flag also drives both scroll bars. Later position updates keep both bars
+        /// disabled while this flag is
         /// false.
         /// </summary>
         protected void SetDisplayedValueEnabled(bool enabled)
