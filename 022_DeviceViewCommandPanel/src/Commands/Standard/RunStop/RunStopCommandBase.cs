@@ -173,9 +173,9 @@ namespace DeviceView.CommandPanel.Commands.Standard.RunStop
         {
             set
             {
-                // This tests the current value of Enabled, not the incoming one, so the command
-                // falls back to stop only when it was already disabled before this set.
-                if ( !Enabled )
+                // This tests the incoming value, so the command falls back to stop whenever it is
+                // disabled.
+                if ( !value )
                 {
                     //activer l'état secondState => Stop
                     ActivateSecondState( InternalSenderTool, true );
