@@ -2085,6 +2085,7 @@ namespace DeviceView.CommandPanel.Panels.Generic
 		/// <param name="eventArguments">Argument data.</param>
 		protected override void OnVisibleChanged(EventArgs eventArguments)
 		{
+			base.OnVisibleChanged(eventArguments);
 			this.UpdateVisibleInterface();
 			this.UpdateVisibleAttribute();
 
