@@ -504,6 +504,7 @@ namespace DeviceView.CommandPanel.Panels.Generic
                     if (!commandPanel.IsInitialized)
                     {
                         commandPanelDescriptor.IsManaged = true;
+                        this.commandPanelDescriptors[commandPanelId] = commandPanelDescriptor;
                         commandPanel.Initialize();
 
 
