@@ -22,6 +22,11 @@ namespace DeviceView.CommandPanel.Panels.Generic
 				this.commandPanel.TitleChanged += TitleChangeHandler;
 			}
 
+			public void Detach()
+			{
+				this.commandPanel.TitleChanged -= TitleChangeHandler;
+			}
+
 			~CommandPanelItem()
 			{
 				this.commandPanel.TitleChanged -= TitleChangeHandler;
@@ -196,6 +201,19 @@ namespace DeviceView.CommandPanel.Panels.Generic
 			}
 		}
 
+		private void ClearCommandPanelItems()
+		{
+			foreach (var item in commandPanelsListBox.Items)
+			{
+				var panelItem = item as CommandPanelItem;
+				if (panelItem != null)
+				{
+					panelItem.Detach();
+				}
+			}
+			commandPanelsListBox.Items.Clear();
+		}
+
 		private void SetCurrentCommandPanel(ICommandPanel commandPanel)
 		{
 			// if the method is invoked from a thread which does not own the handle
@@ -255,7 +273,7 @@ namespace DeviceView.CommandPanel.Panels.Generic
 
 			RemoveCurrentCommandPanel();
 
-			commandPanelsListBox.Items.Clear();
+			ClearCommandPanelItems();
 			
 			// to have only one Refresh what is a lot faster
 			commandPanelsListBox.BeginUpdate();
@@ -278,7 +296,7 @@ namespace DeviceView.CommandPanel.Panels.Generic
 		{
 			RemoveCurrentCommandPanel();
 
-			commandPanelsListBox.Items.Clear();
+			ClearCommandPanelItems();
 
 			var commandPanelsTemp = CommandPanels;
 
