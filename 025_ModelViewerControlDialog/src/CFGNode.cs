@@ -38,8 +38,8 @@ namespace ModelViewerControl.Dialog
 
 			// add parameters
 			var attributesSet = new Dictionary<string, IAttribute>();
-			// A synthetic Id attribute comes first; Add throws if the configuration's own
-			// attributes also hold "Id".
+			// A synthetic Id attribute comes first; the configuration's own
+			// "Id" entry, if any, is dropped.
 			IExtendedAttribute idAttr = new StringAttribute(new StringType(), "Id", false, this.configuration.Id);
 			attributesSet.Add(idAttr.Id, idAttr);
 			var attr = this.configuration.GetAttributes();
@@ -47,7 +47,10 @@ namespace ModelViewerControl.Dialog
 			{
 				foreach (var attrValue in attr)
 				{
-					attributesSet.Add(attrValue.Key, attrValue.Value);
+					if (!attributesSet.ContainsKey(attrValue.Key))
+					{
+						attributesSet.Add(attrValue.Key, attrValue.Value);
+					}
 				}
 			}
 			// Add throws if this configuration's Id is already a key in attributes.
