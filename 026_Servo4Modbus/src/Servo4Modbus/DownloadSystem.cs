@@ -240,7 +240,7 @@ namespace Servo4Modbus
                     }
                 }
                 // compare motor database entry with motor name from currently connected drive
-                if (driveLocalMotor != physMotor.Motorname)
+                if (bMotDataAvail && driveLocalMotor != physMotor.Motorname)
                 {
                     ShowErrorMessageBox(string.Format(global::Servo4Modbus.Properties.Resources.DOWNLOAD_MOTOR_ARE_DIFFERENT_Text, physMotor.Motorname, driveLocalMotor));
                     return false;
