@@ -79,6 +79,13 @@ namespace Servo4Modbus
             else
             {
                 string filename = fileid1 + "." + fileid2 + "." + fileid3 + "." + fileid4;
+                if (modbusAddressByFileNames.ContainsKey(filename))
+                {
+                    foreach (string address in modbusAddressByFileNames[filename])
+                    {
+                        driveData.Remove(address);
+                    }
+                }
                 IList<string> modbusAddressLst = UpdateConfigFile(file);
 
                 if (modbusAddressByFileNames.ContainsKey(filename))
