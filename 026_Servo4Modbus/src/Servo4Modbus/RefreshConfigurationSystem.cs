@@ -62,21 +62,26 @@ namespace Servo4Modbus
                 }
                 long currentCount = 0;
                 transferSucceeded = this.LaunchTransfer(this.systemDevice, totalNumberOfParameters, ref currentCount);
-                if (this.kernel.ServicesManager.SynchronousServiceRegistered("DriveProxy"))
-                {
-                    this.kernel.ServicesManager.ExecuteInternalService("DriveProxy", new object[] { "ClearProxy" });
-                }
-                // The config lock is released only when the transfer returns normally, not on an
-                // exception.
-                this.SetConfigLock(this.drive, ServoConstant.MAND_CONFIGLOCK.Constants.NOLOCK);
             }
             finally
             {
-                if (waitTimeValorization != null)
+                try
                 {
-                    //Restore initial value
-                    waitTimeValorization.ChangeFrom(this, waitTimeInitialValue);
-                    Servo4Debug.DebugOutput.WriteInfo("RefreshConfiguration : Restore WaitTime of FastMonitoring to : " + waitTimeInitialValue);
+                    if (this.kernel.ServicesManager.SynchronousServiceRegistered("DriveProxy"))
+                    {
+                        this.kernel.ServicesManager.ExecuteInternalService("DriveProxy", new object[] { "ClearProxy" });
+                    }
+                    // The config lock is released whether the transfer returns normally or throws.
+                    this.SetConfigLock(this.drive, ServoConstant.MAND_CONFIGLOCK.Constants.NOLOCK);
+                }
+                finally
+                {
+                    if (waitTimeValorization != null)
+                    {
+                        //Restore initial value
+                        waitTimeValorization.ChangeFrom(this, waitTimeInitialValue);
+                        Servo4Debug.DebugOutput.WriteInfo("RefreshConfiguration : Restore WaitTime of FastMonitoring to : " + waitTimeInitialValue);
+                    }
                 }
             }
         }
