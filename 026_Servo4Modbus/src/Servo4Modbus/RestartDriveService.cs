@@ -189,6 +189,7 @@ namespace Servo4Modbus
       }
       catch (Exception)
       {
+        UpdateProgress("Failed while restarting the drive", 101);
       }
       finally
       {
