@@ -403,7 +403,7 @@ namespace ParametersManager.Architecture
 				}
 				// The whole document's XML is written into the error, so large model data can make
 				// this message very long.
-				this.kernel.ServicesManager.NotifyError(ErrorLevel.ERROR, this.FullId + @" : Document not valid (" + schemaList + ")" + lastExceptionMessage + Environment.NewLine + xmlDocument.InnerXml + Environment.NewLine);
+				this.kernel.ServicesManager.NotifyError(ErrorLevel.ERROR, this.FullId + @" : Document not valid (" + schemaList + ")" + lastExceptionMessage + Environment.NewLine + (xmlDocument != null ? xmlDocument.InnerXml : string.Empty) + Environment.NewLine);
 			}
 
 			return isValid;
