@@ -441,6 +441,11 @@ namespace ParametersManager.Descriptors.Attributes
                 // Null ids reach this call, which returns null for them, and then the guard below
                 // skips the descriptor lookup.
                 string range = GetPropertyOverridenRange(attributeId, propertyId);
+                if (range == null && attributeId != null && propertyId != null && attributeSetTemplate != null)
+                {
+                    range = attributeSetTemplate.GetPropertyOverridenRange(attributeId, propertyId);
+                }
+
                 if (range == null && attributeId != null && propertyId != null)
                 {
                     IExtendedAttributeDescriptor attributeDescriptor = GetAttributeDescriptor(attributeId);
