@@ -277,8 +277,8 @@ namespace ParametersManager.Descriptors.Configurations
                         result.Add(templatePair.Key, copy);
                     }
                 }
-                // Template links take precedence: a parameter id already present from the template
-                // keeps the template's inner map entirely, and local links for it are skipped.
+                // Template links take precedence: for a parameter id already present from the template,
+                // only local links whose local id the template does not define are added to its map.
                 foreach (KeyValuePair<string, Dictionary<string, string>> pair in this.parametersLinksToAttribute)
                 {
                     if (!result.ContainsKey(pair.Key))
@@ -289,6 +289,16 @@ namespace ParametersManager.Descriptors.Configurations
                             copy.Add(links.Key, links.Value);
                         }
                         result.Add(pair.Key, copy);
+                    }
+                    else
+                    {
+                        foreach (KeyValuePair<string, string> links in pair.Value)
+                        {
+                            if (!result[pair.Key].ContainsKey(links.Key))
+                            {
+                                result[pair.Key].Add(links.Key, links.Value);
+                            }
+                        }
                     }
                 }
 		        return result;
