@@ -77,10 +77,13 @@ namespace ParametersManager.Descriptors.DataTypes
 		/// <returns><e>true</e> if the string can be converted, else <e>false</e>.</returns>
 		public override bool CanParse(string value)
 		{
-			// Uses the current culture, while ParseStringValue uses the invariant culture, so a
-			// string can pass CanParse and still parse differently.
+			// Uses the same styles and invariant culture as ParseStringValue; a ',' is not taken as
+			// a thousands separator when the current culture uses it as the decimal separator.
 			double value64;
-			return double.TryParse(value, out value64);
+			NumberStyles styles = NumberStyles.Any;
+			if (CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator == CultureInfo.InvariantCulture.NumberFormat.NumberGroupSeparator)
+				styles &= ~NumberStyles.AllowThousands;
+			return double.TryParse(value, styles, CultureInfo.InvariantCulture, out value64);
 		}
 
         #region IDataType Membres
