@@ -85,6 +85,11 @@ internal class AttributeReferenceLoader : Loader
     private IPropertyDatasSetter propertyDatasSetter;
 
     /// <summary>
+    /// Attribute descriptor whose properties are currently being loaded
+    /// </summary>
+    private AttributeDescriptor currentAttributeDescriptor;
+
+    /// <summary>
     /// Default constructor
     /// </summary>
     /// <param name="myLoadingContext"> Loading context </param>
@@ -222,6 +227,7 @@ internal class AttributeReferenceLoader : Loader
                     {
                         // Reads the properties of the descriptor loaded here; no data is written
                         // onto the descriptor itself.
+                        currentAttributeDescriptor = attributeDescriptor;
                         LoadAttributeDatas(xmlReader);
                     }
                 }
@@ -266,7 +272,7 @@ internal class AttributeReferenceLoader : Loader
                             if (!empty)
                             {
                                 AttributeDescriptor propertyDescriptor =
-                                        (AttributeDescriptor) Context.AttributeDescriptor.GetPropertyDescriptor(attributeId);
+                                        (AttributeDescriptor) currentAttributeDescriptor.GetPropertyDescriptor(attributeId);
 
                                 if (propertyDescriptor != null)
                                 {
