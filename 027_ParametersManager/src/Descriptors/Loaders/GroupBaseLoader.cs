@@ -214,14 +214,13 @@ namespace ParametersManager.Descriptors.Loaders
                                         // with model id M1: "MDL#M1", one separator, then "P"
                                         // becomes "P", as Substring(1) drops the separator.
                                         // Replace removes every occurrence of both prefixes, not
-                                        // only the leading one, and a path that is only the prefix
-                                        // makes Substring(1) throw.
+                                        // only the leading one.
                                         string prefixDev = Context.ParameterManagerPort.Owner.ArchitectureOwner.Id;
                                         string modelId = Context.ModelDescriptor.Id;
                                         string prefixMdl = mdlPrefixe + modelId;
                                         string projectPrefix = prefixDev + "|" + prefixMdl;
 
-                                        if (fullPath.StartsWith(projectPrefix) || fullPath.StartsWith(prefixMdl))
+                                        if (fullPath.StartsWith(projectPrefix + "|") || fullPath.StartsWith(prefixMdl + "|"))
                                         {
                                             fullPath = fullPath.Replace(projectPrefix, String.Empty).Replace(prefixMdl, String.Empty).Substring(1);
                                             groupDescriptor.AddParameterDescriptor(groupParameterId, fullPath);
