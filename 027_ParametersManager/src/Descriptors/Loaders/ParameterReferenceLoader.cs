@@ -213,9 +213,9 @@ namespace ParametersManager.Descriptors.Loaders
                                     break;
                             }
 
-                            if (null != externalLinkData)
+                            if (null != externalLinkData && null != this.attributeDatasSetter)
                             {
-                                // Unlike default value and range, this call does not check that a
+                                // Like default value and range, this call is made only when a
                                 // setter was assigned.
                                 attributeDatasSetter.SetAttributeExternalLinkData(attributeId, externalLinkData);
                             }
@@ -235,7 +235,7 @@ namespace ParametersManager.Descriptors.Loaders
                             bool canManageValue = string.IsNullOrEmpty(path);
                             // Both the item id and the path must be non-empty before the link is
                             // recorded.
-                            if ((manageValue == false) && (canManageValue == false))
+                            if ((manageValue == false) && (canManageValue == false) && (null != this.attributeDatasSetter))
                             {
                                 this.attributeDatasSetter.SetParameterLinkToAttribute(itemId, path);
                             }
