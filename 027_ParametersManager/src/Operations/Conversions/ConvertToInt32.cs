@@ -17,7 +17,7 @@ namespace ParametersManager.Operations.Conversions
         /// <summary>
         /// Constructor.
         /// </summary>
-        public ConvertToInt32() : base(Int32TypeFactory._Int32Type, "name")
+        public ConvertToInt32() : base(Int32TypeFactory._Int32Type, _OperationName)
         {
             // Each signature adds one source type that can be converted to Int32; a source type
             // not listed here cannot be converted.
