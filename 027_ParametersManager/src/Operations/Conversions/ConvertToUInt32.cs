@@ -13,7 +13,7 @@ namespace ParametersManager.Operations.Conversions {
         private const string _OperationName = "ConvertToUInt32";
 
         public ConvertToUInt32()
-            : base(UInt32TypeFactory._UInt32Type, "name") {
+            : base(UInt32TypeFactory._UInt32Type, _OperationName) {
             // Signed sources such as Int16 and Int32 share the generic numeric path; how negative
             // values are handled is left to that signature.
             AddSignature(new ConvertToNumericOperationSignature<short, uint, ConvertToUInt32>(Int16TypeFactory._Int16Type, UInt32TypeFactory._UInt32Type, _OperationName));
