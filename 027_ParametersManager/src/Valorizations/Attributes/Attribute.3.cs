@@ -72,7 +72,7 @@ namespace ParametersManager.Valorizations.Attributes
             /// </returns>
             public bool GetInputBitAt(int index)
             {
-                return this.inputBitArray[index];
+                return index < this.bitLength && this.inputBitArray[index];
             }
 
             /// <summary>
@@ -89,9 +89,8 @@ namespace ParametersManager.Valorizations.Attributes
             /// </returns>
             public int ByteArrrayIndexOf(int index)
             {
-                // Integer division then multiplication by 8: index 11 gives 8, not the byte index
-                // 1.
-                int computedIndex = (index / NumberConstants._EightBits) * 8;
+                // Integer division by 8: index 11 gives the byte index 1.
+                int computedIndex = index / NumberConstants._EightBits;
                 return computedIndex;
             }
 
@@ -250,9 +249,10 @@ namespace ParametersManager.Valorizations.Attributes
         /// <param name="valueToCopy">Valeur à copier dans l'attribut.</param>
         public virtual void ChangeFromAttribute(IAttribute valueToCopy)
         {
-            // Stores the other attribute's ToString output, "Value=…" in this base class, and not
-            // its raw value.
-            this.rawValue = valueToCopy.ToString();
+            // Stores the other attribute's stored text when it is an Attribute, else its ToString
+            // output.
+            Attribute other = valueToCopy as Attribute;
+            this.rawValue = other != null ? other.rawValue : valueToCopy.ToString();
             this.NotifyStateChanged(this.Id, this.rawValue);
         }
 
@@ -275,7 +275,7 @@ namespace ParametersManager.Valorizations.Attributes
         /// </summary>
         public byte[] AsBytes()
         {
-            // The result is always two bytes, whatever the number of bits.
+            // The result holds at least two bytes.
             byte[] tmpByteMask = new byte[2];
 
             if (this.AsObject() is BitArray)
@@ -285,6 +285,7 @@ namespace ParametersManager.Valorizations.Attributes
 
                 BitArrayTypeConvertor copy = new BitArrayTypeConvertor(tmpBitArray);
                 int bitLength = copy.BitLength;
+                tmpByteMask = new byte[System.Math.Max(2, (bitLength + 15) / 8)];
                 for (int i = 0; i < bitLength; i += 8)
                 {
                     // With i a multiple of 8, GetByteIndexOf(i) is 0, so this only checks i
