@@ -88,11 +88,14 @@ namespace ParametersManager.Valorizations.Attributes
 					this.attributes = new ElementDictionary<Attribute>();
 				}
 				// A duplicate is ignored and keeps its first parent.
-				bool success = this.attributes.ContainsKey(attribute);
-				if (!success)
+				lock(this.attributes)
 				{
-					this.attributes.Add(attribute);
-					attribute.Parent = this;
+					bool success = this.attributes.ContainsKey(attribute);
+					if (!success)
+					{
+						this.attributes.Add(attribute);
+						attribute.Parent = this;
+					}
 				}
 			}
 		}
