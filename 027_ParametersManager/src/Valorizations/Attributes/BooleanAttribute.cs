@@ -197,8 +197,8 @@ namespace ParametersManager.Valorizations.Attributes
             if (tempString.Length > 0) { valueToSet = true; }
             else if (value.Length > 0) { valueToSet = false; }
 
-            // Unlike the other conversions, this path does not check Range for null first.
-            if (RangeCheckRequired && !Range.IsDefaultRange)
+            // Like the other conversions, this path checks Range for null first.
+            if (RangeCheckRequired && Range != null && !Range.IsDefaultRange)
             {   // Perform range check
                 internalReturn = Range.IsInRange(valueToSet);
             }
