@@ -54,11 +54,11 @@ namespace ParametersManager.Valorizations.Attributes
             this.ActualAllocationSize = _CIRCULARQUEUE_DEFAULT_MIN_ARRAYSIZE;
             this.ReallocationIncrement = _CIRCULARQUEUE_DEFAULT_REALLOCATION_ARRAYSIZE;
             this.Count = 0 ;
-            // A value of -1 for the indexes means that no slot has been used yet. The first
-            // Enqueue moves LastElementEnqueued from -1 to 0.
-            this.NextElementToRead = -1;
+            // A tail index of -1 means that no slot has been used yet, while the head and the read
+            // position start at slot 0. The first Enqueue moves LastElementEnqueued from -1 to 0.
+            this.NextElementToRead = 0;
             this.HaveNextElementToRead = false;
-            this.FirstElementToDequeue = -1;
+            this.FirstElementToDequeue = 0;
             this.LastElementEnqueued = -1;
         }
 
@@ -124,10 +124,10 @@ namespace ParametersManager.Valorizations.Attributes
                         value = _CIRCULARQUEUE_DEFAULT_MIN_ARRAYSIZE;
                     }
 
-                    // Shrinking below the current Count drops the oldest items until the rest fit,
-                    // then rebuilds the array at the new size. For example, with 15 items and a
+                    // Shrinking below the current array size drops the oldest items until the rest
+                    // fit, then rebuilds the array at the new size. For example, with 15 items and a
                     // new maximum of 12, the three oldest items are removed.
-                    if (value < this.Count)
+                    if (value < this.ActualAllocationSize)
                     {
                         while (this.Count > value)
                         {
@@ -209,8 +209,8 @@ namespace ParametersManager.Valorizations.Attributes
             {
                 lock (this)
                 {
-                    // A negative increment is ignored and the previous increment is kept.
-                    if (value < 0)
+                    // A negative or zero increment is ignored and the previous increment is kept.
+                    if (value <= 0)
                     {
                         value = reallocationIncrement;
                     }
@@ -405,15 +405,16 @@ namespace ParametersManager.Valorizations.Attributes
             object[] tempArray = new object[newAllocationSize];
             int tmpArrayIndex = 0;
             int tmpActualCount = this.Count;
+            // The read position keeps its distance from the head, so a reader stays at the same
+            // logical item after the array is rebuilt. A reader with nothing pending stays just
+            // past the newest item.
+            int tmpReadOffset = tmpActualCount;
+            if (this.HaveNextElementToRead)
+            {
+                tmpReadOffset = (this.NextElementToRead - this.FirstElementToDequeue + this.ActualAllocationSize) % this.ActualAllocationSize;
+            }
             while (this.Count > 0)
             {
-                // When the item about to be copied is the one the read position points at, the
-                // read position is moved to that item's new index. This keeps a reader at the same
-                // logical item after the array is rebuilt.
-                if (this.FirstElementToDequeue == this.NextElementToRead)
-                {
-                    this.NextElementToRead = tmpArrayIndex;
-                }
                 tempArray[tmpArrayIndex] = this.Dequeue();
                 tmpArrayIndex++;
             }
@@ -426,6 +427,7 @@ namespace ParametersManager.Valorizations.Attributes
             // Enqueue writes to slot 0.
             this.FirstElementToDequeue = 0;
             this.LastElementEnqueued = tmpArrayIndex - 1;
+            this.NextElementToRead = tmpReadOffset % newAllocationSize;
         }
 
         public virtual void Enqueue(CircularQueueItemType newItem)
@@ -489,9 +491,9 @@ namespace ParametersManager.Valorizations.Attributes
             // The slot is set to null so the array no longer holds a reference to the removed
             // item.
             this.InternalValue[this.FirstElementToDequeue] = null;
-            // If the reader was on the item being removed, its position moves forward with the
-            // head, so it never points at a freed slot.
-            if (this.FirstElementToDequeue == this.NextElementToRead)
+            // If the reader was on the item being removed and still had it to read, its position
+            // moves forward with the head.
+            if ((this.FirstElementToDequeue == this.NextElementToRead) && this.HaveNextElementToRead)
             {
                 this.NextElementToRead++;
                 if (this.NextElementToRead >= this.ActualAllocationSize)
@@ -867,7 +869,6 @@ namespace ParametersManager.Valorizations.Attributes
                 CircularQueueData retValue = new CircularQueueData();
                 retValue.IsValid = false;
 
-                retValue.IsValid = true;
                 if (!isValidityTest)
                 {
                     retValue.Items = new List<CircularQueueItemType>();
