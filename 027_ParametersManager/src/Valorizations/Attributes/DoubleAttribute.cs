@@ -87,11 +87,11 @@ namespace ParametersManager.Valorizations.Attributes
 
 		#region public class methods
 		/// <summary>
-		/// "x" is not a valid format for a double, so string.Format throws a FormatException here.
+		/// Formats the IEEE 754 bit pattern of the value, since "x" is not a valid format for a double.
 		/// </summary>
 		public override String AsHexString()
 		{
-			return (string.Format(CultureInfo.InvariantCulture, DoubleAttributeConstants.StringHexadecimalFormat, InternalValue));
+			return (string.Format(CultureInfo.InvariantCulture, DoubleAttributeConstants.StringHexadecimalFormat, BitConverter.DoubleToInt64Bits(InternalValue)));
 		}
 
 		public override String AsString()
