@@ -88,9 +88,9 @@ namespace ParametersManager.Valorizations.Attributes
 
             try
             {
-                // Goes through Int32 first, so a value like 70000 converts, then wraps silently in
-                // the unchecked cast to short instead of failing.
-                short valueToSet = (short)Convert.ToInt32(value, CultureInfo.InvariantCulture);
+                // Goes through Int32 first, so a value like 70000 converts, then the checked cast
+                // to short throws and the write fails.
+                short valueToSet = checked((short)Convert.ToInt32(value, CultureInfo.InvariantCulture));
 
                 // A missing Range skips the check even when RangeCheckRequired is set.
                 if (this.RangeCheckRequired && (this.Range != null))
