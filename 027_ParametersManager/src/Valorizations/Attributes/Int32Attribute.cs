@@ -92,9 +92,9 @@ namespace ParametersManager.Valorizations.Attributes
 
             try
             {
-                // The unchecked cast to Int32 truncates a value that fits Int64 but not Int32,
-                // e.g. 4294967297 becomes 1, before the range check.
-                var intValue = ( IntTargetType )System.Convert.ToInt64( value, CultureInfo.InvariantCulture );
+                // The checked cast to Int32 throws for a value that fits Int64 but not Int32,
+                // e.g. 4294967297, so the operation fails before the range check.
+                var intValue = checked( ( IntTargetType )System.Convert.ToInt64( value, CultureInfo.InvariantCulture ) );
                 if ( RangeCheckRequired && Range != null )
                 {
                     operationSucceeded = Range.IsInRange( intValue );
