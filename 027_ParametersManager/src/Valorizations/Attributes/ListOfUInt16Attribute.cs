@@ -68,13 +68,20 @@ namespace ParametersManager.Valorizations.Attributes
         }
 
         /// <summary>
-        /// Checks only the delimiters. It throws rather than returning false when an item is not a
+        /// Checks the delimiters. It returns false when an item is not a
         /// UInt16 in range 0 to 65535.
         /// </summary>
         public static bool _CanParse(string value)
         {
-            ListConverter.ListData resultat_called_IntegerConverterFrom_convertStringToInteger = _StringListConverter.ConvertStringToListData(value, true);
-            return resultat_called_IntegerConverterFrom_convertStringToInteger.IsValid;
+            try
+            {
+                ListConverter.ListData resultat_called_IntegerConverterFrom_convertStringToInteger = _StringListConverter.ConvertStringToListData(value, true);
+                return resultat_called_IntegerConverterFrom_convertStringToInteger.IsValid;
+            }
+            catch (ArgumentException)
+            {
+                return false;
+            }
         }
     }
 }
