@@ -122,9 +122,16 @@ namespace ParametersManager.Valorizations.Attributes
         {
             // The second argument is passed as true; the list is valid only when every item
             // converts.
-            ListTemplateAttribute<UInt32>.ListConverter.ListData listData = _StringListConverter.ConvertStringToListData(value,true);
+            try
+            {
+                ListTemplateAttribute<UInt32>.ListConverter.ListData listData = _StringListConverter.ConvertStringToListData(value,true);
 
-            return listData.IsValid;
+                return listData.IsValid;
+            }
+            catch (ArgumentException)
+            {
+                return false;
+            }
         }
     }
 }
