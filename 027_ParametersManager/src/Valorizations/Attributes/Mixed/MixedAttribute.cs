@@ -411,6 +411,7 @@ namespace ParametersManager.Valorizations.Attributes.Mixed
                 else
                 {
                     newCode = this.enumAttribute.AsString();
+                    this.numericAttribute.ChangeFrom(this, this.enumAttribute.AsObject());
                 }
             }
             else
@@ -443,6 +444,7 @@ namespace ParametersManager.Valorizations.Attributes.Mixed
             else
             {
                 newCode = this.enumAttribute.AsString();
+                this.numericAttribute.ChangeFrom(this, this.enumAttribute.AsObject());
             }
 
             if (retour)
@@ -467,6 +469,7 @@ namespace ParametersManager.Valorizations.Attributes.Mixed
             else
             {
                 newCode = this.enumAttribute.AsString();
+                this.numericAttribute.ChangeFrom(this, this.enumAttribute.AsObject());
             }
 
             if (retour)
@@ -505,11 +508,13 @@ namespace ParametersManager.Valorizations.Attributes.Mixed
                 else
                 {
                     newCode = this.enumAttribute.AsString();
+                    this.numericAttribute.ChangeFrom(this, this.enumAttribute.AsObject());
                 }
             }
             else
             {
                 newCode = this.enumAttribute.AsString();
+                this.numericAttribute.ChangeFrom(this, this.enumAttribute.AsObject());
             }
 
             if (retour)
