@@ -12,7 +12,7 @@ namespace ParametersManager.Valorizations.Attributes.Ranges
     /// The default bounds are the Int16 limits, -32768 to 32767.
     /// </summary>
     public DoubleRange()
-      : base( (IComparable)Int16.MinValue, (IComparable)Int16.MaxValue )
+      : base( (IComparable)(double)Int16.MinValue, (IComparable)(double)Int16.MaxValue )
     {
     }
 
@@ -79,7 +79,7 @@ namespace ParametersManager.Valorizations.Attributes.Ranges
       double result;
       try
       {
-        result = (double)value - double.Epsilon;
+        result = StepDouble( (double)value, false );
       }
       catch
       {
@@ -99,7 +99,7 @@ namespace ParametersManager.Valorizations.Attributes.Ranges
         double result;
         try
         {
-            result = (double)value + double.Epsilon;
+            result = StepDouble( (double)value, true );
         }
         catch
         {
@@ -107,6 +107,24 @@ namespace ParametersManager.Valorizations.Attributes.Ranges
         }
 
         return (IComparable)result;
+    }
+
+    /// <summary>
+    /// returns the adjacent representable double above or below the given value
+    /// </summary>
+    private static double StepDouble( double d, bool up )
+    {
+      if ( double.IsNaN( d ) || double.IsInfinity( d ) )
+      {
+        return d;
+      }
+      if ( d == 0 )
+      {
+        return up ? double.Epsilon : -double.Epsilon;
+      }
+      long bits = BitConverter.DoubleToInt64Bits( d );
+      bits += ( ( bits >= 0 ) == up ) ? 1 : -1;
+      return BitConverter.Int64BitsToDouble( bits );
     }
   }
 }
