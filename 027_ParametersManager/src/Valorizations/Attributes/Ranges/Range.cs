@@ -331,8 +331,9 @@ namespace ParametersManager.Valorizations.Attributes.Ranges
                         index = i;
                     }
 
-                    // A trailing '+' or '-' with nothing after it throws IndexOutOfRangeException
-                    // here, outside the try blocks.
+                    // A trailing '+' or '-' with nothing after it ends the parse here.
+                    if (index >= newRangeCharArray.Length)
+                        break;
                     if (newRangeCharArray[index] == '[')
                     {
                         try
