@@ -191,9 +191,9 @@ namespace ParametersManager.Valorizations.Attributes
 
         protected void UpdateInternalValueFromBitsValues()
         {
-            // Bits that have no BitAttribute stay false, so an unmapped bit of the register is
-            // cleared on every rebuild.
-            BitArray tmpBitArray = new BitArray(this.Value.AsBytes().Length * 8);
+            // Bits that have no BitAttribute keep their current value from the register.
+            BitArray tmpBitArray = new BitArray(GetInternalValueInByteArray());
+            tmpBitArray.Length = this.Value.AsBytes().Length * 8;
 
             foreach (KeyValuePair<String, BitAttribute> kvp in BitsByIdDico)
             {
