@@ -109,9 +109,9 @@ namespace ParametersManager.Valorizations.Attributes
             Boolean awnser = true;
             try
             {
-                // Goes through UInt32 and then an unchecked cast, so 70000 becomes 4464; negative
-                // input throws and returns false.
-                UInt16 newValue = (UInt16)Convert.ToUInt32(value, CultureInfo.InvariantCulture);
+                // Input outside the UInt16 range, including negative input, throws and returns
+                // false.
+                UInt16 newValue = Convert.ToUInt16(value, CultureInfo.InvariantCulture);
 
                 // Check the range if applicable
                 if ((RangeCheckRequired) && (Range != null))
