@@ -230,9 +230,11 @@ namespace ParametersManager.Valorizations.Configurations {
 
                     //ajout des attributs crées par rattachements successifs
                     foreach (var keyValuePair in linkedAttributes) {
-                        // Add throws if a linked attribute has the same id as a descriptor
+                        // A descriptor attribute with the same id takes precedence over a linked
                         // attribute.
-                        attributesCopy.Add(keyValuePair.Key, keyValuePair.Value);
+                        if (!attributesCopy.ContainsKey(keyValuePair.Key)) {
+                            attributesCopy.Add(keyValuePair.Key, keyValuePair.Value);
+                        }
                     }
                 }
             }
