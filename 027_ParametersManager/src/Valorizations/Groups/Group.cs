@@ -264,16 +264,19 @@ namespace ParametersManager.Valorizations.Groups
             bool result = false;
             // A duplicate id leaves the existing parameter in place and returns false without
             // raising the event.
-            if ((null != parameter) && (!Parameters.ContainsKey(parameterId)))
+            lock (parameters)
             {
-                Parameters.Add(parameterId, parameter);
-                // The event handler is copied nowhere, so a subscriber removed on another thread
-                // between the test and the call can still cause a null invocation.
-                if (null != onParameterAdded)
+                if ((null != parameter) && (!parameters.ContainsKey(parameterId)))
                 {
-                    onParameterAdded(this, parameter);
+                    parameters.Add(parameterId, parameter);
+                    result = true;
                 }
-                result = true;
+            }
+            // The event handler is copied nowhere, so a subscriber removed on another thread
+            // between the test and the call can still cause a null invocation.
+            if (result && (null != onParameterAdded))
+            {
+                onParameterAdded(this, parameter);
             }
             return result;
         }
@@ -492,8 +495,11 @@ namespace ParametersManager.Valorizations.Groups
                     }
                     foreach (KeyValuePair<string, IExtendedAttribute> linkedAttribute in linkedAttributes)
                     {
-                        // Add throws if a linked attribute shares a key with a template attribute.
-                        result.Add(linkedAttribute.Key, linkedAttribute.Value);
+                        // A template attribute takes precedence over a linked attribute with the same key.
+                        if (!result.ContainsKey(linkedAttribute.Key))
+                        {
+                            result.Add(linkedAttribute.Key, linkedAttribute.Value);
+                        }
                     }
                 }
             }
