@@ -148,9 +148,11 @@ namespace ParametersManager.Valorizations.Parameters
                     }
                     foreach(KeyValuePair<string, IExtendedAttribute> pair in linkedAttributes)
                     {
-                        // Add throws ArgumentException when a linked id equals an own attribute
-                        // id.
-                        result.Add(pair.Key, pair.Value);
+                        // An own attribute hides a linked one with the same id.
+                        if (!result.ContainsKey(pair.Key))
+                        {
+                            result.Add(pair.Key, pair.Value);
+                        }
                     }
                 }
             }
