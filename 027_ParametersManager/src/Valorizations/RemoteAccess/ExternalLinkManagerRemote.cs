@@ -381,55 +381,58 @@ namespace ParametersManager.Valorizations.RemoteAccess
         }
 
         /// <summary>
-        /// Runs under the lock only when reached from Build or Release; an event raised on another
-        /// thread enters here with no lock held.
+        /// Always runs under the lock, whether reached from Build or Release or from an event
+        /// raised on another thread. It does nothing once the slave attribute has been cleared.
         /// </summary>
         private void DomainChangeDelegate(object sender, DomainChangedBaseEventArgs eventArguments)
         {
-            if (null != eventArguments)
+            lock (this)
             {
-                // DomainId on the event must not be null, or Equals throws.
-                bool isSameDomain = eventArguments.DomainId.Equals(linkData.DomainId);
-
-                if (isSameDomain)
+                if (null != eventArguments && null != linkInformationSubscriber.SlaveAttribute)
                 {
-                    switch (eventArguments.Type)
+                    // DomainId on the event must not be null, or Equals throws.
+                    bool isSameDomain = eventArguments.DomainId.Equals(linkData.DomainId);
+
+                    if (isSameDomain)
                     {
-                        default:
-                            break;
+                        switch (eventArguments.Type)
+                        {
+                            default:
+                                break;
 
-                        case DomainChangedBaseEventArgs.ChangeType.InformationsAdded:
-                            if (!isLinked)
-                            {
-                                bool containsMyInformation = eventArguments.Informations.Contains(linkData.RemotePath);
-
-                                if (containsMyInformation)
+                            case DomainChangedBaseEventArgs.ChangeType.InformationsAdded:
+                                if (!isLinked)
                                 {
-                                    BuildLink();
+                                    bool containsMyInformation = eventArguments.Informations.Contains(linkData.RemotePath);
+
+                                    if (containsMyInformation)
+                                    {
+                                        BuildLink();
+                                    }
                                 }
-                            }
-                            break;
+                                break;
 
-                        case DomainChangedBaseEventArgs.ChangeType.InformationsRemoved:
-                            if (isLinked)
-                            {
-                                bool containsMyInformation = eventArguments.Informations.Contains(linkData.RemotePath);
+                            case DomainChangedBaseEventArgs.ChangeType.InformationsRemoved:
+                                if (isLinked)
+                                {
+                                    bool containsMyInformation = eventArguments.Informations.Contains(linkData.RemotePath);
 
-                                if (containsMyInformation)
+                                    if (containsMyInformation)
+                                    {
+                                        ReleaseLink();
+                                    }
+                                }
+                                break;
+
+                            // DomainAdded brings no change here; the link is rebuilt only when
+                            // InformationsAdded names the remote path.
+                            case DomainChangedBaseEventArgs.ChangeType.DomainRemoved:
+                                if (isLinked)
                                 {
                                     ReleaseLink();
                                 }
-                            }
-                            break;
-
-                        // DomainAdded brings no change here; the link is rebuilt only when
-                        // InformationsAdded names the remote path.
-                        case DomainChangedBaseEventArgs.ChangeType.DomainRemoved:
-                            if (isLinked)
-                            {
-                                ReleaseLink();
-                            }
-                            break;
+                                break;
+                        }
                     }
                 }
             }
