@@ -160,6 +160,12 @@ namespace ParametersManager.Valorizators
                 set;
             }
 
+            protected Exception Error
+            {
+                get;
+                set;
+            }
+
             public void Start()
             {
                 // Passes this object as the state, so the callback casts it back and calls
@@ -179,6 +185,10 @@ namespace ParametersManager.Valorizators
                 // An AutoResetEvent releases only one wait per Set, so Join must be called once
                 // per started object.
                 WorkFinished.WaitOne();
+                if (Error != null)
+                {
+                    throw new InvalidOperationException("Valorization failed on a worker thread.", Error);
+                }
             }
 
         }
@@ -200,9 +210,16 @@ namespace ParametersManager.Valorizators
 
             public override void Valorize()
             {
-                // If this throws on the pool thread, base.Valorize is never reached and the
-                // matching Join does not return.
-                this.ValorizedSet = SetValorizator.Valorize(ExistingSet, SetDescriptor);
+                // If this throws on the pool thread, the exception is kept and rethrown by the
+                // matching Join.
+                try
+                {
+                    this.ValorizedSet = SetValorizator.Valorize(ExistingSet, SetDescriptor);
+                }
+                catch (Exception e)
+                {
+                    Error = e;
+                }
                 base.Valorize();
             }
         }
@@ -222,7 +239,14 @@ namespace ParametersManager.Valorizators
 
             public override void Valorize()
             {
-                ValorizedSet = SetValorizator.Valorize(ExistingSet, SetDescriptor);
+                try
+                {
+                    ValorizedSet = SetValorizator.Valorize(ExistingSet, SetDescriptor);
+                }
+                catch (Exception e)
+                {
+                    Error = e;
+                }
                 base.Valorize();
             }
         }
