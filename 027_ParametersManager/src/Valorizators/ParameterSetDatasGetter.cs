@@ -78,9 +78,8 @@ namespace ParametersManager.Valorizators
 
             IModelDescriptor modelDescriptor = this.valorizationContext.Model.GetDescriptor();
             IParameterDescriptor parameterDescriptor = modelDescriptor.GetParameterDescriptor(this.valorizationContext.Parameter.Id);
-            // Takes the attribute from the context's Attribute; the attributeId argument is not
-            // used.
-            returnValue = parameterDescriptor.GetPropertyDefaultValue(this.valorizationContext.Attribute.Id, propertyId);
+            // Takes the attribute from the attributeId argument.
+            returnValue = parameterDescriptor.GetPropertyDefaultValue(attributeId, propertyId);
 
             return returnValue;
         }
@@ -88,7 +87,7 @@ namespace ParametersManager.Valorizators
         public string GetAttributePropertyRange(string attributeId, string propertyId)
         {
             IParameterDescriptor parameterDescriptor = this.valorizationContext.Model.GetDescriptor().GetParameterDescriptor(this.valorizationContext.Parameter.Id);
-            return parameterDescriptor.GetPropertyRange(this.valorizationContext.Attribute.Id, propertyId);
+            return parameterDescriptor.GetPropertyRange(attributeId, propertyId);
         }
 
         #endregion
