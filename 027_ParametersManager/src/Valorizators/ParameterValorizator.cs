@@ -95,9 +95,12 @@ namespace ParametersManager.Valorizators
           }
           else
           {
-            // The parameter being filled becomes the owner of static attributes before the lookup,
-            // so the check below looks at this same parameter.
-            parameterDescriptor.OwnerOfStaticAttributes = parameter;
+            // When no owner exists yet, the parameter being filled becomes the owner of static
+            // attributes before the lookup, so later parameters reuse the owner's values.
+            if ( parameterDescriptor.OwnerOfStaticAttributes == null )
+            {
+              parameterDescriptor.OwnerOfStaticAttributes = parameter;
+            }
 
             if ( parameterDescriptor.OwnerOfStaticAttributes.GetAttribute( extended.Id ) == null )
             {
