@@ -253,6 +253,7 @@ namespace ParametersManager.Valorizators
 
             private bool withoutEncoder = false;
             private bool valorizeWithAllProperties = false;
+            private int skippedModelPushes = 0;
 
             #endregion
 
@@ -316,15 +317,25 @@ namespace ParametersManager.Valorizators
                 {
                     modelsStack.Push(model);
                 }
+                else
+                {
+                    ++skippedModelPushes;
+                }
             }
 
             /// <summary>
-            /// Pops even when the matching push was skipped, so with one model on the stack, a push
-            /// then a pop removes that first model.
+            /// Undoes a skipped push without popping, so the descriptor's model stays on the stack.
             /// </summary>
             public void PopModel()
             {
-                modelsStack.Pop();
+                if (skippedModelPushes > 0)
+                {
+                    --skippedModelPushes;
+                }
+                else
+                {
+                    modelsStack.Pop();
+                }
             }
 
             public IConfigurationDescriptor Configuration
@@ -494,7 +505,8 @@ namespace ParametersManager.Valorizators
                 newContext.servicesManager = servicesManager;
                 newContext.architectureOwner = architectureOwner;
                 newContext.externalLinkDomainChangedManager = externalLinkDomainChangedManager;
-                // WithoutEncoder is not carried over, so the clone always starts at false.
+                newContext.skippedModelPushes = skippedModelPushes;
+                newContext.WithoutEncoder = withoutEncoder;
                 newContext.ValorizeWithAllProperties = valorizeWithAllProperties;
 
                 return newContext;
