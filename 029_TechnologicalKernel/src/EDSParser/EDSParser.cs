@@ -34,7 +34,15 @@ namespace EDSParser
                 edsStream = filesManager.BuildStreamReader(edsFilepath);
 
             EDSFile result = new EDSFile();
-            BuildEDSFile( result, edsStream );
+            try
+            {
+                BuildEDSFile( result, edsStream );
+            }
+            finally
+            {
+                if (edsStream != null)
+                    edsStream.Dispose();
+            }
 
             return result;
         }
