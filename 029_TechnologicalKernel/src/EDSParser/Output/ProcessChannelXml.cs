@@ -108,6 +108,7 @@ namespace EDSParser.Output
             SortedDictionary<uint, CANobject>.Enumerator iter = pdoMappingParameter.GetEnumerator();
             // iter.Current is always the element#0 -> Jumping
             iter.MoveNext();
+            this.pdoBitOffset = 0;
 
             // Sub-index 0 holds the entry count, so only sub-index 1 onward carries mapping words.
             while (iter.MoveNext())
@@ -224,7 +225,8 @@ namespace EDSParser.Output
 
             outputWriter.WriteStartElement("PDOAddress");
             this.WriteAssociatedCOBId(pdoObject, edsFile, outputWriter, nodeId);
-            outputWriter.WriteAttributeString("bitOffset", objectSize.ToString());
+            outputWriter.WriteAttributeString("bitOffset", this.pdoBitOffset.ToString());
+            this.pdoBitOffset += objectSize;
             outputWriter.WriteEndElement();
 
             outputWriter.WriteStartElement("SDOAddress");
@@ -288,6 +290,11 @@ namespace EDSParser.Output
         /// Shared state across calls, so one instance must not run two passes at once.
         /// </summary>
         private Dictionary<string, int> mappedParameters;
+
+        /// <summary>
+        /// Sum of the sizes in bits of the objects already mapped in the current PDO.
+        /// </summary>
+        private uint pdoBitOffset;
 
         #endregion
     }
