@@ -436,6 +436,8 @@ namespace TechnologicalKernel.Communication
                 bool locked = this.fdt.LockDataSet(this.systemTag);
                 if (locked)
                 {
+                    try
+                    {
                     XmlReader reader_for_validity = TechnologicalKernel.Shared.CommonTools.CreateXmlReader(this.filesManager, fdtBuffer, true, true, true);
                     reader_for_validity.ReadToFollowing("FDT");
                     string protocol = null;
@@ -459,7 +461,7 @@ namespace TechnologicalKernel.Communication
                             {
                                 protocol = reader_for_validity.GetAttribute("fdt:busCategory");
                                 // Throws when a BusInformation element has no fdt:busCategory
-                                // attribute; in that case the data set is not unlocked.
+                                // attribute; the data set is still unlocked in that case.
                                 protocol = protocol.ToLower();
                                 if (protocols.ContainsKey(protocol))
                                 {
@@ -479,9 +481,12 @@ namespace TechnologicalKernel.Communication
                         }
                     }
                     reader_for_validity.Close();
-                    // Unlocks only on the normal path; an exception above leaves the data set
-                    // locked.
+                    }
+                    finally
+                    {
+                    // Unlocks on every path, including when an exception is thrown above.
                     this.fdt.UnlockDataSet(this.systemTag);
+                    }
                 }
             }
             return parametersSet;
