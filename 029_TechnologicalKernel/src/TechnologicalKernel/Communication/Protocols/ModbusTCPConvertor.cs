@@ -221,9 +221,8 @@ namespace TechnologicalKernel.Communication.Protocols
             // RegExpr element is recognised there but not here.
             if (inputReader.Name == "Value")
             {
-                // On an element node, XmlReader.Value is empty, so this attribute gets the text of
-                // Value only when the reader lands on a node that carries text.
-                string data = inputReader.Value;
+                // The attribute gets the text content of the Value element.
+                string data = inputReader.ReadElementContentAsString();
                 WriteOneElementWithOneAttribute(outputWriter, "IdManufacturer", O_MBDEVICE_SCHEMA, "vendorName", O_MBIDENT_SCHEMA, data);
             }
             else if (inputReader.Name == "RegExpr")
@@ -251,7 +250,7 @@ namespace TechnologicalKernel.Communication.Protocols
 
             if (inputReader.LocalName == "Value")
             {
-                string data = inputReader.Value;
+                string data = inputReader.ReadElementContentAsString();
                 WriteOneElementWithOneAttribute(outputWriter, "IdTypeID", O_MBDEVICE_SCHEMA, "productCode", O_MBIDENT_SCHEMA, data);
             }
             else if (inputReader.LocalName == "RegExpr")
@@ -279,7 +278,7 @@ namespace TechnologicalKernel.Communication.Protocols
 
             if (inputReader.LocalName == "Value")
             {
-                string data = inputReader.Value;
+                string data = inputReader.ReadElementContentAsString();
                 WriteOneElementWithOneAttribute(outputWriter, "IdSoftwareRevision", O_MBDEVICE_SCHEMA, "majorMinorRevision", O_MBIDENT_SCHEMA, data);
             }
             else if (inputReader.LocalName == "RegExpr")
