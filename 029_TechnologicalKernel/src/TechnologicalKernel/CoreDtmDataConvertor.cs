@@ -282,12 +282,13 @@ namespace TechnologicalKernel
                         // This first Read positions the subtree reader on DataToPrint itself; the
                         // loop that follows then starts on its children.
                         dataProvider.Read(); // Read the DataToPrint node.
-                        while (dataProvider.Read())
+                        dataProvider.Read();
+                        while (!dataProvider.EOF)
                         {
                             if (dataProvider.Name == "ParameterTable")
                             {
                                 // WriteNode copies the whole element and moves the reader past it.
-                                // The following Read in the loop therefore continues at the next
+                                // The loop therefore continues at the next
                                 // sibling without skipping one.
                                 xmlWriter.WriteNode(dataProvider, false);
                             }
@@ -570,7 +571,8 @@ namespace TechnologicalKernel
                     {
                         XmlReader dataProvider = reader.ReadSubtree();
                         dataProvider.Read(); // Read the DataToPrint node.
-                        while (dataProvider.Read())
+                        dataProvider.Read();
+                        while (!dataProvider.EOF)
                         {
                             if (dataProvider.Name == "ParameterTable")
                             {
@@ -636,6 +638,7 @@ namespace TechnologicalKernel
                                         _ReadParameterTable(nestedNodesReader, parameterTableData);
                                     }
                                 }
+                                dataProvider.Read(); // move past the ParameterTable end tag
                             }
                             else if (dataProvider.Name == "TopologyTable")
                             {
