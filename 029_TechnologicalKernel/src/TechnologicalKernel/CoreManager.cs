@@ -952,6 +952,7 @@ namespace TechnologicalKernel
                 }
                 catch (Exception)
                 {
+                    result = false;
                 }
             }
             else
