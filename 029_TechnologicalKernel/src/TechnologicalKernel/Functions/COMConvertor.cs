@@ -112,9 +112,12 @@ namespace TechnologicalKernel.Functions
 
                 // When the key is already present, the earlier callback is kept and the new one is
                 // silently dropped.
-                if (!callBackDico.ContainsKey((string)asyncState))
+                lock (callBackDico)
                 {
-                    callBackDico.Add((string)asyncState, callbackSendComplete);
+                    if (!callBackDico.ContainsKey((string)asyncState))
+                    {
+                        callBackDico.Add((string)asyncState, callbackSendComplete);
+                    }
                 }
             }
 
@@ -256,14 +259,18 @@ namespace TechnologicalKernel.Functions
                 try
                 {
                     // Execution de l'evenement
-                    if (callBackDico.ContainsKey(eventMessage.AsyncResponseId))
+                    Delegate callback = null;
+                    lock (callBackDico)
                     {
-                        Delegate callback = this.callBackDico[eventMessage.AsyncResponseId];
-                        if (callback != null)
+                        callBackDico.TryGetValue(eventMessage.AsyncResponseId, out callback);
+                    }
+                    if (callback != null)
+                    {
+                        // The entry is removed only after a successful invoke. If the callback
+                        // throws, it stays registered and the exception is rethrown wrapped.
+                        callback.DynamicInvoke(args);
+                        lock (callBackDico)
                         {
-                            // The entry is removed only after a successful invoke. If the callback
-                            // throws, it stays registered and the exception is rethrown wrapped.
-                            callback.DynamicInvoke(args);
                             this.callBackDico.Remove(eventMessage.AsyncResponseId);
                         }
                     }
