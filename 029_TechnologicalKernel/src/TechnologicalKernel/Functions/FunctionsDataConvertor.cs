@@ -197,7 +197,7 @@ namespace TechnologicalKernel.Functions
             if (appIdAttrExists)
             {
                 //New node
-                AddAppIdNode(writer, reader.Value);
+                AddAppIdNode(writer, ConvertApplicationId(reader.Value));
                 reader.MoveToElement();
             }
             #endregion
