@@ -28,6 +28,7 @@ namespace TechnologicalKernel.Functions
         public const string NS_FUNCTION_NAMESPACE = "x-schema:DTMFunctionsSchema.xml";
         public const string NS_OPERATION_PHASE_NAMESPACE = "x-schema:FDTOperationPhaseSchema.xml";
         Dictionary<string, ApplicationForm> windows;
+        private Dictionary<string, Thread> applicationThreads;
         private Jigfdt.Fdt100.IDtmEvents dtmEvents;
         private Jigfdt.Fdt100.IFdtActiveX2 fdtActiveX2;
         private Jigfdt.Fdt100.IFdtActiveX fdtActiveX;
@@ -57,6 +58,7 @@ namespace TechnologicalKernel.Functions
             // the function id, can be reported against the right invocation.
             invokeFunctionIds = new Dictionary<string, string>();
             windows = new Dictionary<string, ApplicationForm>();
+            applicationThreads = new Dictionary<string, Thread>();
             fdtDtmDataConvertor = new FunctionsDataConvertor(filesManagerToUse, systemTag);
         }
 
@@ -418,8 +420,8 @@ namespace TechnologicalKernel.Functions
         public bool StartApplication(string invokeId, string functionCall, string windowTitle)
         {
             Object[] objects = { invokeId, functionCall, windowTitle };
-            // Only the most recent application thread is kept; starting a second application
-            // overwrites it, and ExitApplication joins whichever is stored.
+            // Only the most recent application thread is kept in this field; ExitApplication joins
+            // the thread recorded for the given invoke id.
             currentThreadApplication = new Thread(StartApplicationAsync);
             currentThreadApplication.Start(objects);
             return true;
@@ -433,16 +435,22 @@ namespace TechnologicalKernel.Functions
             string functionCall = (string)objects[1];
             string windowTitle = (string)objects[2];
 
-            // The window map is read and written from several threads without a lock.
-            if (windows.ContainsKey(invokeId))
+            // The window map is read and written from several threads under a lock.
+            ApplicationForm newWindow;
+            lock (windows)
             {
-                windows[invokeId].BringToFront();
-                return;
-            }
+                if (windows.ContainsKey(invokeId))
+                {
+                    ApplicationForm existingWindow = windows[invokeId];
+                    if (existingWindow.IsHandleCreated) existingWindow.BeginInvoke(new MethodInvoker(existingWindow.BringToFront));
+                    return;
+                }
 
-            ApplicationForm newWindow = new ApplicationForm();
+                newWindow = new ApplicationForm();
             
-            windows.Add(invokeId, newWindow);
+                windows.Add(invokeId, newWindow);
+                applicationThreads[invokeId] = Thread.CurrentThread;
+            }
             newWindow.Text = windowTitle;
             newWindow.FormClosed += OnWindowclosed;
             newWindow.Closing += newWindow_Closing;
@@ -471,9 +479,12 @@ namespace TechnologicalKernel.Functions
             bool closed = false;
             ApplicationForm newWindow = null;
             
-            if (windows.ContainsKey(invokeId))
+            lock (windows)
             {
-                newWindow = windows[invokeId];
+                if (windows.ContainsKey(invokeId)) newWindow = windows[invokeId];
+            }
+            if (newWindow != null)
+            {
             
                 bool canClose = newWindow.CanClose();
                 if (canClose)
@@ -481,13 +492,22 @@ namespace TechnologicalKernel.Functions
                     newWindow.CloseApplicationForm();
                     // The closed notification is sent directly here because the host is told the
                     // application closed whether or not the form event fires.
-                    OnWindowclosed(windows[invokeId], null);
-                    windows.Remove(invokeId);
+                    OnWindowclosed(newWindow, null);
+                    Thread applicationThread = null;
+                    lock (windows)
+                    {
+                        windows.Remove(invokeId);
+                        if (applicationThreads.ContainsKey(invokeId))
+                        {
+                            applicationThread = applicationThreads[invokeId];
+                            applicationThreads.Remove(invokeId);
+                        }
+                    }
                     closed = true;
                    
                     
-                    // Waits for the window thread's message loop to end.
-                    currentThreadApplication.Join();
+                    // Waits for the window thread's message loop to end, unless called on it.
+                    if (applicationThread != null && applicationThread != Thread.CurrentThread) applicationThread.Join();
                     currentThreadApplication = null;
                     
                 }
