@@ -262,6 +262,10 @@ namespace TechnologicalKernel.Information
             // The whole list arrives as one value and is converted as a single entry.
             if (eventID == "PropertyList")
             {
+                if (!string.IsNullOrEmpty(fdtOldDomainId) && fdtOldDomainId.Equals(sourceID))
+                {
+                    sourceID = "FDT";
+                }
                 string updatedProperties = (string)fdtDtmDataConvertor.FromFdtDtmToPS3(properties, InformationFormatId.PropertyList);
                 this.informationProvider.NotifyRemoteInformationListChanged(sourceID, updatedProperties);
             }
