@@ -35,8 +35,8 @@ namespace Servo4UIMessagesLibrary.ScalingSpecificMessages
 
             if (scalingFractions != null)
             {
-                // The Min key is written only when the map is non-null, so the paired reader needs
-                // it present for every map.
+                // The Min key is written only when the map is non-null, so the paired reader checks
+                // for it before reading the block.
                 info.AddValue("FractionsMin", i);
 
                 foreach (var scalingFraction in scalingFractions)
@@ -88,8 +88,9 @@ namespace Servo4UIMessagesLibrary.ScalingSpecificMessages
             scalingFractions = new Dictionary<string, string>();
 
             // Bounds are read with GetInt16 though they were written as int, so a count above
-            // Int16 range would not convert. A missing FractionsMin or FractionsMax key makes this
-            // read throw.
+            // Int16 range would not convert. A block whose Min key is absent was a null map and is
+            // left empty.
+            if (HasKey(info, "FractionsMin"))
             for (int i = info.GetInt16("FractionsMin"); i < info.GetInt16("FractionsMax"); i++)
             {
                 // Add throws on a duplicate key; the entries came from a dictionary, so the keys
@@ -99,6 +100,7 @@ namespace Servo4UIMessagesLibrary.ScalingSpecificMessages
 
             scalingFactors = new Dictionary<string, int>();
 
+            if (HasKey(info, "FactorsMin"))
             for (int i = info.GetInt16("FactorsMin"); i < info.GetInt16("FactorsMax"); i++)
             {
                 scalingFactors.Add((KeyValuePair<string, int>)info.GetValue(string.Format("Factors{0}", i), typeof(KeyValuePair<string, int>)));
@@ -106,10 +108,20 @@ namespace Servo4UIMessagesLibrary.ScalingSpecificMessages
 
             mechanicalInputs = new Dictionary<string, ushort>();
 
+            if (HasKey(info, "MechanicsMin"))
             for (int i = info.GetInt16("MechanicsMin"); i < info.GetInt16("MechanicsMax"); i++)
             {
                 mechanicalInputs.Add((KeyValuePair<string, ushort>)info.GetValue(string.Format("Mechanics{0}", i), typeof(KeyValuePair<string, ushort>)));
             }
+        }
+
+        private static bool HasKey(SerializationInfo info, string name)
+        {
+            foreach (SerializationEntry entry in info)
+            {
+                if (entry.Name == name) return true;
+            }
+            return false;
         }
 
     }
