@@ -26,17 +26,13 @@ namespace Servo4UIMessagesLibrary.ScalingSpecificMessages
 
         protected override void BuildSerializedSpecificData(SerializationInfo info, StreamingContext context)
 		{
-			// When the value is null, no "Configuration" entry is written at all.
-			if (LinearMotionReferences != null)
-			{
-				info.AddValue("Configuration", LinearMotionReferences, typeof(object));
-			}
+			// The "Configuration" entry is always written, holding null when there is no value.
+			info.AddValue("Configuration", LinearMotionReferences, typeof(object));
 		}
 
         protected override void UnbuildSerializedSpecificData(SerializationInfo info, StreamingContext context)
         {
-			// This read expects "Configuration" to be present even when the Build method skipped
-			// it for null.
+			// This read expects "Configuration" to be present; the Build method always writes it.
 			LinearMotionReferences = info.GetValue("Configuration", typeof(object));
 		}
 	}
