@@ -14,7 +14,7 @@ namespace Servo4UIMessagesLibrary.UISpecificMessages
         #region Field declaration
 
         /// <summary>
-        /// Sent only when fileBuffer is not null; otherwise none of the three fields is written.
+        /// Always sent; when fileBuffer is null a null buffer is written with the other two fields.
         /// </summary>
         public ushort flashType;
         public byte[] fileBuffer;
@@ -43,16 +43,13 @@ namespace Servo4UIMessagesLibrary.UISpecificMessages
 
         protected override void BuildSerializedSpecificData(SerializationInfo info, StreamingContext context)
         {
-            // With a null buffer no entries are written, but the unbuild side reads all three
-            // unconditionally and throws when they are missing.
-            if (fileBuffer != null)
-            {
-                info.AddValue("BufferLength", bufferLength);
-                info.AddValue("FileBuffer", fileBuffer, typeof(byte[]));
-                // Boxed with an explicit ushort type, so the unbuild side reads it back with
-                // GetValue and a cast.
-                info.AddValue("FlashType", flashType, typeof(ushort));
-            }
+            // The unbuild side reads all three unconditionally, so they are written even when
+            // the buffer is null.
+            info.AddValue("BufferLength", bufferLength);
+            info.AddValue("FileBuffer", fileBuffer, typeof(byte[]));
+            // Boxed with an explicit ushort type, so the unbuild side reads it back with
+            // GetValue and a cast.
+            info.AddValue("FlashType", flashType, typeof(ushort));
         }
 
         protected override void UnbuildSerializedSpecificData(SerializationInfo info, StreamingContext context)
