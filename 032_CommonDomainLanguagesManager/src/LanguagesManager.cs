@@ -135,6 +135,7 @@ namespace CommonDomain.LanguagesManager
                 && !dependenciesFilesByLangByProviderByModel[languageId][sender.PMId][loadedModel.Id].isLoaded) {
                 string fileName = dependenciesFilesByLangByProviderByModel[languageId][sender.PMId][loadedModel.Id].fileName;
                 dependenciesEngine.LoadDependenciesFile(fileName, true);
+                dependenciesFilesByLangByProviderByModel[languageId][sender.PMId][loadedModel.Id].isLoaded = true;
             }
         }
 
@@ -159,11 +160,15 @@ namespace CommonDomain.LanguagesManager
         }
 
         /// <summary>
-        /// Rule maps and provider subscriptions are kept; only the references and the
+        /// Rule maps are kept; provider subscriptions, the references and the
         /// supported-language set are dropped.
         /// </summary>
         protected override void DoRelease()
         {            
+            foreach (IParametersManagerPort port in parameterManagerPortMap.Values) {
+                port.ModelLoaded -= new ModelLoadedHandler(OnModelLoaded);
+            }
+            parameterManagerPortMap.Clear();
             currentLanguage = null;
             dependenciesEngine = null;
             currentLanguage = null;
@@ -198,8 +203,8 @@ namespace CommonDomain.LanguagesManager
         private void RefreshParameterManagerPortMap() {
             IEnumerable<ParametersManager.Architecture.ParametersManagerBrick> parameterManagerBricks = kernel.ElementsProvider.GetElements<ParametersManager.Architecture.ParametersManagerBrick>();
             foreach (ParametersManager.Architecture.ParametersManagerBrick parameterManagerBrick in parameterManagerBricks) {
-                // Subscribes each provider once; RemoveTranslation clears this map, so a refresh
-                // after that subscribes ModelLoaded again on providers still present.
+                // Subscribes each provider once; RemoveTranslation unsubscribes and clears this map,
+                // so a refresh after that subscribes ModelLoaded again on providers still present.
                 if ( !parameterManagerPortMap.ContainsKey(parameterManagerBrick.parameterManagerPort.PMId) ) {
                     parameterManagerPortMap.Add(parameterManagerBrick.parameterManagerPort.PMId, parameterManagerBrick.parameterManagerPort);
                     parameterManagerBrick.parameterManagerPort.ModelLoaded += new ModelLoadedHandler(OnModelLoaded);
@@ -401,6 +406,9 @@ namespace CommonDomain.LanguagesManager
 
             // Rebuilding the provider map drops providers that were removed, and rules of any
             // provider no longer present are emptied in every language.
+            foreach (IParametersManagerPort port in parameterManagerPortMap.Values) {
+                port.ModelLoaded -= new ModelLoadedHandler(OnModelLoaded);
+            }
             parameterManagerPortMap.Clear();
             this.RefreshParameterManagerPortMap();
 
