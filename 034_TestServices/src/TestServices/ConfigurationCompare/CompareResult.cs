@@ -72,6 +72,7 @@ namespace TestServices.ConfigurationCompare
         public override void BuildLayout(String context)
         {
             base.BuildLayout(context);
+            pmPortIdByDeviceId.Clear();
 
             tabControl1.SelectedIndexChanged += new EventHandler(this.tabControl1_SelectedIndexChanged);
 
