@@ -363,8 +363,7 @@ namespace TestServices.MultiLoader
 
             //Compatibility version.
             const string _Version1_0_CompatibilityVersion = "0101";
-            // Stays 0000 when the reference is missing or unknown; TryGetValue also resets it to
-            // null on a miss, which appends nothing.
+            // Stays 0000 when the reference is missing or unknown.
             string productType = "0000";
 
             var drive2ProductID = Drive2ProductID;
@@ -407,7 +406,8 @@ namespace TestServices.MultiLoader
                     // The first 6 characters of the reference are dropped and the rest is the key;
                     // a reference shorter than 6 characters throws.
                     string strTemp = productRef.Substring(6, productRef.Length - 6);
-                    drive2ProductID.TryGetValue(strTemp, out productType);
+                    if (!drive2ProductID.TryGetValue(strTemp, out productType))
+                        productType = "0000";
                 }
             }
             sbInHex.Append(productType);
@@ -510,9 +510,13 @@ namespace TestServices.MultiLoader
                             {
                                 foreach (IGroup subsubGroup in subGroup.GetSubgroups())
                                 {
-                                    // Results of searching deeper levels are discarded.
-                                    FindReferenceInGroupAndSubGroups(subsubGroup, motorReferenceFromTemp);
+                                    // Deeper levels are searched until a complete hit is found.
+                                    arrayToReturn = FindReferenceInGroupAndSubGroups(subsubGroup, motorReferenceFromTemp);
+                                    if (arrayToReturn != null && !string.IsNullOrEmpty(arrayToReturn[0]) && !string.IsNullOrEmpty(arrayToReturn[1]))
+                                        break;
                                 }
+                                if (arrayToReturn != null && !string.IsNullOrEmpty(arrayToReturn[0]) && !string.IsNullOrEmpty(arrayToReturn[1]))
+                                    break;
                             }
                         }
                     }
