@@ -261,9 +261,9 @@ namespace TestServices
 				string defaultVal = "(0x00) Disabled";
 
 				// A duplicate is rejected only when the written parameter is one of the recorded
-				// reset parameters, the new value already belongs to some recorded parameter, and
+				// reset parameters, the new value already belongs to some other recorded parameter, and
 				// the value is not the disabled entry, which any number of them may share.
-				if (parameterValues.ContainsValue(newEditModeValue) && parameterValues.ContainsKey(relatedAttribute.Parent.Id) && newEditModeValue != defaultVal)
+				if (parameterValues.ContainsValue(newEditModeValue) && parameterValues.ContainsKey(relatedAttribute.Parent.Id) && parameterValues[relatedAttribute.Parent.Id] != newEditModeValue && newEditModeValue != defaultVal)
 				{
 					string parameter = "";
 					foreach (KeyValuePair<string, string> x in parameterValues)
