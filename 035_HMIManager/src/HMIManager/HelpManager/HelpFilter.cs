@@ -80,7 +80,7 @@ namespace HMIManager.HelpManager
 				}
 				else if( ctrl is GUILibraryInterfaces.BaseClassContainer.ReferencedPanelContainer )
 				{
-					if( ctrl.Controls.Count > 0 && ctrl.Controls[0] is GUILibraryInterfaces.BaseClassContainer.PanelContainer )
+					if( ctrl.Controls.Count > 0 && ctrl.Controls[0] is GUILibraryInterfaces.BaseClassContainer.PanelContainer && ctrl.Controls[ 0 ].Tag != null )
 						result = ctrl.Controls[ 0 ].Tag.ToString();
 
 				}
@@ -154,8 +154,8 @@ namespace HMIManager.HelpManager
 
 		private string GetDeviceIDFromTabCtrl( Control ctrl)
 		{
-			// Throws if the tab control has no selected tab.
-			if( ( ( TabControl ) ctrl ).SelectedTab.Tag == null )
+			// Returns an empty id when no tab is selected or the selected tab has no tag.
+			if( ( ( TabControl ) ctrl ).SelectedTab == null || ( ( TabControl ) ctrl ).SelectedTab.Tag == null )
 				return "" ;
 			return ( ( TabControl ) ctrl ).SelectedTab.Tag.ToString();
 		}	
