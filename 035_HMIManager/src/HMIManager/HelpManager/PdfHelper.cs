@@ -204,8 +204,8 @@ namespace HMIManager.HelpManager
 			{
 				return false;
 			}
-			// Also returns true when no connection was made and nothing was sent.
-			return true;
+			// Returns false when no connection was made and nothing was sent.
+			return ddeClient.IsConnected;
 		}
 
 		public bool OpenNamedDest(string fileName, string namedDest)
