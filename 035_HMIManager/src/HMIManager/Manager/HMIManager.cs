@@ -1147,8 +1147,7 @@ namespace HMIManager.Manager
                     if (screenData != null && screenData.Presenter != null)
                     {
                         // Linked property changes update only the bindings of that screen. Any
-                        // other message passes the whole batch to the presenter, not just this
-                        // message.
+                        // other message is passed to the presenter on its own.
                         if (eventMessage.GetType() == typeof(NotificationLinkedPropertyChanged))
                         {
                             NotificationLinkedPropertyChanged spe_eventMessage = (NotificationLinkedPropertyChanged)eventMessage;
@@ -1156,7 +1155,7 @@ namespace HMIManager.Manager
                         }
                         else
                         {
-                            screenData.Presenter.SetMessagesFromExternal(eventMessages);
+                            screenData.Presenter.SetMessagesFromExternal(new UiEventMessage[] { eventMessage });
                         }
                     }
                 }
