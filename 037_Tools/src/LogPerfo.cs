@@ -92,11 +92,17 @@ namespace Tools
                 // The report is only written at dispose, so nothing reaches the file if the
                 // process ends first.
                 InitAndWriteHeader();
-                WriteInFileNoDeep();
+                if (writer != null)
+                {
+                    WriteInFileNoDeep();
+                }
                 dicoLogInProcess = null;
-                // If opening the file failed the writer is null, and both writing the rows and
-                // this close will throw.
-                writer.Close();
+                // If opening the file failed the writer is null, and no rows are written.
+                if (writer != null)
+                {
+                    writer.Close();
+                    writer = null;
+                }
             }
 
         }
