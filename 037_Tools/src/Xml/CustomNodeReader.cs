@@ -245,12 +245,19 @@ namespace Tools.Xml
 									ChildReadingStarted(this.providedXmlReader, matchingRegisteredReader.readerProvider);
 								}
 								readerFromReaderProvider.Initialize();
-								object readData = readerFromReaderProvider.Read(xmlReader);
+								object readData;
 								// Release and ReleaseReader come before the callbacks, so handlers
 								// only get the returned data and never a reader that is still
 								// checked out.
-								readerFromReaderProvider.Release();
-								matchingRegisteredReader.readerProvider.ReleaseReader();
+								try
+								{
+									readData = readerFromReaderProvider.Read(xmlReader);
+								}
+								finally
+								{
+									readerFromReaderProvider.Release();
+									matchingRegisteredReader.readerProvider.ReleaseReader();
+								}
 								if (matchingRegisteredReader.endReadDataProcessorDelegate != null)
 								{
 									// The per-registration callback runs before ChildEndRead and
