@@ -113,10 +113,10 @@ namespace Tools.Xml
                 string attribValue = inputReader.Value;
                 // ValueType is bool only when the reader knows the schema type, for example a
                 // validating reader; otherwise the text is copied as is.
-                if (inputReader.ValueType == typeof(bool))
+                if ((inputReader.ValueType == typeof(bool)) && (attribValue != "0") && (attribValue != "1"))
                 {
                     // bool.Parse accepts only "True" or "False" in any case, so a typed "1" or "0"
-                    // would throw here.
+                    // is kept as it is.
                     bool boolValue = bool.Parse(attribValue);
                     if (boolValue)
                     {
