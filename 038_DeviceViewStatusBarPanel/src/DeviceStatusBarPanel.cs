@@ -713,11 +713,12 @@ namespace DeviceViewStatusBarPanel
       //FRE_74_19_01_14_PROG_11648 : Create the icon absolute path linked to the icon relative path in the dtmStatusBar
       bool mustReturnFromFunction = false;
 
-      // Only icon paths set by someone other than this panel and not yet under the bin folder are
-      // rewritten. The rewrite is raised with this panel as sender, so the nested ValueChanged
+      // Only relative icon paths set by someone other than this panel and not starting with the
+      // root-path tag are rewritten. The rewrite is raised with this panel as sender, so the nested ValueChanged
       // call skips this branch and goes on to refresh the icon; the outer call then returns so the
       // label is not refreshed twice.
-      if((!ReferenceEquals(sender, this)) && ATB_ICON_PATH_PROPERTY.Equals(attribute.Id) && !(attribute.AsString().StartsWith(kernel.GetFullAbsoluteBinPath("."))))
+      if((!ReferenceEquals(sender, this)) && ATB_ICON_PATH_PROPERTY.Equals(attribute.Id) && !(attribute.AsString().StartsWith(kernel.GetFullAbsoluteBinPath(".")))
+        && !attribute.AsString().StartsWith(ABSOLUTE_PATH_PM_TAG) && !System.IO.Path.IsPathRooted(attribute.AsString()))
       {
         // The rewritten value is the bin folder, a backslash, then the old value. For example
         // "icons\\ok.png" becomes "<bin>\\icons\\ok.png". A value that already starts with the bin
