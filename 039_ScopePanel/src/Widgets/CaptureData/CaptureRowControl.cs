@@ -306,8 +306,6 @@ namespace ScopePanel.Widgets.CaptureData
                 graphics.DrawLine(borderPen, 1, 1, Width - 1, 1);
                 graphics.DrawLine(borderPen, 1, Height - 1, Width - 1, Height - 1);
             }
-
-            graphics.Dispose();
         }
 
         #endregion
