@@ -424,8 +424,6 @@ namespace ScopePanel.Widgets.Settings
                 graphics.DrawLine(borderPen, 1, 1, Width - 1, 1);
                 graphics.DrawLine(borderPen, 1, Height - 1, Width - 1, Height - 1);
             }
-
-            graphics.Dispose();
         }
 
         #endregion
