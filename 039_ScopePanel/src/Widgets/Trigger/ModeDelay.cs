@@ -84,6 +84,7 @@ namespace ScopePanel.Widgets.Trigger
                 cmbMode.DataSource = new List<EnumDataObject>(supportedModes);
                 cmbMode.DisplayMember = "Label";
                 cmbMode.ValueMember = "Id";
+                selectedTriggerMode = cmbMode.SelectedItem as EnumDataObject;
 
                 Refresh();
             }
