@@ -106,7 +106,7 @@ namespace ScopePanel.Widgets.Trigger
 
             foreach (KeyValuePair<string, TriggerControl> pair in tmpList)
             {
-                RemoveTriggerControl(pair.Value, true);
+                RemoveTriggerControl(pair.Value, false);
             }
 
             tmpList.Clear();
@@ -280,6 +280,10 @@ namespace ScopePanel.Widgets.Trigger
             // otherwise the Stop control. There is no check that either one is actually selected.
             if (modeDelayControl.SelectedTriggerMode.Id == "StartStop")
             {
+                if (startStopTriggerControl == null)
+                {
+                    return;
+                }
                 StartStop startStop;
                 if (startStopTriggerControl.StartTriggerControl.IsSelected)
                 {
@@ -820,7 +824,7 @@ namespace ScopePanel.Widgets.Trigger
                 //The first condition with the correct value retrieved from the xml
                 TriggerCondition startTriggerCondition = scopeConfiguration.ActiveScope.Triggers.ActiveTrigger.TriggerList[0].Conditions[0];
                 //The second condition with the correct value retrieved from the xml
-                TriggerCondition stopTriggerCondition = scopeConfiguration.ActiveScope.Triggers.ActiveTrigger.TriggerList[0].Conditions[1];
+                TriggerCondition stopTriggerCondition = scopeConfiguration.ActiveScope.Triggers.ActiveTrigger.TriggerList[1].Conditions[0];
 
                 //Check if it's a start parameter, if so then it changes the first parameter object to the xml values
                 //Examples of triggerControll parameters: type,edge,condition link with next
