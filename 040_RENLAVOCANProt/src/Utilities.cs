@@ -216,12 +216,12 @@ namespace RENLAVO.CANProt
 		public static char[] _CutCharArray(char[] charArray, int d1min, int d1max)
 		{
 			char[] returnCharArray;
-			// The array holds d1max - d1min + 1 chars but the loop copies one fewer, so the last
-			// slot stays '\0'; e.g. 2..4 copies chars 2 and 3 into a 3-char array.
+			// The range is inclusive: the array holds d1max - d1min + 1 chars; e.g. 2..4 copies
+			// chars 2, 3 and 4 into a 3-char array.
 			if (d1max - d1min + 1 > 0)
 			{
 				returnCharArray = new char[d1max - d1min + 1];
-				for (int i = 0; i < d1max - d1min; i++)
+				for (int i = 0; i <= d1max - d1min; i++)
 				{
 					returnCharArray[i] = charArray[d1min + i];
 				}
