@@ -1606,8 +1606,11 @@ namespace RENLAVO.FM.FunctionsManager
                 bool isFunction = functionDatas.IsFunction;
                 if (isFunction)
                 {
-                    functionsServiceIds.Remove(functionDatas.ServiceId);
-                    functionsServiceIds.Remove(functionDatas.ServiceId);
+                    if (string.IsNullOrEmpty(functionDatas.ServiceId) == false)
+                    {
+                        functionsServiceIds.Remove(functionDatas.ServiceId);
+                        functionsServiceIds.Remove(functionDatas.ServiceId);
+                    }
                     functionDatas.ServiceId = string.Empty;
                 }
             }
@@ -2122,7 +2125,7 @@ namespace RENLAVO.FM.FunctionsManager
             foreach (string dialogBox in dialogBoxList)
             {
                 servicesManager.UnregisterGraphicalService(dialogBox);
-                UnregisterFunctionService(modelId,dialogBox);
+                UnregisterFunctionService(modelId,FUNCTION_DIALOG_BOX_IDENTIFIER + dialogBox);
                 this.dialogBoxList.Remove(dialogBox);
             }
         }
