@@ -308,6 +308,10 @@ namespace DependenciesEngine
                     // disabled; while paused this waits for Resume.
                     EvaluateDependenciesFrom(groupOfDependencies);
                 }
+                else
+                {
+                    loadedWhilePaused.AddRange(groupOfDependencies);
+                }
             }
         }
 
@@ -464,28 +468,42 @@ namespace DependenciesEngine
             // Set so that changes raised by the actions are only queued; the loop below then
             // processes them in this same call.
             evaluating = true;
-            toEvaluate.CheckAndExecute();
-            // Changes are processed last in, first out, so the most recent change is handled
-            // first. A cycle of rules that keep changing each other never stops.
-            while (modifiedAttributes.Count != 0)
+            try
             {
-                EvaluateDependenciesFromAttribute();
+                toEvaluate.CheckAndExecute();
+                // Changes are processed last in, first out, so the most recent change is handled
+                // first. A cycle of rules that keep changing each other never stops.
+                while (modifiedAttributes.Count != 0)
+                {
+                    EvaluateDependenciesFromAttribute();
+                }
             }
-            evaluating = false;
+            finally
+            {
+                evaluating = false;
+            }
         }
 
         private void EvaluateDependenciesFromAttribute()
         {
             evaluating = true;
-            while (modifiedAttributes.Count != 0)
+            try
             {
-                IList<Dependency> impactedDependenciesList;
-                IAttribute modifiedAttribute = modifiedAttributes.Pop();
-                // Throws KeyNotFoundException if the attribute was unloaded while still queued.
-                impactedDependenciesList = impactedDependencies[modifiedAttribute];
-                CheckDependencies(impactedDependenciesList);
+                while (modifiedAttributes.Count != 0)
+                {
+                    List<Dependency> impactedDependenciesList;
+                    IAttribute modifiedAttribute = modifiedAttributes.Pop();
+                    // Skips the attribute if it was unloaded while still queued.
+                    if (impactedDependencies.TryGetValue(modifiedAttribute, out impactedDependenciesList))
+                    {
+                        CheckDependencies(impactedDependenciesList);
+                    }
+                }
             }
-            evaluating = false;
+            finally
+            {
+                evaluating = false;
+            }
         }
 
         /// <summary>
