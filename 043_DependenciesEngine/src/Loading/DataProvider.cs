@@ -109,7 +109,7 @@ namespace DependenciesEngine.Loading
                 }
                 if (found)
                 {
-                    keyPair.Value.Remove(constantProvider);
+                    keyPair.Value.RemoveAll(p => p == constantProvider);
                     if (keyPair.Value.Count == 0)
                     {
                         keysToRemove.Add(keyPair.Key);
@@ -189,7 +189,7 @@ namespace DependenciesEngine.Loading
                     operationParametersManagerPort = signatureKeyValuePair.Value;
                     if (operationParametersManagerPort.Contains(operationProvider))
                     {
-                        operationParametersManagerPort.Remove(operationProvider);
+                        operationParametersManagerPort.RemoveAll(p => Equals(p, operationProvider));
                         if (operationParametersManagerPort.Count == 0)
                         {
                             //line is empty it will be removed afterwards to avoid heavy recursion
