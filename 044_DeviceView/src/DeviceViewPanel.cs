@@ -324,7 +324,12 @@ namespace DeviceView
 					((IPanelContainer)subPanelData.MyControl).BuildLayout("");
 				}
 
+				currentDisplayMode = DisplayMode.DeviceView;
+				toolbarsPanelContainer.Visible = true;
 				mainTableLayoutPanel.Visible = true;
+				tabsPanelTableLayoutPanel.Visible = true;
+
+				UpdateSubPanelsShowedState();
 			}
 		}
 
