@@ -113,12 +113,12 @@ namespace RENLAVO.DefaultServicesModbus.Common
 			string hexString = null;
 			IDataType type = toWriteInDevice.DataType;
 			bool result = true;
-      // The value goes through its string form into an int, so values above int.MaxValue, such as
-      // large UInt32 values, throw.
-      int valueInDevice = int.Parse(toWriteInDevice.AsObject().ToString());
+      // The value goes through its string form into a long and keeps its low 32 bits, so
+      // large UInt32 values keep their bit pattern.
+      int valueInDevice = unchecked((int)long.Parse(toWriteInDevice.AsObject().ToString()));
       // 32-bit types give 8 hex digits, two registers; every other type gives 4 digits, one
-      // register. Negative 16-bit values still format as 8 digits, for example -1 gives
-      // "FFFFFFFF", which becomes two register writes.
+      // register. Negative 16-bit values keep their low 16 bits, for example -1 gives
+      // "FFFF", which is one register write.
       if((type.GetType() == typeof(ParametersManager.Descriptors.DataTypes.UInt32Type)) ||
          (type.GetType() == typeof(ParametersManager.Descriptors.DataTypes.Int32Type)) ||
          type is ParametersManager.Descriptors.DataTypes.RegisterUInt32Type)
@@ -127,7 +127,7 @@ namespace RENLAVO.DefaultServicesModbus.Common
       }
       else
       {
-        hexString = valueInDevice.ToString("X4");
+        hexString = unchecked((UInt16)valueInDevice).ToString("X4");
       }
 			
 			string toTransfer = null;
@@ -151,7 +151,7 @@ namespace RENLAVO.DefaultServicesModbus.Common
 		private string FromBigToLittleEndian(string bigHexValue, UInt16 blockByteSize)
 		{
 			//we retrieve the length in char
-			int cpt = blockByteSize * 2;
+			int cpt = Math.Min(blockByteSize * 2, bigHexValue.Length);
 			
 			StringBuilder result = new StringBuilder( bigHexValue.Length );
 			int index = bigHexValue.Length - cpt;
