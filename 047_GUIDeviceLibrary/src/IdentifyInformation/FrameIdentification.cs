@@ -96,7 +96,13 @@ namespace GUIDeviceLibrary.IdentifyInformation
             Image originalImage = ImageFromFile(filename);
             if (originalImage != null)
             {
+                Image oldDevice = imageDevice;
                 imageDevice = CreateThumbnailImage(originalImage, deviceSize, deviceSize);
+                originalImage.Dispose();
+                if (oldDevice != null)
+                {
+                    oldDevice.Dispose();
+                }
                 Refresh();
             }
         }
