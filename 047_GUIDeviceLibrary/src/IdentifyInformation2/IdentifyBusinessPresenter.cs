@@ -51,7 +51,8 @@ namespace GUIDeviceLibrary.IdentifyInformation2
         /// <returns></returns>
         public override bool ReleasePresenter()
         {
-            // The "DeviceBitmap" link registered at initialization is not unregistered here.
+            // The "DeviceBitmap" link registered at initialization is unregistered here.
+            LinkIdentifyInterface(false);
             kernel = null;
             return true;
         }
