@@ -125,9 +125,13 @@ namespace GUIDeviceLibrary.TopologyPanel.TopologyControl
         private void OnTextChanged(object sender, EventArgs e)
         {
 
-            // Assigning the trimmed text raises TextChanged again; the second pass finds nothing
-            // to trim, so the handler runs twice per edit that had spaces and then stops.
-            deviceNameValue.Text = deviceNameValue.Text.Trim();
+            // Only leading spaces are removed, and only when present, so spaces between words
+            // are kept.
+            string trimmedText = deviceNameValue.Text.TrimStart();
+            if (trimmedText != deviceNameValue.Text)
+            {
+                deviceNameValue.Text = trimmedText;
+            }
 
             OnTopologySettingsModified(null, null);
         }
@@ -339,8 +343,8 @@ namespace GUIDeviceLibrary.TopologyPanel.TopologyControl
         {
             base.OnLoad(e);
 
-            // First BuildTopologyDialog call only sets controlBuilt; layout happens on later
-            // calls.
+            // Each BuildTopologyDialog call reapplies visibility and enabling; group boxes and
+            // resources are added only once.
             BuildTopologyDialog();
 
         }
@@ -353,7 +357,7 @@ namespace GUIDeviceLibrary.TopologyPanel.TopologyControl
             //WATCH OUT DURING THIS CONDITIONNAL BLOCK OVERALL SIZE IS UNDEFINED
             if (!controlBuilt)
             {
-                // Visibility and enabling are reapplied on every build after the first.
+                // Visibility and enabling are reapplied on every build.
                 deviceTypeLabel.Visible = mainDeviceTypeVisible;
                 deviceTypeValue.Visible = mainDeviceTypeVisible;
                 deviceNameLabel.Visible = mainDeviceNameVisible;
@@ -381,10 +385,9 @@ namespace GUIDeviceLibrary.TopologyPanel.TopologyControl
                 {
                     groupBoxControl = settingsGrp.GroupBoxControl;
 
-                    if (settingGroupLayoutMode == ESettingsGroupLayoutMode.Nested)
+                    if (settingGroupLayoutMode == ESettingsGroupLayoutMode.Nested && !topologyLayout.Controls.Contains(groupBoxControl))
                     {
-                        // Each build appends the groups again, so repeated builds add rows and
-                        // re-add the same group boxes.
+                        // A group box already in the layout is not added again.
                         topologyLayout.Controls.Add(groupBoxControl, 0, iRow++);
                         // An absolute row height equal to the group box height keeps the box from
                         // being squeezed by the table.
@@ -394,8 +397,9 @@ namespace GUIDeviceLibrary.TopologyPanel.TopologyControl
                 }
 
                 // Applies localized resources to each direct child and to this control, recording
-                // each one in dynamicControlsList.
-                RegisterControlAsResources(this);
+                // each one in dynamicControlsList, on the first build only.
+                if (!dynamicControlsList.Contains(this))
+                    RegisterControlAsResources(this);
 
                 Height = topologyLayout.Bottom;
                 Width = topologyLayout.Right;
