@@ -206,7 +206,7 @@ namespace GUIDeviceLibrary.TopologyPanel
 				{
 					ClickingButtonCancel();
 				}
-				else if (tag == psButtonHelp.Tag.ToString())
+				else if (tag == psButtonHelp.Tag.ToString() && PanelContainerOwner == null)
 				{
 					OnButtonHelpClick();
 				}
