@@ -96,9 +96,8 @@ namespace GUILibraryInterfaces.DialogBox
 			switch (result)
 			{
 				case 1: // Ok
-					bCloseDialogBox = true;
-					// The dialog closes after OK whatever ValidateDialog returns.
-					ValidateDialog();
+					// The dialog closes after OK only when ValidateDialog returns true.
+					bCloseDialogBox = ValidateDialog();
 					break;
 
 				case 0:	// Cancel 
@@ -107,7 +106,7 @@ namespace GUILibraryInterfaces.DialogBox
 					break;
 			
 				case 2:	// Help
-					// Help is the only known button that leaves the dialog box open.
+					// Help always leaves the dialog box open.
 					bCloseDialogBox = false;
 					HelpDialog();
 					break;
