@@ -471,8 +471,8 @@ namespace GUIManager.Common
             }
             else
             {
-                // HideColumn only clears ShowColumn and SetColumnHeader; the HideColumn entry
-                // itself is never added to the list.
+                // HideColumn clears ShowColumn and SetColumnHeader, then the HideColumn entry
+                // itself is added to the list.
                 if ("HideColumn".Equals(functionalProperty.Name))
                 {
                     //We must remove "ShowColumn" in the list since HideColumn shall be the unique
@@ -485,9 +485,20 @@ namespace GUIManager.Common
                     {
                         this.functionnalPropertiesList.Remove("SetColumnHeader");
                     }
+                    if (!this.functionnalPropertiesList.ContainsKey(functionalProperty.Name))
+                    {
+                        this.functionnalPropertiesList.Add(functionalProperty.Name, new List<FunctionalProperty>());
+                    }
+                    this.functionnalPropertiesList[functionalProperty.Name].Add(functionalProperty);
                 }
                 else
                 {
+                    // A later ShowColumn cancels a stored HideColumn, so the replay does not hide
+                    // the column again.
+                    if ("ShowColumn".Equals(functionalProperty.Name))
+                    {
+                        this.functionnalPropertiesList.Remove("HideColumn");
+                    }
                     if (!this.functionnalPropertiesList.ContainsKey(functionalProperty.Name))
                     {
                         this.functionnalPropertiesList.Add(functionalProperty.Name, new List<FunctionalProperty>());
