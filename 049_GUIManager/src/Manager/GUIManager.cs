@@ -389,12 +389,13 @@ namespace GUIManager.Manager
         /// <param name="eventMessages">The event messages.</param>
         public void OnBusinessEventOccured(UiEventMessage[] eventMessages)
         {
-            // BeginInvoke is legal only on a delegate with a single target; with several
-            // subscribers it throws.
+            // BeginInvoke is legal only on a delegate with a single target, so each subscriber
+            // is started separately.
             if (eventMessages != null)
             {
                 // Raise the event
-                this.dtmEventOccuredDelegate.BeginInvoke(eventMessages, null, null);
+                foreach (DtmEventOccuredEventHandler handler in this.dtmEventOccuredDelegate.GetInvocationList())
+                    handler.BeginInvoke(eventMessages, null, null);
                 
             }
         }
@@ -411,7 +412,8 @@ namespace GUIManager.Manager
                 // Raise the event
                 if (asynchronousCall)
                 {
-                    this.dtmEventOccuredDelegate.BeginInvoke(eventMessages, null, null);
+                    foreach (DtmEventOccuredEventHandler handler in this.dtmEventOccuredDelegate.GetInvocationList())
+                        handler.BeginInvoke(eventMessages, null, null);
                 }
                 else
                 {
