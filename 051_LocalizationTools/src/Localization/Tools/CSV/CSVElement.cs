@@ -170,6 +170,12 @@ namespace Localization.Tools.CSV
         private void FromStringFMK(string line)
         {            
             string[] result = line.Split('\t');
+            if (result.Length < 8)
+            {
+                System.Windows.Forms.MessageBox.Show("Error in FMK file : \n\n  " + line);
+                System.Console.WriteLine("Error =>  " + line);
+                return;
+            }
             int i = 0;
          
             // Column 0 of an fmk line is skipped, so Default comes from column 1 and the six
