@@ -55,8 +55,9 @@ namespace Localization.Tools.CSV
         {
             try
             {
-                // The reader is not closed, so the file stays open until it is garbage collected.
-                StreamReader ci = new StreamReader(fileName);
+                // The reader is closed when reading ends, whether it succeeds or fails.
+                using (StreamReader ci = new StreamReader(fileName))
+                {
                 String newLine = "";
                 // read first line
                 ci.ReadLine();
@@ -66,6 +67,7 @@ namespace Localization.Tools.CSV
                 {
                     CSVElement elt = new CSVElement(type, newLine);
                     labels.Add(elt);
+                }
                 }
             }
             catch (FileNotFoundException)
