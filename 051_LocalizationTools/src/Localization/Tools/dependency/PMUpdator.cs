@@ -327,8 +327,9 @@ namespace Localization.Tools.dependency
 
                         }
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        logger.Log("Error processing " + line + " for lcid " + i + ": " + ex);
                     }
                 }
             }
@@ -401,7 +402,7 @@ namespace Localization.Tools.dependency
 
         /// <summary>
         /// Fills each enumeration value's label attribute for the language and creates the
-        /// attribute if it is missing. A comment child has no attributes, so it throws.
+        /// attribute if it is missing. A comment child has no attributes, so it is skipped.
         /// </summary>
         private bool TranslationOfEnumerate(XmlDocument document, int lcid, string model)
         {
@@ -418,6 +419,8 @@ namespace Localization.Tools.dependency
                     {
                         foreach (XmlNode T in Enumerate.ChildNodes)
                         {
+                            if (T.Attributes == null)
+                                continue;
                             string attId = T.Attributes["id"].Value;
                             string label = FindTranslation(model, Id, attId, lcid);
                             if (label != "")
