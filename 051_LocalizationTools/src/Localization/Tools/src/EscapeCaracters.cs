@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Text;
 
 namespace Localization.Tools.src
 {
@@ -87,13 +88,41 @@ namespace Localization.Tools.src
 
             if (line.Contains("not_Def_") == false)
             {
-                foreach (SpecialCar carSpec in listSpecCarSisulizer)
-                {
-                    line = line.Replace(carSpec.Encode, carSpec.Origine);
-                }
+                line = UnEscapeSinglePass(line, listSpecCarSisulizer);
             }
             return line;
 
+        }
+
+        private static string UnEscapeSinglePass(string line, List<SpecialCar> list)
+        {
+            StringBuilder result = new StringBuilder();
+            int i = 0;
+            while (i < line.Length)
+            {
+                int found = -1;
+                for (int k = 0; k < list.Count; k++)
+                {
+                    string enc = list[k].Encode;
+                    if (enc.Length > 0 && i + enc.Length <= line.Length
+                        && string.CompareOrdinal(line, i, enc, 0, enc.Length) == 0)
+                    {
+                        found = k;
+                        break;
+                    }
+                }
+                if (found >= 0)
+                {
+                    result.Append(list[found].Origine);
+                    i += list[found].Encode.Length;
+                }
+                else
+                {
+                    result.Append(line[i]);
+                    i++;
+                }
+            }
+            return result.ToString();
         }
 
 
