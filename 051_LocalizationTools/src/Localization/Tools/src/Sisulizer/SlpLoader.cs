@@ -199,6 +199,10 @@ namespace Localization.Tools.src.Sisulizer
                         return;
                     }
                 }
+                else if (listTranslation.ContainsKeys(attributeId, lcid) == false)
+                {
+                    listTranslation.Add(attributeId, lcid, translatedString);
+                }
             }
             // all safety functions are stored in the same menu, hence group label should be exported.
             else if (attributeId.Contains("GRP#Safety|"))
