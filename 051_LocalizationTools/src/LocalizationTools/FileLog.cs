@@ -12,13 +12,14 @@ namespace LocalizationTools
             // FileMode.Create truncates an existing file.
             FileStream file = new FileStream(file_p, FileMode.Create);
             sw = new StreamWriter(file);
+            sw.AutoFlush = true;
         }
 
         #region ILog Members
 
         public void Log(string message)
         {
-            // Lines are buffered and reach the file only when the writer is flushed.
+            // The writer flushes after each write, so every line reaches the file.
             sw.WriteLine(message);
         }
 
