@@ -40,6 +40,7 @@ namespace LocalizationTools.PM.Architecture
 			};
 			if (!dataFolderZipped)
 			{
+				 result.ValidationType = ValidationType.Schema;
 				 result.Schemas.Add(null, schemaPath);
 				 if (validationEventHandler != null)
 				 {
