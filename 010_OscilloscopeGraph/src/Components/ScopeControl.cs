@@ -2349,7 +2349,7 @@ namespace Oscilloscope.Graph.Components
 								{
 									// For Y, the sign is the reverse of X: dragging toward a
 									// larger value lowers the scrollbar value.
-									int val = ((defaultGraph.GraphControl.PrimaryYAxis.ScrollBar.Value) - (ConverToInt32(yAxisWheelValue)));
+									int val = Math.Max(defaultGraph.GraphControl.PrimaryYAxis.ScrollBar.Minimum, ((defaultGraph.GraphControl.PrimaryYAxis.ScrollBar.Value) - (ConverToInt32(yAxisWheelValue))));
 
 									if (((defaultGraph.GraphControl.PrimaryYAxis.ScrollBar.LargeChange) +
 										val) > (defaultGraph.GraphControl.PrimaryYAxis.ScrollBar.Maximum))
