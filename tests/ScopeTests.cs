@@ -190,6 +190,24 @@ namespace Tests
         }
 
         [Fact]
+        public void TheLogarithmicFftOfAFaintSineStillPeaksAtItsFrequency()
+        {
+            Start();
+            // Every bin of a 0.001 sine lies below 0 dB.
+            string points = string.Join(",", Enumerable.Range(0, 256).Select(i => string.Format(CultureInfo.InvariantCulture, "({0:0.000};{1:0.000000})", i * 0.001, 0.001 * Math.Sin(2 * Math.PI * 125 * i * 0.001))));
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".ps3trace");
+            File.WriteAllText(file, File.ReadAllText(Data("Trace.ps3trace")).Replace("[3]{(0;1.5),(0.25;-2.75),(0.5;1000.125)}", "[256]{" + points + "}"));
+            Assert.True(scope.Controller.ImportTrace(file));
+            scope.ScopeConfiguration.FftSetting = new FftSettings(0, 128, FftDisplayMode.Logarithmic);
+            TraceData trace = scope.ScopeConfiguration.TraceDataList[0];
+
+            trace.TraceDisplayType = TraceDisplayType.FFT;
+
+            Assert.Equal(125, trace.Data.OrderByDescending(point => point.Value).First().Key, 6);
+            File.Delete(file);
+        }
+
+        [Fact]
         public void AConfigurationSavedForAnotherDtmIsRefused()
         {
             Start();
@@ -280,6 +298,24 @@ namespace Tests
             Assert.True(scope.Controller.OpenConfig(file, true));
 
             Assert.Equal(new[] { "MDL#DeviceParameters|CFG#Settings|PRM#Speed", "MDL#DeviceParameters|CFG#Settings|PRM#Torque", "MDL#DeviceParameters|CFG#Settings|PRM#Speed" }, new[] { Model("CFG#FastChannels|PRM#Channel1|ATB#ParameterPath"), Model("CFG#FastChannels|PRM#Channel2|ATB#ParameterPath"), Model("CFG#FastStandardTrigger1|PRM#Condition1|ATB#ParameterPath") });
+            File.Delete(file);
+        }
+
+        [Fact]
+        public void AConfigurationWithAnEmptyFirstChannelOpensItsSecondChannelInPlace()
+        {
+            Start();
+            ScopeView view = OpenScopeTab();
+            SetTwoChannelsAndATrigger(view);
+            ChannelController channels = ((ChannelWidget)view.GetWidget<IChannelView>(WidgetType.Channel)).Presenter;
+            Assert.True(channels.RemoveParameter(channels.GetParameter("MDL#DeviceParameters|CFG#Settings|PRM#Speed", "Drive")));
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+            Assert.True(scope.Controller.SaveConfig(file, true));
+            Assert.True(channels.RemoveParameter(channels.GetParameter("MDL#DeviceParameters|CFG#Settings|PRM#Torque", "Drive")));
+
+            Assert.True(scope.Controller.OpenConfig(file, true));
+
+            Assert.Equal(new[] { "", "MDL#DeviceParameters|CFG#Settings|PRM#Torque" }, new[] { Model("CFG#FastChannels|PRM#Channel1|ATB#ParameterPath"), Model("CFG#FastChannels|PRM#Channel2|ATB#ParameterPath") });
             File.Delete(file);
         }
 
