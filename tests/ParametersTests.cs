@@ -73,13 +73,20 @@ namespace Tests
             Assert.Empty(errors);
         }
 
+        // The test module's dependencies engine, with Dev.DE.xml loaded as group "Test", enabled or not.
+        private DependenciesEngine.DependenciesEngine Dependencies(IParametersManagerPort port, bool enabled)
+        {
+            DependenciesEngine.DependenciesEngine engine = kernel.ElementsProvider.GetElement<DependenciesEngine.DependencyEngineBrick>("ParamTestDomain#ParamTestModule#DependenciesEngine").dependenciesEngine;
+            engine.RegisterAttributeProvider(port);
+            engine.LoadDependencies(File.ReadAllText(Path.Combine(Path.Combine(Bin, "paramtestdata"), "Dev.DE.xml")), enabled, "Test");
+            return engine;
+        }
+
         [Fact]
         public void ADependencySetsAnAttributeWhenItsConditionBecomesTrue()
         {
             IParametersManagerPort port = Start();
-            DependenciesEngine.DependenciesEngine engine = kernel.ElementsProvider.GetElement<DependenciesEngine.DependencyEngineBrick>("ParamTestDomain#ParamTestModule#DependenciesEngine").dependenciesEngine;
-            engine.RegisterAttributeProvider(port);
-            engine.LoadDependencies(File.ReadAllText(Path.Combine(Path.Combine(Bin, "paramtestdata"), "Dev.DE.xml")), true, "Test");
+            DependenciesEngine.DependenciesEngine engine = Dependencies(port, true);
             IAttribute name = port.GetAttribute("MDL#Dev|CFG#Main|PRM#Speed|ATB#Name");
             Assert.Equal("speed", name.AsString());
 
@@ -87,6 +94,32 @@ namespace Tests
 
             Assert.Equal("fast", name.AsString());
             Assert.Empty(errors);
+        }
+
+        [Fact]
+        public void ADependencyEnabledWhileThePausedEngineWaitsIsEvaluatedAtResume()
+        {
+            IParametersManagerPort port = Start();
+            DependenciesEngine.DependenciesEngine engine = Dependencies(port, false);
+            Assert.True(port.GetAttribute(ValuePath).ChangeFromString(this, "42"));
+
+            engine.Pause();
+            engine.EnableDependencies("Test");
+            engine.Resume();
+
+            Assert.Equal("fast", port.GetAttribute("MDL#Dev|CFG#Main|PRM#Speed|ATB#Name").AsString());
+        }
+
+        [Fact]
+        public void ResumeSkipsAChangeQueuedForAGroupUnloadedWhilePaused()
+        {
+            IParametersManagerPort port = Start();
+            DependenciesEngine.DependenciesEngine engine = Dependencies(port, true);
+
+            engine.Pause();
+            Assert.True(port.GetAttribute(ValuePath).ChangeFromString(this, "42"));
+            engine.UnloadDependenciesFromGroup("Test");
+            engine.Resume();
         }
 
         private readonly List<string> linkedValues = new List<string>();
