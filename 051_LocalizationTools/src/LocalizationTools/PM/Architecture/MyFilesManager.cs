@@ -67,6 +67,7 @@ namespace LocalizationTools.PM.Architecture
 			{
 				settings.Schemas.Add(null, schemaPath);
 			}
+			settings.ValidationType = ValidationType.Schema;
 			if (validationEventHandler != null)
 			{
 				settings.ValidationEventHandler += validationEventHandler;
