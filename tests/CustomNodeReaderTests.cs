@@ -43,5 +43,32 @@ namespace Tests
             Assert.Equal(new object[] { "g" }, groups);
             Assert.False(root.IsReading);
         }
+
+        // Hands out a new reader per "Item" element, which reads the element's "id" as a number.
+        private class NumberProvider : CustomNodeReader.ContextualDynamicReaderProviderBase<object>
+        {
+            public NumberProvider() : base(null) { MustCheckNodeName = true; NodeName = "Item"; }
+            protected override CustomNodeReader CreateReader() { return new NumberReader(); }
+        }
+
+        private class NumberReader : CustomNodeReader
+        {
+            public NumberReader() : base("Item") { }
+            private int id;
+            protected override void ReadRoot() { id = int.Parse(GetAttributeValue("id")); }
+            protected override object EndRead() { return id; }
+        }
+
+        [Fact]
+        public void AReaderWhoseChildFailedReadsTheNextDocument()
+        {
+            ListReader root = new ListReader();
+            root.RegisterChildReader(new NumberProvider());
+
+            Assert.Throws<System.FormatException>(() => root.Read("<List><Item id='x'/></List>".CreateXmlReader(true, true, true)));
+            root.Read("<List><Item id='2'/></List>".CreateXmlReader(true, true, true));
+
+            Assert.Equal(new[] { "Item:2" }, root.Children);
+        }
     }
 }
