@@ -228,7 +228,7 @@ namespace HMIManager.HelpManager
 			{
 				return false;
 			}
-			return true;
+			return ddeClient.IsConnected;
 		}
 
 		public bool OpenPageNo(string fileName, string pageNo)
@@ -249,7 +249,7 @@ namespace HMIManager.HelpManager
 			{
 				return false;
 			}
-			return true;
+			return ddeClient.IsConnected;
 		}
 
 		#endregion
