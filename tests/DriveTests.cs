@@ -163,6 +163,21 @@ namespace Tests
         }
 
         [Fact]
+        public void DownloadWritesAnUnsignedValueAboveTheSignedMaximum()
+        {
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            frame.Start(null);
+            Assert.True(GoOnline(frame));
+            DeviceBrick drive = Drive(frame);
+            drive.ParametersManager.GetAttribute("MDL#DeviceParameters|CFG#Settings|PRM#DecelerationTime|ATB#Value").ChangeFromString(this, "3000000000");
+            object[] result = drive.ExecuteSynchronousDeviceService("DownloadDevice");
+            frame.Release();
+            Assert.Equal(true, result[0]);
+            Assert.Equal(0xB2D0, frame.Drive[514]);
+            Assert.Equal(0x5E00, frame.Drive[515]);
+        }
+
+        [Fact]
         public void DownloadWritesTheParametersToTheDrive()
         {
             using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };

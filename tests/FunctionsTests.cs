@@ -78,6 +78,16 @@ namespace Tests
         }
 
         [Fact]
+        public void UnregisteringAFunctionThatHasNoServiceLeavesItWithoutService()
+        {
+            IFunctionsProvider functions = Start();
+            functions.UnregisterFunctionService("TestFunctions", "Connect");
+            string connect = (string)Function(functions.GetFunctionsList(""), "Connect").Attribute("functionId");
+
+            Assert.Equal("<GetServiceIdRet serviceId=\"\"/>", functions.GetFunctionService(int.Parse(connect)));
+        }
+
+        [Fact]
         public void GetDocumentationReturnsTheSelectedPrintableDataAndTheStylesheet()
         {
             Start();
