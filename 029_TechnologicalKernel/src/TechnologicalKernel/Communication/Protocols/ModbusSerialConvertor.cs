@@ -179,7 +179,7 @@ namespace TechnologicalKernel.Communication.Protocols
             // or RegExpr element would match those methods but not this one.
             if (inputReader.Name == "Value")
             {
-                string vendorName = inputReader.Value;
+                string vendorName = inputReader.ReadElementContentAsString();
                 this.WriteOneElementWithOneAttribute(outputWriter, "IdManufacturer", O_MBDEVICE_SCHEMA, "vendorName", O_MBIDENT_SCHEMA, vendorName);
             }
             else if (inputReader.Name == "RegExpr")
@@ -204,7 +204,7 @@ namespace TechnologicalKernel.Communication.Protocols
             inputReader.Read(); // Pass at ProductCode
             if (inputReader.LocalName == "Value")
             {
-                string productCode = inputReader.Value;
+                string productCode = inputReader.ReadElementContentAsString();
                 this.WriteOneElementWithOneAttribute(outputWriter, "IdTypeID", O_MBDEVICE_SCHEMA, "productCode", O_MBIDENT_SCHEMA, productCode);
             }
             else if (inputReader.LocalName == "RegExpr")
@@ -229,7 +229,7 @@ namespace TechnologicalKernel.Communication.Protocols
             inputReader.Read(); //Pass at MajorMinorRevision
             if (inputReader.LocalName == "Value")
             {
-                string softRevision = inputReader.Value;
+                string softRevision = inputReader.ReadElementContentAsString();
                 this.WriteOneElementWithOneAttribute(outputWriter, "IdSoftwareRevision", O_MBDEVICE_SCHEMA, "majorMinorRevision", O_MBIDENT_SCHEMA, softRevision);
             }
             else if (inputReader.LocalName == "RegExpr")
