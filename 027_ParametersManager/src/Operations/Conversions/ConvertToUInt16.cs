@@ -13,7 +13,7 @@ namespace ParametersManager.Operations.Conversions
         private const string _OperationName = "ConvertToUInt16";
 
         public ConvertToUInt16()
-            : base(UInt16TypeFactory._UInt16Type, "name")
+            : base(UInt16TypeFactory._UInt16Type, _OperationName)
         {
             // Each signature's generic arguments give the source CLR type, the target type ushort
             // and the operation type it creates.
