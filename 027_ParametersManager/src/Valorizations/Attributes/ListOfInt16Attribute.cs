@@ -42,10 +42,14 @@ namespace ParametersManager.Valorizations.Attributes {
         /// <remarks>OverRides the corresponding IValue property.</remarks>
         /// <returns><e>true</e> if the string has the correct format.</returns>
         public static bool _CanParse(string value) {
-            // Passing true makes the converter report validity; item errors may still surface as
-            // ArgumentException from ConvertStringToItem.
-            ListConverter.ListData result = _StringListConverter.ConvertStringToListData(value, true);
-            return result.IsValid;
+            // Passing true makes the converter report validity; an item error from
+            // ConvertStringToItem gives false.
+            try {
+                ListConverter.ListData result = _StringListConverter.ConvertStringToListData(value, true);
+                return result.IsValid;
+            } catch (ArgumentException) {
+                return false;
+            }
         }
 
         #endregion
