@@ -60,11 +60,15 @@ namespace ParametersManager.Valorizations.Attributes {
         /// </summary>
         /// <param name="value">String we want to verify </param>
         public static bool _CanParse(string value) {
-            // Relies on the converter's parse with the true flag to report validity; whether an
-            // item error is caught there is decided inside ConvertStringToListData.
-            ListConverter.ListData returnValue = _StringListConverter.ConvertStringToListData(value, true);
+            // Relies on the converter's parse with the true flag to report validity; an item
+            // error from ConvertStringToItem gives false.
+            try {
+                ListConverter.ListData returnValue = _StringListConverter.ConvertStringToListData(value, true);
 
-            return returnValue.IsValid;
+                return returnValue.IsValid;
+            } catch (ArgumentException) {
+                return false;
+            }
         }
     }
 }
