@@ -71,7 +71,7 @@ namespace ParametersManager.Valorizators
         #region GetAttributePropertyDefaultValue
 
         /// <summary>
-        /// The attributeId argument is not used; the attribute comes from the valorization context.
+        /// The attribute comes from the attributeId argument.
         /// If the set has no value, the model's attribute descriptor is asked. That descriptor is
         /// assumed to exist, because a null one would throw.
         /// </summary>
@@ -79,12 +79,12 @@ namespace ParametersManager.Valorizators
         {
             string result = null;
             IAttributeSetDescriptor attributeSet = this.valorizationContext.Set;
-            result = attributeSet.GetPropertyDefaultValue(this.valorizationContext.Attribute.Id, propertyId);
+            result = attributeSet.GetPropertyDefaultValue(attributeId, propertyId);
             // try to get the default value of the property from the model
             if (result == null)
             {
                 var model = this.valorizationContext.Model.GetDescriptor();
-                var attributeDescriptor = model.GetAttributeDescriptor(this.valorizationContext.Attribute.Id);
+                var attributeDescriptor = model.GetAttributeDescriptor(attributeId);
                 result = attributeDescriptor.GetPropertyDefaultValue(propertyId);
             }
             return result;
@@ -94,19 +94,18 @@ namespace ParametersManager.Valorizators
         #region GetAttributePropertyRange
 
         /// <summary>
-        /// Same fallback as GetAttributePropertyDefaultValue: set first, then model. The
-        /// attributeId parameter is likewise ignored in favour of the context's attribute.
+        /// Same fallback as GetAttributePropertyDefaultValue: set first, then model.
         /// </summary>
         public string GetAttributePropertyRange(string attributeId, string propertyId)
         {
             string result = null;
             IAttributeSetDescriptor attributeSet = this.valorizationContext.Set;
-            result = attributeSet.GetPropertyRange(this.valorizationContext.Attribute.Id, propertyId);
+            result = attributeSet.GetPropertyRange(attributeId, propertyId);
             // try to get the range of the property from the model
             if (result == null)
             {
                 var model = this.valorizationContext.Model.GetDescriptor();
-                var attributeDescriptor = model.GetAttributeDescriptor(this.valorizationContext.Attribute.Id);
+                var attributeDescriptor = model.GetAttributeDescriptor(attributeId);
                 result = attributeDescriptor.GetPropertyRange(propertyId);
             }
             return result;
