@@ -120,7 +120,12 @@ namespace ParametersManager.Valorizations.Attributes
 		private bool ChangeValueFromString(object sender, string value)
 		{
 			double d;
-			bool result = double.TryParse(value, NumberStyles.Any, CultureInfo.InvariantCulture, out d);
+			// A ',' is not taken as a thousands separator when the current culture uses it as the
+			// decimal separator, as in DoubleType.CanParse.
+			NumberStyles styles = NumberStyles.Any;
+			if (CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator == CultureInfo.InvariantCulture.NumberFormat.NumberGroupSeparator)
+				styles &= ~NumberStyles.AllowThousands;
+			bool result = double.TryParse(value, styles, CultureInfo.InvariantCulture, out d);
 			if (result)
 			{
 				ChangeValue(sender, d);
