@@ -59,6 +59,16 @@ namespace Tests
         }
 
         [Fact]
+        public void RefusesANumberBeyondTheTypeInsteadOfWrappingIt()
+        {
+            IAttribute value = Start().GetAttribute(ValuePath);
+
+            // 65578 does not fit a UInt16; cut to 16 bits it would be 42, which is in range.
+            Assert.False(value.ChangeFrom(this, 65578));
+            Assert.Equal("10", value.AsString());
+        }
+
+        [Fact]
         public void SavedValuesAreRestoredIntoANewInstance()
         {
             IParametersManagerPort saving = Start();
