@@ -84,7 +84,13 @@ namespace DeviceView.ControlPanel.ATVZones
         {
             // Either label state firing rebuilds the whole text from both values, for example
             // "Ready : Idle" built from mainStatusLabel "Ready" and statusLabel "Idle". It reads
-            // whichever fields resolved and sets the label without marshalling to the UI thread.
+            // whichever fields resolved. Called off the UI thread, it re-enters itself through
+            // Invoke.
+            if (this.InvokeRequired)
+            {
+                this.Invoke(new Action<object>(NotifyCurrentStatusStateChanged), new object[] { sender });
+                return;
+            }
             textLabel.Text = (mainStatusLabel != null ? mainStatusLabel.value : "") + " : " + (statusLabel != null ? statusLabel.value : "");
         }
 
