@@ -413,9 +413,9 @@ namespace DeviceView.ControlPanel.ATVZones
 		public void NotifyWriteRunCommandSuccess(object sender, object[] result)
 		{
 			// Only a result whose first element is boolean true counts as success, and success
-			// only records the running state. Null, non-boolean or false restores the buttons from
+			// only records the running state. Null, empty, non-boolean or false restores the buttons from
 			// the current running state, undoing the hide done by RunButton_Click.
-			if (result != null && result[0] is bool && (bool)result[0])
+			if (result != null && result.Length > 0 && result[0] is bool && (bool)result[0])
 			{
 				WriteCommand_StateInExtraPM("MDL#Environment|CFG#ATVCommandState|PRM#State_Running|ATB#command.state", true);
 				return;
@@ -429,9 +429,9 @@ namespace DeviceView.ControlPanel.ATVZones
 		//     Management of AtvRun zone
 		public void NotifyWriteStopCommandSuccess(object sender, object[] result)
 		{
-			// Success does nothing. A null, non-boolean or false result restores the buttons from
+			// Success does nothing. A null, empty, non-boolean or false result restores the buttons from
 			// the current running state, undoing the hide done by StopButton_Click.
-			if (result == null || !(result[0] is bool) || !(bool)result[0])
+			if (result == null || result.Length == 0 || !(result[0] is bool) || !(bool)result[0])
 			{
 				UpdateZoneButtonsVisible(isRuning.value == bool.TrueString);
 				UpdateZoneButtonsEnable(isRuning.value == bool.TrueString);
