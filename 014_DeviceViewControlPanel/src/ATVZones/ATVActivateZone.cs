@@ -168,9 +168,9 @@ namespace DeviceView.ControlPanel.ATVZones
             // The zone was disabled when the command was sent, so it is re-enabled whether the
             // command succeeded or failed.
             EnabledZone(true);
-            // Success means result[0] is boolean true. Any other shape is treated as failure. An
-            // empty array throws here.
-            if (result != null && result[0] is bool && (bool)result[0])
+            // Success means result[0] is boolean true. Any other shape, an empty array included,
+            // is treated as failure.
+            if (result != null && result.Length > 0 && result[0] is bool && (bool)result[0])
             {
                 // Retreive service arguments
                 if (result.Length > 1 && result[1] is object[])
@@ -194,8 +194,8 @@ namespace DeviceView.ControlPanel.ATVZones
         public void NotifyWriteDisonnectCommandSuccess(object sender, object[] result)
         {
             EnabledZone(true);
-            // Success means result[0] is boolean true. An empty array throws here.
-            if (result != null && result[0] is bool && (bool)result[0])
+            // Success means result[0] is boolean true; an empty array is a failure.
+            if (result != null && result.Length > 0 && result[0] is bool && (bool)result[0])
             {
                 // Now the ATV is disconnected.
                 WriteCommand_StateInExtraPM("MDL#Environment|CFG#ATVCommandState|PRM#State_IsConnected|ATB#command.state", false);
