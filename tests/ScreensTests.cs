@@ -248,5 +248,36 @@ namespace Tests
             Assert.Equal("Sincos", topology.GetAttribute("MDL#Topology|CFG#System_Temp|PRM#Encoder|ATB#System_Encoder").AsString());
             Assert.Equal(new[] { "PrepareForEditTopology(False)", "ApplyTopology(False)" }, systemDevice.Calls.Where(c => c.Contains("Topology")));
         }
+
+        [Fact]
+        public void TheTopologyDialogsProjectNameKeepsTheSpacesBetweenItsWords()
+        {
+            Start();
+            guiManager.guiManagerPort.SetFunctionalProperty("Topology", "SYSTEM_DEVICE", new SystemDeviceCalls().GetTransparentProxy());
+            guiManager.guiManagerPort.SetFunctionalProperty("Topology", "MODE", "Create");
+            guiManager.guiManagerPort.SetFunctionalProperty("Topology", "TOPOLOGY_PM", Brick<ParametersManagerBrick>("DevicePM").parameterManagerPort);
+            GenericTopology.GenericTopologyPanel dialog = Assert.IsType<GenericTopology.GenericTopologyPanel>(hmiManager.GetPanel("Topology"));
+            dialog.BuildLayout(string.Empty);
+
+            // The user types the name key by key.
+            Control name = dialog.Controls.Find("deviceNameValue", true)[0];
+            foreach (char key in "My first drive")
+                name.Text += key;
+            Assert.Equal("My first drive", name.Text);
+        }
+
+        // "Remove project compare" hides the compare column of a grid that is not open yet: the grid keeps the hide to
+        // apply when it opens, until the column is shown again.
+        [Fact]
+        public void AColumnHiddenBeforeTheGridOpensIsKeptForItUntilShownAgain()
+        {
+            Start();
+            guiManager.guiManagerPort.SetFunctionalProperty("ParamGrid", "ShowColumn", "Value");
+            guiManager.guiManagerPort.SetFunctionalProperty("ParamGrid", "HideColumn", "Value");
+            Assert.Equal(new[] { "HideColumn" }, guiManager.GetPanelData("ParamGrid").GetFunctionnalProperties().Keys);
+
+            guiManager.guiManagerPort.SetFunctionalProperty("ParamGrid", "ShowColumn", "Value");
+            Assert.Equal(new[] { "ShowColumn" }, guiManager.GetPanelData("ParamGrid").GetFunctionnalProperties().Keys);
+        }
     }
 }
