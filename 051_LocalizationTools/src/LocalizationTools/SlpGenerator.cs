@@ -273,7 +273,9 @@ namespace LocalizationTools
 
 			// The position is converted to ushort, so a PE header beyond 65535 bytes throws an
 			// overflow.
-			wSubSystemValue = Convert.ToUInt16(Convert.ToUInt16(MyFileStream.Position) + 96);
+			long optionalHeaderStart = MyFileStream.Position;
+			ushort optionalHeaderMagic = MyBinaryReader.ReadUInt16();
+			wSubSystemValue = Convert.ToUInt16(Convert.ToUInt16(optionalHeaderStart) + (optionalHeaderMagic == 0x20b ? 112 : 96));
 			MyFileStream.Position = wSubSystemValue;
 
 			for (int i = 0; i < 15; i++)
