@@ -78,11 +78,11 @@ namespace SYSATIX.PrintManager.Architecture
     
     /// <summary>
     /// Screens are loaded only if the context listed interface files. guiManagerPort is optional,
-    /// yet it is dereferenced whenever files are present.
+    /// so screens are loaded only when it is connected.
     /// </summary>
     protected override void Initializing()
     {
-      if (this.userInterfacesFiles.Count > 0)
+      if (this.userInterfacesFiles.Count > 0 && this.guiManagerPort != null)
       {
         string xmlGuiManagerBufferLoading = null;
         if (this.kernel != null)
