@@ -146,6 +146,11 @@ namespace SYSATIX.PrintManager.Services
         /// </summary>
         private void RemovePrintableDataIds(PrintableDataElement printableDataElement)
         {
+            if (printableDataElement is PrintableData && printableDataElement.owner != null)
+            {
+                printableDataElement.owner.MyDataToPrintManager.RemoveDataToPrintId(printableDataElement.id);
+            }
+
             foreach (PrintableDataElement childToFullyRemove in printableDataElement.childs)
             {
                 if (childToFullyRemove is PrintableData)
@@ -173,8 +178,9 @@ namespace SYSATIX.PrintManager.Services
             int index = childs.IndexOf(oldChild);
             if (index >= 0)
             {
-                ElementSelectedStateChanged(oldChild, false);
+                oldChild.ElementSelectedStateChanged(this, false);
                 oldChild.parent = null;
+                RemovePrintableDataIds(oldChild);
                 
                 // Keeps the same position in the list, unlike a remove followed by an add.
                 childs[index] = newChild;
@@ -192,7 +198,7 @@ namespace SYSATIX.PrintManager.Services
             Boolean childExists = childs.Contains(child);
             if (childExists == true)
             {
-                ElementSelectedStateChanged(child, false);
+                child.ElementSelectedStateChanged(this, false);
                 child.parent = null;
                 RemovePrintableDataIds(child);
                 childs.Remove(child);
