@@ -521,12 +521,12 @@ namespace SYSATIX.PrintManager.Services
     public PrintableDataSet Parent
     {
       get { return this.parent; }
-      // Setting the parent, even to null, marks the set as linked. The parent's link flags in
-      // ChildData are the ones actually checked when relinking.
+      // Setting the parent marks the set as linked only when it already has a current root. The
+      // parent's link flags in ChildData are the ones actually checked when relinking.
       set
       {
         this.parent = value;
-        this.isLinkedToParent = true;
+        this.isLinkedToParent = this.GetRootPrintableDataElement(this.currentRootPrintableDataElementType) != null;
       }
     }
     public IList<PrintableDataSet> Childs
