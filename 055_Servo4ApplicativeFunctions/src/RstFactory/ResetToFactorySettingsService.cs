@@ -31,7 +31,7 @@ namespace Servo4.ApplicativeFunctions.RstFactory {
 
             if (drive != null) {
                 PARAM_DEFAULTS_Attribute = drive.parametersManager.GetAttribute(ResetFactorySettingsManager._PARAM_DEFAULTS_ParameterPath + "|ATB#Value");
-                IAttribute TEMP_PARAM_DEFAULTS_Attribute = PARAM_DEFAULTS_Attribute.Parent as IAttribute;
+                IAttribute TEMP_PARAM_DEFAULTS_Attribute = (PARAM_DEFAULTS_Attribute != null) ? PARAM_DEFAULTS_Attribute.Parent as IAttribute : null;
             }
     
             if (PARAM_DEFAULTS_Attribute != null) {
