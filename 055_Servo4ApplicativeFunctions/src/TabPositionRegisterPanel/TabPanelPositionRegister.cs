@@ -123,9 +123,9 @@ namespace Servo4.ApplicativeFunctions.TabPositionRegisterPanel
 		/// </summary>
 		public override void DestroyLayout()
 		{
-			attributePregStatus.ValueChanged -= attributePregStatus_ValueChanged;
+			if (attributePregStatus != null) attributePregStatus.ValueChanged -= attributePregStatus_ValueChanged;
 			if (attributeStatusZero != null) attributeStatusZero.ValueChanged -= attributeStatusText_ValueChanged;
-			attributeStatusOne.ValueChanged  -= attributeStatusText_ValueChanged;
+			if (attributeStatusOne != null) attributeStatusOne.ValueChanged  -= attributeStatusText_ValueChanged;
 
 			UnInitGroupBoxes();
 			UnInitCloseButton ();
@@ -283,10 +283,9 @@ namespace Servo4.ApplicativeFunctions.TabPositionRegisterPanel
 
 			try
 			{
-				// Convert.ToByte(string, IFormatProvider) parses decimal digits, not hex, so "0A"
-				// throws and "10" gives 10 rather than 0x10. A hex string can only reach the
-				// labels correctly when all its digits are 0–9.
-				ret = Convert.ToByte(pregStatusAttribute.AsHexString(), CultureInfo.InvariantCulture);
+				// Convert.ToByte(string, 16) parses the text as hex, so "0A" gives 0x0A and "10"
+				// gives 0x10.
+				ret = Convert.ToByte(pregStatusAttribute.AsHexString(), 16);
 			}
 			catch (Exception e)
 			{
@@ -553,10 +552,10 @@ namespace Servo4.ApplicativeFunctions.TabPositionRegisterPanel
 		/// </summary>
 		void attributeStatusText_ValueChanged(object sender, IAttribute attribute)
 		{
-			// Both attributes are dereferenced here, although only the one that raised the event
+			// Each attribute is read only when it exists; only the one that raised the event
 			// is certain to be non-null.
-			zeroValueStatusString = attributeStatusZero.AsDisplayedValue();
-			OneValueStatusString = attributeStatusOne.AsDisplayedValue();
+			if (attributeStatusZero != null) zeroValueStatusString = attributeStatusZero.AsDisplayedValue();
+			if (attributeStatusOne != null) OneValueStatusString = attributeStatusOne.AsDisplayedValue();
 			attributePregStatus_ValueChanged (this, attributePregStatus);
 		}
 
