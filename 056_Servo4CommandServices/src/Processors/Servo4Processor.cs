@@ -68,8 +68,8 @@ namespace Servo4CommandServices.Processors
         protected DeviceBrick drive;
         protected IParametersManagerPort drivePm;
         /// <summary>
-        /// Set before any lookup completes, so a failed initialisation is never retried; later
-        /// calls report success even when attributes are null.
+        /// Set only once the lookups and the subclass initialisation have succeeded, so a failed
+        /// initialisation is tried again on the next call.
         /// </summary>
         protected volatile bool isInitialized;
 
@@ -141,7 +141,6 @@ namespace Servo4CommandServices.Processors
 
             // Only devices in slot "Drive" resolve the shared attributes; on other devices those
             // fields stay null while result stays true.
-            isInitialized = true;
 
             // initialize processor specific to drive
             if (drive.SlotId == "Drive")
@@ -170,7 +169,10 @@ namespace Servo4CommandServices.Processors
             // Subclass initialisation runs even when the shared lookups failed; both must succeed
             // for the method to return true.
             if (DoInitializeProcessor())
+            {
+                isInitialized = result;
                 return result;
+            }
 
             return false;
 
