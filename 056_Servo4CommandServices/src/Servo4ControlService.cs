@@ -178,14 +178,16 @@ namespace Servo4CommandServices
 
             if (subService == "GrabControl")
             {
-                StartGrabbingControl();
+                if (!waitForEndOfMovement)
+                    StartGrabbingControl();
                 // Checked at once because the motor may already be at zero speed, in which case
                 // the grab completes in this same step.
                 CheckEndOfMovement();
             }
             else if (subService == "ReleaseControl")
             {
-                StartReleasingControl();
+                if (!waitForEndOfMovement)
+                    StartReleasingControl();
                 CheckEndOfMovement();
             }
             else if (subService == "ForceReleaseControl")
