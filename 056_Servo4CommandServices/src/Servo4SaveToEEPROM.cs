@@ -73,6 +73,7 @@ namespace Servo4CommandServices
                         }
                         else
                         {
+                            result = new object[] { false };
                             DebugOutput.WriteError("SaveToEEPROM : XXO timeout while waiting for parameter to be reset to zero.");
                         }
                     }
