@@ -74,6 +74,10 @@ namespace Servo4CommandServices
             {
                 drive = systemDevice.SubDevices[DRIVE_SLOT_NAME];
             }
+            else
+            {
+                drive = null;
+            }
         }
 
         #endregion
