@@ -76,6 +76,10 @@ namespace Servo4DeviceView.Grid
 
         public void Clear()
         {
+            for (int i = mainLayout.Controls.Count - 1; i >= 0; --i)
+            {
+                mainLayout.Controls[i].Dispose();
+            }
             mainLayout.Controls.Clear();
             mainLayout.RowStyles.Clear();
         }
