@@ -271,6 +271,14 @@ namespace Servo4DeviceView
 				// back into an unloaded view.
 				panelData.RelatedPanel.VisibleChanged -= RelatedPanel_VisibleChanged;
 			}
+			if (commandDisplayFunctionHiddenAttribute != null)
+			{
+				commandDisplayFunctionHiddenAttribute.ValueChanged -= commandDisplayFunctionHiddenAttribute_ValueChanged;
+			}
+			if (commandPanelShowHideAttribute != null)
+			{
+				commandPanelShowHideAttribute.ValueChanged -= UpdateCommandPanelVisibility;
+			}
 			base.Unload();
 		}
 
