@@ -48,6 +48,9 @@ namespace Servo4.Encoders
                 IAttribute attribute = element.GetAttribute();
                 bool isSigned = ServoUtils.IsAttributeSigned(attribute);
 
+                if (currentIndex + 4 > fileData.Length)
+                    break;
+
                 byte[] byteArray = new byte[4];
                 Array.Copy(fileData, currentIndex, byteArray, 0, 4);
                 // The device sends big-endian words, and BitConverter reads them in the machine's
