@@ -14,6 +14,7 @@ namespace Servo4GraphicControls.Combos
         #region attributes
         private string attributeId = "Value";
         private string parameterFullPath = string.Empty;
+        private System.Action detachEnumType;
         #endregion
         #region constructors
         public ComboControl() {
@@ -66,6 +67,10 @@ namespace Servo4GraphicControls.Combos
             if (null != valueAttribute) {
                 valueAttribute.ValueChanged -= this.valueAttribute_ValueChanged;
                 valueAttribute = null;
+            }
+            if (null != detachEnumType) {
+                detachEnumType();
+                detachEnumType = null;
             }
             base.Destroy();
         }
@@ -127,6 +132,7 @@ namespace Servo4GraphicControls.Combos
                 // Removing before adding keeps one subscription however often the list is rebuilt.
                 enumType.DisplayedValueChanged -= enumType_DisplayedValueChanged;
                 enumType.DisplayedValueChanged += enumType_DisplayedValueChanged;
+                detachEnumType = () => enumType.DisplayedValueChanged -= enumType_DisplayedValueChanged;
                 return enumType.GetDisplayedValues();
             }
 
