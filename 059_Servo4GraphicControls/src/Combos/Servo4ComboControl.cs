@@ -102,6 +102,11 @@ namespace Servo4GraphicControls.Combos
             if (valueAttribute != null)
             {
                 valueAttribute.ValueChanged -= new IAttributeValueChangedHandler(valueAttribute_ValueChanged);
+                EnumType<UInt16> enumType = valueAttribute.DataType as EnumType<UInt16>;
+                if (enumType != null)
+                {
+                    enumType.DisplayedValueChanged -= new EnumType<UInt16>.OnDisplayedValueChanged(enumType_DisplayedValueChanged);
+                }
                 valueAttribute = null;
             }
 
@@ -140,6 +145,7 @@ namespace Servo4GraphicControls.Combos
                 if (enabledProperty != null)
                 {
                     enabledProperty.ValueChanged += new IAttributeValueChangedHandler(enabledProperty_ValueChanged);
+                    enabledProperty_ValueChanged(this, enabledProperty);
                 }
 
                 IParameter parent = (IParameter)valueAttribute.Parent;
