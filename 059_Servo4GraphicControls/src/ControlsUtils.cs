@@ -20,6 +20,11 @@ namespace Servo4GraphicControls
         {
             // Calls the two-argument overload on a thread-pool thread, which then marshals to the
             // UI thread. The caller never blocks on Invoke unless it asks to.
+            if (synchronous && !controlToChange.InvokeRequired)
+            {
+                controlToChange.Enabled = newEnabled;
+                return;
+            }
             SetControlEnabledDelegate setControlEnabled = SetControlEnabled;
             IAsyncResult setControlEnabledResult = setControlEnabled.BeginInvoke(controlToChange, newEnabled, AfterSetControlEnabled, null);
             // In synchronous mode the caller waits at most timeOut milliseconds. A timeout is only
