@@ -194,6 +194,7 @@ namespace Servo4GraphicControls.Edit
                 if (enabledProperty != null)
                 {
                     enabledProperty.ValueChanged += new IAttributeValueChangedHandler(enabledProperty_ValueChanged);
+                    Enabled = !enabledProperty.AsBoolean();
                 }
 
                 longLabelAttribute = parent.GetAttribute(labelAttributeId);
