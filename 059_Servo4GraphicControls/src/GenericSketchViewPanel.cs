@@ -202,7 +202,7 @@ namespace Servo4GraphicControls
                     {
                         IParameter param = Drive.ParametersManager.GetElement((control as IControlProperties).ParameterFullPath) as IParameter;
                         if(param == null)
-                            param = Drive.extraDataParametersManager.GetElement((control as IControlProperties).ParameterFullPath) as IParameter;
+                            param = Drive.ExtraDataParametersManager.GetElement((control as IControlProperties).ParameterFullPath) as IParameter;
                         if (param != null)
                         {
                             (control as BaseControl).InitializeFromParameter(param);
