@@ -112,8 +112,11 @@ namespace Servo4GraphicControls.Labels
             if (AttributeId != string.Empty)
             {
                 textToDisplayAttributeValue = parameterToDisplay.GetAttribute(AttributeId);
-                textToDisplayAttributeValue.ValueChanged += new IAttributeValueChangedHandler(textToDisplayAttributeValue_ValueChanged);
-                ChangeText(servo4Label1, textToDisplayAttributeValue.AsDisplayedValue());
+                if (textToDisplayAttributeValue != null)
+                {
+                    textToDisplayAttributeValue.ValueChanged += new IAttributeValueChangedHandler(textToDisplayAttributeValue_ValueChanged);
+                    ChangeText(servo4Label1, textToDisplayAttributeValue.AsDisplayedValue());
+                }
             }
         }
 
