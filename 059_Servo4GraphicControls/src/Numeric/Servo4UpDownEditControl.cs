@@ -51,9 +51,8 @@ namespace Servo4GraphicControls.Numeric
         /// </summary>
         public void Decrement()
         {
-            // Cleared before the loop so a Stop from an earlier press does not end this run; a
-            // Stop that arrives before this line runs is lost and the loop keeps going.
-            isStopped = false;
+            // Each press uses a new decrementer whose flag starts cleared, so a Stop that arrives
+            // before the loop starts still ends this run.
             while (!isStopped)
             {
                 // Runs on the worker thread started by downButton_Pressed, so the action is called
@@ -106,9 +105,8 @@ namespace Servo4GraphicControls.Numeric
         /// </summary>
         public void Increment()
         {
-            // Cleared before the loop so a Stop from an earlier press does not end this run; a
-            // Stop that arrives before this line runs is lost and the loop keeps going.
-            isStopped = false;
+            // Each press uses a new incrementer whose flag starts cleared, so a Stop that arrives
+            // before the loop starts still ends this run.
             while(!isStopped)
             {
                 // Runs on the worker thread started by upButton_Pressed, so the action is called
@@ -378,7 +376,9 @@ namespace Servo4GraphicControls.Numeric
         protected virtual void downButton_Pressed()
         {
             initialIncDecValue = GetOldEditModeValue();
+            lastIncDecValue = initialIncDecValue;
             //Creates a new thread, starts at it and invokes the decrement method of the decrementer.
+            decrementer = new Decrementer(UpdateToPreviousDecrementedValue);
             new System.Threading.Thread(decrementer.Decrement).Start();
         }
 
@@ -415,7 +415,9 @@ namespace Servo4GraphicControls.Numeric
             // Records the starting value so that release can tell whether anything changed, then
             // steps on a new thread while the button is held.
             initialIncDecValue = GetOldEditModeValue();
+            lastIncDecValue = initialIncDecValue;
             //Creates a new thread, starts at it and invokes the increment method of the incrementer.
+            incrementer = new Incrementer(UpdateToNextIncrementedValue);
             new System.Threading.Thread(incrementer.Increment).Start();
         }
 
