@@ -579,13 +579,6 @@ namespace Servo4Import
                             dataSetIndex--;
                         }
                     }
-                    else
-                    {
-                        while (this.faults.ContainsKey(dataSetIndex))
-                        {
-                            dataSetIndex++;
-                        }
-                    }
                     if (!this.msmData.ContainsKey(dataSetIndex))
                     {
                         this.msmData.Add(dataSetIndex, new List<ParameterRecord>());
