@@ -397,6 +397,19 @@ namespace Servo4Import
 
                 #endregion
             }
+            else
+            {
+                if (importContext.ProgressEventHandler != null)
+                {
+                    importContext.ProgressEventHandler.BeginInvoke(new ProgressEventArgs("", 100), null, null);
+                }
+                // Display message
+                if (importContext.MessageEventHandler != null)
+                {
+                    importContext.MessageEventHandler.BeginInvoke(this, new MessageEventArgs(Resources.FILE_INCOMPATIBILITY_Text), null, null);
+                }
+                return false;
+            }
 
             if (importContext.ProgressEventHandler != null)
             {
