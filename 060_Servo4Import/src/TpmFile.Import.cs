@@ -452,9 +452,9 @@ namespace Servo4Import
 
 							this.DebugError( "encoder type is not supported in encoder module" );
 							MsgBt res = this.ShowImportToContinueMessageBox( encoderTypeName );
-							// The prompt shows Yes/No buttons, but only mbOK marks the type as
+							// The prompt shows Yes/No buttons, and only Yes marks the type as
 							// supported here.
-							if ( res == MsgBt.mbOK )
+							if ( res == MsgBt.Yes )
 							{
 								encoderTypeSupported = true;
 							}
