@@ -129,6 +129,7 @@ namespace Servo4Monitoring
                     // ControlActive is true. ControlActive must therefore be set before
                     // InitializeFromParameter.
                     EnableControl(forceCheckBox, forceableAttribute.AsBoolean() && ControlActive);
+                    booleanDisplay.Forceable = forceableAttribute.AsBoolean() && ControlActive;
                     forceableAttribute.ValueChanged += forceableAttribute_ValueChanged;
                 }
             }
@@ -398,8 +399,14 @@ namespace Servo4Monitoring
 
         private void forceableAttribute_ValueChanged(object sender, IAttribute attribute)
         {
-            // booleanDisplay.Forceable is not set at initialization, so the designer default of
-            // false stands until this handler or ReleaseForcing runs.
+            if (InvokeRequired)
+            {
+                BeginInvoke(new Action<object, IAttribute>(forceableAttribute_ValueChanged), sender, attribute);
+                return;
+            }
+
+            // booleanDisplay.Forceable is set at initialization and kept in step with the
+            // checkbox here.
             EnableControl(forceCheckBox, forceableAttribute.AsBoolean() && ControlActive);
             booleanDisplay.Forceable = forceableAttribute.AsBoolean() && ControlActive;
         }
