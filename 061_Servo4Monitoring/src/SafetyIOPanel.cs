@@ -213,9 +213,15 @@ namespace Servo4Monitoring
 		}
 		void ReleaseDrivePanel()
 		{
+			if (InvokeRequired)
+			{
+				BeginInvoke(new MethodInvoker(ReleaseDrivePanel));
+				return;
+			}
+
 			UnloadDrivePanel();
-			// Clearing the field only after UnloadDrivePanel means a deferred unload (posted by
-			// BeginInvoke) finds this field null and skips the teardown.
+			// The field is cleared only after UnloadDrivePanel has run on the UI thread, so the
+			// teardown still sees the sub-panel.
 			safetyIODrivePanel = null;
 		}
 		void UnloadDrivePanel()
