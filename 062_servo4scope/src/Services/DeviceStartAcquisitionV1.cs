@@ -300,14 +300,16 @@ namespace servo4scope.Services
 				bool result = (bool)resultArray[0];
 			}
 
-			// scopeSubConfig is dereferenced here without a null check, so it depends on the
-			// selected scope lookup having succeeded.
-			uint selectedRate = (uint)scopeSubConfig.SelectedRateAttr.Value;
-			fScopeTimeBaseAttr.ChangeFrom(this, selectedRate);
-			resultArray = deviceBrick.ExecuteSynchronousDeviceService("DownloadParameter", fScopeTimeBaseAttr.Parent);
-			if (resultArray != null)
+			// The time base is written only when the selected scope lookup succeeded.
+			if (scopeSubConfig != null)
 			{
-				bool result = (bool)resultArray[0];
+				uint selectedRate = (uint)scopeSubConfig.SelectedRateAttr.Value;
+				fScopeTimeBaseAttr.ChangeFrom(this, selectedRate);
+				resultArray = deviceBrick.ExecuteSynchronousDeviceService("DownloadParameter", fScopeTimeBaseAttr.Parent);
+				if (resultArray != null)
+				{
+					bool result = (bool)resultArray[0];
+				}
 			}
 
 			uint triggerType = 0;
@@ -316,7 +318,7 @@ namespace servo4scope.Services
 
 			// Only the first condition of the first trigger is used.
 			RENLAVO.SysDev.Scope.ScopeInterface.TriggerConditionAttributes
-				triggerCondition = triggersConfig.ScopeTriggersArray[0].TriggerConditionsArray[0];
+				triggerCondition = triggersConfig != null ? triggersConfig.ScopeTriggersArray[0].TriggerConditionsArray[0] : null;
 			if (triggerCondition != null)
 			{
 				bool condSelected = triggerCondition.SelectedAttr.Value;
@@ -450,14 +452,16 @@ namespace servo4scope.Services
 				bool result = (bool)resultArray[0];
 			}
 
-			// The delay is read from triggersConfig without a null check, whereas the mode below
-			// guards against null.
-			double triggerDelay = triggersConfig.ScopeTriggersArray[0].SelectedDelayAttr.Value;
-			fScopeTriggerDelayAttr.ChangeFrom(this, triggerDelay);
-			resultArray = deviceBrick.ExecuteSynchronousDeviceService("DownloadParameter", fScopeTriggerDelayAttr.Parent);
-			if (resultArray != null)
+			// The delay is read from triggersConfig only when it is present, like the mode below.
+			if (triggersConfig != null)
 			{
-				bool result = (bool)resultArray[0];
+				double triggerDelay = triggersConfig.ScopeTriggersArray[0].SelectedDelayAttr.Value;
+				fScopeTriggerDelayAttr.ChangeFrom(this, triggerDelay);
+				resultArray = deviceBrick.ExecuteSynchronousDeviceService("DownloadParameter", fScopeTriggerDelayAttr.Parent);
+				if (resultArray != null)
+				{
+					bool result = (bool)resultArray[0];
+				}
 			}
 
 			// Mode 0 is written for any value other than "Single" (1) or "Auto" (2); writing it to
