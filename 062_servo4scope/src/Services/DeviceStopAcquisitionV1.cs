@@ -78,9 +78,10 @@ namespace servo4scope.Services
 			resultArray = deviceBrick.ExecuteSynchronousDeviceService("DownloadParameter",fScopeCommandAttr.Parent);
 			if (resultArray != null)
 			{
-				// The download result is read but not acted on, so a failed write still returns
-				// success.
+				// A failed download is reported to the caller as a failure.
 				bool result = (bool)resultArray[0];
+				if (!result)
+					return new object[]{false, string.Empty};
 			}
 
 			return new object[]{true, string.Empty};
