@@ -6,6 +6,7 @@ using Servo4CommonUtils.Operate;
 using Servo4Debug;
 using System;
 using System.Collections.Generic;
+using System.Runtime.Remoting.Messaging;
 using System.Threading;
 
 namespace Servo4SketchViewBusinessPresenters.Operate
@@ -112,7 +113,7 @@ namespace Servo4SketchViewBusinessPresenters.Operate
         {
             // EndInvoke must be paired with each BeginInvoke to release the asynchronous call's
             // resources and surface any exception from the delegate.
-            _updateOperateParametersCaller.EndInvoke(result);
+            ((UpdateDirectAccessDelegate)((AsyncResult)result).AsyncDelegate).EndInvoke(result);
         }
         /// <summary>
         /// Function execute before service executed
