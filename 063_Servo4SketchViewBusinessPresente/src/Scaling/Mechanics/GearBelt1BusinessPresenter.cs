@@ -240,9 +240,9 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
 
         private bool DownloadScalingFractions(UiRequestMessage request)
         {
-            // Fractions arrive as strings and are parsed to Int16. TryParse sets its output to 0
-            // on failure, so non-numeric text, or a number outside -32768..32767 such as "40000",
-            // is written to the drive as 0.
+            // Fractions arrive as strings and are parsed to Int16. Non-numeric text, or a number
+            // outside -32768..32767 such as "40000", stops the download and returns false before
+            // that value is written.
             bool retVal = true;
             //1636 MOTION_USRPMF
             Int16 motionUserPMF = 0;
@@ -259,27 +259,27 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
 
 
             //position scale fraction
-            Int16.TryParse(((request as ApplyScalingRequest).scalingFractions)["MOTION_USRPMF"], NumberStyles.Integer, CultureInfo.InvariantCulture, out motionUserPMF);
+            if (!Int16.TryParse(((request as ApplyScalingRequest).scalingFractions)["MOTION_USRPMF"], NumberStyles.Integer, CultureInfo.InvariantCulture, out motionUserPMF)) return false;
             retVal &= this._mServo4Modbus.DownloadOneParameter(this._mdrive, this._mConnectionId, "1636", motionUserPMF, "MOTION_USRPMF");
 
             //position scale unit
-            Int16.TryParse(((request as ApplyScalingRequest).scalingFractions)["MOTION_USRPPU"], NumberStyles.Integer, CultureInfo.InvariantCulture, out motionUserPPU);
+            if (!Int16.TryParse(((request as ApplyScalingRequest).scalingFractions)["MOTION_USRPPU"], NumberStyles.Integer, CultureInfo.InvariantCulture, out motionUserPPU)) return false;
             retVal &= this._mServo4Modbus.DownloadOneParameter(this._mdrive, this._mConnectionId, "1638", motionUserPPU, "MOTION_USRPPU");
 
             //speed scale fraction
-            Int16.TryParse(((request as ApplyScalingRequest).scalingFractions)["MOTION_USRVMF"], NumberStyles.Integer, CultureInfo.InvariantCulture, out motionUserVMF);
+            if (!Int16.TryParse(((request as ApplyScalingRequest).scalingFractions)["MOTION_USRVMF"], NumberStyles.Integer, CultureInfo.InvariantCulture, out motionUserVMF)) return false;
             retVal &= this._mServo4Modbus.DownloadOneParameter(this._mdrive, this._mConnectionId, "1640", motionUserVMF, "MOTION_USRVMF");
 
             //speed scale unit
-            Int16.TryParse(((request as ApplyScalingRequest).scalingFractions)["MOTION_USRVPU"], NumberStyles.Integer, CultureInfo.InvariantCulture, out motionUserVPU);
+            if (!Int16.TryParse(((request as ApplyScalingRequest).scalingFractions)["MOTION_USRVPU"], NumberStyles.Integer, CultureInfo.InvariantCulture, out motionUserVPU)) return false;
             retVal &= this._mServo4Modbus.DownloadOneParameter(this._mdrive, this._mConnectionId, "1642", motionUserVPU, "MOTION_USRVPU");
 
             //acceleration scale fraction  user accel
-            Int16.TryParse(((request as ApplyScalingRequest).scalingFractions)["MOTION_USRAMF"], NumberStyles.Integer, CultureInfo.InvariantCulture, out motionUserAMF);
+            if (!Int16.TryParse(((request as ApplyScalingRequest).scalingFractions)["MOTION_USRAMF"], NumberStyles.Integer, CultureInfo.InvariantCulture, out motionUserAMF)) return false;
             retVal &= this._mServo4Modbus.DownloadOneParameter(this._mdrive, this._mConnectionId, "1644", motionUserAMF, "MOTION_USRAMF");
 
             //acceleration scale unit user accel
-            Int16.TryParse(((request as ApplyScalingRequest).scalingFractions)["MOTION_USRAPU"], NumberStyles.Integer, CultureInfo.InvariantCulture, out motionUserAPU);
+            if (!Int16.TryParse(((request as ApplyScalingRequest).scalingFractions)["MOTION_USRAPU"], NumberStyles.Integer, CultureInfo.InvariantCulture, out motionUserAPU)) return false;
             retVal &= this._mServo4Modbus.DownloadOneParameter(this._mdrive, this._mConnectionId, "1646", motionUserAPU, "MOTION_USRAPU");
 
             return retVal;
