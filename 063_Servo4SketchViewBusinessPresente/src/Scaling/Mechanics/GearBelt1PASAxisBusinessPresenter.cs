@@ -381,24 +381,36 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
             short mMotionUsrVpu = 0;
 
             // A value that does not parse as a 16-bit integer, including one outside
-            // -32768..32767, is silently sent as 0 because the TryParse result is ignored.
-            Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRPMF"], NumberStyles.Integer, CultureInfo.InvariantCulture, out mMotionUsrPmf);
-            downloadResult &= _mServo4Modbus.DownloadOneParameter(_mdrive, _mConnectionId, "1636", (long)mMotionUsrPmf, "MOTION_USRPMF");
+            // -32768..32767, is not sent and makes the download report failure.
+            if (Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRPMF"], NumberStyles.Integer, CultureInfo.InvariantCulture, out mMotionUsrPmf))
+                downloadResult &= _mServo4Modbus.DownloadOneParameter(_mdrive, _mConnectionId, "1636", (long)mMotionUsrPmf, "MOTION_USRPMF");
+            else
+                downloadResult = false;
             
-            Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRPPU"], NumberStyles.Integer, CultureInfo.InvariantCulture, out mMotionUsrPpu);
-            downloadResult &= _mServo4Modbus.DownloadOneParameter(_mdrive, _mConnectionId, "1638", (long)mMotionUsrPpu, "MOTION_USRPPU");
+            if (Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRPPU"], NumberStyles.Integer, CultureInfo.InvariantCulture, out mMotionUsrPpu))
+                downloadResult &= _mServo4Modbus.DownloadOneParameter(_mdrive, _mConnectionId, "1638", (long)mMotionUsrPpu, "MOTION_USRPPU");
+            else
+                downloadResult = false;
             
-            Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRVMF"], NumberStyles.Integer, CultureInfo.InvariantCulture, out mMotionUsrVmf);
-            downloadResult &= _mServo4Modbus.DownloadOneParameter(_mdrive, _mConnectionId, "1640", (long)mMotionUsrVmf, "MOTION_USRVMF");
+            if (Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRVMF"], NumberStyles.Integer, CultureInfo.InvariantCulture, out mMotionUsrVmf))
+                downloadResult &= _mServo4Modbus.DownloadOneParameter(_mdrive, _mConnectionId, "1640", (long)mMotionUsrVmf, "MOTION_USRVMF");
+            else
+                downloadResult = false;
             
-            Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRVPU"], NumberStyles.Integer, CultureInfo.InvariantCulture, out mMotionUsrVpu);
-            downloadResult &= _mServo4Modbus.DownloadOneParameter(_mdrive, _mConnectionId, "1642", (long)mMotionUsrVpu, "MOTION_USRVPU");
+            if (Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRVPU"], NumberStyles.Integer, CultureInfo.InvariantCulture, out mMotionUsrVpu))
+                downloadResult &= _mServo4Modbus.DownloadOneParameter(_mdrive, _mConnectionId, "1642", (long)mMotionUsrVpu, "MOTION_USRVPU");
+            else
+                downloadResult = false;
             
-            Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRAMF"], NumberStyles.Integer, CultureInfo.InvariantCulture, out mMotionUsrAmf);
-            downloadResult &= _mServo4Modbus.DownloadOneParameter(_mdrive, _mConnectionId, "1644", (long)mMotionUsrAmf, "MOTION_USRAMF");
+            if (Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRAMF"], NumberStyles.Integer, CultureInfo.InvariantCulture, out mMotionUsrAmf))
+                downloadResult &= _mServo4Modbus.DownloadOneParameter(_mdrive, _mConnectionId, "1644", (long)mMotionUsrAmf, "MOTION_USRAMF");
+            else
+                downloadResult = false;
             
-            Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRAPU"], NumberStyles.Integer, CultureInfo.InvariantCulture, out mMotionUsrApu);
-            downloadResult &= _mServo4Modbus.DownloadOneParameter(_mdrive, _mConnectionId, "1646", (long)mMotionUsrApu, "MOTION_USRAPU");
+            if (Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRAPU"], NumberStyles.Integer, CultureInfo.InvariantCulture, out mMotionUsrApu))
+                downloadResult &= _mServo4Modbus.DownloadOneParameter(_mdrive, _mConnectionId, "1646", (long)mMotionUsrApu, "MOTION_USRAPU");
+            else
+                downloadResult = false;
             return downloadResult;
         }
     }
