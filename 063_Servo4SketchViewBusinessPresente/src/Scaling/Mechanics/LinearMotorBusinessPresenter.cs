@@ -246,8 +246,8 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
         private bool DownloadScalingFractions(UiRequestMessage request)
         {
             // The fractions arrive as strings and are sent as Int16. Empty, non-numeric or
-            // out-of-range text such as "40000" fails TryParse and is sent as 0, not reported as
-            // an error.
+            // out-of-range text such as "40000" fails TryParse and stops the download with a
+            // false result.
             bool downloadResult = true;
             Int16 usrpmf = 0;
             Int16 usrvmf = 0;
@@ -255,23 +255,23 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
             Int16 usrppu = 0;
             Int16 usrvpu = 0;
             Int16 usrapu = 0;
-            Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRPMF"],
-                NumberStyles.Integer, CultureInfo.InvariantCulture, out usrpmf);
+            if (!Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRPMF"],
+                NumberStyles.Integer, CultureInfo.InvariantCulture, out usrpmf)) return false;
             downloadResult &= _mServo4Modbus.DownloadOneParameter(this._mdrive, _mConnectionId, "1636", usrpmf, "MOTION_USRPMF");
-            Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRPPU"],
-                NumberStyles.Integer, CultureInfo.InvariantCulture, out usrppu);
+            if (!Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRPPU"],
+                NumberStyles.Integer, CultureInfo.InvariantCulture, out usrppu)) return false;
             downloadResult &= _mServo4Modbus.DownloadOneParameter(this._mdrive, _mConnectionId, "1638", usrppu, "MOTION_USRPPU");
-            Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRVMF"],
-                NumberStyles.Integer, CultureInfo.InvariantCulture, out usrvmf);
+            if (!Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRVMF"],
+                NumberStyles.Integer, CultureInfo.InvariantCulture, out usrvmf)) return false;
             downloadResult &= _mServo4Modbus.DownloadOneParameter(this._mdrive, _mConnectionId, "1640", usrvmf, "MOTION_USRVMF");
-            Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRVPU"],
-                NumberStyles.Integer, CultureInfo.InvariantCulture, out usrvpu);
+            if (!Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRVPU"],
+                NumberStyles.Integer, CultureInfo.InvariantCulture, out usrvpu)) return false;
             downloadResult &= _mServo4Modbus.DownloadOneParameter(this._mdrive, _mConnectionId, "1642", usrvpu, "MOTION_USRVPU");
-            Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRAMF"],
-                NumberStyles.Integer, CultureInfo.InvariantCulture, out usramf);
+            if (!Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRAMF"],
+                NumberStyles.Integer, CultureInfo.InvariantCulture, out usramf)) return false;
             downloadResult &= _mServo4Modbus.DownloadOneParameter(this._mdrive, _mConnectionId, "1644", usramf, "MOTION_USRAMF");
-            Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRAPU"],
-                NumberStyles.Integer, CultureInfo.InvariantCulture, out usrapu);
+            if (!Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRAPU"],
+                NumberStyles.Integer, CultureInfo.InvariantCulture, out usrapu)) return false;
             downloadResult &= _mServo4Modbus.DownloadOneParameter(this._mdrive, _mConnectionId, "1646", usrapu, "MOTION_USRAPU");
             return downloadResult;
         }
