@@ -343,8 +343,8 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
         }
 
         /// <summary>
-        /// Fraction strings are parsed as Int16. An unparsable or out-of-range string leaves 0, and
-        /// that 0 is still written.
+        /// Fraction strings are parsed as Int16. An unparsable or out-of-range string stops the
+        /// download before that value is written, and the download reports failure.
         /// </summary>
         private bool DownloadScalingFractions(UiRequestMessage request)
         {
@@ -358,33 +358,33 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
             short ramunittime = 0;
 
             // A missing key in scalingFractions throws here, before any write is made.
-            Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRPMF"], NumberStyles.Integer, CultureInfo.InvariantCulture, out posfrac);
+            if (!Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRPMF"], NumberStyles.Integer, CultureInfo.InvariantCulture, out posfrac)) return false;
             success &= _mServo4Modbus.DownloadOneParameter(_mdrive, _mConnectionId,
                                                            "1636",
                                                            (long)posfrac, "MOTION_USRPMF");
 
-            Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRPPU"], NumberStyles.Integer, CultureInfo.InvariantCulture, out posunittime);
+            if (!Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRPPU"], NumberStyles.Integer, CultureInfo.InvariantCulture, out posunittime)) return false;
             success &= _mServo4Modbus.DownloadOneParameter(_mdrive, _mConnectionId,
                                                            "1638",
                                                            (long)posunittime, "MOTION_USRPPU");
 
 
-            Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRVMF"], NumberStyles.Integer, CultureInfo.InvariantCulture, out speedfrac);
+            if (!Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRVMF"], NumberStyles.Integer, CultureInfo.InvariantCulture, out speedfrac)) return false;
             success &= _mServo4Modbus.DownloadOneParameter(_mdrive, _mConnectionId,
                                                            "1640",
                                                            (long)speedfrac, "MOTION_USRVMF");
 
-            Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRVPU"], NumberStyles.Integer, CultureInfo.InvariantCulture, out speedunittime);
+            if (!Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRVPU"], NumberStyles.Integer, CultureInfo.InvariantCulture, out speedunittime)) return false;
             success &= _mServo4Modbus.DownloadOneParameter(_mdrive, _mConnectionId,
                                                            "1642",
                                                            (long)speedunittime, "MOTION_USRVPU");
 
-            Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRAMF"], NumberStyles.Integer, CultureInfo.InvariantCulture, out ramfrac);
+            if (!Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRAMF"], NumberStyles.Integer, CultureInfo.InvariantCulture, out ramfrac)) return false;
             success &= _mServo4Modbus.DownloadOneParameter(_mdrive, _mConnectionId,
                                                            "1644",
                                                            (long)ramfrac, "MOTION_USRAMF");
 
-            Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRAPU"], NumberStyles.Integer, CultureInfo.InvariantCulture, out ramunittime);
+            if (!Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRAPU"], NumberStyles.Integer, CultureInfo.InvariantCulture, out ramunittime)) return false;
             success &= _mServo4Modbus.DownloadOneParameter(_mdrive, _mConnectionId,
                                                            "1646",
                                                            (long)ramunittime, "MOTION_USRAPU");
