@@ -227,13 +227,17 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
                         // NumberStyles.None accepts digits only, with no sign, spaces or
                         // separators. "12" parses, but "-1", " 12" and "70000" do not.
                         ok = UInt16.TryParse(item.Value, NumberStyles.None, CultureInfo.InvariantCulture, out value);
-                        // A value that fails to parse is skipped silently and does not make
-                        // success false.
+                        // A value that fails to parse makes success false and stops at once.
                         if(ok)
                         {
                             success &= _mServo4Modbus.DownloadOneParameter(_mdrive, _mConnectionId,
                                                                     scalingFractionsAddressMap.FractionsAddressMap[item.Key],
                                                                     value, item.Key);
+                        }
+                        else
+                        {
+                            success = false;
+                            break;
                         }
                     }
                     else
