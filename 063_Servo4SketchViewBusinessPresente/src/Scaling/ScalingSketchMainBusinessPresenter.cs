@@ -133,9 +133,10 @@ namespace Servo4SketchViewBusinessPresenters.Scaling {
         /// connection id as they are.
         /// </summary>
         private void HookToNotifyStatus(string synchronizedState) {
-            // Each "YES" subscribes the handlers again without unsubscribing first, so a repeated
-            // "YES" with no "NO" in between would attach a second handler.
+            // Each "YES" first detaches the handlers and stops the monitoring from any earlier
+            // "YES", so a repeated "YES" with no "NO" in between leaves a single handler.
             if (synchronizedState == "YES") {
+                UnhookRescaleStatus();
                 if (string.IsNullOrEmpty(mConnectionId)) {
                     // The connection id is fetched once per synchronized period; all the Modbus
                     // reads below are skipped while it is empty.
@@ -175,28 +176,33 @@ namespace Servo4SketchViewBusinessPresenters.Scaling {
                 // parameter values and the other reads return their defaults.
                 mConnectionId = string.Empty;
 
-                if (attribUsrRescaleInfoValue != null) {
-                    attribUsrRescaleInfoValue.ValueChanged -= UsrRescaleInfoValueChanged;
-                }
-                if (attribUsrRescaleErrInfoValue != null) {
-                    attribUsrRescaleErrInfoValue.ValueChanged -= UsrRescaleErrInfoValueChanged;
-                }
-                if (slowMonitoring != null) {
-                    // Stops the monitoring group registered under the same "ScalingStatus" key
-                    // used when hooking.
-                    slowMonitoring.UnmonitorParameters("ScalingStatus");
-                }
+                UnhookRescaleStatus();
+            }
+        }
+
+        private void UnhookRescaleStatus() {
+            if (attribUsrRescaleInfoValue != null) {
+                attribUsrRescaleInfoValue.ValueChanged -= UsrRescaleInfoValueChanged;
+            }
+            if (attribUsrRescaleErrInfoValue != null) {
+                attribUsrRescaleErrInfoValue.ValueChanged -= UsrRescaleErrInfoValueChanged;
+            }
+            if (slowMonitoring != null) {
+                // Stops the monitoring group registered under the same "ScalingStatus" key
+                // used when hooking.
+                slowMonitoring.UnmonitorParameters("ScalingStatus");
             }
         }
 
         /// <summary>
-        /// Unsubscribes only from the synchronized state; the rescale handlers and the monitoring
-        /// stay attached unless a "NO" state was seen first.
+        /// Unsubscribes from the synchronized state, detaches the rescale handlers and stops the
+        /// monitoring.
         /// </summary>
         public override bool ReleasePresenter() {
             if (attribSynchronizedMode != null) {
                 attribSynchronizedMode.ValueChanged -= SynchronizedModeValueChanged;
             }
+            UnhookRescaleStatus();
             return true;
         }
 
