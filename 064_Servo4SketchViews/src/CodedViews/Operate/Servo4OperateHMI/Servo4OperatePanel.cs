@@ -901,7 +901,7 @@ namespace Servo4.SketchViews.CodedViews.Operate.Servo4OperateHMI
                     {
                         info.Value = control.Value == null ? string.Empty : control.Value.ToString();
                     }
-                    else if (control.DisplayMode == DisplayModes.Decimal)
+                    else if (control.DisplayMode == DisplayModes.Decimal && control.Value != null)
                     {
                         double dummyDouble;
                         // Parsing uses the invariant culture, so "1.5" counts as numeric while
@@ -913,7 +913,7 @@ namespace Servo4.SketchViews.CodedViews.Operate.Servo4OperateHMI
                             info.TempDisplayValue = control.Value == null ? string.Empty : control.Value.ToString();
                         }
                     }
-                    else if (control.DisplayMode == DisplayModes.Hexadecimal)
+                    else if (control.DisplayMode == DisplayModes.Hexadecimal && control.Value != null)
                     {
                         var intValEquivalent = Converters.ConvertHexFormatValueToInt64(control.Value.ToString());
 
@@ -922,7 +922,7 @@ namespace Servo4.SketchViews.CodedViews.Operate.Servo4OperateHMI
                             info.TempDisplayValue = intValEquivalent.Value.ToString();
                         }
                     }
-                    else if (control.DisplayMode == DisplayModes.Binary)
+                    else if (control.DisplayMode == DisplayModes.Binary && control.Value != null)
                     {
                         var intValEquivalent = Converters.ConvertBinaryFormatValueToInt64(control.Value.ToString());
 
@@ -1292,7 +1292,7 @@ namespace Servo4.SketchViews.CodedViews.Operate.Servo4OperateHMI
             // Digits followed by a lowercase b are read as binary, so "101b" gives "5". If the hex
             // parse fails, or the text has neither form (for example "1234" or "101B"), it is
             // returned exactly as typed.
-            if (Regex.IsMatch(inputRawValue, @"^0x|X[a-fA-F0-9]+$"))
+            if (Regex.IsMatch(inputRawValue, @"^0[xX][a-fA-F0-9]+$"))
             {
                 Int64 enteredHexValue;
                 string formattedEnteredHexValue = inputRawValue.Remove(0, 2);
@@ -1503,7 +1503,7 @@ namespace Servo4.SketchViews.CodedViews.Operate.Servo4OperateHMI
                         if (_isLastDirectAccessRequestError || lblSearchStatus.Text.ToString().Equals(Resources.OPERATE_PARAMETER_EXIST_Text))
                         {
                             var paramInformation = _hmiPresenter.SendPerformActionRequest("GetModbusAddressParameter", txtModbusAddress.Text);
-                            lblSearchStatus.Text = paramInformation.ToString();
+                            lblSearchStatus.Text = Convert.ToString(paramInformation);
                             _isLastDirectAccessRequestError = false;
                         }
                     }
@@ -1588,7 +1588,7 @@ namespace Servo4.SketchViews.CodedViews.Operate.Servo4OperateHMI
                             if (_isLastDirectAccessRequestError || lblSearchStatus.Text.ToString().Equals(Resources.OPERATE_PARAMETER_EXIST_Text))
                             {
                                 var paramInformation = _hmiPresenter.SendPerformActionRequest("GetModbusAddressParameter", txtModbusAddress.Text);
-                                lblSearchStatus.Text = paramInformation.ToString();
+                                lblSearchStatus.Text = Convert.ToString(paramInformation);
                                 _isLastDirectAccessRequestError = false;
                             }
                         }
@@ -1639,7 +1639,7 @@ namespace Servo4.SketchViews.CodedViews.Operate.Servo4OperateHMI
                     if ((directAccessParameters[0] != null) && (lblSearchStatus.Text != null && lblSearchStatus.Text.ToString().Equals(Resources.OPERATE_PARAMETER_EXIST_Text)))
                     {
                         var paramInformation = _hmiPresenter.SendPerformActionRequest("GetModbusAddressParameter", txtModbusAddress.Text);
-                        lblSearchStatus.Text = paramInformation.ToString();
+                        lblSearchStatus.Text = Convert.ToString(paramInformation);
                     }
                 }
             }
