@@ -139,8 +139,8 @@ namespace Servo4.SketchViews.CodedViews.ScalingMultiProc.Mechanics
             if (scalingFactors.posNumerator > 0 && scalingFactors.posNumerator < 1 ||
                 scalingFactors.posDenominator > 0 && scalingFactors.posDenominator < 1)
             {
-                // Equal values fit neither branch and stay unchanged, but the pair is still named
-                // in normalizedFactors.
+                // Equal values take the second branch and both become 1; the pair is named in
+                // normalizedFactors.
                 if (scalingFactors.posNumerator < scalingFactors.posDenominator)
                 {
                     // The order matters here: the larger value must be divided first, because once
@@ -149,7 +149,7 @@ namespace Servo4.SketchViews.CodedViews.ScalingMultiProc.Mechanics
                     scalingFactors.posDenominator = (scalingFactors.posDenominator / scalingFactors.posNumerator);
                     scalingFactors.posNumerator = (scalingFactors.posNumerator / scalingFactors.posNumerator);
                 }
-                else if (scalingFactors.posDenominator < scalingFactors.posNumerator)
+                else
                 {
                     scalingFactors.posNumerator = (scalingFactors.posNumerator / scalingFactors.posDenominator);
                     scalingFactors.posDenominator = (scalingFactors.posDenominator / scalingFactors.posDenominator);
@@ -164,7 +164,7 @@ namespace Servo4.SketchViews.CodedViews.ScalingMultiProc.Mechanics
                     scalingFactors.velDenominator = (scalingFactors.velDenominator / scalingFactors.velNumerator);
                     scalingFactors.velNumerator = (scalingFactors.velNumerator / scalingFactors.velNumerator);
                 }
-                else if (scalingFactors.velDenominator < scalingFactors.velNumerator)
+                else
                 {
                     scalingFactors.velNumerator = (scalingFactors.velNumerator / scalingFactors.velDenominator);
                     scalingFactors.velDenominator = (scalingFactors.velDenominator / scalingFactors.velDenominator);
@@ -179,7 +179,7 @@ namespace Servo4.SketchViews.CodedViews.ScalingMultiProc.Mechanics
                     scalingFactors.accDenominator = (scalingFactors.accDenominator / scalingFactors.accNumerator);
                     scalingFactors.accNumerator = (scalingFactors.accNumerator / scalingFactors.accNumerator);
                 }
-                else if (scalingFactors.accDenominator < scalingFactors.accNumerator)
+                else
                 {
                     scalingFactors.accNumerator = (scalingFactors.accNumerator / scalingFactors.accDenominator);
                     scalingFactors.accDenominator = (scalingFactors.accDenominator / scalingFactors.accDenominator);
