@@ -46,7 +46,7 @@ namespace Rallalor.SketchViews.CodedViews.Operate.Servo4OperateHMIControls {
             // A restore sets the flag so this pass keeps the restored Value instead of the typed
             // text. The flag is cleared either way.
             if(!_restorePreviousValueInProgress && sender is TextBox) {
-                Value = (sender as TextBox).Text;
+                Value = _operateUtilties.GetValueWithoutUnit((sender as TextBox).Text);
             }
             _restorePreviousValueInProgress = false;
         }
