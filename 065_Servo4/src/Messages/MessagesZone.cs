@@ -566,6 +566,12 @@ namespace Servo4.Messages
         /// <param name="attribute">IAttribute with data</param>
         private void STD_STOPFAULT_Attribute_ValueChanged(object sender, IAttribute attribute)
         {
+            if (InvokeRequired)
+            {
+                BeginInvoke(new Action<object, IAttribute>(STD_STOPFAULT_Attribute_ValueChanged), new object[] { sender, attribute });
+                return;
+            }
+
             uint errorCode = GetErrorCode(STD_STOPFAULT_Attribute);
 
             // Zero means no fault, and a failed conversion lands here too. The field is cleared,
