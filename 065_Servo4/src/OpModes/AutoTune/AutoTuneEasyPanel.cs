@@ -134,7 +134,7 @@ namespace Servo4.OpModes.AutoTune
 
 			// Draws the current progress before the first change event arrives; progressAttribute
 			// must already be resolved above.
-			UpdateValueLabel();
+			if (progressAttribute != null) UpdateValueLabel();
 		}
 
 		//---------------------------------------------------------------------
