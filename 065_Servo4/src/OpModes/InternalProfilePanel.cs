@@ -289,7 +289,7 @@ namespace Servo4.OpModes
                     case COMMAND_STATES.STATE_CONFIGURATION:
                         {
                             DebugOutput.WriteInfo("comandAttribute_ValueChanged : exclusive access -> "+command);
-                            this.toStartButton.Enabled = false;
+                            this.EnableStartButton = false;
                         }
                         break;
                     default:
