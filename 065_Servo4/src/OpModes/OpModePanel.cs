@@ -142,7 +142,7 @@ namespace Servo4.OpModes
          InitializeControlsFromTag(Controls);
 
          // Add UI variables links to optionnal PanelId
-         panelId = opModeConfiguration.GetAttribute("PanelId").AsString();
+         panelId = opModeConfiguration.GetAttribute("PanelId")?.AsString();
 
          // Wait for proceed zone to be fully init before initializing buttons
 
