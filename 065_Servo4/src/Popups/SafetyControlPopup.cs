@@ -87,6 +87,11 @@ namespace Servo4.Popups
             ChangeConsequenceStatement(VConsequence);
             // The title comes from the Title attribute, so the title passed to the constructor is
             // superseded here.
+            if (this.InvokeRequired)
+            {
+                this.BeginInvoke(new System.Action(() => safetyPopupControl.InitializeSafetyPopup(safetyType, VTitle, buttonType)));
+                return;
+            }
             safetyPopupControl.InitializeSafetyPopup(safetyType, VTitle, buttonType);
         }
 
