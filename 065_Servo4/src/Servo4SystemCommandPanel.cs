@@ -230,6 +230,12 @@ namespace Servo4
 
         private void UnloadDriveCommandPanel()
         {
+            if (this.InvokeRequired)
+            {
+                this.Invoke(new Action(this.UnloadDriveCommandPanel));
+                return;
+            }
+
             if (this.commandPanel != null)
             {
                 // The child's layout is destroyed before the control is removed. The field is then
