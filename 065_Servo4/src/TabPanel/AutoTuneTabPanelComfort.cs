@@ -97,6 +97,7 @@ namespace Servo4.TabPanel
                     // whatever the drive held before. This happens after the handler is attached,
                     // so the distances are relinked at once.
                     hdTuneCycleAtb.ChangeFromHexString(this, BIDIRECTIONAL_VALUE);
+                    commandManager.DownloadParameterAsynchronously(hdTuneCycleAtb);
                 }
             }
 
