@@ -50,6 +50,8 @@ namespace Servo4.TabPanel
 
         public override void Destroy()
         {
+            if (progressAttribute != null)
+                progressAttribute.ValueChanged -= progressAttribute_ValueChanged;
             base.Destroy();
         }
 
@@ -73,11 +75,13 @@ namespace Servo4.TabPanel
 
             // The cast yields null when the path is missing or has another attribute type. The bar
             // then stays at its designer value and no handler is attached.
+            if (progressAttribute != null)
+                progressAttribute.ValueChanged -= progressAttribute_ValueChanged;
             progressAttribute = commandManager.DriveDevicePM.GetAttribute(PROGRESSBAR_PATH) as UInt32Attribute;
             if (progressAttribute != null)
             {
-                // The handler is attached here and never detached in this class, so the attribute
-                // keeps a reference to the panel.
+                // The handler is attached here and detached in Destroy or before a reload, so the
+                // attribute keeps a reference to the panel only while it is live.
                 progressAttribute.ValueChanged += progressAttribute_ValueChanged;
             }
 
