@@ -43,7 +43,7 @@ namespace Servo4.Zones
     /// the device's value came from elsewhere or a download failed. It decides whether the next
     /// panel loads with LOAD_ON_USER_ACTION true.
     /// </summary>
-    private string opModeRequestedByUser;
+    private string opModeRequestedByUser = string.Empty;
 
     private System.ComponentModel.IContainer components = null;
     private ComboBox opModesComboBox;
