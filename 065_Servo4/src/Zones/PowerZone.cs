@@ -54,6 +54,7 @@ namespace Servo4.Zones
       // initialize power
       powerValueAttribute = commandManager.DriveDevicePM.GetAttribute("MDL#DeviceParameters|CFG#Main|CFG#States|PRM#Power|ATB#Value");
       powerValueAttribute.ValueChanged += powerValueAttribute_ValueChanged;
+      powerValueAttribute_ValueChanged(powerValueAttribute, powerValueAttribute);
       // Applies the initial button state using the state already held by the base class.
       NotifyCurrentStateChanged(currentState);
     }
