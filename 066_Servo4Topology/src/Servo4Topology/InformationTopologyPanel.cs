@@ -1014,7 +1014,7 @@ namespace Servo4Topology
                         topologyMatching = false;
                         // The text to show runs from the first 'V' of the configured version, so
                         // "12 V1.4" gives "V1.4".
-                        physicalVersionValueToDisplay = tempVersion.Substring(tempVersion.IndexOf('V'));
+                        physicalVersionValueToDisplay = tempVersion.Substring(Math.Max(0, tempVersion.IndexOf('V')));
                     }
                     UpdateDriveFirmwareVersion(physicalVersion);
                 }
@@ -1031,7 +1031,7 @@ namespace Servo4Topology
                     }
                 }
                 // The text to show runs from the first 'V' of the user selection.
-                physicalVersionValueToDisplay = userSelectedVersion.Substring(userSelectedVersion.IndexOf('V'));
+                physicalVersionValueToDisplay = userSelectedVersion.Substring(Math.Max(0, userSelectedVersion.IndexOf('V')));
             }
 
             returnValues[0] = topologyMatching;
