@@ -115,7 +115,8 @@ namespace Servo4Topology
                     // The ID is "ID_" + drive name + '_' + program number + version. With name
                     // "D1", number "P01" and version "V1.0" it is "ID_D1_P01V1.0". The result is
                     // empty when any list has no element at its index.
-                    if (driveNames.Count > m_selDriveListIdx && firmwareProgramNumbers.Count > m_fmwNumberListIdx && firmwareVersions.Count > m_fmwVersionListIdx)
+                    if (m_selDriveListIdx >= 0 && m_fmwNumberListIdx >= 0 && m_fmwVersionListIdx >= 0 &&
+                        driveNames.Count > m_selDriveListIdx && firmwareProgramNumbers.Count > m_fmwNumberListIdx && firmwareVersions.Count > m_fmwVersionListIdx)
                     {
                         driveIdOfCurrentSelectedDrive = "ID_" + driveNames[m_selDriveListIdx].ToString() + '_' +
                                                            firmwareProgramNumbers[m_fmwNumberListIdx].ToString() + firmwareVersions[m_fmwVersionListIdx].ToString();
@@ -432,9 +433,9 @@ namespace Servo4Topology
         private void UpdateDeviceTypeLabel()
         {
             // Each part falls back to empty when its list has no element at the index.
-            string driveName = driveNames.Count > m_selDriveListIdx ? driveNames[m_selDriveListIdx].ToString() : string.Empty;
-            string fmwNo = firmwareProgramNumbers.Count > m_fmwNumberListIdx ? firmwareProgramNumbers[m_fmwNumberListIdx].ToString() : string.Empty;
-            string fmwVersion = firmwareVersions.Count > m_fmwVersionListIdx ? firmwareVersions[m_fmwVersionListIdx].ToString() : string.Empty;
+            string driveName = m_selDriveListIdx >= 0 && driveNames.Count > m_selDriveListIdx ? driveNames[m_selDriveListIdx].ToString() : string.Empty;
+            string fmwNo = m_fmwNumberListIdx >= 0 && firmwareProgramNumbers.Count > m_fmwNumberListIdx ? firmwareProgramNumbers[m_fmwNumberListIdx].ToString() : string.Empty;
+            string fmwVersion = m_fmwVersionListIdx >= 0 && firmwareVersions.Count > m_fmwVersionListIdx ? firmwareVersions[m_fmwVersionListIdx].ToString() : string.Empty;
 
             labelDeviceTypeVal.Text = TopologyBase.GetDisplayInterface(((DeviceBrick)system).parametersManager,
                                                                             driveName, fmwNo, fmwVersion);
@@ -1098,9 +1099,9 @@ namespace Servo4Topology
                     IAttribute tempDrvFwVers = GetTopologyIdentificationAttribute("MDL#Topology|CFG#System_Temp|CFG#Drive_Temp|PRM#Drive_Identification|ATB#Drive_Firmware version");
                     if (tempDrvFwVers != null)
                     {
-                        // The stored value must contain an uppercase 'V', and the version is the
-                        // part from it on. Example: "ABCV1.0" gives "V1.0".
-                        string fwVersion = tempDrvFwVers.AsString().Substring(tempDrvFwVers.AsString().IndexOf("V"));
+                        // The version is the part from the stored value's first uppercase 'V' on,
+                        // the whole value without one. Example: "ABCV1.0" gives "V1.0".
+                        string fwVersion = tempDrvFwVers.AsString().Substring(Math.Max(0, tempDrvFwVers.AsString().IndexOf("V")));
 						string fwV = ServoUtils.GetFirmwareVersionFormatted(fwVersion, false);
 
                         // A non-empty UserSelectedVersion in the physical topology, written on OK,
@@ -1108,7 +1109,7 @@ namespace Servo4Topology
                         IAttribute tempAttribute = GetPhysicalTopologyAttribute("Drive", "UserSelectedVersion");
                         if (tempAttribute != null && !tempAttribute.AsString().Equals(string.Empty))
                         {
-                            fwVersion = tempAttribute.AsString().Substring(tempAttribute.AsString().IndexOf("V"));
+                            fwVersion = tempAttribute.AsString().Substring(Math.Max(0, tempAttribute.AsString().IndexOf("V")));
 							string userselected = ServoUtils.GetFirmwareVersionFormatted(fwVersion, false);
 							if (!userselected.Equals (fwV))
 							{
@@ -1195,7 +1196,7 @@ namespace Servo4Topology
                 // Example: parameters (P1, V1), (P1, V2), (P2, V1) give program numbers [P1, P2]
                 // and the map {P1: "V1|V2", P2: "V1"}. A parameter without a program number adds
                 // no version.
-                foreach (IParameter driveParam in DriveParameters)
+                foreach (IParameter driveParam in DriveParameters ?? new List<IParameter>())
                 {
                     IExtendedAttribute driveNameAttribute = driveParam.GetAttribute("Drivename");
 
@@ -1284,11 +1285,11 @@ namespace Servo4Topology
                 }
                 else if (tempDrvFwVers != null) //EDIT_VIEW_MODE
                 {
-                    // The stored value must start with the eight-character program number and
-                    // contain the version from its first uppercase 'V'. Example: "ABCDEFGHV1.0"
-                    // gives fwNo "ABCDEFGH" and version part "V1.0".
+                    // The stored value must start with the eight-character program number; the
+                    // version runs from its first uppercase 'V' (the whole value without one).
+                    // Example: "ABCDEFGHV1.0" gives fwNo "ABCDEFGH" and version part "V1.0".
                     string fwNo = tempDrvFwVers.AsString().Remove(8);
-                    string fwVersion = tempDrvFwVers.AsString().Substring(tempDrvFwVers.AsString().IndexOf("V"));
+                    string fwVersion = tempDrvFwVers.AsString().Substring(Math.Max(0, tempDrvFwVers.AsString().IndexOf("V")));
 					string fwV = ServoUtils.GetFirmwareVersionFormatted(fwVersion, false);
 
                     int fmwNoIdx = firmwareProgramNumbers.FindIndex(s => s == fwNo);
