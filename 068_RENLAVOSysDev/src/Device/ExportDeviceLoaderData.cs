@@ -92,11 +92,11 @@ namespace RENLAVO.SysDev.Device
 			
 			// call sub devices 
 			object[] results;
-			// Each sub device runs this same service with no arguments; the result is true only if
+			// Each sub device runs this same service with the same writer and compatibility data; the result is true only if
 			// every sub device reports true, and with no sub devices the result stays true.
 			foreach(IDeviceBrick subDevice in deviceBrick.SubDevices.Values)
 			{
-				results = subDevice.ExecuteSynchronousDeviceService(ExportDeviceLoaderData._ServiceId);
+				results = subDevice.ExecuteSynchronousDeviceService(ExportDeviceLoaderData._ServiceId, writer, compatibilityData);
 				// Because of short-circuit evaluation, after one failure later results are not
 				// read, but every sub device is still called.
 				success = success && ((bool)results[0]);
