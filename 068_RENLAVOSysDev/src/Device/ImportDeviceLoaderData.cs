@@ -63,14 +63,14 @@ namespace RENLAVO.SysDev.Device
                         if (subDeviceBrick != null)
                         { // Propagate the service execution to this sub device's implementation of the service
                             // ReadSubtree limits the sub-device to this Device element; the
-                            // sub-device is called only while the result is still true.
-                            configDataSent = configDataSent && CallImportDeviceLoaderDataOnSubDevice(subDeviceBrick, reader.ReadSubtree());
+                            // sub-device is always called and a false result is kept.
+                            configDataSent = CallImportDeviceLoaderDataOnSubDevice(subDeviceBrick, reader.ReadSubtree()) && configDataSent;
                         }
                     }
                     else if (reader.Name == _DeviceConfigurationSlot && !reader.IsEmptyElement)
                     {
                         // this element is the description of the digital scope module
-                        configDataSent = GetDataAndConfigureDevice(reader);
+                        configDataSent = GetDataAndConfigureDevice(reader) && configDataSent;
                     }
                 }
             }
