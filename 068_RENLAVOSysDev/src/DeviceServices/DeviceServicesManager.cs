@@ -235,6 +235,7 @@ namespace RENLAVO.SysDev.DeviceServices
 
             foreach (XmlNode service in protocolServices.ChildNodes)
             {
+                if (service.NodeType != XmlNodeType.Element) continue;
                 serviceId = service.Attributes["serviceId"].Value;
                 assemblyPath = service.Attributes["assemblyPath"].Value;
 
@@ -266,6 +267,7 @@ namespace RENLAVO.SysDev.DeviceServices
 
             foreach (XmlNode service in notProtocols.ChildNodes)
             {
+                if (service.NodeType != XmlNodeType.Element) continue;
                 serviceId = service.Attributes["serviceId"].Value;
                 assemblyPath = service.Attributes["assemblyPath"].Value;
                 assemblyPath = kernel.GetFullAbsoluteBinPath(assemblyPath);
