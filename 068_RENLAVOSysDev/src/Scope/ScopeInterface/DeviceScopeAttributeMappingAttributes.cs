@@ -62,10 +62,10 @@ namespace RENLAVO.SysDev.Scope.ScopeInterface
 					this.mappedDisplayedValueAttr = confModelDeviceScopeAttributeMapping.GetAttribute("MappedDisplayedValue") as StringAttribute;
 					this.mappedEditValueAttr = confModelDeviceScopeAttributeMapping.GetAttribute("MappedEditValue") as StringAttribute;
 					this.mappedShortLabelAttr = confModelDeviceScopeAttributeMapping.GetAttribute("MappedShortLabel") as StringAttribute;
-					// The MappedMaximumValue field is loaded from "MappedDisplayedMaxValue", and
-					// the displayed max field is loaded from "MappedMaximumValue".
-					this.mappedMaximumValueAttr = confModelDeviceScopeAttributeMapping.GetAttribute("MappedDisplayedMaxValue") as StringAttribute;
-					this.mappedDisplayedMaxValueAttr = confModelDeviceScopeAttributeMapping.GetAttribute("MappedMaximumValue") as StringAttribute;
+					// The MappedMaximumValue field is loaded from "MappedMaximumValue", and
+					// the displayed max field is loaded from "MappedDisplayedMaxValue".
+					this.mappedMaximumValueAttr = confModelDeviceScopeAttributeMapping.GetAttribute("MappedMaximumValue") as StringAttribute;
+					this.mappedDisplayedMaxValueAttr = confModelDeviceScopeAttributeMapping.GetAttribute("MappedDisplayedMaxValue") as StringAttribute;
 					this.mappedDisplayedMinValueAttr = confModelDeviceScopeAttributeMapping.GetAttribute("MappedDisplayedMinValue") as StringAttribute;
 
 					// All nine attributes must resolve for the mapping to count as valid; a single
