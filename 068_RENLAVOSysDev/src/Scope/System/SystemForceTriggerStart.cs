@@ -141,10 +141,9 @@ namespace RENLAVO.SysDev.Scope.System
                 if (bRetVal)
                 {
                     result = deviceBrick.ExecuteSynchronousDeviceService(SUB_DEVICE_SERVICE_ID, arguments);
-                    // A non-null reply with fewer than two elements is replaced by a failure
-                    // message, so callers can always read a status and a message. A null reply is
-                    // returned as is.
-                    if (result != null && result.Length < 2)
+                    // A null reply, or one with fewer than two elements, is replaced by a failure
+                    // message, so callers can always read a status and a message.
+                    if (result == null || result.Length < 2)
                     {
                         string msg = string.Format(Resources.SCOPE_SYSTEM_SERVICE_FORCE_TRIGGER_START,
                                                   deviceBrick.SlotId,
