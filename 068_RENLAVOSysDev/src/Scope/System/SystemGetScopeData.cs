@@ -272,6 +272,7 @@ namespace RENLAVO.SysDev.Scope.System
         {
             List<ScopeTraceAttributes> ParametersSettingsDisplayedValuesFromActiveTrace = new List<ScopeTraceAttributes>();
             List<IParameter> RetrievedAllParametersFromDevice = new List<IParameter>();
+            Dictionary<ScopeTraceAttributes, Dictionary<int, IParameter>> ParametersFromTrace = new Dictionary<ScopeTraceAttributes, Dictionary<int, IParameter>>();
 
             ScopeTraceChannelLinkAttributes[] ChannelsLinksArray = this.ScopeInterfaceAttrs.ScopeTraceChannelLinks.ChannelsLinksArray;
             Dictionary<string, ScopeTraceAttributes> scopeTracesDictionary = ScopeInterfaceAttrs.ScopeTraces.TracesDic;
@@ -318,6 +319,10 @@ namespace RENLAVO.SysDev.Scope.System
                             if (scopeTracesDictionary.TryGetValue(scopeTracesKeyFromActiveTrace, out ScopeTrace))
                             {
                                 ParametersSettingsDisplayedValuesFromActiveTrace.Add(ScopeTrace);
+                                if (!ParametersFromTrace.ContainsKey(ScopeTrace))
+                                {
+                                    ParametersFromTrace[ScopeTrace] = new Dictionary<int, IParameter>();
+                                }
                                 ParameterDeviceNameListFromTrace = ScopeTrace.ParametersSettingsDeviceNamesAttr.Value;
                                 IList<string> ParametersPathsFromTrace = ScopeTrace.ParametersSettingsPathsAttr.Value;
                                 // Device names and paths are parallel lists; a trace whose two
@@ -345,6 +350,7 @@ namespace RENLAVO.SysDev.Scope.System
                                                     {
                                                         RetrievedAllParametersFromDevice.Add(parameter);
                                                     }
+                                                    ParametersFromTrace[ScopeTrace][iDisplayedParamsPathIndex] = inRetrievedParameters ?? parameter;
                                                 }
                                             }
                                         }
@@ -369,19 +375,13 @@ namespace RENLAVO.SysDev.Scope.System
                 {
                     foreach (ScopeTraceAttributes ScopeParam in ParametersSettingsDisplayedValuesFromActiveTrace)
                     {
-                        int iParametersSettingsDeviceNameIndexFromTrace = 0;
-                        // Values are written by the position in the combined deduplicated list,
-                        // not by each trace's own path order; for two traces sharing all
-                        // parameters both receive the same values.
-                        foreach (IParameter ret in RetrievedAllParametersFromDevice)
+                        // Values are written at the position of each parameter in the trace's own
+                        // path list.
+                        foreach (KeyValuePair<int, IParameter> ret in ParametersFromTrace[ScopeParam])
                         {
-                            if (iParametersSettingsDeviceNameIndexFromTrace < RetrievedAllParametersFromDevice.Count)
-                            {
-                                IAttribute attributePath = ret.GetAttribute(scopeDisplayedParametersMapValue);
-                                string attributeValue = attributePath.AsString();
-                                ScopeParam.ParametersSettingsValuesAttr.SetItem(iParametersSettingsDeviceNameIndexFromTrace, attributeValue);
-                                iParametersSettingsDeviceNameIndexFromTrace++;
-                            }
+                            IAttribute attributePath = ret.Value.GetAttribute(scopeDisplayedParametersMapValue);
+                            string attributeValue = attributePath.AsString();
+                            ScopeParam.ParametersSettingsValuesAttr.SetItem(ret.Key, attributeValue);
                         }
                     }
                 }
@@ -406,6 +406,8 @@ namespace RENLAVO.SysDev.Scope.System
 
         private void ProcessScopeStoppedState()
         {
+            stopDelayTimer.Stop();
+            waitingForStopDealy = false;
         }
 
         /// <summary>
@@ -446,6 +448,7 @@ namespace RENLAVO.SysDev.Scope.System
             }
             // Leaving WAITING clears any pending stop-delay flag so the next TRIGGERING evaluates
             // the stop trigger again.
+            stopDelayTimer.Stop();
             waitingForStopDealy = false;
         }
 
@@ -506,7 +509,10 @@ namespace RENLAVO.SysDev.Scope.System
             // The timer repeats by default, so it is stopped before the single transition to
             // READY.
             stopDelayTimer.Stop();
-            this.ScopeInterfaceAttrs.ScopeAcquisition.ScopeStateNewAttr.ChangeFromString(this, "READY");
+            if (waitingForStopDealy)
+            {
+                this.ScopeInterfaceAttrs.ScopeAcquisition.ScopeStateNewAttr.ChangeFromString(this, "READY");
+            }
         }
 
         /// <summary>
@@ -539,6 +545,8 @@ namespace RENLAVO.SysDev.Scope.System
 
         private void ProcessScopeNoneState()
         {
+            stopDelayTimer.Stop();
+            waitingForStopDealy = false;
         }
 
         /// <summary>
@@ -550,16 +558,17 @@ namespace RENLAVO.SysDev.Scope.System
         {
             bool trigger = false;
             string linkedWithNext = null;
+            bool seeded = false;
             for (int conditionIndex = 0; conditionIndex < triggerConditions.Length; conditionIndex++)
             {
                 TriggerConditionAttributes triggerCondition = triggerConditions[conditionIndex];
                 if (triggerCondition.SelectedAttr.Value)
                 {
-                    // Only the condition at index 0 seeds the result; if it is unselected, later
-                    // conditions combine with the initial false.
-                    if (conditionIndex == 0)
+                    // The first selected condition seeds the result.
+                    if (!seeded)
                     {
                         trigger = triggerCondition.TriggeredAttr.Value;
+                        seeded = true;
                     }
                     else if (linkedWithNext != null)
                     {
