@@ -851,10 +851,9 @@ namespace RENLAVO.SysDev.System
                 }
             }
 
-            // The arguments array must hold at least one element. Index 0
-            // (ServiceArgumentIds.WaitTime) is read without a length check, so an empty array
-            // throws IndexOutOfRangeException.
-            object waitTimeObj = arguments[(int)ServiceArgumentIds.WaitTime];
+            // Index 0 (ServiceArgumentIds.WaitTime) holds the wait time. A null or empty array is
+            // handled as a null wait time.
+            object waitTimeObj = (arguments != null && arguments.Length > (int)ServiceArgumentIds.WaitTime) ? arguments[(int)ServiceArgumentIds.WaitTime] : null;
             if (waitTimeObj != null)
             {
                 try
