@@ -266,9 +266,9 @@ namespace RENLAVO.SysDev.System
                 canLaunchUpload = false;
 				this.kernel.ServicesManager.NotifyError(ErrorLevel.Information, Resources.DTM_IS_OFFLINE);
 			}
-			// Operator precedence makes this (!canLaunchUpload && dtmSynchronizedModeAtt != null)
+			// Operator precedence makes this ((!canLaunchUpload || !ret) && dtmSynchronizedModeAtt != null)
 			// || IsInTimeout(), so a timeout resets the states even when the upload was allowed.
-			if (!canLaunchUpload && dtmSynchronizedModeAtt != null || this.systemDevice.protocolsManager.IsInTimeout())
+			if ((!canLaunchUpload || !ret) && dtmSynchronizedModeAtt != null || this.systemDevice.protocolsManager.IsInTimeout())
 			{
 				if (!IsWarmStartInProgress())
 				{
@@ -319,6 +319,7 @@ namespace RENLAVO.SysDev.System
         /// <returns>true if the service is started</returns>
 		protected override bool ExecuteFunction()
 		{
+			this.servicesStarted = false;
 			if (this.CanLaunchUpload())
 			{
                 // Notifications stay off while the attributes and services are switched, and are
@@ -334,9 +335,9 @@ namespace RENLAVO.SysDev.System
 					}
 				}
 
-                // The scope flag is not cleared here; it is set further down on every path that
-                // reaches it.
+                // Every completion flag is cleared before the services are launched.
                 statesSynchroFinished = false;
+                scopeSynchroFinished = false;
 			    monitoringFinished = false;
 			    commandFinished = false;
 			    checkForDrivePresenceFinished = false;
@@ -350,7 +351,14 @@ namespace RENLAVO.SysDev.System
 			    int synchroFrequency = this.synchroFrequency;
 			    if (!succeed)
 			    {
-			        this.synchronizedAtt.ChangeFrom(this, (uint) SynchronizedState.No);
+			        if (!IsWarmStartInProgress())
+			        {
+			            this.synchronizedAtt.ChangeFrom(this, (uint) SynchronizedState.No);
+			            if (dtmSynchronizedModeAtt != null)
+			            {
+			                dtmSynchronizedModeAtt.ChangeFrom(this, NOTSYNCHRONIZED);
+			            }
+			        }
                     systemDevice.FunctionManager.EnableNotifications(true);
 			        statesSynchroFinished = true;
 					return this.servicesStarted;
