@@ -84,6 +84,7 @@ namespace RENLAVO.SysDev.System
             // A new event is created for each run, so a signal left over from an earlier
             // disconnect cannot end this wait early.
             synchroFinished = new ManualResetEvent(false);
+            servicesEnded = false;
             syncrhroAtt = systemDevice.extraDataParametersManager.GetAttribute(SYNCHRO_ATT_PATH);
             return true;
         }
