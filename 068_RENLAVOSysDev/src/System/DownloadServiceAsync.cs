@@ -81,14 +81,15 @@ namespace RENLAVO.SysDev.System
                 string fdtToolNamePath = "MDL#Environment|CFG#States|CFG#ApplicativeStates|PRM#FdtToolIdentification|ATB#Name";
                 IAttribute fdtToolNameAtt = systemDevice.extraDataParametersManager.GetAttribute(fdtToolNamePath);
                 // Only tools other than PS3 and "SoMachine" need the applied topology; it is
-                // waited on for up to 10 s, and on timeout the method returns without notifying
-                // anyone.
+                // waited on for up to 10 s, and on timeout the method reports a failed download
+                // and returns.
                 if (!systemDevice.IsPS3FDT() && fdtToolNameAtt != null && !fdtToolNameAtt.AsString().Equals("SoMachine"))
                 {
                     // Wait for the topology to be applied
                     bool topologyApplied = topologyAppliedEvent != null && topologyAppliedEvent.WaitOne(10000);
                     if (!topologyApplied)
                     {
+                        NotifyAsynchronousServiceExecutionFinished("", null, new object[] { false });
                         return;
                     }
                 }
@@ -168,12 +169,15 @@ namespace RENLAVO.SysDev.System
                 }
             }
 
-            // A failed protocol lock or a failed DownloadSystem start is not reported here, so no
-            // finish event is sent.
+            // A failed protocol lock or a failed DownloadSystem start is reported as a finished
+            // download with success false.
             if (downloadAllowed)
             {
                 //launch download
-                LaunchDownload();
+                if (!LaunchDownload())
+                {
+                    NotifyAsynchronousServiceExecutionFinished("", null, new object[] { false });
+                }
                 return;
             }
 
