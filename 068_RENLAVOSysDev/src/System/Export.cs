@@ -67,8 +67,7 @@ namespace RENLAVO.SysDev.System
 
             string formatId = parameters[0].ToString();
 
-            // Only "Loader" is handled; any other format leaves results null, which EncodeResult
-            // then indexes.
+            // Only "Loader" is handled; any other format answers with a failed, empty result.
             switch (formatId)
             {
                 case "Loader":
@@ -78,6 +77,7 @@ namespace RENLAVO.SysDev.System
                     }
                 default:
                     {
+                        results = new object[] { false, string.Empty };
                         break;
                     }
             }
