@@ -116,11 +116,21 @@ namespace RENLAVO.SysDev.System
                 XmlDocument xdCheckIndependentTagNamespace = new XmlDocument();
                 // The root element's children are parsed as a separate document, so their first
                 // element decides the namespace check. Several child elements, or none, make this
-                // assignment throw.
-                xdCheckIndependentTagNamespace.InnerXml = xd.DocumentElement.InnerXml;
+                // assignment throw; the namespace check is then skipped.
+                bool innerIsLoaderNamespace = false;
+                try
+                {
+                    xdCheckIndependentTagNamespace.InnerXml = xd.DocumentElement.InnerXml;
+                    innerIsLoaderNamespace = xdCheckIndependentTagNamespace.DocumentElement != null
+                        && xdCheckIndependentTagNamespace.DocumentElement.NamespaceURI.StartsWith("http://schemas.vendor.example/ML/configuration/");
+                }
+                catch (XmlException)
+                {
+                    innerIsLoaderNamespace = false;
+                }
                 // The Loader format is detected by either the formatId attribute or the namespace
                 // of the inner element; both checks come before the other formats, so they win.
-                if (formatOnAttribute == MULTILOADER_FORMAT || xdCheckIndependentTagNamespace.DocumentElement.NamespaceURI.StartsWith("http://schemas.vendor.example/ML/configuration/"))
+                if (formatOnAttribute == MULTILOADER_FORMAT || innerIsLoaderNamespace)
                 {
                     result = MULTILOADER_FORMAT;
                 }
