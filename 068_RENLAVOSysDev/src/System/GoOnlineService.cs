@@ -79,11 +79,12 @@ namespace RENLAVO.SysDev.src.System
                 systemDevice.functionManager.ExecuteFunctionId("Connect", this);
             else if (systemDevice != null && !systemDevice.IsPS3FDT())
             {
-                connectFinishedEvent = new ManualResetEvent(false);
+                ManualResetEvent waitEvent = new ManualResetEvent(false);
+                connectFinishedEvent = waitEvent;
                 systemDevice.functionManager.ExecuteFunctionId("DeepIdentify", this);
                 // Waits without a timeout; it is released only by the DeepIdentify or Connect
                 // callback below.
-                connectFinishedEvent.WaitOne();
+                waitEvent.WaitOne();
             }
             return result;
         }
