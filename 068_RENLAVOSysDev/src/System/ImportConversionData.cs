@@ -65,8 +65,8 @@ namespace RENLAVO.SysDev.System
         private Version sourceDTMVersion;
 
         /// <summary>
-        /// Never cleared between runs, so models from an earlier import remain in both lists when
-        /// the service runs again on the same instance.
+        /// Replaced with new lists at the start of each LoadParameterModels call, so models from an
+        /// earlier import do not remain when the service runs again on the same instance.
         /// </summary>
         private List<DeviceSavedPMStructure> topologyModelList = new List<DeviceSavedPMStructure>();
         private List<DeviceSavedPMStructure> deviceModelList = new List<DeviceSavedPMStructure>();
@@ -100,6 +100,8 @@ namespace RENLAVO.SysDev.System
 
         void LoadParameterModels()
         {
+            topologyModelList = new List<DeviceSavedPMStructure>();
+            deviceModelList = new List<DeviceSavedPMStructure>();
             XmlDocument savedData = new XmlDocument();
             savedData.XmlResolver = null;
             // Throws XmlException if the decoded stored data is not well-formed XML; that is not
