@@ -173,7 +173,7 @@ namespace RENLAVO.SysDev.System
 
         /// <summary>
         /// The first Device element fills this structure. Each later Device is parsed by a
-        /// recursive call that itself reads until the reader ends, so the nodes that follow belong
+        /// recursive call on that element's subtree, so only the nodes nested in it belong
         /// to that call.
         /// </summary>
         public DeviceStructure ParseDeviceNode(XmlReader reader, string version)
@@ -192,7 +192,7 @@ namespace RENLAVO.SysDev.System
                         case _DeviceNode:
                             if (ignoreFirstNode)
                             {
-                                devStruct.SubDevices.Add(ParseDeviceNode(reader, version));
+                                devStruct.SubDevices.Add(ParseDeviceNode(reader.ReadSubtree(), version));
                                 break;
                             }
                             ignoreFirstNode = true;
