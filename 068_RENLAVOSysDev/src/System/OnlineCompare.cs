@@ -50,6 +50,8 @@ namespace RENLAVO.SysDev.System
             object[] onlineCompare = new object[0];
             // Disables user actions for the duration of the comparison.
             systemDevice.ChangeUserActionsStateDuringTransfer(true);
+            try
+            {
 
             object[] systemDeviceArg = new object[] { systemDevice };
 
@@ -70,7 +72,11 @@ namespace RENLAVO.SysDev.System
                //run the system online compare
                onlineCompare = systemDevice.ExecuteSynchronousDeviceService("SystemOnlineCompare", null);
             }
-            systemDevice.ChangeUserActionsStateDuringTransfer(false);
+            }
+            finally
+            {
+                systemDevice.ChangeUserActionsStateDuringTransfer(false);
+            }
             // An empty array means the comparison was not run.
             return onlineCompare;
         }
