@@ -67,7 +67,7 @@ namespace RENLAVO.SysDev.System
 
             // Check Protocol first
             i_String_Protocol = systemDevice.ProtocolManager.GetActiveProtocol();
-            // A null active protocol is treated as offline: only a warning is raised and the
+            // A null active protocol is treated as offline: a warning is raised and the
             // result stays false.
             if (i_String_Protocol != null)
             {
@@ -81,6 +81,10 @@ namespace RENLAVO.SysDev.System
                     systemDevice.functionManager.DisableFunctions(new string[] { SERVICE_ID });
                     // Execute service asynchronously, service notifies when result is available
                     result = systemDevice.ExecuteAsynchronousDeviceService("RefreshConfigurationSystem", this);
+                    if (!result)
+                    {
+                        systemDevice.functionManager.EnableFunctions(new string[] { SERVICE_ID });
+                    }
                 }
                 else
                 {
@@ -90,6 +94,10 @@ namespace RENLAVO.SysDev.System
             else
             {
                 kernel.ServicesManager.NotifyError(ErrorLevel.WARNING, Properties.Resources.DTM_IS_OFFLINE);
+            }
+            if (!result)
+            {
+                editingMode.ChangeFrom(this, true);
             }
             return result;
         }
