@@ -135,10 +135,13 @@ namespace RENLAVO.SysDev.System
                     //in this case we have to wait the end of a apply topology before uploading
                     bool appliedTopologyTerminated = (topologyAppliedEvent != null)
                                                      && (topologyAppliedEvent.WaitOne(10000));
-                    // The wait lasts at most 10 seconds. On timeout the method returns without
-                    // sending any UploadFinished notification.
+                    // The wait lasts at most 10 seconds. On timeout the method reports
+                    // success=false and returns.
                     if (appliedTopologyTerminated == false)
+                    {
+                        NotifyAsynchronousServiceExecutionFinished("", null, new object[] {false});
                         return;
+                    }
                 }
             }
 
@@ -217,9 +220,7 @@ namespace RENLAVO.SysDev.System
 
             // When no upload is needed, the same completion path reports success=false with an
             // empty service id.
-            if (uploadRequired)
-                this.LaunchUpload(appliedTopologyChanged);
-            else
+            if ((uploadRequired == false) || (this.LaunchUpload(appliedTopologyChanged) == false))
                 NotifyAsynchronousServiceExecutionFinished("", null, new object[] {false});
         }
 
