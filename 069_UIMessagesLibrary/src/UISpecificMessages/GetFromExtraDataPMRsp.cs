@@ -24,11 +24,13 @@ namespace UIMessagesLibrary.UISpecificMessages
 		{
             // AttributeValue is stored as object, so its runtime type must be serializable.
             // Receivers get it back with that type and must cast it.
+            info.AddValue("AttributeFullPath", this.AttributeFullPath);
             info.AddValue("AttributeValue", this.AttributeValue);
 		}
 
 		protected override void UnbuildSerializedSpecificData(SerializationInfo info, StreamingContext context)
 		{
+            this.AttributeFullPath = info.GetString("AttributeFullPath");
             this.AttributeValue = info.GetValue("AttributeValue", typeof(object));
 		}
 	}
