@@ -17,8 +17,8 @@ namespace UIMessagesLibrary.UISpecificMessages
         #region Message Parameters
 
         /// <summary>
-        /// The constructor leaves this null. Set it before sending, because Unbuild calls ToString
-        /// on the stored value, which throws for null.
+        /// The constructor leaves this null. A null value is stored and restored
+        /// as null by Unbuild.
         /// </summary>
         public string HelpContext { get; set; }
 		
@@ -29,7 +29,7 @@ namespace UIMessagesLibrary.UISpecificMessages
 
 		protected override void UnbuildSerializedSpecificData(SerializationInfo info, StreamingContext context)
 		{
-            this.HelpContext = info.GetValue("HelpContext", typeof(string)).ToString();
+            this.HelpContext = (string)info.GetValue("HelpContext", typeof(string));
 		}		
 
 		#endregion
