@@ -12,7 +12,8 @@ namespace Tests
     public class ApplicativeFunctionsTests
     {
         private const int PositionGain = 968, PositionGain2 = 1204, SetCopy = 1202, CalculateController = 1206, UserReset = 1208,
-            Encoder1Position = 1200, BrakeRelease = 1210, PositionCapture = 1226, PositionRegisterStart = 1214;
+            Encoder1Position = 1200, BrakeRelease = 1210, PositionCapture = 1226, PositionRegisterStart = 1214,
+            PositionRegisterStatus = 1212;
 
         private static bool Run(FrameWindow frame, string label)
         {
@@ -179,6 +180,30 @@ namespace Tests
                 Assert.True(shown);
                 Assert.True(closed);
                 Assert.True(captured);
+            }
+            finally
+            {
+                frame.Release();
+            }
+        }
+
+        [Fact]
+        public void PositionRegisterStatusIsReadAsHex()
+        {
+            FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            DeviceTabsTests.Online(frame);
+            try
+            {
+                // 0x0A ("a" in hex) leaves bit 0 clear: channel 1 shows the "zero" text.
+                frame.Drive[PositionRegisterStatus + 1] = 0x0A;
+                Assert.True(Run(frame, "Device view"));
+                TabControl tabs = ScreensTests.Find<TabControl>(frame.ControlWindows.Last());
+                Assert.True(Run(frame, "Position register"));
+                Control register = ShownTab(tabs, "Position register");
+                Assert.NotNull(register);
+                Control status = null;
+                Assert.True(IoStateTests.WaitFor(() => (status = register.Controls.Find("PositionRegister1label", true).FirstOrDefault()) != null));
+                Assert.True(IoStateTests.WaitFor(() => status.Text == "Output not set"));
             }
             finally
             {
