@@ -132,6 +132,30 @@ namespace Tests
         }
 
         [Fact]
+        public void ReleaseWhileTheMotorTurnsAsksOnceAndWaitsForStandstill()
+        {
+            using FrameWindow frame = NewFrame();
+            Control panel = Open(frame);
+            Assert.True(Grab(frame, panel));
+            // The motor turns: the release waits for its standstill, asking the user once.
+            frame.Drive[StatusWord] = 0x0000;
+            Thread.Sleep(500);
+            int before = frame.Log.Count;
+            Click(Find<Button>(Find<Control>(panel, "AccessZone"), "disableButton"));
+            for (int i = 0; i < 40; i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(50);
+            }
+            int asked = frame.Log.Skip(before).Count(line => line.Contains("ReleaseControlPopup"));
+            frame.Drive[StatusWord] = 0x0004;
+            bool released = IoStateTests.WaitFor(() => frame.Drive[ExclusiveAccess + 1] == 0);
+            frame.Release();
+            Assert.Equal(1, asked);
+            Assert.True(released);
+        }
+
+        [Fact]
         public void PowerOnEnablesThePowerStageOfTheDrive()
         {
             using FrameWindow frame = NewFrame();
