@@ -108,8 +108,11 @@ namespace Servo4GraphicControls.RichTextBox
 			if (AttributeId != String.Empty)
 			{
 				textToDisplayAttributeValue = parameterToDisplay.GetAttribute(AttributeId);
-				textToDisplayAttributeValue.ValueChanged += textToDisplayAttributeValue_ValueChanged;
-				ChangeText(servo4RichTextBox, textToDisplayAttributeValue.AsDisplayedValue());
+				if (textToDisplayAttributeValue != null)
+				{
+					textToDisplayAttributeValue.ValueChanged += textToDisplayAttributeValue_ValueChanged;
+					ChangeText(servo4RichTextBox, textToDisplayAttributeValue.AsDisplayedValue());
+				}
 			}
 		}
 
