@@ -201,5 +201,17 @@ namespace Tests
 
             Assert.Equal("300", value.AsString());
         }
+
+        [Fact]
+        public void TheFastMonitoringEncoderSkipsAPartialLastWord()
+        {
+            Servo4.Encoders.FastMonitoringFileEncoder encoder = new Servo4.Encoders.FastMonitoringFileEncoder();
+            byte[] data = { 1, 44 };
+
+            Assert.True(encoder.CanWriteData(this, data));
+            encoder.WriteInFile(this, data);
+
+            Assert.Equal("0", value.AsString());
+        }
     }
 }
