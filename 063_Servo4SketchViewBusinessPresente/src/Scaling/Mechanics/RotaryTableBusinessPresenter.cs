@@ -304,7 +304,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
         private bool DownloadScalingFractions(UiRequestMessage request)
         {
             // Text that does not parse as Int16, including values beyond ±32767 and empty strings,
-            // is downloaded as 0 without any error.
+            // stops the download with a false result before that value is written.
             bool downloadResult = true;
             Int16 usrpmf = 0;
             Int16 usrvmf = 0;
@@ -312,23 +312,23 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
             Int16 usrppu = 0;
             Int16 usrvpu = 0;
             Int16 usrapu = 0;
-            Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRPMF"], 
-                NumberStyles.Integer, CultureInfo.InvariantCulture, out usrpmf);
+            if (!Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRPMF"], 
+                NumberStyles.Integer, CultureInfo.InvariantCulture, out usrpmf)) return false;
             downloadResult &= _mServo4Modbus.DownloadOneParameter(this._mdrive, _mConnectionId, "1636", usrpmf, "MOTION_USRPMF");
-            Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRPPU"],
-                NumberStyles.Integer, CultureInfo.InvariantCulture, out usrppu);
+            if (!Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRPPU"],
+                NumberStyles.Integer, CultureInfo.InvariantCulture, out usrppu)) return false;
             downloadResult &= _mServo4Modbus.DownloadOneParameter(this._mdrive, _mConnectionId, "1638", usrppu, "MOTION_USRPPU");
-            Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRVMF"], 
-                NumberStyles.Integer, CultureInfo.InvariantCulture, out usrvmf);
+            if (!Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRVMF"], 
+                NumberStyles.Integer, CultureInfo.InvariantCulture, out usrvmf)) return false;
             downloadResult &= _mServo4Modbus.DownloadOneParameter(this._mdrive, _mConnectionId, "1640", usrvmf, "MOTION_USRVMF");
-            Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRVPU"],
-                NumberStyles.Integer, CultureInfo.InvariantCulture, out usrvpu);
+            if (!Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRVPU"],
+                NumberStyles.Integer, CultureInfo.InvariantCulture, out usrvpu)) return false;
             downloadResult &= _mServo4Modbus.DownloadOneParameter(this._mdrive, _mConnectionId, "1642", usrvpu, "MOTION_USRVPU");
-            Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRAMF"],
-                NumberStyles.Integer, CultureInfo.InvariantCulture, out usramf);
+            if (!Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRAMF"],
+                NumberStyles.Integer, CultureInfo.InvariantCulture, out usramf)) return false;
             downloadResult &= _mServo4Modbus.DownloadOneParameter(this._mdrive, _mConnectionId, "1644", usramf, "MOTION_USRAMF");
-            Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRAPU"],
-                NumberStyles.Integer, CultureInfo.InvariantCulture, out usrapu);
+            if (!Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRAPU"],
+                NumberStyles.Integer, CultureInfo.InvariantCulture, out usrapu)) return false;
             downloadResult &= _mServo4Modbus.DownloadOneParameter(this._mdrive, _mConnectionId, "1646", usrapu, "MOTION_USRAPU");
             return downloadResult;
         }
