@@ -76,6 +76,19 @@ namespace Tests
         }
 
         [Fact]
+        public void ARawValueWithAnXInsideIsNotWrittenAsTheHexNumberAfterIt()
+        {
+            using FrameWindow frame = Online();
+            Servo4OperatePanel operate = Open<Servo4OperatePanel>(frame, "Operate");
+            frame.Drive[515] = 5;
+            operate.Controls.Find("txtModbusAddress", true).Single().Text = "514";
+            operate.Controls.Find("txtRawValue", true).Single().Text = "1X10";
+            Raise(operate.Controls.Find("btnWrite", true).Single(), "OnClick");
+            frame.Release();
+            Assert.Equal(5, frame.Drive[515]);
+        }
+
+        [Fact]
         public void TheScalingScreenRescalesThroughTheDrivesCommandAndShowsItsResult()
         {
             using FrameWindow frame = Online();
