@@ -76,7 +76,7 @@ namespace Servo4CommonUtils
             Int64 actualValue = 0;
             bool isSuccess = false;
             // for a valid input... ie. either 0x or 0X followed by any hex decimal value
-            if (!String.IsNullOrEmpty(hexValue) && Regex.IsMatch(hexValue, "^0x|X[a-fA-F0-9]+$"))
+            if (!String.IsNullOrEmpty(hexValue) && Regex.IsMatch(hexValue, "^0[xX][a-fA-F0-9]+$"))
             {
                 
                 // Drops the first two characters before parsing. NumberStyles.HexNumber does not
