@@ -99,6 +99,20 @@ namespace Tests
             }
         }
 
+        // Offline, "Refresh configuration" only warns: the system leaves its editing mode for the run and takes it up again,
+        // so the functions are not left suspended.
+        [Fact]
+        public void RefreshConfigurationOfflineGivesTheEditingModeBack()
+        {
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            frame.Start(null);
+            frame.OpenFunction(DriveFunctionsTests.FunctionId(frame, "Refresh configuration"));
+            SystemDeviceBrick system = (SystemDeviceBrick)ServoUtils.GetDevice(Kernel(frame), "System");
+            bool editing = system.ExtraDataParametersManager.GetAttribute("MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#EditingMode").AsBoolean();
+            frame.Release();
+            Assert.True(editing);
+        }
+
         // The standard export writes the data set (the saved data, zipped) and a new DTM accepts it as its import:
         // the set's topology replaces the predefined one, and the drive takes the set's values.
         [Fact]
