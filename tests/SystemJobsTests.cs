@@ -113,6 +113,20 @@ namespace Tests
             Assert.True(editing);
         }
 
+        // A format that the system doesn't export answers false, without an exception through the frame.
+        [Fact]
+        public void ExportInAnUnhandledFormatAnswersFalse()
+        {
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial", Format = "PS2Import" };
+            frame.Start(null);
+            string file = Path.GetTempFileName();
+            bool exported = frame.Export(file);
+            frame.Release();
+            File.Delete(file);
+            Assert.False(exported);
+            Assert.DoesNotContain(frame.Log, line => line.StartsWith("Export(") && line.Contains(" failed: "));
+        }
+
         // The standard export writes the data set (the saved data, zipped) and a new DTM accepts it as its import:
         // the set's topology replaces the predefined one, and the drive takes the set's values.
         [Fact]
