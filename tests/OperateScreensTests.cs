@@ -11,6 +11,7 @@ using Servo4.SketchViews.CodedViews.Operate.Servo4OperateHMIControls;
 using Servo4.SketchViews.CodedViews.Scaling;
 using Servo4.SketchViews.CodedViews.SIMCard;
 using Servo4CommonUtils.Operate;
+using Servo4GraphicControls.Display;
 using Servo4Monitoring;
 using Servo4utils;
 using TechnologicalKernel.DtmCore;
@@ -146,6 +147,21 @@ namespace Tests
             frame.Release();
             Assert.Equal(1, forced);
             Assert.True(shown);
+        }
+
+        [Fact]
+        public void AClickOnAnOutputsStateInTheDeviceViewsIOTabForcesTheClickedValue()
+        {
+            using FrameWindow frame = Online();
+            TabControl tabs = Open<TabControl>(frame, "Device view");
+            tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().Single(page => page.Text == "IO");
+            DigitalIOWidget output = null;
+            Assert.True(IoStateTests.WaitFor(() => (output = ScreensTests.Find<DigitalIOWidget>(tabs.SelectedTab)) != null));
+            // The output is off: a click on its state forces it on (force and value bits).
+            Raise(ScreensTests.Find<BooleanDisplay>(output), "OnClick");
+            int forced = frame.Drive[721];
+            frame.Release();
+            Assert.Equal(3, forced);
         }
     }
 }
