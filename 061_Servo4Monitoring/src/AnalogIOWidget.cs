@@ -406,6 +406,11 @@ namespace Servo4Monitoring
         /// </summary>
         private void ChangeForceableValue(bool newForceable)
         {
+            if (this.InvokeRequired)
+            {
+                this.BeginInvoke(new Action<bool>(ChangeForceableValue), new object[] { newForceable });
+                return;
+            }
             EnableControl(forceCheckBox, newForceable);
             analogDisplay.ReadOnly = !newForceable;
             if (!newForceable)
