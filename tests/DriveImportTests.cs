@@ -73,6 +73,19 @@ namespace Tests
         }
 
         [Fact]
+        public void AFileOfAnotherFormatIsRefused()
+        {
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            frame.Start(null);
+            IKernel kernel = Kernel(frame);
+            Form progress = ImportFromTheTopologyDialog(kernel, "OtherFormat.blct1");
+            Assert.True(IoStateTests.WaitFor(() => frame.Log.Any(line => line.StartsWith("dialog 'File incompatibility"))));
+            Assert.True(IoStateTests.WaitFor(() => progress.IsDisposed));
+            Assert.Equal("200", ServoUtils.GetDevice(kernel, "Drive").ParametersManager.GetAttribute(AccelerationTime).AsString());
+            frame.Release();
+        }
+
+        [Fact]
         public void ConnectRefusesADriveOfAnUnsupportedReference()
         {
             using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
