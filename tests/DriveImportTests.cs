@@ -117,6 +117,14 @@ namespace Tests
             Assert.Throws<ArgumentException>(() => new Blct1File().ReadFromContent(File.ReadAllLines(TestData("BadSection.blct1")).Concat(new[] { "[Parameter]" }).ToArray()));
             Assert.False(new Blct1File().ReadFromContent(new[] { "#FileFormat=BLCT 2" }));
         }
+
+        [Fact]
+        public void AMotionSequenceDataSetKeepsItsIdBesideAFaultOfTheSameNumber()
+        {
+            Blct1File file = new Blct1File();
+            Assert.True(file.ReadFromContent(new[] { "#FileFormat=BLCT 1", "[FAULT_1]", "60,1,43", "[MotionSequenceData]", "1 11 1 1 x \"5\"" }));
+            Assert.Equal(new[] { 1 }, file.MsmData.Keys);
+        }
     }
 
     // The display and edit texts that the system device's parameters-manager services (034) give
