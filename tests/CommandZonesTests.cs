@@ -3,8 +3,10 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using ArchitectureLayer.Architecture;
 using Frame;
 using Servo4;
+using Servo4utils;
 using Xunit;
 
 namespace Tests
@@ -172,6 +174,27 @@ namespace Tests
             GiveBack(panel);
             frame.Release();
             Assert.True(written);
+            Assert.True(shown);
+        }
+
+        [Fact]
+        public void ThePowerZoneShowsAPowerStageThatIsOnBeforeItOpens()
+        {
+            using FrameWindow frame = NewFrame();
+            Assert.True(frame.Start(null));
+            IKernel kernel = (IKernel)Field(frame.Dtm, "archiLayer");
+            Assert.True(frame.GoOnline());
+            // The drive's power stage is on before the command panel opens, and stays on.
+            frame.Drive[StatusWord] = 0x0007;
+            Assert.True(IoStateTests.WaitFor(() => ServoUtils.GetDevice(kernel, "Drive").ParametersManager.GetAttribute("MDL#DeviceParameters|CFG#Main|CFG#States|PRM#Power|ATB#Value").AsString() == "1"));
+            Assert.True(frame.OpenFunction(DriveFunctionsTests.FunctionId(frame, "Device view")));
+            Form window = frame.ControlWindows.Single();
+            window.Show();
+            Select(window, "Command");
+            Control power = null;
+            Assert.True(IoStateTests.WaitFor(() => (power = Descendants(window).FirstOrDefault(c => c.Name == "PowerZone")) != null));
+            bool shown = IoStateTests.WaitFor(() => Find<Button>(power, "enableButton").Font.Bold && !Find<Button>(power, "disableButton").Font.Bold);
+            frame.Release();
             Assert.True(shown);
         }
 
