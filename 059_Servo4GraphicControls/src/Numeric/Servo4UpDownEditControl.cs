@@ -335,8 +335,8 @@ namespace Servo4GraphicControls.Numeric
         protected virtual void UpdateToNextIncrementedValue()
         {
             string oldEditValue = GetOldEditModeValue();
-            // Each tick starts from the attribute value, not the box text, so the stepping moves
-            // on only once something updates the attribute between ticks.
+            // The first tick starts from the attribute value while the unit is shown; it clears
+            // the unit, so each later tick steps from the box's last value.
             string incrementedValue = ParametersUtils.GetEditModeIncrementedValue(valueAttribute, editControl.UnitAttribute, oldEditValue, CultureInfo.InvariantCulture, upDownStep);
             UpdateTextBoxEditValue(incrementedValue);
             // Kept for ApplyIncDecValue, which writes this last stepped value when the button is
