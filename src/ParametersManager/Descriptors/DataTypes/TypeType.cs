@@ -1,44 +1,94 @@
+using System;
+
+using ParametersManager.Valorizations.Attributes;
+
 namespace ParametersManager.Descriptors.DataTypes
 {
-    using System;
+	/// <summary>
+	/// Data type whose values name other data types and are resolved through a factories manager.
+	/// </summary>
+	internal sealed class TypeType : DataType
+	{
+		#region private fields
 
-    public class TypeDataTypeFactoryConstants
-    {
-        public const string _TypeType = "Type";
-    }
+		private DataTypeFactoriesManager dataTypeFactoriesManager;
+		private string                   range;
+		#endregion
 
-    internal sealed class TypeDataTypeFactory : DataTypeFactory
-    {
-        private readonly DataTypeFactoriesManager dataTypeFactoriesManager;
+		#region public constructors
 
-        public TypeDataTypeFactory(DataTypeFactoriesManager dataTypeFactoriesManager)
-            : base(TypeDataTypeFactoryConstants._TypeType)
-        {
-            lock (this)
-            {
-                this.dataTypeFactoriesManager = dataTypeFactoriesManager;
-            }
-        }
+		public TypeType(string myId)
+			: base(myId)
+		{ }
 
-        /// <summary>
-        /// Every call returns a new TypeType wired to the manager, so each instance can resolve
-        /// other registered factories.
-        /// </summary>
-        public override IDataType InstantiateDataType(string dataTypeId)
-        {
-            lock (this)
-            {
-                TypeType dataType = new TypeType(TypeDataTypeFactoryConstants._TypeType);
+		public TypeType(string myId, string myDefaultValue, string myRange)
+			: base(myId, myDefaultValue, myRange)
+		{
+			range = myRange;
+		}
+		#endregion
 
-                dataType.DataTypeFactoriesManager = this.dataTypeFactoriesManager;
+		public override string GetRange()
+		{
+			lock (this)
+			{
+				return range;
+			}
+		}
 
-                return dataType;
-            }
-        }
-        /// <summary>
-        /// This shared instance has no DataTypeFactoriesManager set, unlike those from
-        /// InstantiateDataType.
-        /// </summary>
-        internal static TypeType _TypeDataType = new TypeType(TypeDataTypeFactoryConstants._TypeType);
-    }
+		public DataTypeFactoriesManager DataTypeFactoriesManager
+		{
+			get
+			{
+				lock (this)
+				{
+					return dataTypeFactoriesManager;
+				}
+			}
+
+			set
+			{
+				lock (this)
+				{
+					dataTypeFactoriesManager = value;
+				}
+			}
+		}
+
+		/// <summary>
+		/// The initial value is used as a factory key, so dataTypeFactoriesManager must be set
+		/// before this call.
+		/// </summary>
+		public override ParametersManager.Valorizations.Attributes.Attribute InstantiateAttribute(String attributeId, Boolean asConstant, String initialValue)
+		{
+			lock (this)
+			{
+				// Create the Type attribute:
+				TypeAttribute attribute = new TypeAttribute(this, attributeId, asConstant, initialValue);
+				// Instantiate the embedded data type:
+				IDataType embeddedDataType = dataTypeFactoriesManager[initialValue].InstantiateDataType("Type");
+				// Affect the initial value:
+				attribute.EmbeddedType = embeddedDataType;
+				return attribute;
+			}
+		}
+		#region public class methods:
+
+		#region parse:
+
+		/// <summary>
+		/// A value parses when a factory exists under that name; this throws if the manager has not
+		/// been set yet.
+		/// </summary>
+		public override bool CanParse(string value)
+		{
+			lock (this)
+			{
+				return dataTypeFactoriesManager.HasFactory(value);
+			}
+		}
+		#endregion
+
+		#endregion
+	}
 }

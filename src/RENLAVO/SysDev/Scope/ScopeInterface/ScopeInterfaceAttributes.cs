@@ -1,276 +1,212 @@
 using ParametersManager.Architecture;
+using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Configurations;
+using ParametersManager.Valorizations.Model;
+using ParametersManager.Valorizations.Parameters;
+using RENLAVO.SysDev.Architecture;
+using GroupHierarchyTools;
 
 namespace RENLAVO.SysDev.Scope.ScopeInterface
 {
-    /// <summary>
-    /// Trigger settings for one scope type and trigger display: the selected mode plus two
-    /// triggers, index 0 starting and index 1 stopping a recording.
-    /// </summary>
-    public class ScopeTriggersSubConfigAttributes : ScopeAttributes
+    public class ScopeInterfaceAttributes : ScopeAttributes
     {
-        private readonly string scopeTypeName;
-        private readonly string scopeDisplayName;
+        #region Member variables
 
-        private StringAttribute selectedModeAttr = null;
-        public StringAttribute SelectedModeAttr
+        private ScopeConfigAttributes           scopeConfig;
+        private ScopeTracesAttributes           scopeTraces;
+        private ScopeTraceChannelLinksAttributes scopeTraceChannelLinks;
+        private ScopeAcquisitionAttributes      scopeAcquisition;
+        private ScopeServicesAttributes         scopeServices;
+        private DeviceScopeAttributeMappingAttributes deviceScopeAttributeMapping;
+
+        #endregion //Member variables
+
+        #region Properties
+
+        public ScopeConfigAttributes ScopeConfig
         {
-            get
-            {
-                return selectedModeAttr;
-            }
+            get { return scopeConfig; }
         }
 
-        /// <summary>
-        /// Fixed at two entries; the state machine reads index 0 as start and index 1 as stop
-        /// trigger.
-        /// </summary>
-        private readonly ScopeTriggerAttributes[] scopeTriggersArray = new ScopeTriggerAttributes[2];
-        public ScopeTriggerAttributes[] ScopeTriggersArray
+        public ScopeTracesAttributes ScopeTraces
         {
-            get
-            {
-                return scopeTriggersArray;
-            }
+            get { return scopeTraces; }
         }
 
-        public ScopeTriggersSubConfigAttributes(IParametersManagerPort scopeIntPM, string scTypeName, string scDisplayName)
+        public ScopeTraceChannelLinksAttributes ScopeTraceChannelLinks
+        {
+            get { return scopeTraceChannelLinks; }
+        }
+
+        public ScopeAcquisitionAttributes ScopeAcquisition
+        {
+            get { return scopeAcquisition; }
+        }
+
+        public ScopeServicesAttributes ScopeServices
+        {
+            get { return scopeServices; }
+        }
+
+        public DeviceScopeAttributeMappingAttributes DeviceScopeAttributeMapping
+        {
+            get { return deviceScopeAttributeMapping; }
+        }
+
+        #endregion //Properties
+
+        #region Constructor
+
+        public ScopeInterfaceAttributes(IParametersManagerPort scopeIntPM)
             : base(scopeIntPM)
         {
-            scopeTypeName = scTypeName;
-            scopeDisplayName = scDisplayName;
         }
 
-        /// <summary>
-        /// Looks up ScopeConfig / {type}Scope / {type}Triggers / {type}{display}Triggers; true only
-        /// if the mode attribute and both triggers load.
-        /// </summary>
+        #endregion //Constructor
+
+
+        #region Public methods
+
+        // Get all Attributes and return true if everything was successful
         public override bool GetAttributes()
         {
-            bool result = false;
-            if (ScopeModel != null)
-            {
-                IConfiguration scopeConfig = ScopeModel.GetConfiguration("ScopeConfig");
-                if (scopeConfig != null)
-                {
-                    IConfiguration scopeSubConfig = scopeConfig.GetSubConfiguration(scopeTypeName + "Scope");
-                    if (scopeSubConfig != null)
-                    {
-                        IConfiguration triggerSubConfig = scopeSubConfig.GetSubConfiguration(scopeTypeName + "Triggers");
-                        if (triggerSubConfig != null)
-                        {
-                            IConfiguration triggerDisplaySubConfig = triggerSubConfig.GetSubConfiguration(scopeTypeName + scopeDisplayName + "Triggers");
-                            if (triggerDisplaySubConfig != null)
-                            {
-                                this.selectedModeAttr = triggerDisplaySubConfig.GetAttribute("SelectedMode") as StringAttribute;
-                                if (this.selectedModeAttr != null)
-                                {
-                                    result = true;
-                                }
+            bool success = false;
 
-                                // Both triggers are stored even if loading fails, so the array
-                                // never holds null after the display configuration was found.
-                                ScopeTriggerAttributes scopetRIGGERAttr1 = new ScopeTriggerAttributes(ScopeInterfacePM, scopeTypeName, scopeDisplayName, 1);
-                                ScopeTriggerAttributes scopetRIGGERAttr2 = new ScopeTriggerAttributes(ScopeInterfacePM, scopeTypeName, scopeDisplayName, 2);
-                                result &= scopetRIGGERAttr1.GetAttributes();
-                                result &= scopetRIGGERAttr2.GetAttributes();
-                                scopeTriggersArray[0] = scopetRIGGERAttr1;
-                                scopeTriggersArray[1] = scopetRIGGERAttr2;
-                            }
-                        }
-                    }
-                }
-            }
-            return result;
+            scopeConfig = new ScopeConfigAttributes(ScopeInterfacePM);
+            scopeTraces = new ScopeTracesAttributes(ScopeInterfacePM);
+            scopeTraceChannelLinks = new ScopeTraceChannelLinksAttributes(ScopeInterfacePM);
+            scopeAcquisition = new ScopeAcquisitionAttributes(ScopeInterfacePM);
+            scopeServices = new ScopeServicesAttributes(ScopeInterfacePM);
+            deviceScopeAttributeMapping = new DeviceScopeAttributeMappingAttributes(ScopeInterfacePM);
+
+            // Every sub-group is read even after one fails, because &= does not short-circuit; the
+            // result is true only if all succeed.
+            success = scopeConfig.GetAttributes();
+            success &= scopeTraces.GetAttributes();
+            success &= scopeTraceChannelLinks.GetAttributes();
+            success &= scopeAcquisition.GetAttributes();
+            success &= scopeServices.GetAttributes();
+            success &= deviceScopeAttributeMapping.GetAttributes();
+
+            return success;
         }
+        #endregion // Public methods
     }
 
-    /// <summary>
-    /// Per scope type configuration: sampling, parameter settings and capture data attributes, plus
-    /// channel and trigger configurations.
-    /// </summary>
-    public class ScopeSubConfigAttributes : ScopeAttributes
+    // This class is shared over all scope DTMs to access the parameters for the scope parametrization from the GUI
+    public class ScopeChannelsConfigAttributes : ScopeAttributes
     {
+        #region Member variables
+        /// <summary>
+        /// Fixed at 10 slots, matching the loop bound in GetAttributes; entries for missing
+        /// channels keep their earlier value or stay null.
+        /// </summary>
+        private readonly ChannelAttributes[] channelsArray = new ChannelAttributes[10];
         private readonly string scopeTypeName;
+        #endregion //Member variables
 
-        private DoubleAttribute selectedDurationAttr = null;
-        private DoubleAttribute selectedRateAttr = null;
-        private StringAttribute selectedPresetRateAttr = null;
+        #region Properties
+        public ChannelAttributes[] ChannelsArray
+        {
+            get { return channelsArray; }
+        }
+        #endregion //Properties
 
-        private ListOfStringsAttribute parametersSettingsDeviceNamesAttr = null;
-        private ListOfStringsAttribute parametersSettingsPathsAttr = null;
-        private ListOfStringsAttribute parametersSettingsValuesAttr = null;
+        #region Constructor
 
-        private BooleanAttribute captureDataEnabledAttr = null;
-        private ListOfStringsAttribute captureDataDeviceNamesAttr = null;
-        private ListOfStringsAttribute captureDataPathsAttr = null;
-        private ListOfStringsAttribute captureDataValuesAttr = null;
-
-        private readonly ScopeChannelsConfigAttributes channelsConfig;
-        public ScopeChannelsConfigAttributes ChannelsConfig
-        {
-            get
-            {
-                return channelsConfig;
-            }
-        }
-
-        private readonly ScopeTriggersConfigAttributes triggersConfig;
-        public ScopeTriggersConfigAttributes TriggersConfig
-        {
-            get
-            {
-                return triggersConfig;
-            }
-        }
-
-        public DoubleAttribute SelectedDurationAttr
-        {
-            get
-            {
-                return selectedDurationAttr;
-            }
-        }
-        public DoubleAttribute SelectedRateAttr
-        {
-            get
-            {
-                return selectedRateAttr;
-            }
-        }
-        public StringAttribute SelectedPresetRateAttr
-        {
-            get
-            {
-                return selectedPresetRateAttr;
-            }
-        }
-
-        public ListOfStringsAttribute ParametersSettingsDeviceNamesAttr
-        {
-            get
-            {
-                return parametersSettingsDeviceNamesAttr;
-            }
-        }
-        public ListOfStringsAttribute ParametersSettingsPathsAttr
-        {
-            get
-            {
-                return parametersSettingsPathsAttr;
-            }
-        }
-        public ListOfStringsAttribute ParametersSettingsValuesAttr
-        {
-            get
-            {
-                return parametersSettingsValuesAttr;
-            }
-        }
-
-        public BooleanAttribute CaptureDataEnabledAttr
-        {
-            get
-            {
-                return captureDataEnabledAttr;
-            }
-        }
-        public ListOfStringsAttribute CaptureDataDeviceNamesAttr
-        {
-            get
-            {
-                return captureDataDeviceNamesAttr;
-            }
-        }
-        public ListOfStringsAttribute CaptureDataPathsAttr
-        {
-            get
-            {
-                return captureDataPathsAttr;
-            }
-        }
-        public ListOfStringsAttribute CaptureDataValuesAttr
-        {
-            get
-            {
-                return captureDataValuesAttr;
-            }
-        }
-
-        public ScopeSubConfigAttributes(IParametersManagerPort scopeIntPM, string scTypeName)
+        public ScopeChannelsConfigAttributes(IParametersManagerPort scopeIntPM, string scTypeName)
             : base(scopeIntPM)
         {
             scopeTypeName = scTypeName;
-
-            channelsConfig = new ScopeChannelsConfigAttributes(ScopeInterfacePM, scopeTypeName);
-            triggersConfig = new ScopeTriggersConfigAttributes(ScopeInterfacePM, scopeTypeName);
         }
+        #endregion //Constructor
+        #region Public methods
 
-        /// <summary>
-        /// True only if every sampling, parameter settings and capture data attribute was found and
-        /// the channel and trigger configurations also load.
-        /// </summary>
+        // Get all Attributes and return true if everything was successful
         public override bool GetAttributes()
         {
-            bool result = false;
-            if (ScopeModel != null)
-            {
-                IConfiguration scopeConfig = ScopeModel.GetConfiguration("ScopeConfig");
-                if (scopeConfig != null && scopeTypeName != null)
-                {
-                    IConfiguration scopeSubConfig = scopeConfig.GetSubConfiguration(scopeTypeName + "Scope");
-                    if (scopeSubConfig != null)
+           bool success = false;
+
+           if (ScopeModel != null)
+           {
+              IConfiguration rootC = ScopeModel.GetConfiguration("ScopeConfig");
+              
+              if ((rootC != null) && (scopeTypeName != null))
+              {
+                 // Example: scope type "Fast" reads configuration "FastScope", then
+                 // "FastChannels", then parameters "Channel1" to "Channel10".
+                 IConfiguration scopeC = rootC.GetSubConfiguration(scopeTypeName + "Scope");
+                 
+                 if (scopeC != null)
+                 {
+                    IConfiguration channelsC = scopeC.GetSubConfiguration(scopeTypeName + "Channels");
+                    
+                    if (channelsC != null)
                     {
-                        ParametersManager.Valorizations.Parameters.IParameter samplingRatePrm = scopeSubConfig.GetParameter("Sampling");
-                        if (samplingRatePrm != null)
-                        {
-                            selectedDurationAttr = samplingRatePrm.GetAttribute("SelectedDuration") as ParametersManager.Valorizations.Attributes.DoubleAttribute;
-                            selectedRateAttr = samplingRatePrm.GetAttribute("SelectedRate") as ParametersManager.Valorizations.Attributes.DoubleAttribute;
-                            selectedPresetRateAttr = samplingRatePrm.GetAttribute("SelectedPresetRate") as ParametersManager.Valorizations.Attributes.StringAttribute;
-                        }
-                        ParametersManager.Valorizations.Parameters.IParameter parametersSettingsPrm = scopeSubConfig.GetParameter("ParametersSetting");
-                        if (parametersSettingsPrm != null)
-                        {
-                            parametersSettingsDeviceNamesAttr = parametersSettingsPrm.GetAttribute("ParameterDeviceNamesList") as ParametersManager.Valorizations.Attributes.ListOfStringsAttribute;
-                            parametersSettingsPathsAttr = parametersSettingsPrm.GetAttribute("ParametersList") as ParametersManager.Valorizations.Attributes.ListOfStringsAttribute;
-                            parametersSettingsValuesAttr = parametersSettingsPrm.GetAttribute("ParametersValues") as ParametersManager.Valorizations.Attributes.ListOfStringsAttribute;
-                        }
-                        ParametersManager.Valorizations.Parameters.IParameter captureDataPrm = scopeSubConfig.GetParameter("CaptureData");
-                        if (captureDataPrm != null)
-                        {
-                            captureDataEnabledAttr = captureDataPrm.GetAttribute("CaptureDataEnable") as ParametersManager.Valorizations.Attributes.BooleanAttribute;
-                            captureDataDeviceNamesAttr = captureDataPrm.GetAttribute("ParameterDeviceNamesList") as ParametersManager.Valorizations.Attributes.ListOfStringsAttribute;
-                            captureDataPathsAttr = captureDataPrm.GetAttribute("ParametersList") as ParametersManager.Valorizations.Attributes.ListOfStringsAttribute;
-                            captureDataValuesAttr = captureDataPrm.GetAttribute("ParametersValues") as ParametersManager.Valorizations.Attributes.ListOfStringsAttribute;
-                        }
+                       for (int channelIndex = 0; channelIndex < 10; channelIndex++)
+                       {
+                          IParameter chP = channelsC.GetParameter("Channel" + (channelIndex + 1));
+                          
+                          if (chP != null)
+                          {
+                             // Create Channel object.
+                             channelsArray[channelIndex] = new ChannelAttributes();
+                             channelsArray[channelIndex].ParameterDeviceName = chP.GetAttribute("ParameterDeviceName") as StringAttribute;
+                             channelsArray[channelIndex].ParameterPath = chP.GetAttribute("ParameterPath") as StringAttribute;
 
-                        if (
-                            this.SelectedDurationAttr != null &&
-                            this.selectedRateAttr != null &&
-                            this.selectedPresetRateAttr != null &&
-
-                            this.ParametersSettingsDeviceNamesAttr != null &&
-                            this.ParametersSettingsPathsAttr != null &&
-                            this.ParametersSettingsValuesAttr != null &&
-
-                            this.CaptureDataEnabledAttr != null &&
-                            this.CaptureDataDeviceNamesAttr != null &&
-                            this.CaptureDataPathsAttr != null &&
-                            this.CaptureDataValuesAttr != null
-                            )
-                        {
-                            result = true;
-                        }
-
-                        // Child configurations load even when an attribute was missing, so they
-                        // are populated whatever the overall result.
-                        result &= channelsConfig.GetAttributes();
-                        result &= triggersConfig.GetAttributes();
+                             // Check if the Channel Information could be read from the PM
+                             if ((channelsArray[channelIndex].ParameterDeviceName != null) && (channelsArray[channelIndex].ParameterPath != null))
+                             {
+                                // Success is set true only by channel 1 and is never reset to true
+                                // later, so one bad channel makes the whole read fail, and a
+                                // failure at channel 1 cannot be recovered.
+                                if (channelIndex == 0)
+                                {
+                                   success = true;
+                                }
+                                else
+                                {
+                                   success = success;
+                                }
+                             }
+                             else
+                             {
+                                success = false;
+                             }
+                          }
+                          else
+                          {
+                             success = false;
+                          }
+                       }
                     }
-                }
-            }
-            return result;
+                 }
+              }
+           }
+           return success;
         }
+
+        #endregion //Public methods
+    }
+
+    public class ChannelAttributes
+    {
+        #region Properties
+
+        // Name of the device the channel is linked to
+        public StringAttribute ParameterDeviceName
+        {
+            get;
+            set;
+        }
+        // The path within the device the parameter is linked to
+        public StringAttribute ParameterPath
+        {
+            get;
+            set;
+        }
+
+        #endregion //Properties
     }
 }
