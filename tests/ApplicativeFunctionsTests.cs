@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests
 {
-    // The eight applicative functions of 055 that the drive's menu offers beside the first five,
+    // The eight applicative functions of Servo4.ApplicativeFunctions that the drive's menu offers beside the first five,
     // run from the frame's menu against the simulated drive.
     public class ApplicativeFunctionsTests
     {

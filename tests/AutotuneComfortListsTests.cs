@@ -6,7 +6,7 @@ using static Tests.CommandZonesTests;
 
 namespace Tests
 {
-    // The lists of the AutoTune tab's Comfort screen (065), against the simulated drive while online.
+    // The lists of the AutoTune tab's Comfort screen (Servo4.TabPanel), against the simulated drive while online.
     public class AutotuneComfortListsTests
     {
         private const int TuningCycle = 980, NegativeDistance = 2358;

@@ -7,8 +7,8 @@ using static Tests.CommandZonesTests;
 
 namespace Tests
 {
-    // The comfort and machine cycle autotunes of the drive's command panel (065) and the global gain
-    // adjustment (055), against the simulated drive while online.
+    // The comfort and machine cycle autotunes of the drive's command panel (Servo4) and the global gain
+    // adjustment (Servo4.ApplicativeFunctions), against the simulated drive while online.
     public class AutotuneModesTests
     {
         private const int AutotuneMode = 960, Progress = 962, PostTuneStatus = 966, PositionGain = 968,

@@ -6,7 +6,7 @@ using static Tests.CommandZonesTests;
 
 namespace Tests
 {
-    // The easy autotune of the drive's command panel (065), against the simulated drive while online.
+    // The easy autotune of the drive's command panel (Servo4), against the simulated drive while online.
     public class AutotuneTests
     {
         private const int AutotuneMode = 960, Progress = 962, PostTuneStatus = 966, PositionGain = 968;

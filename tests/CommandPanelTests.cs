@@ -17,7 +17,7 @@ using Xunit;
 
 namespace Tests
 {
-    // The device view's command panel (008 on 022) from the frame stand-in, against the simulated
+    // The device view's command panel (DeviceView.CommandPanelGalrivanStandard on DeviceView.CommandPanel) from the frame stand-in, against the simulated
     // drive: each command's request goes through the system's command service to the drive, whose
     // parameters are written one register above their Modbus address.
     public class CommandPanelTests : IDisposable

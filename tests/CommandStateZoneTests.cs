@@ -7,7 +7,7 @@ using static Tests.CommandZonesTests;
 
 namespace Tests
 {
-    // The State and Global zones of the drive's command panel (065), in the Command tab, against
+    // The State and Global zones of the drive's command panel (Servo4), in the Command tab, against
     // the simulated drive while online.
     public class CommandStateZoneTests
     {

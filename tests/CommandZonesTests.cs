@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Tests
 {
-    // The drive's command panel (065) and its zones, in the Command tab of the device view that the
+    // The drive's command panel (Servo4) and its zones, in the Command tab of the device view that the
     // frame opened, against the simulated drive while online.
     public class CommandZonesTests
     {

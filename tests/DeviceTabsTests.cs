@@ -17,7 +17,7 @@ using Xunit;
 namespace Tests
 {
     // The device view's tree-view tabs opened from the frame stand-in on the drive's data: the
-    // Faults tab (002's FaultPanel) and the Parameters tab (023's ParametersListPanel, as 057's
+    // Faults tab (RENLAVO.Fault.Panel's FaultPanel) and the Parameters tab (RENLAVO.ParametersList.Panel's ParametersListPanel, as Servo4DeviceView's
     // ServoParameterListPanel).
     public class DeviceTabsTests
     {

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Tests
 {
-    // Plays the system device (068) for the device view: its topology is made.
+    // Plays the system device (RENLAVO.SysDev) for the device view: its topology is made.
     internal class InitializedSystemDevice : SystemDeviceCalls
     {
         public override System.Runtime.Remoting.Messaging.IMessage Invoke(System.Runtime.Remoting.Messaging.IMessage message)
@@ -24,7 +24,7 @@ namespace Tests
         }
     }
 
-    // Plays the functions manager's service that names the view of a function (041 GetServiceId).
+    // Plays the functions manager's service that names the view of a function (RENLAVO.FM's GetServiceId).
     internal class ViewOfFunction : ArchitectureLayer.Services.SynchronousService
     {
         public ViewOfFunction(ArchitectureLayer.Services.IServiceOwner owner) : base("GetServiceId", owner) { }
@@ -32,7 +32,7 @@ namespace Tests
     }
 
     // Opens the device view as the program does, on deviceviewtestdata: the GUI manager loads the
-    // views file, the test plays the system device and the device brick (068) that set the panels'
+    // views file, the test plays the system device and the device brick (RENLAVO.SysDev) that set the panels'
     // functional properties, and the HMI manager opens the panels.
     public class DeviceViewTests : KernelHost, ArchitectureLayer.Services.IServiceOwner
     {

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests
 {
-    // The drive's applicative functions (055), run from the frame's menu against the simulated drive.
+    // The drive's applicative functions (Servo4.ApplicativeFunctions), run from the frame's menu against the simulated drive.
     public class DriveFunctionsTests
     {
         internal static FrameWindow Online()

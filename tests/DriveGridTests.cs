@@ -19,7 +19,7 @@ using Xunit;
 
 namespace Tests
 {
-    // The device view's Parameters tab (057's parameters list and grid): a register's bits edited
+    // The device view's Parameters tab (Servo4DeviceView's parameters list and grid): a register's bits edited
     // in the grid's register editor, online against the simulated drive; the Assistance tab's pages
     // by control mode.
     public class DriveGridTests
@@ -47,7 +47,7 @@ namespace Tests
             ExtPSGridGrouping table = ScreensTests.Find<ExtPSGridGrouping>((Control)list.CurrentSelectedPanel);
             Assert.Equal(new[] { "AccelerationTime", "DecelerationTime", "SpeedLimit", "DriveOptions", "ID_P1_01" }, GridTests.ShownRows(table));
 
-            // The register's cell opens 057's editor with its bits; Option1 and Option4 checked.
+            // The register's cell opens Servo4DeviceView's editor with its bits; Option1 and Option4 checked.
             int row = table.Table.DisplayElements.ToList().FindIndex(e => Element.IsRecord(e) && ((string)((DataRowView)Element.GetRecord(e).GetData())["ExtPSGridGrouping_ItemId"]).EndsWith("DriveOptions"));
             GridCurrentCell cell = table.TableControl.CurrentCell;
             Assert.True(cell.MoveTo(row, 2));

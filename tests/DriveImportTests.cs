@@ -16,8 +16,8 @@ using Xunit;
 
 namespace Tests
 {
-    // Import of a "BLCT 1" parameter file (060), started from the drive's topology dialog (066),
-    // and the rules it rests on; a drive of an unsupported reference refused at connect (026).
+    // Import of a "BLCT 1" parameter file (Servo4Import), started from the drive's topology dialog (Servo4Topology),
+    // and the rules it rests on; a drive of an unsupported reference refused at connect (Servo4Modbus).
     public class DriveImportTests
     {
         private const string AccelerationTime = "MDL#DeviceParameters|CFG#Settings|PRM#AccelerationTime|ATB#Value";
@@ -127,7 +127,7 @@ namespace Tests
         }
     }
 
-    // The display and edit texts that the system device's parameters-manager services (034) give
+    // The display and edit texts that the system device's parameters-manager services (TestServices) give
     // for the scaled jog speed of drivescreenstestdata (one decimal, in rpm).
     public class DriveConversionTests : KernelHost
     {

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Tests
 {
-    // The drive's device services (026), run from the frame stand-in against the simulated drive.
+    // The drive's device services (Servo4Modbus), run from the frame stand-in against the simulated drive.
     public class DriveServicesTests
     {
         private const string ActualSpeed = "MDL#DeviceParameters|CFG#Monitoring|PRM#ActualSpeed|ATB#Value";

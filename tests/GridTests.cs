@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests
 {
-    // The rules of 003's parameter grid, on gridtestdata: the grid is configured by Grid.PM.xml
+    // The rules of ExtGUILibrary's parameter grid, on gridtestdata: the grid is configured by Grid.PM.xml
     // and shows the parameters of the group "Motion" of Drive.PM.xml.
     public class GridTests : KernelHost
     {

@@ -10,7 +10,7 @@ using static Tests.CommandZonesTests;
 
 namespace Tests
 {
-    // The internal profile operating mode of the drive's command panel (065), against the simulated drive while online.
+    // The internal profile operating mode of the drive's command panel (Servo4), against the simulated drive while online.
     public class InternalProfileTests
     {
         private const int StatusWord = 800, Inhibit = 808, Distance = 1100, ProfileControl = 1106;

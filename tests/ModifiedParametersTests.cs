@@ -14,7 +14,7 @@ using Xunit;
 namespace Tests
 {
     // The parameters that differ from their factory values (the ModifiedFS flag of their Value): the device view's
-    // Parameters tab lists them under "Modified parameters" (057's Servo4ModifiedGrid), and the drive's function
+    // Parameters tab lists them under "Modified parameters" (Servo4DeviceView's Servo4ModifiedGrid), and the drive's function
     // "Export modified parameters to CSV" writes them into the file that its file dialog names. The parameters list
     // finds the drive's device brick for its control-mode handling.
     public class ModifiedParametersTests

@@ -150,7 +150,7 @@ namespace Tests
         }
     }
 
-    // The offline tools of 051: PMLoader runs a parameters manager on the tools' own kernel
+    // The offline tools of LocalizationTools: PMLoader runs a parameters manager on the tools' own kernel
     // (data/FmkTools/ModelViewer, read from the working directory) and hands each model of a file
     // to its handler.
     public class LocalizationToolsTests : LocalizationTools.IModelHandler
@@ -173,7 +173,7 @@ namespace Tests
         }
     }
 
-    // 058's file encoder, as the parameters manager hands it a file of the model: each 4-byte
+    // Servo4.Encoders' file encoder, as the parameters manager hands it a file of the model: each 4-byte
     // big-endian word of the data goes into the attribute of the same rank.
     public class FileEncoderTests : ParametersManager.Valorizations.Files.IFileContent
     {

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests
 {
-    // The system device's command-active safety popup (047), from the frame stand-in: the drive's
+    // The system device's command-active safety popup (GUIDeviceLibrary), from the frame stand-in: the drive's
     // command panel holds the drive, and the frame disconnects.
     public class SafetyPopupTests
     {

@@ -20,7 +20,7 @@ using Xunit;
 
 namespace Tests
 {
-    // Plays the system device (068) for the scope brick: at its start it hands the brick its tree of
+    // Plays the system device (RENLAVO.SysDev) for the scope brick: at its start it hands the brick its tree of
     // the devices' parameters, and loads the views that hold the Scope tab's slot as the drive's
     // device view does; AddDrive adds the drive's parameters to the tree, as a registered device
     // does.
@@ -65,7 +65,7 @@ namespace Tests
         public override void Stop() { }
     }
 
-    // The oscilloscope: 062's buffer parser on a known buffer, then the scope brick (020) started
+    // The oscilloscope: servo4scope's buffer parser on a known buffer, then the scope brick (ScopeGUI) started
     // in a kernel on scopetestdata, against the ExtraDataPM model with two trace slots.
     public class ScopeTests : KernelHost
     {

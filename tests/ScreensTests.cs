@@ -48,7 +48,7 @@ namespace Tests
         public void UnregisterNoComUICallbackMessaging(KernelInterfaces.Techno.INoComUICallBackMessaging callback) { }
     }
 
-    // Plays the system device (068) for the topology dialog: it records the calls it gets.
+    // Plays the system device (RENLAVO.SysDev) for the topology dialog: it records the calls it gets.
     internal class SystemDeviceCalls : System.Runtime.Remoting.Proxies.RealProxy
     {
         public readonly List<string> Calls = new List<string>();
@@ -63,8 +63,8 @@ namespace Tests
         }
     }
 
-    // Opens panels as the program does, on screenstestdata: the GUI manager brick (049) loads the
-    // views file, and the HMI manager (035) asks it for each panel over the UI messaging.
+    // Opens panels as the program does, on screenstestdata: the GUI manager brick (GUIManager) loads the
+    // views file, and the HMI manager (HMIManager) asks it for each panel over the UI messaging.
     public class ScreensTests : KernelHost, IWizardProvider
     {
         private IKernel kernel;

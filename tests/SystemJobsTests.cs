@@ -78,7 +78,7 @@ namespace Tests
             Assert.Contains(@"The installed version of \b B \b0 is older than the version of \b B \b0 that \b A \b0 requires.", errors);
         }
 
-        // Online, the system's "Refresh configuration" (026's RefreshConfigurationSystem and the drive's
+        // Online, the system's "Refresh configuration" (Servo4Modbus' RefreshConfigurationSystem and the drive's
         // RefreshConfigurationDevice over its ModbusSL_RefreshDevice group) takes the drive's values into the project.
         [Fact]
         public void RefreshConfigurationTakesTheDrivesValuesIntoTheProject()

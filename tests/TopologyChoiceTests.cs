@@ -11,8 +11,8 @@ using Xunit;
 namespace Tests
 {
     // The drive's topology choices from the frame: a drive chosen in Edit topology brings its
-    // reference's defaults (034's CopyDefaultValueAccordingDriveReferenceService); the Topology
-    // tab's Edit topology button asks 026's Servo4CheckOperationAllowed, whose warning comes first.
+    // reference's defaults (Servo4Services' CopyDefaultValueAccordingDriveReferenceService); the Topology
+    // tab's Edit topology button asks Servo4Modbus' Servo4CheckOperationAllowed, whose warning comes first.
     public class TopologyChoiceTests
     {
         private const string SpeedLimit = "MDL#DeviceParameters|CFG#Settings|PRM#SpeedLimit|ATB#";

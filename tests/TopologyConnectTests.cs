@@ -13,7 +13,7 @@ using Xunit;
 namespace Tests
 {
     // Edit topology, choose the drive, OK, then go online: connect checks the drive's reference
-    // and topology (026) against the topology that the dialog (066) wrote.
+    // and topology (Servo4Modbus) against the topology that the dialog (Servo4Topology) wrote.
     public class TopologyConnectTests
     {
         private const string FirmwareVersion = "MDL#Topology|CFG#System_Current|CFG#Drive_Current|PRM#Drive_Identification|ATB#Drive_Firmware version";

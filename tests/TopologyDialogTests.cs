@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Tests
 {
-    // The system's "Edit topology" opens the drive's topology dialog (066) from the frame; a user
+    // The system's "Edit topology" opens the drive's topology dialog (Servo4Topology) from the frame; a user
     // chooses a drive reference in it and OK applies the topology through the system device, or
     // imports a BLCT 1 file through the dialog's import button and the DTM's file dialog.
     public class TopologyDialogTests

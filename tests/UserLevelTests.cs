@@ -11,8 +11,8 @@ using Xunit;
 
 namespace Tests
 {
-    // The drive's user level (055's dialog) and power state decide which parameters the device
-    // view's Parameters grid lets the user edit (056's ToolExpertLevelProcessor, AmpOffOnlyProcessor).
+    // The drive's user level (Servo4.ApplicativeFunctions' dialog) and power state decide which parameters the device
+    // view's Parameters grid lets the user edit (Servo4CommandServices' ToolExpertLevelProcessor, AmpOffOnlyProcessor).
     public class UserLevelTests
     {
         private const int StatusWord = 800;
