@@ -7,7 +7,7 @@ using Servo4utils;
 namespace Servo4SketchViewBusinessPresenters.SIMCard
 {
     /// <summary>
-    /// Business side of the SIM card screen (064's SIMCardPanel). The drive's parameter model
+    /// Business side of the SIM card screen (Servo4.SketchViews' SIMCardPanel). The drive's parameter model
     /// supports the card when it holds the memory card's configuration; the card's links, status
     /// and commands are asked for only then.
     /// </summary>
