@@ -83,9 +83,7 @@ namespace Tools.Xml
 
             // The schema paths are accepted but never added to the settings, so this overload
             // never validates.
-            XmlReader io_reader = XmlReader.Create(absolutPath, xmlReaderSettings);
-
-            return io_reader;
+            return XmlReader.Create(absolutPath, xmlReaderSettings);
         }
 
         /// <summary>
@@ -110,9 +108,7 @@ namespace Tools.Xml
             StringReader xmlStream = new StringReader(xmlBuffer);
 
             // No schemas are attached here, so the schema arguments have no effect on this reader.
-            XmlReader io_reader = XmlReader.Create(xmlStream, xmlReaderSettings);
-
-            return io_reader;
+            return XmlReader.Create(xmlStream, xmlReaderSettings);
         }
 
         /// <summary>
@@ -145,9 +141,7 @@ namespace Tools.Xml
 
             StringReader xmlStream = new StringReader(xmlBuffer);
 
-            XmlReader io_reader = XmlReader.Create(xmlStream, xmlReaderSettings);
-
-            return io_reader;
+            return XmlReader.Create(xmlStream, xmlReaderSettings);
         }
 
         /// <summary>
@@ -188,9 +182,7 @@ namespace Tools.Xml
 
             StringReader xmlStream = new StringReader(xmlBuffer);
 
-            XmlReader io_reader = XmlReader.Create(xmlStream, xmlReaderSettings);
-
-            return io_reader;
+            return XmlReader.Create(xmlStream, xmlReaderSettings);
         }
 
         #endregion
@@ -228,8 +220,7 @@ namespace Tools.Xml
             {
                 // Returns null when the element exists but lacks the attribute; the exception
                 // below is only for a missing element.
-                string attributeValue = xmlReader.GetAttribute(attributeName);
-                return attributeValue;
+                return xmlReader.GetAttribute(attributeName);
             }
             else
             {

@@ -30,9 +30,7 @@ namespace Tools.Xml
             xmlSettings.Encoding = Encoding.UTF8;
             xmlSettings.Indent = indent;
             xmlSettings.OmitXmlDeclaration = omitDeclaration;
-            XmlWriter writer = XmlWriter.Create(output, xmlSettings);
-
-            return writer;
+            return XmlWriter.Create(output, xmlSettings);
         }
 
         /// <summary>
@@ -50,9 +48,7 @@ namespace Tools.Xml
             xmlSettings.Indent = indent;
             xmlSettings.IndentChars = indentChars;
             xmlSettings.OmitXmlDeclaration = omitDeclaration;
-            XmlWriter writer = XmlWriter.Create(output, xmlSettings);
-
-            return writer;
+            return XmlWriter.Create(output, xmlSettings);
         }
 
 
