@@ -238,9 +238,9 @@ namespace Tools.Xml
         {
             // On failure the reader has been read to the end and cannot be rewound to try another
             // element.
-            bool b = reader.ReadToFollowing(elementName);
+            bool elementReached = reader.ReadToFollowing(elementName);
 
-            if (!b)
+            if (!elementReached)
             {
                 throw new XmlException("Cannot reach the element '" + elementName + "'.");
             }
