@@ -127,7 +127,7 @@ namespace Tools.Reflection
             return assembly;
         }
 
-        public static object InstanciateByReflectionFromAbstract(string assemblyPath, Type abstracFullNameType)
+        public static object InstanciateByReflectionFromAbstract(string assemblyPath, Type abstractType)
         {
             Assembly assembly = LoadAssembly(assemblyPath);
             Type[] types = assembly.GetTypes();
@@ -136,7 +136,7 @@ namespace Tools.Reflection
             {
                 // Takes the first concrete type assignable to the given type, whether that is a
                 // class or an interface. It returns null if none is found.
-                if (!type.IsAbstract && abstracFullNameType.IsAssignableFrom(type))
+                if (!type.IsAbstract && abstractType.IsAssignableFrom(type))
                 {
                     returnValue = assembly.CreateInstance(type.FullName);
                     break;
