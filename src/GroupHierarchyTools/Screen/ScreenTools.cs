@@ -119,10 +119,10 @@ namespace GroupHierarchyTools.Screen
 
             //unsubscribe from label change notification
             if (hierarchyDeviceDataProvidersProvider != null) {
-                IHierarchyDeviceDataProvider kds = hierarchyDeviceDataProvidersProvider.GetDeviceDataProvider(hierarchyNode.DeviceId);
-                // continue only if kds is not null and subscribe for label change
-                if (kds != null && hierarchyNode.HasSubscribeToLabelChange) {
-                    kds.UnSubscribeToLabelValueChanged(hierarchyNode.LabelId,
+                IHierarchyDeviceDataProvider deviceDataProvider = hierarchyDeviceDataProvidersProvider.GetDeviceDataProvider(hierarchyNode.DeviceId);
+                // continue only if deviceDataProvider is not null and subscribe for label change
+                if (deviceDataProvider != null && hierarchyNode.HasSubscribeToLabelChange) {
+                    deviceDataProvider.UnSubscribeToLabelValueChanged(hierarchyNode.LabelId,
                         new HierarchyLabelValueChangedDelegate(hierarchyNode.LabelChangedHandler));
                     hierarchyNode.HasSubscribeToLabelChange = false;
                 }
