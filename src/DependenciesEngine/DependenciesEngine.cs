@@ -99,7 +99,7 @@ namespace DependenciesEngine
         public void LoadDependencies(string dependenciesToLoad, bool enable, string groupId)
         {
             DateTime startDate = DateTime.Now;
-            Parser p = new Parser(this.dataProvider, ((ArchitectureElement)this.dependencyBrick).Kernel);
+            Parser p = new Parser(this.dataProvider, this.dependencyBrick.Kernel);
             try
             {
                 string groupName;
@@ -214,7 +214,7 @@ namespace DependenciesEngine
         public void LoadDependenciesFile(string dependenciesPath, bool enable, string groupId)
         {
             DateTime startDate = DateTime.Now;
-            Parser p = new Parser(this.dataProvider, ((ArchitectureElement)this.dependencyBrick).Kernel);
+            Parser p = new Parser(this.dataProvider, this.dependencyBrick.Kernel);
             try
             {
                 string groupName;
