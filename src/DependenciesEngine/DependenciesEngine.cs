@@ -99,12 +99,12 @@ namespace DependenciesEngine
         public void LoadDependencies(string dependenciesToLoad, bool enable, string groupId)
         {
             DateTime startDate = DateTime.Now;
-            Parser p = new Parser(this.dataProvider, this.dependencyBrick.Kernel);
+            Parser parser = new Parser(this.dataProvider, this.dependencyBrick.Kernel);
             try
             {
                 string groupName;
                 // A null groupId is passed through to the parser unchanged.
-                IDictionary<string, List<Dependency>> allDependencies = p.ParseBuffer(dependenciesToLoad, groupId);
+                IDictionary<string, List<Dependency>> allDependencies = parser.ParseBuffer(dependenciesToLoad, groupId);
                 foreach (KeyValuePair<string, List<Dependency>> keyValuePair in allDependencies)
                 {
                     groupName = keyValuePair.Key;
@@ -214,11 +214,11 @@ namespace DependenciesEngine
         public void LoadDependenciesFile(string dependenciesPath, bool enable, string groupId)
         {
             DateTime startDate = DateTime.Now;
-            Parser p = new Parser(this.dataProvider, this.dependencyBrick.Kernel);
+            Parser parser = new Parser(this.dataProvider, this.dependencyBrick.Kernel);
             try
             {
                 string groupName;
-                IDictionary<string, List<Dependency>> allDependencies = p.ParseFromFile(dependenciesPath, groupId);
+                IDictionary<string, List<Dependency>> allDependencies = parser.ParseFromFile(dependenciesPath, groupId);
                 foreach (KeyValuePair<string, List<Dependency>> keyValuePair in allDependencies)
                 {
                     groupName = keyValuePair.Key;
