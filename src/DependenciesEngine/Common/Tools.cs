@@ -34,8 +34,7 @@ namespace DependenciesEngine.Common
                 settings = kernel.FilesManager.BuildXmlReaderSettings(settings, null, absolutSchemaPath);
             }
             StringReader stringReader = new StringReader(xmlBuffer);
-            XmlReader reader = XmlReader.Create(stringReader, settings);
-            return reader;
+            return XmlReader.Create(stringReader, settings);
         }
 
         public static XmlReader _CreateXmlReaderFromFile(IKernel kernel, string path,

@@ -21,11 +21,10 @@ namespace DependenciesEngine.Loading
         public Action BuildNew(Dictionary<string, IAttribute> attributesArgs)
         {
             // An action built from a pattern always holds exactly one operation node.
-            Action newAction = new Action(new IOperationNode[1]
+            return new Action(new IOperationNode[1]
                                               {
                                                   internalOperation.BuildNew(attributesArgs)
                                               });
-            return newAction;
         }
     }
 }

@@ -37,8 +37,7 @@ namespace DependenciesEngine.Loading
                 throw new ArgumentException("Unable to get the '" + argPatternName + "' attributes.");
             }
             IAttribute attribute = attributesArgs[argPatternName];
-            AttributeOperation newNode = new AttributeOperation(attribute);
-            return newNode;
+            return new AttributeOperation(attribute);
         }
         
         #endregion

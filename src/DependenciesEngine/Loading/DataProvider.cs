@@ -318,8 +318,7 @@ namespace DependenciesEngine.Loading
                 throw new XmlException("Unknown attribute provider : '" + providerId + "'");
             }
 
-            IAttribute res = attributeProviders[providerId].GetAttribute(attributePath);
-            return res;
+            return attributeProviders[providerId].GetAttribute(attributePath);
         }
 
         public IAttribute GetConstant(string typeId, string value)
@@ -330,8 +329,7 @@ namespace DependenciesEngine.Loading
             }
 
             // When several providers support a type, the first one registered builds the constant.
-            IAttribute res = constantProviders[typeId][0].BuildConstantAttribute(value, typeId);
-            return res;
+            return constantProviders[typeId][0].BuildConstantAttribute(value, typeId);
         }
     }
 }

@@ -80,8 +80,7 @@ namespace DependenciesEngine.Loading
             {
                 throw new Exception("Unable to build the action of the dependency : " + ex.Message);
             }
-            Runtime.Dependency dependency = new Runtime.Dependency(groupName, newCondition, newActionsList);
-            return dependency;
+            return new Runtime.Dependency(groupName, newCondition, newActionsList);
         }
     }
 }

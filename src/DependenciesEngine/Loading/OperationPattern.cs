@@ -56,8 +56,7 @@ namespace DependenciesEngine.Loading
                 throw new Exception("Cannot get the operation with name '" + name + "' with the given arguments.");
             }
             //Create the new node with the operation and the arguments
-            OperationNode newNode = new OperationNode(operation, argumentsList.ToArray());
-            return newNode;
+            return new OperationNode(operation, argumentsList.ToArray());
         }
 
         #endregion

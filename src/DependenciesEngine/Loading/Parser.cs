@@ -138,9 +138,7 @@ namespace DependenciesEngine.Loading
             dependenciesBuffer.ReadToFollowing("Definitions");
             IDictionary<string, DependencyPattern> patterns = ParseDefinitions(dependenciesBuffer.ReadSubtree());
             dependenciesBuffer.ReadToFollowing("Applications");
-            IDictionary<string, List<Dependency>> res = ParseApplication(dependenciesBuffer.ReadSubtree(), patterns, groupId);
-
-            return res;
+            return ParseApplication(dependenciesBuffer.ReadSubtree(), patterns, groupId);
         }
 
         /// <summary>
@@ -243,8 +241,7 @@ namespace DependenciesEngine.Loading
                 // Throws KeyNotFoundException if the id is not declared in Arguments.
                 internalOp = arguments[argumentId];
             }
-            ConditionPattern condPattern = new ConditionPattern(internalOp);
-            return condPattern;
+            return new ConditionPattern(internalOp);
         }
 
         private OperationPattern ParseOperationDefinition(IDictionary<string, AttributePattern> arguments, XmlReader inputReader)
@@ -280,8 +277,7 @@ namespace DependenciesEngine.Loading
         {
             inputReader.Read();
             OperationPattern operation = ParseOperationDefinition(arguments, inputReader.ReadSubtree());
-            ActionPattern action = new ActionPattern(operation);
-            return action;
+            return new ActionPattern(operation);
         }
 
         /// <summary>
@@ -364,8 +360,7 @@ namespace DependenciesEngine.Loading
             Condition cond = ParseCondition(reader.ReadSubtree());
             reader.ReadToFollowing("Action");
             List<Action> actions = ParseActionsList(reader.ReadSubtree());
-            Dependency dependency = new Dependency(groupId, cond, actions);
-            return dependency;
+            return new Dependency(groupId, cond, actions);
         }
 
         private List<Action> ParseActionsList(XmlReader reader)
@@ -433,8 +428,7 @@ namespace DependenciesEngine.Loading
                     paramId++;
                 }
             }
-            Dependency res = pattern.BuildNew(argumentsValues, groupId);
-            return res;
+            return pattern.BuildNew(argumentsValues, groupId);
         }
 
         /// <summary>
@@ -463,8 +457,7 @@ namespace DependenciesEngine.Loading
             {
                 throw new XmlException("Unable to parse the condition.");
             }
-            Condition res = new Condition(op);
-            return res;
+            return new Condition(op);
         }
 
         /// <summary>
@@ -482,8 +475,7 @@ namespace DependenciesEngine.Loading
             {
                 throw new XmlException("Unable to find operation associated to action.");
             }
-            Action action = new Action(new IOperationNode[] { op });
-            return action;
+            return new Action(new IOperationNode[] { op });
         }
 
         /// <summary>
@@ -542,8 +534,7 @@ namespace DependenciesEngine.Loading
             }
             string path = reader.GetAttribute(XML_PATH_ATT);
             IAttribute attribute = provider.GetAttribute(providerId, path);
-            IOperationNode result = new AttributeOperation(attribute);
-            return result;
+            return new AttributeOperation(attribute);
         }
 
         private IOperationNode ParseConstant(XmlReader reader)
@@ -552,8 +543,7 @@ namespace DependenciesEngine.Loading
             string typeId = reader.GetAttribute(XML_CONSTANT_TYPE_ATT);
             string value = reader.GetAttribute(XML_CONSTANT_VALUE_ATT);
             IAttribute attribute = provider.GetConstant(typeId, value);
-            IOperationNode result = new AttributeOperation(attribute);
-            return result;
+            return new AttributeOperation(attribute);
         }
     }
 }

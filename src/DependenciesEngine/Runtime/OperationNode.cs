@@ -45,8 +45,7 @@ namespace DependenciesEngine.Runtime
             {
                 operationArguments.Add(argument.Execute());
             }
-            IAttribute returnedValue = operation.Execute(operationArguments.ToArray());
-            return returnedValue;
+            return operation.Execute(operationArguments.ToArray());
         }
 
         public IDataType GetReturnType()
