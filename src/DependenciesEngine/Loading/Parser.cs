@@ -365,17 +365,17 @@ namespace DependenciesEngine.Loading
 
         private List<Action> ParseActionsList(XmlReader reader)
         {
-            List<Action> actionsLsit = new List<Action>();
+            List<Action> actionsList = new List<Action>();
             reader.Read();
             while (reader.Read())
             {
                 if (reader.IsStartElement() && reader.Name == XMl_OPERATION_NODE)
                 {
                     Action newAction = ParseAction(reader.ReadSubtree());
-                    actionsLsit.Add(newAction);
+                    actionsList.Add(newAction);
                 }
             }
-            return actionsLsit;
+            return actionsList;
         }
 
         /// <summary>
