@@ -8,7 +8,7 @@ namespace DependenciesEngine.Common
 {
     internal class Tools
     {
-        public static string FIXMECurrentPath = "";
+        public static string CurrentPath = "";
 
         #region Static Methods
 
