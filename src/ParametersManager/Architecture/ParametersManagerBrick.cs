@@ -806,9 +806,9 @@ namespace ParametersManager.Architecture
 			bool canParse = true;
 			// Only the first model that defines typeId is consulted; the break stops the search
 			// even when the value fails to parse.
-			foreach (ParametersManager.Valorizations.Model.Model valtz in models.Values)
+			foreach (ParametersManager.Valorizations.Model.Model model in models.Values)
 			{
-				DataType datatypeHavingValueConstant = valtz.GetDataType(typeId) as DataType;
+				DataType datatypeHavingValueConstant = model.GetDataType(typeId) as DataType;
 				if (datatypeHavingValueConstant != null)
 				{
 					canParse = datatypeHavingValueConstant.CanParse(attributeValue);
