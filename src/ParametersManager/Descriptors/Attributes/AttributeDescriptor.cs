@@ -243,8 +243,8 @@ namespace ParametersManager.Descriptors.Attributes
                     {
                         // GetSubAttribute already searches the template, so the template branch
                         // below only runs when neither of them declares the id.
-                        IAttributeDescriptor dot = this.GetSubAttribute(subAttributeId);
-                        if (dot != null)
+                        IAttributeDescriptor subAttribute = this.GetSubAttribute(subAttributeId);
+                        if (subAttribute != null)
                         {
                             result = true;
                         }
