@@ -74,8 +74,7 @@ namespace ParametersManager.Descriptors.DataTypes
         {
             lock (this)
             {
-                Attribute attribute = new BooleanAttribute(this, attributeId, asConstant, initialValue);
-                return attribute;
+                return new BooleanAttribute(this, attributeId, asConstant, initialValue);
             }
         }
 

@@ -63,8 +63,7 @@ namespace ParametersManager.Descriptors.DataTypes
         {
             // The attribute keeps a reference to this type instance and receives the initial value
             // as given; parsing is left to the attribute.
-            Attribute attribute = new CircularQueueOfDoubleAttribute(this, attributeId, asConstant, initialValue);
-            return attribute;
+            return new CircularQueueOfDoubleAttribute(this, attributeId, asConstant, initialValue);
         }
 
         /// <summary>

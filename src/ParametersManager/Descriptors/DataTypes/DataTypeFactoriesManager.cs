@@ -65,8 +65,7 @@ namespace ParametersManager.Descriptors.DataTypes
             {
                 lock (this)
                 {
-                    IDictionary<string, IDataTypeFactory> retVal = this.dataTypeFactories;
-                    return retVal;
+                    return this.dataTypeFactories;
                 }
             }
         }

@@ -73,9 +73,7 @@ namespace ParametersManager.Descriptors.DataTypes
         {
             lock (this)
             {
-                IDataType result = null;
-
-                return result;
+                return null;
             }
         }
     }

@@ -27,8 +27,7 @@ namespace ParametersManager.Descriptors.DataTypes
 
         public override Attribute InstantiateAttribute(string attributeId, bool asConstant, string initialValue)
         {
-            Int32Attribute attribute = new Int32Attribute(this, attributeId, asConstant, initialValue);
-            return attribute;
+            return new Int32Attribute(this, attributeId, asConstant, initialValue);
         }
 
         public override bool CanParse(string value)

@@ -86,8 +86,7 @@ namespace ParametersManager.Descriptors.DataTypes
             // Register types need a base type, so the one-argument factory always returns null.
             lock (this)
             {
-                IDataType result = null;
-                return result;
+                return null;
             }
         }
 

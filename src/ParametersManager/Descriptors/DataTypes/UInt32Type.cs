@@ -76,9 +76,7 @@ namespace ParametersManager.Descriptors.DataTypes
             uint val;
             // uint.TryParse uses the current culture and rejects null, empty, negative and
             // above-maximum text.
-            bool parsedOk = uint.TryParse(value, out val);
-
-            return parsedOk;
+            return uint.TryParse(value, out val);
         }
 
         /// <summary>

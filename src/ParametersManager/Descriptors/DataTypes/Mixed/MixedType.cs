@@ -129,8 +129,7 @@ namespace ParametersManager.Descriptors.DataTypes.Mixed
 		/// <returns></returns>
 		public override IAttribute GetInnerAttribute(string attributeId)
 		{
-            IAttribute attribute = enumDataType.GetInnerAttribute(attributeId);
-			return attribute;
+			return enumDataType.GetInnerAttribute(attributeId);
 		}
 
         public override IDataType GetInternalType()
