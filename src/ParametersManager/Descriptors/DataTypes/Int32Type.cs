@@ -32,10 +32,10 @@ namespace ParametersManager.Descriptors.DataTypes
 
         public override bool CanParse(string value)
         {
-            int o;
+            int parsedValue;
             // Uses the current culture, so group separators or signs can be accepted or rejected
             // depending on the locale.
-            return int.TryParse(value, out o);
+            return int.TryParse(value, out parsedValue);
         }
 
         public override NumericRange CreateValueRange(object minValue, object maxValue)
