@@ -19,8 +19,8 @@ namespace ParametersManager.Descriptors.DataTypes
         /// Built at run time with the invariant culture so the text reads "+[0;65535]" whatever the
         /// thread culture is.
         /// </summary>
-        public static readonly string _Range = "+[" + ((UInt16)0).ToString(System.Globalization.CultureInfo.InvariantCulture) + ";"
-												+ ((UInt16)65535).ToString(System.Globalization.CultureInfo.InvariantCulture) + "]";
+        public static readonly string _Range = "+[" + UInt16.MinValue.ToString(System.Globalization.CultureInfo.InvariantCulture) + ";"
+												+ UInt16.MaxValue.ToString(System.Globalization.CultureInfo.InvariantCulture) + "]";
 
         /// <summary>
         /// Creates a UInt16Type inside a static initializer, so the default range exists once per
