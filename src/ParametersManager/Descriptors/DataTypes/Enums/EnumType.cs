@@ -146,7 +146,7 @@ namespace ParametersManager.Descriptors.DataTypes.Enums
       if ( !string.IsNullOrEmpty( code ) && items.ContainsKey( code ) )
       {
         // Returns the item's value attribute itself, not a copy.
-        attribute = ( IAttribute )items[ code ].GetValue();
+        attribute = items[ code ].GetValue();
       }
 
       return attribute;
