@@ -9,7 +9,7 @@ namespace ParametersManager.Descriptors.Parameters
     internal class ParameterDescriptor : AttributeSetDescriptor, IParameterDescriptor
     {
         private readonly ParameterDescriptor template;
-        private IParameter ownerOfstaticOAttributes;
+        private IParameter ownerOfStaticAttributes;
         private bool persistent = true;
 
         public ParameterDescriptor(string myId, ParameterDescriptor myTemplate)
@@ -40,16 +40,16 @@ namespace ParametersManager.Descriptors.Parameters
             {
                 lock (this)
                 {
-                    return ownerOfstaticOAttributes;
+                    return ownerOfStaticAttributes;
                 }
             }
             set
             {
                 lock (this)
                 {
-                    if (ownerOfstaticOAttributes == null)
+                    if (ownerOfStaticAttributes == null)
                     {
-                        ownerOfstaticOAttributes = value;
+                        ownerOfStaticAttributes = value;
                     }
                 }
             }
