@@ -48,8 +48,8 @@ namespace ParametersManager.Descriptors.RemoteAccess
                 string firstNodeType = ElementPath._GetFirstElementType(myFullRemotePath);
                 // Only a path whose first node is a domain ("DMN") is split; otherwise both
                 // domainId and remotePath stay null.
-                bool done = firstNodeType.Equals("DMN");
-                if (done) // domain node
+                bool isDomainNode = firstNodeType.Equals("DMN");
+                if (isDomainNode) // domain node
                 {
                     // The domain id is cached separately and stripped from the stored path, so
                     // RemotePath is relative to that domain.
