@@ -74,7 +74,7 @@ namespace ParametersManager.Descriptors.Loaders
                 Loader elementReader = FindMatchingRegisteredLoader(xmlReader);
                 if (elementReader != null)
                 {
-					bool doIt = true;
+					bool isNewDescriptor = true;
                     string localName = elementReader.Name;
                     switch (localName)
                     {
@@ -90,20 +90,20 @@ namespace ParametersManager.Descriptors.Loaders
 									bool idOk = !string.IsNullOrEmpty(itemId);
 									if (idOk)
 									{
-										AttributeDescriptor ad;
+										AttributeDescriptor attributeDescriptor;
 										if (!isAttributeTemplate)
 										{
-											ad = (AttributeDescriptor)Context.ModelDescriptor.GetAttributeDescriptor(itemId);
+											attributeDescriptor = (AttributeDescriptor)Context.ModelDescriptor.GetAttributeDescriptor(itemId);
 										}
 										else
 										{
-											ad = Context.ModelDescriptor.GetTemplateAttributeDescriptor(itemId);
+											attributeDescriptor = Context.ModelDescriptor.GetTemplateAttributeDescriptor(itemId);
 										}
-										if (ad != null)
+										if (attributeDescriptor != null)
 										{
 											// An id already in the model is loaded again into the
 											// existing descriptor but not added a second time.
-											doIt = false;
+											isNewDescriptor = false;
 										}
 										// The subtree reader keeps each loader inside its own
 										// element; closing it moves the outer reader past the
@@ -116,23 +116,23 @@ namespace ParametersManager.Descriptors.Loaders
 										{
 											if (!isAttributeTemplate)
 											{
-												ad = attributeLoader.LoadAttribute(ad, xmlSubTree);
+												attributeDescriptor = attributeLoader.LoadAttribute(attributeDescriptor, xmlSubTree);
 											}
 											else
 											{
-												ad = templateAttributeLoader.LoadAttribute(ad, xmlSubTree);
+												attributeDescriptor = templateAttributeLoader.LoadAttribute(attributeDescriptor, xmlSubTree);
 											}
 										}
 										xmlSubTree.Close();
-										if (doIt)
+										if (isNewDescriptor)
 										{
 											if (!isAttributeTemplate)
 											{
-												Context.ModelDescriptor.AddAttributeDescriptor(ad);
+												Context.ModelDescriptor.AddAttributeDescriptor(attributeDescriptor);
 											}
 											else
 											{
-												Context.ModelDescriptor.AddTemplateAttributeDescriptor(ad);
+												Context.ModelDescriptor.AddTemplateAttributeDescriptor(attributeDescriptor);
 											}
 										}
 									}

@@ -73,34 +73,34 @@ namespace ParametersManager.Descriptors.Loaders
 				Loader elementReader = FindMatchingRegisteredLoader(xmlReader);
 				if (elementReader != null)
 				{
-					bool doIt = true;
+					bool isNewDescriptor = true;
 					string localName = elementReader.Name;
 					switch (localName)
 					{
 						case "Parameter":
 						case "TemplateParameter":
 							{
-								bool isAttributeTemplate			 = localName.Equals("TemplateParameter");
+								bool isParameterTemplate			 = localName.Equals("TemplateParameter");
 								String itemId = elementReader.ReadItemId(xmlReader);
 								if (itemId != null)
 								{
 									bool idOk = !string.IsNullOrEmpty(itemId);
 									if (idOk)
 									{
-										ParameterDescriptor pd;
-										if (!isAttributeTemplate)
+										ParameterDescriptor parameterDescriptor;
+										if (!isParameterTemplate)
 										{
-											pd = (ParameterDescriptor)Context.ModelDescriptor.GetParameterDescriptor(itemId);
+											parameterDescriptor = (ParameterDescriptor)Context.ModelDescriptor.GetParameterDescriptor(itemId);
 										}
 										else
 										{
-											pd = Context.ModelDescriptor.GetTemplateParameterDescriptor(itemId);
+											parameterDescriptor = Context.ModelDescriptor.GetTemplateParameterDescriptor(itemId);
 										}
-										if (pd != null)
+										if (parameterDescriptor != null)
 										{
 											// An id already in the model is loaded again into the
 											// existing descriptor but not added a second time.
-											doIt = false;
+											isNewDescriptor = false;
 										}
 										// The subtree reader keeps each loader inside its own
 										// element; closing it leaves the outer reader on that
@@ -111,25 +111,25 @@ namespace ParametersManager.Descriptors.Loaders
 										result = xmlSubTree.Read();
 										if (result)
 										{
-											if (!isAttributeTemplate)
+											if (!isParameterTemplate)
 											{
-												pd = parameterLoader.LoadParameter(pd, xmlSubTree);
+												parameterDescriptor = parameterLoader.LoadParameter(parameterDescriptor, xmlSubTree);
 											}
 											else
 											{
-												pd = templateParameterLoader.LoadParameter(pd, xmlSubTree);
+												parameterDescriptor = templateParameterLoader.LoadParameter(parameterDescriptor, xmlSubTree);
 											}
 										}
 										xmlSubTree.Close();
-										if (doIt)
+										if (isNewDescriptor)
 										{
-											if (!isAttributeTemplate)
+											if (!isParameterTemplate)
 											{
-												Context.ModelDescriptor.AddParameterDescriptor(pd);
+												Context.ModelDescriptor.AddParameterDescriptor(parameterDescriptor);
 											}
 											else
 											{
-												Context.ModelDescriptor.AddTemplateParameterDescriptor(pd);
+												Context.ModelDescriptor.AddTemplateParameterDescriptor(parameterDescriptor);
 											}
 										}
 									}
