@@ -370,8 +370,8 @@ namespace ParametersManager.Descriptors.Loaders
             lock (lockObject)
             {
                 var isPersistent = false;
-                var isPersistentIsayBool = ReadAttributeValue(_XML_CONFIGURATION_IS_PERSISTENT, xmlReader);
-                bool.TryParse(isPersistentIsayBool, out isPersistent);
+                var isPersistentValue = ReadAttributeValue(_XML_CONFIGURATION_IS_PERSISTENT, xmlReader);
+                bool.TryParse(isPersistentValue, out isPersistent);
                 return isPersistent;
             }
         }

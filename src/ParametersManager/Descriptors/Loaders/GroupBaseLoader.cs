@@ -272,10 +272,10 @@ namespace ParametersManager.Descriptors.Loaders
         {
             lock (lockObject)
             {
-                bool isCopyCheckRequired = false;
-                string isCopy = ReadAttributeValue(_XML_GROUP_IS_PERSISTENT, xmlReader);
-                Boolean.TryParse(isCopy, out isCopyCheckRequired);
-                return isCopyCheckRequired;
+                bool isPersistent = false;
+                string isPersistentValue = ReadAttributeValue(_XML_GROUP_IS_PERSISTENT, xmlReader);
+                Boolean.TryParse(isPersistentValue, out isPersistent);
+                return isPersistent;
             }
         }
     }

@@ -39,8 +39,8 @@ namespace ParametersManager.Descriptors.Loaders
       {
         if (xmlReader != null)
         {
-          bool tmpInitializationFileLoaded = CanLoad(xmlReader);
-          if (tmpInitializationFileLoaded == true) // toute initialisation avant tmpInitializationFileLoaded du manager doit être faîte
+          bool canLoad = CanLoad(xmlReader);
+          if (canLoad == true) // toute initialisation avant canLoad du manager doit être faîte
           {
             LoadGroupsDatas(xmlReader);
           }

@@ -448,7 +448,7 @@ namespace ParametersManager.Descriptors.Loaders
         /// <returns> true if the loader can process the provided node, false otherwise </returns>
         public virtual bool CanLoad(XmlReader xmlReader)
         {
-            bool result, loaderXmlNodeNameEmpty, isElement, nodeNameInu;
+            bool result, loaderXmlNodeNameEmpty, isElement, nodeNameMatches;
 
             lock (lockObject)
             {
@@ -469,8 +469,8 @@ namespace ParametersManager.Descriptors.Loaders
                         if (isElement || ((xmlReader.NodeType == XmlNodeType.XmlDeclaration) && handleXmlDeclarationType))
                         {
                             // Exact, case-sensitive match of the reader's current node name.
-                            nodeNameInu = xmlReader.Name.Equals(loaderXmlNodeName);
-                            if (nodeNameInu)
+                            nodeNameMatches = xmlReader.Name.Equals(loaderXmlNodeName);
+                            if (nodeNameMatches)
                             {
                                 result = true;
                             }
@@ -490,7 +490,7 @@ namespace ParametersManager.Descriptors.Loaders
         /// <returns></returns>
         protected String ReadAttributeValue(String attributeName, XmlReader xmlReader)
         {
-            String itemId = null;
+            String attributeValue = null;
             if (attributeName != null && xmlReader != null)
             {
                 bool empty = string.IsNullOrEmpty(attributeName);
@@ -504,12 +504,12 @@ namespace ParametersManager.Descriptors.Loaders
                     {
                         // The XmlReader indexer returns null when the attribute is absent, so a
                         // missing attribute also gives null.
-                        itemId = xmlReader[attributeName];
+                        attributeValue = xmlReader[attributeName];
                     }
                 }
             }
 
-            return itemId;
+            return attributeValue;
         }
 
         /// <summary>
@@ -537,15 +537,15 @@ namespace ParametersManager.Descriptors.Loaders
         /// <returns> Item's model files or 'null' </returns>
         public virtual String ReadItemModuleFiles(XmlReader xmlReader)
         {
-            String itemId;
+            String modelFiles;
 
             lock (lockObject)
             {
                 // Reads the fixed "modelFiles" attribute, not the item Id attribute.
-                itemId = ReadAttributeValue("modelFiles", xmlReader); 
+                modelFiles = ReadAttributeValue("modelFiles", xmlReader); 
             }
 
-            return itemId;
+            return modelFiles;
         }
 
         #endregion
