@@ -71,8 +71,8 @@ namespace ParametersManager.Valorizations.Serializers
         {
           // Nothing is read unless the node is accepted by CanLoad; the whole load is skipped
           // otherwise.
-          bool tmpInitializationFileLoaded = CanLoad( xmlNode );
-          if( tmpInitializationFileLoaded ) // toute initialisation avant tmpInitializationFileLoaded du manager doit être faîte
+          bool canLoad = CanLoad( xmlNode );
+          if( canLoad ) // toute initialisation avant canLoad du manager doit être faîte
           {
             for( XmlNode myNode = xmlNode.FirstChild; myNode != null; myNode = myNode.NextSibling )
             {
