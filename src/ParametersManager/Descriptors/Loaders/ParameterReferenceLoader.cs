@@ -116,14 +116,14 @@ namespace ParametersManager.Descriptors.Loaders
         private void LoadParameterDatas(ParameterDescriptor parameterDescriptor, XmlReader xmlReader)
         {
             // read parameter node
-            bool did = xmlReader.Read();
+            bool readSucceeded = xmlReader.Read();
             // Reads forward node by node; nodes no sub-loader recognises are skipped.
-            while (did)
+            while (readSucceeded)
             {
                 Loader loader = FindMatchingRegisteredLoader(xmlReader);
                 if (null == loader)
                 {
-                    did = xmlReader.Read();
+                    readSucceeded = xmlReader.Read();
                     continue;
                 }
 
@@ -139,10 +139,9 @@ namespace ParametersManager.Descriptors.Loaders
                                 break;
                             }
 
-                            // Despite its name, true means the id is empty, and the attribute is
-                            // then skipped.
-                            bool canManageAttribute = string.IsNullOrEmpty(attributeId);
-                            if (canManageAttribute)
+                            // True means the id is empty, and the attribute is then skipped.
+                            bool attributeIdEmpty = string.IsNullOrEmpty(attributeId);
+                            if (attributeIdEmpty)
                             {
                                 break;
                             }
@@ -231,11 +230,11 @@ namespace ParametersManager.Descriptors.Loaders
                             string itemId = this.attributeLinkLoader.ReadItemId(xmlReader);
                             string path = this.attributeLinkLoader.ReadPath(xmlReader);
 
-                            bool manageValue = string.IsNullOrEmpty(itemId);
-                            bool canManageValue = string.IsNullOrEmpty(path);
+                            bool itemIdEmpty = string.IsNullOrEmpty(itemId);
+                            bool pathEmpty = string.IsNullOrEmpty(path);
                             // Both the item id and the path must be non-empty before the link is
                             // recorded.
-                            if ((manageValue == false) && (canManageValue == false) && (null != this.attributeDatasSetter))
+                            if ((itemIdEmpty == false) && (pathEmpty == false) && (null != this.attributeDatasSetter))
                             {
                                 this.attributeDatasSetter.SetParameterLinkToAttribute(itemId, path);
                             }
@@ -243,7 +242,7 @@ namespace ParametersManager.Descriptors.Loaders
                         break;
                 }
 
-                did = xmlReader.Read();
+                readSucceeded = xmlReader.Read();
             }
         }
 
