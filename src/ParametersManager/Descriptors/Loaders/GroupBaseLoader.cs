@@ -150,7 +150,7 @@ namespace ParametersManager.Descriptors.Loaders
                                         {
                                             dataType = Context.ModelDescriptor.GetDataType(datatypeId);
                                         }
-                                        groupDescriptor.AddAttribute(attributeId, (IExtendedAttributeDescriptor)attributeDescriptor, dataType);
+                                        groupDescriptor.AddAttribute(attributeId, attributeDescriptor, dataType);
 
                                         string defaultValue = attributeReferenceLoader.ReadDefaultValue(xmlReader);
                                         if (defaultValue != null)

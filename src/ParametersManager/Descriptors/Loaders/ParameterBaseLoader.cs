@@ -162,7 +162,7 @@ namespace ParametersManager.Descriptors.Loaders
                                         {
                                             dataType = Context.ModelDescriptor.GetDataType(datatypeId);
                                         }
-                                        parameterDescriptor.AddAttribute(attributeId, (IExtendedAttributeDescriptor)attributeDescriptor, dataType);
+                                        parameterDescriptor.AddAttribute(attributeId, attributeDescriptor, dataType);
 
                                         // Default value and range address the attribute by id, so
                                         // they stay after AddAttribute.
