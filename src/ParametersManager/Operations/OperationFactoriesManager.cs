@@ -165,7 +165,7 @@ namespace ParametersManager.Operations
         {
             List<OperationSignature> supportedOperations = new List<OperationSignature>();
             foreach (OperationSignatureBase key in operationFactories.Keys)
-                supportedOperations.Add((OperationSignature)key);
+                supportedOperations.Add(key);
             return supportedOperations;
         }
 
