@@ -221,8 +221,8 @@ namespace ParametersManager.Operations
                 {
                     // CreateInstance needs a public parameterless constructor. If it returns null,
                     // a null entry is added to the list.
-                    Object o = assem.CreateInstance(ty.FullName);
-                    factories.Add(o as OperationFactory);
+                    Object createdInstance = assem.CreateInstance(ty.FullName);
+                    factories.Add(createdInstance as OperationFactory);
                 }
             }
             return factories;

@@ -20,22 +20,22 @@ namespace ParametersManager.Operations.Comparison
             System.Collections.IList first = ((ListBaseAttribute)firstOperand).AsList();
             System.Collections.IList secund = ((ListBaseAttribute)secundOperand).AsList();
 
-            bool executed = false;
+            bool areEqual = false;
             if (first.Count == secund.Count)
             {
-                executed = true;
+                areEqual = true;
                 for (int i = 0; i < first.Count; i++)
                 {
                     // Uses the elements' Equals, so boxed values of different types, e.g. short 1
                     // and int 1, are not equal.
-                    executed = first[i].Equals(secund[i]);
-                    if (!executed)
+                    areEqual = first[i].Equals(secund[i]);
+                    if (!areEqual)
                     {
                         break;
                     }
                 }
             }
-            return executed;
+            return areEqual;
         }
     }
 }

@@ -76,14 +76,14 @@ namespace ParametersManager.Operations.Conversions
                 throw new OperandsNotValidException();
             }
 
-            IDataType secundOperandType = firstOperand.DataType;
+            IDataType firstOperandType = firstOperand.DataType;
 
             bool found = false;
             bool computedResult = false;
 
             foreach (ConvertToBooleanOperationSignature s in this.operationSignatures)
             {
-                if (s.SourceType.SupportsType(secundOperandType))
+                if (s.SourceType.SupportsType(firstOperandType))
                 {
                     found = true;
                     // IConvertible.ToBoolean gives false for numeric zero and true otherwise;

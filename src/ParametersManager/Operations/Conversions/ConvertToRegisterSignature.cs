@@ -99,15 +99,15 @@ namespace ParametersManager.Operations.Conversions
             switch (this.OperandType.Id)
             {
                 case "UInt16":
-                    RegisterUInt16Type registerUInt16TypeFactory = new RegisterUInt16Type(newAttributeId);
+                    RegisterUInt16Type registerUInt16Type = new RegisterUInt16Type(newAttributeId);
                     // The value is carried over as the source's string form, so the register type
                     // must be able to parse that text.
-                    convertedAttribute = registerUInt16TypeFactory.InstantiateAttribute(registerUInt16TypeFactory.Id, false, sourceOperand.AsString());
+                    convertedAttribute = registerUInt16Type.InstantiateAttribute(registerUInt16Type.Id, false, sourceOperand.AsString());
                     break;
 
                 case "UInt32":
-                    RegisterUInt32Type registerUInt32TypeFactory = new RegisterUInt32Type(newAttributeId);
-                    convertedAttribute = registerUInt32TypeFactory.InstantiateAttribute(registerUInt32TypeFactory.Id, false, sourceOperand.AsString());
+                    RegisterUInt32Type registerUInt32Type = new RegisterUInt32Type(newAttributeId);
+                    convertedAttribute = registerUInt32Type.InstantiateAttribute(registerUInt32Type.Id, false, sourceOperand.AsString());
                     break;
 
                 default:

@@ -26,9 +26,9 @@ namespace ParametersManager.Operations.Comparison.Enum
         {
             // An operand that is not an EnumAttribute of BaseType becomes null here and is passed
             // on as null.
-            EnumAttribute<BaseType> aI = firstOperand as EnumAttribute<BaseType>;
-            EnumAttribute<BaseType> bI = secundOperand as EnumAttribute<BaseType>;
-            return internalNumericOperationSignature.ExecuteComparison(aI, bI);
+            EnumAttribute<BaseType> firstEnumOperand = firstOperand as EnumAttribute<BaseType>;
+            EnumAttribute<BaseType> secondEnumOperand = secundOperand as EnumAttribute<BaseType>;
+            return internalNumericOperationSignature.ExecuteComparison(firstEnumOperand, secondEnumOperand);
         }
 
         /// <summary>
