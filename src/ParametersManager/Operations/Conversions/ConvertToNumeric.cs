@@ -43,8 +43,7 @@ namespace ParametersManager.Operations.Conversions
             string resultString = result.ToString(CultureInfo.InvariantCulture);
             // The new attribute is created as a constant, and its id joins the operation name and
             // the source operand id with an underscore.
-            IAttribute resultAtt = resultType.InstantiateAttribute(operationName + "_" + FirstOperand, true, resultString);
-            return resultAtt;
+            return resultType.InstantiateAttribute(operationName + "_" + FirstOperand, true, resultString);
         }
 
         public override IAttribute Execute(params IAttribute[] operands)

@@ -69,8 +69,7 @@ namespace ParametersManager.Operations.Conversions
 		{
 			// The result is a constant string attribute whose id is the operation name plus the
 			// operand id, for example "ConvertToString_speed".
-			StringAttribute res = StringTypeFactory._StringType.InstantiateAttribute((_OperationName + "_" + FirstOperand), true, result) as StringAttribute;
-			return res;
+			return StringTypeFactory._StringType.InstantiateAttribute((_OperationName + "_" + FirstOperand), true, result) as StringAttribute;
 		}
 		#endregion
 

@@ -48,9 +48,7 @@ namespace ParametersManager.Operations.List
             name.Append(SecondOperand);
             // The boolean value is passed as the text "True" or "False", matching how attribute
             // values are instantiated from strings.
-            BooleanAttribute booleanResult = BooleanTypeFactory._BooleanType.InstantiateAttribute(name.ToString(), true, value) as BooleanAttribute;
-
-            return booleanResult;
+            return BooleanTypeFactory._BooleanType.InstantiateAttribute(name.ToString(), true, value) as BooleanAttribute;
         }
 
         #region Operation Members

@@ -74,9 +74,7 @@ namespace ParametersManager.Operations.UnaryLogic
             id.Append(booleanOperand.Id);
 
             // The result is a new constant attribute; the operand is never changed.
-            BooleanAttribute resultAttribute = BooleanTypeFactory._BooleanType.InstantiateAttribute(id.ToString(), true, notResult) as BooleanAttribute;
-
-            return resultAttribute;
+            return BooleanTypeFactory._BooleanType.InstantiateAttribute(id.ToString(), true, notResult) as BooleanAttribute;
         }
     }
 }
