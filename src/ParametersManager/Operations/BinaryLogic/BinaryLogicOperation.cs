@@ -18,7 +18,7 @@ namespace ParametersManager.Operations.BinaryLogic {
         public override IAttribute Execute(params IAttribute[] operands) {
             // Exactly two operands are required, both non-null BooleanAttribute; anything else
             // throws OperandsNotValidException.
-            if (operands.Length != 2) {
+            if (operands.Length != TwoArguments) {
                 throw new OperandsNotValidException();
             }
             IAttribute argument1 = operands[0];

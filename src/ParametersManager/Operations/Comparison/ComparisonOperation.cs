@@ -18,7 +18,7 @@ namespace ParametersManager.Operations.Comparison
 
         public override IAttribute Execute(params IAttribute[] operands)
         {
-            if ((operands.Length != 2) || (operands[0] == null) || (operands[1] == null))
+            if ((operands.Length != TwoArguments) || (operands[0] == null) || (operands[1] == null))
             {
                 throw new OperandsNotValidException();
             }

@@ -31,7 +31,7 @@ namespace ParametersManager.Operations.Comparison
             if (supports)
             {
                 // Only two-argument calls match, even if a subclass were built with another count.
-                supports = arguments.Count == 2;
+                supports = arguments.Count == Operation.TwoArguments;
             }
             if (supports)
             {

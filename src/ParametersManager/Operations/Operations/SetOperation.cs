@@ -22,7 +22,7 @@ namespace ParametersManager.Operations.Operations
 
     public override IAttribute Execute( params IAttribute[] operands )
     {
-      if( operands.Length != 2 )
+      if( operands.Length != TwoArguments )
       {
         throw new OperandsNotValidException();
       }

@@ -40,7 +40,7 @@ namespace ParametersManager.Operations.Operations
       }
       if( result )
       {
-        result = arguments.Count == 2;
+        result = arguments.Count == Operation.TwoArguments;
       }
       if( result )
       {

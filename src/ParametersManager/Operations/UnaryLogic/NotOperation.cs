@@ -39,7 +39,7 @@ namespace ParametersManager.Operations.UnaryLogic
         public override IAttribute Execute(params IAttribute[] operands)
         {
             // Exactly one operand is required; none or more than one are rejected.
-            if (operands.Length != 1)
+            if (operands.Length != OneArgument)
             {
                 throw new OperandsNotValidException();
             }
