@@ -3,11 +3,6 @@ using System.Diagnostics.CodeAnalysis;
 using ParametersManager.Descriptors.DataTypes;
 using ParametersManager.Valorizations.Attributes;
 using Attribute = ParametersManager.Valorizations.Attributes.Attribute;
-using Double = ParametersManager.Valorizations.Attributes.DoubleAttribute;
-using Int16 = ParametersManager.Valorizations.Attributes.Int16Attribute;
-using Int32 = ParametersManager.Valorizations.Attributes.Int32Attribute;
-using UInt16 = ParametersManager.Valorizations.Attributes.UInt16Attribute;
-using UInt32 = ParametersManager.Valorizations.Attributes.UInt32Attribute;
 
 namespace ParametersManager.Operations.List
 {
@@ -25,10 +20,10 @@ namespace ParametersManager.Operations.List
 		/// attribute type whose AsObject yields its element type.
 		/// </summary>
 		internal static readonly OperationSignatureBase[] s_OperationSignatureBaseArray = new OperationSignatureBase[] {
-            new InsertIntoListOperationSignature<short, Int16> (ListTypeFactory._ListOfInt16Type, Int16TypeFactory._Int16Type),
-            new InsertIntoListOperationSignature<int, Int32> (ListTypeFactory._ListOfInt32Type, Int32TypeFactory._Int32Type),
-            new InsertIntoListOperationSignature<ushort, UInt16> (ListTypeFactory._ListOfUInt16Type, UInt16TypeFactory._UInt16Type),
-            new InsertIntoListOperationSignature<uint, UInt32> (ListTypeFactory._ListOfUInt32Type, UInt32TypeFactory._UInt32Type),
+            new InsertIntoListOperationSignature<short, Int16Attribute> (ListTypeFactory._ListOfInt16Type, Int16TypeFactory._Int16Type),
+            new InsertIntoListOperationSignature<int, Int32Attribute> (ListTypeFactory._ListOfInt32Type, Int32TypeFactory._Int32Type),
+            new InsertIntoListOperationSignature<ushort, UInt16Attribute> (ListTypeFactory._ListOfUInt16Type, UInt16TypeFactory._UInt16Type),
+            new InsertIntoListOperationSignature<uint, UInt32Attribute> (ListTypeFactory._ListOfUInt32Type, UInt32TypeFactory._UInt32Type),
             new InsertIntoListOperationSignature<string, StringAttribute> (ListTypeFactory._ListOfStringsType, StringTypeFactory._StringType) };
 
 
@@ -144,7 +139,7 @@ namespace ParametersManager.Operations.List
 		public override void ExecuteOperation(IAttribute listOperand, IAttribute positionOperand, IAttribute itemToAddOperand)
 		{
 			var listOper = (ListTemplateAttribute<BaseType>)listOperand;
-			Int32 positionOper = (Int32)positionOperand;
+			Int32Attribute positionOper = (Int32Attribute)positionOperand;
 			AttributeType itemToAddOper = (AttributeType)itemToAddOperand;
 
             // The unboxing cast needs AsObject to return exactly BaseType, for example a short for
