@@ -73,32 +73,32 @@ namespace ParametersManager.Services
                 case PMServicesType.GetEditModeIncrementedValue:
                     // Index 2 is read without a length check, so these operations need at least
                     // three arguments; a non-string value there becomes null.
-                    string editModeValueToIncrement = arguments[2] as string;
+                    string editModeValueToIncrement = arguments[PARAM2_IDX] as string;
                     return new object[] { GetEditModeIncrementedValue((arguments.Length > PARAM3_IDX) ? arguments[PARAM3_IDX] : null, relatedAttribute, editModeValueToIncrement) };
                 case PMServicesType.GetEditModeDecrementedValue:
-                    string editModeValueToDecrement = arguments[2] as string;
+                    string editModeValueToDecrement = arguments[PARAM2_IDX] as string;
                     return new object[] { GetEditModeDecrementedValue((arguments.Length > PARAM3_IDX) ? arguments[PARAM3_IDX] : null, relatedAttribute, editModeValueToDecrement) };
                 case PMServicesType.IsValueInRangeOfAttribute:
-                    string editModeValueToCheck = arguments[2] as string;
+                    string editModeValueToCheck = arguments[PARAM2_IDX] as string;
                     return new object[] { IsValueInRangeOfAttribute((arguments.Length > PARAM3_IDX) ? arguments[PARAM3_IDX] : null, relatedAttribute, editModeValueToCheck) };
                 case PMServicesType.WriteEditModeValueToAttribute:
-                    string newEditModeValue = arguments[2] as string;
+                    string newEditModeValue = arguments[PARAM2_IDX] as string;
                     return new object[] { WriteEditModeValueToAttribute((arguments.Length > PARAM3_IDX) ? arguments[PARAM3_IDX] : null, relatedAttribute, newEditModeValue) };
                 case PMServicesType.OnAttributeValueChanged:
                     // This operation has no return value, so an empty array is returned.
                     OnAttributeValueChanged((arguments.Length > PARAM2_IDX) ? arguments[PARAM2_IDX] : null, relatedAttribute);
                     return new object[0];
                 case PMServicesType.GetDisplayModeValueFromRawValue:
-                    string rawValue2 = arguments[2] as string;
+                    string rawValue2 = arguments[PARAM2_IDX] as string;
                     return new object[] { GetDisplayModeValueFromRawValue((arguments.Length > PARAM3_IDX) ? arguments[PARAM3_IDX] : null, relatedAttribute, rawValue2) };
                 case PMServicesType.GetEditModeValueFromRawValue:
-                    string rawValue = arguments[2] as string;
+                    string rawValue = arguments[PARAM2_IDX] as string;
                     return new object[] { GetEditModeValueFromRawValue((arguments.Length > PARAM3_IDX) ? arguments[PARAM3_IDX] : null, relatedAttribute, rawValue) };
                 case PMServicesType.GetRawValueFromDisplayModeValue:
-                    string displayModeValue = arguments[2] as string;
+                    string displayModeValue = arguments[PARAM2_IDX] as string;
                     return new object[] { GetRawValueFromDisplayModeValue((arguments.Length > PARAM3_IDX) ? arguments[PARAM3_IDX] : null, relatedAttribute, displayModeValue) };
                 case PMServicesType.GetRawValueFromEditModeValue:
-                    string editModeValue = arguments[2] as string;
+                    string editModeValue = arguments[PARAM2_IDX] as string;
                     return new object[] { GetRawValueFromEditModeValue((arguments.Length > PARAM3_IDX) ? arguments[PARAM3_IDX] : null, relatedAttribute, editModeValue) };
                 default:
                     {
