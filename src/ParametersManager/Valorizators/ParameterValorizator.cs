@@ -90,7 +90,7 @@ namespace ParametersManager.Valorizators
           if ( !extended.IsStaticAttribute() )
           {
             // valorise the attribute descriptor and add it in the parameter attribute set
-            builtAttribute = attributeValorizator.Valorize( ( Attribute )existingAttribute,
+            builtAttribute = attributeValorizator.Valorize( existingAttribute,
                                                             extended, attributeDescriptorEntry.Value );
           }
           else
@@ -105,7 +105,7 @@ namespace ParametersManager.Valorizators
             if ( parameterDescriptor.OwnerOfStaticAttributes.GetAttribute( extended.Id ) == null )
             {
               // valorise the attribute descriptor and add it in the parameter attribute set
-              builtAttribute = attributeValorizator.Valorize( ( Attribute )existingAttribute,
+              builtAttribute = attributeValorizator.Valorize( existingAttribute,
                                                               extended,
                                                               attributeDescriptorEntry.Value );
             }
