@@ -261,8 +261,8 @@ namespace ParametersManager.Valorizations
             {
                 // Checks presence before GetElement, so an unknown manager path gives null instead
                 // of whatever GetElement would do.
-                Boolean doIt = kernel.ElementsProvider.ContainsElement(paramManagerFullpath);
-                if (doIt)
+                Boolean managerExists = kernel.ElementsProvider.ContainsElement(paramManagerFullpath);
+                if (managerExists)
                 {
                     ParametersManagerBrick myPManagerBrick = myElementsProvider.GetElement<ParametersManagerBrick>(paramManagerFullpath);
 
@@ -308,8 +308,8 @@ namespace ParametersManager.Valorizations
             // If path reaches a parameters manager.
             if (ok)
             {
-                Boolean doIt = myElementsProvider.ContainsElement(paramManagerFullpath);
-                if (doIt)
+                Boolean managerExists = myElementsProvider.ContainsElement(paramManagerFullpath);
+                if (managerExists)
                 {
                     ParametersManagerBrick myPManagerBrick = myElementsProvider.GetElement<ParametersManagerBrick>(paramManagerFullpath);
 
