@@ -75,8 +75,8 @@ namespace ParametersManager.Valorizations.Attributes
         {
             try
             {
-                ListConverter.ListData resultat_called_IntegerConverterFrom_convertStringToInteger = _StringListConverter.ConvertStringToListData(value, true);
-                return resultat_called_IntegerConverterFrom_convertStringToInteger.IsValid;
+                ListConverter.ListData listData = _StringListConverter.ConvertStringToListData(value, true);
+                return listData.IsValid;
             }
             catch (ArgumentException)
             {

@@ -111,10 +111,10 @@ namespace ParametersManager.Valorizations.Attributes
         public override bool ContainsAsString(string value)
         {
             bool result = false;
-            ListConverter.ConvertStringToItemResult limitItemLoadedThisConverter = this.MyListConverter.ConvertStringToItem(value);
-            if (limitItemLoadedThisConverter.IsValid)
+            ListConverter.ConvertStringToItemResult convertedItem = this.MyListConverter.ConvertStringToItem(value);
+            if (convertedItem.IsValid)
             {
-                result = this.Contains(limitItemLoadedThisConverter.Item);
+                result = this.Contains(convertedItem.Item);
             }
             return result;
         }
@@ -135,10 +135,10 @@ namespace ParametersManager.Valorizations.Attributes
         public override int IndexOfAsString(string value, int startIndex)
         {
             int result = _ReturnCodeItemNotFound;
-            ListConverter.ConvertStringToItemResult limitItemLoadedThisConverter = this.MyListConverter.ConvertStringToItem(value);
-            if (limitItemLoadedThisConverter.IsValid)
+            ListConverter.ConvertStringToItemResult convertedItem = this.MyListConverter.ConvertStringToItem(value);
+            if (convertedItem.IsValid)
             {
-                result = this.InternalValue.IndexOf(limitItemLoadedThisConverter.Item, startIndex);
+                result = this.InternalValue.IndexOf(convertedItem.Item, startIndex);
             }
             return result;
         }
@@ -182,8 +182,8 @@ namespace ParametersManager.Valorizations.Attributes
         /// </summary>
         public void SetItem(int position, ListItemType value)
         {
-            ListItemType itemLoadedThisConverter = this.InternalValue[position];
-            bool itemsAreEqual = this.ItemsAreEqual(itemLoadedThisConverter, value);
+            ListItemType currentItem = this.InternalValue[position];
+            bool itemsAreEqual = this.ItemsAreEqual(currentItem, value);
             if (!itemsAreEqual)
             {
                 this.InternalValue[position] = value;
@@ -219,17 +219,17 @@ namespace ParametersManager.Valorizations.Attributes
         protected bool ChangeValue(object sender, IList<ListItemType> newValue)
         {
             bool changeValueIsValid = true;
-            int countLoadedThisConverter = InternalValue.Count;
+            int currentCount = InternalValue.Count;
             int countUpdated = newValue.Count;
-            bool sizeChanged = (countLoadedThisConverter != countUpdated);
+            bool sizeChanged = (currentCount != countUpdated);
             if (!sizeChanged)
             {
                 changeValueIsValid = false;
-                for (int index = 0; index < countLoadedThisConverter; index++)
+                for (int index = 0; index < currentCount; index++)
                 {
-                    ListItemType itemLoadedThisConverter = InternalValue[index];
+                    ListItemType currentItem = InternalValue[index];
                     ListItemType itemUpdated = newValue[index];
-                    bool itemsAreEqual = this.ItemsAreEqual(itemLoadedThisConverter, itemUpdated);
+                    bool itemsAreEqual = this.ItemsAreEqual(currentItem, itemUpdated);
                     if(!itemsAreEqual)
                     {
                         
@@ -498,8 +498,8 @@ namespace ParametersManager.Valorizations.Attributes
                     bool localValueIsNotNull = !string.IsNullOrEmpty(localValue);
                     if (localValueIsNotNull)
                     {
-                        string sub_String_ValuesPart;
-                        ConvertStringToItemResult resultat_called_IntegerConverterFrom_convertStringToInteger;
+                        string itemString;
+                        ConvertStringToItemResult convertedItem;
                         int localPosition = 0;
                         int localNextPosition = localValue.IndexOf(listStringFormatData.ListItemSeparator);
                         while (true)
@@ -509,21 +509,21 @@ namespace ParametersManager.Valorizations.Attributes
                                 //On traite le dernier élément.
                                 localNextPosition = localValue.Length;
                             }
-                            sub_String_ValuesPart = localValue.Substring(localPosition, localNextPosition - localPosition);
+                            itemString = localValue.Substring(localPosition, localNextPosition - localPosition);
 
-                            resultat_called_IntegerConverterFrom_convertStringToInteger =
-                                ConvertStringToItem(sub_String_ValuesPart);
-                            if (resultat_called_IntegerConverterFrom_convertStringToInteger.IsValid)
+                            convertedItem =
+                                ConvertStringToItem(itemString);
+                            if (convertedItem.IsValid)
                             {
                                 if (!isValidityTest)
                                 {
-                                    listData.Items.Add(resultat_called_IntegerConverterFrom_convertStringToInteger.Item);
+                                    listData.Items.Add(convertedItem.Item);
                                 }
                             }
                             else
                             {
                                 string message = string.Format(CultureInfo.InvariantCulture,
-                                    _ErrorMsgBadItemStringFormat, sub_String_ValuesPart, _FunctionNameConvertStringToListData); 
+                                    _ErrorMsgBadItemStringFormat, itemString, _FunctionNameConvertStringToListData); 
                                 throw new ArgumentException(message);
                             }
 
