@@ -630,9 +630,7 @@ namespace ParametersManager.Valorizations.Attributes
             DataToBeConverted.ReallocationIncrementSize = this.ReallocationIncrement;
             DataToBeConverted.Count = this.Count;
 
-            string retValue = MyCircularQueueConverter.ConvertCircularQueueDataToString(DataToBeConverted);
-
-            return retValue;
+            return MyCircularQueueConverter.ConvertCircularQueueDataToString(DataToBeConverted);
         }
 
         protected override bool From(object sender, object value)

@@ -279,26 +279,22 @@ namespace ParametersManager.Valorizations.Attributes
         public override string AsHexString()
         {
             string simpleString = AsString();
-            string string_HexInt = Utilities._ConvertToHexString(simpleString);
-            return string_HexInt;
+            return Utilities._ConvertToHexString(simpleString);
         }
 
         public override string AsString()
         {
             ListConverter.ListData listData = new ListConverter.ListData();
             listData.Items = InternalValue;
-            string result = MyListConverter.ConvertListDataToString(listData);
-            return result;
+            return MyListConverter.ConvertListDataToString(listData);
         }
         public override object AsObject()
         {
-            object result = InternalValue;
-            return result;
+            return InternalValue;
         }
         public override IList AsList()
         {
-            IList result = InternalValue;
-            return result;
+            return InternalValue;
         }
 
         protected override bool From(object sender, object value)

@@ -191,8 +191,7 @@ namespace ParametersManager.Valorizations.Attributes
 		public override string AsHexString()
 		{
 			string asString = this.AsString();
-			string asHexString = Utilities._ConvertToHexString(asString);
-			return asHexString;
+			return Utilities._ConvertToHexString(asString);
 		}
 
 		/// <summary>
@@ -258,8 +257,7 @@ namespace ParametersManager.Valorizations.Attributes
 		/// <returns></returns>
 		protected override bool FromString(object sender, string value)
 		{
-			bool valueChanged = this.ChangeValueFromString(sender, value);
-			return valueChanged;
+			return this.ChangeValueFromString(sender, value);
 		}
 
 		/// <summary>

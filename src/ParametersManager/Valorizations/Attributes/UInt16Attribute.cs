@@ -100,8 +100,7 @@ namespace ParametersManager.Valorizations.Attributes
         /// </summary>
         public override Byte[] AsBytes()
         {
-            Byte[] awnser = BitConverter.GetBytes(InternalValue);
-            return awnser;
+            return BitConverter.GetBytes(InternalValue);
         }
 
         protected override bool From(object sender, object value)

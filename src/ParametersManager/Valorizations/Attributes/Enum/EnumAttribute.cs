@@ -95,9 +95,7 @@ namespace ParametersManager.Valorizations.Attributes.Enum
 
         public override string AsDisplayedValue()
         {
-            string retour = this.enumType.GetDisplayedValue(this.currentCode);
-
-            return retour;
+            return this.enumType.GetDisplayedValue(this.currentCode);
         }
 
         protected override bool FromDisplayedValue(object sender, string displayedValue)

@@ -21,8 +21,7 @@ namespace ParametersManager.Valorizations.Attributes.Enum
         /// </summary>
         protected override Int16 ConvertFromObject(object value)
         {
-            Int16 result = (Int16)Convert.ToInt32(value, CultureInfo.InvariantCulture);
-            return result;
+            return (Int16)Convert.ToInt32(value, CultureInfo.InvariantCulture);
         }
     }
 }

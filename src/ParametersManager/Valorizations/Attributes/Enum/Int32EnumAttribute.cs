@@ -18,8 +18,7 @@ namespace ParametersManager.Valorizations.Attributes.Enum
         /// </summary>
         protected override int ConvertFromObject(object value)
         {
-            int intVal = (int)Convert.ToInt64(value, CultureInfo.InvariantCulture);
-            return intVal;
+            return (int)Convert.ToInt64(value, CultureInfo.InvariantCulture);
         }
     }
 }

@@ -25,9 +25,7 @@ namespace ParametersManager.Valorizations.Attributes.Enum
         {
             // The value goes through UInt32 and is cast down without a check, so 65536 becomes 0.
             // A value above UInt32.MaxValue or below zero throws OverflowException.
-            ushort retour = (ushort)Convert.ToUInt32(value, CultureInfo.InvariantCulture);
-
-            return retour;
+            return (ushort)Convert.ToUInt32(value, CultureInfo.InvariantCulture);
         }
         #endregion
     }

@@ -17,9 +17,7 @@ namespace ParametersManager.Valorizations.Attributes.Enum
 		{
 			// Goes through UInt64 and an unchecked cast, so values above UInt32.MaxValue wrap and
 			// negatives throw.
-			UInt32 Val = (UInt32)Convert.ToUInt64(value, System.Globalization.CultureInfo.InvariantCulture);
-
-			return Val;
+			return (UInt32)Convert.ToUInt64(value, System.Globalization.CultureInfo.InvariantCulture);
 		}
 	}
 }

@@ -221,9 +221,7 @@ namespace ParametersManager.Valorizations.Attributes.Mixed
         public override string AsString()
         {
             // The code takes priority. A numeric value is shown as its own string.
-            string retour = this.currentCode ?? ((IAttribute)this.numericAttribute).AsString();
-
-            return retour;
+            return this.currentCode ?? ((IAttribute)this.numericAttribute).AsString();
         }
 
         public override byte[] AsBytes()

@@ -118,8 +118,7 @@ namespace ParametersManager.Valorizations.Attributes.Ranges
         {
             lock (this.values)
             {
-                bool retour = this.values.Contains(valueToCheck);
-                return retour;
+                return this.values.Contains(valueToCheck);
             }
         }
 
