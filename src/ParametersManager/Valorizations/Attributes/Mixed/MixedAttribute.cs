@@ -69,31 +69,31 @@ namespace ParametersManager.Valorizations.Attributes.Mixed
 
             this.numericDataType = (DataType)mixedDataType.NumericDataType;
 
-            StringBuilder sb = new StringBuilder();
-            sb.Append("inner_");
-            sb.Append(myId);
+            StringBuilder numericAttributeId = new StringBuilder();
+            numericAttributeId.Append("inner_");
+            numericAttributeId.Append(myId);
 
-            this.numericAttribute = this.numericDataType.InstantiateAttribute(sb.ToString(), false, this.numericDataType.GetDefaultValue());
+            this.numericAttribute = this.numericDataType.InstantiateAttribute(numericAttributeId.ToString(), false, this.numericDataType.GetDefaultValue());
             // The inner numeric attribute starts with the full range of the numeric data type, so
             // values outside that type are refused before any mixed range applies.
             this.numericAttribute.UpdateRange(this.numericDataType.GetRange());
 
-            StringBuilder sb2 = new StringBuilder();
-            sb2.Append("For_");
-            sb2.Append(myId);
-            sb2.Append(".CreateValueRange_Purpose");
+            StringBuilder rangeAttributeId = new StringBuilder();
+            rangeAttributeId.Append("For_");
+            rangeAttributeId.Append(myId);
+            rangeAttributeId.Append(".CreateValueRange_Purpose");
 
             // Scratch attribute used only to parse "[min;max]" text into a NumericRange in
             // UpdateRange.
-            this.createValueRangeAttribute = this.numericDataType.InstantiateAttribute(sb2.ToString(), false, this.numericDataType.GetDefaultValue());
+            this.createValueRangeAttribute = this.numericDataType.InstantiateAttribute(rangeAttributeId.ToString(), false, this.numericDataType.GetDefaultValue());
 
             this.enumDataType = (EnumType<BaseType>)mixedDataType.EnumDataType;
 
-            StringBuilder sb1 = new StringBuilder();
-            sb1.Append("enum_");
-            sb1.Append(myId);
+            StringBuilder enumAttributeId = new StringBuilder();
+            enumAttributeId.Append("enum_");
+            enumAttributeId.Append(myId);
 
-            this.enumAttribute = (EnumAttribute<BaseType>)this.enumDataType.InstantiateAttribute(sb1.ToString(), false, this.enumDataType.GetDefaultValue());
+            this.enumAttribute = (EnumAttribute<BaseType>)this.enumDataType.InstantiateAttribute(enumAttributeId.ToString(), false, this.enumDataType.GetDefaultValue());
             this.enumAttribute.UpdateRange(this.enumDataType.GetRange());
             mixedDataType.DisplayedValueChanged += mixedDataType_DisplayedValueChanged;
 
@@ -392,11 +392,11 @@ namespace ParametersManager.Valorizations.Attributes.Mixed
 
             if (!retour)
             {
-                string c = this.enumDataType.GetCodeFromPossibleValue(displayedValue);
+                string code = this.enumDataType.GetCodeFromPossibleValue(displayedValue);
 
-                if (c != null)
+                if (code != null)
                 {
-                    retour = this.enumAttribute.ChangeFromString(sender, c);
+                    retour = this.enumAttribute.ChangeFromString(sender, code);
                 }
 
                 if (!retour)
@@ -491,11 +491,11 @@ namespace ParametersManager.Valorizations.Attributes.Mixed
 
             if (!retour)
             {
-                string c = this.enumDataType.GetCodeFromPossibleValue(value);
+                string code = this.enumDataType.GetCodeFromPossibleValue(value);
 
-                if (c != null)
+                if (code != null)
                 {
-                    retour = this.enumAttribute.ChangeFromString(sender, c);
+                    retour = this.enumAttribute.ChangeFromString(sender, code);
                 }
 
 
