@@ -176,11 +176,11 @@ namespace ParametersManager.Valorizations.Attributes.Mixed
 
             if (this.currentCode != null)
             {
-                retour = ((IAttribute)this.enumAttribute).AsDisplayedValue();
+                retour = this.enumAttribute.AsDisplayedValue();
             }
             else
             {
-                retour = ((IAttribute)this.numericAttribute).AsDisplayedValue();
+                retour = this.numericAttribute.AsDisplayedValue();
             }
 
             return retour;
@@ -192,11 +192,11 @@ namespace ParametersManager.Valorizations.Attributes.Mixed
 
             if (this.currentCode != null)
             {
-                retour = ((IAttribute)this.enumAttribute).AsHexString();
+                retour = this.enumAttribute.AsHexString();
             }
             else
             {
-                retour = ((IAttribute)this.numericAttribute).AsHexString();
+                retour = this.numericAttribute.AsHexString();
             }
 
             return retour;
@@ -208,11 +208,11 @@ namespace ParametersManager.Valorizations.Attributes.Mixed
 
             if (this.currentCode != null)
             {
-                retour = ((IAttribute)this.enumAttribute).AsObject();
+                retour = this.enumAttribute.AsObject();
             }
             else
             {
-                retour = ((IAttribute)this.numericAttribute).AsObject();
+                retour = this.numericAttribute.AsObject();
             }
 
             return retour;
@@ -221,7 +221,7 @@ namespace ParametersManager.Valorizations.Attributes.Mixed
         public override string AsString()
         {
             // The code takes priority. A numeric value is shown as its own string.
-            return this.currentCode ?? ((IAttribute)this.numericAttribute).AsString();
+            return this.currentCode ?? this.numericAttribute.AsString();
         }
 
         public override byte[] AsBytes()
@@ -230,11 +230,11 @@ namespace ParametersManager.Valorizations.Attributes.Mixed
 
             if (this.currentCode != null)
             {
-                retour = ((IAttribute)this.enumAttribute).AsBytes();
+                retour = this.enumAttribute.AsBytes();
             }
             else
             {
-                retour = ((IAttribute)this.numericAttribute).AsBytes();
+                retour = this.numericAttribute.AsBytes();
             }
 
             return retour;
