@@ -48,7 +48,7 @@ namespace ParametersManager.Valorizations.Attributes
                 var result = new ConvertStringToItemResult();
                 // This instance is only a placeholder. TryParse overwrites it through the out
                 // parameter.
-                var paDouble = new PairDoubleAttribute((IDataType)new PairDoubleType(), "", false, "(0;0)", false);
+                var paDouble = new PairDoubleAttribute(new PairDoubleType(), "", false, "(0;0)", false);
                 result.IsValid = PairDoubleAttribute.TryParse(itemValue, out paDouble);
                 if (result.IsValid)
                 {

@@ -642,7 +642,7 @@ namespace ParametersManager.Valorizations.Attributes
             if (value is List<CircularQueueItemType>)
             {
                 List<CircularQueueItemType> tmpItemsList = value as List<CircularQueueItemType>;
-                retValue = ChangeValue(sender,(IList<CircularQueueItemType>)tmpItemsList);
+                retValue = ChangeValue(sender,tmpItemsList);
             }
             else if (value is Queue<CircularQueueItemType>)
             {
@@ -737,14 +737,14 @@ namespace ParametersManager.Valorizations.Attributes
                     else
                     {
                         List<CircularQueueItemType> tmpList = tmpCircularQueueData.Items;
-                        retValue = ChangeValue(sender, (IList<CircularQueueItemType>)tmpList);
+                        retValue = ChangeValue(sender, tmpList);
                     }
                 }
             }
             else
             {
                 List<CircularQueueItemType> tmpList = new List<CircularQueueItemType>();
-                retValue = ChangeValue(sender, (IList<CircularQueueItemType>)tmpList);
+                retValue = ChangeValue(sender, tmpList);
             }
 
             return retValue;
@@ -771,7 +771,7 @@ namespace ParametersManager.Valorizations.Attributes
             }
             else
             {
-                retValue = ChangeValue(sender, (IList<CircularQueueItemType>)circularQueueData.Items);
+                retValue = ChangeValue(sender, circularQueueData.Items);
             }
 
             return retValue;
