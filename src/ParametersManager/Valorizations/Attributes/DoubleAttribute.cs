@@ -119,16 +119,16 @@ namespace ParametersManager.Valorizations.Attributes
 
 		private bool ChangeValueFromString(object sender, string value)
 		{
-			double d;
+			double parsedValue;
 			// A ',' is not taken as a thousands separator when the current culture uses it as the
 			// decimal separator, as in DoubleType.CanParse.
 			NumberStyles styles = NumberStyles.Any;
 			if (CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator == CultureInfo.InvariantCulture.NumberFormat.NumberGroupSeparator)
 				styles &= ~NumberStyles.AllowThousands;
-			bool result = double.TryParse(value, styles, CultureInfo.InvariantCulture, out d);
+			bool result = double.TryParse(value, styles, CultureInfo.InvariantCulture, out parsedValue);
 			if (result)
 			{
-				ChangeValue(sender, d);
+				ChangeValue(sender, parsedValue);
 			}
 			return result;
 		}
