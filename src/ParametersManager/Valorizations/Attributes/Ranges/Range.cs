@@ -222,15 +222,15 @@ namespace ParametersManager.Valorizations.Attributes.Ranges
                 // NumericRange is split around the value. Other range kinds are left as they are.
                 if (typeof(SetRange).IsInstanceOfType(matchingRange))
                 {
-                    SetRange sr = (SetRange)matchingRange;
-                    sr.RemoveValue(value);
-                    if (sr.Count == 0)
-                        values.Remove(sr);
+                    SetRange setRange = (SetRange)matchingRange;
+                    setRange.RemoveValue(value);
+                    if (setRange.Count == 0)
+                        values.Remove(setRange);
                 }
                 else if (typeof(NumericRange).IsInstanceOfType(matchingRange))
                 {
-                    NumericRange nr = (NumericRange)matchingRange;
-                    IValueRange[] newRanges = nr.Split(value);
+                    NumericRange numericRange = (NumericRange)matchingRange;
+                    IValueRange[] newRanges = numericRange.Split(value);
                     values.Remove(matchingRange);
                     values.AddRange(newRanges);
                 }
