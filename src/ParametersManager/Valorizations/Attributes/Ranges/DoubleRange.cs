@@ -12,7 +12,7 @@ namespace ParametersManager.Valorizations.Attributes.Ranges
     /// The default bounds are the Int16 limits, -32768 to 32767.
     /// </summary>
     public DoubleRange()
-      : base( (IComparable)(double)Int16.MinValue, (IComparable)(double)Int16.MaxValue )
+      : base( (double)Int16.MinValue, (double)Int16.MaxValue )
     {
     }
 
@@ -86,7 +86,7 @@ namespace ParametersManager.Valorizations.Attributes.Ranges
         result = 0;
       }
 
-      return (IComparable)result;
+      return result;
     }
 
     /// <summary>
@@ -106,7 +106,7 @@ namespace ParametersManager.Valorizations.Attributes.Ranges
             result = 0;
         }
 
-        return (IComparable)result;
+        return result;
     }
 
     /// <summary>
