@@ -39,7 +39,7 @@ namespace ParametersManager.Valorizations.Attributes
       }
     }
 
-    private TypeType TYpeType
+    private TypeType TypeType
     {
       get
       {
@@ -105,10 +105,10 @@ namespace ParametersManager.Valorizations.Attributes
     {
       // Accepts only ids that have a registered factory; an unknown id returns false and leaves
       // the value unchanged.
-      bool result = TYpeType.DataTypeFactoriesManager.HasFactory(value);
+      bool result = TypeType.DataTypeFactoriesManager.HasFactory(value);
       if (result)
       {
-        ChangeValue(sender, TYpeType.DataTypeFactoriesManager[value].InstantiateDataType(value));
+        ChangeValue(sender, TypeType.DataTypeFactoriesManager[value].InstantiateDataType(value));
       }
       return result;
     }
