@@ -61,10 +61,10 @@ namespace ParametersManager.Valorizations.Attributes
         {
             bitsByIdDico = new Dictionary<String, BitAttribute>();
             fieldsByIdDico = new Dictionary<String, FieldAttribute>();
-            RegisterDataTypeTemplate<BaseType> rdt = type as RegisterDataTypeTemplate<BaseType>;
-            if (rdt != null)
+            RegisterDataTypeTemplate<BaseType> registerDataType = type as RegisterDataTypeTemplate<BaseType>;
+            if (registerDataType != null)
             {
-                foreach (Bit b in rdt.BitsList)
+                foreach (Bit b in registerDataType.BitsList)
                 {
                     BitAttribute bit = new BitAttribute();
                     bit._id = b._id;
@@ -79,7 +79,7 @@ namespace ParametersManager.Valorizations.Attributes
                     boolAttr.ValueChanged += new IAttributeValueChangedHandler(booleanAttribute_ValueChanged);
                 }
 
-                foreach (Field field in rdt.FieldsList)
+                foreach (Field field in registerDataType.FieldsList)
                 {
                     FieldAttribute fieldAttr = new FieldAttribute();
                     fieldAttr._bitsIdList = new List<String>();
@@ -200,10 +200,10 @@ namespace ParametersManager.Valorizations.Attributes
                 kvp.Value._boolAttribute.Parent = Parent;
                 BitAttribute bit = kvp.Value;
                 Int32 position = bit._registerPosition;
-                Boolean v = bit._boolAttribute.Value;
+                Boolean bitValue = bit._boolAttribute.Value;
                 // BitArray throws ArgumentOutOfRangeException for a position beyond the register
                 // width.
-                tmpBitArray[position] = v;
+                tmpBitArray[position] = bitValue;
             }
 
             InternalValue.ChangeFrom(this, ConvertBitArrayToBaseTypeValue(tmpBitArray));
