@@ -163,7 +163,7 @@ namespace ParametersManager.Valorizations.RemoteAccess
 
             private readonly ChangeType changeType;
             private readonly string domainId;
-            private readonly IList<string> addedInformations;
+            private readonly IList<string> informations;
 
             #endregion
 
@@ -175,7 +175,7 @@ namespace ParametersManager.Valorizations.RemoteAccess
 
                 domainId = myDomainId;
 
-                addedInformations = myInformations;
+                informations = myInformations;
             }
 
             #endregion
@@ -194,7 +194,7 @@ namespace ParametersManager.Valorizations.RemoteAccess
 
             public override IList<string> Informations
             {
-                get { return addedInformations; }
+                get { return informations; }
             }
 
             #endregion
