@@ -149,13 +149,13 @@ namespace DependenciesEngine.Loading
                     // Reset for each operation so a match from the previous signature is not
                     // reused.
                     operationProvidersList = null;
-                    foreach (OperationSignature argument in subDictionnary.Keys)
+                    foreach (OperationSignature registeredSignature in subDictionnary.Keys)
                     {
                         // A signature shared by several providers is its own key, even where it
                         // does not support its own arguments (the mixed comparison signatures).
-                        if (argument == operation || operation.SupportsSignature(argument))
+                        if (registeredSignature == operation || operation.SupportsSignature(registeredSignature))
                         {
-                            operationProvidersList = subDictionnary[argument];
+                            operationProvidersList = subDictionnary[registeredSignature];
                             break;
                         }
                     }
@@ -259,19 +259,19 @@ namespace DependenciesEngine.Loading
         /// </summary>
         private void OnTypeRemoved(IParametersManagerPort sender, IList<string> types)
         {
-            IList<IParametersManagerPort> constantProvider;
+            IList<IParametersManagerPort> typeProviders;
             foreach (string type in types)
             {
-                constantProvider = constantProviders[type];
+                typeProviders = constantProviders[type];
                 // When only one provider is left, the whole entry is dropped without checking that
                 // it is the sender.
-                if (constantProvider.Count == 1)
+                if (typeProviders.Count == 1)
                 {
                     constantProviders.Remove(type);
                 }
                 else
                 {
-                    constantProvider.Remove(sender);
+                    typeProviders.Remove(sender);
                 }
             }
         }
