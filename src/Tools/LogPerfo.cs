@@ -20,7 +20,7 @@ namespace Tools
         /// <summary>
         /// List of all sequences launch
         /// </summary>
-        private static List<Sequence> dicoLogInProcess;
+        private static List<Sequence> loggedSequences;
 
         /// <summary>
         /// Dictionnaire to retrieve sequence to stop
@@ -57,7 +57,7 @@ namespace Tools
             // example 70000 KB is stored as 4464.
             initRamComsuption = (ushort)(Environment.WorkingSet / 1024);
 
-            dicoLogInProcess = new List<Sequence>();
+            loggedSequences = new List<Sequence>();
             LogIdInProgress = new Dictionary<string, Sequence>();
 
             XmlDocument doc = new XmlDocument();
@@ -87,7 +87,7 @@ namespace Tools
         [Conditional("LOGPERFO")]
         public static void DisposeLog()
         {
-            if (dicoLogInProcess != null)
+            if (loggedSequences != null)
             {
                 // The report is only written at dispose, so nothing reaches the file if the
                 // process ends first.
@@ -96,7 +96,7 @@ namespace Tools
                 {
                     WriteInFileNoDeep();
                 }
-                dicoLogInProcess = null;
+                loggedSequences = null;
                 // If opening the file failed the writer is null, and no rows are written.
                 if (writer != null)
                 {
@@ -159,7 +159,7 @@ namespace Tools
 
                         if (!LogIdInProgress.ContainsKey(Id))
                         {
-                            dicoLogInProcess.Add(seq);
+                            loggedSequences.Add(seq);
                             LogIdInProgress.Add(Id, seq);
 
                             // Get the deep of calls
@@ -256,7 +256,7 @@ namespace Tools
             writer.WriteLine(headDiv);
 
 
-            foreach (Sequence seq in dicoLogInProcess)
+            foreach (Sequence seq in loggedSequences)
             {
                 string tab = "\t";// 1 tab following "ligne prefix"
 
