@@ -108,10 +108,10 @@ namespace ParametersManager.Tools
             int nbCopies = this.attributesToCopy.Count;
             if (nbCopies > 0)
             {
-                foreach (KeyValuePair<string, string> key in this.attributesToCopy)
+                foreach (KeyValuePair<string, string> attributeIds in this.attributesToCopy)
                 {
-                    sourceAttribute = sourceParameter.GetAttribute(key.Key);
-                    targetAttribute = targetParameter.GetAttribute(key.Value);
+                    sourceAttribute = sourceParameter.GetAttribute(attributeIds.Key);
+                    targetAttribute = targetParameter.GetAttribute(attributeIds.Value);
 
                     this.CopyAttribute(sourceAttribute, targetAttribute);
                 }
@@ -154,9 +154,9 @@ namespace ParametersManager.Tools
 
             IParameter parameterSource, parameterTarget;
 
-            foreach (KeyValuePair<string, IParameter> key in parameters)
+            foreach (KeyValuePair<string, IParameter> parameterEntry in parameters)
             {
-                parameterSource = key.Value;
+                parameterSource = parameterEntry.Value;
                 parameterTarget = targetConfiguration.GetParameter(parameterSource.Id);
                 // Source parameters with no counterpart in the target configuration are skipped
                 // silently.
