@@ -883,9 +883,9 @@ namespace ParametersManager.Valorizations.Attributes
                 }
 
                 
-                int maxAllocationSizeValue = -1;
-                int minAllocationSizeValue = -1;
-                int reallocationIncrementSizeValue= -1;
+                int maxAllocationSizeValue = _CIRCULARQUEUE_NOT_SPECIFIED_SIZE;
+                int minAllocationSizeValue = _CIRCULARQUEUE_NOT_SPECIFIED_SIZE;
+                int reallocationIncrementSizeValue= _CIRCULARQUEUE_NOT_SPECIFIED_SIZE;
                 // Only the first occurrence of each bracket marker is used.
                 int tmpStartOfAllocationDataIndex = tmpValue.IndexOf(
                     CircularQueueStringFormatData.CircularQueueAllocationParametersStart);
