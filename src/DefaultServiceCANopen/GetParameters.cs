@@ -35,8 +35,7 @@ namespace DefaultServiceCANopen
                 if (this.indexDictionary.ContainsKeys(cOParam.index, cOParam.subIndex))
                 {
                     IAttribute attrValue = this.indexDictionary[cOParam.index, cOParam.subIndex].GetAttribute("Value");
-                    string param = attrValue.AsString();
-                    cOParam.value = param;
+                    cOParam.value = attrValue.AsString();
                 }
             }
             return new object[0];

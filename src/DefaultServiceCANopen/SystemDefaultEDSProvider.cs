@@ -57,8 +57,7 @@ namespace DefaultServiceCANopen
 
                 // The configured path is resolved relative to the device's data folder, e.g.
                 // "./x.eds" becomes an absolute path under it.
-                String ret_string = this.kernel.GetFullAbsoluteDataPath(this.deviceOwner, edsFilePath);
-                ret = new object[] { ret_string };
+                ret = new object[] { this.kernel.GetFullAbsoluteDataPath(this.deviceOwner, edsFilePath) };
             }
             finally
             {

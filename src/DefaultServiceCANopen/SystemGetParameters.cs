@@ -38,8 +38,7 @@ namespace DefaultServiceCANopen
             // input is not parsed.
             if ((this.deviceOwner.SubDevices == null) || (this.deviceOwner.SubDevices.Count == 0))
             {
-                object[] temp = { };
-                ret = temp;
+                ret = new object[] { };
             }
             else
             {
@@ -67,8 +66,7 @@ namespace DefaultServiceCANopen
                 // The reply holds one Param per requested entry, in the dictionary's value order,
                 // e.g. index="4096" subIndex="0" value="0".
                 String paramToConfig = this.GenerateOutputBuffer(sortedParams.Values);
-                object[] temp = { paramToConfig };
-                ret = temp;
+                ret = new object[] { paramToConfig };
             }
             return ret;
         }

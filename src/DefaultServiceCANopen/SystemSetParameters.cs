@@ -56,8 +56,7 @@ namespace DefaultServiceCANopen
             }
 
             // An empty array is returned whether or not any sub-device accepted a parameter.
-            object[] ret = new object[0];
-            return ret;
+            return new object[0];
         }
     }
 }
