@@ -60,9 +60,9 @@ namespace DefaultServiceCANopen
                     reader.ReadToFollowing("EDSProviderServiceConfig");
                     String edsFilePath = reader.GetAttribute("EDSFilePath");
 
-                    String s = this.kernel.GetFullAbsoluteDataPath(this.deviceOwner, edsFilePath);
+                    String edsFileAbsolutePath = this.kernel.GetFullAbsoluteDataPath(this.deviceOwner, edsFilePath);
                     reader.Close();
-                    ret = new object[] { s };
+                    ret = new object[] { edsFileAbsolutePath };
                 }
                 else
                 {
