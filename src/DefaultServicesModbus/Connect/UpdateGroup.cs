@@ -111,9 +111,9 @@ namespace DefaultServicesModbus.Connect
             if (!isEditing)
             {
                 IAttribute mbAddrAttribute = param.GetAttribute("mbAddress");
-                string to_string = mbAddrAttribute.AsString();
+                string mbAddressStr = mbAddrAttribute.AsString();
                 // Throws if the address text is not a number from 0 to 65535.
-                ushort numAdr = UInt16.Parse(to_string);
+                ushort numAdr = UInt16.Parse(mbAddressStr);
                 IAttribute valueAttribute = param.GetAttribute("Value");
                 IDataType dataType = valueAttribute.DataType;
                 ushort numReg = 1;

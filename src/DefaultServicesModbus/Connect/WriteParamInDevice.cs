@@ -93,16 +93,16 @@ namespace DefaultServicesModbus.Connect
 			if(connectionId != null)
 			{
 				//retrieve the modbus address of the parameter in the device
-				IAttribute attVal = param.GetAttribute("mbAddress");
+				IAttribute mbAddressAttribute = param.GetAttribute("mbAddress");
 
-				string mbAddressStr = attVal.AsString();
+				string mbAddressStr = mbAddressAttribute.AsString();
 				// mbAddress must be a decimal string in the UInt16 range, or Parse throws.
 				UInt16 mbAddress = UInt16.Parse(mbAddressStr);
 				//retrieve the value of the parameter
-				IAttribute theAtt = param.GetAttribute("Value");
+				IAttribute valueAttribute = param.GetAttribute("Value");
 				//modbus transmission
 
-				result = WriteOneAttribute(protocolManager, theAtt, mbAddress, connectionId);
+				result = WriteOneAttribute(protocolManager, valueAttribute, mbAddress, connectionId);
 				//we disconnect
 				Disconnect();
 			}
