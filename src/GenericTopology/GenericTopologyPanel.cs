@@ -180,13 +180,11 @@ namespace GenericTopology
         /// <returns>the device/sub device type</returns>
         private string GetDeviceName(IConfiguration configuration)
         {
-            string deviceName = null;
             // Strips the trailing "_Temp" suffix, five characters; an id of "System_Temp" gives
             // "System". An id shorter than five characters makes the length negative and Substring
             // throws.
             int deviceNameLength = configuration.Id.Length - ("_".Length + "Temp".Length);
-            deviceName = configuration.Id.Substring(0, deviceNameLength);
-            return deviceName;
+            return configuration.Id.Substring(0, deviceNameLength);
         }
 
         private string BuildSystemConfigurationName(string configurationType)
