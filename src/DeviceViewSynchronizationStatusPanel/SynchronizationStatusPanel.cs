@@ -356,7 +356,7 @@ namespace DeviceViewSynchronizationStatusPanel
                 // Each value read starts unset, so the SetBitmap(null) below leaves the current
                 // icon as it is when the value is neither 0 nor 1.
                 Bitmap bitmap = null;
-                IAttribute attribute2 = null;
+                IAttribute labelAttribute = null;
                 if (enumAttribute != null)
                 {
                     // Value 0 means not synchronized and 1 means synchronized. Any other value, or
@@ -368,7 +368,7 @@ namespace DeviceViewSynchronizationStatusPanel
                         mainColor = notSynchronizedMainColor;
                         darkColor = notSynchronizedDarkColor;
                         bitmap = Resources.DataNonSynchronized;
-                        attribute2 = nonSynchronizedLabelAttr;
+                        labelAttribute = nonSynchronizedLabelAttr;
                     }
                     else if ((uint)enumAttribute.AsObject() == 1)
                     {
@@ -376,7 +376,7 @@ namespace DeviceViewSynchronizationStatusPanel
                         mainColor = synchronizedMainColor;
                         darkColor = synchronizedDarkColor;
                         bitmap = Resources.DataSynchronized;
-                        attribute2 = synchronizedLabelAttr;
+                        labelAttribute = synchronizedLabelAttr;
                     }
                 }
                 // These colours are the fields and not locals, so an unknown value paints the line
@@ -386,9 +386,9 @@ namespace DeviceViewSynchronizationStatusPanel
                 SetBitmap(bitmap);
                 // This runs after isSynchronized is set, so the label handlers stay in step with
                 // the state chosen here.
-                if (attribute2 != null)
+                if (labelAttribute != null)
                 {
-                    SetText(attribute2.AsString());
+                    SetText(labelAttribute.AsString());
                 }
             }
         }
