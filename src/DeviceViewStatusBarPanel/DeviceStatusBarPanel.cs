@@ -483,7 +483,7 @@ namespace DeviceViewStatusBarPanel
       dependenciesFilePath = (string) GetPropertyValue(DEPENDENCIES_FILE_PROPERTY_NAME);
 
 
-      // initialize the status strip only one time (PERF_3092)
+      // initialize the status strip only one time
       if (!isStatusPanelInitialized)
       {
         // The attributes are looked up, subscribed and stored only once per layout. A second pass
@@ -710,7 +710,7 @@ namespace DeviceViewStatusBarPanel
       // used to invoke a update on UI event
       UpdateStatusBarDelegate method = UpdateStatusBar;
 
-      //FRE_74_19_01_14_PROG_11648 : Create the icon absolute path linked to the icon relative path in the dtmStatusBar
+      // Create the icon absolute path linked to the icon relative path in the dtmStatusBar
       bool mustReturnFromFunction = false;
 
       // Only relative icon paths set by someone other than this panel and not starting with the
