@@ -830,18 +830,18 @@ namespace DeviceViewStatusBarPanel
             // The attribute is expected to box a short. Any other boxed type makes the unboxing
             // cast throw InvalidCastException, so the value must be unboxed as short before it is
             // widened to int.
-            progressBar.Maximum = (int)(short)attribute.AsObject();
+            progressBar.Maximum = (short)attribute.AsObject();
             break;
           case ATB_PROGRESS_BAR_MIN_PROPERTY:
-            progressBar.Minimum = (int)(short)attribute.AsObject();
+            progressBar.Minimum = (short)attribute.AsObject();
             break;
           case ATB_PROGRESS_BAR_VALUE_PROPERTY:
             // ProgressBar throws ArgumentOutOfRangeException for a value outside Minimum..Maximum.
             // The initial order Max, Min, Value keeps the range set before the value is applied.
-            progressBar.Value = (int)(short)attribute.AsObject();
+            progressBar.Value = (short)attribute.AsObject();
             break;
           case ATB_PROGRESS_BAR_STEP_PROPERTY:
-            progressBar.Step = (int)(short)attribute.AsObject();
+            progressBar.Step = (short)attribute.AsObject();
             break;
           case ATB_PROGRESS_BAR_ROLLING_MODE_PROPERTY:
             // The attribute is expected to box a bool. True selects Marquee, so the bar animates
