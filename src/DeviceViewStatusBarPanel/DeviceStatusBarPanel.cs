@@ -433,13 +433,13 @@ namespace DeviceViewStatusBarPanel
       this.Name = "DeviceStatusBarPanel";
       this.PSBackColor.AttributeName = "";
       this.PSBackColor.AttributeType = "";
-      this.PSBackColor.Operation = ((GUILibraryInterfaces.Common.PropertyModel.OperationValue)(0));
+      this.PSBackColor.Operation = GUILibraryInterfaces.Common.PropertyModel.OperationValue.NoOperation;
       this.PSVisible.AttributeName = "";
       this.PSVisible.AttributeType = "";
-      this.PSVisible.Operation = ((GUILibraryInterfaces.Common.PropertyModel.OperationValue)(0));
+      this.PSVisible.Operation = GUILibraryInterfaces.Common.PropertyModel.OperationValue.NoOperation;
       this.PSWidgetIdentifer.AttributeName = "";
       this.PSWidgetIdentifer.AttributeType = "";
-      this.PSWidgetIdentifer.Operation = ((GUILibraryInterfaces.Common.PropertyModel.OperationValue)(0));
+      this.PSWidgetIdentifer.Operation = GUILibraryInterfaces.Common.PropertyModel.OperationValue.NoOperation;
       this.statusStrip.ResumeLayout(false);
       this.statusStrip.PerformLayout();
       this.ResumeLayout(false);
