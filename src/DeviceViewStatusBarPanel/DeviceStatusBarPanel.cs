@@ -797,8 +797,7 @@ namespace DeviceViewStatusBarPanel
             iconLabel.ForeColor = ConvertStringToColor(attribute.AsString());
             break;
           case ATB_ICON_PATH_PROPERTY:
-            string attributeValue = attribute.AsString();
-            iconLabel.Image = ImageFromFile(attributeValue);
+            iconLabel.Image = ImageFromFile(attribute.AsString());
             break;
           case ATB_TOOLTIP_TEXT_PROPERTY:
             string text = attribute.AsString();
