@@ -256,25 +256,25 @@ namespace DeviceDomain.MacroConfigurationsDefaultServices.Services
 
                 if (IsSelected && macroConfigurationGroup != null)
                 {
-                    IAttribute sourceConfigurationAttribute = macroConfigurationGroup.GetAttribute(_MacroConfigurationsSourceAttributeIdParametersManagerId);
-                    IAttribute targetConfigurationAttribute = macroConfigurationGroup.GetAttribute(_MacroConfigurationsTargetAttributeIdParametersManagerId);
+                    IAttribute sourceAttribute = macroConfigurationGroup.GetAttribute(_MacroConfigurationsSourceAttributeIdParametersManagerId);
+                    IAttribute targetAttribute = macroConfigurationGroup.GetAttribute(_MacroConfigurationsTargetAttributeIdParametersManagerId);
 
-                    if (sourceConfigurationAttribute != null && targetConfigurationAttribute != null)
+                    if (sourceAttribute != null && targetAttribute != null)
                     {
-                        string sourceConfiguration = sourceConfigurationAttribute.AsString();
-                        string targetConfiguration = targetConfigurationAttribute.AsString();
+                        string sourceAttributeId = sourceAttribute.AsString();
+                        string targetAttributeId = targetAttribute.AsString();
 
-                        bool emptySourceConfiguration = string.IsNullOrEmpty(sourceConfiguration);
-                        bool emptyTargetConfiguration = string.IsNullOrEmpty(targetConfiguration);
+                        bool emptySourceAttributeId = string.IsNullOrEmpty(sourceAttributeId);
+                        bool emptyTargetAttributeId = string.IsNullOrEmpty(targetAttributeId);
 
                         // Copying only happens when both attribute names are non-empty. Triggers
                         // are still applied either way.
-                        if (emptySourceConfiguration == false && emptyTargetConfiguration == false)
+                        if (emptySourceAttributeId == false && emptyTargetAttributeId == false)
                         {
                             // Clears the mappings left by a previously applied group before this
                             // group registers its own.
                             Context.MyModelCopier.Reset();
-                            Context.MyModelCopier.AddAttributeToCopy(sourceConfiguration, targetConfiguration);
+                            Context.MyModelCopier.AddAttributeToCopy(sourceAttributeId, targetAttributeId);
 
                             // Parameters are numbered from 1 with no gaps, and the loop stops at
                             // the first missing number. For example, with "Parameter 1",
@@ -325,20 +325,20 @@ namespace DeviceDomain.MacroConfigurationsDefaultServices.Services
                     // Triggers are numbered from 1 like parameters and end at the first missing
                     // "Trigger n" parameter.
                     int triggerIndex = 1;
-                    string triggerAttributeId = string.Format(CultureInfo.InvariantCulture, _MacroConfigurationTriggerIdFormat, triggerIndex);
+                    string triggerId = string.Format(CultureInfo.InvariantCulture, _MacroConfigurationTriggerIdFormat, triggerIndex);
 
-                    IParameter macroConfigurationtrigger = macroConfigurationGroup.GetParameter(triggerAttributeId);
+                    IParameter macroConfigurationtrigger = macroConfigurationGroup.GetParameter(triggerId);
 
                     while (macroConfigurationtrigger != null)
                     {
                         // The same "Trigger n" id names both the trigger parameter and the group
                         // attribute holding the value to write. If that attribute is missing, the
                         // trigger is skipped but the loop goes on.
-                        IAttribute triggerAttribute = macroConfigurationGroup.GetAttribute(string.Format(CultureInfo.InvariantCulture, _MacroConfigurationTriggerValueFormat, triggerIndex));
+                        IAttribute triggerValueAttribute = macroConfigurationGroup.GetAttribute(string.Format(CultureInfo.InvariantCulture, _MacroConfigurationTriggerValueFormat, triggerIndex));
 
-                        if (triggerAttribute != null)
+                        if (triggerValueAttribute != null)
                         {
-                            string stringTriggerAttribute = triggerAttribute.AsString();
+                            string triggerValue = triggerValueAttribute.AsString();
 
                             IAttribute triggerTargetAttribute = macroConfigurationtrigger.GetAttribute(_MacroConfigurationsTriggerTargetAttribute);
 
@@ -347,14 +347,14 @@ namespace DeviceDomain.MacroConfigurationsDefaultServices.Services
                                 // The group's value is written as a string into the trigger's
                                 // "Value" attribute, with this loader passed as the origin of the
                                 // change.
-                                triggerTargetAttribute.ChangeFromString(this, stringTriggerAttribute);
+                                triggerTargetAttribute.ChangeFromString(this, triggerValue);
                             }
                         }
 
                         triggerIndex++;
-                        triggerAttributeId = string.Format(CultureInfo.InvariantCulture, _MacroConfigurationTriggerIdFormat, triggerIndex);
+                        triggerId = string.Format(CultureInfo.InvariantCulture, _MacroConfigurationTriggerIdFormat, triggerIndex);
 
-                        macroConfigurationtrigger = macroConfigurationGroup.GetParameter(triggerAttributeId);
+                        macroConfigurationtrigger = macroConfigurationGroup.GetParameter(triggerId);
                     }
                 }
             }
