@@ -63,7 +63,7 @@ namespace DeviceDomain.MacroConfigurationsDefaultServices.Services
         #region Constructors
 
         public ApplyMacroConfigurationsOfflineService(IArchitectureElement serviceOwner)
-            : base(_ServiceId, (IServiceOwner)serviceOwner)
+            : base(_ServiceId, serviceOwner)
         {
         }
 

@@ -30,7 +30,7 @@ namespace DeviceDomain.MacroConfigurationsDefaultServices.Services
         #region Constructors
 
         public ApplyMacroConfigurationsOnlineService(IArchitectureElement serviceOwner)
-            : base(_ServiceId, (IServiceOwner)serviceOwner)
+            : base(_ServiceId, serviceOwner)
         {
         }
 

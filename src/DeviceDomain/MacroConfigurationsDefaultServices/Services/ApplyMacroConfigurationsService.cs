@@ -31,7 +31,7 @@ namespace DeviceDomain.MacroConfigurationsDefaultServices.Services
         #region Constructors
 
         public ApplyMacroConfigurationsService(IArchitectureElement serviceOwner)
-            : base(_ServiceId, (IServiceOwner)serviceOwner)
+            : base(_ServiceId, serviceOwner)
         {
         }
 
