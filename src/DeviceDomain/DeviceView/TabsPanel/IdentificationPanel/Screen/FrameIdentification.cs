@@ -180,8 +180,8 @@ namespace DeviceDomain.DeviceView.TabsPanel.IdentificationPanel.Screen
                 g.SmoothingMode = SmoothingMode.AntiAlias;
                 g.Clear(Color.Transparent);
 
-                g.DrawImage(sourceImage, Convert.ToInt32((maxWidth - w) / 2)
-                    , Convert.ToInt32((maxHeight - h)) / 2, w, h);
+                g.DrawImage(sourceImage, (maxWidth - w) / 2
+                    , (maxHeight - h) / 2, w, h);
             }
             return bitmap;
         }
