@@ -353,7 +353,7 @@ namespace DeviceView.CommandPanel.Commands.Generic.Switch
 				// are used, nothing may be pending (state 0), except during a restore.
 				Boolean activateInternalState = ((firstStateActivated != activate)
 					&& (FirstStateEnabled || (sender == this) || (sender == FirstStateCommandInterfaceComponent))
-					&& ((CommandRequestState == 0) || (restoringPreviousCommandState) || (!UseCommandRequest)));
+					&& ((CommandRequestState == _CommandRequestStateNull) || (restoringPreviousCommandState) || (!UseCommandRequest)));
 
 				if (activateInternalState)
 				{
@@ -405,7 +405,7 @@ namespace DeviceView.CommandPanel.Commands.Generic.Switch
 						if (UseCommandRequest)
 						{
 							// External command request only
-							CommandRequestState = 1;
+							CommandRequestState = _CommandRequestStatePending;
 						}
 					}
 				}
@@ -588,7 +588,7 @@ namespace DeviceView.CommandPanel.Commands.Generic.Switch
 
 				Boolean activateInternalState = ((secondStateActivated != activate)
 					&& (SecondStateEnabled || (sender == this) || (sender == SecondStateCommandInterfaceComponent))
-					&& ((CommandRequestState == 0) || (restoringPreviousCommandState) || (!UseCommandRequest)));
+					&& ((CommandRequestState == _CommandRequestStateNull) || (restoringPreviousCommandState) || (!UseCommandRequest)));
 
 				if (activateInternalState)
 				{
@@ -625,7 +625,7 @@ namespace DeviceView.CommandPanel.Commands.Generic.Switch
 						if (UseCommandRequest)
 						{
 							// External command request only
-							CommandRequestState = 1;
+							CommandRequestState = _CommandRequestStatePending;
 						}
 					}
 				}
@@ -1027,34 +1027,34 @@ namespace DeviceView.CommandPanel.Commands.Generic.Switch
 				switch (requestState)
 				{
 						// Disable the command
-					case 1:
+					case _CommandRequestStatePending:
 
 						FirstStateInternalEnabled = false;
 						SecondStateInternalEnabled = false;
 						break;
 
 						// Set the state
-					case 2:
+					case _CommandRequestStateExecuted:
 						// State 2: the request succeeded. The current pair becomes the new
 						// rollback point before the gate is reopened.
 						SetPreviousStates();
-						CommandRequestState = 0;
+						CommandRequestState = _CommandRequestStateNull;
 						break;
 
 						// Enable the command again
-					case 0:
+					case _CommandRequestStateNull:
 
 						FirstStateInternalEnabled = true;
 						SecondStateInternalEnabled = true;
 						break;
 
 						// Error while external command have to be done. Restore the command properly.
-					case -1:
+					case _CommandRequestStateError:
 
 						// State -1: the request failed. Return to the last confirmed pair, then
 						// reopen the gate.
 						RestorePreviousStates();
-						CommandRequestState = 0;
+						CommandRequestState = _CommandRequestStateNull;
 						break;
 				}
 

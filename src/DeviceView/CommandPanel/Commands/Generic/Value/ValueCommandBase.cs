@@ -344,7 +344,7 @@ namespace DeviceView.CommandPanel.Commands.Generic.Value
             {
                 // The previous value is captured only when no request is pending, so several edits
                 // during one request roll back to the value before the first of them.
-                if(CommandRequestState == 0)
+                if(CommandRequestState == _CommandRequestStateNull)
                     previousValue   = value;
                 value               = newValue;
                 valueIsInitialized  = true;
@@ -381,7 +381,7 @@ namespace DeviceView.CommandPanel.Commands.Generic.Value
                 // itself leave the request state alone, otherwise a restore would immediately
                 // raise a new request.
                 if((sender != this) && (restoringPreviousCommandValue == false) && (UseCommandRequest == true))
-                    CommandRequestState = 1;
+                    CommandRequestState = _CommandRequestStatePending;
             }
         }
 
@@ -947,24 +947,24 @@ namespace DeviceView.CommandPanel.Commands.Generic.Value
             {
                 switch(requestState)
                 {
-                    case 0: // Nominal value - do nothing
+                    case _CommandRequestStateNull: // Nominal value - do nothing
                         break;
-                    case 1: // Requested value - do nothing
+                    case _CommandRequestStatePending: // Requested value - do nothing
                         break;
                     // State 2 accepts the request: the current value becomes the new rollback
                     // point and the state returns to nominal.
-                    case 2: // Save the current value as the previous one
+                    case _CommandRequestStateExecuted: // Save the current value as the previous one
                         {
                             previousValue       = GetValue();
-                            CommandRequestState = 0;
+                            CommandRequestState = _CommandRequestStateNull;
                         }
                         break;
                     // State -1 refuses the request: the value saved before the first pending edit
                     // is restored and the state returns to nominal.
-                    case -1:    // Request for previous value
+                    case _CommandRequestStateError:    // Request for previous value
                         {
                             RestorePreviousValue();
-                            CommandRequestState = 0;
+                            CommandRequestState = _CommandRequestStateNull;
                         }
                         break;
                     default:
