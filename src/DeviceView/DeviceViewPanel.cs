@@ -565,9 +565,9 @@ namespace DeviceView
 
 				topologyPanelBuilt = true;
 
-				((PanelContainer)topologyPanelContainer).BuildLayout(context);
+				topologyPanelContainer.BuildLayout(context);
 				currentDisplayMode = DisplayMode.Topology;
-				((PanelContainer)statusBarPanelContainer).BuildLayout(context);
+				statusBarPanelContainer.BuildLayout(context);
 
 				mainTableLayoutPanel.Visible = true;
 				topologyPanelContainer.Visible = true;
@@ -613,8 +613,8 @@ namespace DeviceView
 			// The topology dialog is destroyed only if it was built in topology mode.
 			if (topologyPanelBuilt)
 			{
-				((PanelContainer)topologyPanelContainer).DestroyLayout();
-				((PanelContainer)statusBarPanelContainer).DestroyLayout();
+				topologyPanelContainer.DestroyLayout();
+				statusBarPanelContainer.DestroyLayout();
 				topologyPanelBuilt = false;
 			}
 

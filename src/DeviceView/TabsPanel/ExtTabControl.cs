@@ -71,7 +71,7 @@ namespace DeviceView.TabsPanel
 
                 // Text is measured in the page's font, but DrawTab draws captions in the control's
                 // font.
-                menuTextWidth = (int)Convert.ToInt32(e.Graphics.MeasureString(page.Text,
+                menuTextWidth = Convert.ToInt32(e.Graphics.MeasureString(page.Text,
                     page.Font).Width);
 
                 // Add the image size to the text size.
@@ -115,7 +115,7 @@ namespace DeviceView.TabsPanel
         internal void DrawTab(Graphics g, TabPage tabPage, int nIndex)
         {
             Rectangle recBounds = this.GetTabRect(nIndex);
-            RectangleF tabTextArea = (RectangleF)this.GetTabRect(nIndex);
+            RectangleF tabTextArea = this.GetTabRect(nIndex);
             // Widths are fixed and ignore caption length: the first tab's box is 200 pixels, later
             // tabs 400, and the caption area is 200 pixels in both cases.
             if (nIndex == 0)

@@ -112,11 +112,11 @@ namespace DeviceView.CommandPanel.Commands.Generic.Component
             labelDataXmlReaderProvider = new StaticReaderProviderFromName(LabelDataXmlReader, _LabelDataXmlNodeName);
 
             // Set managed root reader provider specific informations.
-            ((ReaderProviderBase) LabelComponent.RootXmlReaderProvider).NodeName = _LabelDataLabelXmlNodeName;
-            ((ReaderProviderBase) LabelForeColorComponent.RootXmlReaderProvider).NodeName = _LabelDataForeColorXmlNodeName;
-            ((ReaderProviderBase) LabelBackColorComponent.RootXmlReaderProvider).NodeName = _LabelDataBackColorXmlNodeName;
-            ((ReaderProviderBase) EnabledComponent.RootXmlReaderProvider).NodeName = _EnabledDataXmlNodeName;
-            ((ReaderProviderBase) VisibleComponent.RootXmlReaderProvider).NodeName = _VisibleDataXmlNodeName;
+            LabelComponent.RootXmlReaderProvider.NodeName = _LabelDataLabelXmlNodeName;
+            LabelForeColorComponent.RootXmlReaderProvider.NodeName = _LabelDataForeColorXmlNodeName;
+            LabelBackColorComponent.RootXmlReaderProvider.NodeName = _LabelDataBackColorXmlNodeName;
+            EnabledComponent.RootXmlReaderProvider.NodeName = _EnabledDataXmlNodeName;
+            VisibleComponent.RootXmlReaderProvider.NodeName = _VisibleDataXmlNodeName;
 
             // Register children reader.
             LabelDataXmlReader.RegisterChildReader(LabelComponent.RootXmlReaderProvider);

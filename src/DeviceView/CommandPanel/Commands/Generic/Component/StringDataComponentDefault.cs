@@ -35,7 +35,7 @@ namespace DeviceView.CommandPanel.Commands.Generic.Component
             base(kernel)
         {
             // Set managed root reader provider specific informations.
-            ((ReaderProviderBase) RootXmlReaderProvider).NodeName = _RootXmlNodeName;
+            RootXmlReaderProvider.NodeName = _RootXmlNodeName;
         }
 
         /// <summary>

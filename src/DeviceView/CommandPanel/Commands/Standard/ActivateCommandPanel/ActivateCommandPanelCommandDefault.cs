@@ -45,7 +45,7 @@ namespace DeviceView.CommandPanel.Commands.Standard.ActivateCommandPanel
             object sender = null;
             try
             {
-                sender = (object)arguments[(int)LaunchCommandArgumentIds.Sender];
+                sender = arguments[(int)LaunchCommandArgumentIds.Sender];
             }
             catch (InvalidCastException)
             {

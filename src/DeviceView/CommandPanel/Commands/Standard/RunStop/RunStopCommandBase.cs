@@ -264,7 +264,7 @@ namespace DeviceView.CommandPanel.Commands.Standard.RunStop
             {
                 // When command requests are in use and the sender is not this command, release
                 // waits for validation in OnCommandRequestStateChanged.
-                if (!UseCommandRequest || sender == (object)this)
+                if (!UseCommandRequest || sender == this)
                 {
                     Standard.ActivateCommandPanel.ActivateCommandPanelCommandBase.IActivateCommandPanelToolInterface obj =
                         Tool.CommandData["ActivateCommandPanelToolInterface"] as
