@@ -734,23 +734,23 @@ namespace DeviceView.TabsPanel
             Size size1 = this.tabControl.Size;
             if (this.tabControl != null) {
                 Graphics g = this.tabControl.CreateGraphics();
-                int maXWidth = 0;
+                int maxWidth = 0;
                 int imageWidth = 0;
                 int textWidth = 0;
-                int tempWidth = 0;
-                foreach (TabPage item1 in tabControl.TabPages) {
+                int itemWidth = 0;
+                foreach (TabPage tabPage in tabControl.TabPages) {
                     // imageWidth is not reset between pages, so a page without an image reuses the
                     // width of the previous page's image.
-                    if (tabControl.ImageList.Images.ContainsKey(item1.ImageKey)) {
-                        imageWidth = tabControl.ImageList.Images[item1.ImageKey].Width;
+                    if (tabControl.ImageList.Images.ContainsKey(tabPage.ImageKey)) {
+                        imageWidth = tabControl.ImageList.Images[tabPage.ImageKey].Width;
                     }
 
-                    textWidth = Convert.ToInt32(g.MeasureString(item1.Text, item1.Font).Width);
-                    tempWidth = imageWidth + textWidth;
+                    textWidth = Convert.ToInt32(g.MeasureString(tabPage.Text, tabPage.Font).Width);
+                    itemWidth = imageWidth + textWidth;
 
-                    if (tempWidth > maXWidth && tempWidth > minimalWidthItem) {
-                        maXWidth = tempWidth;
-                        this.tabControl.ItemSize = new Size(maXWidth, this.tabControl.ItemSize.Height);
+                    if (itemWidth > maxWidth && itemWidth > minimalWidthItem) {
+                        maxWidth = itemWidth;
+                        this.tabControl.ItemSize = new Size(maxWidth, this.tabControl.ItemSize.Height);
 
                     }
                 }
@@ -764,14 +764,14 @@ namespace DeviceView.TabsPanel
         private string CheckTabPageAlreadyAdded(string tabPageId)
         {
             // Ident
-            for (int i1 = 0, count1 = tabPageOwnersData.Count; i1 < count1; i1++)
+            for (int i = 0, count = tabPageOwnersData.Count; i < count; i++)
             {
                 // Get a tab page descriptor and check it.
-                List<TabDescriptor> tabPageList = tabPageOwnersData[i1].TabDescriptors;
+                List<TabDescriptor> tabPageList = tabPageOwnersData[i].TabDescriptors;
                 int index = tabDescriptorFinder.FindTabIndex(tabPageList, tabPageId);
                 if (index != -1)
                 {
-                    return tabPageOwnersData[i1].Id;
+                    return tabPageOwnersData[i].Id;
                 }
             }
 
@@ -1308,12 +1308,12 @@ namespace DeviceView.TabsPanel
                     }
                     break;
                 case _UNREGISTER_CLIENT:
-                    object[] parameters1 = (object[])propertyValue;
+                    object[] unregisterParameters = (object[])propertyValue;
                     // This flag suppresses selection handling while the owner's pages are removed.
                     // It is reset only if the removal returns normally.
                     removingInProgress = true;
-                    SetPropertyValue(_RemoveOwnerIdGuiPropertyId, parameters1[0]);
-                    SetPropertyValue(_RemoveAttributeProviderOwnerGuiPropertyId, parameters1[0]);
+                    SetPropertyValue(_RemoveOwnerIdGuiPropertyId, unregisterParameters[0]);
+                    SetPropertyValue(_RemoveAttributeProviderOwnerGuiPropertyId, unregisterParameters[0]);
                     removingInProgress = false;
                     break;
                 default:
@@ -1325,18 +1325,18 @@ namespace DeviceView.TabsPanel
 
         public override bool IsPropertySupported(string propertyName)
         {
-            bool onyOnversionIsEnough = false;
+            bool propertyIsSupported = false;
 
             switch (propertyName)
             {
                 case _REGISTER_CLIENT:
                 case _UNREGISTER_CLIENT:
 
-                    onyOnversionIsEnough = true;
+                    propertyIsSupported = true;
                     break;
             }
 
-            return onyOnversionIsEnough;
+            return propertyIsSupported;
         }
 
         /// <summary>
@@ -1497,9 +1497,9 @@ namespace DeviceView.TabsPanel
                         var attributeProviders = theArgs[5] as Dictionary<string, Dictionary<string, IParametersManagerPort>>;
                         foreach (var element in attributeProviders)
                         {
-                            foreach (var element1 in element.Value)
+                            foreach (var providerEntry in element.Value)
                             {
-                                AddAttributeProvider(element.Key, element1.Value);
+                                AddAttributeProvider(element.Key, providerEntry.Value);
                             }
                         }
 
@@ -1508,11 +1508,11 @@ namespace DeviceView.TabsPanel
                     break;
                 case "REMOVE_DEBUG_TAB_PAGE":
                     // Put all args in an array
-                    object[] theArgs1 = propertyValue as object[];
-                    if (theArgs1 != null && theArgs1.Length == 2)
+                    object[] removeDebugTabArgs = propertyValue as object[];
+                    if (removeDebugTabArgs != null && removeDebugTabArgs.Length == 2)
                     {
-                        RemoveTabPage((string)theArgs1[0], (string)theArgs1[1]);
-                        RemoveAttributeProviderOwner((string)theArgs1[0]);
+                        RemoveTabPage((string)removeDebugTabArgs[0], (string)removeDebugTabArgs[1]);
+                        RemoveAttributeProviderOwner((string)removeDebugTabArgs[0]);
                     }
                     break;
             }
