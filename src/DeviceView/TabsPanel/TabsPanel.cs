@@ -957,7 +957,7 @@ namespace DeviceView.TabsPanel
                 }
                 else if(tabDescriptor.ReferencedPanelContainer != null  && tabDescriptor.ReferencedPanelContainer.ReferencedPanel != null)
                 {
-                    bool test = tabDescriptor.ReferencedPanelContainer.ReferencedPanel.IsPropertySupported("UPDATE_CURRENT_SELECTED_PANEL");
+                    tabDescriptor.ReferencedPanelContainer.ReferencedPanel.IsPropertySupported("UPDATE_CURRENT_SELECTED_PANEL");
                 }
 
                 if (IsHandleCreated)
