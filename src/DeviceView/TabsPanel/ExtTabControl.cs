@@ -15,7 +15,7 @@ namespace DeviceView.TabsPanel
     public class ExtTabControl : TabControl
     {
         private IContainer components;
-        private bool FlagControl = false;
+        private bool altKeyPressed = false;
         /// <summary> 
         /// Освободить все используемые ресурсы.
         /// </summary>
@@ -101,8 +101,8 @@ namespace DeviceView.TabsPanel
             r.Y = r.Y + 1;
             r.Width = r.Width + 1;
 
-            int rw = SystemInformation.Border3DSize.Width;
-            r.Inflate(rw, rw);
+            int borderWidth = SystemInformation.Border3DSize.Width;
+            r.Inflate(borderWidth, borderWidth);
 
             renderer.DrawBackground(g, r);
 
@@ -179,7 +179,7 @@ namespace DeviceView.TabsPanel
 
             // HotkeyPrefix.Show underlines the character after an ampersand; Hide drops the
             // ampersand and draws no underline, so captions never show a raw "&".
-            if (FlagControl)
+            if (altKeyPressed)
             {
                 stringFormat.HotkeyPrefix = System.Drawing.Text.HotkeyPrefix.Show;
             }
@@ -199,11 +199,11 @@ namespace DeviceView.TabsPanel
             // only while Alt is the last key pressed.
             if (e.KeyCode == Keys.Menu)
             {
-                FlagControl = true;
+                altKeyPressed = true;
             }
             else
             {
-                FlagControl = false;
+                altKeyPressed = false;
             }
             UpdateStyles();
         }
