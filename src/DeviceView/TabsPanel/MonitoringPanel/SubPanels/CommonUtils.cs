@@ -23,8 +23,7 @@ namespace DeviceView.TabsPanel.MonitoringPanel.SubPanels
             {
                 paramLabel = labelAttrib.AsDisplayedValue();
             }
-            string fullParamLabel = parameter.Id + " > " + paramLabel;
-            return fullParamLabel;
+            return parameter.Id + " > " + paramLabel;
 		}
 	}
 }

@@ -316,8 +316,7 @@ namespace DeviceView.TabsPanel.MonitoringPanel.SubPanels
         private string BuildCompletePath(IParameter parameter, string attributeID)
         {
             // For example, PMId "A", Path "B" and attribute "C" give "A|B|C".
-            string path = parameter.PMId + "|" + parameter.Path + "|" + attributeID;
-            return path;
+            return parameter.PMId + "|" + parameter.Path + "|" + attributeID;
         }
 
         #endregion
