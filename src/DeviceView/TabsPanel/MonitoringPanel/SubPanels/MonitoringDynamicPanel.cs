@@ -132,12 +132,12 @@ namespace DeviceView.TabsPanel.MonitoringPanel.SubPanels
         /// </summary>
         private void ShowPanel()
         {
-            object pmMode = this.GetPropertyValue(DATA_SOURCE_PMPORT_MODELID);
+            object pmPortModel = this.GetPropertyValue(DATA_SOURCE_PMPORT_MODELID);
             object dataset = this.GetPropertyValue(DATA_SOURCE_DATASET);
             string datasetName;
             IKernel kernel = this.GetPropertyValue("KERNEL") as IKernel;
 
-            KeyValuePair<IParametersManagerPort, string> parametersManagerModelPair = (KeyValuePair<IParametersManagerPort, string>)pmMode;
+            KeyValuePair<IParametersManagerPort, string> parametersManagerModelPair = (KeyValuePair<IParametersManagerPort, string>)pmPortModel;
             datasetName = dataset.ToString();
 
             IModel serviceModel = parametersManagerModelPair.Key.GetModel(parametersManagerModelPair.Value.ToString());
@@ -371,10 +371,10 @@ namespace DeviceView.TabsPanel.MonitoringPanel.SubPanels
         /// </summary>
         private void AddOrRemoveActiveMonitoringParameter(string operation, IParameter parameter)
         {
-            object pmMode = this.GetPropertyValue(DATA_SOURCE_PMPORT_MODELID);
-            if (pmMode != null && pmMode is KeyValuePair<IParametersManagerPort, string>)
+            object pmPortModel = this.GetPropertyValue(DATA_SOURCE_PMPORT_MODELID);
+            if (pmPortModel != null && pmPortModel is KeyValuePair<IParametersManagerPort, string>)
             {
-                KeyValuePair<IParametersManagerPort, string> parametersManagerModelPair = (KeyValuePair<IParametersManagerPort, string>)pmMode;
+                KeyValuePair<IParametersManagerPort, string> parametersManagerModelPair = (KeyValuePair<IParametersManagerPort, string>)pmPortModel;
 
                 IModel serviceModel = parametersManagerModelPair.Key.GetModel(parametersManagerModelPair.Value.ToString());
                 IKernel kernel = this.GetPropertyValue("KERNEL") as IKernel;
