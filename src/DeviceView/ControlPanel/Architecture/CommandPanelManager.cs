@@ -166,9 +166,7 @@ namespace DeviceView.ControlPanel.Architecture
         {
             // The service is registered as synchronous before it is executed.
             Kernel.ServicesManager.SynchronousServiceRegistered(serviceId);
-            object[] result = Kernel.ServicesManager.ExecuteInternalService(serviceId);
-
-            return result;
+            return Kernel.ServicesManager.ExecuteInternalService(serviceId);
         }
 
         // Retreive zones ID from XML

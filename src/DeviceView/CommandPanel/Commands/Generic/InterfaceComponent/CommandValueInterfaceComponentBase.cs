@@ -471,9 +471,7 @@ namespace DeviceView.CommandPanel.Commands.Generic.InterfaceComponent
 			object attributeValue = attribute.AsObject();
 
 			// convert attribute value into value
-			CommandValueType actualValue = ConvertValueFromAttributeValue(attributeValue);
-
-			return actualValue;
+			return ConvertValueFromAttributeValue(attributeValue);
 		}
 
 		// Update attribute

@@ -246,8 +246,7 @@ namespace DeviceView.CommandPanel.Commands.Generic.Trigger.GraphicalInterface
         }
         public virtual bool TriggerIsActivated()
         {
-            bool returnedState = (TriggerButton.State & Syncfusion.Windows.Forms.ButtonAdvState.Pressed) == Syncfusion.Windows.Forms.ButtonAdvState.Pressed;
-            return returnedState;
+            return (TriggerButton.State & Syncfusion.Windows.Forms.ButtonAdvState.Pressed) == Syncfusion.Windows.Forms.ButtonAdvState.Pressed;
         }
 
         public event TriggerCommandStateEventHandler TriggerLaunched
