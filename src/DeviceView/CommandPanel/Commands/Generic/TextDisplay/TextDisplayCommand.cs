@@ -95,10 +95,10 @@ namespace DeviceView.CommandPanel.Commands.Generic.TextDisplay
             get
             {
                 ITextDisplayCommandGraphicalInterface interfaceInstance = null;
-                ICommandBaseGraphicalInterface tmpInterface = base.GraphicalInterface;
-                if (tmpInterface != null)
+                ICommandBaseGraphicalInterface baseGraphicalInterface = base.GraphicalInterface;
+                if (baseGraphicalInterface != null)
                 {
-                    interfaceInstance = tmpInterface as ITextDisplayCommandGraphicalInterface;
+                    interfaceInstance = baseGraphicalInterface as ITextDisplayCommandGraphicalInterface;
                 }
 
                 return interfaceInstance;

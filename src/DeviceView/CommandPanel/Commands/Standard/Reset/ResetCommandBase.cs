@@ -66,12 +66,12 @@ namespace DeviceView.CommandPanel.Commands.Standard.Reset
                 ITriggerCommandGraphicalInterface gui = null;
 
                 //Gets graphical interface inheritance
-                ICommandBaseGraphicalInterface guiTemp = base.GraphicalInterface;
+                ICommandBaseGraphicalInterface baseGraphicalInterface = base.GraphicalInterface;
 
                 //Gets GUI as type
-                if (guiTemp != null)
+                if (baseGraphicalInterface != null)
                 {
-                    gui = guiTemp as ITriggerCommandGraphicalInterface;
+                    gui = baseGraphicalInterface as ITriggerCommandGraphicalInterface;
                 }
 
                 return gui;

@@ -69,10 +69,10 @@ namespace DeviceView.CommandPanel.Commands.Standard.RunStop
             get
             {
                 ISwitchCommandGraphicalInterface graphicalInterface = null;
-                ICommandBaseGraphicalInterface interf = base.GraphicalInterface;
-                if (interf != null)
+                ICommandBaseGraphicalInterface baseGraphicalInterface = base.GraphicalInterface;
+                if (baseGraphicalInterface != null)
                 {
-                    graphicalInterface = interf as ISwitchCommandGraphicalInterface;
+                    graphicalInterface = baseGraphicalInterface as ISwitchCommandGraphicalInterface;
                 }
 
                 return graphicalInterface;
