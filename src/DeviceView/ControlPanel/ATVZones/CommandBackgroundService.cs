@@ -62,11 +62,11 @@ namespace DeviceView.ControlPanel.ATVZones
 		{
 			// Each step runs the internal service with the same arguments. The loop stops only
 			// when it returns boolean false; null or non-boolean results keep it going.
-			object[] array = kernel.ServicesManager.ExecuteInternalService("CommandBackGroundManager", arguments);
-			if (array != null && array[0] is bool)
+			object[] serviceResults = kernel.ServicesManager.ExecuteInternalService("CommandBackGroundManager", arguments);
+			if (serviceResults != null && serviceResults[0] is bool)
 			{
-				bool flag = (bool)array[0];
-				if (!flag)
+				bool keepRunning = (bool)serviceResults[0];
+				if (!keepRunning)
 				{
 					Stop();
 				}

@@ -121,8 +121,8 @@ namespace DeviceView.ControlPanel.BaseZone
 			if (elements.Count > 0)
 			{
 				FunctionsManagerBrick functionsManagerBrick = elements[0];
-				object[] array = functionsManagerBrick.DisplayComplexDialogBox(panelId, userData);
-				result = (int)array[0];
+				object[] dialogResults = functionsManagerBrick.DisplayComplexDialogBox(panelId, userData);
+				result = (int)dialogResults[0];
 			}
 			return result;
 		}
@@ -138,8 +138,8 @@ namespace DeviceView.ControlPanel.BaseZone
 			if (elements.Count > 0)
 			{
 				FunctionsManagerBrick functionsManagerBrick = elements[0];
-				object[] array = functionsManagerBrick.DisplayComplexDialogBoxNoBorder(panelId, userData);
-				result = (int)array[0];
+				object[] dialogResults = functionsManagerBrick.DisplayComplexDialogBoxNoBorder(panelId, userData);
+				result = (int)dialogResults[0];
 			}
 			return result;
 		}
