@@ -68,7 +68,7 @@ namespace DeviceView.CommandPanel.Panels.Generic
                 returns = functionsManagerBrickPlayingTheFunction.DisplayComplexDialogBox(panelId, userData);
                 // The exit code is taken from the first returned element, which must be an int
                 // when unboxed. An empty array throws.
-                exitCode = (int)returns[0];
+                exitCode = (int)returns[_UserChoiceIndex];
             }
 
             return exitCode;
