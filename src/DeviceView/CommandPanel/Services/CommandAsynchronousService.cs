@@ -14,11 +14,11 @@ namespace DeviceView.CommandPanel.Services
 
         #region Constructors
         /// <summary>
-        /// The owner is cast to IServiceOwner. An element that does not implement it throws
-        /// InvalidCastException here, at construction.
+        /// Every IArchitectureElement is an IServiceOwner, so the owner is handed to the base
+        /// as it is.
         /// </summary>
         public CommandAsynchronousService(IArchitectureElement serviceOwner)
-            : base(_ServiceId, (IServiceOwner)serviceOwner)
+            : base(_ServiceId, serviceOwner)
         {
         }
         #endregion
