@@ -227,13 +227,13 @@ namespace DeviceView.CommandPanel.Panels.Generic
 			if (commandPanel != null)
 			{
 				commandPanel.Enabled = true;
-				var commandPanelControlForTemp = commandPanel.CommandPanelControl;
-				if (commandPanelControlForTemp != null)
+				var commandPanelControl = commandPanel.CommandPanelControl;
+				if (commandPanelControl != null)
 				{
-					currentCommandPanelControlOriginalDockStyle = commandPanelControlForTemp.Dock;
-					commandPanelsPanel.Controls.Add(commandPanelControlForTemp);
-					commandPanelControlForTemp.Dock = DockStyle.Fill;
-					currentCommandPanelControl = commandPanelControlForTemp;
+					currentCommandPanelControlOriginalDockStyle = commandPanelControl.Dock;
+					commandPanelsPanel.Controls.Add(commandPanelControl);
+					commandPanelControl.Dock = DockStyle.Fill;
+					currentCommandPanelControl = commandPanelControl;
 				}
 			}
 		}
