@@ -47,7 +47,7 @@ namespace TechnologicalKernel.Communication {
 
         protected IMessageExecutor messagesExecutor;
         protected string systemTag;
-        protected readonly CommunicationManager b;
+        protected readonly CommunicationManager communicationManager;
         private ManualResetEvent connectionAborted;
         protected IProtocolConvertor protocolConvertor;
 
@@ -70,7 +70,7 @@ namespace TechnologicalKernel.Communication {
 
 
         public Protocol(CommunicationDataConvertor convertor, IMessageExecutor akMessenger, string systemTag, CommunicationManager communicationManager) {
-            this.b = communicationManager;
+            this.communicationManager = communicationManager;
             this.convertor = convertor;
             this.systemTag = systemTag;
             this.messagesExecutor = akMessenger;
@@ -86,7 +86,7 @@ namespace TechnologicalKernel.Communication {
         /// </summary>
         protected TransferConfigParams ReadDefaultTransferConfig(string ConnectionInfoFile) {
             TransferConfigParams transferConfig = new TransferConfigParams();
-            string filePath = Path.Combine(b.FilesManager.DataFolderAbsolutePath, "./protocols/" + ConnectionInfoFile);
+            string filePath = Path.Combine(communicationManager.FilesManager.DataFolderAbsolutePath, "./protocols/" + ConnectionInfoFile);
 
             if (File.Exists(filePath)) {
                 XmlReader reader = Reading.CreateXmlReaderFromFile(filePath, true, true);
@@ -268,7 +268,7 @@ namespace TechnologicalKernel.Communication {
             int connectRetryNumber = GetConnectRetryNumber(connectionArgs);
 
             int timeout = GetConnectTimeOut(connectionArgs);
-            b.OnConnecting();
+            communicationManager.OnConnecting();
             string protocolId = this.GetProtocolId();
             RequestResult requestResult;
             do {
@@ -288,12 +288,12 @@ namespace TechnologicalKernel.Communication {
 
             if (requestResult.success) {
                 this.timeOutOccured = false;
-                this.b.OnConnectSucceed();
+                this.communicationManager.OnConnectSucceed();
             } else {
                 // currentResponse was cleared by WaitForResponse, so this reports null here.
-                this.b.OnConnectFailed(this.currentResponse);
+                this.communicationManager.OnConnectFailed(this.currentResponse);
                 if (requestResult.timeOutOrRefused) {
-                    this.b.servicesProvider.ExecuteInternalService("NotifyCommunicationTimeout", requestResult.errorDesc);
+                    this.communicationManager.servicesProvider.ExecuteInternalService("NotifyCommunicationTimeout", requestResult.errorDesc);
                 }
             }
             return requestResult.result;
@@ -304,7 +304,7 @@ namespace TechnologicalKernel.Communication {
             RequestResult requestResult;
             int disconnectRetryNumber = GetDisonnectRetryNumber(disconnectionArgs);
             int timeout = GetDisconnectTimeOut(disconnectionArgs);
-            b.OnDisconnecting();
+            communicationManager.OnDisconnecting();
             // After a timeout the device is assumed unreachable, so only one disconnect attempt is
             // made.
             if (this.timeOutOccured) {
@@ -321,11 +321,11 @@ namespace TechnologicalKernel.Communication {
                 }
             } while (requestResult.timeOutOrRefused && disconnectRetryNumber > 0);
             if (requestResult.success) {
-                this.b.OnDisconnectSucceed();
+                this.communicationManager.OnDisconnectSucceed();
             } else {
-                this.b.OnDisconnectFailed(this.currentResponse);
+                this.communicationManager.OnDisconnectFailed(this.currentResponse);
                 if (requestResult.timeOutOrRefused) {
-                    this.b.servicesProvider.ExecuteInternalService("NotifyCommunicationTimeout",
+                    this.communicationManager.servicesProvider.ExecuteInternalService("NotifyCommunicationTimeout",
                         requestResult.errorDesc);
                 }
             }
@@ -352,7 +352,7 @@ namespace TechnologicalKernel.Communication {
                 } while (requestResult.timeOutOrRefused && retryCounter > 0);
                 if (requestResult.timeOutOrRefused) {
                     bool deviceInReboot = false;
-                    object[] rebootState = this.b.servicesProvider.ExecuteInternalService("CheckDeviceInReBootState");
+                    object[] rebootState = this.communicationManager.servicesProvider.ExecuteInternalService("CheckDeviceInReBootState");
                     if (rebootState != null && rebootState.Length > 0 && rebootState[0] is bool) {
                         deviceInReboot = (bool)rebootState[0];
                     }
@@ -362,10 +362,10 @@ namespace TechnologicalKernel.Communication {
                         this.timeOutOccured = true;
                     }
                     // Try to disconnect
-                    this.b.OnDisconnecting();
-                    this.b.OnDisconnectSucceed();
+                    this.communicationManager.OnDisconnecting();
+                    this.communicationManager.OnDisconnectSucceed();
                     // Notify timeout to upper layer ...
-                    this.b.servicesProvider.ExecuteInternalService("NotifyCommunicationTimeout",
+                    this.communicationManager.servicesProvider.ExecuteInternalService("NotifyCommunicationTimeout",
                         requestResult.errorDesc);
                 }
             } else {
@@ -384,15 +384,15 @@ namespace TechnologicalKernel.Communication {
 
         public virtual void SetParameters(XmlReader fdtDtmParameter) {
             string ps3ConnectionInfo = protocolConvertor.ToPs3ConnectionInfo(fdtDtmParameter);
-            this.b.SendInternalService("SetUserConnectionInfo", ps3ConnectionInfo);
+            this.communicationManager.SendInternalService("SetUserConnectionInfo", ps3ConnectionInfo);
         }
 
         public void OnAbort(string communicationReference) {
             this.connectionAborted.Set();
             string data = this.convertor.FromFdtDtmToPS3(CommunicationFormatId.OnAbortedConnection,
                 communicationReference);
-            this.b.servicesProvider.ExecuteInternalService("OnConnectionAborted", data);
-            this.b.OnAbortCalled();
+            this.communicationManager.servicesProvider.ExecuteInternalService("OnConnectionAborted", data);
+            this.communicationManager.OnAbortCalled();
         }
 
         private void StoreResponseAndWakeUp(string invokeId, string response) {

@@ -75,7 +75,7 @@ namespace TechnologicalKernel.Communication.Protocols {
         /// </summary>
         public override int GetConnectTimeOut(string connectArgs) {
             string attributeName = "timeOut";
-            XmlReader reader = CommonTools.CreateXmlReader(this.b.FilesManager, connectArgs, true, true, true);
+            XmlReader reader = CommonTools.CreateXmlReader(this.communicationManager.FilesManager, connectArgs, true, true, true);
             reader.Read();
             if (reader.NodeType == XmlNodeType.XmlDeclaration) {
                 reader.Read();
@@ -86,7 +86,7 @@ namespace TechnologicalKernel.Communication.Protocols {
 
         public override int GetDisconnectTimeOut(string disconnectArgs) {
             string attributeName = "timeOut";
-            XmlReader reader = CommonTools.CreateXmlReader(this.b.FilesManager, disconnectArgs, true, true, true);
+            XmlReader reader = CommonTools.CreateXmlReader(this.communicationManager.FilesManager, disconnectArgs, true, true, true);
             reader.Read();
             if (reader.NodeType == XmlNodeType.XmlDeclaration) {
                 reader.Read();
@@ -98,7 +98,7 @@ namespace TechnologicalKernel.Communication.Protocols {
         public override int GetTransactionTimeOut(string transactionRequest) {
             string attributeName = "timeOut";
             int retVal;
-            XmlReader reader = CommonTools.CreateXmlReader(this.b.FilesManager, transactionRequest, true, true, true);
+            XmlReader reader = CommonTools.CreateXmlReader(this.communicationManager.FilesManager, transactionRequest, true, true, true);
             reader.Read();
             if (reader.NodeType == XmlNodeType.XmlDeclaration) {
                 reader.Read();
@@ -117,7 +117,7 @@ namespace TechnologicalKernel.Communication.Protocols {
         public override string ExecuteComRequest(string argument) {
             string requestType;
 
-            XmlReader reader = CommonTools.CreateXmlReader(this.b.FilesManager, argument, true, true, true);
+            XmlReader reader = CommonTools.CreateXmlReader(this.communicationManager.FilesManager, argument, true, true, true);
             // Skips a leading XML declaration so the reader rests on the root element.
             reader.Read();
             if (reader.NodeType == XmlNodeType.XmlDeclaration) {
@@ -130,7 +130,7 @@ namespace TechnologicalKernel.Communication.Protocols {
             return result;
         }
         protected override IProtocolConvertor InstanciateConvertor() {
-            return new ModbusTCPConvertor(this, this.b.FilesManager, this.systemTag, this.b);
+            return new ModbusTCPConvertor(this, this.communicationManager.FilesManager, this.systemTag, this.communicationManager);
         }
 
 
