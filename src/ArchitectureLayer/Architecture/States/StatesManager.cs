@@ -286,7 +286,7 @@ namespace ArchitectureLayer.Architecture.States
 
 			// Leaving UPDATING_TOPOLOGY restarts the architecture; see the stop-then-start branch
 			// in State_ValueChanged.
-			UpdatingToRunningTransition fgf = 	new UpdatingToRunningTransition(new []
+			UpdatingToRunningTransition urt = 	new UpdatingToRunningTransition(new []
 			                                                               	{
 			                                                               		Functions.ArchiLayer_GetDataToSave, 
 			                                                                        Functions.ArchiLayer_PrepareToRelease
@@ -295,7 +295,7 @@ namespace ArchitectureLayer.Architecture.States
 			                                                               	   	{
 			                                                               	   		conditions[Conditions.TOPOLOGY_CHANGE_REQUESTED]
 			                                                               	   	}, updatingState, runningState);
-			AddTransition(fgf);
+			AddTransition(urt);
 		}
 
 
