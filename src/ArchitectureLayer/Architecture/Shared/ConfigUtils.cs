@@ -122,9 +122,9 @@ namespace ArchitectureLayer.Architecture.Shared
 
 			string path = string.Empty;
 			// Get the list of the assemblies.
-			Assembly[] a = AppDomain.CurrentDomain.GetAssemblies();
+			Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies();
 
-			foreach (Assembly assembly in a)
+			foreach (Assembly assembly in assemblies)
 			{
 				try
 				{

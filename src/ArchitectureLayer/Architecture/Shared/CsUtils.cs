@@ -35,8 +35,8 @@ namespace ArchitectureLayer.Architecture.Shared
 
             // Reuses an assembly that is already loaded from the same path, so the same file is
             // not loaded a second time into the domain.
-            Assembly[] ass = AppDomain.CurrentDomain.GetAssemblies();
-            foreach (Assembly loadedassembly in ass)
+            Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies();
+            foreach (Assembly loadedassembly in assemblies)
             {
                 // Location can throw for some assemblies, such as dynamic ones. Those are treated
                 // as an empty location so the scan keeps going.
