@@ -169,15 +169,15 @@ namespace TechnologicalKernel.Functions
 			bool success = false;
 			if (dtm != null)
 			{
-				IHMIEntryPoint iWD = null;
+				IHMIEntryPoint hmiEntryPoint = null;
 				IScreenProvider provider = null;
 				try
 				{
 					dtmDevice = dtm;
 					// The DTM must implement IHMIEntryPoint and IDtmUiMessaging. A failed cast is
 					// caught, and Init then returns false.
-					iWD = (IHMIEntryPoint)dtm;
-					provider = (iWD).GetScreenProvider();
+					hmiEntryPoint = (IHMIEntryPoint)dtm;
+					provider = (hmiEntryPoint).GetScreenProvider();
 					dtmUIMessaging = ((IDTMUIMessaging.IDtmUiMessaging)dtm);
 
 					MinimumSize = new Size(0, 0);
@@ -213,10 +213,10 @@ namespace TechnologicalKernel.Functions
 
 			// Assembly.Load throws rather than returning null when the assembly is missing, so the
 			// null check does not cover that case.
-			Assembly assylToLoad = Assembly.Load(nameToLoad); if (assylToLoad != null)
+			Assembly assemblyToLoad = Assembly.Load(nameToLoad); if (assemblyToLoad != null)
 			{
-				typeToLoad = assylToLoad.GetType("HMIManager.Manager.HMIManager").FullName;
-				iHmiManager = (KernelInterfaces.Architecture.IPanelLoader)assylToLoad.CreateInstance(typeToLoad, false, System.Reflection.BindingFlags.Default, null, new KernelInterfaces.Techno.IAKUIMessaging[1] { akuiMessaging }, null, null);
+				typeToLoad = assemblyToLoad.GetType("HMIManager.Manager.HMIManager").FullName;
+				iHmiManager = (KernelInterfaces.Architecture.IPanelLoader)assemblyToLoad.CreateInstance(typeToLoad, false, System.Reflection.BindingFlags.Default, null, new KernelInterfaces.Techno.IAKUIMessaging[1] { akuiMessaging }, null, null);
 				// The help filter is installed once per DtmWrapper, by the first control opened
 				// for it. Only that control sets isBaseDtmView, and only that control removes the
 				// filter again in OnReadyToRelease.
