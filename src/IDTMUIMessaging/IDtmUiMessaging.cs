@@ -40,9 +40,9 @@ namespace IDTMUIMessaging
         /// The caller may wait upon the finishing of the dtm (in an blocked mode).
         /// </summary>
         /// <param name="asyncResult">handle which references the previous started asynchronous invocation.</param>
-        /// <param name="test">an array of the responses</param>
+        /// <param name="responses">an array of the responses</param>
         [DispId(3)]
-        void EndSendMessages(IAsyncResult asyncResult, out IUIComMessage[] test);
+        void EndSendMessages(IAsyncResult asyncResult, out IUIComMessage[] responses);
 
         /// <summary>
         /// This function is used to register the callback interface which will be invoked by the dtm.
