@@ -128,11 +128,11 @@ namespace CommonDomain.WizardManager.Architecture
             {
                 // Keys are copied to a list because UnregisterWizardSet removes from the
                 // dictionary while it is enumerated, which would otherwise throw.
-                var sDict = new List<string>(_serviceIdDict.Keys);
+                var wizardSetIds = new List<string>(_serviceIdDict.Keys);
 
-                foreach (var value in sDict)
+                foreach (var wizardSetId in wizardSetIds)
                 {
-                    UnregisterWizardSet(value);
+                    UnregisterWizardSet(wizardSetId);
                 }
 
                 _serviceIdDict.Clear();
