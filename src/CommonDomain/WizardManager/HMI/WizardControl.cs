@@ -294,7 +294,7 @@ namespace CommonDomain.WizardManager.HMI
             SetWizardIcon(null);
 
             //Needed for sizing
-            int width  = 797;
+            int width  = Constants._WIZARD_BANNERS_MINIMUM_WIDTH;
             int height = 0 ;
 
             //load the wizard pages
@@ -337,7 +337,7 @@ namespace CommonDomain.WizardManager.HMI
             // banner plus the 41 pixels left below the 463 pixel page container (600 - 96 - 463).
             // A tallest page minimum height of 500 gives 637. The control only ever grows here and
             // never shrinks below its current size.
-            height = Math.Max(this.Size.Height, (height + 137));
+            height = Math.Max(this.Size.Height, (height + Constants._WIZARD_BANNERS_TOTAL_HEIGHT));
             this.Size = new Size(width, height);
         }
 
