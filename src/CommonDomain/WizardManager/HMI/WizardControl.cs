@@ -454,7 +454,6 @@ namespace CommonDomain.WizardManager.HMI
                 }
             }
 
-            //#90278
             //Select the initial page
             this.syncFusionWizardControl.SelectedWizardPage = (WizardControlPage)WizardPageCollection[iParams.InitialPage];
 
