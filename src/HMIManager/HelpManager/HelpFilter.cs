@@ -8,6 +8,7 @@ using CommonTools.Application;
 using System.Data;
 
 using GUILibraryInterfaces.Architecture;
+using Constants = CommonDomain.HelpManager.Common.Constants;
 
 namespace HMIManager.HelpManager
 {
@@ -38,9 +39,8 @@ namespace HMIManager.HelpManager
 		public bool PreFilterMessage(ref Message m)
 		{
 			int msgId = m.Msg;
-			// 0x100 is WM_KEYDOWN; only the F1 key press is handled, every other message passes
-			// through.
-			if( msgId == 0x100 && m.WParam == _F1_KEY )
+			// Only the F1 key press is handled, every other message passes through.
+			if( msgId == (int)Constants.WindowsMessages.WM_KEYDOWN && m.WParam == _F1_KEY )
 			{
 				IntPtr handle = m.HWnd;
 
