@@ -852,10 +852,10 @@ namespace TechnologicalKernel.DtmCore
             // IndexOutOfRangeException.
             DtmState nextState = this.allowedDtmFunctions[(int)this.currentState, transitionFunction.GetHashCode()];
 
-            // A Null cell, which is zero in the cast test, leaves the state unchanged. This is why
+            // A Null cell leaves the state unchanged. This is why
             // callers can apply a transition unconditionally after a refused call without
             // corrupting the state.
-            if (nextState != this.currentState && (int)nextState != 0)
+            if (nextState != this.currentState && nextState != DtmState.Null)
             {
                 changed = true;
                 this.currentState = nextState;
@@ -876,7 +876,7 @@ namespace TechnologicalKernel.DtmCore
 
             // This uses the same convention as the DTM automaton: a zero (Null) target means no
             // change, and the method returns false.
-            if (nextState != this.currentDataSetState && (int)nextState != 0)
+            if (nextState != this.currentDataSetState && nextState != DataSetState.Null)
             {
                 changed = true;
                 this.currentDataSetState = nextState;
