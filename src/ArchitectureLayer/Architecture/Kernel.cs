@@ -410,9 +410,7 @@ namespace ArchitectureLayer.Architecture
 		{
 			string path = CreatePathInPs3Db( relativePath );
 
-			bool value = ps3DataBase.WritePropertyValue( path, propertyValue );
-
-			return value;
+			return ps3DataBase.WritePropertyValue( path, propertyValue );
 		}
 
 		/// <summary>

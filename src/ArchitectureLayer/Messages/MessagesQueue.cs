@@ -40,8 +40,7 @@ namespace ArchitectureLayer.Messages
 
         public bool IsInQueue(Message message)
         {
-            bool inQueue = waitingMessages.Contains(message);
-            return inQueue;
+            return waitingMessages.Contains(message);
         }
 
         public void Reset()
