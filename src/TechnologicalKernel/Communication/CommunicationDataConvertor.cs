@@ -134,8 +134,7 @@ namespace TechnologicalKernel.Communication
 			}
 
 			IProtocolConvertor convertor = protocolConvertors[inputData[0]];
-			string rc = convertor.FromPS3DeviceIdentificationToFdt(inputData[1]);
-			return rc;
+			return convertor.FromPS3DeviceIdentificationToFdt(inputData[1]);
 		}
 
 		/// <summary>

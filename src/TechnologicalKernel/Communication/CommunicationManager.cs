@@ -58,8 +58,7 @@ namespace TechnologicalKernel.Communication
         {
             // Throws a NullReferenceException when called before SetCommunication has set an
             // active protocol or after ReleaseCommunication has cleared it.
-            string response = activeProtocol.ExecuteComRequest(serviceArgs); 
-            return response;
+            return activeProtocol.ExecuteComRequest(serviceArgs); 
         }
 
         public override void OnEvent(string eventId, string eventArgs)
@@ -317,8 +316,7 @@ namespace TechnologicalKernel.Communication
             List<string> ppArgs = new List<string>();
             ppArgs.Add(protocolId);
             ppArgs.Add(response);
-            string fdtDevice = fdtDtmDataConvertor.FromPS3ToFdtDtm(ppArgs,CommunicationFormatId.SupportedDevices);
-            return fdtDevice;
+            return fdtDtmDataConvertor.FromPS3ToFdtDtm(ppArgs,CommunicationFormatId.SupportedDevices);
         }
 
         /// <summary>
@@ -576,8 +574,7 @@ namespace TechnologicalKernel.Communication
             
             List<string> arg = new List<string>();
             arg.Add(response);
-            string fdtDtmArg = fdtDtmDataConvertor.FromPS3ToFdtDtm(arg, CommunicationFormatId.CompareOnline);
-            return fdtDtmArg;
+            return fdtDtmDataConvertor.FromPS3ToFdtDtm(arg, CommunicationFormatId.CompareOnline);
             
         }
     }

@@ -185,8 +185,7 @@ namespace TechnologicalKernel.Communication.Protocols
         {
             while (!ps3ComRequest.IsStartElement() && ps3ComRequest.Read());
             string nodeName = ps3ComRequest.Name;
-            string returned = this.transactionConvertors[nodeName](ps3ComRequest);
-            return returned;
+            return this.transactionConvertors[nodeName](ps3ComRequest);
         }
 
         public string ToPs3TransactionResponse(XmlReader fdtComRequest)
@@ -196,8 +195,7 @@ namespace TechnologicalKernel.Communication.Protocols
             fdtComRequest.ReadStartElement();
             while (!fdtComRequest.IsStartElement() && fdtComRequest.Read());
             string nodeName = fdtComRequest.Name;
-            string returned =  this.transactionConvertors[nodeName](fdtComRequest);
-            return returned;
+            return this.transactionConvertors[nodeName](fdtComRequest);
         }
 
         public string ToFdtDisconnectionRequest(XmlReader ps3DisconnectRequest)
@@ -638,8 +636,7 @@ namespace TechnologicalKernel.Communication.Protocols
 
         public string GetBasicChannelParameter(string channelId)
         {
-            string returned = String.Empty;
-            return returned;
+            return String.Empty;
         }
 
         public void AppendChannelReference(XmlWriter writer)

@@ -161,9 +161,7 @@ namespace TechnologicalKernel.Communication.Protocols
 
             string requestIdentifier = xmlReader.Name;
             // An unknown root name throws KeyNotFoundException.
-            string retXml = (executors[requestIdentifier])(argument);
-
-            return retXml;
+            return (executors[requestIdentifier])(argument);
         }
 
         protected override IProtocolConvertor InstanciateConvertor()

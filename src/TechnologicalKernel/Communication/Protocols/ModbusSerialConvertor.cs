@@ -352,9 +352,7 @@ namespace TechnologicalKernel.Communication.Protocols
             }
 
             string transactionRequestName = ps3ComRequest.Name;
-            string output = transactionConvertors[transactionRequestName](ps3ComRequest);
-
-            return output;
+            return transactionConvertors[transactionRequestName](ps3ComRequest);
         }
 
         public string ToPs3TransactionResponse(XmlReader fdtComRequest)
@@ -370,9 +368,7 @@ namespace TechnologicalKernel.Communication.Protocols
 
             string transactionResponseName = fdtComRequest.Name;
 
-            string output = transactionConvertors[transactionResponseName](fdtComRequest);
-
-            return output;
+            return transactionConvertors[transactionResponseName](fdtComRequest);
         }
 
         /// <summary>

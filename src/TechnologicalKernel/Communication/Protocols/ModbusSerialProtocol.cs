@@ -153,8 +153,7 @@ namespace TechnologicalKernel.Communication.Protocols
             // The root element name is the dispatch key. An unknown name throws
             // KeyNotFoundException from the dictionary lookup.
             String idMessage = reader.Name;
-            String res = this.executors[idMessage].Invoke(argument);
-            return res;
+            return this.executors[idMessage].Invoke(argument);
         }
 
         protected override IProtocolConvertor InstanciateConvertor()

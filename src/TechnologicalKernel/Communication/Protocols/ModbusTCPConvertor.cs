@@ -317,8 +317,7 @@ namespace TechnologicalKernel.Communication.Protocols
         ///<returns>The identifier of the managed protocol.</returns>
         public string GetManagedProtocolId()
         {
-            string result = protocolId;
-            return result;
+            return protocolId;
         }
 
         /// <summary>
@@ -414,8 +413,7 @@ namespace TechnologicalKernel.Communication.Protocols
                 EOF = ps3ComRequest.Read();
             }
             ps3MessageLocalName = ps3ComRequest.Name;
-            string result = transactionConvertors[ps3MessageLocalName](ps3ComRequest);
-            return result;
+            return transactionConvertors[ps3MessageLocalName](ps3ComRequest);
         }
 
         public string ToPs3TransactionResponse(XmlReader fdtComRequest)
@@ -431,8 +429,7 @@ namespace TechnologicalKernel.Communication.Protocols
                 EOF = fdtComRequest.Read();
             }
             fdtMessageLocalName = fdtComRequest.Name;
-            string result = transactionConvertors[fdtMessageLocalName](fdtComRequest);
-            return result;
+            return transactionConvertors[fdtMessageLocalName](fdtComRequest);
         }
 
         /// <summary>
@@ -487,8 +484,7 @@ namespace TechnologicalKernel.Communication.Protocols
             disconnectRequest.WriteAttributeString("communicationReference", connectionId);
             disconnectRequest.WriteEndElement();
             CommonTools.CloseBuffer(disconnectRequest);
-            string result = sb.ToString();
-            return result;
+            return sb.ToString();
         }
 
         /// <summary>
@@ -508,8 +504,7 @@ namespace TechnologicalKernel.Communication.Protocols
             disconnect.WriteAttributeString("connectionId", connectionId);
             disconnect.WriteEndElement();
             disconnect.Flush(); disconnect.Close();
-            string result = sb.ToString();
-            return result;
+            return sb.ToString();
         }
 
         /// <summary>
@@ -535,8 +530,7 @@ namespace TechnologicalKernel.Communication.Protocols
                                         "communicationReference");
             abort.Flush();
             abort.Close();
-            string result = sb.ToString();
-            return result;
+            return sb.ToString();
         }
         private string ToReadHoldingRegistersReq(XmlReader ps3Request)
         {
@@ -560,8 +554,7 @@ namespace TechnologicalKernel.Communication.Protocols
             connectReq.WriteAttributeString("quantity", quantity);
             connectReq.WriteEndElement();
             CommonTools.CloseBuffer(connectReq);
-            string result = sb.ToString();
-            return result;
+            return sb.ToString();
         }
 
         private string ToReadHoldingRegistersRes(XmlReader fdtResponse)
@@ -579,8 +572,7 @@ namespace TechnologicalKernel.Communication.Protocols
             CommonTools.CopyAnAttribute(fdtResponse, Rsp, "registerValues", "value");
             Rsp.WriteEndElement();
             Rsp.Flush(); Rsp.Close();
-            string result = sb.ToString();
-            return result;
+            return sb.ToString();
         }
 
         private string ToWriteSingleRegisterReq(XmlReader ps3request)
@@ -602,8 +594,7 @@ namespace TechnologicalKernel.Communication.Protocols
             CommonTools.CopyAnAttribute(ps3request, writeReq, "value", "singleRegister");
             writeReq.WriteEndElement();
             CommonTools.CloseBuffer(writeReq);
-            string result = sb.ToString();
-            return result;
+            return sb.ToString();
         }
 
         private string ToWriteSingleRegisterRes(XmlReader fdtResult)
@@ -620,8 +611,7 @@ namespace TechnologicalKernel.Communication.Protocols
             CommonTools.CopyAnAttribute(fdtResult, Rsp, "communicationReference", "communicationId");
             Rsp.WriteEndElement();
             Rsp.Flush(); Rsp.Close();
-            string result = sb.ToString();
-            return result;
+            return sb.ToString();
         }
 
         private string ToWriteMultipleRegistersReq(XmlReader ps3request)
@@ -642,8 +632,7 @@ namespace TechnologicalKernel.Communication.Protocols
             CommonTools.CopyAnAttribute(ps3request, writeReq, "value", "registerValues");
             writeReq.WriteEndElement();
             CommonTools.CloseBuffer(writeReq);
-            string result = sb.ToString();
-            return result;
+            return sb.ToString();
         }
 
         private string ToWriteMultipleRegistersRes(XmlReader fdtResult)
@@ -658,8 +647,7 @@ namespace TechnologicalKernel.Communication.Protocols
             CommonTools.CopyAnAttribute(fdtResult, Rsp, "communicationReference", "communicationId");
             Rsp.WriteEndElement();
             Rsp.Flush(); Rsp.Close();
-            string result = sb.ToString();
-            return result;
+            return sb.ToString();
         }
 
         private string ToDeviceIdentificationReq(XmlReader ps3Request)
@@ -681,8 +669,7 @@ namespace TechnologicalKernel.Communication.Protocols
             CommonTools.CopyAnAttribute(ps3Request, writeReq, "objectId", "objectId");
             writeReq.WriteEndElement();
             CommonTools.CloseBuffer(writeReq);
-            string result = sb.ToString();
-            return result;
+            return sb.ToString();
         }
 
         private string ToDeviceIdentificationRes(XmlReader fdtResponse)
@@ -716,8 +703,7 @@ namespace TechnologicalKernel.Communication.Protocols
             }
             Rsp.WriteEndElement();
             Rsp.Flush(); Rsp.Close();
-            string result = sb.ToString();
-            return result;
+            return sb.ToString();
         }
 
         private string ToPrivateRequestReq(XmlReader ps3Request)
@@ -736,8 +722,7 @@ namespace TechnologicalKernel.Communication.Protocols
             CommonTools.CopyAnAttribute(ps3Request, writeReq, "privateRequest", "privateRequest");
             writeReq.WriteEndElement();
             CommonTools.CloseBuffer(writeReq);
-            string result = sb.ToString();
-            return result;
+            return sb.ToString();
         }
 
         private string ToPrivateRequestRes(XmlReader fdtResponse)
@@ -753,8 +738,7 @@ namespace TechnologicalKernel.Communication.Protocols
             CommonTools.CopyAnAttribute(fdtResponse, Rsp, "privateResponse", "privateResponse");
             Rsp.WriteEndElement();
             Rsp.Flush(); Rsp.Close();
-            string result = sb.ToString();
-            return result;
+            return sb.ToString();
         }
 
         private string ToDiagnosticReq(XmlReader ps3Request)
@@ -775,8 +759,7 @@ namespace TechnologicalKernel.Communication.Protocols
             CommonTools.CopyAnAttribute(ps3Request, writeReq, "data", "diagnosticsData");
             writeReq.WriteEndElement();
             CommonTools.CloseBuffer(writeReq);
-            string result = sb.ToString();
-            return result;
+            return sb.ToString();
         }
 
         private string ToDiagnosticRes(XmlReader fdtResponse)
@@ -795,8 +778,7 @@ namespace TechnologicalKernel.Communication.Protocols
             CommonTools.CopyAnAttributeIfExists(fdtResponse, Rsp, "diagnosticsData", "data");
             Rsp.WriteEndElement();
             Rsp.Flush(); Rsp.Close();
-            string result = sb.ToString();
-            return result;
+            return sb.ToString();
         }
 
         private string ToModbusError(XmlReader fdtResponse)
@@ -813,8 +795,7 @@ namespace TechnologicalKernel.Communication.Protocols
             CommonTools.CopyAnAttribute(fdtResponse, Rsp, "modbusExceptionCode", "modbusExceptionCode");
             Rsp.WriteEndElement();
             Rsp.Flush(); Rsp.Close();
-            string result = sb.ToString();
-            return result;
+            return sb.ToString();
         }
         #endregion operations
 

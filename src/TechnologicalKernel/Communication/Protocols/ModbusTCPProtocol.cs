@@ -125,9 +125,7 @@ namespace TechnologicalKernel.Communication.Protocols {
             }
             requestType = reader.Name;
 
-            string result = this.executors[ requestType ].Invoke(argument);
-
-            return result;
+            return this.executors[ requestType ].Invoke(argument);
         }
         protected override IProtocolConvertor InstanciateConvertor() {
             return new ModbusTCPConvertor(this, this.communicationManager.FilesManager, this.systemTag, this.communicationManager);
