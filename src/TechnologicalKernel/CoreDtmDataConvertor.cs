@@ -55,8 +55,7 @@ namespace TechnologicalKernel
             // from the returned string. After Close the writer can no longer be used.
             writer.Flush();
             writer.Close();
-            string buffToReturn = outputData.ToString();
-            return buffToReturn;
+            return outputData.ToString();
         }
 
         #endregion

@@ -521,8 +521,7 @@ namespace TechnologicalKernel
             this.SetDtmDeviceType();
 
             // append the buffer
-            string error = dataConvertor.AppendFdtDtmParameters(outputWriter, this.currentDeviceInfo, this.currentSupportedLanguages, this.currentSupportedProtocols, this.currentHelpInfo, this.currentDeviceInfo, this.currentEDSFile);
-            return error;
+            return dataConvertor.AppendFdtDtmParameters(outputWriter, this.currentDeviceInfo, this.currentSupportedLanguages, this.currentSupportedProtocols, this.currentHelpInfo, this.currentDeviceInfo, this.currentEDSFile);
         }
 
         /// <summary>

@@ -1016,8 +1016,7 @@ namespace TechnologicalKernel.DtmCore
         /// <returns>allowed</returns>
         private bool CanLaunchExternalService(string extService)
         {
-            bool allowed = this.allowedExtServices.ContainsKeys(this.currentState, extService);
-            return allowed;
+            return this.allowedExtServices.ContainsKeys(this.currentState, extService);
         }
 
         /// <summary>
@@ -1027,8 +1026,7 @@ namespace TechnologicalKernel.DtmCore
         /// <returns>allowed</returns>
         private bool CanThrowEvent(string technoEvent)
         {
-            bool allowed = this.allowedEvents.ContainsKeys(this.currentState, technoEvent);
-            return allowed;
+            return this.allowedEvents.ContainsKeys(this.currentState, technoEvent);
         }
 
         /// <summary>
@@ -2421,8 +2419,7 @@ namespace TechnologicalKernel.DtmCore
         /// <returns>true, if importing was successful.</returns>
         private bool ImportCustom(string fileFormat, string dataToImport)
         {
-            bool result = this.coreManager.Import(dataToImport, fileFormat);
-            return result;
+            return this.coreManager.Import(dataToImport, fileFormat);
         }
 
         /// <summary>
@@ -2486,8 +2483,7 @@ namespace TechnologicalKernel.DtmCore
         /// <returns>true, if exporting was successful.</returns>
         private bool ExportCustom(string fileFormat, UCOMIStream stream)
         {
-            bool result = this.coreManager.Export(stream, fileFormat);
-            return result;
+            return this.coreManager.Export(stream, fileFormat);
         }
 
         /// <summary>
@@ -2722,8 +2718,7 @@ namespace TechnologicalKernel.DtmCore
 
         public string GetDataToCompare()
         {
-            string validationResult = this.servicesProvider.ExecuteInternalService("GetInstanceData", string.Empty);
-            return validationResult;
+            return this.servicesProvider.ExecuteInternalService("GetInstanceData", string.Empty);
         }
 
         public bool CompareData(string dataToCompare)

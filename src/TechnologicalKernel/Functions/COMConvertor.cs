@@ -130,9 +130,7 @@ namespace TechnologicalKernel.Functions
             }
 
             // Appel de l'api DTM
-            IAsyncResult result = dtm.BeginSendMessages(messages, null, fromMultiClient, asyncState);
-
-            return result;
+            return dtm.BeginSendMessages(messages, null, fromMultiClient, asyncState);
         }
 
 

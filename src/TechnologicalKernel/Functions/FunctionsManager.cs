@@ -264,16 +264,14 @@ namespace TechnologicalKernel.Functions
         {
             string fdtOpenActiveXControlRequestArgs = fdtDtmDataConvertor.FromPS3ToFdtDtm(FunctionsFormatId.OpenScreenInEmbbeddedWindowArgs, ps3FunctionCall);
             bool fdtOpenActiveXControlResult = fdtActiveX.OpenActiveXControlRequest(systemTag, fdtOpenActiveXControlRequestArgs);
-            string ps3OpenScreenBufferRet = fdtDtmDataConvertor.FromFdtDtmToPS3(FunctionsFormatId.OpenScreenInEmbbeddedWindowRet, fdtOpenActiveXControlResult.ToString());
-            return ps3OpenScreenBufferRet;
+            return fdtDtmDataConvertor.FromFdtDtmToPS3(FunctionsFormatId.OpenScreenInEmbbeddedWindowRet, fdtOpenActiveXControlResult.ToString());
         }
 
         private string OpenScreenMessageDlg(string ps3FunctionCall)
         {
             string fdtDisplayMessageArgs = fdtDtmDataConvertor.FromPS3ToFdtDtm(FunctionsFormatId.OpenScreenMessageInModalWindowArgs, ps3FunctionCall);
             string fdtMessageResult = fdtDialog.UserDialog(systemTag, fdtDisplayMessageArgs);
-            string ps3MessageResult = fdtDtmDataConvertor.FromFdtDtmToPS3(FunctionsFormatId.OpenScreenMessageInModalWindowRet, fdtMessageResult);
-            return ps3MessageResult;
+            return fdtDtmDataConvertor.FromFdtDtmToPS3(FunctionsFormatId.OpenScreenMessageInModalWindowRet, fdtMessageResult);
         }
 
         public bool LoadUseOfScreen(string functionId)

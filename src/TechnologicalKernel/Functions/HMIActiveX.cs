@@ -261,8 +261,7 @@ namespace TechnologicalKernel.Functions
 			// Loads Dtm.dll, which holds HMIManager, from beside the executing assembly, so that
 			// Assembly.Load in Init can later find it by its full name.
 			Assembly tempAssembly = Assembly.LoadFrom(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Dtm.dll"));
-			string fileName2 = tempAssembly.FullName;
-			return fileName2;
+			return tempAssembly.FullName;
 		}
 
 		/// <summary>

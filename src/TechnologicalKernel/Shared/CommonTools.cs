@@ -108,8 +108,7 @@ namespace TechnologicalKernel.Shared
             // The schema paths are not used in this overload, so no validation takes place
             // whatever is passed.
             StringReader reader = new StringReader(xmlBuffer);
-            XmlReader output = XmlReader.Create(reader, settings);
-            return output;
+            return XmlReader.Create(reader, settings);
         }
 
 
@@ -146,8 +145,7 @@ namespace TechnologicalKernel.Shared
             }
 
             StringReader reader = new StringReader(xmlBuffer);
-            XmlReader output = XmlReader.Create(reader, settings);
-            return output;
+            return XmlReader.Create(reader, settings);
         }
 
         /// <summary>
@@ -178,8 +176,7 @@ namespace TechnologicalKernel.Shared
             }
 
             StringReader reader = new StringReader(xmlBuffer);
-            XmlReader output = XmlReader.Create(reader, settings);
-            return output;
+            return XmlReader.Create(reader, settings);
         }
 
         /// <summary>
@@ -222,8 +219,7 @@ namespace TechnologicalKernel.Shared
             }
 
             StringReader reader = new StringReader(xmlBuffer);
-            XmlReader output = XmlReader.Create(reader, settings);
-            return output;
+            return XmlReader.Create(reader, settings);
         }
 
         /// <summary>
@@ -241,8 +237,7 @@ namespace TechnologicalKernel.Shared
             settings.Indent = indent;
             settings.OmitXmlDeclaration = true;
 
-            XmlWriter writer = XmlWriter.Create(output, settings);
-            return writer;
+            return XmlWriter.Create(output, settings);
         }
 
         /// <summary>
