@@ -32,8 +32,7 @@ namespace CommonDomain.HelpManager.Common
         {
             // For example, "Report.PDF" gives "pdf"; a name with no extension gives an empty
             // string.
-            string extension = Path.GetExtension(FileName).ToLower(System.Globalization.CultureInfo.CurrentCulture).Trim('.');
-            return extension;
+            return Path.GetExtension(FileName).ToLower(System.Globalization.CultureInfo.CurrentCulture).Trim('.');
         }
 
         private static void ValidateXML(string xmlPath, string schemaPath)
