@@ -183,8 +183,7 @@ namespace HMIManager
 		{
 			// List.Remove drops only the first matching entry and returns false when nothing
 			// matches.
-			bool ret = usersList.Remove( uiOwner + "|" + panelId )  ;
-			return ret ;
+			return usersList.Remove( uiOwner + "|" + panelId )  ;
 		}//RemoveUser()
 
 		//============= 

@@ -196,9 +196,7 @@ namespace HMIManager.HelpManager
                     // Removes five characters, the four of "HHID" plus one separator, so
                     // "HHID:1234" yields "1234". An entry of exactly "HHID" throws because fewer
                     // than five characters remain.
-                    string stringAfterFileID = item.Remove(0, 5);
-                    string str = stringAfterFileID;
-                    return str;
+                    return item.Remove(0, 5);
                 }
             }
 

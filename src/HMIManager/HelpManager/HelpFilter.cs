@@ -234,8 +234,7 @@ namespace HMIManager.HelpManager
 					{
 						// Removes the "HHID" prefix plus one separator character, five characters
 						// in all.
-						string result = param.Remove( 0, 5 );
-						return result;
+						return param.Remove( 0, 5 );
 					}
 				}
 			}

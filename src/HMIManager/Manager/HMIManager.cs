@@ -212,8 +212,7 @@ namespace HMIManager.Manager
             ScreenData screenData = this.GetViewByPanelId(panelId);
 
             // Must create the panels without binding any property and display it.
-            IScreen screen = CreateScreen(screenData);
-            return screen;
+            return CreateScreen(screenData);
         }
 
         /// <summary>
@@ -223,8 +222,7 @@ namespace HMIManager.Manager
         /// <returns></returns>
         private IScreen CreateScreen(ScreenData screenData)
         {
-            IDomainScreen screen = this.InstanciateNewScreen(screenData);
-            return screen;
+            return this.InstanciateNewScreen(screenData);
         }
 
         /// <summary>
