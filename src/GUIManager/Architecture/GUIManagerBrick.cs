@@ -666,8 +666,7 @@ namespace GUIManager.Architecture
         [Obsolete]
         public string GetDialogBoxTitle(string panelId)
         {
-            string dialogBoxTitle = String.Empty;
-            return dialogBoxTitle;
+            return String.Empty;
         }
 
         /// <summary>
@@ -1054,8 +1053,7 @@ namespace GUIManager.Architecture
         [Obsolete("No more valid in new architecture to get the panel from GuiManger", true)]
         public IPanelContainer GetGraphicalScreen(string panelId)
         {
-            IPanelContainer panel = null;
-            return panel;
+            return null;
         }
 
         public PanelData GetPanelData(string panelId)

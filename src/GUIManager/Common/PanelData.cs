@@ -156,8 +156,7 @@ namespace GUIManager.Common
         {
             // List.Remove drops only the first matching entry and returns false when the pair was
             // never added.
-            bool result = this.usersList.Remove(uiOwner + "|" + panelId);
-            return result;
+            return this.usersList.Remove(uiOwner + "|" + panelId);
         }
 
         /// <summary>

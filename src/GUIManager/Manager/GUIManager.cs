@@ -736,9 +736,7 @@ namespace GUIManager.Manager
             presenter.SetDialogResult(request.DialogResult);
 
 
-            SetDialogResultRsp rsp = new SetDialogResultRsp(request.PanelId);
-
-            return rsp;
+            return new SetDialogResultRsp(request.PanelId);
 
         }
         #endregion
