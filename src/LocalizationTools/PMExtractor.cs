@@ -273,8 +273,7 @@ namespace Localization.Tools.PM
             int dataIndex = folderSplit.IndexOf("data");
             // Takes the path segment after "data". Unlike SlpLoader.extractModuleName, the result
             // is not upper-cased.
-            string moduleName = folderSplit[dataIndex + 1];
-            return moduleName;
+            return folderSplit[dataIndex + 1];
         }
     }
 }

@@ -190,8 +190,7 @@ namespace LocalizationTools
 
 					if (temp.ContainsKey(lang))
 					{
-						string re = temp[lang];
-						return re;
+						return temp[lang];
 					}
 				}
 			}
