@@ -203,10 +203,10 @@ namespace CommonDomain.WizardManager.HMI
                 // Result must hold at least one element: slot BUTTON_DIALOG_CLICKED_INDEX carries
                 // the button code and the rest is user data. For example, Result {1, a, b} yields
                 // {a, b}, and a one-element Result yields an empty array.
-                object[] o = new object[((object[])Result).Length - 1];
-                if (((object[])Result).Length > 1)
+                object[] o = new object[Result.Length - 1];
+                if (Result.Length > 1)
                 {
-                    System.Array.Copy(((object[])Result), 1, o, 0, ((object[])Result).Length - 1);
+                    System.Array.Copy(Result, 1, o, 0, Result.Length - 1);
                 }
 
 
@@ -455,7 +455,7 @@ namespace CommonDomain.WizardManager.HMI
             }
 
             //Select the initial page
-            this.syncFusionWizardControl.SelectedWizardPage = (WizardControlPage)WizardPageCollection[iParams.InitialPage];
+            this.syncFusionWizardControl.SelectedWizardPage = WizardPageCollection[iParams.InitialPage];
 
             SetSelectedPageProperties(iParams.InitialPage);
             ReSetSyncFusionWizardProperties(iParams.InitialPage);
@@ -742,7 +742,7 @@ namespace CommonDomain.WizardManager.HMI
             // The controller gets the last chance to change the user data before the dialog
             // closes.
             SetUserData(objWizardController.OnAfterAction(ACTIONTYPE.Cancel, ((WizardControlPage)this.syncFusionWizardControl.SelectedPage).Name, this.UserData));
-            ((object[])Result)[BUTTON_DIALOG_CLICKED_INDEX] = 0;
+            Result[BUTTON_DIALOG_CLICKED_INDEX] = 0;
             // The consumer tells Cancel from Finish by Result[BUTTON_DIALOG_CLICKED_INDEX]: 0
             // here, 1 in the Finish handler.
             this.CloseDialogBox();
@@ -759,7 +759,7 @@ namespace CommonDomain.WizardManager.HMI
                 return;
             }
             SetUserData(objWizardController.OnAfterAction(ACTIONTYPE.Finish, ((WizardControlPage)this.syncFusionWizardControl.SelectedPage).Name, this.UserData));
-            ((object[])Result)[BUTTON_DIALOG_CLICKED_INDEX] = 1;
+            Result[BUTTON_DIALOG_CLICKED_INDEX] = 1;
             this.CloseDialogBox();
         }
 
