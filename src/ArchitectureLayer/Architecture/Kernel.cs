@@ -316,7 +316,7 @@ namespace ArchitectureLayer.Architecture
 
 			if (statesManager.FunctionCanBeLaunched(ArchitectureLayer.Architecture.States.Functions.ArchiLayer_GetInformationProvider))
 			{
-				infoManager = (IInformationsProvider)informationsManager;
+				infoManager = informationsManager;
 			}
 
 			return infoManager;
@@ -328,7 +328,7 @@ namespace ArchitectureLayer.Architecture
 
 			if (statesManager.FunctionCanBeLaunched(ArchitectureLayer.Architecture.States.Functions.ArchiLayer_GetServiceProvider))
 			{
-				serviceManager = (IInternalServicesProvider)servicesManager;
+				serviceManager = servicesManager;
 			}
 
 			return serviceManager;

@@ -172,7 +172,7 @@ namespace ArchitectureLayer.Messages
 				waitHandle.Set();
 				if (asyncCallback != null)
 				{
-					asyncCallback((System.IAsyncResult) this);
+					asyncCallback(this);
 				}
 			}
 		}
@@ -190,7 +190,7 @@ namespace ArchitectureLayer.Messages
 				waitHandle.Set();
 				if (asyncCallback != null)
 				{
-					asyncCallback((System.IAsyncResult) this);
+					asyncCallback(this);
 				}
 			}
 		}
