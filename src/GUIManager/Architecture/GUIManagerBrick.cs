@@ -894,17 +894,17 @@ namespace GUIManager.Architecture
 
         private void RemoveScreenFromCollection(string uiOwner)
         {
-            businessUiMessaging.NotifyDtmEventOccured(new UiEventMessage[] { new HMILocaleEventMessage((string)null, "RemoveScreenCollectionFromUIOwner", uiOwner) });
+            businessUiMessaging.NotifyDtmEventOccured(new UiEventMessage[] { new HMILocaleEventMessage(null, "RemoveScreenCollectionFromUIOwner", uiOwner) });
         }
 
         public void SupendUI()
         {
-            businessUiMessaging.NotifyDtmEventOccured(new UiEventMessage[] { new HMILocaleEventMessage((string)null, "suspendUIEvent") });
+            businessUiMessaging.NotifyDtmEventOccured(new UiEventMessage[] { new HMILocaleEventMessage(null, "suspendUIEvent") });
         }
 
         public void ResumeUI()
         {
-            businessUiMessaging.NotifyDtmEventOccured(new UiEventMessage[] { new HMILocaleEventMessage((string)null, "resumeUIEvent") });
+            businessUiMessaging.NotifyDtmEventOccured(new UiEventMessage[] { new HMILocaleEventMessage(null, "resumeUIEvent") });
         }
 
         public void ChangeUICulture(CultureInfo newCulture)
@@ -916,7 +916,7 @@ namespace GUIManager.Architecture
                 Thread.CurrentThread.CurrentUICulture = newCulture;
 
                 // Panels receive the culture as an LCID, for example 1033 for en-US.
-                businessUiMessaging.NotifyDtmEventOccured(new UiEventMessage[] { new HMILocaleEventMessage((string)null, "changeUICultureEvent", newCulture.LCID) });
+                businessUiMessaging.NotifyDtmEventOccured(new UiEventMessage[] { new HMILocaleEventMessage(null, "changeUICultureEvent", newCulture.LCID) });
 
                 currentCulture = newCulture;
             }
