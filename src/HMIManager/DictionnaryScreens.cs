@@ -196,7 +196,7 @@ namespace HMIManager
         public IEnumerator GetEnumerator()
         {
             // Enumerates KeyValuePair<string, ScreenData> items from the flat map only.
-            return screensByIdsMap.GetEnumerator() as IEnumerator;
+            return screensByIdsMap.GetEnumerator();
         }
     }
 }

@@ -328,7 +328,7 @@ namespace HMIManager.Manager
             // MapPanelPropertiesToPanel does nothing once IsLinked is true, so swapping these
             // steps would leave the widgets unlinked.
             MapPanelPropertiesToPanel(screenData, screenData.Panel);
-            screenData.Presenter = (IHMIPresenter)panelInstance.CreateHMIPresenter(screenData.Id);
+            screenData.Presenter = panelInstance.CreateHMIPresenter(screenData.Id);
             if (screenData.Presenter != null)
             {
                 // The presenter sends and waits through this manager's messaging channel. Release
@@ -955,7 +955,7 @@ namespace HMIManager.Manager
                     if (rootVirtualPanel.ReferencedPanelsList.ContainsKey(referencedPanelContainer))
                     {
                         ScreenData referencedPanelData = rootVirtualPanel.ReferencedPanelsList[referencedPanelContainer];
-                        ((PanelContainer)referencedPanelContainer).DestroyLayout();
+                        referencedPanelContainer.DestroyLayout();
                         this.DetachThePreloadedPanels(referencedPanelData);
 
                         //Delete the new referenced panel
