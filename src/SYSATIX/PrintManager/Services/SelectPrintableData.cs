@@ -23,11 +23,8 @@ namespace SYSATIX.PrintManager.Services
 
     #region Constructor
 
-    /// <summary>
-    /// The owner must also implement IServiceOwner, or the cast throws InvalidCastException.
-    /// </summary>
     public SelectPrintableData(IArchitectureElement serviceOwner)
-      : base(_FunctionModelId, (IServiceOwner)serviceOwner)
+      : base(_FunctionModelId, serviceOwner)
     {
       
     }
