@@ -325,7 +325,7 @@ namespace Localization.Tools.dependency
                 string moduleId = retrieveAttModuleId(fileName);
                 // The lang id must be a key of LangName2LCID, or the indexer throws and extraction
                 // stops.
-                int    attLang       = (int)AltitradData.DriveDictionary.LangName2LCID[lang.Attributes["id"].Value];
+                int    attLang       = AltitradData.DriveDictionary.LangName2LCID[lang.Attributes["id"].Value];
                 string attL0Name     = lang.ParentNode.Attributes["id"].Value;
                 string translatedStr = lang.InnerText;
                 List<string> lst = CfgFile.pmProviderMap.GetListOfProvider(fileName);
