@@ -146,9 +146,8 @@ namespace TechnologicalKernel
         /// <returns>the result of the service execution</returns>
         public string SendInternalService(string serviceId, string arguments)
         {
-            // Throws NullReferenceException until SetIntServicesProvider has been called, and the
-            // cast throws if the provider returns something other than a string.
-            return (string)servicesProvider.ExecuteInternalService(serviceId, arguments);
+            // Throws NullReferenceException until SetIntServicesProvider has been called.
+            return servicesProvider.ExecuteInternalService(serviceId, arguments);
         }
     }
 }

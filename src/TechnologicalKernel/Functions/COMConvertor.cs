@@ -126,7 +126,7 @@ namespace TechnologicalKernel.Functions
             // counter and never end the loop.
             for (ushort i = 0; i < requests.Length; i++)
             {
-                messages[i] = new UiComRequestMessage((ISerializable)requests[i]);
+                messages[i] = new UiComRequestMessage(requests[i]);
             }
 
             // Appel de l'api DTM

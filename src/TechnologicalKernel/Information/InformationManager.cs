@@ -171,7 +171,7 @@ namespace TechnologicalKernel.Information
 
                 properties.Add(informationListOnString);
 
-                returnValue = (string)fdtDtmDataConvertor.FromPS3ToFdtDtm(properties, InformationFormatId.PropertyList);
+                returnValue = fdtDtmDataConvertor.FromPS3ToFdtDtm(properties, InformationFormatId.PropertyList);
             }
             else
             {
@@ -188,7 +188,7 @@ namespace TechnologicalKernel.Information
             }
             else
             {
-                value = (String)returnValue;
+                value = returnValue;
                 result = 0;
             }
 
@@ -266,7 +266,7 @@ namespace TechnologicalKernel.Information
                 {
                     sourceID = "FDT";
                 }
-                string updatedProperties = (string)fdtDtmDataConvertor.FromFdtDtmToPS3(properties, InformationFormatId.PropertyList);
+                string updatedProperties = fdtDtmDataConvertor.FromFdtDtmToPS3(properties, InformationFormatId.PropertyList);
                 this.informationProvider.NotifyRemoteInformationListChanged(sourceID, updatedProperties);
             }
             else
@@ -442,7 +442,7 @@ namespace TechnologicalKernel.Information
                 {
                     IList<String> properties = new List<String>();
                     properties.Add(propertyList);
-                    result = (string)fdtDtmDataConvertor.FromFdtDtmToPS3(properties, InformationFormatId.PropertyList);
+                    result = fdtDtmDataConvertor.FromFdtDtmToPS3(properties, InformationFormatId.PropertyList);
                 }
             }
             return result;
@@ -494,7 +494,7 @@ namespace TechnologicalKernel.Information
 
             properties.Add(newValue);
             // Converted even when no frame is attached; the result is then discarded.
-            string updatedProperties = (string)fdtDtmDataConvertor.FromPS3ToFdtDtm(properties, InformationFormatId.PropertyList);
+            string updatedProperties = fdtDtmDataConvertor.FromPS3ToFdtDtm(properties, InformationFormatId.PropertyList);
             if (this.cetFrame != null)
             {
                 cetFrame.Event(this.zallanexDtmId, "PropertyList", updatedProperties);
