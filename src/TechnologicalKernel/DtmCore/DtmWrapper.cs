@@ -2504,8 +2504,8 @@ namespace TechnologicalKernel.DtmCore
             bool result = false;
 
             StringReader sr = new StringReader(functionCall);
-            XmlReader toto = XmlReader.Create(sr);
-            if (toto.ReadToFollowing("FDTFunctionCall"))
+            XmlReader functionCallReader = XmlReader.Create(sr);
+            if (functionCallReader.ReadToFollowing("FDTFunctionCall"))
             {
                 result = true;
                 this.functionManager.StartApplication(invokeId, functionCall, windowTitle);
@@ -3065,10 +3065,10 @@ namespace TechnologicalKernel.DtmCore
                 {
                     this.supportedBusCategories.Clear();
                     StringReader stringReader = new StringReader(parentNodes);
-                    XmlReader toto = XmlReader.Create(stringReader);
-                    if (toto.ReadToFollowing("DtmPrimaryParentSystemTag"))
+                    XmlReader parentNodesReader = XmlReader.Create(stringReader);
+                    if (parentNodesReader.ReadToFollowing("DtmPrimaryParentSystemTag"))
                     {
-                        string parentSystemTag = toto.GetAttribute("systemTag");
+                        string parentSystemTag = parentNodesReader.GetAttribute("systemTag");
                         if (!string.IsNullOrEmpty(parentSystemTag))
                         {
                             IDtmInformation dtmInformationInterface = fdtTopology.GetDtmForSystemTag(parentSystemTag) as IDtmInformation;
@@ -3091,7 +3091,7 @@ namespace TechnologicalKernel.DtmCore
                             fdtTopology.ReleaseDtmForSystemTag(parentSystemTag);
                         }
                     }
-                    toto.Close();
+                    parentNodesReader.Close();
                     stringReader.Close();
 
                     // The topology is recorded only after a full pass, so an exception or early
