@@ -185,10 +185,10 @@ namespace TechnologicalKernel.Functions
             writer.WriteAttributeString("functionId", NS_FUNCTION_NAMESPACE, functionIdVal);
 
             //operation phase -- optional
-            string transactionIdVal = reader.GetAttribute("operationPhase");
-            if (transactionIdVal != null)
+            string operationPhaseVal = reader.GetAttribute("operationPhase");
+            if (operationPhaseVal != null)
             {
-                writer.WriteAttributeString("operationPhase", NS_OPERATION_PHASE_NAMESPACE, transactionIdVal);
+                writer.WriteAttributeString("operationPhase", NS_OPERATION_PHASE_NAMESPACE, operationPhaseVal);
             }
             //applicationId
             bool appIdAttrExists = reader.MoveToAttribute("applicationId");
