@@ -406,13 +406,13 @@ namespace TechnologicalKernel.Information
             {
                 // Tries the prefixed id first and then the bare id, so frames that do not
                 // understand domain prefixes still answer.
-                int notFile = this.cetFrame.GetProperty(requestedId, out value);
-                if (notFile != 0)
+                int notFound = this.cetFrame.GetProperty(requestedId, out value);
+                if (notFound != 0)
                 {
-                    notFile = this.cetFrame.GetProperty(infoId, out value);
+                    notFound = this.cetFrame.GetProperty(infoId, out value);
                 }
 
-                if (notFile != 0)
+                if (notFound != 0)
                 {
                     value = null;
                 }
