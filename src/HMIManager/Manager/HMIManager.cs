@@ -1032,10 +1032,10 @@ namespace HMIManager.Manager
                 }
                 else
                 {
-                    Type MyPanel = referencedPanelData.Panel.GetType();
+                    Type panelType = referencedPanelData.Panel.GetType();
                     panelIdToAdd += REFERENCED_PANEL_TAG + (referencedPanelData.UsersListCount);
-                    PanelContainer panelInstance = MyPanel.Assembly.CreateInstance(MyPanel.FullName) as PanelContainer;
-                    newReferencedPanelData = new ScreenData(rootPanel.OwnerUIModule, panelIdToAdd, false, MyPanel.Assembly.GetName().ToString(), MyPanel.FullName, referencedPanelData.IsDialogBox, referencedPanelData.IsEnabled, referencedPanelData.Visible, referencedPanelData.Configuration, panelInstance, referencedPanelData, this);
+                    PanelContainer panelInstance = panelType.Assembly.CreateInstance(panelType.FullName) as PanelContainer;
+                    newReferencedPanelData = new ScreenData(rootPanel.OwnerUIModule, panelIdToAdd, false, panelType.Assembly.GetName().ToString(), panelType.FullName, referencedPanelData.IsDialogBox, referencedPanelData.IsEnabled, referencedPanelData.Visible, referencedPanelData.Configuration, panelInstance, referencedPanelData, this);
                     referencedPanelData.AddUser(rootPanel.OwnerUIModule, panelIdToAdd);
                     this.MapPanelPropertiesToPanel(newReferencedPanelData, newReferencedPanelData.Panel);
                 }
