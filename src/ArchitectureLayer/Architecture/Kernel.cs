@@ -539,7 +539,7 @@ namespace ArchitectureLayer.Architecture
 			
 					if( debugModuleExists == true )
 					{
-						string configurationContentCollection = _filesManager.BuildStringReader(tempConfigurationFilePath);
+						string configurationContent = _filesManager.BuildStringReader(tempConfigurationFilePath);
 						string contextContent = _filesManager.BuildStringReader(tempContextFilePath);
 
 						// Traitement des identifiants des Modules dynamiques pour ce domaine
@@ -547,7 +547,7 @@ namespace ArchitectureLayer.Architecture
 
 						contextContent = contextContent.Replace( "{DomainId}", this.DomainId );
 
-						modulesManager.LoadDynamicModulesTopology( configurationContentCollection, contextContent, true );
+						modulesManager.LoadDynamicModulesTopology( configurationContent, contextContent, true );
 					}
 
 					// Initialisation des TKS
