@@ -114,10 +114,10 @@ namespace Consistency
         {
             string _version;
 
-            int PadVersion = version.IndexOf(_DotChar);
+            int DotIndex = version.IndexOf(_DotChar);
 
             // Only a dot after the first character counts as already having a minor part.
-            if (PadVersion > 0)
+            if (DotIndex > 0)
             {
                 _version = version;
             }
