@@ -27,11 +27,11 @@ namespace Localization.Tools
 		List<Provider> providers
 			= new List<Provider>();
 
-		public void Add(string s1, string s2)
+		public void Add(string filename, string provider)
 		{
 			Provider p = new Provider();
-			p.filename = s1;
-			p.provider = s2;
+			p.filename = filename;
+			p.provider = provider;
 			// Duplicate file/provider pairs are skipped, so loading the same file twice adds
 			// nothing.
 			if (!providers.Contains(p))
