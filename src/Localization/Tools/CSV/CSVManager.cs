@@ -56,14 +56,14 @@ namespace Localization.Tools.CSV
             try
             {
                 // The reader is closed when reading ends, whether it succeeds or fails.
-                using (StreamReader ci = new StreamReader(fileName))
+                using (StreamReader csvReader = new StreamReader(fileName))
                 {
                 String newLine = "";
                 // read first line
-                ci.ReadLine();
+                csvReader.ReadLine();
                 // The first line is the header and is skipped; each further line becomes one
                 // element.
-                while ((newLine = ci.ReadLine()) != null)
+                while ((newLine = csvReader.ReadLine()) != null)
                 {
                     CSVElement elt = new CSVElement(type, newLine);
                     labels.Add(elt);
