@@ -27,7 +27,7 @@ namespace TechnologicalKernel.Communication
 
         string ToFdtTransactionRequest(XmlReader ps3ComRequest);
 
-        string ToPs3TransactionResponse(XmlReader fdtComRequest);
+        string ToPs3TransactionResponse(XmlReader fdtComResponse);
 
         void AppendConnectionInfo(XmlWriter writer, XmlReader ps3Information);
 

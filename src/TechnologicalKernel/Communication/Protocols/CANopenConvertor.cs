@@ -188,14 +188,14 @@ namespace TechnologicalKernel.Communication.Protocols
             return this.transactionConvertors[nodeName](ps3ComRequest);
         }
 
-        public string ToPs3TransactionResponse(XmlReader fdtComRequest)
+        public string ToPs3TransactionResponse(XmlReader fdtComResponse)
         {
             // The FDT root element is consumed first, so the dispatch key is the name of the first
             // child, such as SDOUploadResponse.
-            fdtComRequest.ReadStartElement();
-            while (!fdtComRequest.IsStartElement() && fdtComRequest.Read());
-            string nodeName = fdtComRequest.Name;
-            return this.transactionConvertors[nodeName](fdtComRequest);
+            fdtComResponse.ReadStartElement();
+            while (!fdtComResponse.IsStartElement() && fdtComResponse.Read());
+            string nodeName = fdtComResponse.Name;
+            return this.transactionConvertors[nodeName](fdtComResponse);
         }
 
         public string ToFdtDisconnectionRequest(XmlReader ps3DisconnectRequest)

@@ -355,20 +355,20 @@ namespace TechnologicalKernel.Communication.Protocols
             return transactionConvertors[transactionRequestName](ps3ComRequest);
         }
 
-        public string ToPs3TransactionResponse(XmlReader fdtComRequest)
+        public string ToPs3TransactionResponse(XmlReader fdtComResponse)
         {
             bool isOk = true;
             // Consumes the outer wrapper element, such as FDT, so the search below stops on the
             // response element inside it rather than on the wrapper. This throws if the reader is
             // not on a start element.
-            fdtComRequest.ReadStartElement();
+            fdtComResponse.ReadStartElement();
 
-            for (; !fdtComRequest.IsStartElement() && isOk; isOk = fdtComRequest.Read())
+            for (; !fdtComResponse.IsStartElement() && isOk; isOk = fdtComResponse.Read())
             { }
 
-            string transactionResponseName = fdtComRequest.Name;
+            string transactionResponseName = fdtComResponse.Name;
 
-            return transactionConvertors[transactionResponseName](fdtComRequest);
+            return transactionConvertors[transactionResponseName](fdtComResponse);
         }
 
         /// <summary>

@@ -416,20 +416,20 @@ namespace TechnologicalKernel.Communication.Protocols
             return transactionConvertors[ps3MessageLocalName](ps3ComRequest);
         }
 
-        public string ToPs3TransactionResponse(XmlReader fdtComRequest)
+        public string ToPs3TransactionResponse(XmlReader fdtComResponse)
         {
             string fdtMessageLocalName;
             bool EOF = true;
             // Consumes the outer wrapper element before the search, so dispatch happens on the
             // first child element. The response must therefore arrive inside a root element, or
             // ReadStartElement throws.
-            fdtComRequest.ReadStartElement();
-            while ((!fdtComRequest.IsStartElement()) && (EOF != false))
+            fdtComResponse.ReadStartElement();
+            while ((!fdtComResponse.IsStartElement()) && (EOF != false))
             {
-                EOF = fdtComRequest.Read();
+                EOF = fdtComResponse.Read();
             }
-            fdtMessageLocalName = fdtComRequest.Name;
-            return transactionConvertors[fdtMessageLocalName](fdtComRequest);
+            fdtMessageLocalName = fdtComResponse.Name;
+            return transactionConvertors[fdtMessageLocalName](fdtComResponse);
         }
 
         /// <summary>
