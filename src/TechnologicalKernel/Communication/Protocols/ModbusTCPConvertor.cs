@@ -539,21 +539,21 @@ namespace TechnologicalKernel.Communication.Protocols
                 ps3Request.ReadToFollowing("MBReadHoldingRegistersRequest");
             }
             StringBuilder sb = new StringBuilder();
-            XmlWriter connectReq = CommonTools.CreateXmlWriter(true, sb);
+            XmlWriter writeReq = CommonTools.CreateXmlWriter(true, sb);
             // Attributes are read before StartBuffer. The writer and the reader are independent,
             // so this order only matters for the reader's position.
             string startAddress = ps3Request.GetAttribute("startAddress");
             string quantity = ps3Request.GetAttribute("quantity");
             string connectionId = ps3Request.GetAttribute("connectionId");
-            CommonTools.StartBuffer(connectReq, FDT_ROOT_ELT, O_MBCOM_SCHEMA, 
+            CommonTools.StartBuffer(writeReq, FDT_ROOT_ELT, O_MBCOM_SCHEMA, 
                                                   dataTypeSchemaNS, 
                                                   addressSchemaNS);
-            connectReq.WriteStartElement("ReadHoldingRegistersReq");
-            connectReq.WriteAttributeString("communicationReference", connectionId);
-            connectReq.WriteAttributeString("startAddress", startAddress);
-            connectReq.WriteAttributeString("quantity", quantity);
-            connectReq.WriteEndElement();
-            CommonTools.CloseBuffer(connectReq);
+            writeReq.WriteStartElement("ReadHoldingRegistersReq");
+            writeReq.WriteAttributeString("communicationReference", connectionId);
+            writeReq.WriteAttributeString("startAddress", startAddress);
+            writeReq.WriteAttributeString("quantity", quantity);
+            writeReq.WriteEndElement();
+            CommonTools.CloseBuffer(writeReq);
             return sb.ToString();
         }
 
