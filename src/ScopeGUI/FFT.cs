@@ -69,8 +69,8 @@ namespace ScopeGUI
         // The samples from the starting point on are moved to the front for the call below.
         Array.Copy(data, delta_start, data, 0, iInSize - delta_start);
         // The window is always the rectangular one here, whatever the settings hold.
-        psd(data, dSampleRateInSecond, (Int32)(iInSize - delta_start), WindowType.WINDOW_CARBOX, (Int32)iOutSize, dFFT, dFrequency, m_logarithm);
-        nData = (Int32)iOutSize / 2;
+        psd(data, dSampleRateInSecond, iInSize - delta_start, WindowType.WINDOW_CARBOX, iOutSize, dFFT, dFrequency, m_logarithm);
+        nData = iOutSize / 2;
         maxX = 0;
         maxY = 0;
 

@@ -30,8 +30,8 @@ namespace ScopeGUI {
             // subscription is never removed, so the attribute keeps this object alive.
             IExtendedAttribute iea = parameter.GetAttribute(scopeMapping.UnitLabel);
             if (iea != null) {
-                _Unit = ((IAttribute)iea).AsString();
-                ((IAttribute)iea).ValueChanged += new IAttributeValueChangedHandler(attribute_ValueChanged);
+                _Unit = iea.AsString();
+                iea.ValueChanged += new IAttributeValueChangedHandler(attribute_ValueChanged);
             } else {
                 _Unit = string.Empty;
             }
@@ -57,7 +57,7 @@ namespace ScopeGUI {
             get {
                 IExtendedAttribute attribute = parameter.GetAttribute(scopeMapping.DisplayParamAttribName);
                 if (attribute != null) {
-                    return ((IAttribute)attribute).AsString();
+                    return attribute.AsString();
                 }
                 return null;
             }
@@ -67,7 +67,7 @@ namespace ScopeGUI {
             get {
                 IExtendedAttribute attribute = parameter.GetAttribute(scopeMapping.EditParamAttribName);
                 if (attribute != null) {
-                    return ((IAttribute)attribute).DataType;
+                    return attribute.DataType;
                 }
                 return null;
             }
@@ -77,7 +77,7 @@ namespace ScopeGUI {
             get {
                 IExtendedAttribute attribute = parameter.GetAttribute(scopeMapping.LongLabel);
                 if (attribute != null) {
-                    return ((IAttribute)attribute).AsString();
+                    return attribute.AsString();
                 } else {
                     return string.Empty;
                 }
@@ -88,7 +88,7 @@ namespace ScopeGUI {
             get {
                 IExtendedAttribute attribute = parameter.GetAttribute(scopeMapping.ShortLabel);
                 if (attribute != null) {
-                    return ((IAttribute)attribute).AsString();
+                    return attribute.AsString();
                 } else {
                     return string.Empty;
                 }
@@ -102,7 +102,7 @@ namespace ScopeGUI {
         public string ParameterCaption(int itemIndex) {
             IExtendedAttribute attribute = parameter.GetAttribute(scopeMapping.ParameterCaption[itemIndex]);
             if (attribute != null) {
-                return ((IAttribute)attribute).AsString();
+                return attribute.AsString();
             } else {
                 return string.Empty;
             }
@@ -114,7 +114,7 @@ namespace ScopeGUI {
         }
 
         public string Path {
-            get { return ((IElement)parameter).Path; }
+            get { return parameter.Path; }
         }
 
         public string Tooltip {

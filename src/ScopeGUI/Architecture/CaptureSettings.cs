@@ -103,14 +103,14 @@ namespace ScopeGUI.Architecture
             if (subGroupScope == null)
                 return false;
 
-            dataCaptureSupported = ((IAttribute)subGroupScope.GetAttribute(_CaptureDataSupported)).AsBoolean();
+            dataCaptureSupported = subGroupScope.GetAttribute(_CaptureDataSupported).AsBoolean();
             // When capture is unsupported, MaxDataCapture and CaptureDataParameters are left
             // unchanged.
             if (!dataCaptureSupported)
                 return true;
 
             // int.Parse throws if the attribute text is not an integer.
-            dataCaptureCount = int.Parse(((IAttribute)subGroupScope.GetAttribute(_MaxCaptureDataSupported)).AsString());
+            dataCaptureCount = int.Parse(subGroupScope.GetAttribute(_MaxCaptureDataSupported).AsString());
 
             IGroup groupCaptureParameters;
             // Any scope type other than SlowScope reads the fast subgroup.

@@ -180,14 +180,14 @@ namespace ScopeGUI.Architecture
             if ( scopeTypeGroup == null )
                 return false;
 
-            // Cast and conversion throw if the attribute is missing.
-            this.ScopeTypeSupported = ( (IAttribute)scopeTypeGroup.GetAttribute( _ScopeTypeSupported ) ).AsBoolean();
+            // The conversion throws if the attribute is missing.
+            this.ScopeTypeSupported = scopeTypeGroup.GetAttribute( _ScopeTypeSupported ).AsBoolean();
 
             if ( !this.ScopeTypeSupported )
                 return false;
 
-            this.RemainingTimeSupported = ( (IAttribute)scopeTypeGroup.GetAttribute( _RemainingRecordingTimeSupported ) ).AsBoolean();
-            this.RemainingTimeUnit = ( (IAttribute)scopeTypeGroup.GetAttribute( _RamainingRecordingTimeType ) ).AsString();
+            this.RemainingTimeSupported = scopeTypeGroup.GetAttribute( _RemainingRecordingTimeSupported ).AsBoolean();
+            this.RemainingTimeUnit = scopeTypeGroup.GetAttribute( _RamainingRecordingTimeType ).AsString();
 
             // Slow scope reads the slow settings group and every other scope type reads the fast
             // one. A missing group throws in the loop below.

@@ -209,12 +209,12 @@ namespace ScopeGUI.Architecture
             }
             {
                 //Load Supported Trigger Type
-                List<string> supportedTypeData = (List<string>) ((IAttribute) triggerGroup.GetAttribute(_AttrType)).AsObject();
+                List<string> supportedTypeData = (List<string>) triggerGroup.GetAttribute(_AttrType).AsObject();
                 // Only ids found in the configuration's known type list are kept, in the order the
                 // device lists them; unknown ids are dropped without notice.
                 foreach (string supportedTypeString in supportedTypeData)
                 {
-                    ((AbstractEnumAttribute) iScopeConfiguration.FmkTriggerConditionType).GetDisplayedValueFromCode(supportedTypeString);
+                    iScopeConfiguration.FmkTriggerConditionType.GetDisplayedValueFromCode(supportedTypeString);
                     foreach (EnumDataObject runModeId in iScopeConfiguration.FmkTriggerConditionTypeList)
                     {
                         if (runModeId.Id.Equals(supportedTypeString))
@@ -225,10 +225,10 @@ namespace ScopeGUI.Architecture
                 }
                 {
                     //Load Supported conditions
-                    IList list = ((ListBaseAttribute) (ListOfStringsAttribute) triggerGroup.GetAttribute(_AttrCondition)).AsList();
+                    IList list = ((ListOfStringsAttribute) triggerGroup.GetAttribute(_AttrCondition)).AsList();
                     foreach (string conditionString in list)
                     {
-                        ((AbstractEnumAttribute) iScopeConfiguration.FmkTriggerMultiConditionLinks).GetDisplayedValueFromCode(conditionString);
+                        iScopeConfiguration.FmkTriggerMultiConditionLinks.GetDisplayedValueFromCode(conditionString);
                         foreach (EnumDataObject runModeId in iScopeConfiguration.FmkTriggerMultiConditionLinksList)
                         {
                             if (runModeId.Id.Equals(conditionString))
@@ -237,13 +237,13 @@ namespace ScopeGUI.Architecture
                             }
                         }
                     }
-                    multiConditionSupported = ((IAttribute) triggerGroup.GetAttribute(_AttrMultiConditionSupported)).AsBoolean();
+                    multiConditionSupported = triggerGroup.GetAttribute(_AttrMultiConditionSupported).AsBoolean();
                     {
                         //Load supported modes
-                        List<string> supportedModeString = (List<string>) ((IAttribute) triggerGroup.GetAttribute(_AttrMode)).AsObject();
+                        List<string> supportedModeString = (List<string>) triggerGroup.GetAttribute(_AttrMode).AsObject();
                         foreach (string modeString in supportedModeString)
                         {
-                            ((AbstractEnumAttribute) iScopeConfiguration.FmkTriggerMode).GetDisplayedValueFromCode(modeString);
+                            iScopeConfiguration.FmkTriggerMode.GetDisplayedValueFromCode(modeString);
                             foreach (EnumDataObject runModeId in iScopeConfiguration.FmkTriggerModeList)
                             {
                                 if (runModeId.Id.Equals(modeString))
@@ -252,8 +252,8 @@ namespace ScopeGUI.Architecture
                                 }
                             }
                         }
-                        isForceTriggerSupported = ((IAttribute) triggerGroup.GetAttribute(_AttrForceTrigger)).AsBoolean();
-                        isTriggerDisableSupported = ((IAttribute) triggerGroup.GetAttribute(_AttrTriggerDisable)).AsBoolean();
+                        isForceTriggerSupported = triggerGroup.GetAttribute(_AttrForceTrigger).AsBoolean();
+                        isTriggerDisableSupported = triggerGroup.GetAttribute(_AttrTriggerDisable).AsBoolean();
 
                         //Load supported delays
                         foreach (IGroup delayChildGroup in delayGroup.GetSubgroups())

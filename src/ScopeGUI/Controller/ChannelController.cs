@@ -264,9 +264,7 @@ namespace ScopeGUI.Controller
             {
                 if (channel.ChannelParamInfo != null)
                 {
-                    // Assumes each channel parameter is also a ParameterInfo; if not, the cast
-                    // throws.
-                    selectedParameters.Add((ParameterInfo)channel.ChannelParamInfo);
+                    selectedParameters.Add(channel.ChannelParamInfo);
                 }
             }
             return selectedParameters;

@@ -173,7 +173,7 @@ namespace ScopeGUI.Services {
                     var setRange = valueRange as ISetRange;
 
                     if (null != setRange) {
-                        foreach (var setRangeObject in (List<object>)setRange.Values) {
+                        foreach (var setRangeObject in setRange.Values) {
                             possibleValues.Add(Convert.ToString(setRangeObject, CultureInfo.InvariantCulture));
                         }
                     }
@@ -183,7 +183,7 @@ namespace ScopeGUI.Services {
                     var setRange = valueRange as ISetRange;
 
                     if (null != setRange) {
-                        foreach (var setRangeObject in (List<object>)setRange.Values) {
+                        foreach (var setRangeObject in setRange.Values) {
                             // StringCollection.Remove drops only the first match, so a value
                             // listed twice in the allowed sets can survive one forbidden entry.
                             possibleValues.Remove(Convert.ToString(setRangeObject, CultureInfo.InvariantCulture));

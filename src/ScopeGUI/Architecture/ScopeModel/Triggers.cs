@@ -110,7 +110,7 @@ namespace ScopeGUI.Architecture.ScopeModel {
             {
                 if (!String.IsNullOrEmpty(c.ParameterDeviceName) && !String.IsNullOrEmpty(c.ParameterPath))
                 {
-                    parameterList.Add((ParameterInfo)c.TriggerParameter);
+                    parameterList.Add(c.TriggerParameter);
                 }
             }
 
@@ -129,7 +129,7 @@ namespace ScopeGUI.Architecture.ScopeModel {
             {
                 if (!String.IsNullOrEmpty(c.ParameterDeviceName) && !String.IsNullOrEmpty(c.ParameterPath))
                 {
-                    parameterList.Add((ParameterInfo)c.TriggerParameter);
+                    parameterList.Add(c.TriggerParameter);
                 }
             }
 
@@ -137,7 +137,7 @@ namespace ScopeGUI.Architecture.ScopeModel {
             {
                 if (!String.IsNullOrEmpty(c.ParameterDeviceName) && !String.IsNullOrEmpty(c.ParameterPath))
                 {
-                    parameterList.Add((ParameterInfo)c.TriggerParameter);
+                    parameterList.Add(c.TriggerParameter);
                 }
             }
             return (parameterList);
