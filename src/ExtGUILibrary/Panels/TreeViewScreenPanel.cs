@@ -1536,7 +1536,7 @@ namespace ExtGUILibrary.Panels
             {
                 string selectedNodeId = ((string)(CurrentSelectedNode.Tag));
                 IPanelContainer currentSelectedPanel = GetAssociatedPanel(reprModeId,
-                                                                 ((Control)CurrentSelectedTreeView).Name,
+                                                                 CurrentSelectedTreeView.Name,
                                                                 selectedNodeId,
                                                                 true);
                 this.currentSelectedPanel = currentSelectedPanel;
@@ -1576,7 +1576,7 @@ namespace ExtGUILibrary.Panels
             string structureNodeId = ((string)(treeNode.Tag));
             panel = GetAssociatedPanel(
                         representationId,
-                        ((Control)treeView).Name,
+                        treeView.Name,
                         structureNodeId, bSelectPanel);
 
             return panel;
@@ -1847,7 +1847,7 @@ namespace ExtGUILibrary.Panels
                 if (null != repId)
                 {
                     string linkId = (string)subNode.Tag;
-                    string tabId = ((Control)treeview).Name;
+                    string tabId = treeview.Name;
                     LinkSetting link = GetNodeLink(
                                     repId,
                                     tabId,

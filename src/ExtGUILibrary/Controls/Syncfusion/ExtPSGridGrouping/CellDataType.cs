@@ -15,8 +15,8 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping
         public CellDataType(IExtendedAttribute attribModel)
 
         {
-            // Keeps only the data type. The cast throws if the attribute is not an IAttribute.
-            m_PSType = ((IAttribute)attribModel).DataType;
+            // Keeps only the data type.
+            m_PSType = attribModel.DataType;
         }
         #endregion
 

@@ -89,11 +89,11 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping
 
             IsCancelEditInvoked = false;
 
-            m_displayAttrib = param.GetAttribute(colSetting.DisplayParamAttribName) as IExtendedAttribute;
+            m_displayAttrib = param.GetAttribute(colSetting.DisplayParamAttribName);
             m_displayWidgetId = displayWidgetId;
-            m_editAttrib = param.GetAttribute(colSetting.EditParamAttribName) as IExtendedAttribute;
+            m_editAttrib = param.GetAttribute(colSetting.EditParamAttribName);
             m_editWidgetId = editWidgetId;
-            m_dependentAttrib = param.GetAttribute(colSetting.DependentParamAttribName) as IExtendedAttribute;
+            m_dependentAttrib = param.GetAttribute(colSetting.DependentParamAttribName);
 
             m_ElementValueStyleDict = colSetting.ElementValueStyleDictionary;
 

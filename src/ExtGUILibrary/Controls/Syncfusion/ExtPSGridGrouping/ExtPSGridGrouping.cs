@@ -3245,7 +3245,7 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping
                     {
                         if (g != null)
                         {
-                            ((IDisposable)g).Dispose();
+                            g.Dispose();
                         }
                     }
                 }
@@ -3675,8 +3675,8 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping
             this.QueryCellStyleInfo += new GridTableCellStyleInfoEventHandler(ExtPSGridGrouping_QueryCellStyleInfo);
             m_flatTable.InnerTable.ColumnChanged += new DataColumnChangeEventHandler(m_flatTable_ColumnChanged);
             m_gridSetting.GridModeChanged += new PSGridSetting.GridModeChangedEventHandler(m_gridSetting_GridModeChanged);
-            ((System.Windows.Forms.Control)TableControl).ControlAdded += new ControlEventHandler(OnControlAddedOrRemoved);
-            ((System.Windows.Forms.Control)TableControl).ControlRemoved += new ControlEventHandler(OnControlAddedOrRemoved);
+            TableControl.ControlAdded += new ControlEventHandler(OnControlAddedOrRemoved);
+            TableControl.ControlRemoved += new ControlEventHandler(OnControlAddedOrRemoved);
         }
 
         void ExtPSGridGrouping_TableControlCurrentCellChanging(object sender, GridTableControlCancelEventArgs e)
@@ -3727,8 +3727,8 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping
             this.TableControlCurrentCellChanged -= new GridTableControlEventHandler(ExtPSGridGrouping_TableControlCurrentCellChanged);
             this.TableControlCellButtonClicked -= new GridTableControlCellButtonClickedEventHandler(ExtPSGridGrouping_TableControlCellButtonClicked);
             this.TableControlCellClick -= new GridTableControlCellClickEventHandler(ExtPSGridGrouping_TableControlCellClick);
-            ((System.Windows.Forms.Control)TableControl).ControlAdded -= new ControlEventHandler(OnControlAddedOrRemoved);
-            ((System.Windows.Forms.Control)TableControl).ControlRemoved -= new ControlEventHandler(OnControlAddedOrRemoved);
+            TableControl.ControlAdded -= new ControlEventHandler(OnControlAddedOrRemoved);
+            TableControl.ControlRemoved -= new ControlEventHandler(OnControlAddedOrRemoved);
         }
 
         #endregion
