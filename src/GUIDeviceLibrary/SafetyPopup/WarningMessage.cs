@@ -212,10 +212,10 @@ namespace GUIDeviceLibrary.SafetyPopup
             // even when the dialog then closes.
             bool result = base.ProcessCmdKey(ref message, keyData);
             // Alt+F stores 1 and Cancel stores 0 in the first slot of Result. Result must already
-            // hold an object array of length at least one, or the cast or index throws.
+            // hold an object array of length at least one, or the index throws.
             if (create)
             {
-                ((object[])Result)[0] = 1;
+                Result[0] = 1;
                 CloseDialogBox();
             }
             return result;
@@ -223,7 +223,7 @@ namespace GUIDeviceLibrary.SafetyPopup
 
         private void cancelButton_Click(object sender, EventArgs eventArguments)
         {
-            ((object[])Result)[0] = 0;
+            Result[0] = 0;
             CloseDialogBox();
         }
         #endregion

@@ -81,7 +81,7 @@ namespace GUIDeviceLibrary.Wizard
                 // if their XML differs.
                 if (parametersManager.GetModel(modelId) == null)
                 {
-                    parametersManager.LoadModelFromResource((string)modelString, null);
+                    parametersManager.LoadModelFromResource(modelString, null);
                 }
                 wizardModel = parametersManager.GetModel(modelId);
             }
@@ -117,14 +117,14 @@ namespace GUIDeviceLibrary.Wizard
                     IConfiguration wizardConfiguration = wizardModel.GetConfiguration("Wizard");
                     // The Wizard configuration and its Context attribute are required; if either
                     // is absent, this throws.
-                    string context = (wizardConfiguration.GetAttribute(
-                         "Context") as IAttribute).AsString();
+                    string context = wizardConfiguration.GetAttribute(
+                         "Context").AsString();
                     UIMessagesLibrary.CommonObjects.Wizard wizard = new UIMessagesLibrary.CommonObjects.Wizard(context);
                     foreach (var param in wizardConfiguration.GetParameters())
                     {
                         string id = param.Id;
-                        string pageId = (param.GetAttribute(
-                        "PanelId") as IAttribute).AsString();
+                        string pageId = param.GetAttribute(
+                        "PanelId").AsString();
                         // The HasAdvancePage and HasMultipleAdvancePage properties on PanelId are
                         // optional. When absent they count as false.
                         bool advancePage1 = false;
@@ -156,8 +156,8 @@ namespace GUIDeviceLibrary.Wizard
                     foreach (var param in advancePagesConfiguration.GetParameters())
                     {
                         string id = param.Id;
-                        string pageId = (param.GetAttribute(
-                            "AdvancePage") as IAttribute).AsString();
+                        string pageId = param.GetAttribute(
+                            "AdvancePage").AsString();
 
                             // Gets the "Parent" property of the advance page attribute to set
                             // the advance page to the parent

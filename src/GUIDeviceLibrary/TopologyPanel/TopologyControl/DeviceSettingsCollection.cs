@@ -151,7 +151,7 @@ namespace GUIDeviceLibrary.TopologyPanel.TopologyControl
         {
             get
             {
-                return settingsGroup2List[index] as SettingsGroup;
+                return settingsGroup2List[index];
             }
             set
             {
@@ -169,7 +169,7 @@ namespace GUIDeviceLibrary.TopologyPanel.TopologyControl
         {
             get
             {
-                return settingsGroup2List[index] as SettingsGroup;
+                return settingsGroup2List[index];
             }
             set
             {
