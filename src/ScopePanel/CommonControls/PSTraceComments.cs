@@ -127,7 +127,7 @@ namespace ScopePanel.CommonControls
         /// </summary>
         private void OnButtonClicked(object sender, int result)
         {
-            ((object[])Result)[0] = result;
+            Result[0] = result;
             switch (result)
             {
                 case 1: //Apply
@@ -149,7 +149,7 @@ namespace ScopePanel.CommonControls
         /// </summary>
         protected void ValidateDialog()
         {
-            ((object[])Result)[0] = new object[] { "OK", Comment };
+            Result[0] = new object[] { "OK", Comment };
         }
 
         /// <summary>
@@ -157,7 +157,7 @@ namespace ScopePanel.CommonControls
         /// </summary>
         protected void CancelDialog()
         {
-            ((object[])Result)[0] = new object[] { "Cancel" };
+            Result[0] = new object[] { "Cancel" };
         }
 
         private string Comment

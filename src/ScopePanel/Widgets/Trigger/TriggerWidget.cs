@@ -1288,7 +1288,7 @@ namespace ScopePanel.Widgets.Trigger
                 resources.ApplyResources(control1, control1.Name, newCulture);
                 if (control1 is IUICulture)
                 {
-                    ((IUICulture)(control1 as IUICulture)).ChangeUICulture(newCulture);
+                    (control1 as IUICulture).ChangeUICulture(newCulture);
                 }
                 // Nested controls are handled recursively. The root control has ApplyResources
                 // called on it above, and nested controls that implement IUICulture apply their
@@ -1304,7 +1304,7 @@ namespace ScopePanel.Widgets.Trigger
             {
                 if (control is IUICulture)
                 {
-                    ((IUICulture)(control as IUICulture)).ChangeUICulture(newCulture);
+                    (control as IUICulture).ChangeUICulture(newCulture);
                 }
                 else
                 {
