@@ -562,7 +562,7 @@ namespace servo4scope.Services
                                 {
 
                                     st = ParametersUtils.GetDisplayedValues(parameterValueAttribute,
-                                    (double[])(doubleValues.ToArray()), false, CultureInfo.InvariantCulture, ParametersUtils.FormatType.VALUE);
+                                    doubleValues.ToArray(), false, CultureInfo.InvariantCulture, ParametersUtils.FormatType.VALUE);
                                 }
                                         if (st != null)
                                 {

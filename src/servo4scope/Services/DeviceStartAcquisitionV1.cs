@@ -218,7 +218,7 @@ namespace servo4scope.Services
 						{
 							//PARAMETRI SU ALTRI MOTORI
 							RENLAVO.SysDev.Architecture.IDeviceBrick otherDevice =
-								ServoUtils.GetDevice(this.kernel, strDeviceId) as RENLAVO.SysDev.Architecture.IDeviceBrick;
+								ServoUtils.GetDevice(this.kernel, strDeviceId);
 
 							if (otherDevice != null)
 							{
@@ -339,7 +339,7 @@ namespace servo4scope.Services
 					{
 						//PARAMETRI SU ALTRI MOTORI
 						RENLAVO.SysDev.Architecture.IDeviceBrick otherDevice =
-							ServoUtils.GetDevice(this.kernel, strDeviceId) as RENLAVO.SysDev.Architecture.IDeviceBrick;
+							ServoUtils.GetDevice(this.kernel, strDeviceId);
 
 						if (otherDevice != null)
 						{
