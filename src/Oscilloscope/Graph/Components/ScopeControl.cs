@@ -1351,7 +1351,7 @@ namespace Oscilloscope.Graph.Components
 				// Below 120000 ms the span has at most one whole minute, so folding it into
 				// seconds gives the total. For 75000 this gives 60 + 15 = 75 seconds, and because
 				// milliseconds are 0 the seconds-only label is used.
-				int minutes = (int)(span.Minutes * 60);
+				int minutes = span.Minutes * 60;
 				int seconds = minutes + span.Seconds;
 				int milliseconds = span.Milliseconds;
 				if (milliseconds == 0)
@@ -1363,7 +1363,7 @@ namespace Oscilloscope.Graph.Components
 			{
 				// Below 7200000 ms there is at most one whole hour, folded into total minutes. For
 				// 5400000 this gives 60 + 30 = 90 minutes.
-				int hours = (int)(span.Hours * 60);
+				int hours = span.Hours * 60;
 				int minutes = hours + span.Minutes;
 				int seconds = span.Seconds;
 				if (seconds == 0)
