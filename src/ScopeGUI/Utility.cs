@@ -44,8 +44,7 @@ namespace ScopeGUI
             // The part before the first "|ATB#" is the id. If the marker is absent, IndexOf gives
             // -1 and Substring throws.
             int index = path.IndexOf(ATB);
-            string result = path.Substring(0, index);
-            return result;
+            return path.Substring(0, index);
         }
 
         internal static string _GetIdFromModelParameterPath(string path)

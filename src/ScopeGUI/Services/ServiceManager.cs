@@ -18,8 +18,7 @@ namespace ScopeGUI.Services
                 return default( T );
             }
 
-            T returnService = (T)services[ typeof( T ).Name ];
-            return returnService;
+            return (T)services[ typeof( T ).Name ];
         }
 
         public void RegisterService<T>( object concreteService )
