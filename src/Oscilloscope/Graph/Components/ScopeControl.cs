@@ -1692,9 +1692,7 @@ namespace Oscilloscope.Graph.Components
 				xMin = this.XAxisMin;
 			}
 			// Ten equal intervals. For example, 0 to 500 gives steps of 50.
-			MinMaxInfo range = new MinMaxInfo(xMin, xMax, (xMax - xMin) / 10d);
-
-			return range;
+			return new MinMaxInfo(xMin, xMax, (xMax - xMin) / 10d);
 		}
 
 		private MinMaxInfo GetXAxisNiceRange()
@@ -1749,8 +1747,7 @@ namespace Oscilloscope.Graph.Components
 
 			baseRange = CalculatePadding(baseRange, interval);
 
-			MinMaxInfo range = new MinMaxInfo(baseRange.Start, baseRange.End, interval);
-			return range;
+			return new MinMaxInfo(baseRange.Start, baseRange.End, interval);
 		}
 
 		/// <summary>
