@@ -468,21 +468,12 @@ namespace ExtGUILibrary.Panels
 
         protected bool ExpandCollapseSupported()
         {
-            bool bValue = true;
-
-
-            bValue = psGrid1.CanExpandAndCollapse;
-
-            return bValue;
+            return psGrid1.CanExpandAndCollapse;
         }
 
         protected bool SearchSupported()
         {
-            bool bValue = true;
-
-            bValue = psGrid1.CanSearch;
-
-            return bValue;
+            return psGrid1.CanSearch;
         }
 
         /// <summary>

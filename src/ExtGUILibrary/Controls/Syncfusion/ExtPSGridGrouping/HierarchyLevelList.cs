@@ -112,8 +112,7 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping
             // Empty segments are dropped, so leading, trailing or doubled '|' characters do not
             // add depth.
             int level = strLevelPath.Split(new string[1] { "|" }, System.StringSplitOptions.RemoveEmptyEntries).Length;
-            int relativeLevel = level - m_rootLevel;
-            return relativeLevel;
+            return level - m_rootLevel;
         }
 
         int m_rootLevel;

@@ -61,16 +61,12 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping.DataTables
 
         public bool ContainsRow(string itemId)
         {
-            bool bResult = false;
-            bResult = m_dataTable.Rows.Contains(itemId);            
-            return bResult;
+            return m_dataTable.Rows.Contains(itemId);
         }
 
         public DataRow FindRow(string itemId)
         {
-            DataRow foundRow = null;
-            foundRow = m_dataTable.Rows.Find(itemId);            
-            return foundRow;
+            return m_dataTable.Rows.Find(itemId);
         }
 
 		public RowDescriptorCollection SelectRowFromParentId(string parentId)
