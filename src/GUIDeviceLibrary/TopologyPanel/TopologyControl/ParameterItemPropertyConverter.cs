@@ -94,8 +94,7 @@ namespace GUIDeviceLibrary.TopologyPanel.TopologyControl
         {
 
             // Returns the value's own properties filtered by attributes; context is not used.
-            PropertyDescriptorCollection props = TypeDescriptor.GetProperties(value, attributes);
-            return props;
+            return TypeDescriptor.GetProperties(value, attributes);
         }
         #endregion
 

@@ -72,8 +72,7 @@ namespace GUIDeviceLibrary.TopologyPanel.TopologyControl
         public override System.ComponentModel.PropertyDescriptorCollection GetProperties(System.ComponentModel.ITypeDescriptorContext context, object value, System.Attribute[] attributes)
         {
             // Returns the value's own properties filtered by attributes; context is not used.
-            System.ComponentModel.PropertyDescriptorCollection props = System.ComponentModel.TypeDescriptor.GetProperties(value, attributes);
-            return props;
+            return System.ComponentModel.TypeDescriptor.GetProperties(value, attributes);
         }
         #endregion
     }
