@@ -553,8 +553,7 @@ namespace servo4scope.Services
                                     List<string> stringValues = new List<string>();
                                     foreach (var d in doubleValues)
                                     {
-                                        double tmp = (double)d;
-                                        stringValues.Add(tmp.ToString(CultureInfo.InvariantCulture));
+                                        stringValues.Add(d.ToString(CultureInfo.InvariantCulture));
                                     }
                                     st = stringValues.ToArray();
                                 }
