@@ -835,7 +835,7 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping
                 CellElement cell = m_flatTable.GetCell(e.TableControl, e.Inner.RowIndex, e.Inner.ColIndex);
                 if (cell != null)
                 {
-                    // #202 Support : Remove the focus from the control which receives the focus if the cell mouse down is not valid.
+                    // Remove the focus from the control which receives the focus if the cell mouse down is not valid.
                     if (!cell.IsValid)
                     {
                         this.Focus();
