@@ -93,7 +93,7 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSTreeView
                     // A selected node is always made selectable, even if the Selectable attribute
                     // said false.
                     if (Selected)
-                        Selectable = true;   // Fix HF 5977 : forced at selectable for selected nodes
+                        Selectable = true;   // forced at selectable for selected nodes
                 }
 
                 var attribExpanded = (BooleanAttribute)nodeGroup.GetAttribute(_ATTRIB_EXPANDED);
