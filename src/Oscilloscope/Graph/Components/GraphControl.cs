@@ -186,12 +186,12 @@ namespace Oscilloscope.Graph.Components
             m_toolTipTimer = new Timer();
             // Hover delay: the tip shows only after the pointer has rested for 1000 ms with no
             // button pressed.
-            m_toolTipTimer.Interval = 1000;
+            m_toolTipTimer.Interval = Constants.TOOLTIP_INTERVAL;
 
             m_toolTipTimer.Tick += new EventHandler(ToolTipTick);
             m_toolTipTimer_Stop = new Timer();
             // Auto-hide: a tip that is showing is closed after 5000 ms.
-            m_toolTipTimer_Stop.Interval = 5000;
+            m_toolTipTimer_Stop.Interval = Constants.TOOLTIP_INTERVAL_CLOSE;
             m_toolTipTimer_Stop.Tick += new EventHandler(ToolTipTick1);
 
             // Note:
@@ -343,7 +343,7 @@ namespace Oscilloscope.Graph.Components
 
                 Point loc = Control.MousePosition;
                 // Offset 10 px right and down so the popup does not sit under the cursor.
-                loc.Offset(10, 10);
+                loc.Offset(Constants.TOOLTIP_OFFSET_X, Constants.TOOLTIP_OFFSET_Y);
                 m_toolTip.Text = text;
                 m_toolTip.ShowPopup(loc);
                 m_toolTip_Visible = true;
