@@ -974,23 +974,23 @@ namespace ScopePanel.Widgets.Trigger
 
             triggerViewSelectedIndex = cmbTriggerView.SelectedIndex;
 
-            EnumDataObject temp = cmbTriggerView.SelectedItem as EnumDataObject;
-            TriggerType temp1;
-            if (temp == null)
-                temp1 = (TriggerType)Enum.Parse(typeof(TriggerType), cmbTriggerView.Text);
+            EnumDataObject selectedItem = cmbTriggerView.SelectedItem as EnumDataObject;
+            TriggerType triggerView;
+            if (selectedItem == null)
+                triggerView = (TriggerType)Enum.Parse(typeof(TriggerType), cmbTriggerView.Text);
             else
             {
-                temp1 = (TriggerType)Enum.Parse(typeof(TriggerType), temp.Id);
+                triggerView = (TriggerType)Enum.Parse(typeof(TriggerType), selectedItem.Id);
             }
 
             //If is switching from time to edge a dialog shows up
-            if (temp1 != TriggerType.Expert)
+            if (triggerView != TriggerType.Expert)
             {
                 // The rows are found by control name. The warning appears only when leaving the
                 // Time view while trigger rows exist.
                 if (this.Controls.Find("TriggerControl", true).Length > 0 || this.Controls.Find("StartStopTrigger", true).Length > 0)
                 {
-                    if (!SwitchTriggerView(temp1))
+                    if (!SwitchTriggerView(triggerView))
                     {
                         // If the user declines, the combo is put back at index 1, which is assumed
                         // to be the Time view.
@@ -1005,8 +1005,8 @@ namespace ScopePanel.Widgets.Trigger
             // reloads what the configuration holds.
             ClearHMI(false);
 
-            presenter.SetTriggerView(temp1);
-            SelectedTriggerType = temp1;
+            presenter.SetTriggerView(triggerView);
+            SelectedTriggerType = triggerView;
 
             if (scopeConfiguration.ActiveScope.Triggers.ActiveTrigger.Mode == null)
             {
@@ -1038,19 +1038,19 @@ namespace ScopePanel.Widgets.Trigger
         /// <summary>
         /// Prompts a message to the user to ask for permission to switching the trigger view
         /// </summary>
-        /// <param name="temp1">the new view to switch to</param>
+        /// <param name="newView">the new view to switch to</param>
         /// <returns>Returns if the user declined or not the change</returns>
-        private bool SwitchTriggerView(TriggerType temp1)
+        private bool SwitchTriggerView(TriggerType newView)
         {
             bool isSwitchingViews = false;
 
             //Switching to the time view is accepted without a message
-            if (temp1 == TriggerType.Expert)
+            if (newView == TriggerType.Expert)
             {
                 isSwitchingViews = true;
             }
                 //Check if the selected view goes from time to edge, if so it prompts a message
-            else if (temp1 == TriggerType.Standard)
+            else if (newView == TriggerType.Standard)
             {
                 List<string> blocks = new List<string>();
                 blocks.Add(Resources.Switch_Trigger_View);
