@@ -225,7 +225,7 @@ namespace servo4scope.Services
 
         private void GetDeviceConcernedData()
         {
-            bool b;
+            bool found;
 
             ////Initialize Stopwatch
             stopwatch.Reset();
@@ -234,14 +234,14 @@ namespace servo4scope.Services
             //Ne s'affiche que quand on choisit la ligne
             string selectedScope = ScopeInterfaceAttrs.ScopeConfig.SelectedScopeAttr.AsString();
             ScopeSubConfigAttributes scopeSubConfigAttrs = null;
-            b = ScopeInterfaceAttrs.ScopeConfig.ScopeSubConfigDic.TryGetValue(selectedScope, out scopeSubConfigAttrs);
-            if (b)
+            found = ScopeInterfaceAttrs.ScopeConfig.ScopeSubConfigDic.TryGetValue(selectedScope, out scopeSubConfigAttrs);
+            if (found)
             {
                 string selectedDisplay = scopeSubConfigAttrs.TriggersConfig.SelectedDisplayAttr.AsString();
                 ScopeTriggersSubConfigAttributes triggersSubConfigAttrs = null;
-                b = scopeSubConfigAttrs.TriggersConfig.TriggersSubConfigDic.TryGetValue(selectedDisplay, out triggersSubConfigAttrs);
+                found = scopeSubConfigAttrs.TriggersConfig.TriggersSubConfigDic.TryGetValue(selectedDisplay, out triggersSubConfigAttrs);
 
-                if (b)
+                if (found)
                 {
                  
                     TriggerConditionAttributes[] triggerConditionsAttrsArray = triggersSubConfigAttrs.ScopeTriggersArray[0].TriggerConditionsArray;
