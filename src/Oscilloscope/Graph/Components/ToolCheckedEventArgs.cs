@@ -11,10 +11,10 @@ namespace Oscilloscope.Graph.Components
 
         public bool Checked { get; private set; }
 
-        public ToolCheckedEventArgs(string name, bool c)
+        public ToolCheckedEventArgs(string name, bool isChecked)
         {
             Name = name;
-            Checked = c;
+            Checked = isChecked;
         }
     }
 }
