@@ -179,16 +179,16 @@ namespace servo4scope.Services
 			RENLAVO.SysDev.Scope.ScopeInterface.ScopeSubConfigAttributes scopeSubConfig = null;
 			// If the selected scope or display has no entry, triggersConfig stays null and no
 			// channels are collected.
-			bool bEvalue = scopeInterfaceAttrs.ScopeConfig.ScopeSubConfigDic.TryGetValue(selectedScope, out scopeSubConfig);
+			bool found = scopeInterfaceAttrs.ScopeConfig.ScopeSubConfigDic.TryGetValue(selectedScope, out scopeSubConfig);
 
 
 			RENLAVO.SysDev.Scope.ScopeInterface.ScopeTriggersSubConfigAttributes triggersConfig = null;
 
-			if (bEvalue)
+			if (found)
 			{
 				string selectedDisplay = scopeSubConfig.TriggersConfig.SelectedDisplayAttr.AsString();
-				bEvalue = scopeSubConfig.TriggersConfig.TriggersSubConfigDic.TryGetValue(selectedDisplay, out triggersConfig);
-				if (bEvalue)
+				found = scopeSubConfig.TriggersConfig.TriggersSubConfigDic.TryGetValue(selectedDisplay, out triggersConfig);
+				if (found)
 				{
 					//Parameters Channels
 					//Get channel prms path
