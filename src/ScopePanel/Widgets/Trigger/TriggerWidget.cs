@@ -256,10 +256,10 @@ namespace ScopePanel.Widgets.Trigger
         {
             foreach (Control control in flpWorkspace.Controls)
             {
-                TriggerControl control2 = control as TriggerControl;
-                if (control2 != null && control2.IsSelected)
+                TriggerControl triggerControl = control as TriggerControl;
+                if (triggerControl != null && triggerControl.IsSelected)
                 {
-                    RemoveTriggerControl(control2, true);
+                    RemoveTriggerControl(triggerControl, true);
                     triggerCount--;
                     ChangeControlSelection();
                     UpdateButtonStatus();
@@ -275,7 +275,7 @@ namespace ScopePanel.Widgets.Trigger
         {
             // If it deals with the "StartStop" mode
             TriggerParameterInfo oldTriggerParameter = null;
-            TriggerControl tgc = null;
+            TriggerControl editedTriggerControl = null;
             // In StartStop mode the edited row is the Start control if it is selected, and
             // otherwise the Stop control. There is no check that either one is actually selected.
             if (modeDelayControl.SelectedTriggerMode.Id == "StartStop")
@@ -289,13 +289,13 @@ namespace ScopePanel.Widgets.Trigger
                 {
                     startStop = StartStop.Start;
                     oldTriggerParameter = startStopTriggerControl.StartTriggerControl.TriggerParameter;
-                    tgc = startStopTriggerControl.StartTriggerControl;
+                    editedTriggerControl = startStopTriggerControl.StartTriggerControl;
                 }
                 else
                 {
                     startStop = StartStop.Stop;
                     oldTriggerParameter = startStopTriggerControl.StopTriggerControl.TriggerParameter;
-                    tgc = startStopTriggerControl.StopTriggerControl;
+                    editedTriggerControl = startStopTriggerControl.StopTriggerControl;
                 }
                 TreeNode rootNode = presenter.GetParameterList();
                 using (SelectParameter selectParameter = new SelectParameter(rootNode, null, WidgetType.Trigger, Kernel))
@@ -320,8 +320,8 @@ namespace ScopePanel.Widgets.Trigger
 
                             // The delay is taken from the Start/Stop control itself, because each
                             // of the two has its own delay.
-                            triggerParameterInfo.Delay = tgc.SelectedTriggerDelay;
-                            tgc.TriggerParameter = triggerParameterInfo;
+                            triggerParameterInfo.Delay = editedTriggerControl.SelectedTriggerDelay;
+                            editedTriggerControl.TriggerParameter = triggerParameterInfo;
 
                             if (startStop == StartStop.Start)
                             {
@@ -331,7 +331,7 @@ namespace ScopePanel.Widgets.Trigger
                             {
                                 startStopTriggerControl.StopTriggerParameter = triggerParameterInfo;
                             }
-                            presenter.UpdateTrigger(tgc.TriggerParameter, (startStop == StartStop.Start) ? TriggersList.SelectedStart : TriggersList.SelectedStop);
+                            presenter.UpdateTrigger(editedTriggerControl.TriggerParameter, (startStop == StartStop.Start) ? TriggersList.SelectedStart : TriggersList.SelectedStop);
                         }
                     }
                 }
@@ -340,11 +340,11 @@ namespace ScopePanel.Widgets.Trigger
             // All other modes
             foreach (Control control in flpWorkspace.Controls)
             {
-                TriggerControl control2 = control as TriggerControl;
-                if (control2 != null && control2.IsSelected)
+                TriggerControl triggerControl = control as TriggerControl;
+                if (triggerControl != null && triggerControl.IsSelected)
                 {
-                    oldTriggerParameter = control2.TriggerParameter;
-                    tgc = control2;
+                    oldTriggerParameter = triggerControl.TriggerParameter;
+                    editedTriggerControl = triggerControl;
                     break;
                 }
             }
@@ -386,10 +386,10 @@ namespace ScopePanel.Widgets.Trigger
                         // uses the values chosen in the mode/delay row.
                         newTriggerParameter.Delay = selectedTriggerType == TriggerType.Standard ? 0 : modeDelayControl.SelectedTriggerDelay;
                         newTriggerParameter.Filter = selectedTriggerType == TriggerType.Standard ? 0 : modeDelayControl.SelectedTriggerFilter;
-                        tgc.DataType = newTriggerParameter.DataType;
-                        tgc.TriggerParameter = newTriggerParameter;
+                        editedTriggerControl.DataType = newTriggerParameter.DataType;
+                        editedTriggerControl.TriggerParameter = newTriggerParameter;
 
-                        presenter.UpdateTrigger(tgc.TriggerParameter, TriggersList.TriggersList);
+                        presenter.UpdateTrigger(editedTriggerControl.TriggerParameter, TriggersList.TriggersList);
                         ChangeControlSelection();
                         UpdateButtonStatus();
                     }
