@@ -91,7 +91,7 @@ namespace ScopeGUI.Controller
             parent.Text = iDeviceModel.DeviceLabel;
             // Collects this device's own configuration groups; it is attached only if at least one
             // group was created.
-            TreeNode tn1 = new TreeNode();
+            TreeNode modelNode = new TreeNode();
             foreach (ParameterInfo parameter in iDeviceModel.ActiveScopeSettings.ConfigurableParameters)
             {
                 // A parameter whose path has no CFG# segment before its PRM# segment goes into
@@ -104,13 +104,13 @@ namespace ScopeGUI.Controller
                     {
                         // Removes the four-character prefix, so "MDL#Pump" becomes "Pump"; each
                         // later MDL# segment overwrites the text.
-                        tn1.Text = data.Substring(4, data.Length - 4);
+                        modelNode.Text = data.Substring(4, data.Length - 4);
                     }
                     else if (!data.Contains(CFGMAIN))
                     {
                         if (data.Contains(CFG))
                         {
-                            subConfigNode = AddConfig(tn1, data.Substring(4, data.Length - 4));
+                            subConfigNode = AddConfig(modelNode, data.Substring(4, data.Length - 4));
                         }
                         else if (data.Contains(PRM))
                         {
@@ -129,9 +129,9 @@ namespace ScopeGUI.Controller
                     }
                 }
             }
-            if (tn1.Nodes.Count > 0)
+            if (modelNode.Nodes.Count > 0)
             {
-                parent.Nodes.Add(tn1);
+                parent.Nodes.Add(modelNode);
             }
 
             foreach (IDeviceModel deviceModel in iDeviceModel.DeviceModels)
@@ -147,16 +147,16 @@ namespace ScopeGUI.Controller
         /// Reuses an existing child with the same text, so parameters that share a config group
         /// land under one node.
         /// </summary>
-        private TreeNode AddConfig(TreeNode deviceParameterNode, string p)
+        private TreeNode AddConfig(TreeNode deviceParameterNode, string configName)
         {
             foreach (TreeNode item in deviceParameterNode.Nodes)
             {
-                if (item.Text.Equals(p))
+                if (item.Text.Equals(configName))
                 {
                     return item;
                 }
             }
-            TreeNode tn = new TreeNode(p);
+            TreeNode tn = new TreeNode(configName);
             deviceParameterNode.Nodes.Add(tn);
             return tn;
         }

@@ -130,8 +130,8 @@ namespace ScopeGUI.Architecture.ScopeModel
             // lists keep their earlier items.
             for ( int i = 0; i < parameters.Count; i++ )
             {
-                ChannelInfo channe = new ChannelInfo( scopeType, parameters[ i ], servicesManager );
-                channels.Add( channe );
+                ChannelInfo channel = new ChannelInfo( scopeType, parameters[ i ], servicesManager );
+                channels.Add( channel );
             }
         }
     }
