@@ -127,25 +127,25 @@ namespace GUIDeviceLibrary.Wizard
                         "PanelId").AsString();
                         // The HasAdvancePage and HasMultipleAdvancePage properties on PanelId are
                         // optional. When absent they count as false.
-                        bool advancePage1 = false;
-                        bool advancePage2 = false;
+                        bool hasAdvancePage = false;
+                        bool hasMultipleAdvancePage = false;
 
                         // Gets the "HasAdvancePage" property of the page attribute to check
                         // if the page has an advance page
-                        IAttribute advancePage1Attribute = param.GetAttribute("PanelId").GetProperty("HasAdvancePage");
-                        IAttribute advancePage2Attribute = param.GetAttribute("PanelId").GetProperty("HasMultipleAdvancePage");
+                        IAttribute hasAdvancePageAttribute = param.GetAttribute("PanelId").GetProperty("HasAdvancePage");
+                        IAttribute hasMultipleAdvancePageAttribute = param.GetAttribute("PanelId").GetProperty("HasMultipleAdvancePage");
 
-                        if ((advancePage1Attribute != null) && (advancePage1Attribute.AsBoolean() == true))
+                        if ((hasAdvancePageAttribute != null) && (hasAdvancePageAttribute.AsBoolean() == true))
                         {
-                            advancePage1 = true;
+                            hasAdvancePage = true;
                         }
 
-                        if ((advancePage2Attribute != null) && (advancePage2Attribute.AsBoolean() == true))
+                        if ((hasMultipleAdvancePageAttribute != null) && (hasMultipleAdvancePageAttribute.AsBoolean() == true))
                         {
-                            advancePage2 = true;
+                            hasMultipleAdvancePage = true;
                         }
 
-                        WizardPage page = new WizardPage(id, pageId, advancePage1, advancePage2);
+                        WizardPage page = new WizardPage(id, pageId, hasAdvancePage, hasMultipleAdvancePage);
                         wizard.AddPage(page);
                     }
                     IConfiguration advancePagesConfiguration = wizardModel.GetConfiguration("AdvancePages");
