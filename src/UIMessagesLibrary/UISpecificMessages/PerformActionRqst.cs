@@ -32,7 +32,7 @@ namespace UIMessagesLibrary.UISpecificMessages
         protected override void UnbuildSerializedSpecificData(SerializationInfo info, StreamingContext context)
         {
             this.ActionId = info.GetString("ActionId");
-            this.Arguments = (object)info.GetValue("Arguments", typeof(object));
+            this.Arguments = info.GetValue("Arguments", typeof(object));
         }
     }
 }
