@@ -55,8 +55,7 @@ namespace Servo4UIMessagesLibrary.UISpecificMessages
         protected override void UnbuildSerializedSpecificData(SerializationInfo info, StreamingContext context)
         {
             bufferLength = info.GetInt64("BufferLength");
-            var buffer = (byte[])info.GetValue("FileBuffer", typeof(byte[]));
-            fileBuffer = buffer;
+            fileBuffer = (byte[])info.GetValue("FileBuffer", typeof(byte[]));
             flashType = (ushort)info.GetValue("FlashType", typeof(ushort));
         }
 
