@@ -100,8 +100,7 @@ namespace Servo4CommonUtils
         {
              // Negative values come out in 16-bit two's complement, so -1 gives sixteen 1s.
              // Positives are padded, so 5 gives "0000000000000101".
-             string binaryValue =  Convert.ToString(int16Value, 2).PadLeft(16, '0');
-             return binaryValue;
+             return Convert.ToString(int16Value, 2).PadLeft(16, '0');
         }
 
          /// <summary>
@@ -110,8 +109,7 @@ namespace Servo4CommonUtils
         public static string ConvertUshortToBinary(UInt16 uint16Value)
         {
             // 5 gives "0000000000000101", and 65535 gives sixteen 1s.
-            string binaryValue = Convert.ToString(uint16Value,2).PadLeft(16, '0');
-            return binaryValue;
+            return Convert.ToString(uint16Value,2).PadLeft(16, '0');
         }
 
         /// <summary>

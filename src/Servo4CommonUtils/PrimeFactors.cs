@@ -61,8 +61,7 @@ namespace Servo4CommonUtils
                     denominator = denominator * factor2Decomposition[j];
                 }
             }
-            int[] reducedFactors = new int[] { numerator, denominator };
-            return reducedFactors;
+            return new int[] { numerator, denominator };
 
         }
 
@@ -101,8 +100,7 @@ namespace Servo4CommonUtils
 
             // The ArrayList holds boxed ints. ToArray with typeof(int) unboxes them into a typed
             // array.
-            int[] factors = (int[])primes.ToArray(typeof(int));
-            return factors;
+            return (int[])primes.ToArray(typeof(int));
         
         }
 
