@@ -105,19 +105,19 @@ namespace Servo4GraphicControls.Combos
         /// </summary>
         private System.Collections.Generic.IEnumerable<string> GetDisplayedValues(IDataType dataType)
         {
-            var ataType = dataType as AbstractEnumType;
-            if (ataType != null)
+            var enumType = dataType as AbstractEnumType;
+            if (enumType != null)
             {
-                switch (ataType.GetInternalType().Id)
+                switch (enumType.GetInternalType().Id)
                 {
                     case "UInt16":
-                        return GetDisplayedValues(ataType as EnumType<ushort>);
+                        return GetDisplayedValues(enumType as EnumType<ushort>);
                     case "UInt32":
-                        return GetDisplayedValues(ataType as EnumType<uint>);
+                        return GetDisplayedValues(enumType as EnumType<uint>);
                     case "Int16":
-                        return GetDisplayedValues(ataType as EnumType<short>);
+                        return GetDisplayedValues(enumType as EnumType<short>);
                     case "Int32":
-                        return GetDisplayedValues(ataType as EnumType<int>);
+                        return GetDisplayedValues(enumType as EnumType<int>);
                 }
             }
             else
