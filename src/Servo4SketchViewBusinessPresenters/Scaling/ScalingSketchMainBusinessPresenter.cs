@@ -563,7 +563,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling {
             GetActiveMechanicsResponse responseComplete = (GetActiveMechanicsResponse)response;
             responseComplete.activeMechanics = 0;
             if (!string.IsNullOrEmpty(this.mConnectionId)) {
-                object[] myData = this._mServo4Modbus.GetOneParameter(_mdrive, this.mConnectionId, ((ushort)1358).ToString(CultureInfo.InvariantCulture), "DEVICE_MECHVAR" + (short)1);
+                object[] myData = this._mServo4Modbus.GetOneParameter(_mdrive, this.mConnectionId, 1358.ToString(CultureInfo.InvariantCulture), "DEVICE_MECHVAR" + 1);
                 if (myData != null) {
                     // Unlike the other reads, only null is checked here, so a result with fewer
                     // than two elements would throw.

@@ -383,32 +383,32 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
             // A value that does not parse as a 16-bit integer, including one outside
             // -32768..32767, is not sent and makes the download report failure.
             if (Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRPMF"], NumberStyles.Integer, CultureInfo.InvariantCulture, out mMotionUsrPmf))
-                downloadResult &= _mServo4Modbus.DownloadOneParameter(_mdrive, _mConnectionId, "1636", (long)mMotionUsrPmf, "MOTION_USRPMF");
+                downloadResult &= _mServo4Modbus.DownloadOneParameter(_mdrive, _mConnectionId, "1636", mMotionUsrPmf, "MOTION_USRPMF");
             else
                 downloadResult = false;
             
             if (Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRPPU"], NumberStyles.Integer, CultureInfo.InvariantCulture, out mMotionUsrPpu))
-                downloadResult &= _mServo4Modbus.DownloadOneParameter(_mdrive, _mConnectionId, "1638", (long)mMotionUsrPpu, "MOTION_USRPPU");
+                downloadResult &= _mServo4Modbus.DownloadOneParameter(_mdrive, _mConnectionId, "1638", mMotionUsrPpu, "MOTION_USRPPU");
             else
                 downloadResult = false;
             
             if (Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRVMF"], NumberStyles.Integer, CultureInfo.InvariantCulture, out mMotionUsrVmf))
-                downloadResult &= _mServo4Modbus.DownloadOneParameter(_mdrive, _mConnectionId, "1640", (long)mMotionUsrVmf, "MOTION_USRVMF");
+                downloadResult &= _mServo4Modbus.DownloadOneParameter(_mdrive, _mConnectionId, "1640", mMotionUsrVmf, "MOTION_USRVMF");
             else
                 downloadResult = false;
             
             if (Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRVPU"], NumberStyles.Integer, CultureInfo.InvariantCulture, out mMotionUsrVpu))
-                downloadResult &= _mServo4Modbus.DownloadOneParameter(_mdrive, _mConnectionId, "1642", (long)mMotionUsrVpu, "MOTION_USRVPU");
+                downloadResult &= _mServo4Modbus.DownloadOneParameter(_mdrive, _mConnectionId, "1642", mMotionUsrVpu, "MOTION_USRVPU");
             else
                 downloadResult = false;
             
             if (Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRAMF"], NumberStyles.Integer, CultureInfo.InvariantCulture, out mMotionUsrAmf))
-                downloadResult &= _mServo4Modbus.DownloadOneParameter(_mdrive, _mConnectionId, "1644", (long)mMotionUsrAmf, "MOTION_USRAMF");
+                downloadResult &= _mServo4Modbus.DownloadOneParameter(_mdrive, _mConnectionId, "1644", mMotionUsrAmf, "MOTION_USRAMF");
             else
                 downloadResult = false;
             
             if (Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRAPU"], NumberStyles.Integer, CultureInfo.InvariantCulture, out mMotionUsrApu))
-                downloadResult &= _mServo4Modbus.DownloadOneParameter(_mdrive, _mConnectionId, "1646", (long)mMotionUsrApu, "MOTION_USRAPU");
+                downloadResult &= _mServo4Modbus.DownloadOneParameter(_mdrive, _mConnectionId, "1646", mMotionUsrApu, "MOTION_USRAPU");
             else
                 downloadResult = false;
             return downloadResult;

@@ -361,33 +361,33 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
             if (!Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRPMF"], NumberStyles.Integer, CultureInfo.InvariantCulture, out posfrac)) return false;
             success &= _mServo4Modbus.DownloadOneParameter(_mdrive, _mConnectionId,
                                                            "1636",
-                                                           (long)posfrac, "MOTION_USRPMF");
+                                                           posfrac, "MOTION_USRPMF");
 
             if (!Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRPPU"], NumberStyles.Integer, CultureInfo.InvariantCulture, out posunittime)) return false;
             success &= _mServo4Modbus.DownloadOneParameter(_mdrive, _mConnectionId,
                                                            "1638",
-                                                           (long)posunittime, "MOTION_USRPPU");
+                                                           posunittime, "MOTION_USRPPU");
 
 
             if (!Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRVMF"], NumberStyles.Integer, CultureInfo.InvariantCulture, out speedfrac)) return false;
             success &= _mServo4Modbus.DownloadOneParameter(_mdrive, _mConnectionId,
                                                            "1640",
-                                                           (long)speedfrac, "MOTION_USRVMF");
+                                                           speedfrac, "MOTION_USRVMF");
 
             if (!Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRVPU"], NumberStyles.Integer, CultureInfo.InvariantCulture, out speedunittime)) return false;
             success &= _mServo4Modbus.DownloadOneParameter(_mdrive, _mConnectionId,
                                                            "1642",
-                                                           (long)speedunittime, "MOTION_USRVPU");
+                                                           speedunittime, "MOTION_USRVPU");
 
             if (!Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRAMF"], NumberStyles.Integer, CultureInfo.InvariantCulture, out ramfrac)) return false;
             success &= _mServo4Modbus.DownloadOneParameter(_mdrive, _mConnectionId,
                                                            "1644",
-                                                           (long)ramfrac, "MOTION_USRAMF");
+                                                           ramfrac, "MOTION_USRAMF");
 
             if (!Int16.TryParse(((ApplyScalingRequest)request).scalingFractions["MOTION_USRAPU"], NumberStyles.Integer, CultureInfo.InvariantCulture, out ramunittime)) return false;
             success &= _mServo4Modbus.DownloadOneParameter(_mdrive, _mConnectionId,
                                                            "1646",
-                                                           (long)ramunittime, "MOTION_USRAPU");
+                                                           ramunittime, "MOTION_USRAPU");
 
             return success;
         }

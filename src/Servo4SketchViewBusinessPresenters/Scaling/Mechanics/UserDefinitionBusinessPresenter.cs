@@ -270,35 +270,35 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
             long speedden = 0;
             long ramden = 0;
 
-            posden = ((ApplyScalingRequest)request).scalingFactors["MOTION_NORMPOSDENOM"];
+            posden = request.scalingFactors["MOTION_NORMPOSDENOM"];
             success &= _mServo4Modbus.DownloadOneParameter(_mdrive, _mConnectionId,
                                                            "1550",
                                                            posden, "MOTION_NORMPOSDENOM");
 
  
-            posnum = ((ApplyScalingRequest)request).scalingFactors["MOTION_NORMPOSNUM"];
+            posnum = request.scalingFactors["MOTION_NORMPOSNUM"];
             success &= _mServo4Modbus.DownloadOneParameter(_mdrive, _mConnectionId, "1552",
                                                            posnum, "MOTION_NORMPOSNUM");
 
 
   
-            speedden = ((ApplyScalingRequest)request).scalingFactors["MOTION_SCALSPEEDDENOM"];
+            speedden = request.scalingFactors["MOTION_SCALSPEEDDENOM"];
             success &= _mServo4Modbus.DownloadOneParameter(_mdrive, _mConnectionId,
                                                            "1602",
                                                            speedden, "MOTION_SCALSPEEDDENOM");
 
-            speednum = ((ApplyScalingRequest)request).scalingFactors["MOTION_SCALSPEEDNUM"];
+            speednum = request.scalingFactors["MOTION_SCALSPEEDNUM"];
             success &= _mServo4Modbus.DownloadOneParameter(_mdrive, _mConnectionId,
                                                            "1604",
                                                            speednum, "MOTION_SCALSPEEDNUM");
 
         
-            ramden = ((ApplyScalingRequest)request).scalingFactors["MOTION_SCALRAMPDENOM"];
+            ramden = request.scalingFactors["MOTION_SCALRAMPDENOM"];
             success &= _mServo4Modbus.DownloadOneParameter(_mdrive, _mConnectionId,
                                                            "1632",
                                                            ramden, "MOTION_SCALRAMPDENOM");
 
-            ramnum = ((ApplyScalingRequest)request).scalingFactors["MOTION_SCALRAMPNUM"];
+            ramnum = request.scalingFactors["MOTION_SCALRAMPNUM"];
             success &= _mServo4Modbus.DownloadOneParameter(_mdrive, _mConnectionId,
                                                            "1634",
                                                            ramnum, "MOTION_SCALRAMPNUM");
