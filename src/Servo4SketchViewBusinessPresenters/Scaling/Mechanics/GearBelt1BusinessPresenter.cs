@@ -169,8 +169,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
             // The one-second pause comes before every status read, so an apply that gets past
             // initialisation blocks the calling thread for at least two seconds.
             Thread.Sleep(1000);
-            Object[] usrRescaleInfoReader = this._mServo4Modbus.GetOneParameter(this._mdrive, this._mConnectionId, "1066", "PARAM_USRRESCALEINFO");
-            return usrRescaleInfoReader;
+            return this._mServo4Modbus.GetOneParameter(this._mdrive, this._mConnectionId, "1066", "PARAM_USRRESCALEINFO");
         }
 
         private Boolean DownloadMechanicalInputs(UiRequestMessage  request)

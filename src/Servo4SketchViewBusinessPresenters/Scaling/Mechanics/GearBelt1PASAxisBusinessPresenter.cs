@@ -305,8 +305,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
             // the result, so every read waits a fixed second and blocks the calling thread.
             System.Threading.Thread.Sleep(1000);
             // Register 1066 holds the rescale status read back after each command.
-            object[] resp = _mServo4Modbus.GetOneParameter(_mdrive, _mConnectionId, "1066", "PARAM_USRRESCALEINFO");
-            return resp;
+            return _mServo4Modbus.GetOneParameter(_mdrive, _mConnectionId, "1066", "PARAM_USRRESCALEINFO");
         }
 
         /// <summary>

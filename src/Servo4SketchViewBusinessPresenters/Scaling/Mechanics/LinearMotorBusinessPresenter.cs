@@ -189,8 +189,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
             // step 2.
             Thread.Sleep(1000);
             // Callers read the status from index 1 of the returned array.
-            object[] datas = _mServo4Modbus.GetOneParameter(this._mdrive, _mConnectionId, "1066", "PARAM_USRRESCALEINFO");
-            return datas;
+            return _mServo4Modbus.GetOneParameter(this._mdrive, _mConnectionId, "1066", "PARAM_USRRESCALEINFO");
         }
 
         /// <summary>

@@ -252,8 +252,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
         {
             // Blocks the calling thread for one second before each status read.
             Thread.Sleep(1000);
-            object[] datas = _mServo4Modbus.GetOneParameter(this._mdrive, _mConnectionId, "1066", "PARAM_USRRESCALEINFO");
-            return datas;
+            return _mServo4Modbus.GetOneParameter(this._mdrive, _mConnectionId, "1066", "PARAM_USRRESCALEINFO");
         }
 
         private bool DownloadMechanicalInputs(UiRequestMessage request)

@@ -268,9 +268,8 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
         {
             Thread.Sleep(1000);
             /* Read rescaling info */
-            object[] paramsValues = _mServo4Modbus.GetOneParameter(_mdrive, _mConnectionId, "1066",
+            return _mServo4Modbus.GetOneParameter(_mdrive, _mConnectionId, "1066",
                                                                             "PARAM_USRRESCALEINFO");
-            return paramsValues;
         }
 
         /// <summary>

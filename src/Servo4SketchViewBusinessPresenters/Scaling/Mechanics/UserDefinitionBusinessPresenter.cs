@@ -343,8 +343,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
         {
             Thread.Sleep(1000);
             /* Read rescaling info */
-            object[] paramsValues = _mServo4Modbus.GetOneParameter(_mdrive, _mConnectionId, "1066", "PARAM_USRRESCALEINFO");
-            return paramsValues;
+            return _mServo4Modbus.GetOneParameter(_mdrive, _mConnectionId, "1066", "PARAM_USRRESCALEINFO");
         }
 
         private void NotifyError(string errorMessage)
