@@ -543,7 +543,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling {
             if (!string.IsNullOrEmpty(this.mConnectionId)) {
                 // The registers are two addresses apart: index 0 reads 1358, index 1 reads 1360,
                 // up to index 7 at 1372.
-                object[] myData = this._mServo4Modbus.GetOneParameter(_mdrive, this.mConnectionId, (1358 + (idx * 2)).ToString(CultureInfo.InvariantCulture), "DEVICE_MECHVAR" + (idx + 1));
+                object[] myData = this._mServo4Modbus.GetOneParameter(_mdrive, this.mConnectionId, (ScalingInputConstants._MECHANICAL_INPUT_BASE_MB_ADDRESS + (idx * 2)).ToString(CultureInfo.InvariantCulture), "DEVICE_MECHVAR" + (idx + 1));
                 if ((myData != null) && (myData.Length > 1) && (myData[1] != null)) {
                     // A value outside 0..65535, or a negative one, fails to parse and leaves 0.
                     ushort.TryParse(Converters.ConvertHexToInt(myData[1].ToString()).ToString(CultureInfo.InvariantCulture), NumberStyles.None, CultureInfo.InvariantCulture, out mechVar);
@@ -563,7 +563,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling {
             GetActiveMechanicsResponse responseComplete = (GetActiveMechanicsResponse)response;
             responseComplete.activeMechanics = 0;
             if (!string.IsNullOrEmpty(this.mConnectionId)) {
-                object[] myData = this._mServo4Modbus.GetOneParameter(_mdrive, this.mConnectionId, 1358.ToString(CultureInfo.InvariantCulture), "DEVICE_MECHVAR" + 1);
+                object[] myData = this._mServo4Modbus.GetOneParameter(_mdrive, this.mConnectionId, ScalingInputConstants._MECHANICAL_INPUT_BASE_MB_ADDRESS.ToString(CultureInfo.InvariantCulture), "DEVICE_MECHVAR" + 1);
                 if (myData != null) {
                     // Unlike the other reads, only null is checked here, so a result with fewer
                     // than two elements would throw.

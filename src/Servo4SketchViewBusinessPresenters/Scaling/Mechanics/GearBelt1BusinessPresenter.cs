@@ -9,6 +9,7 @@ using ParametersManager.Descriptors.DataTypes.Enums;
 using ParametersManager.Valorizations.Attributes;
 using Servo4UIMessagesLibrary.ScalingSpecificMessages;
 using Servo4UIMessagesLibrary.UISpecificMessages;
+using Servo4CommonUtils;
 using Servo4utils;
 
 namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
@@ -91,7 +92,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
             ApplyScalingResponse response = new ApplyScalingResponse(panelId) { scalingSuccessful = true };
 
             // Step-1: Initialize Rescaling in the drive
-            ExecuteRescalingCommand(1);
+            ExecuteRescalingCommand(ScalingInputConstants._USRRESCALECMD_INITIALIZE);
             // Status is read from index 1 of the returned array. A null, short or unparsable reply
             // leaves 0, which counts as failure.
             Object[] usrRescaleInfoValue = ReadRescalingInfo();
@@ -100,7 +101,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
                 Int16.TryParse(usrRescaleInfoValue[1].ToString(), NumberStyles.Integer, CultureInfo.InvariantCulture, out integerUsrRescaleInfoValue);
             // Only status 4 after command 1 lets the downloads start. Each group runs only if the
             // previous one succeeded, in the order fractions, factors, then mechanical inputs.
-            if (integerUsrRescaleInfoValue == 4)
+            if (integerUsrRescaleInfoValue == ScalingInputConstants._USRRESCALEINFO_INITIALIZE_SUCCESS)
             {
                 // Step-2: Download the scaling fractions
                 if (DownloadScalingFractions(request))
@@ -112,7 +113,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
                         if (DownloadMechanicalInputs(request))
                         {
                             // All the parameters are succesfully downloaded to drive... proceed to next step
-                            ExecuteRescalingCommand(2);
+                            ExecuteRescalingCommand(ScalingInputConstants._USRRESCALECMD_EXECUTE_RESCALE);
                             Object[] scaleDriveValue = ReadRescalingInfo();
                             integerUsrRescaleInfoValue = 0;
                             if ((scaleDriveValue != null) && (scaleDriveValue.Length > 1))
@@ -120,7 +121,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
                             // After command 2, only status 2 counts as success. Any other value,
                             // including an unreadable reply, fails the whole apply even though
                             // every parameter was already written.
-                            if (integerUsrRescaleInfoValue != 2)
+                            if (integerUsrRescaleInfoValue != ScalingInputConstants._USRRESCALEINFO_RESCALING_SUCCESS)
                             {
                                 NotifyHMIEventOccured(new ShowErrorEventMessage(panelId) { errorCode = "0x00", errorText = "Error while executing rescaling in the drive" });
                                 response.scalingSuccessful = false;
@@ -180,7 +181,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
             // For example, i = 3 gives address 1364 and DEVICE_MECHVAR4, and i = 7 gives 1372.
             for (UInt16 i = 0; i < 8; i++)
             {
-                string address = (1358 + i * 2).ToString(CultureInfo.InvariantCulture);
+                string address = (ScalingInputConstants._MECHANICAL_INPUT_BASE_MB_ADDRESS + i * 2).ToString(CultureInfo.InvariantCulture);
                 //Gets the value to be downloaded
                 long mechanicalInputValue = ((request as ApplyScalingRequest).mechanicalInputs)["DEVICE_MECHVAR" + (i + 1)];
                 string parameterName = "DEVICE_MECHVAR" + (i + 1);

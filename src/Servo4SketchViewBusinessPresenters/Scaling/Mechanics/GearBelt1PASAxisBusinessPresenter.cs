@@ -214,7 +214,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
             ApplyScalingResponse uiResp = new ApplyScalingResponse(panelId) { scalingSuccessful = true };
 
             //Rescale cmd = 1 : initialize the drive for downloading mechanicals
-            ExecuteRescalingCommand(1);
+            ExecuteRescalingCommand(ScalingInputConstants._USRRESCALECMD_INITIALIZE);
             //wait for some time before reading the response.
             object[] resp = ReadRescalingInfo();
 
@@ -229,7 +229,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
             // The drive must report state 0x04 after command 1 before anything is downloaded; any
             // other value, including an unreadable or missing reply (state stays 0), aborts the
             // whole sequence without touching scaling parameters.
-            if (state == 0x04)
+            if (state == ScalingInputConstants._USRRESCALEINFO_INITIALIZE_SUCCESS)
             {
                 // Order matters: fractions, then factors, then mechanical inputs, and only after
                 // all three succeed is command 2 sent to compute the motion system parameters.
@@ -242,7 +242,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
                         if (DownloadMechanicalInputs(request))
                         {
                             //Rescale cmd = 2 : Calculate motion systems params
-                            ExecuteRescalingCommand(2);
+                            ExecuteRescalingCommand(ScalingInputConstants._USRRESCALECMD_EXECUTE_RESCALE);
                             //wait for some time before reading the response.
                             resp = ReadRescalingInfo();
                             state = 0;
@@ -253,7 +253,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
 
                             // After command 2 only state 2 counts as success; a read failure
                             // leaves state at 0 and is reported as a rescaling error.
-                            if (state != 2)//Drive not in "STATE_COMPLETED" state
+                            if (state != ScalingInputConstants._USRRESCALEINFO_RESCALING_SUCCESS)//Drive not in "STATE_COMPLETED" state
                             {
                                 NotifyHMIEventOccured(new ShowErrorEventMessage(panelId) { errorCode = "0x00", errorText = "Error while executing rescaling in the drive" });
                                 uiResp.scalingSuccessful = false;
@@ -321,7 +321,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
                 // Each mechanical variable occupies two registers, so addresses step by 2: index 0
                 // goes to 1358, index 7 to 1372. Keys are one-based, DEVICE_MECHVAR1 through
                 // DEVICE_MECHVAR8.
-                string address = (1358 + (i * 2)).ToString(CultureInfo.InvariantCulture);
+                string address = (ScalingInputConstants._MECHANICAL_INPUT_BASE_MB_ADDRESS + (i * 2)).ToString(CultureInfo.InvariantCulture);
                 // The request must contain all eight keys; a missing one throws from the
                 // dictionary lookup instead of returning false.
                 long value = ((ApplyScalingRequest)request).mechanicalInputs["DEVICE_MECHVAR" + (i + 1)];

@@ -4,6 +4,7 @@ using System.Threading;
 using KernelInterfaces.Techno;
 using Servo4UIMessagesLibrary.UISpecificMessages;
 using Servo4UIMessagesLibrary.ScalingSpecificMessages;
+using Servo4CommonUtils;
 using RENLAVO.Servo4Modbus;
 using ParametersManager.Valorizations.Attributes;
 
@@ -78,7 +79,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
 
             // Step 1: Initialize drive for rescaling usrRescaleCmd = 1
             // Send $1064 = 1
-            ExecuteRescalingCommand(1);
+            ExecuteRescalingCommand(ScalingInputConstants._USRRESCALECMD_INITIALIZE);
 
             // Wait and read PARAM_USRRESCALEINFO: $1066
             object[] datas = ReadRescalingInfo();
@@ -90,7 +91,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
 
             // Check drive response for PARAM_USRRESCALEINFO
             //If drive result = 4 (MODBUS_RESULT_USR_RESCALE_READY – Ready to compute new values after USRRESCALECMD = 1)
-            if (result == 4)
+            if (result == ScalingInputConstants._USRRESCALEINFO_INITIALIZE_SUCCESS)
             {
                 // Then download user inputs: PARAM_USRPMF $1636, PARAM_USRPPU $1638, PARAM_USRVMF $1640,
                 // PARAM_USRVPU $1642, PARAM_USRAMF $1644, PARAM_USRAPU $1646
@@ -108,7 +109,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
                         {
                             // Step 2: Execute rescaling
                             // Send $1064 = 2
-                            ExecuteRescalingCommand(2);
+                            ExecuteRescalingCommand(ScalingInputConstants._USRRESCALECMD_EXECUTE_RESCALE);
 
                             // Wait and read PARAM_USRRESCALEINFO: $1066
                             datas = ReadRescalingInfo();
@@ -119,7 +120,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
                                 short.TryParse(datas[1].ToString(), NumberStyles.Integer, CultureInfo.InvariantCulture, out result);
 
                             // Check drive response for PARAM_USRRESCALEINFO
-                            if (result != 2)
+                            if (result != ScalingInputConstants._USRRESCALEINFO_RESCALING_SUCCESS)
                             {
                                 NotifyHMIEventOccured(
                                     new ShowErrorEventMessage(this.panelId)
@@ -201,7 +202,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
             bool downloadResult = true;
             for (UInt16 i = 0; i < 8; i++)
             {
-                string registerAddress = (1358 + i * 2).ToString(CultureInfo.InvariantCulture);
+                string registerAddress = (ScalingInputConstants._MECHANICAL_INPUT_BASE_MB_ADDRESS + i * 2).ToString(CultureInfo.InvariantCulture);
                 // Each key must be present in mechanicalInputs, or the dictionary indexer throws.
                 long parameterValue = ((ApplyScalingRequest)request).mechanicalInputs["DEVICE_MECHVAR" + (i + 1)];
                 string registerName = "DEVICE_MECHVAR" + (i + 1);

@@ -10,6 +10,7 @@ using RENLAVO.Servo4Modbus;
 using Servo4UIMessagesLibrary;
 using Servo4UIMessagesLibrary.ScalingSpecificMessages;
 using Servo4UIMessagesLibrary.UISpecificMessages;
+using Servo4CommonUtils;
 using ParametersManager.Descriptors.DataTypes.Enums;
 using ParametersManager.Valorizations.Attributes;
 using Servo4utils;
@@ -129,7 +130,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
             };
 
             /* Execute the rescaling command */
-            ExecuteRescalingCommand(1);
+            ExecuteRescalingCommand(ScalingInputConstants._USRRESCALECMD_INITIALIZE);
             
             // The rescaling info is read only after a fixed delay, which gives the drive time to
             // act on the command.
@@ -145,7 +146,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
             }
             // Only status 4 lets any scaling data be written. Every other value reports "Failed to
             // initialize".
-            if (rescaleInfoResultSignal == 4)
+            if (rescaleInfoResultSignal == ScalingInputConstants._USRRESCALEINFO_INITIALIZE_SUCCESS)
             {
                 /* Download the fractions and scaling factors */
                 if (DownloadScalingFractions(request) == true)
@@ -157,7 +158,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
                         if (DownloadMechanicalInputs(request) == true)
                         {
                             /* Execute rescaling in the drive */
-                            ExecuteRescalingCommand(2);
+                            ExecuteRescalingCommand(ScalingInputConstants._USRRESCALECMD_EXECUTE_RESCALE);
                             
                             // This second read also waits one second before reading.
                             object[] rescalingInfo = ReadRescalingInfo();
@@ -173,7 +174,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
 
                             // Any status other than 2, including a read that returned nothing,
                             // counts as a failed rescale.
-                            if (rescaleInfoResultSignal != 2)
+                            if (rescaleInfoResultSignal != ScalingInputConstants._USRRESCALEINFO_RESCALING_SUCCESS)
                             {
                                 NotifyHMIEventOccured(new UiEventMessage[]
                                                         {
@@ -282,7 +283,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
             for (ushort i = 0; i < 8; i++)
             {
                 // The step of 2 per input suggests each value spans two Modbus registers.
-                string addressParam = (1358 + i * 2).ToString(CultureInfo.InvariantCulture);
+                string addressParam = (ScalingInputConstants._MECHANICAL_INPUT_BASE_MB_ADDRESS + i * 2).ToString(CultureInfo.InvariantCulture);
                 long value = ((ApplyScalingRequest)request).mechanicalInputs["DEVICE_MECHVAR" + (i + 1)];
                 string nameParam = "DEVICE_MECHVAR" + (i + 1);
                 // The &= lets every input be written even after one fails, and the result reports

@@ -91,7 +91,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
             };
 
             /* Execute the rescaling command */
-            ExecuteRescalingCommand(1);
+            ExecuteRescalingCommand(ScalingInputConstants._USRRESCALECMD_INITIALIZE);
             
             // Stays 0 if the reply is null, shorter than 2 or unparsable, and that forces the
             // "Failed to initialize" branch.
@@ -102,7 +102,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
                 Int16.TryParse(rescalingInfo[1].ToString(), NumberStyles.Integer, CultureInfo.InvariantCulture, out rescaleInfoResultSignal);
             }
             // Status 4 is the only value that allows the downloads.
-            if (rescaleInfoResultSignal == 4)
+            if (rescaleInfoResultSignal == ScalingInputConstants._USRRESCALEINFO_INITIALIZE_SUCCESS)
             {
                 /* Download the fractions and scaling factors */
                 if (DownloadScalingFractions((ApplyScalingRequest)request) == true)
@@ -113,7 +113,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
                         if (DownloadMechanicalInputs((ApplyScalingRequest)request) == true)
                         {
                             /* Execute rescaling in the drive */
-                            ExecuteRescalingCommand(2);
+                            ExecuteRescalingCommand(ScalingInputConstants._USRRESCALECMD_EXECUTE_RESCALE);
 
                             // Reset to 0 so a bad second read cannot reuse the earlier 4.
                             rescaleInfoResultSignal = 0;
@@ -126,7 +126,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
 
 
                             // Anything but 2 counts as a rescale failure.
-                            if (rescaleInfoResultSignal != 2)
+                            if (rescaleInfoResultSignal != ScalingInputConstants._USRRESCALEINFO_RESCALING_SUCCESS)
                             {
                                 NotifyHMIEventOccured(new UiEventMessage[]
                                                         {
