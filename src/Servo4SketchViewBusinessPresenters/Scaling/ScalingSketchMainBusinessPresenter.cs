@@ -619,9 +619,9 @@ namespace Servo4SketchViewBusinessPresenters.Scaling {
             IParametersManagerPort parameterManager = ServoUtils.GetDevice(kernel, "Drive").ParametersManager;
             // Unlike the unit lookups, nothing here is null-checked, so a missing model,
             // configuration, parameter or attribute throws.
-            IExtendedAttribute usrapuAttribute = (IExtendedAttribute)parameterManager.GetModel("DeviceParameters").GetConfiguration("EEPROM").GetParameter(parameterName).GetAttribute("Value");
-            IEnumerable<string> enumValues = ((EnumType<System.Int16>)usrapuAttribute.DataType).GetDisplayedValues();
-            EnumType<System.Int16> enumAcceleratioMF = (EnumType<System.Int16>)usrapuAttribute.DataType;
+            IExtendedAttribute usramfAttribute = (IExtendedAttribute)parameterManager.GetModel("DeviceParameters").GetConfiguration("EEPROM").GetParameter(parameterName).GetAttribute("Value");
+            IEnumerable<string> enumValues = ((EnumType<System.Int16>)usramfAttribute.DataType).GetDisplayedValues();
+            EnumType<System.Int16> enumAcceleratioMF = (EnumType<System.Int16>)usramfAttribute.DataType;
             foreach (string displayedText in enumValues) {
                 string itemCode = enumAcceleratioMF.GetCodeFromDisplayedValue(displayedText);
                 responseRealtype.accelerationMFs.Add(
@@ -666,9 +666,9 @@ namespace Servo4SketchViewBusinessPresenters.Scaling {
             responseRealtype.velocityMFs = new Dictionary<string, string>();
 
             IParametersManagerPort parameterManager = ServoUtils.GetDevice(kernel, "Drive").ParametersManager;
-            IExtendedAttribute usrvpuAttribute = (IExtendedAttribute)parameterManager.GetModel("DeviceParameters").GetConfiguration("EEPROM").GetParameter(parameterName).GetAttribute("Value");
-            IEnumerable<string> enumValues = ((EnumType<System.Int16>)usrvpuAttribute.DataType).GetDisplayedValues();
-            EnumType<System.Int16> enumVelocityMF = (EnumType<System.Int16>)usrvpuAttribute.DataType;
+            IExtendedAttribute usrvmfAttribute = (IExtendedAttribute)parameterManager.GetModel("DeviceParameters").GetConfiguration("EEPROM").GetParameter(parameterName).GetAttribute("Value");
+            IEnumerable<string> enumValues = ((EnumType<System.Int16>)usrvmfAttribute.DataType).GetDisplayedValues();
+            EnumType<System.Int16> enumVelocityMF = (EnumType<System.Int16>)usrvmfAttribute.DataType;
             foreach (string displayedText in enumValues) {
                 string itemCode = enumVelocityMF.GetCodeFromDisplayedValue(displayedText);
                 responseRealtype.velocityMFs.Add(
@@ -709,9 +709,9 @@ namespace Servo4SketchViewBusinessPresenters.Scaling {
             responseRealtype.positionMFs = new Dictionary<string, string>();
 
             IParametersManagerPort parameterManager = ServoUtils.GetDevice(kernel, "Drive").ParametersManager;
-            IExtendedAttribute usrppuAttribute = (IExtendedAttribute)parameterManager.GetModel("DeviceParameters").GetConfiguration("EEPROM").GetParameter(parameterName).GetAttribute("Value");
-            IEnumerable<string> enumValues = ((EnumType<System.Int16>)usrppuAttribute.DataType).GetDisplayedValues();
-            EnumType<System.Int16> enumPositionMF = (EnumType<System.Int16>)usrppuAttribute.DataType;
+            IExtendedAttribute usrpmfAttribute = (IExtendedAttribute)parameterManager.GetModel("DeviceParameters").GetConfiguration("EEPROM").GetParameter(parameterName).GetAttribute("Value");
+            IEnumerable<string> enumValues = ((EnumType<System.Int16>)usrpmfAttribute.DataType).GetDisplayedValues();
+            EnumType<System.Int16> enumPositionMF = (EnumType<System.Int16>)usrpmfAttribute.DataType;
             foreach (string displayedText in enumValues) {
                 string itemCode = enumPositionMF.GetCodeFromDisplayedValue(displayedText);
                 responseRealtype.positionMFs.Add(
