@@ -92,8 +92,8 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
             GetLinearMotionReferenceResponse resp = new GetLinearMotionReferenceResponse(panelId);
             resp.LinearMotionReferences = new List<LinearMotionReference>();
 
-            IDeviceBrick manager = ServoUtils.GetDevice(kernel, "Drive");
-            IList<IConfiguration> allConfigsList = manager.ParametersManager.GetModel("DeviceParameters").GetConfiguration("LinearMotionSystem").GetSubConfigurations();
+            IDeviceBrick drive = ServoUtils.GetDevice(kernel, "Drive");
+            IList<IConfiguration> allConfigsList = drive.ParametersManager.GetModel("DeviceParameters").GetConfiguration("LinearMotionSystem").GetSubConfigurations();
 
             foreach (IConfiguration currentConfig in allConfigsList)
             {
@@ -159,8 +159,8 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
             GetLinearMotionSystemListResponse resp = new GetLinearMotionSystemListResponse(panelId);
             resp.listOfLinearMotionSystem = new Dictionary<string, string>();
 
-            IDeviceBrick manager = ServoUtils.GetDevice(kernel, "Drive");
-            IList<IConfiguration> allConfigsList = manager.ParametersManager.GetModel("DeviceParameters").GetConfiguration("LinearMotionSystem").GetSubConfigurations();
+            IDeviceBrick drive = ServoUtils.GetDevice(kernel, "Drive");
+            IList<IConfiguration> allConfigsList = drive.ParametersManager.GetModel("DeviceParameters").GetConfiguration("LinearMotionSystem").GetSubConfigurations();
 
             foreach (IConfiguration currentConfig in allConfigsList)
             {
@@ -189,8 +189,8 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
             GetLoadTypeResponse resp = new GetLoadTypeResponse(panelId);
             resp.loadTypes = new Dictionary<string, string>();
 
-            IDeviceBrick manager = ServoUtils.GetDevice(kernel, "Drive");
-            IExtendedAttribute attr = manager.ParametersManager.GetModel("DeviceParameters").GetConfiguration("ApplicationInputs").GetAttribute("LoadType");
+            IDeviceBrick drive = ServoUtils.GetDevice(kernel, "Drive");
+            IExtendedAttribute attr = drive.ParametersManager.GetModel("DeviceParameters").GetConfiguration("ApplicationInputs").GetAttribute("LoadType");
             // Assumes the LoadType attribute exists and is a ushort enum; otherwise this cast or
             // access throws.
             IEnumerable<string> displayedValues = ((EnumType<ushort>)attr.DataType).GetDisplayedValues();
