@@ -196,15 +196,15 @@ namespace Servo4SketchViewBusinessPresenters.Operate
 
                     // setting panel specific function
                     case "WriteEditModeValue":
-                        var setDictionary = arguments as object[];
+                        var writeArguments = arguments as object[];
                         // Expects exactly two elements, a SettingParamControlInfo and a bool.
                         // Anything else breaks out with Success still true and Result unset.
-                        if (setDictionary == null || setDictionary.Length != 2 || !(setDictionary[1] is bool))
+                        if (writeArguments == null || writeArguments.Length != 2 || !(writeArguments[1] is bool))
                             break;
-                        if (setDictionary[0] as SettingParamControlInfo == null)
+                        if (writeArguments[0] as SettingParamControlInfo == null)
                             break;
-                        var parameterInfo = (setDictionary[0] as SettingParamControlInfo);
-                        response.Result = _businessModel.WriteEditModeValue(parameterInfo, (bool)setDictionary[1]);
+                        var parameterInfo = (writeArguments[0] as SettingParamControlInfo);
+                        response.Result = _businessModel.WriteEditModeValue(parameterInfo, (bool)writeArguments[1]);
                         break;
 
                     // This event is fired when user leave operate screen
