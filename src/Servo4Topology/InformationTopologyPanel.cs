@@ -1042,21 +1042,21 @@ namespace Servo4Topology
 
         private void UpdateTopologyGridForeColor(GridRows rowId, GridColumns columnId, bool topologyMatching)
         {
-            Color matchRedColor = System.Drawing.Color.Red;
-            Color noMatchBlackColor = System.Drawing.Color.Black;
+            Color noMatchRedColor = System.Drawing.Color.Red;
+            Color matchBlackColor = System.Drawing.Color.Black;
 
             // Matching cells are black with a regular font. Mismatching cells are red with a bold
             // font.
-            Color textColor = topologyMatching ? noMatchBlackColor : matchRedColor;
+            Color textColor = topologyMatching ? matchBlackColor : noMatchRedColor;
             
             DataGridViewCell gridCell = GetGridCell(rowId, columnId);
             gridCell.Style.ForeColor = textColor;
 
             // A new Font is built from the inherited font, so only the style changes and the
             // family and size stay the same.
-            System.Drawing.Font boldFont = topologyMatching ?
+            System.Drawing.Font textFont = topologyMatching ?
             new Font(gridCell.InheritedStyle.Font, FontStyle.Regular) : new Font(gridCell.InheritedStyle.Font, FontStyle.Bold);
-            gridCell.Style.Font = boldFont;
+            gridCell.Style.Font = textFont;
         }
         #endregion
 
