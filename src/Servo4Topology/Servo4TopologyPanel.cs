@@ -422,11 +422,11 @@ namespace Servo4Topology
 
         private static void UpdateLabelFromAttributePath(IParametersManagerPort drivePM, Label labelToUpdate, string pathOfAttribute)
         {
-            IAttribute drivenominalVoltageAttribute = drivePM.GetAttribute(pathOfAttribute);
+            IAttribute attribute = drivePM.GetAttribute(pathOfAttribute);
 
-            if (drivenominalVoltageAttribute != null)
+            if (attribute != null)
             {
-                labelToUpdate.Text = drivenominalVoltageAttribute.AsString();
+                labelToUpdate.Text = attribute.AsString();
             }
         }
 
