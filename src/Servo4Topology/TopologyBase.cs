@@ -593,17 +593,17 @@ namespace Servo4Topology
         {
             if (drivePM != null)
             {
-                IGroup ixdalinGroup = drivePM.GetElement(groupPath) as IGroup;
+                IGroup familyGroup = drivePM.GetElement(groupPath) as IGroup;
 
-                if (ixdalinGroup != null)
+                if (familyGroup != null)
                 {
-                    foreach (IParameter param in ixdalinGroup.GetParameters())
+                    foreach (IParameter param in familyGroup.GetParameters())
                     {
-                        IExtendedAttribute omaAtt = param.GetAttribute("Motorname");
+                        IExtendedAttribute motorNameAtt = param.GetAttribute("Motorname");
 
                         // The match is an exact, case-sensitive comparison on the Motorname
                         // attribute, and the first matching parameter is returned.
-                        if (omaAtt != null && omaAtt.AsString() == motorReference)
+                        if (motorNameAtt != null && motorNameAtt.AsString() == motorReference)
                         {
                             return param;
                         }
