@@ -1422,9 +1422,7 @@ namespace Servo4Topology
             private IConfiguration GetTopologyConfiguration(IModel topologyModel, string configurationType)
             {
                 string cfgPath = BuildSystemConfigurationName(configurationType);
-                IConfiguration topologyCurrentConfiguration =
-                    topologyModel.GetConfiguration(cfgPath);
-                return topologyCurrentConfiguration;
+                return topologyModel.GetConfiguration(cfgPath);
             }
 
             /// <summary>

@@ -566,23 +566,17 @@ namespace Servo4Topology
 
         public static string GetMotorRatedSpeed(IParametersManagerPort drivePM)
         {
-            string rtdSpd = GetAttributeValue(drivePM, ATB_MOTACS_NNOM);
-
-            return rtdSpd;
+            return GetAttributeValue(drivePM, ATB_MOTACS_NNOM);
         }
 
         public static string GetMotorRatedTorque(IParametersManagerPort drivePM)
         {
-            string rtdTrq = GetAttributeValue(drivePM, ATB_MOTACS_TQNOM);
-
-            return rtdTrq;
+            return GetAttributeValue(drivePM, ATB_MOTACS_TQNOM);
         }
 
         public static string GetMotorMaximumSpeed(IParametersManagerPort drivePM)
         {
-            string maxSpd = GetAttributeValue(drivePM, ATB_MOTACS_NMAXMOTOR);
-
-            return maxSpd;
+            return GetAttributeValue(drivePM, ATB_MOTACS_NMAXMOTOR);
         }
 
         #endregion
