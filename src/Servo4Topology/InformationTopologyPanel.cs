@@ -1098,7 +1098,7 @@ namespace Servo4Topology
                 {
                     // The parent parameter of each axis-name attribute is downloaded to the drive
                     // one at a time.
-                    download.DownloadOneParameter(this.drive, connectionId, (IParameter)((IElement)driveAttribute).Parent);
+                    download.DownloadOneParameter(this.drive, connectionId, (IParameter)driveAttribute.Parent);
                 }
             }
            
