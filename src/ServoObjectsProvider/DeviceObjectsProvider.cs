@@ -285,7 +285,7 @@ namespace ServoObjectsProvider
         /// </summary>
         protected override object[] DoExecute(params object[] arguments)
         {
-            DeviceObject residue = new DeviceObject();
+            DeviceObject deviceObject = new DeviceObject();
             // Should always be initialized at this point, but ...
             if (Initialize())
             {
@@ -293,10 +293,10 @@ namespace ServoObjectsProvider
                 // "not found".
                 String objectId = arguments.CheckArgumentAs(String.Empty, 0);
                 if (objectId != String.Empty)
-                    residue = GetDeviceObject(objectId);
+                    deviceObject = GetDeviceObject(objectId);
             }
 
-            return residue.ToArray();
+            return deviceObject.ToArray();
         }
         protected virtual DeviceObject GetDeviceObject(String objectId)
         {
@@ -326,11 +326,11 @@ namespace ServoObjectsProvider
             // Decision to have the construction of the parameters/devices hierarchies at the initialization,
             // instead of a lazy way, is based on the assumption that, because the GUI ask for those objects, it will always need to visit these hierarchies.
 
-            bool residue = InitializeObjects();
-            if (!residue)
+            bool objectsInitialized = InitializeObjects();
+            if (!objectsInitialized)
                 ReleaseObjects();
 
-            return residue;
+            return objectsInitialized;
         }
 
         #region Sequences
