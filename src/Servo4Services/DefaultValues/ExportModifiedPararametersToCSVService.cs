@@ -124,11 +124,11 @@ namespace Servo4Services.DefaultValues
         /// </summary>
         private static void BuildCSVLineFromParameter(IParameter parameterToAnalyse, List<string> attributeIdsToExport, StreamWriter file)
         {
-            IExtendedAttribute experimentParamValue = parameterToAnalyse.GetAttribute("Value");
+            IExtendedAttribute valueAttribute = parameterToAnalyse.GetAttribute("Value");
 
-            if (experimentParamValue != null)
+            if (valueAttribute != null)
             {
-                IAttribute modifiedFlag = experimentParamValue.GetProperty("ModifiedFS");
+                IAttribute modifiedFlag = valueAttribute.GetProperty("ModifiedFS");
 
                 if (modifiedFlag != null)
                 {

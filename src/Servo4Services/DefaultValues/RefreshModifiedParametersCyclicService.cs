@@ -83,10 +83,10 @@ namespace Servo4Services.DefaultValues
         {
             foreach (var parameter in _modifiedGroup.GetParameters())
             {
-                var experimentParamValue = parameter.GetAttribute("Value");
-                if (experimentParamValue != null)
+                var valueAttribute = parameter.GetAttribute("Value");
+                if (valueAttribute != null)
                 {
-                    var modifiedFlag = experimentParamValue.GetProperty("ModifiedFS");
+                    var modifiedFlag = valueAttribute.GetProperty("ModifiedFS");
                     if (modifiedFlag != null && !modifiedFlag.AsBoolean())
                     {
                         _modifiedGroup.RemoveParameter(parameter.Id);

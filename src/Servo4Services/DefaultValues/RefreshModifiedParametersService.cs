@@ -143,11 +143,11 @@ namespace Servo4Services.DefaultValues
         /// </summary>
         private static void AnalyseParameter(IParameter parameterToAnalyse, IGroup outputGroup)
         {
-            IExtendedAttribute experimentParamValue = parameterToAnalyse.GetAttribute("Value");
+            IExtendedAttribute valueAttribute = parameterToAnalyse.GetAttribute("Value");
 
-            if (experimentParamValue != null)
+            if (valueAttribute != null)
             {
-                IAttribute modifiedFlag = experimentParamValue.GetProperty("ModifiedFS");
+                IAttribute modifiedFlag = valueAttribute.GetProperty("ModifiedFS");
 
                 if (modifiedFlag != null)
                 {
