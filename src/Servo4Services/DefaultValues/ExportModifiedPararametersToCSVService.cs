@@ -69,9 +69,9 @@ namespace Servo4Services.DefaultValues
             {
                 executionStatus = true;
 
-                var headerElementToPrint = driveParamsManager.GetElement(inputPath);
+                var inputElement = driveParamsManager.GetElement(inputPath);
 
-                if (headerElementToPrint != null)
+                if (inputElement != null)
                 {
                     // The file is created or overwritten before the parameter list is known, so a
                     // failed lookup leaves a file with only the header row.
@@ -82,13 +82,13 @@ namespace Servo4Services.DefaultValues
                         IList<IParameter> parameterList = null;
                         // Only direct parameters are exported; subgroups and subconfigurations are
                         // not walked here.
-                        if (headerElementToPrint is IGroup)
+                        if (inputElement is IGroup)
                         {
-                            parameterList = (headerElementToPrint as IGroup).GetParameters();
+                            parameterList = (inputElement as IGroup).GetParameters();
                         }
-                        else if (headerElementToPrint is IConfiguration)
+                        else if (inputElement is IConfiguration)
                         {
-                            parameterList = (headerElementToPrint as IConfiguration).GetParameters();
+                            parameterList = (inputElement as IConfiguration).GetParameters();
                         }
 
                         if (parameterList != null)
