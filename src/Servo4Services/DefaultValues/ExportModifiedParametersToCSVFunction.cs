@@ -115,19 +115,19 @@ namespace Servo4Services.DefaultValues
 
                 if (this.systemDeviceBrick != null)
                 {
-                    var outputFile = ShowSaveFileDialog();
+                    var dialogResult = ShowSaveFileDialog();
 
                     // Index 0 must be the Ok result and index 1 the settings holding the chosen
                     // file; a cancelled dialog skips both the export and the result message.
-                    if (outputFile != null
-                        && outputFile.Length > 1
-                        && outputFile[0] is int
-                        && ((DialogBoxResult)outputFile[0]) == DialogBoxResult.Ok)
+                    if (dialogResult != null
+                        && dialogResult.Length > 1
+                        && dialogResult[0] is int
+                        && ((DialogBoxResult)dialogResult[0]) == DialogBoxResult.Ok)
                     {
-                        var dialogResults = outputFile[1] as FileDialogSettings;
-                        if (dialogResults != null)
+                        var fileDialogSettings = dialogResult[1] as FileDialogSettings;
+                        if (fileDialogSettings != null)
                         {
-                            status = WriteModifiedParametersToFile(dialogResults.SelectedFile);
+                            status = WriteModifiedParametersToFile(fileDialogSettings.SelectedFile);
                         }
                         // Shown whenever the user confirmed a file, so a settings object of the
                         // wrong type still reports failure.
