@@ -629,17 +629,17 @@ namespace Operate.Model
         /// </summary>
         protected bool GetActivatedStatus(IParameter parameter)
         {
-            var isOnline = false;
+            var activated = false;
             if (Online && parameter != null)
             {
                 var activatedAttribute = parameter.GetAttribute(AttributeNames.RegisterBit);
                 if (activatedAttribute != null)
                 {
-                    isOnline = activatedAttribute.AsBoolean();
+                    activated = activatedAttribute.AsBoolean();
                 }
             }
 
-            return isOnline;
+            return activated;
         }
 
         protected virtual IAttribute GetAttributeOfParameterFromRAM(string parameterId, string attributeId)
@@ -1008,7 +1008,7 @@ namespace Operate.Model
                 {
                     foreach (var parameter in analogParameters)
                     {
-                        if (parameter.GetAttribute(AttributeNames.Mnemo) is IAttribute insAttribute && CurrentIOParameters.TryGetValue(ControlIdPrefixes.IOTerminal + insAttribute.AsString(), out var currentIOInfo))
+                        if (parameter.GetAttribute(AttributeNames.Mnemo) is IAttribute mnemoAttribute && CurrentIOParameters.TryGetValue(ControlIdPrefixes.IOTerminal + mnemoAttribute.AsString(), out var currentIOInfo))
                         {
                             if (currentIOInfo is IOAnalogParamControlInfo analogIOInfo)
                             {
