@@ -143,7 +143,7 @@ namespace Operate.HMI
 
                 if ((inputOutputControlInfo = newValue as IOParamControlInfo) != null)
                 {
-                    UpdateIOControl(inputOutputControlInfo as IOParamControlInfo);
+                    UpdateIOControl(inputOutputControlInfo);
                 }
                 else
                 {
