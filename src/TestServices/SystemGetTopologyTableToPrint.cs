@@ -60,7 +60,7 @@ namespace TestServices
 				// Either the drive device or its parameters port can be null here; they are passed
 				// on as they are to the TopologyBase helpers.
 				RENLAVO.SysDev.Architecture.DeviceBrick modbusDevice = this.kernel != null ? ServoUtils.GetDevice(this.kernel, "Drive") : null;
-				ParametersManager.Architecture.IParametersManagerPort parametersManagerPort = (modbusDevice != null) ? (ParametersManager.Architecture.IParametersManagerPort)modbusDevice.ParametersManager : null;
+				ParametersManager.Architecture.IParametersManagerPort parametersManagerPort = (modbusDevice != null) ? modbusDevice.ParametersManager : null;
 				
 				List<RENLAVO.SysDev.System.TopologyDescriptor> descriptors = new List<RENLAVO.SysDev.System.TopologyDescriptor>();
 

@@ -428,7 +428,7 @@ namespace TestServices.MultiLoader
                     // 00000000.
                     if (motorInfo != null && motorInfo.Length == 2) //Motor reference and motor characteristics
                     {
-                        var motorRefInDatabase = (string)motorInfo[0];
+                        var motorRefInDatabase = motorInfo[0];
                         
                         if (motorRefInDatabase != null) // Matching motor found
                             sbInHex.Append(ConvertToHexString(motorRefInDatabase, 8)); //Motor ID
@@ -497,14 +497,14 @@ namespace TestServices.MultiLoader
 
                 // A hit needs both entries non empty; otherwise direct subgroups with parameters
                 // are searched in order.
-                if (arrayToReturn == null || string.IsNullOrEmpty((string)arrayToReturn[0]) || string.IsNullOrEmpty((string)arrayToReturn[1])) //If not found go for sub group and check with index as each sub group is a range.
+                if (arrayToReturn == null || string.IsNullOrEmpty(arrayToReturn[0]) || string.IsNullOrEmpty(arrayToReturn[1])) //If not found go for sub group and check with index as each sub group is a range.
                 {
                     foreach (IGroup subGroup in motorFamilyGroup.GetSubgroups())
                     {
                         if (subGroup.GetParameters().Count > 0) // Skiping the subgroups without parameter
                         {
                             arrayToReturn = FindReferenceInGroup(subGroup, motorReferenceFromTemp);
-                            if (arrayToReturn != null && (!string.IsNullOrEmpty((string)arrayToReturn[0]) && (!string.IsNullOrEmpty((string)arrayToReturn[1])))) 
+                            if (arrayToReturn != null && (!string.IsNullOrEmpty(arrayToReturn[0]) && (!string.IsNullOrEmpty(arrayToReturn[1])))) 
                                 break;
                             else if (subGroup.GetSubgroups().Count > 0)
                             {
