@@ -143,8 +143,7 @@ namespace TestServices
 								// The parse ignores case, so a mode such as "hex" still matches
 								// its enum member; a text that is not a member throws and is
 								// logged, then the default is used.
-								ParametersUtils.FormatType format = (ParametersUtils.FormatType)Enum.Parse(typeof(ParametersUtils.FormatType), rawEditorDisplayModeAttribute.AsString(), true);
-								return format;
+								return (ParametersUtils.FormatType)Enum.Parse(typeof(ParametersUtils.FormatType), rawEditorDisplayModeAttribute.AsString(), true);
 							}
 							catch (Exception ex)
 							{
@@ -167,29 +166,25 @@ namespace TestServices
 		protected override string GetDisplayModeValueOfAttribute(object sender, ParametersManager.Valorizations.Attributes.IAttribute relatedAttribute)
 		{
 			ParametersUtils.FormatType format = FormatToUse(sender, relatedAttribute);
-			string displayedValue = ParametersUtils.GetDisplayModeValue(relatedAttribute, null, CultureInfo.InvariantCulture, format);
-			return displayedValue;
+			return ParametersUtils.GetDisplayModeValue(relatedAttribute, null, CultureInfo.InvariantCulture, format);
 		}
 
 		protected override string GetEditModeValueOfAttribute(object sender, ParametersManager.Valorizations.Attributes.IAttribute relatedAttribute)
 		{
 			ParametersUtils.FormatType format = FormatToUse(sender, relatedAttribute);
-			string editedValue = ParametersUtils.GetEditModeValue(relatedAttribute, null, CultureInfo.InvariantCulture, format);
-			return editedValue;
+			return ParametersUtils.GetEditModeValue(relatedAttribute, null, CultureInfo.InvariantCulture, format);
 		}
 
 		protected override string GetEditModeIncrementedValue(object sender, ParametersManager.Valorizations.Attributes.IAttribute relatedAttribute, string oldEditModeValue)
 		{
 			ParametersUtils.FormatType format = FormatToUse(sender, relatedAttribute);
-			string incValue = ParametersUtils.GetEditModeIncrementedValue(relatedAttribute, null, oldEditModeValue, CultureInfo.InvariantCulture, 1, format);
-			return incValue;
+			return ParametersUtils.GetEditModeIncrementedValue(relatedAttribute, null, oldEditModeValue, CultureInfo.InvariantCulture, 1, format);
 		}
 
 		protected override string GetEditModeDecrementedValue(object sender, ParametersManager.Valorizations.Attributes.IAttribute relatedAttribute, string oldEditModeValue)
 		{
 			ParametersUtils.FormatType format = FormatToUse(sender, relatedAttribute);
-			string decValue = ParametersUtils.GetEditModeDecrementedValue(relatedAttribute, null, oldEditModeValue, CultureInfo.InvariantCulture, 1, format);
-			return decValue;
+			return ParametersUtils.GetEditModeDecrementedValue(relatedAttribute, null, oldEditModeValue, CultureInfo.InvariantCulture, 1, format);
 		}
 
 		protected override bool IsValueInRangeOfAttribute(object sender, ParametersManager.Valorizations.Attributes.IAttribute relatedAttribute, string editModeValueToCheck)
