@@ -23,11 +23,10 @@ namespace TestServices.ConfigurationCompare
             foreach (object c in Controls)
             {
                 Label label = c as Label;
-                string name = null;
-                // The out variable receives the text to show, not a control name.
-                if (label != null && textByControlName.TryGetValue(label.Name, out name))
+                string text = null;
+                if (label != null && textByControlName.TryGetValue(label.Name, out text))
                 {
-                    label.Text = name;
+                    label.Text = text;
                 }
             }
         }
