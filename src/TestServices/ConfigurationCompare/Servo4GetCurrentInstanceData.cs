@@ -114,12 +114,12 @@ namespace TestServices.ConfigurationCompare
                 if (currentConfiguration != null)
                 {
                     IList<IParameter> currentParameters = currentConfiguration.GetParameters();
-                    XmlElement castParameters = xmlDocument.CreateElement("configuration");
+                    XmlElement configurationElement = xmlDocument.CreateElement("configuration");
 
                     id = xmlDocument.CreateAttribute("id");
                     id.Value = cfgId;
-                    castParameters.Attributes.Append(id);
-                    deviceElement.AppendChild(castParameters);
+                    configurationElement.Attributes.Append(id);
+                    deviceElement.AppendChild(configurationElement);
 
                     foreach (IParameter param in currentParameters)
                     {
@@ -137,7 +137,7 @@ namespace TestServices.ConfigurationCompare
                         }
                         paramElement.Attributes.Append(paramId);
                         paramElement.Attributes.Append(paramValue);
-                        castParameters.AppendChild(paramElement);
+                        configurationElement.AppendChild(paramElement);
                     }
                 }
             }
