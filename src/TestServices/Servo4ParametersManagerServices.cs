@@ -614,12 +614,12 @@ namespace TestServices
 			ParametersManager.Valorizations.IElement valueParent = relatedAttribute.Parent;
 			// Edited companions follow the same naming, e.g. MinValue maps to
 			// "ATB#EditedMinValue".
-			string displayIdPath = ATTRIBUTE_PREFIX_EDITED + relatedAttribute.Id;
+			string editedIdPath = ATTRIBUTE_PREFIX_EDITED + relatedAttribute.Id;
 
-			ParametersManager.Valorizations.Attributes.StringAttribute displayAttribute = valueParent.GetChild(ATTRIBUTE_PATH_PREFIX + displayIdPath) as ParametersManager.Valorizations.Attributes.StringAttribute;
-			if (displayAttribute != null)
+			ParametersManager.Valorizations.Attributes.StringAttribute editedAttribute = valueParent.GetChild(ATTRIBUTE_PATH_PREFIX + editedIdPath) as ParametersManager.Valorizations.Attributes.StringAttribute;
+			if (editedAttribute != null)
 			{
-				displayAttribute.ChangeFromString(sender, editedValue);
+				editedAttribute.ChangeFromString(sender, editedValue);
 			}
 		}
 
