@@ -619,7 +619,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling {
             IParametersManagerPort parameterManager = ServoUtils.GetDevice(kernel, "Drive").ParametersManager;
             // Unlike the unit lookups, nothing here is null-checked, so a missing model,
             // configuration, parameter or attribute throws.
-            IExtendedAttribute usramfAttribute = (IExtendedAttribute)parameterManager.GetModel("DeviceParameters").GetConfiguration("EEPROM").GetParameter(parameterName).GetAttribute("Value");
+            IExtendedAttribute usramfAttribute = parameterManager.GetModel("DeviceParameters").GetConfiguration("EEPROM").GetParameter(parameterName).GetAttribute("Value");
             IEnumerable<string> enumValues = ((EnumType<System.Int16>)usramfAttribute.DataType).GetDisplayedValues();
             EnumType<System.Int16> enumAcceleratioMF = (EnumType<System.Int16>)usramfAttribute.DataType;
             foreach (string displayedText in enumValues) {
@@ -666,7 +666,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling {
             responseRealtype.velocityMFs = new Dictionary<string, string>();
 
             IParametersManagerPort parameterManager = ServoUtils.GetDevice(kernel, "Drive").ParametersManager;
-            IExtendedAttribute usrvmfAttribute = (IExtendedAttribute)parameterManager.GetModel("DeviceParameters").GetConfiguration("EEPROM").GetParameter(parameterName).GetAttribute("Value");
+            IExtendedAttribute usrvmfAttribute = parameterManager.GetModel("DeviceParameters").GetConfiguration("EEPROM").GetParameter(parameterName).GetAttribute("Value");
             IEnumerable<string> enumValues = ((EnumType<System.Int16>)usrvmfAttribute.DataType).GetDisplayedValues();
             EnumType<System.Int16> enumVelocityMF = (EnumType<System.Int16>)usrvmfAttribute.DataType;
             foreach (string displayedText in enumValues) {
@@ -688,7 +688,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling {
             responseReal.mechanicalFunctions = new Dictionary<string, KeyValuePair<string, string>>();
 
             IParametersManagerPort parameterManager = ServoUtils.GetDevice(kernel, "Drive").ParametersManager;
-            IExtendedAttribute mechanicsAttribute = (IExtendedAttribute)parameterManager.GetModel("DeviceParameters")
+            IExtendedAttribute mechanicsAttribute = parameterManager.GetModel("DeviceParameters")
                 .GetConfiguration("Scaling").GetParameter("Scaling_Mechanics").GetAttribute("Mechanical_Functions");
 
             IEnumerable<string> enumValues = ((EnumType<System.UInt16>)mechanicsAttribute.DataType).GetDisplayedValues();
@@ -709,7 +709,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling {
             responseRealtype.positionMFs = new Dictionary<string, string>();
 
             IParametersManagerPort parameterManager = ServoUtils.GetDevice(kernel, "Drive").ParametersManager;
-            IExtendedAttribute usrpmfAttribute = (IExtendedAttribute)parameterManager.GetModel("DeviceParameters").GetConfiguration("EEPROM").GetParameter(parameterName).GetAttribute("Value");
+            IExtendedAttribute usrpmfAttribute = parameterManager.GetModel("DeviceParameters").GetConfiguration("EEPROM").GetParameter(parameterName).GetAttribute("Value");
             IEnumerable<string> enumValues = ((EnumType<System.Int16>)usrpmfAttribute.DataType).GetDisplayedValues();
             EnumType<System.Int16> enumPositionMF = (EnumType<System.Int16>)usrpmfAttribute.DataType;
             foreach (string displayedText in enumValues) {

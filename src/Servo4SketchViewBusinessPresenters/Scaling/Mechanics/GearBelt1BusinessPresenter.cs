@@ -74,7 +74,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
             // Keys are the enum values as strings and values are the displayed texts. Two
             // displayed values with the same underlying value would make Add throw.
             UiResponseMessage response = new GetLoadTypeResponse(panelId) { loadTypes = new Dictionary<string, string>() };
-            IExtendedAttribute attLoadType = (IExtendedAttribute)ServoUtils.GetDevice(kernel, "Drive").ParametersManager.GetModel("DeviceParameters").GetConfiguration("ApplicationInputs").GetAttribute("LoadType");
+            IExtendedAttribute attLoadType = ServoUtils.GetDevice(kernel, "Drive").ParametersManager.GetModel("DeviceParameters").GetConfiguration("ApplicationInputs").GetAttribute("LoadType");
             IEnumerable<string> displayedValues = ((EnumType<ushort>)attLoadType.DataType).GetDisplayedValues();
 
             foreach (string displayedValue in displayedValues)
