@@ -80,7 +80,7 @@ namespace TestServices
 				foreach (string valueAttributeId in valueAttributeIds) // Do for each value attribute of the parameter
 				{
 					ParametersManager.Valorizations.Attributes.IExtendedAttribute valueAttribute =
-						parameter.GetAttribute(valueAttributeId) as ParametersManager.Valorizations.Attributes.IExtendedAttribute;
+						parameter.GetAttribute(valueAttributeId);
 					if (valueAttribute != null)
 					{
 						// Update the displayed value
@@ -102,7 +102,7 @@ namespace TestServices
 				foreach (string valueAttributeId in valueAttributeIds) // Do for each value attribute of the parameter
 				{
 					ParametersManager.Valorizations.Attributes.IExtendedAttribute valueAttribute =
-						parameter.GetAttribute(valueAttributeId) as ParametersManager.Valorizations.Attributes.IExtendedAttribute;
+						parameter.GetAttribute(valueAttributeId);
 					if (valueAttribute != null)
 					{
 						// Update the edited value
@@ -135,7 +135,7 @@ namespace TestServices
 					ParametersManager.Valorizations.Parameters.IParameter parameter = relatedAttribute.Parent as ParametersManager.Valorizations.Parameters.IParameter;
 					if (parameter != null)
 					{
-						ParametersManager.Valorizations.Attributes.IExtendedAttribute rawEditorDisplayModeAttribute = parameter.GetAttribute("RawEditorDisplayMode") as ParametersManager.Valorizations.Attributes.IExtendedAttribute;
+						ParametersManager.Valorizations.Attributes.IExtendedAttribute rawEditorDisplayModeAttribute = parameter.GetAttribute("RawEditorDisplayMode");
 						if (rawEditorDisplayModeAttribute != null)
 						{
 							try

@@ -466,7 +466,7 @@ namespace TestServices.MultiLoader
                             break;
                         arrayToReturn[0] = motorReferenceAttribute.AsString();
 
-                        IExtendedAttribute characteristicsAttribute = motCharParameter.GetAttribute(MOTOR_CHARACTERSISTICS_ATT_ID) as IExtendedAttribute;
+                        IExtendedAttribute characteristicsAttribute = motCharParameter.GetAttribute(MOTOR_CHARACTERSISTICS_ATT_ID);
                         if (characteristicsAttribute == null)
                             break;
 
