@@ -69,7 +69,7 @@ namespace Servo4SketchViewBusinessPresenters.Scaling.Mechanics
 
             // The returned flag only says whether the asynchronous service started. Completion is
             // reported later through NotifyAsynchronousServiceExecutionFinished.
-            result = ((DeviceBrick)(SystemDeviceBrick)ServoUtils.GetDevice(kernel, "System")).ExecuteAsynchronousDeviceService("RefreshConfigurationSystem", this, null);
+            result = ((SystemDeviceBrick)ServoUtils.GetDevice(kernel, "System")).ExecuteAsynchronousDeviceService("RefreshConfigurationSystem", this, null);
 
             response = new RefreshDeviceDataResponse(panelId);
             if (result)
