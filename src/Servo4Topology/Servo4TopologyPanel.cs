@@ -437,7 +437,7 @@ namespace Servo4Topology
             string fmwNo = m_fmwNumberListIdx >= 0 && firmwareProgramNumbers.Count > m_fmwNumberListIdx ? firmwareProgramNumbers[m_fmwNumberListIdx].ToString() : string.Empty;
             string fmwVersion = m_fmwVersionListIdx >= 0 && firmwareVersions.Count > m_fmwVersionListIdx ? firmwareVersions[m_fmwVersionListIdx].ToString() : string.Empty;
 
-            labelDeviceTypeVal.Text = TopologyBase.GetDisplayInterface(((DeviceBrick)system).parametersManager,
+            labelDeviceTypeVal.Text = TopologyBase.GetDisplayInterface(system.parametersManager,
                                                                             driveName, fmwNo, fmwVersion);
 
         }
@@ -1438,7 +1438,7 @@ namespace Servo4Topology
                 modelCopier.DestinationKeyword = "Temp";
                 if (system != null)
                 {
-                    IModel topologyModel =((DeviceBrick)system).parametersManager.GetModel("Topology");
+                    IModel topologyModel =system.parametersManager.GetModel("Topology");
                     if (topologyModel != null)
                     {
                         IConfiguration topologyCurrentConfiguration = GetTopologyConfiguration(topologyModel, "Current");
