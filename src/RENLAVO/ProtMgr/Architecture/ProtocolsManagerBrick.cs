@@ -409,7 +409,7 @@ namespace RENLAVO.ProtMgr.Architecture
                 return null;
         }
 
-        private uint i;
+        private uint executeCallCount;
         /// <summary>
         /// Runs a request through the top protocol of the active chain. It returns null when no
         /// chain is active or a release was requested. The lock is always released, even when the
@@ -417,7 +417,7 @@ namespace RENLAVO.ProtMgr.Architecture
         /// </summary>
         public object[] ExecuteCommunicationService(string serviceId, params object[] arguments)
         {
-                i++;
+                executeCallCount++;
                 object[] result = null;
                 if (activeParentProtocol != null && LockProtocol())
                 {

@@ -104,7 +104,7 @@ namespace RENLAVO.ProtMgr.Communication
 
         public override object[] Disconnect(params object[] arguments)
         {
-            object[] connectResult = null;
+            object[] disconnectResult = null;
 
             // Id de connexion
             string connectionId = GetConnectionIdFromDisconnect(arguments);
@@ -115,7 +115,7 @@ namespace RENLAVO.ProtMgr.Communication
             {
                 if (connection.connectionId.Equals(connectionId))
                 {
-                    connectResult = new object[] { connectionId };
+                    disconnectResult = new object[] { connectionId };
                     toClose = connection;
                     // Count drops per caller; the real disconnect only happens when it reaches 0.
                     // An unknown id returns null and sends nothing.
@@ -129,9 +129,9 @@ namespace RENLAVO.ProtMgr.Communication
                 if (toClose != null && toClose.connectionNumber == 0)
                 {
                     // Déconnexion en bon et du forme avec le protocol sous-jacent
-                    connectResult = base.Disconnect(arguments);
+                    disconnectResult = base.Disconnect(arguments);
 
-                    if (connectResult == null)
+                    if (disconnectResult == null)
                     {
                         // A null result from the lower disconnect is taken as losing every
                         // connection, so all shared entries are dropped.
@@ -151,7 +151,7 @@ namespace RENLAVO.ProtMgr.Communication
                 openedConnections.Clear();
             }
 
-            return connectResult;
+            return disconnectResult;
         }
 
         public override void Abort(params object[] arguments)
@@ -221,9 +221,9 @@ namespace RENLAVO.ProtMgr.Communication
             byte[] response = null;
             if (protocolsDelegates.ContainsKey(ParentProtocol.Id))
             {
-                DecapsulateFrameDelegate sendAndReceiveToCall =
+                DecapsulateFrameDelegate decapsulateFrameToCall =
                     (DecapsulateFrameDelegate)protocolsDelegates[ParentProtocol.Id][DECAPSULATE_FRAME];
-                response = sendAndReceiveToCall(frameToDecapsulate);
+                response = decapsulateFrameToCall(frameToDecapsulate);
             }
             return response;
         }
@@ -233,9 +233,9 @@ namespace RENLAVO.ProtMgr.Communication
              byte[] response = null;
             if (protocolsDelegates.ContainsKey(ParentProtocol.Id))
             {
-                EncapsulateFrameDelegate sendAndReceiveToCall = 
+                EncapsulateFrameDelegate encapsulateFrameToCall = 
                     (EncapsulateFrameDelegate)protocolsDelegates[ParentProtocol.Id][ENCAPSULATE_FRAME];
-                response = sendAndReceiveToCall(connectionInfo,frameToEncapsulate);
+                response = encapsulateFrameToCall(connectionInfo,frameToEncapsulate);
             }
             return response;
         }
@@ -247,13 +247,13 @@ namespace RENLAVO.ProtMgr.Communication
         /// <returns>Return the response send from the device</returns>
         public byte[] SendEncapsulatedRequest(byte[] encapsulatedRequestToSend)
         {
-            bool isPhysicalProtocolConnected = false;
+            bool connectedForThisSend = false;
             // A link opened here just for this send is closed again if no response arrives, while
             // a link that was already open stays up.
             if (!physicalProtocolConnected)
             {
                 physicalProtocolConnected = ConnectDefault();
-                isPhysicalProtocolConnected = true;
+                connectedForThisSend = true;
             }
             byte[] response = null;
 
@@ -265,7 +265,7 @@ namespace RENLAVO.ProtMgr.Communication
 
             if (physicalProtocolConnected)
             {
-                if (isPhysicalProtocolConnected && response == null)
+                if (connectedForThisSend && response == null)
                 {
                     physicalProtocolConnected = !DisconnectDefault(); 
                 }
