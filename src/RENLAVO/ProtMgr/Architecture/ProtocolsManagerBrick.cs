@@ -512,9 +512,7 @@ namespace RENLAVO.ProtMgr.Architecture
         {
                 lock (this)
                 {
-                        object[] results;
-                        results = activeParentProtocol.Disconnect(arguments);
-                        return results;
+                        return activeParentProtocol.Disconnect(arguments);
                 }
         }
         #endregion
@@ -639,9 +637,7 @@ namespace RENLAVO.ProtMgr.Architecture
 
         private string LoadProtocolChainsFromDB()
         {
-                string chains = kernel.ReadPS3DBValue("Protocols\\Chains");
-
-                return chains;
+                return kernel.ReadPS3DBValue("Protocols\\Chains");
         }
 
         #region XMLMetadata

@@ -207,8 +207,7 @@ namespace RENLAVO.ProtMgr.Communication
         {
             // The connect, disconnect and abort requests stay null until registered, so calling
             // these without registering throws NullReferenceException.
-            object[] response = connectRequest.Execute(arguments);
-            return response;
+            return connectRequest.Execute(arguments);
         }
 
         /// <summary>
@@ -218,9 +217,7 @@ namespace RENLAVO.ProtMgr.Communication
         /// <returns>Returns table that contains the request's response</returns>
         public virtual object[] Disconnect(params object[] arguments)
         {
-            object[] response = null;
-            response = disconnectRequest.Execute(arguments);
-            return response;
+            return disconnectRequest.Execute(arguments);
         }
         
         /// <summary>
