@@ -274,9 +274,7 @@ namespace RENLAVO.CANProt
 		{
 			// Only the first argument is used and must fit in a byte.
 			byte nodeId = Utilities.ConvertIntoByte(arguments[0]);
-			CANConnectionParams result = new CANConnectionParams(nodeId);
-
-			return result;
+			return new CANConnectionParams(nodeId);
 		}
 
 		#endregion // Import connection parameters
@@ -289,9 +287,7 @@ namespace RENLAVO.CANProt
 		/// <returns>the connection id</returns>
 		protected override string GetConnectionIdFromDisconnect(params object[] arguments)
 		{
-			string communicationReference = Utilities.ConvertIntoString(arguments[0]);
-
-			return communicationReference;
+			return Utilities.ConvertIntoString(arguments[0]);
 		}
 
 		/// <summary>
@@ -301,9 +297,7 @@ namespace RENLAVO.CANProt
 		/// <returns>the connection id</returns>
 		protected override string GetConnectionIdFromAbort(params object[] arguments)
 		{
-			string communicationReference = Utilities.ConvertIntoString(arguments[0]);
-
-			return communicationReference;
+			return Utilities.ConvertIntoString(arguments[0]);
 		}
 
 		#endregion // Connection notification

@@ -163,8 +163,7 @@ namespace RENLAVO.CANProt
 		/// <returns>the bits 7 to 0 of the original code</returns>
 		public static byte GetLeastSignificantByte(ushort code)
 		{
-			byte result = (byte)(code & 0xFF);
-			return result;
+			return (byte)(code & 0xFF);
 		}
 
 
@@ -175,10 +174,8 @@ namespace RENLAVO.CANProt
 		/// <returns>the bits 15 to 8 of the original code</returns>
 		public static byte GetMostSignificantByte(ushort code)
 		{
-			byte result;
 			byte temp = (byte)(code >> 8);
-			result = (byte)(temp & 0xFF);
-			return result;
+			return (byte)(temp & 0xFF);
 		}
 
 		/// <summary>
@@ -245,8 +242,7 @@ namespace RENLAVO.CANProt
 			{
 				throw new ArgumentException("hex must be 1 or 2 characters in length");
 			}
-			byte newByte = byte.Parse(hex, System.Globalization.NumberStyles.HexNumber);
-			return newByte;
+			return byte.Parse(hex, System.Globalization.NumberStyles.HexNumber);
 		}
 
 		/// <summary>
