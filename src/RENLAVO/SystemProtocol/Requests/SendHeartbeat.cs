@@ -53,13 +53,13 @@ namespace RENLAVO.SystemProtocol.Requests
                 firstTime = false;
             }
 
-            object[] head = heartBeatTransaction.Execute(destinationAdd, sourceAdd,
+            object[] heartBeatResponse = heartBeatTransaction.Execute(destinationAdd, sourceAdd,
                                         systemProtocol.GetCurrentTransactionId(),
                                         systemProtocol.GetHeaderVersionSize());
 
             // A null result means the heartbeat got no valid reply in time; polling handles the
             // disconnect, so this loop only stops.
-            if (head == null)
+            if (heartBeatResponse == null)
             {
                 Stop();
             }

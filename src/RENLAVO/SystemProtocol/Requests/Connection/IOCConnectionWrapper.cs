@@ -50,7 +50,7 @@ namespace RENLAVO.SystemProtocol.Requests.Connection
             bool canConnect = systemProtol.CanConnect();
             bool transmitted = false;
             object[] result = null;
-            byte connectState;
+            byte systemAddress;
             if (canConnect)
             {
                 int maxIt = 0;
@@ -93,8 +93,8 @@ namespace RENLAVO.SystemProtocol.Requests.Connection
                         {
                             if ((result != null) && (result.Length == 2) && ((bool)result[0]))
                             {
-                                connectState = (byte)result[1];
-                                systemProtol.OnConnected(0, connectState, CONNECTION_TIMEOUT);
+                                systemAddress = (byte)result[1];
+                                systemProtol.OnConnected(0, systemAddress, CONNECTION_TIMEOUT);
                                 addressFound = true;
                             }
                             else
@@ -128,10 +128,10 @@ namespace RENLAVO.SystemProtocol.Requests.Connection
             }
             else
             {
-                connectState = systemProtol.GetCurrentSystemAddress();
+                systemAddress = systemProtol.GetCurrentSystemAddress();
                 result = new object[]
                 {
-                    true, connectState
+                    true, systemAddress
                 };
             }
             //result[1] donne l'adresse IOC.

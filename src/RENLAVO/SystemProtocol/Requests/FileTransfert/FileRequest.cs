@@ -92,17 +92,17 @@ namespace RENLAVO.SystemProtocol.Requests.FileTransfert
             if (isValid)
             {
                 int dataLength = 1;
-                object[] data2 = data.Data;
-                if (data2 != null)
+                object[] responseObjects = data.Data;
+                if (responseObjects != null)
                 {
-                    dataLength += data2.Length;
+                    dataLength += responseObjects.Length;
                 }
 
                 result = new object[dataLength];
                 result[0] = true;
 
-                if (data2 != null)
-                    data2.CopyTo(result, 1);
+                if (responseObjects != null)
+                    responseObjects.CopyTo(result, 1);
             }
             else
             {

@@ -27,7 +27,7 @@ namespace RENLAVO.SystemProtocol.Requests.FileTransfert
 
             byte destinationAddress = (byte)arguments[0];
             byte sourceAddress = (byte)arguments[1];
-            string socketId = (string)arguments[2];
+            string socketAction = (string)arguments[2];
             byte LoByte = (byte)arguments[3];
             byte HiByte = (byte)arguments[4];
             byte chunkSize = (byte)arguments[5];
@@ -45,7 +45,7 @@ namespace RENLAVO.SystemProtocol.Requests.FileTransfert
             IOCTransactionWrapper transfertWrapper = GetTransfertPacketIOCWrapper();
             IOCTransactionWrapper endWrapper = GetEndTransfertIOCWrapper();
 
-            object[] beginResponse = beginWrapper.Execute(destinationAddress, socketId, sourceAddress, LoByte, HiByte,
+            object[] beginResponse = beginWrapper.Execute(destinationAddress, socketAction, sourceAddress, LoByte, HiByte,
                 chunkSize, feIndex, normalPacketSize);
             ushort packetIndex = 0;
             ushort fileSize = 0;
@@ -104,7 +104,7 @@ namespace RENLAVO.SystemProtocol.Requests.FileTransfert
                 byte[] buffer = new byte[0];
                 do
                 {
-                    object[] nextResponse = transfertWrapper.Execute(destinationAddress, socketId, sourceAddress,
+                    object[] nextResponse = transfertWrapper.Execute(destinationAddress, socketAction, sourceAddress,
                         packetIndex,
                         nextPacketIndex);
                     // Records the last index requested, which is later checked against the index
@@ -177,7 +177,7 @@ namespace RENLAVO.SystemProtocol.Requests.FileTransfert
                 object[] eotResponse = null;
                 if (executed)
                 {
-                    eotResponse = endWrapper.Execute(destinationAddress, socketId, sourceAddress, packetIndex, index);
+                    eotResponse = endWrapper.Execute(destinationAddress, socketAction, sourceAddress, packetIndex, index);
                 }
                 // When the end request is skipped, eotResponse stays null, so endExecuted also
                 // becomes false.

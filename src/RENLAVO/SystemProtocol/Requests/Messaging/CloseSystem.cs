@@ -48,17 +48,17 @@ namespace RENLAVO.SystemProtocol.Requests.Messaging
             // Only a 2-byte reply is decoded. Any other length keeps "Bad result size".
             if (messagingBytes.Length == 2)
             {
-                byte socketNum = messagingBytes[(int)ResponseDataIndex.MessagingResult];
+                byte messagingResult = messagingBytes[(int)ResponseDataIndex.MessagingResult];
                 object[] array = new object[]
                 {
-                    socketNum
+                    messagingResult
                 };
                 // A non-OK result is mapped to a message. Several codes share the generic text.
-                if (socketNum != (byte)ResponseDataIndex.MessagingResult_NumericValue_OK)
+                if (messagingResult != (byte)ResponseDataIndex.MessagingResult_NumericValue_OK)
                 {
-                    objects.ErrorCode = socketNum;
+                    objects.ErrorCode = messagingResult;
                     string msg = "";
-                    switch (socketNum)
+                    switch (messagingResult)
                     {
                             //System is correct, need to switch in normal mode.
                         case (byte)ResponseDataIndex.OpenSystemUploadResult_SystemNeedToSetInFactorySetting:

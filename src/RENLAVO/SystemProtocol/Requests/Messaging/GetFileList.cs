@@ -54,9 +54,9 @@ namespace RENLAVO.SystemProtocol.Requests.Messaging
             {
                 // This reads the result byte, and that result byte is what the code compares with
                 // OK.
-                byte socketNum = messagingBytes[(int)ResponseDataIndex.MessagingResult];
+                byte messagingResult = messagingBytes[(int)ResponseDataIndex.MessagingResult];
 
-                if (socketNum == (byte)ResponseDataIndex.MessagingResult_NumericValue_OK)
+                if (messagingResult == (byte)ResponseDataIndex.MessagingResult_NumericValue_OK)
                 {
                     //resultat
                     byte transfertAddressMSB, transfertAddressLSB, fileSize, checksum;
@@ -69,7 +69,7 @@ namespace RENLAVO.SystemProtocol.Requests.Messaging
                     // position.
                     object[] objs =
                     {
-                        socketNum, transfertAddressLSB, transfertAddressMSB, fileSize, checksum
+                        messagingResult, transfertAddressLSB, transfertAddressMSB, fileSize, checksum
                     };
 
                     objects.Objects = objs;
@@ -79,7 +79,7 @@ namespace RENLAVO.SystemProtocol.Requests.Messaging
                 {
                     // On a non-OK result the code comes back as ErrorCode, and Success stays
                     // false.
-                    objects.ErrorCode = socketNum;
+                    objects.ErrorCode = messagingResult;
                 }
             }
             return objects;

@@ -63,11 +63,10 @@ namespace RENLAVO.SystemProtocol.Requests.Messaging
             //MessagingResult(!=0)
             if (messagingBytes.Length > 2)
             {
-                // Byte 1 holds the messaging result, not a socket number, so the name is
-                // misleading. Only the OK value goes on to be decoded.
-                byte socketNum = messagingBytes[1];
+                // Byte 1 holds the messaging result. Only the OK value goes on to be decoded.
+                byte messagingResult = messagingBytes[1];
 
-                if (socketNum == (byte)ResponseDataIndex.MessagingResult_NumericValue_OK)
+                if (messagingResult == (byte)ResponseDataIndex.MessagingResult_NumericValue_OK)
                 {
                     byte socketCount = messagingBytes[(int)ResponseDataIndex.MessagingSocketListSize];
                     // Each listed entry is 5 bytes: service id, impulse code and 3 compatibility
@@ -76,7 +75,7 @@ namespace RENLAVO.SystemProtocol.Requests.Messaging
                     if (messagingBytes.Length == socketCount*5 + 3)
                     {
                         object[] objs = new object[socketCount + 1];
-                        objs[0] = socketNum;
+                        objs[0] = messagingResult;
                         int nextIndex = (int)ResponseDataIndex.NextData;
                         for (int index = 0; index < socketCount; index++)
                         {
@@ -103,7 +102,7 @@ namespace RENLAVO.SystemProtocol.Requests.Messaging
                 {
                     // A non-OK result goes back as ErrorCode, and the message stays "Bad result
                     // size".
-                    objects.ErrorCode = socketNum;
+                    objects.ErrorCode = messagingResult;
                 }
             }
             return objects;

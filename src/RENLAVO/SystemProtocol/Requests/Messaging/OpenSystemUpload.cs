@@ -61,10 +61,10 @@ namespace RENLAVO.SystemProtocol.Requests.Messaging
             //MessagingResult(!=0)
             if (messagingBytes.Length > 1)
             {
-                // Byte 1 holds the messaging result, not a socket number.
-                byte socketNum = messagingBytes[1];
+                // Byte 1 holds the messaging result.
+                byte messagingResult = messagingBytes[1];
 
-                if (socketNum == (byte)ResponseDataIndex.MessagingResult_NumericValue_OK)
+                if (messagingResult == (byte)ResponseDataIndex.MessagingResult_NumericValue_OK)
                 {
                     if (messagingBytes.Length > 2)
                     {
@@ -74,7 +74,7 @@ namespace RENLAVO.SystemProtocol.Requests.Messaging
                         if (messagingBytes.Length == 3 + socketCount*5)
                         {
                             object[] objs = new object[socketCount + 1];
-                            objs[0] = socketNum;
+                            objs[0] = messagingResult;
                             int currentIndex = 0;
                             int nextIndex = (int)ResponseDataIndex.NextData;
                             for (; currentIndex < socketCount; currentIndex++)
@@ -104,7 +104,7 @@ namespace RENLAVO.SystemProtocol.Requests.Messaging
                 {
                     // A non-OK result comes back as ErrorCode, and the message stays "Bad result
                     // size".
-                    objects.ErrorCode = socketNum;
+                    objects.ErrorCode = messagingResult;
                 }
             }
             return objects;

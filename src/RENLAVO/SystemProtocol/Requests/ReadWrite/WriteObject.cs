@@ -36,7 +36,7 @@ namespace RENLAVO.SystemProtocol.Requests.ReadWrite
         public override byte[] EncodeInNativeFormat(params object[] arguments)
         {
             uint dataReference = (uint)arguments[0];
-            byte numberOfRegistersToRead = (byte)arguments[1];
+            byte numberOfRegistersToWrite = (byte)arguments[1];
             byte[] dataBufferToWrite = (byte[])arguments[2];
             byte destinationAddress = (byte)arguments[3];
             byte portId = (byte)arguments[4];
@@ -59,15 +59,15 @@ namespace RENLAVO.SystemProtocol.Requests.ReadWrite
 
             // Payload: 0, count, 0, then the reference in big-endian, then count*2 bytes; e.g. 3
             // registers gives 13 bytes.
-            byte[] buffer = new byte[7 + (numberOfRegistersToRead * 2)];
+            byte[] buffer = new byte[7 + (numberOfRegistersToWrite * 2)];
             buffer[0] = (byte)(0x00);
-            buffer[1] = (byte)(numberOfRegistersToRead);
+            buffer[1] = (byte)(numberOfRegistersToWrite);
             buffer[2] = (byte)(0x00);
             buffer[3] = dataReferenceBuffer[0];
             buffer[4] = dataReferenceBuffer[1];
             buffer[5] = dataReferenceBuffer[2];
             buffer[6] = dataReferenceBuffer[3];
-            Array.Copy(dataBufferToWrite, 0, buffer, 7, numberOfRegistersToRead * 2);
+            Array.Copy(dataBufferToWrite, 0, buffer, 7, numberOfRegistersToWrite * 2);
 
             byte socketId = systemProtocol.socketIdManagement.OpenSocket(action, true);
 
