@@ -46,7 +46,7 @@ namespace RENLAVO.SystemProtocol.Requests.Connection
 
         protected override byte GetServiceId()
         {
-            return 0x3F;
+            return ConnectionRequest.SYSTEM_SERVICE_ID;
         }
 
         /// <summary>
@@ -63,7 +63,7 @@ namespace RENLAVO.SystemProtocol.Requests.Connection
             else
             {
                 // Byte 8 holds the sub code, the byte after the 8-byte header.
-                byte subCode = response[0x08];
+                byte subCode = response[ConnectionRequest.SUB_CODE_INDEX];
                 if (subCode == DISCONNECTION_RESP_SUB_CODE)
                 {
                     decodedResponse = new object[] { true, null };

@@ -44,7 +44,7 @@ namespace RENLAVO.SystemProtocol.Requests.Connection
         /// <returns>service identifier.</returns>
         protected override byte GetServiceId()
         {
-            return 0x3F;
+            return ConnectionRequest.SYSTEM_SERVICE_ID;
         }
 
         protected override object[] DecodeResponse(byte[] response)
@@ -66,7 +66,7 @@ namespace RENLAVO.SystemProtocol.Requests.Connection
             {
                 // Sub-code 0x02 at byte 8 marks a valid address reply. Any other value gives a
                 // failure pair.
-                if (response[8] != 0x02)
+                if (response[ConnectionRequest.SUB_CODE_INDEX] != 0x02)
                 {
                     result = new object[]
                     {

@@ -54,7 +54,7 @@ namespace RENLAVO.SystemProtocol.Requests.Connection
 
         protected override byte GetServiceId()
         {
-            return 0x3F;
+            return ConnectionRequest.SYSTEM_SERVICE_ID;
         }
 
         protected override object[] DecodeResponse(byte[] response)

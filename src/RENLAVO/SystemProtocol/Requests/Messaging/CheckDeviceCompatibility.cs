@@ -36,7 +36,7 @@ namespace RENLAVO.SystemProtocol.Requests.Messaging
             if (messagingBytes.Length > 2)
             {
                 //Get return code
-                byte returnCode = messagingBytes[1];
+                byte returnCode = messagingBytes[(int)ResponseDataIndex.MessagingResult];
                 //Get the client data size
                 if (messagingBytes.Length > 3)
                 {

@@ -64,7 +64,7 @@ namespace RENLAVO.SystemProtocol.Requests.Messaging
             if (messagingBytes.Length > 2)
             {
                 // Byte 1 holds the messaging result. Only the OK value goes on to be decoded.
-                byte messagingResult = messagingBytes[1];
+                byte messagingResult = messagingBytes[(int)ResponseDataIndex.MessagingResult];
 
                 if (messagingResult == (byte)ResponseDataIndex.MessagingResult_NumericValue_OK)
                 {

@@ -34,9 +34,9 @@ namespace RENLAVO.SystemProtocol.Requests.Messaging
 
             if (messagingBytes.Length > 1)
             {
-                byte returnCode = messagingBytes[1];
+                byte returnCode = messagingBytes[(int)ResponseDataIndex.MessagingResult];
                 // A non-zero return code is stored in ErrorCode and Success stays false.
-                if (returnCode == 0)
+                if (returnCode == (byte)ResponseDataIndex.MessagingResult_NumericValue_OK)
                 {
                     //work
                     if (messagingBytes.Length > 2)

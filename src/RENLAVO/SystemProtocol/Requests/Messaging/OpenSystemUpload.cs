@@ -62,7 +62,7 @@ namespace RENLAVO.SystemProtocol.Requests.Messaging
             if (messagingBytes.Length > 1)
             {
                 // Byte 1 holds the messaging result.
-                byte messagingResult = messagingBytes[1];
+                byte messagingResult = messagingBytes[(int)ResponseDataIndex.MessagingResult];
 
                 if (messagingResult == (byte)ResponseDataIndex.MessagingResult_NumericValue_OK)
                 {

@@ -98,7 +98,7 @@ namespace RENLAVO.SystemProtocol.Requests.ReadWrite
         {
             object[] returned = null;
 
-            byte ioSize = response[6];
+            byte ioSize = response[FRAME_SIZE_INDEX];
             int numberOfDatas = ioSize - MINIMUM_RESPONSE_LENGHT;
 
             byte[] datas = null;
