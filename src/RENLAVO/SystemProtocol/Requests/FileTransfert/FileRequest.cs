@@ -221,7 +221,7 @@ namespace RENLAVO.SystemProtocol.Requests.FileTransfert
         protected static byte[] From16ToBytes(ushort input)
         {
             byte[] inputBytes = new byte[2];
-            inputBytes[0] = (byte)(((int)(input & 0xFF00)) >> 8);
+            inputBytes[0] = (byte)((input & 0xFF00) >> 8);
             inputBytes[1] = (byte)((input & 0x00FF));
             return inputBytes;
         }
