@@ -81,8 +81,7 @@ namespace RENLAVO.SystemProtocol
                 }
             }
 
-            byte portIdWithMask = AddMask(socketId, true, closeImmediatly);
-            return portIdWithMask;
+            return AddMask(socketId, true, closeImmediatly);
         }
 
         private void AddSocketId(byte socketId, string action, bool closeImmediatly)
@@ -148,8 +147,7 @@ namespace RENLAVO.SystemProtocol
                 }
             }
 
-            byte portIdWithMask = AddMask(socketId, false, false);
-            return portIdWithMask;
+            return AddMask(socketId, false, false);
         }
 
         /// <summary>
@@ -169,8 +167,7 @@ namespace RENLAVO.SystemProtocol
                 }
             }
             lastSocketUsage.Remove(socketId);
-            byte portIdWithMask = AddMask(socketId, false, true);
-            return portIdWithMask;
+            return AddMask(socketId, false, true);
         }
 
         public void ClearAll()

@@ -64,8 +64,7 @@ namespace RENLAVO.SystemProtocol.Requests.Messaging
 
         public static UInt16 _GetWord(byte firstByte, byte secondByte)
         {
-            UInt16 CODE = (UInt16)((firstByte << 8) | secondByte);
-            return CODE;
+            return (UInt16)((firstByte << 8) | secondByte);
         }
 
         /// <summary>
@@ -99,8 +98,7 @@ namespace RENLAVO.SystemProtocol.Requests.Messaging
         /// </summary>
         public static byte GetLeastSignificantByte(UInt16 code)
         {
-            byte LSB = (byte)(code & 0xFF);
-            return LSB;
+            return (byte)(code & 0xFF);
         }
         public static byte GetMostSignificantByte(UInt16 code)
         {

@@ -33,8 +33,7 @@ namespace RENLAVO.SystemProtocol.Requests.Messaging
 
         protected override byte GetSocketId(string actionId)
         {
-            byte socket = systemProtocol.socketIdManagement.OpenSocket(actionId, true);
-            return socket;
+            return systemProtocol.socketIdManagement.OpenSocket(actionId, true);
         }
 
         /// <summary>

@@ -36,8 +36,7 @@ namespace RENLAVO.SystemProtocol.Requests.Messaging
         /// </summary>
         protected override byte GetSocketId(string actionId)
         {
-            byte socket = systemProtocol.socketIdManagement.OpenSocket(actionId, true);
-            return socket;
+            return systemProtocol.socketIdManagement.OpenSocket(actionId, true);
         }
 
         /// <summary>

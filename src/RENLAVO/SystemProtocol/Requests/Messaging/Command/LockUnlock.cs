@@ -21,8 +21,7 @@ namespace RENLAVO.SystemProtocol.Requests.Messaging.Command
 
         protected override byte GetSocketId(string actionId)
         {
-            byte socket = systemProtocol.socketIdManagement.OpenSocket(actionId, true);
-            return socket;
+            return systemProtocol.socketIdManagement.OpenSocket(actionId, true);
         }
 
         protected override ApplicationDatas GetApplicationObjects(byte[] messagingBytes)

@@ -25,8 +25,7 @@ namespace RENLAVO.SystemProtocol.Requests.Messaging.Monitoring
         protected override byte GetSocketId(string actionId)
         {
             // The socket comes from GetCloseSocket rather than being opened or reused.
-            byte socket = systemProtocol.socketIdManagement.GetCloseSocket(actionId);
-            return socket;
+            return systemProtocol.socketIdManagement.GetCloseSocket(actionId);
         }
 
         protected override ApplicationDatas GetApplicationObjects(byte[] messagingBytes)

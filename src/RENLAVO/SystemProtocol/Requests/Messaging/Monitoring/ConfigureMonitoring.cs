@@ -27,8 +27,7 @@ namespace RENLAVO.SystemProtocol.Requests.Messaging.Monitoring
         /// </summary>
         protected override byte GetSocketId(string actionId)
         {
-            byte socket = systemProtocol.socketIdManagement.GetOpenedSocket(actionId);
-            return socket;
+            return systemProtocol.socketIdManagement.GetOpenedSocket(actionId);
         }
 
         protected override ApplicationDatas GetApplicationObjects(byte[] messagingBytes)
