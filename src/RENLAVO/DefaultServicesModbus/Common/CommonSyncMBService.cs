@@ -151,14 +151,14 @@ namespace RENLAVO.DefaultServicesModbus.Common
 		private string FromBigToLittleEndian(string bigHexValue, UInt16 blockByteSize)
 		{
 			//we retrieve the length in char
-			int cpt = Math.Min(blockByteSize * 2, bigHexValue.Length);
+			int blockHexLength = Math.Min(blockByteSize * 2, bigHexValue.Length);
 			
 			StringBuilder result = new StringBuilder( bigHexValue.Length );
-			int index = bigHexValue.Length - cpt;
+			int index = bigHexValue.Length - blockHexLength;
 			while (index >= 0)
 			{
-				result.Append( bigHexValue.Substring(index, cpt) );
-				index -= cpt;
+				result.Append( bigHexValue.Substring(index, blockHexLength) );
+				index -= blockHexLength;
 			}
 			return result.ToString();
 		}
