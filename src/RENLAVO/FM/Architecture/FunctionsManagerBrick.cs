@@ -393,9 +393,7 @@ namespace RENLAVO.FM.Architecture
         /// <returns>Returns true if the functions are executed and false if the function or the wildcarded functions are all disabled or unknown to be executed</returns>
         public bool ExecuteFunctionId(string functionId, IAsynchronousServiceLauncher asynchronousServiceLauncher)
         {
-            bool functionDoesExist;
-            functionDoesExist = this.functionsManager.ExecuteFunctionId(functionId, asynchronousServiceLauncher);
-            return functionDoesExist;
+            return this.functionsManager.ExecuteFunctionId(functionId, asynchronousServiceLauncher);
         }
 
         #endregion

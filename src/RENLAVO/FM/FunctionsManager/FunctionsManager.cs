@@ -1629,9 +1629,7 @@ namespace RENLAVO.FM.FunctionsManager
                 serviceId = string.Empty;
             }
 
-            string result = string.Format(CultureInfo.InvariantCulture, _GetFunctionServiceReturnFormat, serviceId);
-
-            return result;
+            return string.Format(CultureInfo.InvariantCulture, _GetFunctionServiceReturnFormat, serviceId);
         }
 
         #endregion
@@ -1949,9 +1947,7 @@ namespace RENLAVO.FM.FunctionsManager
 
             // bool.ToString gives "True" or "False", so it is lowercased to match the XML boolean
             // form.
-            string xml = string.Format(_RequestFunctionExecutionReturnFormat, result.ToString().ToLower());
-
-            return xml;
+            return string.Format(_RequestFunctionExecutionReturnFormat, result.ToString().ToLower());
         }
 
         #endregion
@@ -2654,9 +2650,7 @@ namespace RENLAVO.FM.FunctionsManager
             string successValue = myReader.GetAttribute(_successResultAtt);
             // bool.Parse throws if the reply lacks a success attribute or holds anything other
             // than true or false, ignoring case.
-            bool success = bool.Parse(successValue);
-
-            return success;
+            return bool.Parse(successValue);
         }
 
         private string EncodeMessageDialogBoxToPS3Format(MsgConf settings, List<string> textLinesList)
@@ -2797,9 +2791,7 @@ namespace RENLAVO.FM.FunctionsManager
             XmlReader myReader = Tools.Xml.Reading.CreateXmlReader(encoddedResult, true, true, true, new string[] { });
             myReader.ReadToFollowing(_outEmbeddedWindowRootNode);
             string successValue = myReader.GetAttribute(_successResultAtt);
-            bool success = bool.Parse(successValue);
-
-            return success;
+            return bool.Parse(successValue);
         }
 
         #endregion
