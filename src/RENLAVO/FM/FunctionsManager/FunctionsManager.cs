@@ -1863,12 +1863,12 @@ namespace RENLAVO.FM.FunctionsManager
         {
             StringBuilder resultBld = new StringBuilder();
 
-            System.Xml.XmlWriterSettings ss = new XmlWriterSettings();
-            ss.Encoding = System.Text.Encoding.UTF8;
-            ss.Indent = true;
-            ss.OmitXmlDeclaration = true;
-            ss.ConformanceLevel = ConformanceLevel.Fragment;
-            XmlWriter writer = XmlWriter.Create(resultBld, ss);
+            System.Xml.XmlWriterSettings writerSettings = new XmlWriterSettings();
+            writerSettings.Encoding = System.Text.Encoding.UTF8;
+            writerSettings.Indent = true;
+            writerSettings.OmitXmlDeclaration = true;
+            writerSettings.ConformanceLevel = ConformanceLevel.Fragment;
+            XmlWriter writer = XmlWriter.Create(resultBld, writerSettings);
             foreach (string item in dialogBoxList)
             {
 
