@@ -762,9 +762,9 @@ namespace RENLAVO.Servo4Modbus
                     // The generated file is also written to disk whenever that folder exists.
                     if (Directory.Exists(@"C:\temp\UMAS\"))
                     {
-                        FileStream test = new FileStream(@"C:\temp\UMAS\" + "generatedMSMFile-" + fileNumberKey + ".bin", FileMode.Create);
-                        test.Write(currentRecordDataByte, 0, currentRecordDataByte.Length);
-                        test.Close();
+                        FileStream msmFileStream = new FileStream(@"C:\temp\UMAS\" + "generatedMSMFile-" + fileNumberKey + ".bin", FileMode.Create);
+                        msmFileStream.Write(currentRecordDataByte, 0, currentRecordDataByte.Length);
+                        msmFileStream.Close();
                     }
                 }
             }
@@ -831,9 +831,9 @@ namespace RENLAVO.Servo4Modbus
                 return false;
             }
             string paramIDString = paramId.Replace("ID_", string.Empty).Replace("_", ".");
-            string s1inout = string.Format(CultureInfo.InvariantCulture, "Device={0}({1}/{2}), @=0x{3:X4}({4}) #=0x{5:X8}({6}), conId={7})", 
+            string callDescription = string.Format(CultureInfo.InvariantCulture, "Device={0}({1}/{2}), @=0x{3:X4}({4}) #=0x{5:X8}({6}), conId={7})", 
                 connectionInfo[0], idxsid, paramIDString, mbAdressHexToUint, mbAdressHexToUint, value, value, connectionId);
-            DebugOutput.WriteDebug("DownloadOneParameter start(" + s1inout + ")");
+            DebugOutput.WriteDebug("DownloadOneParameter start(" + callDescription + ")");
 
             UInt16 highBits = (UInt16)((value & 0xFFFF0000) >> 16);
             UInt16 lowBits = (UInt16)(value & 0xFFFF);
@@ -852,17 +852,17 @@ namespace RENLAVO.Servo4Modbus
             }
             
             object[] ret_send = deviceBrick.ProtocolsManager.ExecuteCommunicationService("WRITE_MULTIPLE_PARAMETERS", new object[] { connectionId, addressConcat, valueToWrite, m_TIME_OUT });
-            string s1 = String.Format(CultureInfo.InvariantCulture, "write: #{0,-3} {1,5} = 0x{2:X8} ({3,10}) {4}", 
+            string debugLine = String.Format(CultureInfo.InvariantCulture, "write: #{0,-3} {1,5} = 0x{2:X8} ({3,10}) {4}", 
                 connectionInfo[0].ToString(), idxsid, value, value.ToString(CultureInfo.InvariantCulture), paramIDString);
             // Any non-null reply counts as a successful write.
             if (ret_send != null)
             {
                 ret = true;
-                DebugOutput.WriteDebug(s1);
+                DebugOutput.WriteDebug(debugLine);
             }
             else
             {
-                string debugViewInfo = s1 + " failed: ";
+                string debugViewInfo = debugLine + " failed: ";
                 string logWindowInfo = String.Format(CultureInfo.InvariantCulture, "[{0}] ", mbAdress);
                 IdentifyErrors(deviceBrick, connectionId, debugViewInfo, logWindowInfo); 
             }
@@ -960,9 +960,9 @@ namespace RENLAVO.Servo4Modbus
                 return null;
             }
             
-            string s1inout = "Device=" + connectionInfo[0] + "(" + idxsid + "/" + paramId + "), @=0x" + mbAdressHexToUint.ToString("X4") + "(" + mbAdressHexToUint + "), conId=" + connectionId + ")";
+            string callDescription = "Device=" + connectionInfo[0] + "(" + idxsid + "/" + paramId + "), @=0x" + mbAdressHexToUint.ToString("X4") + "(" + mbAdressHexToUint + "), conId=" + connectionId + ")";
 
-            DebugOutput.WriteDebug("GetOneParameter Start(" + s1inout + ")");
+            DebugOutput.WriteDebug("GetOneParameter Start(" + callDescription + ")");
             m_modbusErrorCode = 0;
             if (deviceBrick.ProtocolsManager.IsInTimeout())
             {
@@ -974,7 +974,7 @@ namespace RENLAVO.Servo4Modbus
             if (paramValue == null)
             {
                 string logWindowInfo = String.Format(CultureInfo.InvariantCulture, "[{0}] ", mbAddress);
-                IdentifyErrors(deviceBrick, connectionId, s1inout, logWindowInfo); 
+                IdentifyErrors(deviceBrick, connectionId, callDescription, logWindowInfo); 
             }
             return paramValue;
         }
@@ -1197,9 +1197,9 @@ namespace RENLAVO.Servo4Modbus
                 return null;
             }
 
-            string s1inout = "Device=" + connectionInfo[0] + "(" + idxsid + "), @=0x" + mbAdressHexToUint.ToString("X4") + "(" + mbAdressHexToUint + ")";
-            string s2 = ", devBrick=" + deviceName + ", conId=" + connectionId + ")";
-            DebugOutput.WriteDebug("ReadMultipleParameters(" + s1inout + s2 + ")");
+            string callDescription = "Device=" + connectionInfo[0] + "(" + idxsid + "), @=0x" + mbAdressHexToUint.ToString("X4") + "(" + mbAdressHexToUint + ")";
+            string brickDescription = ", devBrick=" + deviceName + ", conId=" + connectionId + ")";
+            DebugOutput.WriteDebug("ReadMultipleParameters(" + callDescription + brickDescription + ")");
 
             m_modbusErrorCode = 0;
             if (m_systemDevice.ProtocolsManager.IsInTimeout())
@@ -1214,14 +1214,14 @@ namespace RENLAVO.Servo4Modbus
                 string paramValue = reply[1] as string;
                 if (string.IsNullOrEmpty(paramValue))
                     paramValue = "null";
-                string s1 = String.Format(CultureInfo.InvariantCulture, "read : #{0,-3} {1,5} = 0x{3} ReadMultipleRegisters ({2,2}) ", connectionInfo[0], idxsid, registersToRead, paramValue);
-               DebugOutput.WriteDebug(s1);
+                string debugLine = String.Format(CultureInfo.InvariantCulture, "read : #{0,-3} {1,5} = 0x{3} ReadMultipleRegisters ({2,2}) ", connectionInfo[0], idxsid, registersToRead, paramValue);
+               DebugOutput.WriteDebug(debugLine);
             }
             else
             {
-                string s1 = String.Format(CultureInfo.InvariantCulture, "read : #{0,-3} {1,5} ReadMultipleRegisters ({2,2}) failed: ",
+                string debugLine = String.Format(CultureInfo.InvariantCulture, "read : #{0,-3} {1,5} ReadMultipleRegisters ({2,2}) failed: ",
                     connectionInfo[0].ToString(), idxsid, registersToRead);
-                IdentifyErrors(deviceBrick, connectionId, s1, string.Empty); 
+                IdentifyErrors(deviceBrick, connectionId, debugLine, string.Empty); 
             }
 
             return reply;
@@ -1263,29 +1263,29 @@ namespace RENLAVO.Servo4Modbus
             // error.
             object[] armIdentification = m_systemDevice.ProtocolsManager.ExecuteCommunicationService(
                 "ZALLANEX_IDENTIFICATION", new object[] { connectionId, (byte)3, m_TIME_OUT });
-            string s1 = String.Format(CultureInfo.InvariantCulture, "read : #{0,-3} Zallanex-Identification ", connectionInfo[0]);
+            string debugLine = String.Format(CultureInfo.InvariantCulture, "read : #{0,-3} Zallanex-Identification ", connectionInfo[0]);
             m_modbusErrorCode = 0;
             if (armIdentification != null)
             {
                 if (armIdentification.Length > 6)
                 {
-                List<string[]> result1 = (List<string[]>)armIdentification[6];
-                if (result1 != null && result1.Count > 0)
+                List<string[]> identificationObjects = (List<string[]>)armIdentification[6];
+                if (identificationObjects != null && identificationObjects.Count > 0)
                 {
                     bResult = true;
-                    m_identification.m_vendorName = GetIdentificationPart(result1, 0);                              //0x00   VendorName
-                    m_identification.m_productCode = GetIdentificationPart(result1, 1);                             
-                    m_identification.m_minorMajorVersion = GetIdentificationPart(result1, 2);                       
-                    m_identification.m_productName = GetIdentificationPart(result1, 4);
-                    m_identification.m_modelName = GetIdentificationPart(result1, 5);
-                    m_identification.m_userApplicationName = GetIdentificationPart(result1, 6);
-                    m_identification.m_trImplementationClass = GetIdentificationPart(result1, 7);
-                    m_identification.m_trComServices = GetIdentificationPart(result1, 8);
-                    m_identification.m_softwareDate = GetIdentificationPart(result1, 0x80);
-                    m_identification.m_serialNumber = GetIdentificationPart(result1, 0x81);
-                    m_identification.m_motorNumber = GetIdentificationPart(result1, 0x82);
-                    m_identification.m_motorName = GetIdentificationPart(result1, 0x83);
-                    m_identification.m_moduleConfiguration = GetIdentificationPart(result1, 0x84);
+                    m_identification.m_vendorName = GetIdentificationPart(identificationObjects, 0);                              //0x00   VendorName
+                    m_identification.m_productCode = GetIdentificationPart(identificationObjects, 1);                             
+                    m_identification.m_minorMajorVersion = GetIdentificationPart(identificationObjects, 2);                       
+                    m_identification.m_productName = GetIdentificationPart(identificationObjects, 4);
+                    m_identification.m_modelName = GetIdentificationPart(identificationObjects, 5);
+                    m_identification.m_userApplicationName = GetIdentificationPart(identificationObjects, 6);
+                    m_identification.m_trImplementationClass = GetIdentificationPart(identificationObjects, 7);
+                    m_identification.m_trComServices = GetIdentificationPart(identificationObjects, 8);
+                    m_identification.m_softwareDate = GetIdentificationPart(identificationObjects, 0x80);
+                    m_identification.m_serialNumber = GetIdentificationPart(identificationObjects, 0x81);
+                    m_identification.m_motorNumber = GetIdentificationPart(identificationObjects, 0x82);
+                    m_identification.m_motorName = GetIdentificationPart(identificationObjects, 0x83);
+                    m_identification.m_moduleConfiguration = GetIdentificationPart(identificationObjects, 0x84);
 
                     object[] identificationParts = new object[] {
                                      "VendorName: " + m_identification.m_vendorName,
@@ -1301,14 +1301,14 @@ namespace RENLAVO.Servo4Modbus
                                      "MotorNumber: " + m_identification.m_motorNumber,
                                      "MotorName: " + m_identification.m_motorName,
                                      "ModuleConfiguration: " + m_identification.m_moduleConfiguration };
-                                     DebugOutput.WriteResultDebug(s1, identificationParts);
+                                     DebugOutput.WriteResultDebug(debugLine, identificationParts);
                     
                 }
                 }
             }
             else
             {
-                string debugViewInfo = s1 + " failed: ";
+                string debugViewInfo = debugLine + " failed: ";
                 IdentifyErrors(deviceBrick, connectionId, debugViewInfo, string.Empty);
             }
 
@@ -1359,10 +1359,10 @@ namespace RENLAVO.Servo4Modbus
                 return result;
             }
             string paramIDString = param.Id.Replace("ID_", string.Empty).Replace("_", ".");
-            string s1inout = "Device=" + connectionInfo[0] + "(" + idxsid + "/" + paramIDString + "), @=0x" +
+            string callDescription = "Device=" + connectionInfo[0] + "(" + idxsid + "/" + paramIDString + "), @=0x" +
                              mbAdressHexToUint.ToString("X4") + "(" + mbAdress + "), conId=" + connectionId + ")";
 
-            DebugOutput.WriteDebug("UploadOneParameter start(" + s1inout + ")");
+            DebugOutput.WriteDebug("UploadOneParameter start(" + callDescription + ")");
 
             object[] reply = null;
             if (!isEditing)
@@ -1411,14 +1411,14 @@ namespace RENLAVO.Servo4Modbus
 
                     if (isEditing)
                     {
-                        string s2 = String.Format(CultureInfo.InvariantCulture, "read : #{0,-3} {1,5} failed. Upload was succesful (0x{2}) but failed to apply value as Attribute \"editing\" is true. Current value({3}). {4}",
+                        string debugLine = String.Format(CultureInfo.InvariantCulture, "read : #{0,-3} {1,5} failed. Upload was succesful (0x{2}) but failed to apply value as Attribute \"editing\" is true. Current value({3}). {4}",
                            connectionInfo[0], idxsid, paramValueHex, attributeValue.AsString(), paramIDString);
-                        DebugOutput.WriteDebug(s2);
+                        DebugOutput.WriteDebug(debugLine);
                     }
                     else 
                     {
-                        string s2 = String.Format(CultureInfo.InvariantCulture, "read : #{0,-3} {1,5} = 0x{2} (%1) {3}", connectionInfo[0], idxsid, paramValueHex, paramIDString);
-                        AttributeChanger changer = new AttributeChanger(attributeValue, resultConverting, s2);
+                        string debugLine = String.Format(CultureInfo.InvariantCulture, "read : #{0,-3} {1,5} = 0x{2} (%1) {3}", connectionInfo[0], idxsid, paramValueHex, paramIDString);
+                        AttributeChanger changer = new AttributeChanger(attributeValue, resultConverting, debugLine);
                         changer.Execute(false);
                     }
                 }
@@ -1428,9 +1428,9 @@ namespace RENLAVO.Servo4Modbus
             }
             else if(isEditing)
             {
-                    string s1 = String.Format(CultureInfo.InvariantCulture, "read : #{0,-3} {1,5} failed. Upload was skipped because Parameter is currently in edition mode. Current value({3}). {4}",
+                    string debugLine = String.Format(CultureInfo.InvariantCulture, "read : #{0,-3} {1,5} failed. Upload was skipped because Parameter is currently in edition mode. Current value({3}). {4}",
                                 connectionInfo[0], idxsid, string.Empty, attributeValue.AsString(), paramIDString);
-                    DebugOutput.WriteDebug(s1);
+                    DebugOutput.WriteDebug(debugLine);
             }
             else
             {
@@ -1440,25 +1440,25 @@ namespace RENLAVO.Servo4Modbus
                 {
                     if (ReadDiagnostics(deviceBrick, connectionId))
                     {
-                        string s1 = String.Format(CultureInfo.InvariantCulture, "read : #{0,-3} {1,5} failed. E{2:X4} : {3} {4}",
+                        string debugLine = String.Format(CultureInfo.InvariantCulture, "read : #{0,-3} {1,5} failed. E{2:X4} : {3} {4}",
                             connectionInfo[0], idxsid, m_diagnosticErrorCode, attributeValue.AsString(), paramIDString);
-                        DebugOutput.WriteDebug(s1);
+                        DebugOutput.WriteDebug(debugLine);
 
                         string LogMsg = string.Format(CultureInfo.InvariantCulture, "[{0}] E{1:X4} : {2}", param.Id, m_diagnosticErrorCode, m_diagnosticErrorString);
                         m_systemDevice.ExecuteSynchronousDeviceService("Servo4LogErrorService", new object[] { LogMsg });
                     }
                     else
                     {
-                        string s1 = String.Format(CultureInfo.InvariantCulture, "read : #{0,-3} {1,5} failed. MBErr=0x{2} {3}",
+                        string debugLine = String.Format(CultureInfo.InvariantCulture, "read : #{0,-3} {1,5} failed. MBErr=0x{2} {3}",
                             connectionInfo[0], idxsid, modbusErrorCode, paramIDString);
-                        DebugOutput.WriteDebug(s1);
+                        DebugOutput.WriteDebug(debugLine);
                     }
                 }
                 else
                 {
-                    string s1 = String.Format(CultureInfo.InvariantCulture, "read : #{0,-3} {1,5} failed. Error={2} {3}",
+                    string debugLine = String.Format(CultureInfo.InvariantCulture, "read : #{0,-3} {1,5} failed. Error={2} {3}",
                         connectionInfo[0], idxsid, modbusErrorCode, paramIDString);
-                    DebugOutput.WriteDebug(s1);
+                    DebugOutput.WriteDebug(debugLine);
                 }
             }
             return result;
@@ -1548,9 +1548,9 @@ namespace RENLAVO.Servo4Modbus
                 return null;
             }
 
-            string s1inout = "Device=" + connectionInfo[0] + "(" + idxsid + "), @=0x" + mbAdressHexToUint.ToString("X4") + "(" + mbAdressHexToUint + ")";
-            string s2 = ", devBrick=" + deviceName + ", conId=" + connectionId + ")";
-            DebugOutput.WriteDebug("WriteMultipleParameters(" + s1inout + s2 + ")");
+            string callDescription = "Device=" + connectionInfo[0] + "(" + idxsid + "), @=0x" + mbAdressHexToUint.ToString("X4") + "(" + mbAdressHexToUint + ")";
+            string brickDescription = ", devBrick=" + deviceName + ", conId=" + connectionId + ")";
+            DebugOutput.WriteDebug("WriteMultipleParameters(" + callDescription + brickDescription + ")");
 
             m_modbusErrorCode = 0;
             if (m_systemDevice.ProtocolsManager.IsInTimeout())
@@ -1560,14 +1560,14 @@ namespace RENLAVO.Servo4Modbus
             }
             reply = m_systemDevice.ProtocolsManager.ExecuteCommunicationService("WRITE_MULTIPLE_PARAMETERS", new object[] { connectionId, mbAdressHexToUint, registersToWrite, m_TIME_OUT });
 
-            string s1 = String.Format(CultureInfo.InvariantCulture, "write: #{0,-3} {1,5} = {2} WriteMultipleRegisters ", connectionInfo[0], idxsid, registersToWrite.Count);
+            string debugLine = String.Format(CultureInfo.InvariantCulture, "write: #{0,-3} {1,5} = {2} WriteMultipleRegisters ", connectionInfo[0], idxsid, registersToWrite.Count);
             if (reply != null)
             {
-                DebugOutput.WriteDebug(s1);
+                DebugOutput.WriteDebug(debugLine);
             }
             else
             {
-                string debugViewInfo = s1 + " failed: ";
+                string debugViewInfo = debugLine + " failed: ";
                 IdentifyErrors(deviceBrick, connectionId, debugViewInfo, string.Empty); 
             }
 
@@ -1636,10 +1636,10 @@ namespace RENLAVO.Servo4Modbus
         {
             string result = string.Empty;
             string errorMessageAttributePath = String.Format(CultureInfo.CurrentUICulture, "MDL#Errorcodes|CFG#Errorcodes|PRM#ID_E{0:X4}|ATB#ErrorCorrection", errorcode);
-            IAttribute errorcauseAttribute = m_parametersManager.GetAttribute(errorMessageAttributePath);
-            if (errorcauseAttribute != null)
+            IAttribute errorCorrectionAttribute = m_parametersManager.GetAttribute(errorMessageAttributePath);
+            if (errorCorrectionAttribute != null)
             {
-                result = errorcauseAttribute.AsString();
+                result = errorCorrectionAttribute.AsString();
             }
             return result;
         }
@@ -1648,10 +1648,10 @@ namespace RENLAVO.Servo4Modbus
         {
             string result = string.Empty;
             string errorMessageAttributePath = String.Format(CultureInfo.CurrentUICulture, "MDL#Errorcodes|CFG#Errorcodes|PRM#ID_E{0:X4}|ATB#ErrNumber", errorcode);
-            IAttribute errorcauseAttribute = m_parametersManager.GetAttribute(errorMessageAttributePath);
-            if (errorcauseAttribute != null)
+            IAttribute errorNumberAttribute = m_parametersManager.GetAttribute(errorMessageAttributePath);
+            if (errorNumberAttribute != null)
             {
-                result = errorcauseAttribute.AsString();
+                result = errorNumberAttribute.AsString();
             }
             return result;
         }
@@ -1749,31 +1749,31 @@ namespace RENLAVO.Servo4Modbus
                 {
                     if (bStatusSearchedDriveFound)
                     {
-                        ParametersManager.Valorizations.Attributes.IExtendedAttribute yy;
-                        var xx = searchedDriveParameter.GetAttributes();
+                        ParametersManager.Valorizations.Attributes.IExtendedAttribute attribute;
+                        var driveAttributes = searchedDriveParameter.GetAttributes();
 
-                        if (xx.TryGetValue("Drivename", out yy))
+                        if (driveAttributes.TryGetValue("Drivename", out attribute))
                         {
-                            o_properties.Drivename = yy.AsString().Trim();
+                            o_properties.Drivename = attribute.AsString().Trim();
                         }
 
-                        if (xx.TryGetValue("DeviceModuleToLoad", out yy))
+                        if (driveAttributes.TryGetValue("DeviceModuleToLoad", out attribute))
                         {
                             o_properties.DriveID = driveParameterNamePrefix;
                             o_properties.version4Topo = selVers;
-                            o_properties.DeviceModuleToLoad = yy.AsString();
+                            o_properties.DeviceModuleToLoad = attribute.AsString();
                             ret = true;
                         }
 
-                        if (xx.TryGetValue("BitmapPath", out yy))
+                        if (driveAttributes.TryGetValue("BitmapPath", out attribute))
                         {
-                            o_properties.BitmapPath = yy.AsString();
+                            o_properties.BitmapPath = attribute.AsString();
                         }
 
-                        if (xx.TryGetValue("Characteristics", out yy))
+                        if (driveAttributes.TryGetValue("Characteristics", out attribute))
                         {
-                            var xyz = yy.GetProperties();
-                            foreach (IAttribute subAttribute in xyz)
+                            var characteristics = attribute.GetProperties();
+                            foreach (IAttribute subAttribute in characteristics)
                             {
                                 switch (subAttribute.Id)
                                 {
@@ -1889,8 +1889,8 @@ namespace RENLAVO.Servo4Modbus
                     var formattedvers = new List<string>();
                     for (var i = 0; i <= pos; i++)
                     {
-                        var formattedvera = expandVersion2Str(upperversfound[i]);
-                        formattedvers.Add(formattedvera);
+                        var formattedVersion = expandVersion2Str(upperversfound[i]);
+                        formattedvers.Add(formattedVersion);
                     }
                     // Because | binds tighter than &&, this reads as: info present and (popup
                     // requested or nothing usable).
@@ -1911,15 +1911,15 @@ namespace RENLAVO.Servo4Modbus
                             driveTopologyInfo.TopologySupportedResult = SupportedResult.SupportedTopology ;
                         }
 
-                        var tt = searchedDriveParameter.GetAttributes();
+                        var driveAttributes = searchedDriveParameter.GetAttributes();
 
                         ParametersManager.Valorizations.Attributes.IExtendedAttribute attribute;
-                        if (tt.TryGetValue("Drivename", out attribute))
+                        if (driveAttributes.TryGetValue("Drivename", out attribute))
                         {
                             o_properties.Drivename = attribute.AsString().Trim();
                         }
                         
-                        if (tt.TryGetValue("DeviceModuleToLoad", out attribute))
+                        if (driveAttributes.TryGetValue("DeviceModuleToLoad", out attribute))
                         {                            
                             // Drops the last two characters, then inserts '.' at 10 and at 5. This
                             // needs i_vers to be at least 12 characters long.
@@ -1932,15 +1932,15 @@ namespace RENLAVO.Servo4Modbus
                             ret = true;
                         }
                         
-                        if (tt.TryGetValue("BitmapPath", out attribute))
+                        if (driveAttributes.TryGetValue("BitmapPath", out attribute))
                         {
                             o_properties.BitmapPath = attribute.AsString();
                         }
                         
-                        if (tt.TryGetValue("Characteristics", out attribute))
+                        if (driveAttributes.TryGetValue("Characteristics", out attribute))
                         {
-                            var xyz = attribute.GetProperties();
-                            foreach (IAttribute subAttribute in xyz)
+                            var characteristics = attribute.GetProperties();
+                            foreach (IAttribute subAttribute in characteristics)
                             {
                                 switch (subAttribute.Id)
                                 {
@@ -2029,8 +2029,8 @@ namespace RENLAVO.Servo4Modbus
                 attribute = searchedMotorParameter.GetAttribute("Characteristics");
                 if (attribute != null)
                 {
-                    var xyz = attribute.GetProperties();
-                    foreach (IAttribute subAttribute in xyz)
+                    var characteristics = attribute.GetProperties();
+                    foreach (IAttribute subAttribute in characteristics)
                     {
                         switch (subAttribute.Id)
                         {
@@ -2093,11 +2093,11 @@ namespace RENLAVO.Servo4Modbus
                     motorList = new List<String>();
                     foreach (string motorReferenceInList in supportedMotors)
                     {
-                        IAttribute attribute2 = ((SystemDeviceBrick)m_systemDevice).parametersManager.GetElement(string.Format(CultureInfo.InvariantCulture, "MDL#Motordatabase|CFG#Motors|PRM#{0}|ATB#Motorname", motorReferenceInList)) as IAttribute;
+                        IAttribute motorReferenceAttribute = ((SystemDeviceBrick)m_systemDevice).parametersManager.GetElement(string.Format(CultureInfo.InvariantCulture, "MDL#Motordatabase|CFG#Motors|PRM#{0}|ATB#Motorname", motorReferenceInList)) as IAttribute;
                         
-                        if (attribute2 != null)
+                        if (motorReferenceAttribute != null)
                         {
-                            string motorReference = attribute2.AsString();
+                            string motorReference = motorReferenceAttribute.AsString();
                             if (!string.IsNullOrEmpty(motorReference))
                             {
                                 motorList.Add(motorReference);
@@ -2287,8 +2287,8 @@ namespace RENLAVO.Servo4Modbus
             for (UInt16 i = 0; (i < data.Count) && (result == null); i++)
             {
                 string[] line = data[i];
-                string heximdexstring = index.ToString("X2");
-                if ((line != null) && (heximdexstring == line[0]))
+                string hexIndex = index.ToString("X2");
+                if ((line != null) && (hexIndex == line[0]))
                 {
                     result = string.Empty;
                     String[] nameParts = line[1].Split(new char[] { (char)0x00 });
@@ -2403,10 +2403,10 @@ namespace RENLAVO.Servo4Modbus
             }
 
             string longLabel = string.Empty;
-            ParametersManager.Valorizations.Attributes.IExtendedAttribute attribute2 = parameter.GetAttribute("LongLabel");
-            if (attribute2 != null)
+            ParametersManager.Valorizations.Attributes.IExtendedAttribute longLabelAttribute = parameter.GetAttribute("LongLabel");
+            if (longLabelAttribute != null)
             {
-                longLabel = attribute2.AsDisplayedValue();
+                longLabel = longLabelAttribute.AsDisplayedValue();
             }
 
             return string.Format(CultureInfo.CurrentUICulture, "{0}: {1}", shortLabel, longLabel);

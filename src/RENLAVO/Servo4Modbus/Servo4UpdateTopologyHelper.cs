@@ -630,15 +630,15 @@ namespace RENLAVO.Servo4Modbus
         private IParameter getModuleParameterOfModuleDatabase(string moduleName, string configurationPath, string attributeName)
         {
             IParameter result = null;
-            IConfiguration motorsConfiguration = systemDevice.ParametersManager.GetElement(configurationPath) as IConfiguration;
-            if (motorsConfiguration != null)
+            IConfiguration modulesConfiguration = systemDevice.ParametersManager.GetElement(configurationPath) as IConfiguration;
+            if (modulesConfiguration != null)
             {
-                foreach (IParameter motorParameter in motorsConfiguration.GetParameters())
+                foreach (IParameter moduleParameter in modulesConfiguration.GetParameters())
                 {
-                    IAttribute shortLabelAttribute = motorParameter.GetAttribute(attributeName);
-                    if (shortLabelAttribute.AsString() == moduleName)
+                    IAttribute nameAttribute = moduleParameter.GetAttribute(attributeName);
+                    if (nameAttribute.AsString() == moduleName)
                     {
-                        result = motorParameter;
+                        result = moduleParameter;
                         break;
                     }
                 }
@@ -653,21 +653,21 @@ namespace RENLAVO.Servo4Modbus
         }
 
         /// <summary>
-        /// Despite the parameter name, this looks up a drive by its Drivename.
+        /// Looks up a drive by its Drivename.
         /// </summary>
-        private IParameter getDriveParameterOfDriveDatabase(string motorName)
+        private IParameter getDriveParameterOfDriveDatabase(string driveName)
         {
-            return getModuleParameterOfModuleDatabase(motorName, "MDL#Drivedatabase|CFG#Drives", "Drivename");
+            return getModuleParameterOfModuleDatabase(driveName, "MDL#Drivedatabase|CFG#Drives", "Drivename");
         }
 
         private void ChangeConnectionInfo(IParametersManagerPort pm, string connectionInfo, string newValue)
         {
-            var driveSnr = pm.GetAttribute("MDL#DeviceParameters|CFG#ConnectionInfo|PRM#Modbus_Connection|ATB#" + connectionInfo);
+            var connectionInfoAttribute = pm.GetAttribute("MDL#DeviceParameters|CFG#ConnectionInfo|PRM#Modbus_Connection|ATB#" + connectionInfo);
 
             // Writes only when BeautifyString accepts the value.
-            if (driveSnr != null && Servo4Modbus.BeautifyString(ref newValue))
+            if (connectionInfoAttribute != null && Servo4Modbus.BeautifyString(ref newValue))
             {
-                driveSnr.ChangeFromString(this, newValue);
+                connectionInfoAttribute.ChangeFromString(this, newValue);
             }
         }
 
@@ -711,13 +711,13 @@ namespace RENLAVO.Servo4Modbus
 
             IParametersManagerPort pm = systemDevice.ParametersManager;
 
-            IAttribute motorFamilyAttribute = pm.GetAttribute("MDL#Topology|CFG#" + module + "_Temp|PRM#" + module + "_Identification|ATB#" + pathToValue);
-            if (motorFamilyAttribute == null)
+            IAttribute valueAttribute = pm.GetAttribute("MDL#Topology|CFG#" + module + "_Temp|PRM#" + module + "_Identification|ATB#" + pathToValue);
+            if (valueAttribute == null)
             {
                 return;
             }
 
-            motorFamilyAttribute.ChangeFrom(null, newValue);
+            valueAttribute.ChangeFrom(null, newValue);
         }
 
         private void UpdateMotorTempTopology(Servo4Modbus.motorCharacteristicsS motorCharacteristics)

@@ -30,10 +30,10 @@ namespace RENLAVO.Servo4Modbus
             var isUpdateSilently = false;
             // The flag is read from a nested array in the first argument; a missing array leaves
             // the update non-silent.
-            var isArgumentMissing = ServoUtils.CheckArgumentAs(arguments, default(object[]), 0);
-            if (isArgumentMissing != null)
+            var nestedArguments = ServoUtils.CheckArgumentAs(arguments, default(object[]), 0);
+            if (nestedArguments != null)
             {
-                isUpdateSilently = ServoUtils.CheckArgumentAs(isArgumentMissing, false, 0); 
+                isUpdateSilently = ServoUtils.CheckArgumentAs(nestedArguments, false, 0); 
             }
 
             bool isUpdated = true;
