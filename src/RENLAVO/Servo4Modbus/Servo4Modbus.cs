@@ -2086,14 +2086,14 @@ namespace RENLAVO.Servo4Modbus
             if (!string.IsNullOrEmpty(driveReference))
             {
 
-                IAttribute attribute = ((SystemDeviceBrick)m_systemDevice).parametersManager.GetElement(string.Format(CultureInfo.InvariantCulture, "MDL#Drivedatabase|GRP#{0}|ATB#SupportedMotors", driveReference)) as IAttribute;
+                IAttribute attribute = m_systemDevice.parametersManager.GetElement(string.Format(CultureInfo.InvariantCulture, "MDL#Drivedatabase|GRP#{0}|ATB#SupportedMotors", driveReference)) as IAttribute;
                 if (attribute != null)
                 {
                     List<string> supportedMotors = attribute.AsObject() as List<string>;
                     motorList = new List<String>();
                     foreach (string motorReferenceInList in supportedMotors)
                     {
-                        IAttribute motorReferenceAttribute = ((SystemDeviceBrick)m_systemDevice).parametersManager.GetElement(string.Format(CultureInfo.InvariantCulture, "MDL#Motordatabase|CFG#Motors|PRM#{0}|ATB#Motorname", motorReferenceInList)) as IAttribute;
+                        IAttribute motorReferenceAttribute = m_systemDevice.parametersManager.GetElement(string.Format(CultureInfo.InvariantCulture, "MDL#Motordatabase|CFG#Motors|PRM#{0}|ATB#Motorname", motorReferenceInList)) as IAttribute;
                         
                         if (motorReferenceAttribute != null)
                         {
@@ -2355,7 +2355,7 @@ namespace RENLAVO.Servo4Modbus
         private ParametersManager.Valorizations.Parameters.IParameter GetParameterByModbusAdddress(string modbusaddress)
         {
 
-            var foundDevicesAsOderedList = ((ArchitectureElement)m_systemDevice).Kernel.ElementsProvider.GetElements<DeviceBrick>();
+            var foundDevicesAsOderedList = m_systemDevice.Kernel.ElementsProvider.GetElements<DeviceBrick>();
 
             // try to find parameter by ModbusAddress
 
