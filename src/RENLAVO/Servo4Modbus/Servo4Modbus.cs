@@ -2368,8 +2368,7 @@ namespace RENLAVO.Servo4Modbus
                     if (response != null && response[1] is Dictionary<string, ParametersManager.Valorizations.Parameters.IParameter> &&
                         (response[1] as Dictionary<string, ParametersManager.Valorizations.Parameters.IParameter>).ContainsKey(modbusaddress))
                     {
-                        ParametersManager.Valorizations.Parameters.IParameter parameterInfo = (response[1] as Dictionary<string, ParametersManager.Valorizations.Parameters.IParameter>)[modbusaddress];
-                        return parameterInfo;
+                        return (response[1] as Dictionary<string, ParametersManager.Valorizations.Parameters.IParameter>)[modbusaddress];
                     }
                 }
             }
