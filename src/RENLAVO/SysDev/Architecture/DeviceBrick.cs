@@ -1955,11 +1955,11 @@ namespace RENLAVO.SysDev.Architecture
         this.functionManager.LoadFunctionsModelBuffer(this.functionFileModelIds[i], this.deviceId, this.functionFileModelFiles[i], this.functionFileDependenciesFiles[i]);
       }
 
-      foreach (IFunctionService functionSamples in functionServices)
+      foreach (IFunctionService functionService in functionServices)
       {
         // The mappings from the context are kept and each loaded service's model-to-service pair
         // is appended. FreeFunctionsManager unregisters the whole list again.
-        functionsToRegister.Add(new KeyValuePair<string, string>(functionSamples.FunctionModelId, functionSamples.Id));
+        functionsToRegister.Add(new KeyValuePair<string, string>(functionService.FunctionModelId, functionService.Id));
       }
 
       foreach (KeyValuePair<string, string> FunctionToRegister in functionsToRegister)
@@ -2217,7 +2217,7 @@ namespace RENLAVO.SysDev.Architecture
       // Setting NotifyFDTEnabled to false turns off save requests from value changes.
       if (this.m_notifyFDTEnabled)
       {
-        bool b = false;
+        bool saveNow = false;
         IElement elem = attribute.Parent;
         IParameter param = elem as IParameter;
         // Changes that only affect the displayed value of an enum are ignored. Only persisted
@@ -2235,9 +2235,9 @@ namespace RENLAVO.SysDev.Architecture
                 && this.kernel != null && this.kernel.ServicesManager.IsRunning("UploadSystem") == false
                 )
               {
-                b = true;
+                saveNow = true;
               }
-              this.NotifyToFDTSaveRequest(b);
+              this.NotifyToFDTSaveRequest(saveNow);
             }
       }
     }
@@ -2823,10 +2823,10 @@ namespace RENLAVO.SysDev.Architecture
         XmlNode PMFileNode = xmlNodesList[nodeCounter];
         XmlAttributeCollection xmlPMFileNodeAttributes = PMFileNode.Attributes;
 
-        XmlAttribute attCollection = xmlPMFileNodeAttributes[PMFileAttribute];
-        if (attCollection != null)
+        XmlAttribute nodeAttribute = xmlPMFileNodeAttributes[PMFileAttribute];
+        if (nodeAttribute != null)
         {
-          defaultPMFilePath = attCollection.Value;
+          defaultPMFilePath = nodeAttribute.Value;
         }
 
         XmlNodeList cultureNodesList = PMFileNode.SelectNodes(_ContextXmlDefaultSettingsForCulturePMFile);
@@ -2839,20 +2839,20 @@ namespace RENLAVO.SysDev.Architecture
           XmlAttributeCollection fileNodeAttributes = fileNode.Attributes;
 
           string cultureAttribtue = string.Empty;
-          attCollection = fileNodeAttributes[DeviceBrick._ContextXmlFileParametersManagerModelCultureAttributeName];
-          if (attCollection != null)
+          nodeAttribute = fileNodeAttributes[DeviceBrick._ContextXmlFileParametersManagerModelCultureAttributeName];
+          if (nodeAttribute != null)
           {
-            cultureAttribtue = attCollection.Value;
+            cultureAttribtue = nodeAttribute.Value;
           }
 
           // A culture file wins only when its LCID matches and the file exists. When several
           // entries match, the last one that exists is used.
           if (cultureAttribtue == currentCultureLCID)
           {
-            attCollection = fileNodeAttributes[DeviceBrick._ContextXmlFileParametersManagerModelFileAttributeName];
-            if (attCollection != null)
+            nodeAttribute = fileNodeAttributes[DeviceBrick._ContextXmlFileParametersManagerModelFileAttributeName];
+            if (nodeAttribute != null)
             {
-              string currentPMFilePath = attCollection.Value;
+              string currentPMFilePath = nodeAttribute.Value;
               string absolutePMFilePath = base.Kernel.GetFullAbsoluteDataPath(this, currentPMFilePath);
               
               bool fileExistst = false;
@@ -2907,7 +2907,7 @@ namespace RENLAVO.SysDev.Architecture
       try
       {
         // Reading file node depending on culture
-        XmlAttribute filePathCollection = null;
+        XmlAttribute filePathAttribute = null;
 
         foreach (XmlNode fileNode in guiModuleFilesXmlNode.ChildNodes)
         {
@@ -2919,15 +2919,15 @@ namespace RENLAVO.SysDev.Architecture
               XmlAttribute fileNodeAttribute = (XmlAttribute)fileNode.Attributes[_ContextXmlFileParametersManagerModelCultureAttributeName];
               if (fileNodeAttribute.Value == currentCultureLCID)
               {
-                filePathCollection = (XmlAttribute)fileNode.Attributes["file"];
+                filePathAttribute = (XmlAttribute)fileNode.Attributes["file"];
                 break;
               }
           }
         }
 
-        if (filePathCollection != null)
+        if (filePathAttribute != null)
         {
-          string filePath = base.Kernel.GetFullAbsoluteDataPath(this, filePathCollection.Value);
+          string filePath = base.Kernel.GetFullAbsoluteDataPath(this, filePathAttribute.Value);
           bool filesExists = false;
           if (this.kernel != null && this.kernel.FilesManager.DataFolderZipped == true)
           {
@@ -2949,8 +2949,8 @@ namespace RENLAVO.SysDev.Architecture
 
           // If there is no usable culture file, the "xmlOfViews" attribute of the GUIModuleFiles
           // node is used. Any exception leaves the result null.
-          filePathCollection = (XmlAttribute)guiModuleFilesXmlNode.Attributes[_ContextXmlFileUserInterferfacesFileViewsAttributeName];
-          retrievedfilePath = base.Kernel.GetFullAbsoluteDataPath(this, filePathCollection.Value);
+          filePathAttribute = (XmlAttribute)guiModuleFilesXmlNode.Attributes[_ContextXmlFileUserInterferfacesFileViewsAttributeName];
+          retrievedfilePath = base.Kernel.GetFullAbsoluteDataPath(this, filePathAttribute.Value);
         }
       }
       catch (Exception )
@@ -3225,9 +3225,9 @@ namespace RENLAVO.SysDev.Architecture
       // />.
       bool b = (bool)saveNow;
       XmlDocument xmlDoc = new XmlDocument();
-      XmlElement con = xmlDoc.CreateElement("SaveRequest");
-      con.SetAttribute("saveNow", b.ToString());
-      xmlDoc.AppendChild(con);
+      XmlElement saveRequestElement = xmlDoc.CreateElement("SaveRequest");
+      saveRequestElement.SetAttribute("saveNow", b.ToString());
+      xmlDoc.AppendChild(saveRequestElement);
       this.kernel.ServicesManager.NotifyEvent("SaveRequest", xmlDoc.InnerXml);
     }
     #endregion 

@@ -937,9 +937,9 @@ namespace RENLAVO.SysDev.Architecture
                     list.DumpToXml(ErrorList);
 
 
-                    XmlNodeList l = ErrorList.DocumentElement.GetElementsByTagName("Error");
+                    XmlNodeList errorNodes = ErrorList.DocumentElement.GetElementsByTagName("Error");
 
-                    foreach (XmlNode myError in l)
+                    foreach (XmlNode myError in errorNodes)
                     {
                         // find text error message in extraData 
                         string errormessage;
@@ -986,12 +986,12 @@ namespace RENLAVO.SysDev.Architecture
                 stringPath = "MDL#Environment|CFG#States|CFG#ApplicativeStates|PRM#ConsistencyErrorMessages|ATB#ConsistencyError";
                 currAtt = extraDataParametersManager.GetAttribute(stringPath);
                 currAtt.ChangeFromString(this, RichTextBuilder.ToString());
-                Form f = new Form();
-                ErrorDialogPanel wndDialog = new ErrorDialogPanel(RichTextBuilder.ToString(), f);
+                Form dialogForm = new Form();
+                ErrorDialogPanel wndDialog = new ErrorDialogPanel(RichTextBuilder.ToString(), dialogForm);
                 wndDialog.Dock = DockStyle.Fill;
-                f.Size = wndDialog.Size;
-                f.Controls.Add(wndDialog);
-                f.ShowDialog();
+                dialogForm.Size = wndDialog.Size;
+                dialogForm.Controls.Add(wndDialog);
+                dialogForm.ShowDialog();
             }// end if (dialogMustBeDisplayed)
 
             // Arret de l'appli
@@ -1985,7 +1985,7 @@ namespace RENLAVO.SysDev.Architecture
 
         private string CreateContextDocument(ICollection<KeyValuePair<string, string>> modulesList)
         {
-            string str = null;
+            string result = null;
 
             if (modulesList.Count > 0)
             {
@@ -2024,10 +2024,10 @@ namespace RENLAVO.SysDev.Architecture
                 contextElement.InnerXml = innerContextContent;
 
                 // Store the dynamic context doc to add in kernel as string
-                str = dynamicContextDoc.InnerXml;
+                result = dynamicContextDoc.InnerXml;
             }
 
-            return str;
+            return result;
         }
 
         private string CreateModuleDocument(ICollection<KeyValuePair<string, string>> modulesList)
@@ -2212,9 +2212,9 @@ namespace RENLAVO.SysDev.Architecture
             }
         }
 
-        private static string _BuilAddModulePath(String configPath, String valueInCurrent)
+        private static string _BuilAddModulePath(String configPath, String additionalModule)
         {
-            return configPath + "|ADD#" + valueInCurrent;
+            return configPath + "|ADD#" + additionalModule;
         }
 
         private static string _BuildDevicePath(string parentPath, string configName)
