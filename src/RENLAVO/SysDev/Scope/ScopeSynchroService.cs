@@ -28,7 +28,7 @@ namespace RENLAVO.SysDev.Scope
         private object[] serviceArguments = null;
         private ScopeInterfaceAttributes scopeInterfaceAttrs = null;
 
-        private ulong i = 0;
+        private ulong stepCount = 0;
         private IScopeConfiguration iScopeConfiguration;
         private ScopeSubConfigAttributes scopeSubConfiguration;
 
@@ -136,7 +136,7 @@ namespace RENLAVO.SysDev.Scope
         /// </summary>
         protected override void DoOneStep()
         {
-            this.i++;
+            this.stepCount++;
             this.stopwatch.Reset();
             this.stopwatch.Start();
 

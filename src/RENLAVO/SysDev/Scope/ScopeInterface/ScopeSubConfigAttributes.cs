@@ -71,12 +71,12 @@ namespace RENLAVO.SysDev.Scope.ScopeInterface
 
                                 // Both triggers are stored even if loading fails, so the array
                                 // never holds null after the display configuration was found.
-                                ScopeTriggerAttributes scopetRIGGERAttr1 = new ScopeTriggerAttributes(ScopeInterfacePM, scopeTypeName, scopeDisplayName, 1);
-                                ScopeTriggerAttributes scopetRIGGERAttr2 = new ScopeTriggerAttributes(ScopeInterfacePM, scopeTypeName, scopeDisplayName, 2);
-                                result &= scopetRIGGERAttr1.GetAttributes();
-                                result &= scopetRIGGERAttr2.GetAttributes();
-                                scopeTriggersArray[0] = scopetRIGGERAttr1;
-                                scopeTriggersArray[1] = scopetRIGGERAttr2;
+                                ScopeTriggerAttributes scopeTriggerAttr1 = new ScopeTriggerAttributes(ScopeInterfacePM, scopeTypeName, scopeDisplayName, 1);
+                                ScopeTriggerAttributes scopeTriggerAttr2 = new ScopeTriggerAttributes(ScopeInterfacePM, scopeTypeName, scopeDisplayName, 2);
+                                result &= scopeTriggerAttr1.GetAttributes();
+                                result &= scopeTriggerAttr2.GetAttributes();
+                                scopeTriggersArray[0] = scopeTriggerAttr1;
+                                scopeTriggersArray[1] = scopeTriggerAttr2;
                             }
                         }
                     }

@@ -83,16 +83,16 @@ namespace RENLAVO.SysDev.Scope.ScopeInterface
             bool success = false;
             if (ScopeModel != null)
             {
-                IConfiguration finalActuatorConf = ScopeModel.GetConfiguration("ScopeTraceChannelLinks");
+                IConfiguration channelLinksConf = ScopeModel.GetConfiguration("ScopeTraceChannelLinks");
 
-                if (finalActuatorConf != null)
+                if (channelLinksConf != null)
                 {
                     // The parameter name is built from the link number, e.g. 2 gives
                     // "ChannelLink2".
-                    IParameter scopeAcquisitionParam = finalActuatorConf.GetParameter("ChannelLink" + this.scopeChannelLinkNumber);
-                    if (scopeAcquisitionParam != null)
+                    IParameter channelLinkParam = channelLinksConf.GetParameter("ChannelLink" + this.scopeChannelLinkNumber);
+                    if (channelLinkParam != null)
                     {
-                        activeTraceAttr = scopeAcquisitionParam.GetAttribute("ActiveTrace") as Int32Attribute;
+                        activeTraceAttr = channelLinkParam.GetAttribute("ActiveTrace") as Int32Attribute;
                         if (activeTraceAttr != null)
                             success = true;
                         StringAttribute stringAttr;
@@ -100,7 +100,7 @@ namespace RENLAVO.SysDev.Scope.ScopeInterface
                         // GetAttributes twice throws ArgumentException on the duplicate key.
                         for (int i = 1; i <= 4; i++)
                         {
-                            stringAttr = scopeAcquisitionParam.GetAttribute("Trace" + i) as StringAttribute;
+                            stringAttr = channelLinkParam.GetAttribute("Trace" + i) as StringAttribute;
                             tracesAttrsDic.Add(i, stringAttr);
                             // Success needs ActiveTrace and all four traces; any missing one makes
                             // the result false.

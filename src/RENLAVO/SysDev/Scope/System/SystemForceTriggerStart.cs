@@ -87,7 +87,7 @@ namespace RENLAVO.SysDev.Scope.System
                             int traceId = channelLink.ActiveTraceAttr.Value;
                             if (channelLink.TracesAttrsDic.ContainsKey(traceId))
                             {
-                                string triggerType = channelLink.TracesAttrsDic[traceId].AsString();
+                                string traceName = channelLink.TracesAttrsDic[traceId].AsString();
                             }
                         }
                     }

@@ -189,8 +189,8 @@ namespace RENLAVO.SysDev.Scope.System
             string scopeType = ScopeInterfaceAttrs.ScopeConfig.SelectedScopeAttr.AsString();
             if (scopeType.Equals("SlowScope"))
             {
-                string scopeXXXStateCurrent = scopeInterfaceAttrs.ScopeAcquisition.ScopeStateCurrentAttr.AsString();
-                switch (scopeXXXStateCurrent)
+                string scopeStateCurrent = scopeInterfaceAttrs.ScopeAcquisition.ScopeStateCurrentAttr.AsString();
+                switch (scopeStateCurrent)
                 {
                     case "STOPPED":
                         {
@@ -236,8 +236,8 @@ namespace RENLAVO.SysDev.Scope.System
             }
             else
             {
-                string scopeXXXStateCurrent = scopeInterfaceAttrs.ScopeAcquisition.ScopeStateCurrentAttr.AsString();
-                switch (scopeXXXStateCurrent)
+                string scopeStateCurrent = scopeInterfaceAttrs.ScopeAcquisition.ScopeStateCurrentAttr.AsString();
+                switch (scopeStateCurrent)
                 {
                     case "WAITING":
                         {
@@ -336,11 +336,11 @@ namespace RENLAVO.SysDev.Scope.System
                                         ScopeGUI.tools.ITreeElement subNode = root.GetChild(ScopeParameterDeviceName);
                                         if (subNode != null)
                                         {
-                                            IParametersManagerPort ponctualSubscriptionPort = subNode.Element as IParametersManagerPort;
-                                            if (ponctualSubscriptionPort != null)
+                                            IParametersManagerPort devicePM = subNode.Element as IParametersManagerPort;
+                                            if (devicePM != null)
                                             {
                                                 //Actively read the parameter
-                                                IParameter parameter = ponctualSubscriptionPort.GetElement(ScopeParameterPath) as IParameter;
+                                                IParameter parameter = devicePM.GetElement(ScopeParameterPath) as IParameter;
                                                 if (parameter != null)
                                                 {
                                                     // Parameters are deduplicated by Id so one shared by
@@ -379,8 +379,8 @@ namespace RENLAVO.SysDev.Scope.System
                         // path list.
                         foreach (KeyValuePair<int, IParameter> ret in ParametersFromTrace[ScopeParam])
                         {
-                            IAttribute attributePath = ret.Value.GetAttribute(scopeDisplayedParametersMapValue);
-                            string attributeValue = attributePath.AsString();
+                            IAttribute displayedValueAttribute = ret.Value.GetAttribute(scopeDisplayedParametersMapValue);
+                            string attributeValue = displayedValueAttribute.AsString();
                             ScopeParam.ParametersSettingsValuesAttr.SetItem(ret.Key, attributeValue);
                         }
                     }
@@ -417,8 +417,8 @@ namespace RENLAVO.SysDev.Scope.System
         private void ProcessScopeWaitingState()
         {
             bool triggered = false;
-            string scopeXXXStateCurrent = scopeInterfaceAttrs.ScopeAcquisition.ScopeStateCurrentAttr.AsString();
-            string scopeXXXStateLast = scopeInterfaceAttrs.ScopeAcquisition.ScopeStateLastAttr.AsString();
+            string scopeStateCurrent = scopeInterfaceAttrs.ScopeAcquisition.ScopeStateCurrentAttr.AsString();
+            string scopeStateLast = scopeInterfaceAttrs.ScopeAcquisition.ScopeStateLastAttr.AsString();
             string scopeType = ScopeInterfaceAttrs.ScopeConfig.SelectedScopeAttr.AsString();
             ScopeSubConfigAttributes scopeSubConfig = null;
             bool selectedScopeExists = ScopeInterfaceAttrs.ScopeConfig.ScopeSubConfigDic.TryGetValue(scopeType, out scopeSubConfig);
