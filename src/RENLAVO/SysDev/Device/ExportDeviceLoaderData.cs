@@ -172,18 +172,18 @@ namespace RENLAVO.SysDev.Device
 					// part is zero-padded to three digits, e.g. "1.12" becomes "001.012".
 					string[] ids = fileId.Split('.');
 						
-					StringBuilder fileId2 = new StringBuilder();
+					StringBuilder formattedFileId = new StringBuilder();
 					
 					for (int i=0 ; i < ids.Length; i++) {
-						fileId2.Append(int.Parse(ids[i]).ToString("000"));
+						formattedFileId.Append(int.Parse(ids[i]).ToString("000"));
 						if (i < ids.Length - 1) {
-							fileId2.Append(".");
+							formattedFileId.Append(".");
 						}
 					}
 					
 			       	writer.WriteStartElement(ExportDeviceLoaderData._ConfigFile);
 
-				    writer.WriteAttributeString(ExportDeviceLoaderData._ConfigFileAttribute_FileID, fileId2.ToString());
+				    writer.WriteAttributeString(ExportDeviceLoaderData._ConfigFileAttribute_FileID, formattedFileId.ToString());
 				    // DataSize is the character count of the data string, not a byte count.
 				    writer.WriteAttributeString(ExportDeviceLoaderData._ConfigFileAttribute_DataSize, fileData.Length.ToString());
 				    writer.WriteElementString(ExportDeviceLoaderData._ConfigFile_Data, fileData);

@@ -567,9 +567,9 @@ namespace RENLAVO.SysDev.System
         /// <summary>
         /// Notify that Upload or download finished cause cancelled
         /// </summary>
-        /// <param name="serviced">The cancelled service identifier.</param>
+        /// <param name="serviceId">The cancelled service identifier.</param>
         /// <param name="serviceArgs">The service arguments, holding the invoke id.</param>
-        protected void NotifyUploadOrDownloadCancelled(string serviced, object[] serviceArgs)
+        protected void NotifyUploadOrDownloadCancelled(string serviceId, object[] serviceArgs)
         {
             // Requires serviceArgs to have at least one element and its first element to be a
             // string invoke id; a null array throws.
@@ -580,12 +580,12 @@ namespace RENLAVO.SysDev.System
             StringBuilder sb = new StringBuilder();
             XmlWriter writer = Writing.CreateXmlWriter(true, true, sb);
 
-            if (serviced == "Upload")
+            if (serviceId == "Upload")
             {
                 eventName = "UploadFinished";
                 serviceName = "OnUploadFinished";
             }
-            else if (serviced == "Download")
+            else if (serviceId == "Download")
             {
                 eventName = "DownloadFinished";
                 serviceName = "OnDownloadFinished";

@@ -186,23 +186,23 @@ namespace RENLAVO.SysDev.System
 				// operation check and the physical reference and topology checks are skipped.
 				if (!currentUCString.EndsWith(CONNECT_ACTION) && !currentUCString.EndsWith(CREATE_ONLINE_ACTION))
 				{
-					object[] args1 = new object[] { systemDevice };
-					object[] ret22 = this.kernel.ServicesManager.ExecuteInternalService("CheckOperationAllowed",
+					object[] checkArguments = new object[] { systemDevice };
+					object[] operationAllowedResult = this.kernel.ServicesManager.ExecuteInternalService("CheckOperationAllowed",
 					new object[] { "Connect" });
-					if (ret22 != null && ret22.Length > 0)
+					if (operationAllowedResult != null && operationAllowedResult.Length > 0)
 					{
-						launchWizard = (bool)ret22[0];
+						launchWizard = (bool)operationAllowedResult[0];
 					}
 					if (launchWizard)
 					{
 						// The reference check's first result is read without a null check, so the
 						// service must always return at least one value.
-						object[] objPhyRef = systemDevice.ExecuteSynchronousDeviceService(CHK_REF_SERVICE_ID, args1);
+						object[] objPhyRef = systemDevice.ExecuteSynchronousDeviceService(CHK_REF_SERVICE_ID, checkArguments);
 						bool canLaunchWizard = (bool)objPhyRef[0];
 						 canLaunchUpload = canLaunchWizard;
 						if (canLaunchWizard)
 						{
-							object[] objPhyTopo = systemDevice.ExecuteSynchronousDeviceService(CHK_TOPO_SERVICE_ID, args1);
+							object[] objPhyTopo = systemDevice.ExecuteSynchronousDeviceService(CHK_TOPO_SERVICE_ID, checkArguments);
 							if ((objPhyTopo != null) && (objPhyTopo.Length > 1))
 							{
 								bool topoRefEquals = (bool)objPhyTopo[0];

@@ -102,10 +102,10 @@ namespace RENLAVO.SysDev.System
                 systemDevice.ChangeUserActionsStateDuringTransfer(true);
 
                 //Check connection protocol
-                object[] objectType = kernel.ServicesManager.ExecuteInternalService("CheckOperationAllowed", new object[] { "Download" });
-                if (objectType != null && objectType.Length > 0)
+                object[] operationAllowedResult = kernel.ServicesManager.ExecuteInternalService("CheckOperationAllowed", new object[] { "Download" });
+                if (operationAllowedResult != null && operationAllowedResult.Length > 0)
                 {
-                    checkOK = (bool)objectType[0];
+                    checkOK = (bool)operationAllowedResult[0];
                 }
 
                 if (checkOK)

@@ -279,7 +279,7 @@ namespace RENLAVO.SysDev.System
             try
             {
                 //Update the communication settings
-                string messageName = "MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#SupportedProtocols";
+                string supportedProtocolsPath = "MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#SupportedProtocols";
                 string StateManagementName = "#SystemDeviceModule#SystemDeviceModule.CD.ExtraData.ParameterModel";
                 // Without an injected Kernel the update step is skipped without any error.
                 if (null != kernel)
@@ -289,15 +289,15 @@ namespace RENLAVO.SysDev.System
                         ParametersManager.Architecture.ParametersManagerBrick extraParametersManager = kernel.ElementsProvider.GetElement(kernel.DomainId + StateManagementName) as ParametersManager.Architecture.ParametersManagerBrick;
                         if (null != extraParametersManager)
                         {
-                            ParametersManager.Valorizations.Attributes.IAttribute cAttribute = extraParametersManager.GetElement(messageName) as ParametersManager.Valorizations.Attributes.IAttribute;
-                            if (null != cAttribute)
+                            ParametersManager.Valorizations.Attributes.IAttribute supportedProtocolsAttribute = extraParametersManager.GetElement(supportedProtocolsPath) as ParametersManager.Valorizations.Attributes.IAttribute;
+                            if (null != supportedProtocolsAttribute)
                             {
 
                                 if (!string.IsNullOrEmpty(this.Data))
                                 {
                                     // Writing an allowed value of the attribute
-                                    cAttribute.ChangeFrom(this, this.Data.ToLowerInvariant());
-                                    Trace.Write("IDtmSingleInstanceDataAccess:Write: CommunicationProtocolId :Set SupportedProtocols attribute: " + cAttribute.AsString());
+                                    supportedProtocolsAttribute.ChangeFrom(this, this.Data.ToLowerInvariant());
+                                    Trace.Write("IDtmSingleInstanceDataAccess:Write: CommunicationProtocolId :Set SupportedProtocols attribute: " + supportedProtocolsAttribute.AsString());
                                 }
                             }
                         }

@@ -133,16 +133,16 @@ namespace RENLAVO.SysDev.System
 			}
 			
 			if (topologyDescriptors != null) {
-				foreach(TopologyDescriptor ft in topologyDescriptors)
+				foreach(TopologyDescriptor topologyDescriptor in topologyDescriptors)
 				{
 					xml.WriteStartElement(GetTopologyTableToPrint._XMLELEMENT_TOPOLOGYINFO);
 					// Row ids are zero-based in output order, written in the invariant culture.
 					xml.WriteAttributeString(GetTopologyTableToPrint._XMLELEMENTATTRIB_ID, descriptorIndex.ToString(CultureInfo.InvariantCulture));
-					xml.WriteAttributeString(GetTopologyTableToPrint._XMLELEMENTATTRIB_DESC, ft.Label);
-					xml.WriteAttributeString (GetTopologyTableToPrint._XMLELEMENTATTRIB_VALUE, ft.Value);
+					xml.WriteAttributeString(GetTopologyTableToPrint._XMLELEMENTATTRIB_DESC, topologyDescriptor.Label);
+					xml.WriteAttributeString (GetTopologyTableToPrint._XMLELEMENTATTRIB_VALUE, topologyDescriptor.Value);
 					// Label and value are always written, while the background color is optional.
-					if (ft.BackgroundColor!=null) {
-					xml.WriteAttributeString (GetTopologyTableToPrint._XMLELEMENTATTRIB_BGCOLOR, ft.BackgroundColor);
+					if (topologyDescriptor.BackgroundColor!=null) {
+					xml.WriteAttributeString (GetTopologyTableToPrint._XMLELEMENTATTRIB_BGCOLOR, topologyDescriptor.BackgroundColor);
 					}
 					xml.WriteEndElement ();    // _XMLELEMENT_TOPOLOGYINFO
 					descriptorIndex++;

@@ -48,21 +48,21 @@ namespace RENLAVO.SysDev.System
 				string textToImport = (string)parameters[0];
 				try
 				{
-					XmlReader buffer = Xml.Reading.CreateXmlReader(textToImport, true, true, true);
-					buffer.Read();
-					if(buffer.Name == "ImportArg")
+					XmlReader importArgReader = Xml.Reading.CreateXmlReader(textToImport, true, true, true);
+					importArgReader.Read();
+					if(importArgReader.Name == "ImportArg")
 					{
 						string format = string.Empty;
-                        string fId = buffer.GetAttribute("formatId");
+                        string fId = importArgReader.GetAttribute("formatId");
                         if (fId != null)
                         {
                             format = fId;
                             // The inner XML of ImportArg becomes the buffer passed to the import
                             // service matching the format.
-                            args = new object[] { format, buffer.ReadInnerXml() };
+                            args = new object[] { format, importArgReader.ReadInnerXml() };
                         }
 					}
-					buffer.Close();
+					importArgReader.Close();
 				}
 				catch(XmlException ex)
 				{

@@ -74,8 +74,8 @@ namespace RENLAVO.SysDev.System
         {
             Boolean acceptImportData = true;
             // arguments[0] is the XML content itself, not a file path.
-            StringReader fileStream  = new StringReader((string)arguments[0]);
-            XmlReader reader         = XmlReader.Create(fileStream);
+            StringReader xmlContentReader  = new StringReader((string)arguments[0]);
+            XmlReader reader         = XmlReader.Create(xmlContentReader);
 
             // Puts the device into topology edit mode before anything from the file is applied.
             systemDevice.PrepareForEditTopology(true);
@@ -179,7 +179,7 @@ namespace RENLAVO.SysDev.System
         public DeviceStructure ParseDeviceNode(XmlReader reader, string version)
         {
             DeviceStructure devStruct = new DeviceStructure();
-            LoaderConfigWrapper currentDevice = null;
+            LoaderConfigWrapper currentConfigSlot = null;
             bool ignoreFirstNode = false;
 
             while (reader.Read())
@@ -207,11 +207,11 @@ namespace RENLAVO.SysDev.System
                             break;
                         case _DeviceConfigurationSlot:
                             LoaderConfigWrapper configSlot = new LoaderConfigWrapper();
-                            currentDevice = configSlot;
+                            currentConfigSlot = configSlot;
                             devStruct.Configuration.Add(configSlot);
                             // A configuration slot collects every CfgFile that follows until the
                             // next slot.
-                            currentDevice.ConfigName = reader.GetAttribute(_DeviceConfigurationSlotAttribute_SlotID);
+                            currentConfigSlot.ConfigName = reader.GetAttribute(_DeviceConfigurationSlotAttribute_SlotID);
                             break;
                         case _ConfigFile:
                             // The id is normalized the same way as in parseFileID, so "01.2" and
@@ -231,9 +231,9 @@ namespace RENLAVO.SysDev.System
                                 }
                             }
                             // Config files that appear before any ConfigurationSlot are dropped.
-                            if (currentDevice != null)
+                            if (currentConfigSlot != null)
                             {
-                                currentDevice.ConfigFiles.Add(fileID, data);
+                                currentConfigSlot.ConfigFiles.Add(fileID, data);
                             }
                             break;
                         default:

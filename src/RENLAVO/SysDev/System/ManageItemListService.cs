@@ -112,21 +112,21 @@ namespace RENLAVO.SysDev.System
 					string itemId = reader.GetAttribute(IdAttribute, _NS_FDT_DATATYPES_SCHEMA);
 					if (!string.IsNullOrEmpty(itemId))
 					{
-						foreach (IDataAccessItem items in this.items) 
+						foreach (IDataAccessItem item in this.items) 
 						{
 							Trace.Write("IDtmSingleInstanceDataAccess:Write: ManageItemListService :WriteItems() ItemId from frame/Master: "+itemId);  
-							Trace.Write("IDtmSingleInstanceDataAccess:Write: ManageItemListService :WriteItems() ItemId defined by dtm in IDtmSingleInstanceDataAccess::GetItemList(): "+items.Id);
-							if(!items.Id.Equals(itemId))
+							Trace.Write("IDtmSingleInstanceDataAccess:Write: ManageItemListService :WriteItems() ItemId defined by dtm in IDtmSingleInstanceDataAccess::GetItemList(): "+item.Id);
+							if(!item.Id.Equals(itemId))
 							{
 								Trace.Write("Difference in item Id defined by dtm(in IDtmSingleInstanceDataAccess::GetItemList()) and itemId from frame/master");
 							}
 							// Every item with a matching id is given the kernel and reads its
 							// value from the current reader position.
-							if (items.Id.Equals(itemId))
+							if (item.Id.Equals(itemId))
 							{
-								items.Kernel = this.kernel;
-								items.SetDataItem(reader);
-								itemsWritten.Add(items.Id);
+								item.Kernel = this.kernel;
+								item.SetDataItem(reader);
+								itemsWritten.Add(item.Id);
 							}
 						}
 					}
@@ -190,10 +190,10 @@ namespace RENLAVO.SysDev.System
                     string itemId = reader.GetAttribute(IdAttribute, _NS_FDT_DATATYPES_SCHEMA);
                     if (!string.IsNullOrEmpty(itemId))
                     {
-                        foreach (IDataAccessItem items in this.items)
+                        foreach (IDataAccessItem item in this.items)
                         {
                             // Each id is added once even if it was selected more than once.
-                            if (items.Id.Equals(itemId) && !itemsRead.Contains(itemId))
+                            if (item.Id.Equals(itemId) && !itemsRead.Contains(itemId))
                             {
                                 itemsRead.Add(itemId);
                             }

@@ -40,10 +40,10 @@ namespace RENLAVO.SysDev.System
 			string result = string.Empty;
 			// A non-string argument becomes null and is still stored.
 			string protocols = arguments[0] as string;
-			IAttribute dAttr = this.systemDevice.extraDataParametersManager.GetAttribute(SUPPORTED_PROTOCOLS_PATH);
-			if(dAttr != null)
+			IAttribute supportedProtocolsAttribute = this.systemDevice.extraDataParametersManager.GetAttribute(SUPPORTED_PROTOCOLS_PATH);
+			if(supportedProtocolsAttribute != null)
 			{
-				dAttr.ChangeFrom(this, protocols);
+				supportedProtocolsAttribute.ChangeFrom(this, protocols);
 				// Empty string, not "false", means the attribute path was not found.
 				result = "true";
 			}
