@@ -2084,7 +2084,7 @@ namespace RENLAVO.SysDev.Architecture
     [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes")]
     protected virtual void RegisterToAttributesChanges()
     {
-      IDeviceBrick systemDevice = (IDeviceBrick)this.systemDevice;
+      IDeviceBrick systemDevice = this.systemDevice;
       // The system device's IsEditing attribute is looked up once. Edit state changes of this
       // device's attributes are mirrored into it.
       this.isEditing = systemDevice.ExtraDataParametersManager.GetAttribute("MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#IsEditing");
@@ -2916,10 +2916,10 @@ namespace RENLAVO.SysDev.Architecture
           if (fileNode.Name == "CultureViewsFile")
           {
             
-              XmlAttribute fileNodeAttribute = (XmlAttribute)fileNode.Attributes[_ContextXmlFileParametersManagerModelCultureAttributeName];
+              XmlAttribute fileNodeAttribute = fileNode.Attributes[_ContextXmlFileParametersManagerModelCultureAttributeName];
               if (fileNodeAttribute.Value == currentCultureLCID)
               {
-                filePathAttribute = (XmlAttribute)fileNode.Attributes["file"];
+                filePathAttribute = fileNode.Attributes["file"];
                 break;
               }
           }
@@ -2949,7 +2949,7 @@ namespace RENLAVO.SysDev.Architecture
 
           // If there is no usable culture file, the "xmlOfViews" attribute of the GUIModuleFiles
           // node is used. Any exception leaves the result null.
-          filePathAttribute = (XmlAttribute)guiModuleFilesXmlNode.Attributes[_ContextXmlFileUserInterferfacesFileViewsAttributeName];
+          filePathAttribute = guiModuleFilesXmlNode.Attributes[_ContextXmlFileUserInterferfacesFileViewsAttributeName];
           retrievedfilePath = base.Kernel.GetFullAbsoluteDataPath(this, filePathAttribute.Value);
         }
       }
@@ -3055,7 +3055,7 @@ namespace RENLAVO.SysDev.Architecture
       //****************************************************************************************
       // 0) We get the online state of the device
       bool toPrintInOnlineMode = false;
-      IDeviceBrick sysDev = (IDeviceBrick)this.systemDevice;
+      IDeviceBrick sysDev = this.systemDevice;
       IAttribute connexionStatusAttribute = sysDev.ExtraDataParametersManager.GetAttribute("MDL#Environment|CFG#States|CFG#ApplicativeStates|PRM#ConnexionStatus|ATB#value");
       if (connexionStatusAttribute != null)
       {

@@ -1274,10 +1274,10 @@ namespace RENLAVO.SysDev.Architecture
                 }
             }
 
-            IAttribute deviceModuleToLoad = (IAttribute)configuration.GetAttribute("DeviceModuleToLoad");
+            IAttribute deviceModuleToLoad = configuration.GetAttribute("DeviceModuleToLoad");
             deviceModuleToLoad.ChangeFromString(this, "{}"); // attribute is a list of string
 
-            IAttribute additionalModuleToLoad = (IAttribute)configuration.GetAttribute("AdditionalModulesToLoad");
+            IAttribute additionalModuleToLoad = configuration.GetAttribute("AdditionalModulesToLoad");
             additionalModuleToLoad.ChangeFromString(this, "{}"); // attribute is a list of string
 
             foreach (IConfiguration subConfiguration in configuration.GetSubConfigurations())

@@ -209,7 +209,7 @@ namespace RENLAVO.SysDev.Device
                         // when the display attribute is missing.
                         if (setting.FilterValue != string.Empty && displayParamAttribute != null)
                         {
-                            if (setting.FilterValue != ((IAttribute)displayParamAttribute).AsDisplayedValue())
+                            if (setting.FilterValue != displayParamAttribute.AsDisplayedValue())
                             {
                                 hidden = true;
                                 break;
@@ -339,7 +339,7 @@ namespace RENLAVO.SysDev.Device
                                 else if (setting.StyleType == StyleDefinitionSetting.eStyleType.BackColor ||
                                          setting.ColumnDisplayType == ColumnSetting.eColumnDisplayType.Text)
                                 {
-                                    String sValue = ((IAttribute)displayAttribute).AsDisplayedValue();
+                                    String sValue = displayAttribute.AsDisplayedValue();
 
                                     // When the ParametersManagerServices service is registered,
                                     // its result replaces AsDisplayedValue. A throw or an empty
@@ -417,7 +417,7 @@ namespace RENLAVO.SysDev.Device
 
             if (dataSet is IGroup)
             {
-                IExtendedAttribute groupName = (dataSet as IGroup).GetAttribute("GroupName") as IExtendedAttribute;
+                IExtendedAttribute groupName = (dataSet as IGroup).GetAttribute("GroupName");
                 IList<IGroup> subgroups = (dataSet as IGroup).GetSubgroups();
                 IList<IParameter> paramList = (dataSet as IGroup).GetParameters();
 
@@ -428,7 +428,7 @@ namespace RENLAVO.SysDev.Device
                         bool hideGroup = false;
                         // A subgroup whose HideGroupStatus is true is left out completely,
                         // together with its whole subtree, before the child check.
-                        IAttribute attribute = subgroup.GetAttribute("HideGroupStatus") as IAttribute;
+                        IAttribute attribute = subgroup.GetAttribute("HideGroupStatus");
                         if (attribute != null)
                         {
                             hideGroup = attribute.AsBoolean();
@@ -448,7 +448,7 @@ namespace RENLAVO.SysDev.Device
                     subParams = paramList;
                     if (groupName != null)
                     {
-                        label = (groupName as IAttribute).AsDisplayedValue();
+                        label = groupName.AsDisplayedValue();
                     }
                 }
                 else
@@ -461,7 +461,7 @@ namespace RENLAVO.SysDev.Device
                     subParams = paramList;
                     if (groupName != null)
                     {
-                        label = (groupName as IAttribute).AsDisplayedValue();
+                        label = groupName.AsDisplayedValue();
                     }
                 }
             }

@@ -546,7 +546,7 @@ namespace RENLAVO.SysDev.System
                             {
                                 // Unboxing cast: answer[0] must be a boxed int, otherwise
                                 // InvalidCastException is thrown.
-                                if ((int)answer[0] == (int)0x01)
+                                if ((int)answer[0] == 0x01)
                                 {
                                     success = true;
                                     isFirstWarning = false;
@@ -599,7 +599,7 @@ namespace RENLAVO.SysDev.System
             writer.WriteAttributeString("success", (systemDevice.IsPS3FDT()) ? false.ToString() : true.ToString());
             Writing.CloseBuffer(writer);
 
-            (systemDevice as ArchitectureElement).Kernel.ServicesManager.NotifyEvent(serviceName, sb.ToString());
+            systemDevice.Kernel.ServicesManager.NotifyEvent(serviceName, sb.ToString());
         }
         #endregion
     }

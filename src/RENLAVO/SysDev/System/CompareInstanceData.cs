@@ -131,7 +131,7 @@ namespace RENLAVO.SysDev.System
 			}
 			catch (Exception e)
 			{
-                ((ArchitectureElement)this.systemDevice).Kernel.ServicesManager.NotifyError(ErrorLevel.Moderate, "Error occured while comparing dtm.\r\nMessage:" + e.Message);
+                this.systemDevice.Kernel.ServicesManager.NotifyError(ErrorLevel.Moderate, "Error occured while comparing dtm.\r\nMessage:" + e.Message);
 			}
 
 			return new object[] { result };

@@ -104,7 +104,7 @@ namespace RENLAVO.SysDev.System
         {
             // The command synchronisation is only wanted in command panel mode; any other name
             // skips it.
-            IAttribute att = (IAttribute)systemDevice.extraDataParametersManager.GetAttribute(
+            IAttribute att = systemDevice.extraDataParametersManager.GetAttribute(
                     "MDL#Environment|CFG#States|CFG#ApplicativeStates|PRM#CommandPanelUses|ATB#Name");
             if (att.AsString() != "CommandPanel")
             {
@@ -113,7 +113,7 @@ namespace RENLAVO.SysDev.System
             // Attribute references are looked up once and cached for the lifetime of the service.
             if (connectedAtt == null)
             {
-                connectedAtt = (IAttribute)systemDevice.extraDataParametersManager.GetAttribute(
+                connectedAtt = systemDevice.extraDataParametersManager.GetAttribute(
                     "MDL#Environment|CFG#ApplicativeStates|PRM#ConnexionStatus|ATB#value");
             }
             return true;
@@ -138,7 +138,7 @@ namespace RENLAVO.SysDev.System
 				IAttribute fdtSynchronizedDTMAttribute = (IAttribute)extraDataPM.GetElement(fdtSynchronizedDTMAttributeId);
 				if (dtmSynchronizedModeAtt == null)
 				{
-					dtmSynchronizedModeAtt = (IAttribute)systemDevice.extraDataParametersManager.GetAttribute(
+					dtmSynchronizedModeAtt = systemDevice.extraDataParametersManager.GetAttribute(
 						"MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#DTMSynchronizedMode");
 				}
 				if ((fdtSynchronizedDTMAttribute != null) && (dtmSynchronizedModeAtt != null))
@@ -159,7 +159,7 @@ namespace RENLAVO.SysDev.System
 				}
 				if (this.synchronizedAtt == null)
 				{
-					this.synchronizedAtt = (IAttribute)systemDevice.extraDataParametersManager.GetAttribute(
+					this.synchronizedAtt = systemDevice.extraDataParametersManager.GetAttribute(
 						"MDL#Environment|CFG#States|CFG#ApplicativeStates|PRM#Synchronized|ATB#value");
 				}
 				// Marked as synchronizing before any device check, so every failing path below
@@ -291,7 +291,7 @@ namespace RENLAVO.SysDev.System
 
 			if (warmStartInProgressAtt == null)
 			{
-				warmStartInProgressAtt = (IAttribute)systemDevice.extraDataParametersManager.GetAttribute(_WARM_START_IN_PROGRESS);
+				warmStartInProgressAtt = systemDevice.extraDataParametersManager.GetAttribute(_WARM_START_IN_PROGRESS);
 			}
 			if (warmStartInProgressAtt != null)
 			{

@@ -55,7 +55,7 @@ namespace RENLAVO.SysDev.System
 		/// Create the Device Topology loader config service
 		/// </summary>
 		/// <param name="serviceOwner">The parent architecture element that owns this service</param>
-		public GetTopologyTableToPrint(IDeviceBrick serviceOwner) : base(_SERVICE_ID, (IServiceOwner)serviceOwner)
+		public GetTopologyTableToPrint(IDeviceBrick serviceOwner) : base(_SERVICE_ID, serviceOwner)
 		{
 			this.serviceOwner = serviceOwner;
 		}

@@ -108,7 +108,7 @@ namespace RENLAVO.SysDev.System
                     // The topology is applied before the devices are configured, so the
                     // configuration data targets the devices that now exist.
                     systemDevice.ApplyTopology(true);
-                    object[] results = systemDevice.ExecuteSynchronousDeviceService(_LoaderConfigureDevices, (object)loaderConfigData);
+                    object[] results = systemDevice.ExecuteSynchronousDeviceService(_LoaderConfigureDevices, loaderConfigData);
                     // results[0] must be a bool from the LoaderConfigureDevices service.
                     acceptImportData = (bool)results[0];
                 }

@@ -50,9 +50,9 @@ namespace RENLAVO.SysDev.System
 			doc.LoadXml(message);
             // Schema validation is skipped when the data folder is zipped, since the schema is
             // then not available as a file.
-            if ((this.systemDevice != null) && (!((ArchitectureElement)this.systemDevice).Kernel.FilesManager.DataFolderZipped))
+            if ((this.systemDevice != null) && (!this.systemDevice.Kernel.FilesManager.DataFolderZipped))
             {
-                doc.Schemas.Add(null, ((ArchitectureElement)this.systemDevice).Kernel.GetFullAbsoluteDataPath(null, _SERVICE_SCHEMA_FILE));
+                doc.Schemas.Add(null, this.systemDevice.Kernel.GetFullAbsoluteDataPath(null, _SERVICE_SCHEMA_FILE));
                 doc.Validate(new global::System.Xml.Schema.ValidationEventHandler(_OnSchemaValidationFailed));
             }
 			object[]buildedParameters;

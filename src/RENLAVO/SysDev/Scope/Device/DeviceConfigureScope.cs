@@ -26,7 +26,7 @@ namespace RENLAVO.SysDev.Scope.Device
     /// </summary>
     /// <param name="serviceOwner">The owner of the service</param>
     public DeviceConfigureScope(IDeviceBrick serviceOwner):
-		  base(SERVICE_ID, (IServiceOwner)serviceOwner)
+		  base(SERVICE_ID, serviceOwner)
     {
       deviceBrick = serviceOwner;
     }

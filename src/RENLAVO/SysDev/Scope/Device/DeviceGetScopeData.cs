@@ -31,7 +31,7 @@ namespace RENLAVO.SysDev.Scope.Device
 
         public DeviceGetScopeData(IDeviceBrick serviceOwner)
             :
-            base("DeviceGetScopeData", (IServiceOwner)serviceOwner)
+            base("DeviceGetScopeData", serviceOwner)
         {
             this.deviceBrick = serviceOwner;
             // Authorization is not checked for this service.

@@ -43,7 +43,7 @@ namespace RENLAVO.SysDev.Scope.Device
 		/// </summary>
 		public DeviceStopAcquisition(DeviceBrick serviceOwner) : base(SERVICE_ID, serviceOwner)
 		{
-			deviceBrick = (RENLAVO.SysDev.Architecture.IDeviceBrick) serviceOwner;
+			deviceBrick = serviceOwner;
 		}
 		
 
@@ -61,7 +61,7 @@ namespace RENLAVO.SysDev.Scope.Device
 
 			// The result is always a two-element array of success flag and error text, which
 			// SystemStopAcquisition reads by index.
-			if (((ParametersManager.Valorizations.Attributes.Attribute)scopeInterfaceAttrs.ScopeConfig.SelectedScopeAttr).AsString().Equals("SlowScope"))
+			if (scopeInterfaceAttrs.ScopeConfig.SelectedScopeAttr.AsString().Equals("SlowScope"))
 			{
 				// A slow scope needs no device-side stop, so it reports success with an empty
 				// error.
@@ -69,7 +69,7 @@ namespace RENLAVO.SysDev.Scope.Device
 				string strError = "";
 				retVal = new object[2] { bStopAcquisitionSuccess, strError };
 			}
-			else if (((ParametersManager.Valorizations.Attributes.Attribute)scopeInterfaceAttrs.ScopeConfig.SelectedScopeAttr).AsString().Equals("FastScope"))
+			else if (scopeInterfaceAttrs.ScopeConfig.SelectedScopeAttr.AsString().Equals("FastScope"))
 			{
 				// not supported yet
 				bool bStopAcquisitionSuccess = false;
