@@ -426,7 +426,7 @@ namespace RENLAVO.SysDev.Architecture
 
         #region Constructor
 
-        private readonly global::System.Text.StringBuilder datasToPrintBuffer = new StringBuilder(256);
+        private readonly global::System.Text.StringBuilder datasToPrintBuffer = new StringBuilder(ConstantValues._DataToPrintBufferDefaultLength);
 
         public SystemDeviceBrick()
             : base()
@@ -2341,15 +2341,15 @@ namespace RENLAVO.SysDev.Architecture
 
         private void GetTopologyDataToPrint(IDeviceBrick device, int deviceDepth)
         {
-            if (deviceDepth == 0)
+            if (deviceDepth == ConstantValues._DataToPrintTopologyRootDeviceDepth)
             {
                 this.datasToPrintBuffer.AppendFormat("{0}", DeviceId);
             }
             else
             {
-                String paddedDeviceId = device.DeviceId.PadRight(15);
-                paddedDeviceId = paddedDeviceId.Substring(0, 15);
-                this.datasToPrintBuffer.Append(' ', 3 * deviceDepth);
+                String paddedDeviceId = device.DeviceId.PadRight(ConstantValues._DataToPrintFormatTopologySubDeviceIdLength);
+                paddedDeviceId = paddedDeviceId.Substring(0, ConstantValues._DataToPrintFormatTopologySubDeviceIdLength);
+                this.datasToPrintBuffer.Append(' ', ConstantValues._DataToPrintFormatTopologyTabulationLength * deviceDepth);
 
                 this.datasToPrintBuffer.AppendFormat("{0} : slot {1}", paddedDeviceId, SlotId);
             }
