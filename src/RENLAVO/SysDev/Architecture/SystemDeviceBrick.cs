@@ -1243,9 +1243,7 @@ namespace RENLAVO.SysDev.Architecture
         private IConfiguration GetTopologyConfiguration(IModel topologyModel, string configurationType)
         {
             string configurationName = this.BuildSystemConfigurationName(configurationType);
-            IConfiguration configuration = topologyModel.GetConfiguration(configurationName);
-
-            return configuration;
+            return topologyModel.GetConfiguration(configurationName);
         }
 
         protected override void RegisterToAttributesChanges()

@@ -117,8 +117,7 @@ namespace RENLAVO.SysDev.Device
         /// </summary>
         protected virtual bool GetDataAndConfigureDevice(XmlReader reader)
         {
-            bool configDataSent = true;
-            return configDataSent;
+            return true;
         }
     }
 }

@@ -1739,8 +1739,7 @@ namespace RENLAVO.SysDev.System
         /// </summary>
         protected bool DoValue()
         {
-            bool result = ExecuteCommandValueService();
-            return result;
+            return ExecuteCommandValueService();
         }
         #endregion cmd
         #region service men

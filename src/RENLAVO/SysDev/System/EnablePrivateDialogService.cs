@@ -83,10 +83,7 @@ namespace RENLAVO.SysDev.System
         /// </summary>
         protected override object[] ExecuteService(object[] parameters)
         {
-            object[] result = new object[] { true};
-
-
-            return result;
+            return new object[] { true};
         }
 
         protected override object[] EncodeResult(object[] parameters)

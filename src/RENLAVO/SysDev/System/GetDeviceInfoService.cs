@@ -34,8 +34,7 @@ namespace RENLAVO.SysDev.System
         protected override object[] DecodeParameters(params object[] parameters)
         {
             // The service takes no input, so any passed parameters are discarded.
-            object[] sortedParameters = new object[] {};
-            return sortedParameters;
+            return new object[] {};
         }
 
 

@@ -177,9 +177,7 @@ namespace RENLAVO.SysDev.System
 			}
 				
 			// A string array typed as object[]; callers get the XML in element 0.
-			object[] rslt = new string[] {result};
-			
-			return rslt;
+			return new string[] {result};
 		}
 	}
 }

@@ -166,9 +166,7 @@ namespace RENLAVO.SysDev.System
 
         public DeviceStructure GetConfigDataFromLoaderFile(XmlReader reader, string version)
         {
-            DeviceStructure loaderConfigData = ParseDeviceNode(reader, version);
-
-            return loaderConfigData;
+            return ParseDeviceNode(reader, version);
         }
 
         /// <summary>
