@@ -63,19 +63,19 @@ namespace RENLAVO.SysDev.System
         protected override bool ExecuteFunction()
         {
             Boolean result = false;
-            String i_String_Protocol;
+            String activeProtocol;
 
             // Check Protocol first
-            i_String_Protocol = systemDevice.ProtocolManager.GetActiveProtocol();
+            activeProtocol = systemDevice.ProtocolManager.GetActiveProtocol();
             // A null active protocol is treated as offline: a warning is raised and the
             // result stays false.
-            if (i_String_Protocol != null)
+            if (activeProtocol != null)
             {
                 // Check whether the PC is synchronized
-                ParametersManager.Valorizations.Attributes.IAttribute i_Parameter_Info = systemDevice.extraDataParametersManager.GetAttribute("MDL#Environment|CFG#States|CFG#ApplicativeStates|PRM#Synchronized|ATB#value");
+                ParametersManager.Valorizations.Attributes.IAttribute synchronizedAttribute = systemDevice.extraDataParametersManager.GetAttribute("MDL#Environment|CFG#States|CFG#ApplicativeStates|PRM#Synchronized|ATB#value");
                 // Only the exact string "YES" counts as synchronized; any other value, including a
                 // different case, takes the warning branch.
-                if (i_Parameter_Info.AsString() == "YES")
+                if (synchronizedAttribute.AsString() == "YES")
                 {
                     // Disable functions until service execution is finished
                     systemDevice.functionManager.DisableFunctions(new string[] { SERVICE_ID });
