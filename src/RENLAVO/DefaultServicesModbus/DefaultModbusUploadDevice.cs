@@ -171,8 +171,8 @@ namespace RENLAVO.DefaultServicesModbus
       bool result = false;
       //retrieve the modbus address of the parameter in the device
 
-      IAttribute attVal = param.GetAttribute("mbAddress");
-      string mbAddressStr = attVal.AsString();
+      IAttribute mbAddressAttribute = param.GetAttribute("mbAddress");
+      string mbAddressStr = mbAddressAttribute.AsString();
       UInt16 mbAddress = UInt16.Parse(mbAddressStr);
 
       //retrieve the value of the parameter within the system
