@@ -34,7 +34,7 @@ namespace RENLAVO.SystemProtocol.Requests.Connection
         protected override object[] DecodeResponse(byte[] response)
         {
             return new object[]{
-                                   0,   //Error code
+                                   (int)ExecutionResult.OK,   //Error code
                                    response
                                };
         }
