@@ -214,7 +214,7 @@ namespace RENLAVO.SysDev.System
 								{
 									canLaunchUpload = false;
 
-									// FDTSPECS-304: if the physical topology does not correspond to the project topology
+									// If the physical topology does not correspond to the project topology
 									// generate a new project based on the physical topology, replace the project within the DTM, 
 									// and let the user relaunch the 'connect to device' service
 
@@ -273,7 +273,7 @@ namespace RENLAVO.SysDev.System
 				if (!IsWarmStartInProgress())
 				{
 					synchronizedAtt.ChangeFrom(this, (uint)SynchronizedState.No);
-					dtmSynchronizedModeAtt.ChangeFrom(this, NOTSYNCHRONIZED); // FDTSPECS-186 ADR 6 (connection supposed to be in error, e.g: no response)
+					dtmSynchronizedModeAtt.ChangeFrom(this, NOTSYNCHRONIZED); // connection supposed to be in error, e.g: no response
 				}
 			}
 
@@ -490,7 +490,7 @@ namespace RENLAVO.SysDev.System
                         this.kernel.ServicesManager.ExecuteInternalService(AFTER_SYNCHRO_SERVICE_ID, (IServiceOwner)systemDevice);
                         // Synchronization is finished
                         synchronizedAtt.ChangeFrom(this, (uint)SynchronizedState.No);
-                        // Update DTMSynchronizedMode attribute (FDTSpecs - FUNC-2016-0020)	
+                        // Update DTMSynchronizedMode attribute	
                         if (dtmSynchronizedModeAtt != null)
                         {
                             dtmSynchronizedModeAtt.ChangeFrom(this, NOTSYNCHRONIZED);

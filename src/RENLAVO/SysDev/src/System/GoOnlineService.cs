@@ -56,7 +56,7 @@ namespace RENLAVO.SysDev.src.System
                 return result;
             }
             
-            // SOMACHINE-417: pas de connexion automatique pour PS3 dans SoMachine dont loader non supporté
+            // pas de connexion automatique pour PS3 dans SoMachine dont loader non supporté
             string fdtContainerName = string.Empty;
             IAttribute fdtContainerNameAtt = systemDevice.extraDataParametersManager.GetAttribute("MDL#Environment|CFG#States|CFG#ApplicativeStates|PRM#FdtToolIdentification|ATB#Name");
             if (fdtContainerNameAtt != null && !string.IsNullOrEmpty(fdtContainerNameAtt.AsString()))
@@ -69,7 +69,6 @@ namespace RENLAVO.SysDev.src.System
             {
                 return result;
             }
-            // fin SOMACHINE-417
 
             Trace.WriteLine("GoOnlineService:: Executing GoOnlineService");
 
