@@ -970,7 +970,7 @@ namespace RENLAVO.Servo4Modbus
                 return null;
             }
             
-            paramValue = deviceBrick.ProtocolsManager.ExecuteCommunicationService("READ_PARAMETER", new object[] { connectionId, mbAdressHexToUint, (uint)m_ATOMIC_ELEMENT_SIZE, m_TIME_OUT });
+            paramValue = deviceBrick.ProtocolsManager.ExecuteCommunicationService("READ_PARAMETER", new object[] { connectionId, mbAdressHexToUint, m_ATOMIC_ELEMENT_SIZE, m_TIME_OUT });
             if (paramValue == null)
             {
                 string logWindowInfo = String.Format(CultureInfo.InvariantCulture, "[{0}] ", mbAddress);
