@@ -210,7 +210,7 @@ namespace Servo4
                         // On ajoute notre panel métier
                         this.AddToControls(this.Controls, commandPanel);
                         commandPanel.Show();
-                        ((Control)commandPanel).Dock = DockStyle.Fill;
+                        commandPanel.Dock = DockStyle.Fill;
                         // The child is configured, added and docked first; its layout is built
                         // last, with the stored context.
                         this.commandPanel.BuildLayout(this.commandPanelContext);

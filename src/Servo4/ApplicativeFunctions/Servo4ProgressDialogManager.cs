@@ -22,7 +22,7 @@ namespace Servo4.ApplicativeFunctions
         private readonly SystemDeviceBrick systemDeviceBrick;
 
         public Servo4ProgressDialogManager(ArchitectureLayer.Architecture.IArchitectureElement serviceOwner) :
-            base(Servo4ProgressDialogManager._ServiceId, (IServiceOwner)serviceOwner)
+            base(Servo4ProgressDialogManager._ServiceId, serviceOwner)
         {
             this.deviceBrick = (IDeviceBrick)serviceOwner;
             // A hard cast: construction fails when the parent is not a SystemDeviceBrick.

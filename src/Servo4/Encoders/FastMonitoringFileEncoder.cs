@@ -73,8 +73,8 @@ namespace Servo4.Encoders
                     value = Convert.ToInt64(val);
                 }
 
-                IParameter parameter = ((IElement)attribute).Parent as IParameter;
-                string parameterId = (parameter != null) ? ((IElement)parameter).Id :
+                IParameter parameter = attribute.Parent as IParameter;
+                string parameterId = (parameter != null) ? parameter.Id :
                     "not a parameter";
 
                 bool setSuccess = attribute.ChangeFrom(this, value);

@@ -177,7 +177,7 @@ namespace Servo4.OpModes
         {
             // Reads the edited speed from the control; the queued entry carries it, but the
             // download sends SpeedJOGAttribute itself.
-            uint speedValue = (uint)((IAttribute)stepInControl.ValueAttribute).AsObject();
+            uint speedValue = (uint)stepInControl.ValueAttribute.AsObject();
             actionsInProgress.Enqueue(new JogCommand { command = Servo4Constants.JOG.Activate.None, speed = speedValue });
             ProcessCommands();
         }
@@ -188,7 +188,7 @@ namespace Servo4.OpModes
 
         private void toLeftButton_Pressed()
         {
-            var speedValue = (uint)((IAttribute)stepInControl.ValueAttribute).AsObject();
+            var speedValue = (uint)stepInControl.ValueAttribute.AsObject();
             // With the invert option checked, the left button drives Forward instead of Backward;
             // the right button mirrors this.
             if (directionInvertCheckBox.Checked)
@@ -210,7 +210,7 @@ namespace Servo4.OpModes
 
         private void toRightButton_Pressed()
         {
-            var speedValue = (uint)((IAttribute)stepInControl.ValueAttribute).AsObject();
+            var speedValue = (uint)stepInControl.ValueAttribute.AsObject();
             if (directionInvertCheckBox.Checked)
             {
                 // enable backward
@@ -230,7 +230,7 @@ namespace Servo4.OpModes
 
         protected void RightOrLeftButton_Released()
         {
-            var speedValue = (uint)((IAttribute)stepInControl.ValueAttribute).AsObject();
+            var speedValue = (uint)stepInControl.ValueAttribute.AsObject();
             
             // Pending direction and speed entries are dropped so the stop goes out next. A
             // download already in flight still completes before the stop is sent.

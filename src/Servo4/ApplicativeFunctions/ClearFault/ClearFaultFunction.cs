@@ -75,7 +75,7 @@ namespace Servo4.ApplicativeFunctions.ClearFault
             {
                 // systemDeviceBrick is set only by ExecuteFunction, so calling this before a run
                 // always yields null.
-                IFunctionsProvider functionsProvider = this.systemDeviceBrick != null ? ((DeviceBrick)this.systemDeviceBrick).FunctionManager : null;
+                IFunctionsProvider functionsProvider = this.systemDeviceBrick != null ? this.systemDeviceBrick.FunctionManager : null;
                 if (functionsProvider != null)
                 {
                     objects = functionsProvider.DisplayComplexDialogBox("MessagePanelId", deviceBrick, serviceToLaunch, serviceLongLabelPath);

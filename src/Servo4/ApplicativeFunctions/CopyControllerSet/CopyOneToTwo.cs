@@ -68,7 +68,7 @@ namespace Servo4.ApplicativeFunctions.CopyControllerSet
             object[] objects = null;
             try
             {
-                IFunctionsProvider functionsProvider = this.systemDeviceBrick != null ? ((DeviceBrick)this.systemDeviceBrick).FunctionManager : null;
+                IFunctionsProvider functionsProvider = this.systemDeviceBrick != null ? this.systemDeviceBrick.FunctionManager : null;
                 if (functionsProvider != null)
                 {
                     objects = functionsProvider.DisplayComplexDialogBox("MessagePanelId", deviceBrick, serviceToLaunch, serviceLongLabelPath);

@@ -89,7 +89,7 @@ namespace Servo4.ApplicativeFunctions.ReleaseHoldingBrake {
                 this.altFKeyCombinationHit = false;
                 return;
             }
-            if ((int) ((object[]) this.Result)[0] == 1) {
+            if ((int) this.Result[0] == 1) {
                 this.releaseHoldingBrakeManager.ApplyOrReleaseBrake();
             }
             else if (this.releaseHoldingBrakeManager.ConfirmBrakeBeforeClosing() != MsgBt.MsgBt_B34_YES) {

@@ -61,14 +61,14 @@ namespace Servo4.ApplicativeFunctions.TabCapturePanel
         public PositionCaptureDisplayManager(IArchitectureElement serviceOwner) : base(_FunctionModelId, _ServiceId, serviceOwner)
         {
             deviceBrick = (IDeviceBrick)serviceOwner;
-            // A parent that is not a SystemDeviceBrick leaves this null, and the following casts
+            // A parent that is not a SystemDeviceBrick leaves this null, and the following lines
             // then fail during construction.
-            systemDeviceBrick = ((IDeviceBrick)deviceBrick).ParentDevice as SystemDeviceBrick;
+            systemDeviceBrick = deviceBrick.ParentDevice as SystemDeviceBrick;
 
-            deviceExtraDataPm = ((IDeviceBrick)deviceBrick).ExtraDataParametersManager;
-            systemExtraDataPm = ((DeviceBrick)systemDeviceBrick).extraDataParametersManager;
+            deviceExtraDataPm = deviceBrick.ExtraDataParametersManager;
+            systemExtraDataPm = systemDeviceBrick.extraDataParametersManager;
 
-            functionsProvider = ((DeviceBrick)systemDeviceBrick).FunctionManager;
+            functionsProvider = systemDeviceBrick.FunctionManager;
             // The parameter manager key is the kernel domain id followed by the functions data
             // provider suffix.
             functionsPM = deviceBrick.Kernel.ElementsProvider.GetElement<ParametersManagerBrick>(deviceBrick.Kernel.DomainId + _FunctionsDataProvider).parameterManagerPort;

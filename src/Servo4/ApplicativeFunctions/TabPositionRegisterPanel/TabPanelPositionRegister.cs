@@ -182,7 +182,7 @@ namespace Servo4.ApplicativeFunctions.TabPositionRegisterPanel
 		protected void CloseDialogBox()
 		{
 			SystemDeviceBrick sysDevices = deviceBrick.ParentDevice as SystemDeviceBrick;
-			((DeviceBrick)sysDevices).functionManager.ChangeFunctionState("DEV#DriveFunctions",
+			sysDevices.functionManager.ChangeFunctionState("DEV#DriveFunctions",
 				                                                      "TabPositionRegisterFunction",
 				                                                      "Status.checked",
 				                                                      false.ToString());

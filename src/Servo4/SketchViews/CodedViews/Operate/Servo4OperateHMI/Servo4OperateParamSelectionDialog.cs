@@ -293,7 +293,7 @@ namespace Servo4.SketchViews.CodedViews.Operate.Servo4OperateHMI
                     }
                 }
             }
-            ((object[]) Result)[0] = new object[] {tSelectedParams, "OK"};
+            Result[0] = new object[] {tSelectedParams, "OK"};
         }
 
         /// <summary>
@@ -301,7 +301,7 @@ namespace Servo4.SketchViews.CodedViews.Operate.Servo4OperateHMI
         /// </summary>
         void CancelDialog()
         {
-            ((object[]) Result)[0] = new object[]{"Cancel"};
+            Result[0] = new object[]{"Cancel"};
         }
 
         protected override void Dispose(bool disposing)
