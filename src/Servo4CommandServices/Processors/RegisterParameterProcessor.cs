@@ -184,7 +184,7 @@ namespace Servo4CommandServices.Processors
             {
                // The Synchronized attribute is looked up once on the System device and cached;
                // while it cannot be found the lookup is retried on each send.
-               DeviceBrick systemDevice = ServoUtils.GetDevice(((ArchitectureElement)this.device).Kernel, "System");
+               DeviceBrick systemDevice = ServoUtils.GetDevice(this.device.Kernel, "System");
                if (systemDevice != null)
                   this.synchronizedAttribute = systemDevice.ExtraDataParametersManager.GetAttribute(_SYNCHRONIZED_PARAM_PATH);
             }

@@ -97,7 +97,7 @@ namespace Servo4CommandServices.Processors
             expertLevel = newExpertLevel;
 
             DateTime t0 = DateTime.Now;
-            IList<DeviceBrick> devices = ((ArchitectureElement)this.drive).Kernel.ElementsProvider.GetElements<DeviceBrick>();
+            IList<DeviceBrick> devices = this.drive.Kernel.ElementsProvider.GetElements<DeviceBrick>();
             foreach (DeviceBrick dev in devices)
             {
                 DebugOutput.WriteDebug(string.Format("ToolExpertLevelProcessor: ApplyNexExpertLevel for {0}", dev.SlotId));
