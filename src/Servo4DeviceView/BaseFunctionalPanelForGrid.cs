@@ -81,18 +81,18 @@ namespace Servo4DeviceView
                 KeyValuePair<string, KeyValuePair<string, string>> search = new KeyValuePair<string, KeyValuePair<string, string>>();
                 Dictionary<string, string> visibleColumnsOrder = new Dictionary<string, string>();
                 Dictionary<string, string> dataSourceFilterSet = new Dictionary<string, string>();
-                ((PanelContainer)this).SetPropertyValue(_DATA_SOURCE_PMPORT_MODELID, pmPort);
-                ((PanelContainer)this).SetPropertyValue(_DATA_SOURCE_DATASET, "");
-                ((PanelContainer)this).SetPropertyValue(_EXPAND_ALL, false);
-                ((PanelContainer)this).SetPropertyValue(_EXPAND_SUPPORTED, false);
-                ((PanelContainer)this).SetPropertyValue(_COLORS, null);
-                ((PanelContainer)this).SetPropertyValue(_SEARCH_SUPPORTED, false);
-                ((PanelContainer)this).SetPropertyValue(_LAST_SEARCH_SUCCESSFULL, false);
-                ((PanelContainer)this).SetPropertyValue(_SEARCH, search);
-                ((PanelContainer)this).SetPropertyValue(_VISIBLE_COLUMNS_ORDER, visibleColumnsOrder);
-                ((PanelContainer)this).SetPropertyValue(_SYNCHRONIZED_STATE, false);
-                ((PanelContainer)this).SetPropertyValue(_DTM_THREADING_MODEL, "");
-                ((PanelContainer)this).SetPropertyValue(_DATA_SOURCE_FILTERSET, dataSourceFilterSet);
+                this.SetPropertyValue(_DATA_SOURCE_PMPORT_MODELID, pmPort);
+                this.SetPropertyValue(_DATA_SOURCE_DATASET, "");
+                this.SetPropertyValue(_EXPAND_ALL, false);
+                this.SetPropertyValue(_EXPAND_SUPPORTED, false);
+                this.SetPropertyValue(_COLORS, null);
+                this.SetPropertyValue(_SEARCH_SUPPORTED, false);
+                this.SetPropertyValue(_LAST_SEARCH_SUCCESSFULL, false);
+                this.SetPropertyValue(_SEARCH, search);
+                this.SetPropertyValue(_VISIBLE_COLUMNS_ORDER, visibleColumnsOrder);
+                this.SetPropertyValue(_SYNCHRONIZED_STATE, false);
+                this.SetPropertyValue(_DTM_THREADING_MODEL, "");
+                this.SetPropertyValue(_DATA_SOURCE_FILTERSET, dataSourceFilterSet);
             }
 
             #endregion
@@ -217,7 +217,7 @@ namespace Servo4DeviceView
 
                 if (GridPanel != null)
                 {
-                    ((PanelContainer)GridPanel).SetPropertyValue(propertyName, propertyValue);
+                    GridPanel.SetPropertyValue(propertyName, propertyValue);
                 }
             }
 
@@ -228,12 +228,12 @@ namespace Servo4DeviceView
             public override object GetPropertyValue(string propertyName)
             {
 
-                return  ((PanelContainer)GridPanel).GetPropertyValue(propertyName);
+                return  GridPanel.GetPropertyValue(propertyName);
             }
 
             public override bool UpdatePropertyValue(string propertyName, object propertyValue)
             {
-                return ((PanelContainer)GridPanel).UpdatePropertyValue(propertyName, propertyValue);
+                return GridPanel.UpdatePropertyValue(propertyName, propertyValue);
             }
 
             /// <summary>
@@ -242,8 +242,8 @@ namespace Servo4DeviceView
             /// </summary>
             public override void SetConfiguration(string buffer)
             {
-                ((PanelContainer)GridPanel).SetKernel(kernel);
-                ((PanelContainer)GridPanel).SetConfiguration(buffer);            
+                GridPanel.SetKernel(kernel);
+                GridPanel.SetConfiguration(buffer);            
             }                            
                
             #endregion

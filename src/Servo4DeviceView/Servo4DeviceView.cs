@@ -88,7 +88,7 @@ namespace Servo4DeviceView
 			topologyPanelContainer.ReferencedPanel.SetPropertyValue("LastSelectedButton", string.Empty);
 
 			Servo4Debug.DebugOutput.WriteDebug("Servo4DeviceView: ApplyShowArea()");
-			ApplyShowArea(GetPresenterPropertyValue("ShowArea") as string);
+			ApplyShowArea(GetPresenterPropertyValue("ShowArea"));
 
 			Servo4Debug.DebugOutput.WriteDebug("Servo4DeviceView: base.BuildLayout(context)");
 			base.BuildLayout(context);

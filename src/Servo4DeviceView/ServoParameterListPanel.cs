@@ -166,11 +166,11 @@ namespace Servo4DeviceView
         // Permet de copier les objets de la Framework vers le device view
         public override void SetPropertyValue(string propertyName, object propertyValue)
         {
-            // Invoke blocks until the UI thread has run the call. SetPropertyValue is virtual, so
-            // the cast still reaches this override, and the rest then runs on the UI thread.
+            // Invoke blocks until the UI thread has run the call. The delegate calls this method
+            // again on the UI thread, where the rest then runs.
             if (InvokeRequired)
             {
-                MethodInvoker del = delegate { ((PanelContainer)this).SetPropertyValue(propertyName, propertyValue); };
+                MethodInvoker del = delegate { this.SetPropertyValue(propertyName, propertyValue); };
                 Invoke(del);
                 return;
             }

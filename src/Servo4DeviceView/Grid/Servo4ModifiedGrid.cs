@@ -227,7 +227,7 @@ namespace Servo4DeviceView.Grid
 
             if (property != null)
             {
-                IElement paramValue = ((IElement)property).Parent;
+                IElement paramValue = property.Parent;
                 if (paramValue != null)
                 {
                     parameter = paramValue.Parent as IParameter;
@@ -261,7 +261,7 @@ namespace Servo4DeviceView.Grid
             {
                 if (modifiedFSProperty.AsBoolean())
                 {
-                    valueChanged = modifiedGroup.AddParameter(parameter, ((IElement)parameter).Id);
+                    valueChanged = modifiedGroup.AddParameter(parameter, parameter.Id);
                 }
                 else
                 {
