@@ -834,7 +834,7 @@ namespace Servo4Import
 
             IAttribute Errortext;
 
-            Errortext = this.systemDeviceBrick.ParametersManager.GetAttribute(Errortextpath) as IAttribute;
+            Errortext = this.systemDeviceBrick.ParametersManager.GetAttribute(Errortextpath);
 
             if (Errortext != null)
             {
