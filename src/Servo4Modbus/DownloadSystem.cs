@@ -147,7 +147,7 @@ namespace Servo4Modbus
                 return false;
             }
             // Bit 1 of the status word set blocks the download.
-            if ((bool)((IAttribute)((IElement)dcomStatusword).GetChild("BIT#ID_P0_46_1")).AsBoolean() == true)
+            if (((IAttribute)dcomStatusword.GetChild("BIT#ID_P0_46_1")).AsBoolean() == true)
             {
                 ShowErrorMessageBox(global::Servo4Modbus.Properties.Resources.DOWNLOAD_POWERSTAGE_ENABLED_Text);
                 return false;

@@ -235,12 +235,12 @@ namespace Servo4Modbus
       bool result = false;
       // Clears the warm-start flag and the synchronized value so the rest of the system sees the
       // drive as offline and unsynchronized.
-      warmStartInProgressAtt = systemDeviceBrick.extraDataParametersManager.GetAttribute(_WARM_START_IN_PROGRESS_ATTRIBUTE_PATH) as IAttribute;
+      warmStartInProgressAtt = systemDeviceBrick.extraDataParametersManager.GetAttribute(_WARM_START_IN_PROGRESS_ATTRIBUTE_PATH);
       if (warmStartInProgressAtt != null)
       {
         warmStartInProgressAtt.ChangeFrom(this, false);
         result = m_Servo4Modbus.Disconnect(device);
-        IAttribute synchronizedAttribute = (IAttribute)systemDeviceBrick.extraDataParametersManager.GetAttribute(_SYNCHRONIZED_ATTRIBUTE_PATH);
+        IAttribute synchronizedAttribute = systemDeviceBrick.extraDataParametersManager.GetAttribute(_SYNCHRONIZED_ATTRIBUTE_PATH);
         if (synchronizedAttribute != null)
         {
           synchronizedAttribute.ChangeFrom(this, 0);
@@ -254,7 +254,7 @@ namespace Servo4Modbus
       bool result = false;
 
       disconnectServiceTimedout = false;
-      warmStartInProgressAtt = systemDeviceBrick.extraDataParametersManager.GetAttribute(_WARM_START_IN_PROGRESS_ATTRIBUTE_PATH) as IAttribute;
+      warmStartInProgressAtt = systemDeviceBrick.extraDataParametersManager.GetAttribute(_WARM_START_IN_PROGRESS_ATTRIBUTE_PATH);
       if (warmStartInProgressAtt != null)
       {
         // Raised before starting Disconnect; Connect clears it again.

@@ -75,7 +75,7 @@ namespace Servo4Modbus
             DeviceBrick systemDevice = ServoUtils.GetDevice(kernel, "System");
             if (systemDevice != null)
             {
-                waitTimeAttribute = systemDevice.ParametersManager.GetAttribute(WaitTimeParameterPath) as IAttribute;
+                waitTimeAttribute = systemDevice.ParametersManager.GetAttribute(WaitTimeParameterPath);
                 if (waitTimeAttribute != null)
                 {
                     waitTimeAttribute.ValueChanged += new IAttributeValueChangedHandler(waitTimeAttribute_ValueChanged);
@@ -83,7 +83,7 @@ namespace Servo4Modbus
                     waitTimeAttribute_ValueChanged(this, waitTimeAttribute);
                 }
 
-                TimeOutAttribute = systemDevice.ParametersManager.GetAttribute(TimeOutParameterPath) as IAttribute;
+                TimeOutAttribute = systemDevice.ParametersManager.GetAttribute(TimeOutParameterPath);
                 if (TimeOutAttribute != null)
                 {
                     TimeOutAttribute.ValueChanged += new IAttributeValueChangedHandler(TimeOutAttribute_ValueChanged);

@@ -117,7 +117,7 @@ namespace Servo4Modbus
                 string connectionId = m_Servo4Modbus.getConnectionId(this.m_deviceBrick);
                 if (!string.IsNullOrEmpty(connectionId))
                 {
-                    goingOfflineAttribute = ((RENLAVO.SysDev.Architecture.DeviceBrick)this.systemDevice).ExtraDataParametersManager.GetAttribute(GOINGOFFLINE_ATTRIBUTE_PATH);
+                    goingOfflineAttribute = this.systemDevice.ExtraDataParametersManager.GetAttribute(GOINGOFFLINE_ATTRIBUTE_PATH);
                     // Clears the going offline request before starting, so an earlier request does
                     // not abort this transfer.
                     goingOfflineAttribute.ChangeFrom(this, false);

@@ -44,7 +44,7 @@ namespace Servo4Modbus
                     success &= UploadGroup(connectionId, group, ref currentCount, totalParametersCount);
                     // On timeout the remaining models are skipped and the progress bar is reset
                     // before returning false.
-                    if (!success && ((RENLAVO.SysDev.Architecture.DeviceBrick)this.systemDevice).protocolsManager.IsInTimeout())
+                    if (!success && this.systemDevice.protocolsManager.IsInTimeout())
                     {
                         ResetProgressBar();
                         return success;
