@@ -267,7 +267,7 @@ namespace Servo4Monitoring
             {
                 // The cast assumes the parameter also implements IElement; if it does not, an
                 // InvalidCastException is thrown.
-                swapControlsAttribute = ((IElement)parameterToDisplay).GetChild(SwapControlsAttribute) as IAttribute;
+                swapControlsAttribute = parameterToDisplay.GetChild(SwapControlsAttribute) as IAttribute;
                 if (swapControlsAttribute != null)
                 {
                     DoSwapControls(swapControlsAttribute.AsBoolean());
@@ -276,7 +276,7 @@ namespace Servo4Monitoring
             }
             if (!string.IsNullOrEmpty(SwapLabelsAttribute))
             {
-                swapLabelsAttribute = ((IElement)parameterToDisplay).GetChild(SwapLabelsAttribute) as IAttribute;
+                swapLabelsAttribute = parameterToDisplay.GetChild(SwapLabelsAttribute) as IAttribute;
                 if (swapLabelsAttribute != null)
                 {
                     DoSwapLabels(swapLabelsAttribute.AsBoolean());
@@ -285,7 +285,7 @@ namespace Servo4Monitoring
             }
             if (!string.IsNullOrEmpty(ForceableAttribute))
             {
-                forceableAttribute = ((IElement)parameterToDisplay).GetChild(ForceableAttribute) as IAttribute;
+                forceableAttribute = parameterToDisplay.GetChild(ForceableAttribute) as IAttribute;
                 if (forceableAttribute != null)
                 {
                     ChangeForceableValue(forceableAttribute.AsBoolean());
@@ -294,7 +294,7 @@ namespace Servo4Monitoring
             }
             if (!string.IsNullOrEmpty(ForceActiveAttribute))
             {
-                forceActiveAttribute = ((IElement)parameterToDisplay).GetChild(ForceActiveAttribute) as IAttribute;
+                forceActiveAttribute = parameterToDisplay.GetChild(ForceActiveAttribute) as IAttribute;
                 if (forceActiveAttribute != null)
                 {
                     // The fallback is the current check box state, so an attribute value that
@@ -310,7 +310,7 @@ namespace Servo4Monitoring
             // the display may briefly show one value before the other is set.
             if (!string.IsNullOrEmpty(UnforcedValueAttribute))
             {
-                unforcedValueAttribute = ((IElement)parameterToDisplay).GetChild(UnforcedValueAttribute) as IAttribute;
+                unforcedValueAttribute = parameterToDisplay.GetChild(UnforcedValueAttribute) as IAttribute;
                 if (unforcedValueAttribute != null)
                 {
                     // Values are formatted with the invariant culture, so the shown number does
@@ -322,7 +322,7 @@ namespace Servo4Monitoring
             }
             if (!string.IsNullOrEmpty(ForcedValueAttribute))
             {
-                forcedValueAttribute = ((IElement)parameterToDisplay).GetChild(ForcedValueAttribute) as IAttribute;
+                forcedValueAttribute = parameterToDisplay.GetChild(ForcedValueAttribute) as IAttribute;
                 if (forcedValueAttribute != null)
                 {
                     string actualForcedValue = ParametersUtils.GetDisplayModeValue(forcedValueAttribute, CultureInfo.InvariantCulture);
@@ -332,7 +332,7 @@ namespace Servo4Monitoring
             }
             if (!string.IsNullOrEmpty(LongLabelAttribute))
             {
-                longLabelAttribute = ((IElement)parameterToDisplay).GetChild(LongLabelAttribute) as IAttribute;
+                longLabelAttribute = parameterToDisplay.GetChild(LongLabelAttribute) as IAttribute;
                 if (longLabelAttribute != null)
                 {
                     SetDescription(longLabelAttribute.AsDisplayedValue());
@@ -341,7 +341,7 @@ namespace Servo4Monitoring
             }
             if (!string.IsNullOrEmpty(ShortLabelAttribute))
             {
-                shortLabelAttribute = ((IElement)parameterToDisplay).GetChild(ShortLabelAttribute) as IAttribute;
+                shortLabelAttribute = parameterToDisplay.GetChild(ShortLabelAttribute) as IAttribute;
                 if (shortLabelAttribute != null)
                 {
                     SetTitle(shortLabelAttribute.AsDisplayedValue());

@@ -163,7 +163,7 @@ namespace Servo4Monitoring {
 			// and the plain property stays writable.
 			if (!string.IsNullOrEmpty(ChannelAActiveAttribute))
 			{
-				channelAActiveAttribute = ((IElement)parameterToDisplay).GetChild(ChannelAActiveAttribute) as IAttribute;
+				channelAActiveAttribute = parameterToDisplay.GetChild(ChannelAActiveAttribute) as IAttribute;
 
 				if (channelAActiveAttribute != null)
 				{
@@ -176,7 +176,7 @@ namespace Servo4Monitoring {
 
 			if (!string.IsNullOrEmpty(ChannelBActiveAttribute))
 			{
-				channelBActiveAttribute = ((IElement)parameterToDisplay).GetChild(ChannelBActiveAttribute) as IAttribute;
+				channelBActiveAttribute = parameterToDisplay.GetChild(ChannelBActiveAttribute) as IAttribute;
 
 				if (channelBActiveAttribute != null)
 				{
@@ -187,7 +187,7 @@ namespace Servo4Monitoring {
 
 			if (!string.IsNullOrEmpty(ChannelAValueAttribute))
 			{
-				channelAValueAttribute = ((IElement)parameterToDisplay).GetChild(ChannelAValueAttribute) as IAttribute;
+				channelAValueAttribute = parameterToDisplay.GetChild(ChannelAValueAttribute) as IAttribute;
 
 				if (channelAValueAttribute != null)
 				{
@@ -198,7 +198,7 @@ namespace Servo4Monitoring {
 
 			if (!string.IsNullOrEmpty(ChannelBValueAttribute))
 			{
-				channelBValueAttribute = ((IElement)parameterToDisplay).GetChild(ChannelBValueAttribute) as IAttribute;
+				channelBValueAttribute = parameterToDisplay.GetChild(ChannelBValueAttribute) as IAttribute;
 
 				if (channelBValueAttribute != null)
 				{
@@ -209,7 +209,7 @@ namespace Servo4Monitoring {
 
 			if (!string.IsNullOrEmpty(ShortLabelAttribute))
 			{
-				shortLabelAttribute = ((IElement)parameterToDisplay).GetChild(ShortLabelAttribute) as IAttribute;
+				shortLabelAttribute = parameterToDisplay.GetChild(ShortLabelAttribute) as IAttribute;
 
 				if (shortLabelAttribute != null)
 				{
