@@ -53,7 +53,7 @@ namespace Servo4CommandServices.Processors
                     // text appended below.
                     intermediateValue_Attribute.ChangeFrom(null, currentChannel);
                 }
-                long exclusiveValue = value & 0x001;
+                long exclusiveValue = value & Constants.Servo4Constants.Mand_AccessInfo.BIT0_AccessReserved;
                 if (exclusiveBoolean_Attribute != null)
                 {
                     exclusiveBoolean_Attribute.ChangeFrom(null, exclusiveValue == 1);

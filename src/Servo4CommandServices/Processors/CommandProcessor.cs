@@ -114,9 +114,9 @@ namespace Servo4CommandServices.Processors
             {
                 DRIVECOM.Constants driveState =
                     DRIVECOM.convertValueToConstant((short)DRIVECOM_Status_Attribute.AsObject());
-                // Casting to short 0 matches Reserved. Other states such as OperationEnabled mean
+                // Other states such as OperationEnabled mean
                 // the drive is running, so SWEnabled is set.
-                if ((short)driveState == 0
+                if (driveState == DRIVECOM.Constants.Reserved
                     || driveState == DRIVECOM.Constants.Start
                     || driveState == DRIVECOM.Constants.NotReadyToSwitchOn
                     || driveState == DRIVECOM.Constants.SwitchOnDisabled
@@ -218,7 +218,7 @@ namespace Servo4CommandServices.Processors
 
             if (result.Success)
             {
-                mandAccessInfo_Bit0 = result.Value & 0x001;
+                mandAccessInfo_Bit0 = result.Value & Servo4Constants.Mand_AccessInfo.BIT0_AccessReserved;
             }
 
             return mandAccessInfo_Bit0;

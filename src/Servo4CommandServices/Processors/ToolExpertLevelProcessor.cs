@@ -59,7 +59,7 @@ namespace Servo4CommandServices.Processors
                         // Power value 1 means power enabled; this is the POWER_ENABLED value
                         // written by DrivecomProcessor.
                         short power = (short)powerAttrib.AsObject();
-                        if (power == 1)
+                        if (power == Constants.POWER_CONSTANTS.POWER_ENABLED)
                             isPowerModel = true;
                     }
                 }
