@@ -401,7 +401,7 @@ namespace Servo4.OpModes
                     {
                         // Only the value 1 means powered. A null attribute or a failed conversion
                         // gives false.
-                        return (convertResult.Value == 1);
+                        return (convertResult.Value == POWER_CONSTANTS.POWER_ENABLED);
                     }
                     else
                     {

@@ -141,7 +141,7 @@ namespace Servo4.Zones
       if (conversionResult.Success)
       {
         // Only exactly 1 counts as power on. A value that fails to convert counts as off.
-        powerEnabled = (conversionResult.Value == 1);
+        powerEnabled = (conversionResult.Value == POWER_CONSTANTS.POWER_ENABLED);
       }
       UpdateButtons();
     }
