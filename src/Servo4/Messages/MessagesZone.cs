@@ -536,8 +536,7 @@ namespace Servo4.Messages
             // The delta grows with elapsed time, so the steps speed up and usually cover the range
             // well before TIME_ANIMATION_MS. With a 350-pixel range the deltas run 1, 3, 4, 6 and
             // so on up to 31, and their sum passes 350 at 44 ms.
-            int widthDelta = Convert.ToInt32((2 * (maximumWidth - (showHideButtonAdv.Width + messagesZoneToolStripEx.Width))) * timeProportionInTimeAnimation);
-            return widthDelta;
+            return Convert.ToInt32((2 * (maximumWidth - (showHideButtonAdv.Width + messagesZoneToolStripEx.Width))) * timeProportionInTimeAnimation);
         }
 
         /// <summary>

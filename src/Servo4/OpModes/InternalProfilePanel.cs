@@ -381,8 +381,7 @@ namespace Servo4.OpModes
             {
                 if (this.scopeStateCurrentAttribute != null)
                 {
-                    ScopeStates scopeState = (ScopeStates)this.scopeStateCurrentAttribute.AsObject();
-                    return scopeState;
+                    return (ScopeStates)this.scopeStateCurrentAttribute.AsObject();
                 }
                 // A missing scope attribute reads as STOPPED. This never matches AVAILABLE or
                 // READY.

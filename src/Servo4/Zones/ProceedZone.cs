@@ -141,8 +141,7 @@ namespace Servo4.Zones
             // The caller's list is copied, so later changes the caller makes to it do not affect
             // the display, and ShowButton edits only this copy.
             currentListOfButtonstoDisplay = new List<string>(buttonsToDisplay);
-            var displayedButtons = DoDisplayButtons();
-            return displayedButtons;
+            return DoDisplayButtons();
         }
 
         /// <summary>

@@ -138,8 +138,7 @@ namespace Servo4.ApplicativeFunctions.ReleaseHoldingBrake {
                     this.altFKeyCombinationHit = true;
                 }
             }
-            bool result = base.ProcessCmdKey(ref message, keyData);
-            return result;
+            return base.ProcessCmdKey(ref message, keyData);
         }
 
         private void ChangeControlText(Control owner, Control control, string newText) {
