@@ -49,8 +49,7 @@ namespace Servo4Modbus
 			base.BeforeRun(arguments);
 			// Only the results of direct sub-devices count; failures in deeper levels are not
 			// reflected in the return value.
-			bool result = InitializeSubDevices(arguments, systemDevice);
-			return result;
+			return InitializeSubDevices(arguments, systemDevice);
 		}
 		
 		protected override void DoOneStep()

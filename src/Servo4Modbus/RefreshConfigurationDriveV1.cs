@@ -29,15 +29,13 @@ namespace Servo4Modbus
         /// </summary>
         protected override long GetNumberOfParametersToTransfer()
         {
-            long totalCount = GetDeviceParametersCount(this.device.ParametersManager, REFRESH_GROUP_ID);
-            return totalCount;
+            return GetDeviceParametersCount(this.device.ParametersManager, REFRESH_GROUP_ID);
         }
 
         protected override bool LaunchTransfer(string connectionId, long totalNumberOfParameters, ref long currentCount)
         {
             // Fault history is not refreshed.
-            var result = DoUploadConfiguration(connectionId, totalNumberOfParameters, ref currentCount, REFRESH_GROUP_ID, false);
-            return result;
+            return DoUploadConfiguration(connectionId, totalNumberOfParameters, ref currentCount, REFRESH_GROUP_ID, false);
         }
     }
 }

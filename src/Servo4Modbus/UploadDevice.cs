@@ -80,8 +80,7 @@ namespace Servo4Modbus
 
         protected override bool LaunchTransfer(string connectionId, long totalNumberOfParameters, ref long currentCount)
         {
-            var result = DoUploadConfiguration(connectionId, totalNumberOfParameters, ref currentCount, UPLOAD_GROUP_ID, false);
-            return result;
+            return DoUploadConfiguration(connectionId, totalNumberOfParameters, ref currentCount, UPLOAD_GROUP_ID, false);
         }
 
         /// <summary>
