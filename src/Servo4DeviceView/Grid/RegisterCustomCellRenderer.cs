@@ -50,8 +50,7 @@ namespace Servo4DeviceView.Grid {
             // stored.
             string filteredText = FilterLastUnknownCharacter(text);
             RegisterValue dummyRegisterValue = new RegisterValue();
-            bool validated = dummyRegisterValue.InitializeFromString(filteredText);
-            return validated;
+            return dummyRegisterValue.InitializeFromString(filteredText);
         }
 
         protected void DoInitializeDropDownContainer() {
