@@ -164,8 +164,7 @@ namespace Servo4Import
 			string messageText = string.Format( Resources.IMPORT_THIRD_PARTY_FILE_MESSAGE_Text, encoderTypeName, this.filePath, encoderTypeName );
 			IFunctionsProvider functionManager = this.drive.functionManager;
 			MsgConf conf = new MsgConf( MsgIco.exclamation, MsgStyle.AlwaysOnTop, MsgBt.yesNo, Resources.IMPORT_THIRD_PARTY_FILE_TITLE_Text );
-			MsgBt result = functionManager.DisplayMessageDialogBox( conf, new List<string> { messageText } );
-			return result;
+			return functionManager.DisplayMessageDialogBox( conf, new List<string> { messageText } );
 		}
 
 		#region SAVE
