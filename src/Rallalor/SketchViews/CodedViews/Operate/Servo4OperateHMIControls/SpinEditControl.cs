@@ -6,7 +6,7 @@ using Servo4CommonUtils.Operate;
 namespace Rallalor.SketchViews.CodedViews.Operate.Servo4OperateHMIControls {
     public partial class SpinEditControl : UserControl {
         /// <summary>
-        /// 27: Only the text box is a tab stop. The buttons stay hidden until it takes focus.
+        /// Only the text box is a tab stop. The buttons stay hidden until it takes focus.
         /// </summary>
         private readonly SetControlVisibleDelegate _setSpinEditControlVisibleDelegate;
         private string _previouslyValidatedValue;
