@@ -13,33 +13,33 @@ namespace Servo4Modbus {
         var statusWord = int64Conversion.Value;
         // Mask 79 decides the first four states; other words fall back to mask 111. Example: word
         // 0x0027 gives 7 under mask 79 (no match), then 39 under mask 111, so OperationEnabled.
-        var statusWordFromStates = statusWord & 79;
-        var statusWordFromState1 = statusWord & 111;
-        switch (statusWordFromStates) {
-          case 0:
+        var statusWordFromStates = statusWord & (long)DCOM_STATUS_masks.Mask1;
+        var statusWordFromState1 = statusWord & (long)DCOM_STATUS_masks.Mask2;
+        switch ((DCOM_STATUS_values)statusWordFromStates) {
+          case DCOM_STATUS_values.NotReadyToSwitchOn:
             driveState = DriveStates.NotReadyToSwitchOn;
             break;
-          case 64:
+          case DCOM_STATUS_values.SwitchOnDisabled:
             driveState = DriveStates.SwitchOnDisabled;
             break;
-          case 15:
+          case DCOM_STATUS_values.FaultReactionActive:
             driveState = DriveStates.FaultReactionActive;
             break;
-          case 8:
+          case DCOM_STATUS_values.Fault:
             driveState = DriveStates.Fault;
             break;
           default:
-            switch (statusWordFromState1) {
-              case 33:
+            switch ((DCOM_STATUS_values)statusWordFromState1) {
+              case DCOM_STATUS_values.ReadyToSwitchOn:
                 driveState = DriveStates.ReadyToSwitchOn;
                 break;
-              case 35:
+              case DCOM_STATUS_values.SwitchedOn:
                 driveState = DriveStates.SwitchedOn;
                 break;
-              case 39:
+              case DCOM_STATUS_values.OperationEnabled:
                 driveState = DriveStates.OperationEnabled;
                 break;
-              case 7:
+              case DCOM_STATUS_values.QuickStopActive:
                 driveState = DriveStates.QuickStopActive;
                 break;
             }

@@ -267,7 +267,7 @@ namespace Servo4Modbus
             IAttribute attribute = driveParametersManager.GetAttribute("MDL#DeviceParameters|CFG#Main|CFG#RAM|PRM#ID_P10_00|ATB#Value");
             if (attribute != null)
             {
-                attribute.ChangeFrom(this, 0x03u);
+                attribute.ChangeFrom(this, (uint)ServoConstant.MAND_LOGIN.Constants.COMMISSIONING_TOOL);
                 // Here the attribute itself is passed; DownloadParameter resolves it to its parent
                 // parameter.
                 DownloadParameter(drive, attribute);
@@ -276,7 +276,7 @@ namespace Servo4Modbus
             attribute = driveParametersManager.GetAttribute("MDL#DeviceParameters|CFG#Main|CFG#RAM|PRM#ID_P10_30|ATB#Value");
             if (attribute != null)
             {
-                attribute.ChangeFrom(this, 0x01u);
+                attribute.ChangeFrom(this, (uint)ServoConstant.MAND_ACCESSLEVEL.Constants.EXPERT);
                 DownloadParameter(drive, attribute.Parent);
             }
 
@@ -299,14 +299,14 @@ namespace Servo4Modbus
             IAttribute attribute = driveParametersManager.GetAttribute("MDL#DeviceParameters|CFG#Main|CFG#RAM|PRM#ID_P10_00|ATB#Value");
             if (attribute != null)
             {
-                attribute.ChangeFrom(this, 0x00u);
+                attribute.ChangeFrom(this, (uint)ServoConstant.MAND_LOGIN.Constants.LOGOUT);
                 DownloadParameter(drive, attribute.Parent);
             }
 
             attribute = driveParametersManager.GetAttribute("MDL#DeviceParameters|CFG#Main|CFG#RAM|PRM#ID_P10_30|ATB#Value");
             if (attribute != null)
             {
-                attribute.ChangeFrom(this, 0x00u);
+                attribute.ChangeFrom(this, (uint)ServoConstant.MAND_ACCESSLEVEL.Constants.STANDARD);
                 DownloadParameter(drive, attribute.Parent);
             }
         }
