@@ -92,10 +92,10 @@ namespace Servo4Modbus
             long result = 0;
             for (int i = 0; i < 10; i++)
             {
-                IConfiguration msmParamater = devicePm.GetElement("MDL#DeviceParameters|CFG#Fault-" + i) as IConfiguration;
-                if (msmParamater != null)
+                IConfiguration faultConfiguration = devicePm.GetElement("MDL#DeviceParameters|CFG#Fault-" + i) as IConfiguration;
+                if (faultConfiguration != null)
                 {
-                    foreach (var p in msmParamater.GetParameters())
+                    foreach (var p in faultConfiguration.GetParameters())
                     {
                         if (p.Id.Contains("ERRMEM"))
                         {
