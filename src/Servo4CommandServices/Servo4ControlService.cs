@@ -379,7 +379,7 @@ namespace Servo4CommandServices
                     {                        
                         // The node guard is set to 5000 only after the access request has started;
                         // the controlled state is set later, once zero speed is seen.
-                        DownloadValue(SER_NODEGUARD_Attribute, 5000);   // and remove the node guard, to aoid a crash of the otehr device
+                        DownloadValue(SER_NODEGUARD_Attribute, Servo4Constants.SER_NODEGUARD_FOR_COMMANDPANEL);   // and remove the node guard, to aoid a crash of the otehr device
                         waitForEndOfMovement = true;// wait for this to be confirmed later
                         return;
                     }
