@@ -226,13 +226,11 @@ namespace Servo4CommandServices
         /// <returns>downloads or not</returns>
         public bool DownloadParameterSynchronously(IAttribute attributeToDownload)
         {
-            bool result = false;
             // Started only reports that the service was launched; the download result itself is
             // not checked.
-            ExecutionResult r = ServiceStarter.Execute(drive, "DownloadParameter", attributeToDownload.Parent);
-            result = r.Started;
+            ExecutionResult result = ServiceStarter.Execute(drive, "DownloadParameter", attributeToDownload.Parent);
             
-            return result;
+            return result.Started;
         }
 
         /// <summary>
