@@ -450,7 +450,7 @@ namespace Servo4Import
         }
 
         /// <summary>
-        /// Fault records keep only index, subIndex and mbAddress. Any value column is ignored and
+        /// Fault records keep only index, subIndex and value. Any label column is ignored and
         /// stored as empty.
         /// </summary>
         private void GetFaults(IDictionary<string, List<string>> sections)
@@ -489,8 +489,8 @@ namespace Servo4Import
                     {
                         string index = string.Empty;
                         string subIndex = string.Empty;
-                        string mbAddress = string.Empty;
                         string value = string.Empty;
+                        string label = string.Empty;
                         // Missing columns stay empty strings. Extra columns are ignored.
                         string[] lineItems = line.Split(new string[] { "," }, StringSplitOptions.None);
                         int nItems = lineItems.Length;
@@ -504,9 +504,9 @@ namespace Servo4Import
                         }
                         if (nItems > 2)
                         {
-                            mbAddress = lineItems[2];
+                            value = lineItems[2];
                         }
-                        ParameterRecord record = new ParameterRecord(index, subIndex, mbAddress, value);
+                        ParameterRecord record = new ParameterRecord(index, subIndex, value, label);
                         faultRecords.Add(record);
                     }
                 }
@@ -514,7 +514,7 @@ namespace Servo4Import
         }
 
         /// <summary>
-        /// Monitoring lines keep only index and subIndex. The address and value are always empty.
+        /// Monitoring lines keep only index and subIndex. The value and label are always empty.
         /// </summary>
         private void GetMonitoring(IDictionary<string, List<string>> sections)
         {
@@ -526,8 +526,8 @@ namespace Servo4Import
                 {
                     string index = string.Empty;
                     string subIndex = string.Empty;
-                    string mbAddress = string.Empty;
                     string value = string.Empty;
+                    string label = string.Empty;
                     string[] lineItems = line.Split(new string[] { "," }, StringSplitOptions.None);
                     int nItems = lineItems.Length;
                     if (nItems > 0)
@@ -538,7 +538,7 @@ namespace Servo4Import
                     {
                         subIndex = lineItems[1];
                     }
-                    ParameterRecord record = new ParameterRecord(index, subIndex, mbAddress, value);
+                    ParameterRecord record = new ParameterRecord(index, subIndex, value, label);
                     monitoredParameters.Add(record);
                 }
             }
@@ -555,10 +555,10 @@ namespace Servo4Import
                     string dataSetId = "-1";
                     string index = string.Empty;
                     string subIndex = string.Empty;
-                    string mbAddress = string.Empty;
                     string value = string.Empty;
+                    string label = string.Empty;
                     // Motion sequence lines are space-separated. Column 4 is skipped, and the
-                    // value is column 5 with its quotes removed. Consecutive spaces produce empty
+                    // label is column 5 with its quotes removed. Consecutive spaces produce empty
                     // items that shift these positions.
                     string[] lineItems = line.Split(new string[] { " " }, StringSplitOptions.None);
                     int nItems = lineItems.Length;
@@ -593,21 +593,21 @@ namespace Servo4Import
                     }
                     if (nItems > 3)
                     {
-                        mbAddress = lineItems[3];
+                        value = lineItems[3];
                     }
                     if (nItems > 5)
                     {
-                        value = lineItems[5];
-                        value = value.Trim('"');
+                        label = lineItems[5];
+                        label = label.Trim('"');
                     }
-                    ParameterRecord record = new ParameterRecord(index, subIndex, mbAddress, value);
+                    ParameterRecord record = new ParameterRecord(index, subIndex, value, label);
                     this.msmData[dataSetIndex].Add(record);
                 }
             }
         }
 
         /// <summary>
-        /// Parameter lines are "index,subIndex,mbAddress,value". The value has surrounding double
+        /// Parameter lines are "index,subIndex,value,label". The label has surrounding double
         /// quotes removed.
         /// </summary>
         private void GetParameters(IDictionary<string, List<string>> sections)
@@ -621,8 +621,8 @@ namespace Servo4Import
                 {
                     string index = string.Empty;
                     string subIndex = string.Empty;
-                    string mbAddress = string.Empty;
                     string value = string.Empty;
+                    string label = string.Empty;
                     string[] lineItems = line.Split(new string[] { "," }, StringSplitOptions.None);
                     int nItems = lineItems.Length;
                     if (nItems > 0)
@@ -635,14 +635,14 @@ namespace Servo4Import
                     }
                     if (nItems > 2)
                     {
-                        mbAddress = lineItems[2];
+                        value = lineItems[2];
                     }
                     if (nItems > 3)
                     {
-                        value = lineItems[3];
-                        value = value.Trim('"');
+                        label = lineItems[3];
+                        label = label.Trim('"');
                     }
-                    ParameterRecord record = new ParameterRecord(index, subIndex, mbAddress, value);
+                    ParameterRecord record = new ParameterRecord(index, subIndex, value, label);
                     parameters.Add(record);
 
                         // When the line's "index,subIndex" is registered as a slot version
@@ -663,7 +663,7 @@ namespace Servo4Import
                                     continue;
                                 }
                                 existingVersion = kvp.Key;
-                                incomingVersion = mbAddress.PadLeft(4, '0');
+                                incomingVersion = value.PadLeft(4, '0');
                                 break;
                             }
 
