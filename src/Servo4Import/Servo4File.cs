@@ -71,14 +71,14 @@ namespace Servo4Import
                 DebugError("Exception occured while loading safety file as XML, trying CT format");
                 // The CT fallback reports its own result. The XML exception is logged only when
                 // that fallback also fails.
-                bool tryLoadOtherFormat = this.LoadCTFile();
-                if(!tryLoadOtherFormat)
+                bool ctFileLoaded = this.LoadCTFile();
+                if(!ctFileLoaded)
                 {
                     DebugError("File \"" + this.filePath + "\" is neither xml nor CT file : Exception while loading xml ==>");
                     DebugOutput.WriteException(loadXmlEx);
                     return false;
                 }
-                return tryLoadOtherFormat;
+                return ctFileLoaded;
             }
         }
 
