@@ -175,10 +175,10 @@ namespace Servo4Import
                             {
                                 // Only the first child of this Par is read for its value
                                 // attribute.
-                                var xmlElementList = configElement.SelectSingleNode("Par[@setId='ID_DATSET_DATATYPE']"); // parameter type (DATASET_DATATYPE)
-                                if (xmlElementList != null) // check if configuration set has DATASET_DATATYPE (most probably saved with a firmware other that DTM)
+                                var dataTypeParameterNode = configElement.SelectSingleNode("Par[@setId='ID_DATSET_DATATYPE']"); // parameter type (DATASET_DATATYPE)
+                                if (dataTypeParameterNode != null) // check if configuration set has DATASET_DATATYPE (most probably saved with a firmware other that DTM)
                                 { 
-                                    var parameterConfigContent = (XmlElement)xmlElementList;
+                                    var parameterConfigContent = (XmlElement)dataTypeParameterNode;
                                     if (parameterConfigContent.HasChildNodes)
                                     {
                                         var parameterSetValue = (XmlElement)parameterConfigContent.ChildNodes[0];
@@ -252,10 +252,10 @@ namespace Servo4Import
         private int GetDtmSupportedMSMDataSetsCount()
         {
             int dtmSupportedMSMDataSetCount = 0;
-            var msmMMECONGRPsubGRP = this.deviceBrick.ParametersManager.GetElement(@"MDL#DeviceParameters|GRP#MSMDataSources|GRP#MSMDataSources.DataSets|GRP#MSMDataSources.AllRecords") as ParametersManager.Valorizations.Groups.IGroup;
-            if (msmMMECONGRPsubGRP != null)
+            var allRecordsGroup = this.deviceBrick.ParametersManager.GetElement(@"MDL#DeviceParameters|GRP#MSMDataSources|GRP#MSMDataSources.DataSets|GRP#MSMDataSources.AllRecords") as ParametersManager.Valorizations.Groups.IGroup;
+            if (allRecordsGroup != null)
             {
-                dtmSupportedMSMDataSetCount = msmMMECONGRPsubGRP.GetSubgroups().Count;
+                dtmSupportedMSMDataSetCount = allRecordsGroup.GetSubgroups().Count;
             }
             return dtmSupportedMSMDataSetCount;
         }
