@@ -57,12 +57,12 @@ namespace Servo4Import
 				DebugError( "MotorType and MotorEncoder (" + motorType + "/" + motorEncoder + ") does not map to an existing configuration" );
 				return false;
 			}
-			string groupAndM = this.groupsByMotorCharacteristics[motorCharacteristics];
+			string groupAndEnc2type = this.groupsByMotorCharacteristics[motorCharacteristics];
 
 			// Value has the form "groupId#enc2type", so parts[1] is the decimal encoder code, e.g.
 			// "PM.Group.3RDPARTY.ROTARYERES#6" gives group "PM.Group.3RDPARTY.ROTARYERES" and code
 			// 6.
-			string[] parts = groupAndM.Split( '#' );
+			string[] parts = groupAndEnc2type.Split( '#' );
 			string groupId = parts[0];
 
 			IGroup group = this.drive.ParametersManager.GetElement( "MDL#DeviceParameters|GRP#PM.Group.3RDPARTY|GRP#" + groupId ) as IGroup;
@@ -437,11 +437,11 @@ namespace Servo4Import
 						{
 							// Takes the text after the last '_' in the code, e.g. "X_258" gives
 							// "258"; with no '_' the whole string is parsed, in decimal.
-							int lastDotIndex = encoderTypeValue.LastIndexOf( '_' );
-							string encoderTypeValueHexa = encoderTypeValue.Substring( lastDotIndex + 1 );
+							int lastUnderscoreIndex = encoderTypeValue.LastIndexOf( '_' );
+							string encoderTypeNumber = encoderTypeValue.Substring( lastUnderscoreIndex + 1 );
 							long longValue;
 							string encoderTypeName = string.Empty;
-							if ( long.TryParse( encoderTypeValueHexa, out longValue ) )
+							if ( long.TryParse( encoderTypeNumber, out longValue ) )
 							{
 								if ( this.encoderNamesByEncoderValue.ContainsKey( longValue ) )
 								{
