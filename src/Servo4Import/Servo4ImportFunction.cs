@@ -238,12 +238,12 @@ namespace Servo4Import
             {
                 #region Driver exists
 
-                string motorFamilly = blct1File.DtmFamily;
-                if (!string.IsNullOrEmpty(motorFamilly))
+                string dtmFamily = blct1File.DtmFamily;
+                if (!string.IsNullOrEmpty(dtmFamily))
                 {
                     // The file is accepted only when the kernel domain id ends with the family
                     // named in the file.
-                    if (this.kernel.DomainId.EndsWith(motorFamilly))
+                    if (this.kernel.DomainId.EndsWith(dtmFamily))
                     {
                         // The argument is true when no topology exists yet.
                         systemDeviceBrick.PrepareForEditTopology(!systemDeviceBrick.TopologyCreated);
@@ -510,10 +510,10 @@ namespace Servo4Import
         {
             Dictionary<ushort, string> mbAddressesToProcessParameterIds = new Dictionary<ushort, string>();
 
-            IConfiguration faultConfiguration = drivePM.GetElement(configurationPath) as IConfiguration;
-            if (faultConfiguration != null)
+            IConfiguration configuration = drivePM.GetElement(configurationPath) as IConfiguration;
+            if (configuration != null)
             {
-                foreach (IParameter processParameter in faultConfiguration.GetParameters())
+                foreach (IParameter processParameter in configuration.GetParameters())
                 {
                     UInt16Attribute mbAddressAttribute = processParameter.GetAttribute("mbAddress") as UInt16Attribute;
                     if (mbAddressAttribute != null)
@@ -525,12 +525,12 @@ namespace Servo4Import
                         }
                         else
                         {
-                            DebugOutput.WriteError("Servo4ImportFucntion : " + faultConfiguration.Id + " : mbAddress not set (0) in parameter " + processParameter.Id);
+                            DebugOutput.WriteError("Servo4ImportFucntion : " + configuration.Id + " : mbAddress not set (0) in parameter " + processParameter.Id);
                         }
                     }
                     else
                     {
-                        DebugOutput.WriteError("Servo4ImportFucntion : " + faultConfiguration.Id + " : missing mbAddress attribute in parameter " + processParameter.Id);
+                        DebugOutput.WriteError("Servo4ImportFucntion : " + configuration.Id + " : missing mbAddress attribute in parameter " + processParameter.Id);
                     }
                 }
             }
@@ -571,9 +571,9 @@ namespace Servo4Import
                 }
             }
 
-            foreach (IConfiguration configuration2 in configuration.GetSubConfigurations())
+            foreach (IConfiguration subConfiguration in configuration.GetSubConfigurations())
             {
-                BuildMbAddressToValueAttributeTable(configuration2, valueAttributes);
+                BuildMbAddressToValueAttributeTable(subConfiguration, valueAttributes);
             }
         }
 
@@ -917,18 +917,18 @@ namespace Servo4Import
                                 ushort errorCode = (ushort)toInt64.Value;
                                 // Code 0 is shown as "none". Otherwise it is "E" plus four hex
                                 // digits, for example 0x2B gives "E002B".
-                                string faultId4 = errorCode == 0 ? "none" : "E" + errorCode.ToString("X4");
+                                string displayedFaultId = errorCode == 0 ? "none" : "E" + errorCode.ToString("X4");
 
                                 IAttribute faultIdAttr = faultConfiguration.GetChild("PRM#HistoryEntry|ATB#DisplayedValue") as IAttribute;
                                 if (faultIdAttr != null)
                                 {
-                                    faultIdAttr.ChangeFromString(this, faultId4);
+                                    faultIdAttr.ChangeFromString(this, displayedFaultId);
                                 }
                                 IAttribute faultText = faultConfiguration.GetChild("PRM#HistoryEntry|ATB#LongLabel") as IAttribute;
                                 if(faultText != null)
                                 {
-                                    string language = GetErrortext(errorCode);
-                                    faultText.ChangeFromString(this, language);
+                                    string errorText = GetErrortext(errorCode);
+                                    faultText.ChangeFromString(this, errorText);
                                 }
                             }
                         }
