@@ -382,10 +382,10 @@ namespace Servo4Monitoring
             // forceCheckBox has AutoCheck off, so a click never toggles Checked here. The box
             // changes only when the force-active attribute or the ForceActive property calls
             // ChangeForceActive. The click only asks listeners to force or unforce.
-            var oldForcedValue = forceCheckBox.Checked;
-            var newForcedValue = !oldForcedValue;
+            var currentForceActive = forceCheckBox.Checked;
+            var forceNeeded = !currentForceActive;
 
-            if (newForcedValue)
+            if (forceNeeded)
             {
                 // A new force starts from the current unforced value, so the bit does not jump
                 // when forcing begins.
