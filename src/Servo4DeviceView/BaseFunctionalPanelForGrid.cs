@@ -135,26 +135,26 @@ namespace Servo4DeviceView
             /// </summary>
             protected static IEnumerable<IControlProperties> GetServoControls(Control.ControlCollection controls)
             {
-                List<IControlProperties> serxoControls = new List<IControlProperties>();
+                List<IControlProperties> servoControls = new List<IControlProperties>();
 
                 foreach (Control control in controls)
                 {
                     if (control is IControlProperties)
                     {
-                        serxoControls.Add(control as IControlProperties);
+                        servoControls.Add(control as IControlProperties);
                     }
                     else
                     {
                         try
                         {
-                            serxoControls.AddRange(GetServoControls(control.Controls));
+                            servoControls.AddRange(GetServoControls(control.Controls));
                         }
                         catch
                         { }
                     }
                 }
 
-                return serxoControls;
+                return servoControls;
             }
             
             /// <summary>
