@@ -80,10 +80,10 @@ namespace Servo4.Zones
                     // There is one read-only display per parameter, placed top to bottom in the
                     // group's order.
                     foreach (IParameter p in pList) {
-                        ReadOnlyDisplayControl numEC = new ReadOnlyDisplayControl();
-                        parametersLayout.Controls.Add(numEC, 0, row);
-                        numEC.InitializeFromParameter(p);
-                        numEC.Margin = new Padding(0, 0, 0, 0);
+                        ReadOnlyDisplayControl displayControl = new ReadOnlyDisplayControl();
+                        parametersLayout.Controls.Add(displayControl, 0, row);
+                        displayControl.InitializeFromParameter(p);
+                        displayControl.Margin = new Padding(0, 0, 0, 0);
                         row++;
                     }
                 }
