@@ -71,7 +71,7 @@ namespace Servo4.Zones
       UpdateButtons();
     }
 
-    void RetrieveSTD_CTRLWORD()
+    void RetrieveINH_Attribute()
     {
       // Looked up on first click and kept afterwards.
       if (INH_Attribute == null)
@@ -110,7 +110,7 @@ namespace Servo4.Zones
       // whatever the outcome. If no download starts, they are restored at once.
       EnableControl(enableButton, false);
       EnableControl(disableButton, false);
-      RetrieveSTD_CTRLWORD();
+      RetrieveINH_Attribute();
 
       INH_Attribute.ChangeFrom(this, Servo4Constants.INH.Constant.OFF);
       bool downloadStarted = commandManager.DownloadParameterAsynchronously(INH_Attribute, this);
@@ -124,7 +124,7 @@ namespace Servo4.Zones
     {
       EnableControl(enableButton, false);
       EnableControl(disableButton, false);
-      RetrieveSTD_CTRLWORD();
+      RetrieveINH_Attribute();
 
       INH_Attribute.ChangeFrom(this, Servo4Constants.INH.Constant.ON);
       bool downloadStarted = commandManager.DownloadParameterAsynchronously(INH_Attribute, this);
