@@ -183,7 +183,7 @@ namespace Servo4.Zones
             buttons.Clear();
             IExtendedAttribute aLayoutOrg = zoneConf.GetAttribute("Lines");
             IList<IAttribute> lines = aLayoutOrg.GetProperties();
-            var nMaxButtonRows = 1;
+            var nMaxButtonColumns = 1;
 
             for (var line = 0; line < lines.Count; line++)
             {
@@ -203,10 +203,10 @@ namespace Servo4.Zones
                         newButton.Row = line + 1;
                         newButton.Col = index;
                         newButton.Spanned = (countOfButtonsOnLine == 1); // spanned over the entire width if only one button
-                        // Despite its name, nMaxButtonRows is the widest line's button count,
+                        // nMaxButtonColumns is the widest line's button count,
                         // which becomes the column count. For lines of 3 and 1 buttons it is 3,
                         // and the single button spans all 3 columns.
-                        if (index + 1 > nMaxButtonRows) nMaxButtonRows = index + 1;
+                        if (index + 1 > nMaxButtonColumns) nMaxButtonColumns = index + 1;
                         // Dictionary.Add throws on a duplicate identifier, so the same button ID
                         // listed twice in the configuration aborts the whole initialization before
                         // the layout is built.
@@ -216,9 +216,9 @@ namespace Servo4.Zones
             }
 
             // Set up the columns of the layout.
-            buttonsLayout.ColumnCount = nMaxButtonRows;
+            buttonsLayout.ColumnCount = nMaxButtonColumns;
             buttonsLayout.ColumnStyles.Clear();
-            for (var i = 0; i < nMaxButtonRows; i++)
+            for (var i = 0; i < nMaxButtonColumns; i++)
             {
                 var style = new ColumnStyle();
                 style.SizeType = SizeType.Percent;
@@ -248,7 +248,7 @@ namespace Servo4.Zones
                 // EnableButtons iterate buttonsLayout.Controls and cast every child to
                 // ButtonControl, so no other control type may be placed in this layout.
                 buttonsLayout.Controls.Add(button, button.Col, button.Row);
-                if (button.Spanned) buttonsLayout.SetColumnSpan(button, nMaxButtonRows);
+                if (button.Spanned) buttonsLayout.SetColumnSpan(button, nMaxButtonColumns);
             }
 
 
@@ -387,7 +387,7 @@ namespace Servo4.Zones
         /// </summary>
         private IDictionary<string, ButtonControl> DoDisplayButtons()
         {
-            IDictionary<string, ButtonControl> shDisplayedButtons = new Dictionary<string, ButtonControl>();
+            IDictionary<string, ButtonControl> displayedButtons = new Dictionary<string, ButtonControl>();
             // Before initialization, or after Destroy, nothing is resized and an empty map is
             // returned. The requested list is still kept and is applied by the next
             // DoDisplayButtons call.
@@ -405,7 +405,7 @@ namespace Servo4.Zones
                     if (shown)
                     {
                         // add the displayable button
-                        shDisplayedButtons.Add(button.Id, button);
+                        displayedButtons.Add(button.Id, button);
 
                         // add the row of this button to the display row list
                         if (!toDisplayRows.Contains(button.Row))
@@ -455,7 +455,7 @@ namespace Servo4.Zones
                         SetVisibleControl(button, currentListOfButtonstoDisplay.Contains(button.Id));
                 }
             }
-            return shDisplayedButtons;
+            return displayedButtons;
         }
 
         /// <summary>Enables or disables each button according to the current state.
