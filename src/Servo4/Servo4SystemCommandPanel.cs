@@ -113,8 +113,8 @@ namespace Servo4
             // Appelé par le FDT lorsqu'il loggue une erreur
             if (propertyName == "LOG_ERROR" && this.systemCommandPanelBuilt)
             {
-                string disc = propertyValue as string;
-                this.messagesZone.LogError(disc);
+                string errorMessage = propertyValue as string;
+                this.messagesZone.LogError(errorMessage);
             }
 
         }
