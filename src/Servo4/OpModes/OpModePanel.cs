@@ -213,8 +213,7 @@ namespace Servo4.OpModes
             {
                // Image.FromFile keeps the file open while the image lives, and the previous
                // BackgroundImage is not disposed here.
-               Image imgB = Image.FromFile(bitmapPath);
-               buttonPicture.BackgroundImage = imgB;
+               buttonPicture.BackgroundImage = Image.FromFile(bitmapPath);
             }
          }
       }
