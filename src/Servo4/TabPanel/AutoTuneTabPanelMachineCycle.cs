@@ -90,16 +90,16 @@ namespace Servo4.TabPanel
 
             if (this.tuningProgressPrmLabel != null && !String.IsNullOrEmpty(this.tuningProgressPrmLabel.ParameterFullPath))
             {
-                IParameter prm1 = commandManager.DriveDevicePM.GetElement(this.tuningProgressPrmLabel.ParameterFullPath) as IParameter;
-                if (prm1 != null)
+                IParameter tuningProgressParameter = commandManager.DriveDevicePM.GetElement(this.tuningProgressPrmLabel.ParameterFullPath) as IParameter;
+                if (tuningProgressParameter != null)
                 {
                     // The mnemonic label's path decides which parameter its companion controls
                     // show, whatever paths the designer set on them.
-                    this.tuningProgressPrmLabel.InitializeFromParameter(prm1);
+                    this.tuningProgressPrmLabel.InitializeFromParameter(tuningProgressParameter);
 
 
                     if (this.tuningProgressLblLabel != null)
-                        this.tuningProgressLblLabel.InitializeFromParameter(prm1);
+                        this.tuningProgressLblLabel.InitializeFromParameter(tuningProgressParameter);
                 }
             }
 
@@ -107,43 +107,43 @@ namespace Servo4.TabPanel
             // back to the drive through externalProfileValTextBox_ValueChanged.
             if (this.externalProfilePrmlabel != null && !String.IsNullOrEmpty(this.externalProfilePrmlabel.ParameterFullPath))
             {
-                IParameter prm2 = commandManager.DriveDevicePM.GetElement(this.externalProfilePrmlabel.ParameterFullPath) as IParameter;
-                if (prm2 != null)
+                IParameter externalProfileParameter = commandManager.DriveDevicePM.GetElement(this.externalProfilePrmlabel.ParameterFullPath) as IParameter;
+                if (externalProfileParameter != null)
                 {
-                    this.externalProfilePrmlabel.InitializeFromParameter(prm2);
+                    this.externalProfilePrmlabel.InitializeFromParameter(externalProfileParameter);
 
                     if (this.externalProfileValTextBox != null)
-                        this.externalProfileValTextBox.InitializeFromParameter(prm2);
+                        this.externalProfileValTextBox.InitializeFromParameter(externalProfileParameter);
                 }
             }
 
             if (this.tuningInfoPrmlabel != null && !String.IsNullOrEmpty(this.tuningInfoPrmlabel.ParameterFullPath))
             {
-                IParameter prm3 = commandManager.DriveDevicePM.GetElement(this.tuningInfoPrmlabel.ParameterFullPath) as IParameter;
-                if (prm3 != null)
+                IParameter tuningInfoParameter = commandManager.DriveDevicePM.GetElement(this.tuningInfoPrmlabel.ParameterFullPath) as IParameter;
+                if (tuningInfoParameter != null)
                 {
-                    this.tuningInfoPrmlabel.InitializeFromParameter(prm3);
+                    this.tuningInfoPrmlabel.InitializeFromParameter(tuningInfoParameter);
 
                     if (this.tuningInfoLblLabel != null)
-                        this.tuningInfoLblLabel.InitializeFromParameter(prm3);
+                        this.tuningInfoLblLabel.InitializeFromParameter(tuningInfoParameter);
 
                     if (this.tuningInfoRichTextBox != null)
-                        this.tuningInfoRichTextBox.InitializeFromParameter(prm3);
+                        this.tuningInfoRichTextBox.InitializeFromParameter(tuningInfoParameter);
                 }
             }
 
             if (this.tuningResultPrmLabel != null && !String.IsNullOrEmpty(this.tuningResultPrmLabel.ParameterFullPath))
             {
-                IParameter prm4 = commandManager.DriveDevicePM.GetElement(this.tuningResultPrmLabel.ParameterFullPath) as IParameter;
-                if (prm4 != null)
+                IParameter tuningResultParameter = commandManager.DriveDevicePM.GetElement(this.tuningResultPrmLabel.ParameterFullPath) as IParameter;
+                if (tuningResultParameter != null)
                 {
-                    this.tuningResultPrmLabel.InitializeFromParameter(prm4);
+                    this.tuningResultPrmLabel.InitializeFromParameter(tuningResultParameter);
 
                     if (this.tuningResultLblLabel != null)
-                        this.tuningResultLblLabel.InitializeFromParameter(prm4);
+                        this.tuningResultLblLabel.InitializeFromParameter(tuningResultParameter);
 
                     if (this.tuningResultValLabel != null)
-                        this.tuningResultValLabel.InitializeFromParameter(prm4);
+                        this.tuningResultValLabel.InitializeFromParameter(tuningResultParameter);
                 }
             }
 
