@@ -398,9 +398,9 @@ namespace Servo4.TabPanel
             }
         }
 
-        private void SelectMachineCycleTuning(string AutotuneTabPanelScreenMachineCycle)
+        private void SelectMachineCycleTuning(string machineCycleScreenId)
         {
-            this.ChangeScreen(AutotuneTabPanelScreenMachineCycle);
+            this.ChangeScreen(machineCycleScreenId);
             if (null != this.opModeAutoTunePanel)
             {
                 this.ForceAutoTunePanel();
