@@ -86,11 +86,11 @@ namespace Servo4.ApplicativeFunctions.SetEncoderPosition {
         /// Always returns false, whether or not the panel was shown.
         /// </summary>
         protected override bool ExecuteFunction() {
-            bool isTuningRefreshed = false;
+            bool result = false;
             if (this.GetEncoderPositonParameter()) {
                 SetEncoderPositionPanel1.ShowModal(this);
             }
-            return isTuningRefreshed;
+            return result;
         }
     }
 }
