@@ -54,11 +54,11 @@ namespace Servo4.ApplicativeFunctions.TransfertParameterSet
                 {
                     // Every parameter is still sent after an earlier failure, because the loop
                     // does not stop on a false result.
-                    object[] dlft = this.deviceBrick.ExecuteSynchronousDeviceService("DownloadParameter", new object[] { param });
-                    if (dlft != null)
+                    object[] downloadResult = this.deviceBrick.ExecuteSynchronousDeviceService("DownloadParameter", new object[] { param });
+                    if (downloadResult != null)
                     {
                         // Si un téléchargement échoue c'est que tout le service a foiré.
-                        result = result && (bool)(dlft[0]);
+                        result = result && (bool)(downloadResult[0]);
                     }
                     else
                     {
