@@ -20,7 +20,7 @@ namespace Servo4.ApplicativeFunctions.RstFactory {
         }
 
         protected override object[] DoExecute(params object[] arguments) {
-            object[] result, r1;
+            object[] result, commandResult;
             object[] downloadResult;
             result = new object[] { false };
 
@@ -50,16 +50,16 @@ namespace Servo4.ApplicativeFunctions.RstFactory {
                 }
                
                 // Upload and refresh failures are only logged; they do not change result[0].
-                r1 = drive.parametersManager.ExecuteCommand(_UploadMSMServiceId, true);
-                if ((r1 != null) && (r1.Length > 0) && (r1[0] is bool) && ((bool)r1[0])) {
+                commandResult = drive.parametersManager.ExecuteCommand(_UploadMSMServiceId, true);
+                if ((commandResult != null) && (commandResult.Length > 0) && (commandResult[0] is bool) && ((bool)commandResult[0])) {
                     DebugOutput.WriteDebug("ExecuteCommand UploadMSM is OK");
                 }
                 else {
                     DebugOutput.WriteError("ExecuteCommand UploadMSM is Failed");
                 }
 
-                r1 = drive.parametersManager.ExecuteCommand(_RefreshConfigurationServiceId, true);
-                if ((r1 != null) && (r1.Length > 0) && (r1[0] is bool) && ((bool)r1[0])) {
+                commandResult = drive.parametersManager.ExecuteCommand(_RefreshConfigurationServiceId, true);
+                if ((commandResult != null) && (commandResult.Length > 0) && (commandResult[0] is bool) && ((bool)commandResult[0])) {
                     DebugOutput.WriteDebug("ExecuteCommand RefreshConfiguration is OK");
                 }
                 else {
