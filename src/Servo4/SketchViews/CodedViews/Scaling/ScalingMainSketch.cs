@@ -383,8 +383,8 @@ namespace Servo4.SketchViews.CodedViews.Scaling
                     // information. For example, 0x0003002A shows "Address: 42 MSM #3", while
                     // 0xFFFF002A shows only "Address: 42".
                     short infoValue = (short)((rescaleRRInfo.Value & mskMsmId) >> 16);
-                    const int val = -1;
-                    if (infoValue != val)
+                    const int noMsmId = -1;
+                    if (infoValue != noMsmId)
                     {
                         rescaleRRInfoText += String.Format(" MSM #{0}", infoValue);
                     }
