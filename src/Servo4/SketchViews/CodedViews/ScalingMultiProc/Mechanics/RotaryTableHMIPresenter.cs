@@ -131,17 +131,17 @@ namespace Servo4.SketchViews.CodedViews.ScalingMultiProc.Mechanics
             mechanicalInputs.TryGetValue(TransferParameter.DEVICE_MECHVAR +
                                          (short)ParameterDeviceMechanical.LOADGEARNUM, out radius);
 
-            ushort relevanceMultFacorRadius = 0;
+            ushort radiusRelevance = 0;
             mechanicalInputs.TryGetValue(TransferParameter.DEVICE_MECHVAR +
-                                         (short)ParameterDeviceMechanical.APPUNITMULTNUM, out relevanceMultFacorRadius);
+                                         (short)ParameterDeviceMechanical.APPUNITMULTNUM, out radiusRelevance);
 
-            ushort relevanceMultOldes = 0;
+            ushort radiusMultiplier = 0;
             mechanicalInputs.TryGetValue(TransferParameter.DEVICE_MECHVAR +
-                                         (short)ParameterDeviceMechanical.APPUNITMULT, out relevanceMultOldes);
+                                         (short)ParameterDeviceMechanical.APPUNITMULT, out radiusMultiplier);
 
             // The value read under APPUNITMULTNUM goes in as the relevance argument and
             // APPUNITMULT as the divisor.
-            double scaledRadius = this.GetRadiusByRelevance(radius, relevanceMultFacorRadius, relevanceMultOldes);
+            double scaledRadius = this.GetRadiusByRelevance(radius, radiusRelevance, radiusMultiplier);
 
             // Unit texts are matched exactly and case-sensitively. Any text not listed falls
             // through to the mathematical-unit branch.
@@ -248,15 +248,15 @@ namespace Servo4.SketchViews.CodedViews.ScalingMultiProc.Mechanics
             mechanicalInputs.TryGetValue(TransferParameter.DEVICE_MECHVAR +
                                         (short)ParameterDeviceMechanical.LOADGEARNUM, out radius);
 
-            ushort relevanceMultFacorRadius = 0;
+            ushort radiusRelevance = 0;
             mechanicalInputs.TryGetValue(TransferParameter.DEVICE_MECHVAR +
-                                        (short)ParameterDeviceMechanical.APPUNITMULTNUM, out relevanceMultFacorRadius);
+                                        (short)ParameterDeviceMechanical.APPUNITMULTNUM, out radiusRelevance);
 
-            ushort relevanceMultOldes = 0;
+            ushort radiusMultiplier = 0;
             mechanicalInputs.TryGetValue(TransferParameter.DEVICE_MECHVAR +
-                                        (short)ParameterDeviceMechanical.APPUNITMULT, out relevanceMultOldes);
+                                        (short)ParameterDeviceMechanical.APPUNITMULT, out radiusMultiplier);
 
-            double scaledRadius = this.GetRadiusByRelevance(radius, relevanceMultFacorRadius, relevanceMultOldes);
+            double scaledRadius = this.GetRadiusByRelevance(radius, radiusRelevance, radiusMultiplier);
 
             if (this.hmiPanel.ScalingFractionsAsText.velocityUnits == "rpm")
             {
@@ -350,15 +350,15 @@ namespace Servo4.SketchViews.CodedViews.ScalingMultiProc.Mechanics
             mechanicalInputs.TryGetValue(TransferParameter.DEVICE_MECHVAR +
                                         (short)ParameterDeviceMechanical.LOADGEARNUM, out radius);
 
-            ushort relevanceMultFacorRadius = 0;
+            ushort radiusRelevance = 0;
             mechanicalInputs.TryGetValue(TransferParameter.DEVICE_MECHVAR +
-                                        (short)ParameterDeviceMechanical.APPUNITMULTNUM, out relevanceMultFacorRadius);
+                                        (short)ParameterDeviceMechanical.APPUNITMULTNUM, out radiusRelevance);
 
-            ushort relevanceMultOldes = 0;
+            ushort radiusMultiplier = 0;
             mechanicalInputs.TryGetValue(TransferParameter.DEVICE_MECHVAR +
-                                        (short)ParameterDeviceMechanical.APPUNITMULT, out relevanceMultOldes);
+                                        (short)ParameterDeviceMechanical.APPUNITMULT, out radiusMultiplier);
 
-            double scaledRadius = this.GetRadiusByRelevance(radius, relevanceMultFacorRadius, relevanceMultOldes);
+            double scaledRadius = this.GetRadiusByRelevance(radius, radiusRelevance, radiusMultiplier);
 
             // Position has no "(motor)" variants. Only "rad" and "deg" leave out the radius and
             // conversion factor.
