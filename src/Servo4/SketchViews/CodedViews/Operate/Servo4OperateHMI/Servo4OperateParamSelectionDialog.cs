@@ -105,13 +105,13 @@ namespace Servo4.SketchViews.CodedViews.Operate.Servo4OperateHMI
         /// </summary>
         private void TxtSearchBoxTextChanged(object sender, EventArgs e)
         {
-            var tsrcBox = sender as TextBox;
-            if (tsrcBox != null)
+            var searchBox = sender as TextBox;
+            if (searchBox != null)
             {
                 // Resets the red colour that a search with no matches leaves behind.
-                tsrcBox.ForeColor = Color.Black;
+                searchBox.ForeColor = Color.Black;
                 // Whitespace-only text keeps Find Next disabled.
-                if (!string.IsNullOrEmpty(tsrcBox.Text.Trim()))
+                if (!string.IsNullOrEmpty(searchBox.Text.Trim()))
                 {
                     btnFindNext.Enabled = true;
                 }
@@ -190,13 +190,13 @@ namespace Servo4.SketchViews.CodedViews.Operate.Servo4OperateHMI
                     if (parameterNameValue.Length > 1)
                     {
                         _supportedParametersDic.Add(parameterNameValue[0],parameterNameValue[1]);
-                        var tree = new TreeNodeAdv(parameterNameValue[1]);
-                        parametersTreeViewAdv.Nodes.Add(tree);
+                        var node = new TreeNodeAdv(parameterNameValue[1]);
+                        parametersTreeViewAdv.Nodes.Add(node);
                         // The match is on the whole "key,display" string, so current entries must
                         // use the same form as supported ones.
                         if (_currentParameters.Contains(supportedParameter))
                         {
-                            tree.TextColor = _selectedNodeColor;
+                            node.TextColor = _selectedNodeColor;
                         }
                     }
                 }
