@@ -425,11 +425,11 @@ namespace Servo4.SketchViews.CodedViews.ScalingMultiProc.Mechanics
                 scaledRadius = (double)radius;
             }
 
-            if (relevance == 1)
+            if (relevance == (int)RelevanceType.Diameter)
             {
                 calcRadius = scaledRadius / 2;
             }
-            else if (relevance == 2)
+            else if (relevance == (int)RelevanceType.Circumference)
             {
                 calcRadius = scaledRadius / (2.0 * 3.14159F);
             }
