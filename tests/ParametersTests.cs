@@ -214,4 +214,18 @@ namespace Tests
             Assert.Equal("0", value.AsString());
         }
     }
+
+    // The attributes' text and hex forms, as the serializers and the drive's services hand them over.
+    public class AttributeTextTests
+    {
+        [Fact]
+        public void ADoubleTakesBackTheHexTextThatItGives()
+        {
+            ParametersManager.Descriptors.DataTypes.DoubleType type = new ParametersManager.Descriptors.DataTypes.DoubleType();
+            DoubleAttribute rate = new DoubleAttribute(type, "Rate", false, "0");
+
+            Assert.True(rate.ChangeFromHexString(this, new DoubleAttribute(type, "Rate", false, "2.5").AsHexString()));
+            Assert.Equal(2.5, rate.Value);
+        }
+    }
 }

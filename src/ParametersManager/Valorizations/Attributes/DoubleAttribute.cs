@@ -134,14 +134,13 @@ namespace ParametersManager.Valorizations.Attributes
 		}
 
 		/// <summary>
-		/// Despite its name, this parses the decimal text with the current culture and returns
-		/// false on failure.
+		/// Reads the IEEE 754 bit pattern that AsHexString writes, and returns false on failure.
 		/// </summary>
 		protected override bool FromHexString(object sender, string value)
 		{
 			try
 			{
-				double newValue = Convert.ToDouble(value);
+				double newValue = BitConverter.Int64BitsToDouble(Convert.ToInt64(value, 16));
 				ChangeValue(sender, newValue);
 				return true;
 			}
