@@ -227,5 +227,16 @@ namespace Tests
             Assert.True(rate.ChangeFromHexString(this, new DoubleAttribute(type, "Rate", false, "2.5").AsHexString()));
             Assert.Equal(2.5, rate.Value);
         }
+
+        [Fact]
+        public void AListRefusesAnItemOutOfItsRange()
+        {
+            ListOfUInt16Attribute list = new ListOfUInt16Attribute(new ParametersManager.Descriptors.DataTypes.ListOfUInt16Type(), "List", false, "{1}");
+            list.UpdateRange("[0;10]");
+
+            Assert.False(list.ChangeFromString(this, "{1§20}"));
+            Assert.Equal("{1}", list.AsString());
+            Assert.True(list.ChangeFromString(this, "{1}"));
+        }
     }
 }

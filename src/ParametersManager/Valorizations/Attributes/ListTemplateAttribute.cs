@@ -240,6 +240,7 @@ namespace ParametersManager.Valorizations.Attributes
             }
 
             //Test range validity
+            bool itemsAreInRange = true;
             if(changeValueIsValid)
             {
                 foreach(ListItemType item in newValue)
@@ -248,6 +249,7 @@ namespace ParametersManager.Valorizations.Attributes
                     if(!itemIsInRange)
                     {
                         changeValueIsValid = false;
+                        itemsAreInRange = false;
                         break;
                     }
                 }
@@ -259,9 +261,8 @@ namespace ParametersManager.Valorizations.Attributes
                 InternalValue.AddRange(newValue);
                 NotifyValueChanged(sender);
             }
-            // The method returns true even when the change was rejected, so callers cannot use the
-            // result to detect a rejection.
-            return true;
+            // An equal list needs no change and gives true; an item out of range gives false.
+            return itemsAreInRange;
         }
 
         /// <summary>
