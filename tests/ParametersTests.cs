@@ -238,5 +238,15 @@ namespace Tests
             Assert.Equal("{1}", list.AsString());
             Assert.True(list.ChangeFromString(this, "{1}"));
         }
+
+        [Fact]
+        public void APairRefusesTextWithoutItsMarkers()
+        {
+            PairDoubleAttribute point = new PairDoubleAttribute(new ParametersManager.Descriptors.DataTypes.PairDoubleType(), "Point", false, "(1;2)");
+
+            Assert.False(point.ChangeFromString(this, "3;4"));
+            Assert.Equal("(1;2)", point.AsString());
+            Assert.True(point.ChangeFromString(this, "(3;4)"));
+        }
     }
 }

@@ -270,6 +270,7 @@ namespace ParametersManager.Valorizations.Attributes
 		{
 			string trimmedValue = value.Trim();
 			int offset = 0;
+			bool valueParsed = false;
 			PairStringFormatDataClass pairStringFormatDataClass = new PairStringFormatDataClass();
 
 			int compareValue = String.Compare(pairStringFormatDataClass.PairStartFormat, 0, trimmedValue, offset, pairStringFormatDataClass.PairStartFormat.Length);
@@ -284,8 +285,8 @@ namespace ParametersManager.Valorizations.Attributes
 					string valueOnly = trimmedValue.Substring(offset + 1, trimmedValue.Length - offset - pairStringFormatDataClass.PairStartFormat.Length - pairStringFormatDataClass.PairEndFormat.Length);
 					bool newValueNotEmpty = (string.IsNullOrEmpty(valueOnly) == false);
 
-					// Input without both markers, or "()", leaves the values unchanged and still
-					// returns true.
+					// Input without both markers, or "()", leaves the values unchanged and returns
+					// false.
 					if (newValueNotEmpty == true)
 					{
 						string itemValueString;
@@ -321,12 +322,11 @@ namespace ParametersManager.Valorizations.Attributes
 						{
 							throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, "error conversion from string in Point2DDoubleAttributes "));
 						}
+						valueParsed = true;
 					}
 				}
 			}
-			// The result is true whenever no exception occurs, including when the input was
-			// ignored.
-			return true;
+			return valueParsed;
 		}
 
 		/// <summary>
