@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using ArchitectureLayer.Architecture;
 using ProductDatabaseAccess;
 using RENLAVO.ProtMgr.Architecture;
@@ -68,6 +69,18 @@ namespace Tests
             Assert.False(servo.CheckLastErrorCode(port));
             Assert.Equal("timeout", port.GetLastErrorCode());
             Assert.Equal("no reply", port.GetLastErrorDescription());
+        }
+
+        // The system protocol's OpenSystemDownload reply: an OK code with 1 entry needs 8 bytes, so 5 bytes are no success.
+        [Fact]
+        public void AnOpenSystemDownloadReplyOfTheWrongLengthIsNoSuccess()
+        {
+            IKernel kernel = (IKernel)StartKernel(true);
+            RENLAVO.SystemProtocol.SystemProtocol system = new RENLAVO.SystemProtocol.SystemProtocol(kernel, kernel.ElementsProvider.GetElement<ProtocolsManagerBrick>("ProtocolsTestDomain#CommonModule#ProtocolsManager"));
+            System.Type type = system.GetType().Assembly.GetType("RENLAVO.SystemProtocol.Requests.Messaging.OpenSystemDownload");
+            object request = System.Activator.CreateInstance(type, kernel, system, null);
+            object reply = type.GetMethod("GetApplicationObjects", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(request, new object[] { new byte[] { 0, 0, 1, 1, 2 } });
+            Assert.False((bool)reply.GetType().GetProperty("Success").GetValue(reply));
         }
     }
 }

@@ -66,9 +66,6 @@ namespace RENLAVO.SystemProtocol.Requests.Messaging
                             returned.Objects = resultObjects;
                             returned.Success = true;
                         }
-                        // This sets Success even when the length check above failed, so Objects
-                        // can be null while Success is true.
-                        returned.Success = true;
                     }
                 }
                 else
