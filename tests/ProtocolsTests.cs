@@ -82,5 +82,19 @@ namespace Tests
             object reply = type.GetMethod("GetApplicationObjects", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(request, new object[] { new byte[] { 0, 0, 1, 1, 2 } });
             Assert.False((bool)reply.GetType().GetProperty("Success").GetValue(reply));
         }
+
+        // Five sockets held open, the first used again lately: a sixth action takes a slot idle past the 5 s timeout (slot 1, kept open: 0x41).
+        [Fact]
+        public void AFullSocketTableReusesASlotIdlePastTheTimeout()
+        {
+            RENLAVO.SystemProtocol.SocketIdsManagement sockets = new RENLAVO.SystemProtocol.SocketIdsManagement();
+            foreach (string action in new[] { "a", "b", "c", "d", "e" })
+            {
+                sockets.OpenSocket(action, false);
+            }
+            System.Threading.Thread.Sleep(5100);
+            sockets.OpenSocket("a", false);
+            Assert.Equal(0x41, sockets.OpenSocket("f", false));
+        }
     }
 }

@@ -109,8 +109,7 @@ namespace RENLAVO.SystemProtocol
         }
 
         /// <summary>
-        /// Only the first occupied slot is tested: the loop breaks after it, whether or not it had
-        /// timed out.
+        /// The first occupied slot idle for more than the timeout is freed and returned.
         /// </summary>
         private byte CleanTimeOut()
         {
@@ -127,8 +126,8 @@ namespace RENLAVO.SystemProtocol
                         openedSockets[index] = null;
                         lastSocketUsage.Remove(index);
                         socketId = index;
+                        break;
                     }
-                    break;
                 }
             }
 
