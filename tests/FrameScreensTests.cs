@@ -31,6 +31,21 @@ namespace Tests
             Assert.Equal(new[] { "200", "512" }, acceleration.Elements("Attribute").Select(a => (string)a.Attribute("value")));
         }
 
+        // A configuration printed as a hierarchized table: the system's States holds its sub configurations as nested tables.
+        [Fact]
+        public void AConfigurationPrintsHierarchizedWithItsSubConfigurations()
+        {
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            Assert.True(frame.Start(null));
+            RENLAVO.SysDev.Architecture.DeviceBrick drive = DriveTests.Drive(frame);
+            string views = Path.Combine(Path.GetDirectoryName(typeof(CommonTools.IO.FilesManager).Assembly.Location), "data", "DriveModule", "Drive.Views.xml");
+            drive.ExtraDataParametersManager.LoadModelFromResource(XDocument.Load(views).Descendants("Model").First().ToString().Replace("\"Flat\"", "\"Hierarchized\""));
+            object[] table = drive.ExecuteSynchronousDeviceService("DeviceGetParameterTableToPrint", Servo4utils.ServoUtils.GetDevice((ArchitectureLayer.Architecture.IKernel)drive.Kernel, "System").ExtraDataParametersManager.GetModel("Environment"),
+                false, "States", "States", drive.ExtraDataParametersManager.GetModel("Drive.ParametersGrid"));
+            frame.Release();
+            Assert.Contains("id=\"ApplicativeStates\"", (string)table[0]);
+        }
+
         /// <summary>The documentation as its own stylesheet renders it.</summary>
         private static string Render(string documentation)
         {

@@ -697,9 +697,8 @@ namespace RENLAVO.SysDev.Device
             }
             if (subDataSets != null)
             {
-                // Each child is cast to IGroup by the foreach, and recursion raises the level by
-                // one per depth.
-                foreach (IGroup subDataSet in subDataSets)
+                // Recursion raises the level by one per depth.
+                foreach (IElement subDataSet in subDataSets)
                 {
                     WriteHierarchizedParameterTable(xmlWriter, subDataSet, true, level + 1);
                 }
