@@ -1,3 +1,5 @@
+using System;
+using System.Runtime.Serialization;
 using IDTMUIMessaging;
 using KernelInterfaces.Techno;
 using UIMessagesLibrary.UISpecificMessages;
@@ -22,6 +24,15 @@ namespace Tests
             Assert.Equal("Panel2", backRsp.PanelId);
             Assert.Equal("Svc", backRsp.SynchronousServiceId);
             Assert.Equal(new object[] { 3, "x" }, backRsp.SyncResult);
+        }
+
+        [Fact]
+        public void AComMessageRefusesATypeThatNoUiMessageCarries()
+        {
+            // A Version is serializable, but no UI message carries one.
+            UIComMessage com = new UIComMessage(new HMIEventMessage("Panel2", "Value", new Version(1, 2)));
+
+            Assert.Throws<SerializationException>(() => new UiComResponseMessage(com.GetSerialisedData()).Deserialize());
         }
     }
 }
