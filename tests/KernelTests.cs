@@ -4,6 +4,7 @@ using System.IO;
 using System.Xml;
 using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Architecture.Attributes;
+using ArchitectureLayer.Architecture.Serialization;
 using ArchitectureLayer.Services;
 using CommonTools.IO;
 using KernelInterfaces.Architecture;
@@ -58,6 +59,12 @@ namespace Tests
         public override void BeforeRelease() { }
         public override void Start() { }
         public override void Stop() { }
+    }
+
+    // Converts the test brick's saved value, marking it with the version that it converts to.
+    public class KernelTestConverter : ISerializationConverter
+    {
+        public void Convert(XmlElement from, XmlElement to) { to.SetAttribute("value", from.GetAttribute("value") + "@" + to.GetAttribute("version")); }
     }
 
     // The kernel's own rules, on kerneltestdata.
@@ -133,6 +140,21 @@ namespace Tests
             Assert.Null(GetBrick(loading, "Provider").Value);
             Assert.True(loading.SetDataToLoad(data));
             Assert.Equal("saved value", GetBrick(loading, "Provider").Value);
+        }
+
+        [Fact]
+        public void AConverterWithoutAnEndVersionConvertsTheSavedDataToTheBricksFormatVersion()
+        {
+            File.WriteAllText(KeepBinFile("kerneltestdata/brick.config"), "<BrickDefinition savedFormatVersion=\"2.0\" savedElementVersion=\"1.0\">"
+                + "<LoadedFrom type=\"Tests.KernelTestBrick\" assemblyPath=\"Tests.dll\"/>"
+                + "<Converters><Converter type=\"Tests.KernelTestConverter\" assemblyPath=\"Tests.dll\" fromVersion=\"1.0\"/></Converters></BrickDefinition>");
+            KernelTestBrick brick = GetBrick(Start(true), "Provider");
+            XmlDocument data = new XmlDocument();
+            data.LoadXml("<ModuleData><BrickData brickId=\"Provider\" version=\"1.0\" compatibilityVersion=\"1.0\" value=\"old\"/></ModuleData>");
+
+            brick.LoadData((XmlElement)data.DocumentElement.FirstChild);
+
+            Assert.Equal("old@2.0", brick.Value);
         }
     }
 }

@@ -253,8 +253,9 @@ namespace ArchitectureLayer.Architecture
 			elementOwner = architectureElementOwner;
 			kernel = kernelInstance;
             dataFolderRelativePath = dtFolderRelativePath;
-            LoadConverterInformations(architectureElementConfiguration.DocumentElement);
+            // The converters without an end version end at the element's format version, so it is read first.
             LoadElementInformations(architectureElementConfiguration.DocumentElement);
+            LoadConverterInformations(architectureElementConfiguration.DocumentElement);
             // The subclass hook runs last, after the ids, the owner and the versions are in place.
             OnLoad(architectureElementConfiguration);
 		}
