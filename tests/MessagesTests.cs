@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.Serialization;
+using ArchitectureLayer.Messages;
 using IDTMUIMessaging;
 using KernelInterfaces.Techno;
 using UIMessagesLibrary.UISpecificMessages;
@@ -33,6 +34,24 @@ namespace Tests
             UIComMessage com = new UIComMessage(new HMIEventMessage("Panel2", "Value", new Version(1, 2)));
 
             Assert.Throws<SerializationException>(() => new UiComResponseMessage(com.GetSerialisedData()).Deserialize());
+        }
+
+        [Fact]
+        public void EndExecuteGivesNullForAResultThatItHasAlreadyEnded()
+        {
+            MessageExecutor executor = new MessageExecutor();
+            executor.Start();
+            try
+            {
+                IAsyncResult result = executor.ExecuteAsync(new Func<string, string>(text => text + "!"), (AsyncCallback)null, null, "done");
+
+                Assert.Equal("done!", executor.EndExecute(result));
+                Assert.Null(executor.EndExecute(result));
+            }
+            finally
+            {
+                executor.Stop();
+            }
         }
     }
 }

@@ -205,7 +205,7 @@ namespace ArchitectureLayer.Messages
             // L'objet passé peut être un faux. Il faut le retrouver.
             lock (lockerAsyncResults)
             {
-                customAsyncResult = asyncResults[customAsyncResult.Id];
+                asyncResults.TryGetValue(customAsyncResult.Id, out customAsyncResult);
             }
 
             if (customAsyncResult != null)
