@@ -82,6 +82,18 @@ namespace Tests
             frame.Release();
         }
 
+        // Edit topology is not hidden once the topology exists, so the tab shows its button.
+        [Fact]
+        public void TheTopologyTabShowsEditTopologyWhileItsFunctionIsNotHidden()
+        {
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            frame.Start(null);
+            Control tab = DeviceTabsTests.OpenTab<Servo4Topology.InformationTopologyPanel>(frame, "Topology").Parent.Parent;
+            frame.ControlWindows.Last().Show();
+            Assert.True(IoStateTests.WaitFor(() => CommandZonesTests.Descendants(tab).First(c => c.Name == "editTopologyButton").Visible));
+            frame.Release();
+        }
+
         [Fact]
         public void ADriveWithAnUnsupportedFirmwareAsksForTheVersionAndItsRefusalKeepsTheDtmOffline()
         {

@@ -52,7 +52,7 @@ namespace DeviceDomain.DeviceView.TabsPanel.IdentificationPanel.Screen
             // attributes.
             this.editTopologyButton.PSEnabled.AttributeName = IdentificationPanel.enabledStateOfModifyButtonAttributePath;
             this.editTopologyButton.PSVisible.AttributeName = IdentificationPanel.visibleStateOfModifyButtonAttributePath;
-            editTopologyButton.PSVisible.Operation = OperationValue.VAL_AND;
+            editTopologyButton.PSVisible.Operation = OperationValue.NOT;
 
             this.editTopologyButton.Click += new EventHandler(this.editTopologyButton_Click);
 
