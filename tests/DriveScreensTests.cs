@@ -59,6 +59,15 @@ namespace Tests
         }
 
         [Fact]
+        public void AnUpDownShowsAndReleasesAParameterWithoutUnit()
+        {
+            UpDownEditControl upDown = new UpDownEditControl();
+            upDown.InitializeFromParameter(Parameter("CFG#EEPROM|PRM#ID_MOTION_NORMPOSNUM"));
+            Assert.Equal("1", upDown.Controls.Find("numericUpDown", true)[0].Text);
+            upDown.Destroy();
+        }
+
+        [Fact]
         public void AScalingFactorBeyondTheDrivesLimitIsRefusedInTheScalingPanel()
         {
             None scaling = new None();

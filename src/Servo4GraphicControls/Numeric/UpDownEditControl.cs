@@ -113,7 +113,10 @@ namespace Servo4GraphicControls.Numeric
 			if (this.valueAttribute != null)
 			{
 				valueAttribute.ValueChanged -= valueAttribute_ValueChanged;
-				unitLabelAttribute.ValueChanged -= unitLabelAttribute_ValueChanged;
+				if (unitLabelAttribute != null)
+				{
+					unitLabelAttribute.ValueChanged -= unitLabelAttribute_ValueChanged;
+				}
 
 				valueAttribute = null;
 				unitLabelAttribute = null;
@@ -149,7 +152,10 @@ namespace Servo4GraphicControls.Numeric
 
 				// Both subscriptions refresh the shown text, so a unit change reformats the value
 				// too.
-				unitLabelAttribute.ValueChanged += unitLabelAttribute_ValueChanged;
+				if (unitLabelAttribute != null)
+				{
+					unitLabelAttribute.ValueChanged += unitLabelAttribute_ValueChanged;
+				}
 				valueAttribute.ValueChanged += valueAttribute_ValueChanged;
 
 				UpdateTextBoxDisplayValue();
