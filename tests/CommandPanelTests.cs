@@ -161,6 +161,15 @@ namespace Tests
             LaunchOnDrive("ForwardReverseCommandGalrivan", "Forward", "ForwardReverseRequest", Direction, 0);
         }
 
+        // A control panel zone presses its shaded button in code; the button's look follows.
+        [Fact]
+        public void AShadedButtonPressedInCodeLooksSunken()
+        {
+            DeviceView.ControlPanel.Controls.RectangularShadedButton button = new DeviceView.ControlPanel.Controls.RectangularShadedButton();
+            button.State |= Syncfusion.Windows.Forms.ButtonAdvState.Pressed;
+            Assert.Equal(Syncfusion.Windows.Forms.ButtonAdvBorderStyle.FixedSingleSunken, button.BorderStyleAdv);
+        }
+
         [Fact]
         public void ResetClearsTheDrivesFault()
         {

@@ -81,12 +81,9 @@ namespace DeviceView.ControlPanel.Controls
 		//     To manage custom button RectangularShadedButton
 		private void ButtonChangedHandler(object sender, EventArgs eventArguments)
 		{
-			// Changes raised by this button itself are ignored; only other senders resync the
-			// look.
-			if (sender != this)
-			{
-				UpdateAppearance();
-			}
+			// The sender is always this button, so every change of State, made in code or by the
+			// mouse, brings the look back in line with the Pressed flag.
+			UpdateAppearance();
 		}
 
 		//
