@@ -49,6 +49,19 @@ namespace Tests
         }
 
         [Fact]
+        public void ARestartWhoseCpuResetTheDriveRefusesReportsFailure()
+        {
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            frame.Start(null);
+            Assert.True(frame.GoOnline());
+            frame.Drive.Refused.Add(314);
+            object[] result = Drive(frame).ExecuteSynchronousDeviceService("RestartDriveService", false);
+            frame.Drive.Refused.Clear();
+            frame.Release();
+            Assert.Equal(false, result[0]);
+        }
+
+        [Fact]
         public void MonitoringRefreshesAValueChangedInTheDrive()
         {
             using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };

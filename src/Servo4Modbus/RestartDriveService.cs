@@ -90,17 +90,16 @@ namespace Servo4Modbus
         displayResult = systemDeviceBrick.functionManager.DisplayMessageDialogBox(msgConf, messages);
         if (displayResult == MsgBt.OK )
         {
-          // Both branches report success, so the caller cannot tell whether the restart worked.
           if (ExecuteRestartSequence())
             result[0] = true;
           else
-            result[0] = true;
+            result[0] = false;
         }
       }
       else if (ExecuteRestartSequence())
         result[0] = true;
 	  else
-		  result[0] = true;
+		  result[0] = false;
       return result;
     }
 
@@ -205,7 +204,7 @@ namespace Servo4Modbus
         } 
       }
 
-      return true;
+      return rebootSuccessful;
     }
     
     private void UpdateProgress(string progressText, int progressValue)
