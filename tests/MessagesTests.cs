@@ -3,6 +3,7 @@ using System.Runtime.Serialization;
 using ArchitectureLayer.Messages;
 using IDTMUIMessaging;
 using KernelInterfaces.Techno;
+using Servo4UIMessagesLibrary.UISpecificMessages;
 using UIMessagesLibrary.UISpecificMessages;
 using Xunit;
 
@@ -52,6 +53,18 @@ namespace Tests
             {
                 executor.Stop();
             }
+        }
+
+        [Fact]
+        public void TheLoaderAndFlashFilesCrossTheComMessageByteForByte()
+        {
+            byte[] image = { 0x00, 0x7F, 0x80, 0xA5, 0xFF };
+            DownloadLoaderRequest request = new DownloadLoaderRequest("Flash") { flashFileBuffer = image, flashBufferLength = 5, loaderFileBuffer = image, loaderBufferLength = 5 };
+
+            DownloadLoaderRequest back = (DownloadLoaderRequest)new UIComMessage(request).Deserialize();
+
+            Assert.Equal(image, back.flashFileBuffer);
+            Assert.Equal(image, back.loaderFileBuffer);
         }
     }
 }

@@ -45,16 +45,16 @@ namespace Servo4UIMessagesLibrary.UISpecificMessages
                 // The flash length is written only together with its buffer, which keeps the pair
                 // present or absent as one.
                 info.AddValue("FlashBufferLength", flashBufferLength);
-                // The bytes travel as an ASCII string. Bytes above 127 do not survive this round
-                // trip, so only 7-bit content arrives unchanged.
-                System.Text.Encoding enc = System.Text.Encoding.ASCII;
+                // The bytes travel as a Latin-1 string, one character a byte, so every byte value
+                // arrives unchanged.
+                System.Text.Encoding enc = System.Text.Encoding.GetEncoding(28591);
                 string encodedString = enc.GetString(flashFileBuffer);
                 info.AddValue("FlashFileBuffer", encodedString);
             }
             if (loaderFileBuffer != null)
             {
                 info.AddValue("LoaderBufferLength", loaderBufferLength);
-                System.Text.Encoding enc = System.Text.Encoding.ASCII;
+                System.Text.Encoding enc = System.Text.Encoding.GetEncoding(28591);
                 string encodedString = enc.GetString(loaderFileBuffer);
                 info.AddValue("LoaderFileBuffer", encodedString);
             }
@@ -69,7 +69,7 @@ namespace Servo4UIMessagesLibrary.UISpecificMessages
             flashBufferLength = info.GetInt64("FlashBufferLength");
                       
             string encodedString = info.GetString("FlashFileBuffer");
-            System.Text.Encoding enc = System.Text.Encoding.ASCII;
+            System.Text.Encoding enc = System.Text.Encoding.GetEncoding(28591);
             // The restored array has one byte per character, so its length equals the decoded
             // string length and not the value in flashBufferLength.
             flashFileBuffer = enc.GetBytes(encodedString);
@@ -77,7 +77,7 @@ namespace Servo4UIMessagesLibrary.UISpecificMessages
             loaderBufferLength = info.GetInt64("LoaderBufferLength");
 
             encodedString = info.GetString("LoaderFileBuffer");
-            enc = System.Text.Encoding.ASCII;
+            enc = System.Text.Encoding.GetEncoding(28591);
             loaderFileBuffer = enc.GetBytes(encodedString);
         }
 
