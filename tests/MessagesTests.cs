@@ -66,5 +66,16 @@ namespace Tests
             Assert.Equal(image, back.flashFileBuffer);
             Assert.Equal(image, back.loaderFileBuffer);
         }
+
+        [Fact]
+        public void ALoaderRequestWithOnlyTheFlashFileCrossesTheComMessage()
+        {
+            DownloadLoaderRequest request = new DownloadLoaderRequest("Flash") { flashFileBuffer = new byte[] { 1, 2 }, flashBufferLength = 2 };
+
+            DownloadLoaderRequest back = (DownloadLoaderRequest)new UIComMessage(request).Deserialize();
+
+            Assert.Equal(new byte[] { 1, 2 }, back.flashFileBuffer);
+            Assert.Null(back.loaderFileBuffer);
+        }
     }
 }

@@ -61,24 +61,38 @@ namespace Servo4UIMessagesLibrary.UISpecificMessages
         }
 
         /// <summary>
-        /// All four entries are read unconditionally; a request built with either buffer null
-        /// throws here when it is received.
+        /// Each buffer is read only when it was sent; a buffer that was not sent stays null.
         /// </summary>
         protected override void UnbuildSerializedSpecificData(SerializationInfo info, StreamingContext context)
         {
-            flashBufferLength = info.GetInt64("FlashBufferLength");
-                      
-            string encodedString = info.GetString("FlashFileBuffer");
-            System.Text.Encoding enc = System.Text.Encoding.GetEncoding(28591);
-            // The restored array has one byte per character, so its length equals the decoded
-            // string length and not the value in flashBufferLength.
-            flashFileBuffer = enc.GetBytes(encodedString);
+            if (HasKey(info, "FlashFileBuffer"))
+            {
+                flashBufferLength = info.GetInt64("FlashBufferLength");
+                          
+                string encodedString = info.GetString("FlashFileBuffer");
+                System.Text.Encoding enc = System.Text.Encoding.GetEncoding(28591);
+                // The restored array has one byte per character, so its length equals the decoded
+                // string length and not the value in flashBufferLength.
+                flashFileBuffer = enc.GetBytes(encodedString);
+            }
 
-            loaderBufferLength = info.GetInt64("LoaderBufferLength");
+            if (HasKey(info, "LoaderFileBuffer"))
+            {
+                loaderBufferLength = info.GetInt64("LoaderBufferLength");
 
-            encodedString = info.GetString("LoaderFileBuffer");
-            enc = System.Text.Encoding.GetEncoding(28591);
-            loaderFileBuffer = enc.GetBytes(encodedString);
+                string encodedString = info.GetString("LoaderFileBuffer");
+                System.Text.Encoding enc = System.Text.Encoding.GetEncoding(28591);
+                loaderFileBuffer = enc.GetBytes(encodedString);
+            }
+        }
+
+        private static bool HasKey(SerializationInfo info, string name)
+        {
+            foreach (SerializationEntry entry in info)
+            {
+                if (entry.Name == name) return true;
+            }
+            return false;
         }
 
         #endregion
