@@ -115,7 +115,7 @@ namespace Servo4UIMessagesLibrary.ScalingSpecificMessages
             }
         }
 
-        private static bool HasKey(SerializationInfo info, string name)
+        internal static bool HasKey(SerializationInfo info, string name)
         {
             foreach (SerializationEntry entry in info)
             {

@@ -65,7 +65,7 @@ namespace Servo4UIMessagesLibrary.UISpecificMessages
         /// </summary>
         protected override void UnbuildSerializedSpecificData(SerializationInfo info, StreamingContext context)
         {
-            if (HasKey(info, "FlashFileBuffer"))
+            if (ScalingSpecificMessages.ApplyScalingRequest.HasKey(info, "FlashFileBuffer"))
             {
                 flashBufferLength = info.GetInt64("FlashBufferLength");
                           
@@ -76,7 +76,7 @@ namespace Servo4UIMessagesLibrary.UISpecificMessages
                 flashFileBuffer = enc.GetBytes(encodedString);
             }
 
-            if (HasKey(info, "LoaderFileBuffer"))
+            if (ScalingSpecificMessages.ApplyScalingRequest.HasKey(info, "LoaderFileBuffer"))
             {
                 loaderBufferLength = info.GetInt64("LoaderBufferLength");
 
@@ -84,15 +84,6 @@ namespace Servo4UIMessagesLibrary.UISpecificMessages
                 System.Text.Encoding enc = System.Text.Encoding.GetEncoding(28591);
                 loaderFileBuffer = enc.GetBytes(encodedString);
             }
-        }
-
-        private static bool HasKey(SerializationInfo info, string name)
-        {
-            foreach (SerializationEntry entry in info)
-            {
-                if (entry.Name == name) return true;
-            }
-            return false;
         }
 
         #endregion
