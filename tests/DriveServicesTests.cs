@@ -31,7 +31,7 @@ namespace Tests
             string id = DriveFunctionsTests.FunctionId(frame, "Restart drive");
             int before = frame.Log.Count;
             Assert.True(frame.OpenFunction(id));
-            // MAND_ACCESSLEVEL (278) gets "TEST", then MAND_CPURESET (314) gets 0xA55A.
+            // MAND_ACCESSLEVEL (278) gets the service's access value, then MAND_CPURESET (314) gets 0xA55A.
             int accessLevel = frame.Drive[278] << 16 | frame.Drive[279];
             int reset = frame.Drive[315];
             frame.Release();
@@ -40,7 +40,7 @@ namespace Tests
             {
                 log = frame.Log.Skip(before).ToArray();
             }
-            Assert.Equal(0x54455354, accessLevel);
+            Assert.Equal(1413829460, accessLevel);
             Assert.Equal(0xA55A, reset);
             int reconnected = Array.LastIndexOf(log, "drive: ReadDeviceIdentificationRsp");
             int finished = Array.FindIndex(log, line => line.StartsWith("event OnInvokedFunctionFinished") && line.EndsWith(" True"));
