@@ -308,8 +308,8 @@ namespace RENLAVO.ProtMgr.Communication
             bool status = false;
             if (comResponse != null && comResponse != string.Empty)
             {
-                // Skips to the first element; a reply with no element makes Read reach the end and
-                // this loop never ends.
+                // Skips to the first element; a reply with no element makes Read throw an
+                // XmlException (no root element) before it reaches the end.
                 XmlReader xmlValue = Tools.Xml.Reading.CreateXmlReader(comResponse, true, true, true, new string[0]);
                 do
                 {
