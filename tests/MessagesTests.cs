@@ -1,5 +1,7 @@
 using System;
 using System.Runtime.Serialization;
+using System.Threading;
+using System.Threading.Tasks;
 using ArchitectureLayer.Messages;
 using IDTMUIMessaging;
 using KernelInterfaces.Techno;
@@ -53,6 +55,23 @@ namespace Tests
             {
                 executor.Stop();
             }
+        }
+
+        [Fact]
+        public void EndExecuteReturnsForAMessageThatAStopLeftInTheQueue()
+        {
+            MessageExecutor executor = new MessageExecutor();
+            executor.Start();
+            ManualResetEvent running = new ManualResetEvent(false), release = new ManualResetEvent(false);
+            executor.ExecuteAsync(new Func<string, bool>(text => running.Set() && release.WaitOne()), (AsyncCallback)null, null, "first");
+            running.WaitOne();
+            IAsyncResult queued = executor.ExecuteAsync(new Func<string, string>(text => text), (AsyncCallback)null, null, "queued");
+            executor.Stop();
+            release.Set();
+
+            Task<object> end = Task.Run(() => executor.EndExecute(queued));
+            Assert.True(end.Wait(5000));
+            Assert.Null(end.Result);
         }
 
         [Fact]

@@ -380,6 +380,18 @@ namespace ArchitectureLayer.Messages
                 pair.Value.Set();
             }
             messagesFinished.Clear();
+            // Completes, with no result, the asynchronous calls whose messages are dropped below,
+            // so that EndExecute does not wait for them forever.
+            lock (lockerAsyncResults)
+            {
+                foreach (CustomAsyncResult asyncResult in asyncResults.Values)
+                {
+                    if (!((IAsyncResult)asyncResult).IsCompleted)
+                    {
+                        asyncResult.SetCompleted(null);
+                    }
+                }
+            }
 
             // remet a zero les evenements de communication avec le thread
             pendingMessages.Reset();
