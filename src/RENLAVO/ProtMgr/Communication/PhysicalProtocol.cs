@@ -60,9 +60,9 @@ namespace RENLAVO.ProtMgr.Communication
 
             if (physicalProtocolConnected)
             {
-                // After three failed disconnects the link is forced down;
-                // physicalProtocolConnected stays true afterwards.
+                // After three failed disconnects the link is forced down.
                 AbortDefault();
+                physicalProtocolConnected = false;
             }
         }
 
