@@ -234,8 +234,26 @@ namespace EDSParser
                         case "VendorName":
                             edsFile.SetVendorName(strValue);
                             break;
+                        case "VendorNumber":
+                            edsFile.SetVendorNumber(Convert.ToUInt32(strValue, GetNumberBase(strValue)));
+                            break;
                         case "ProductName":
                             edsFile.SetProductName(strValue);
+                            break;
+                        case "ProductNumber":
+                            edsFile.SetProductNumber(Convert.ToUInt32(strValue, GetNumberBase(strValue)));
+                            break;
+                        case "RevisionNumber":
+                            edsFile.SetRevisionNumber(Convert.ToUInt32(strValue, GetNumberBase(strValue)));
+                            break;
+                        case "Granularity":
+                            edsFile.SetGranularity(Convert.ToUInt32(strValue, GetNumberBase(strValue)));
+                            break;
+                        case "NrOfRXPDO":
+                            edsFile.SetNrOfRXPDO(Convert.ToUInt16(strValue, GetNumberBase(strValue)));
+                            break;
+                        case "NrOfTXPDO":
+                            edsFile.SetNrOfTXPDO(Convert.ToUInt16(strValue, GetNumberBase(strValue)));
                             break;
                         case "LSS_Supported":
                             edsFile.SetLssSupported(ConvertBool(strValue));
