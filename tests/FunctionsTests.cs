@@ -101,5 +101,14 @@ namespace Tests
             Assert.Equal("<DataToPrint><Table source=\"Parameters\" /></DataToPrint>", documentation.Elements().First().ToString(SaveOptions.DisableFormatting));
             Assert.Equal(XName.Get("stylesheet", "http://www.w3.org/1999/XSL/Transform"), documentation.Elements().Last().Elements().Single().Name);
         }
+
+        [Fact]
+        public void GetDocumentationLeavesTheStylesheetFileClosed()
+        {
+            Start();
+            kernels[0].GetServiceProvider().ExecuteInternalService("GetDocumentation", string.Empty);
+
+            using (File.Open(kernel.GetFullAbsoluteDataPath(null, @".\data\Xsl\DTMStyleForCompleteDocument.xsl"), FileMode.Open, FileAccess.ReadWrite, FileShare.None)) { }
+        }
     }
 }

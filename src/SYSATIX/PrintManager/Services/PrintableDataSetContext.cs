@@ -516,7 +516,7 @@ namespace SYSATIX.PrintManager.Services
                     {
                         using (XmlTextWriter utilityXmlWriter = new XmlTextWriter(writer))
                         {
-                            XmlReader utilityXmlReader = Reading.CreateXmlReaderFromFile(kernel.FilesManager, kernel.GetFullAbsoluteDataPath(null, _GetDataToPrintDtmStyleForCompleteDocument), true, false);
+                            XmlReader utilityXmlReader = dataToPrintReader = Reading.CreateXmlReaderFromFile(kernel.FilesManager, kernel.GetFullAbsoluteDataPath(null, _GetDataToPrintDtmStyleForCompleteDocument), true, false);
                             // ReadToFollowing compares the qualified name, so the file must use
                             // the literal "xsl" prefix. If no such element is found, no stylesheet
                             // is appended and no error is raised.
