@@ -91,5 +91,19 @@ namespace Tests
                 Assert.Equal("42", torque.AsString());
             }
         }
+
+        [Fact]
+        public void ACellOfASuspendedColumnStaysReadOnlyWhenItsParameterLeavesReadOnly()
+        {
+            using (ExtPSGridGrouping grid = Start())
+            {
+                ParametersManager.Valorizations.Attributes.IAttribute readOnly = port.GetAttribute("MDL#Drive|CFG#Main|PRM#Torque|ATB#Value").GetProperty("ReadOnly");
+                grid.SuspendEditing();
+                readOnly.ChangeFrom(this, true);
+                readOnly.ChangeFrom(this, false);
+
+                Assert.True(grid.TableModel[grid.Table.DisplayElements.ToList().FindIndex(e => Element.IsRecord(e) && ((string)((DataRowView)Element.GetRecord(e).GetData())["ExtPSGridGrouping_ItemId"]).EndsWith("Torque")), 2].ReadOnly);
+            }
+        }
     }
 }

@@ -286,9 +286,9 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping
         {
             lock (this)
             {
-                // The requested value passed is false, so only the read-only attribute and
-                // property decide whether the cell becomes read-only.
-                ParseAndChangeReadOnlyState(IsReadOnly, false);
+                // The requested value passed is the column's, so a read-only column keeps the
+                // cell read-only whatever the read-only attribute and property say.
+                ParseAndChangeReadOnlyState(IsReadOnly, IsColumnReadOnly);
             }
         }
 
