@@ -785,8 +785,8 @@ namespace GUIManager.Architecture
             bool isDialogBox = false;
             string configuration = "";
             // These values are shared by all panels in the loop; ParseXMLDataOfPanel resets the
-            // size each time but not the configuration, so a panel without a Configuration node
-            // keeps the previous panel's one.
+            // size and the configuration each time, so a panel without a Configuration node gets
+            // an empty one.
             System.Drawing.Size controlSize = new System.Drawing.Size(500, 700);
             string helpContext = "";
 
