@@ -337,5 +337,18 @@ namespace Tests
             Assert.Equal(new[] { -0.001, 0, 0.001 }, series.Points.Cast<Syncfusion.Windows.Forms.Chart.ChartPoint>().Select(point => point.X));
             Assert.Equal(new[] { 5.0, 10, 20 }, series.Points.Cast<Syncfusion.Windows.Forms.Chart.ChartPoint>().Select(point => point.YValues[0]));
         }
+
+        [Fact]
+        public void ATraceThatAReloadDropsNoLongerFollowsItsParameter()
+        {
+            Start();
+            TraceData dropped = scope.ScopeConfiguration.TraceDataList[0];
+
+            scope.ReloadCompleteScopeHmi();
+            kernel.ElementsProvider.GetElement<ParametersManagerBrick>("ScopeTestDomain#ScopeTestModule#ScopePM").parameterManagerPort.GetAttribute("MDL#ExtraDataPM|CFG#ScopeTraces|PRM#TraceDatas1|ATB#Trace").ChangeFromString(this, "{(0;10)}");
+
+            Assert.Empty(dropped.RealData);
+            Assert.Equal(10, scope.ScopeConfiguration.TraceDataList[0].RealData[0]);
+        }
     }
 }

@@ -986,6 +986,7 @@ namespace ScopeGUI.Architecture.ScopeModel
         {
             oldTraceData.TraceDataUpdated -= traceData_TraceDataUpdated;
             oldTraceData.TraceDataPointsCleared -= traceData_TraceDataPointsCleared;
+            oldTraceData.UnloadModel();
         }
         TraceDataList.Clear();
         ChannelLinkList.Clear();

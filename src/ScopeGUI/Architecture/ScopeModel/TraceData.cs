@@ -80,9 +80,9 @@ namespace ScopeGUI.Architecture.ScopeModel
 
     /// <summary>
     /// Only an instance built from a parameter subscribed to model events, so only that one has
-    /// handlers to remove.
+    /// handlers to remove. The parameter outlives the trace, so whoever drops the trace calls this.
     /// </summary>
-    ~TraceData()
+    public void UnloadModel()
     {
       if (parameter == null)
         return;
