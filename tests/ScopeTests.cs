@@ -320,6 +320,26 @@ namespace Tests
         }
 
         [Fact]
+        public void AReloadKeepsTheTraceThatASecondChannelOpenedAlone()
+        {
+            Start();
+            ScopeView view = OpenScopeTab();
+            SetTwoChannelsAndATrigger(view);
+            ChannelController channels = ((ChannelWidget)view.GetWidget<IChannelView>(WidgetType.Channel)).Presenter;
+            Assert.True(channels.RemoveParameter(channels.GetParameter("MDL#DeviceParameters|CFG#Settings|PRM#Speed", "Drive")));
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+            Assert.True(scope.Controller.SaveConfig(file, true));
+            Assert.True(scope.Controller.OpenConfig(file, true));
+            TraceData torque = scope.ScopeConfiguration.ChannelLinkList[1].ActiveTraceData;
+
+            scope.Controller.ReloadScopeHmi();
+
+            Assert.Same(torque, scope.ScopeConfiguration.ChannelLinkList[1].ActiveTraceData);
+            Assert.Equal(TraceType.Free, scope.ScopeConfiguration.TraceDataList[1].Type);
+            File.Delete(file);
+        }
+
+        [Fact]
         public void TheTraceOfACaptureShowsOnTheChart()
         {
             Start();

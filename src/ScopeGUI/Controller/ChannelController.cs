@@ -760,9 +760,10 @@ namespace ScopeGUI.Controller
 
                         // Add the parameter information to the active data if it is not an acquired Trace
                         iScopeConfiguration.ChannelLinkList[channelCounter].ActiveTrace = 1;
-                        // TraceDataList is indexed by channel position here, so this check is only
-                        // correct when trace order follows channel order.
-                        if (iScopeConfiguration.TraceDataList[channelCounter].Type != TraceType.Acquired)
+                        // The channel's own trace is checked, so a trace that it already holds is
+                        // kept. The keep-trace checks below read TraceDataList by channel position,
+                        // which is only correct when trace order follows channel order.
+                        if (iScopeConfiguration.ChannelLinkList[channelCounter].ActiveTraceData?.Type != TraceType.Acquired)
                         {
                             iScopeConfiguration.ChannelLinkList[channelCounter].AddTraceData(1, ch.ChannelParamInfo, iScopeConfiguration.GetFreeTrace(), iScopeConfiguration);
                         }
