@@ -46,6 +46,17 @@ namespace Tests
             Assert.Contains("id=\"ApplicativeStates\"", (string)table[0]);
         }
 
+        // A table with no sort column keeps the model's order.
+        [Fact]
+        public void TheDocumentationListsAnUnsortedTableInTheModelsOrder()
+        {
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            Assert.True(frame.Start(null));
+            string documentation = frame.Documentation();
+            frame.Release();
+            Assert.Equal(new[] { "AccelerationTime", "DecelerationTime", "SpeedLimit", "DriveOptions" }, XElement.Parse(documentation).Descendants("Parameter").Select(p => (string)p.Attribute("id")));
+        }
+
         /// <summary>The documentation as its own stylesheet renders it.</summary>
         private static string Render(string documentation)
         {

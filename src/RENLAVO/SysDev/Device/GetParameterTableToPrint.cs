@@ -898,9 +898,9 @@ namespace RENLAVO.SysDev.Device
             /// </returns>
             public override int Compare(IParameter x, IParameter y)
             {
-                // The result stays -1 when there is no table setting or no sort column. It is also
-                // -1 when the compared values in every sort column are all equal.
-                int returnValue = -1;
+                // The result stays 0 when there is no table setting or no sort column. It is also
+                // 0 when the compared values in every sort column are all equal.
+                int returnValue = 0;
 
                 PSRecordComparer comparer = new PSRecordComparer();
                 List<ColumnSetting> columns = new List<ColumnSetting>();
