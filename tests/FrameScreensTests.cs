@@ -57,6 +57,37 @@ namespace Tests
             Assert.Equal(new[] { "AccelerationTime", "DecelerationTime", "SpeedLimit", "DriveOptions" }, XElement.Parse(documentation).Descendants("Parameter").Select(p => (string)p.Attribute("id")));
         }
 
+        // A later call without filters prints every row, whatever filters an earlier call gave.
+        [Fact]
+        public void ATableWithoutFiltersShowsTheRowsThatAnEarlierCallFilteredOut()
+        {
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            Assert.True(frame.Start(null));
+            string column = "<Attribute attributeId=\"EditParamAttributeName\" defaultValue=\"Value\"/><Attribute attributeId=\"StyleElementType\" defaultValue=\"Attribute\"/><Attribute attributeId=\"StyleElementName\" defaultValue=\"mbAddress\"/>";
+            Assert.Equal(new[] { "Settings", "DriveOptions" }, Rows(frame, "Settings", column, new System.Collections.Generic.Dictionary<string, string> { { "C", "900" } }));
+            Assert.Equal(5, Rows(frame, "Settings", column).Length);
+            frame.Release();
+        }
+
+        /// <summary>The ids of the table of root and of its rows, printed by a grid of one image column C with the given attributes.</summary>
+        private static string[] Rows(FrameWindow frame, string root, string column, params object[] filters)
+        {
+            RENLAVO.SysDev.Architecture.DeviceBrick drive = DriveTests.Drive(frame);
+            string attributes = string.Concat(new[] { "GridMode", "EditParamAttributeName", "StyleElementType", "StyleElementName", "HideRowElementName", "ColumnId", "StyleElementValue", "StyleId" }.Select(a => "<Attribute id=\"" + a + "\" dataTypeId=\"String\" defaultValue=\"\"/>"));
+            if (drive.ExtraDataParametersManager.GetModel("G") == null)
+            {
+                drive.ExtraDataParametersManager.LoadModelFromResource("<Model id=\"G\"><Attributes>" + attributes + "<Attribute id=\"HideNodeWithNoChild\" dataTypeId=\"Boolean\" defaultValue=\"true\"/><Attribute id=\"SortOrder\" dataTypeId=\"Int32\" defaultValue=\"0\"/></Attributes><Parameters>"
+                    + "<Parameter id=\"Grid\"><Attribute attributeId=\"GridMode\" defaultValue=\"Flat\"/><Attribute attributeId=\"HideNodeWithNoChild\"/></Parameter><Parameter id=\"C\">" + column + "</Parameter><TemplateParameter id=\"BmpStyle\"/>"
+                    + "<TemplateParameter id=\"CellStyleApplication\"><Attribute attributeId=\"ColumnId\"/><Attribute attributeId=\"StyleElementValue\"/><Attribute attributeId=\"StyleId\"/></TemplateParameter><Parameter id=\"Img\" templateId=\"BmpStyle\"/>"
+                    + "<Parameter id=\"ImgC\" templateId=\"CellStyleApplication\"><Attribute attributeId=\"ColumnId\" defaultValue=\"C\"/><Attribute attributeId=\"StyleId\" defaultValue=\"Img\"/></Parameter></Parameters><Configurations>"
+                    + "<Configuration id=\"GridGeneral\"><Parameter parameterId=\"Grid\"/></Configuration><Configuration id=\"Columns\"><Parameter parameterId=\"C\"/></Configuration><Configuration id=\"EditionWidgets\"/><Configuration id=\"GroupBars\"/>"
+                    + "<Configuration id=\"Styles\"><Parameter parameterId=\"Img\"/></Configuration><Configuration id=\"StylesApplications\"><Parameter parameterId=\"ImgC\"/></Configuration></Configurations></Model>");
+            }
+            object[] table = drive.ExecuteSynchronousDeviceService("DeviceGetParameterTableToPrint", new object[] { drive.ParametersManager.GetModel("DeviceParameters"), false, root, root, drive.ExtraDataParametersManager.GetModel("G") }.Concat(filters).ToArray());
+            XElement parsed = XElement.Parse((string)table[0]);
+            return new[] { parsed }.Concat(parsed.Elements("Parameter")).Select(e => (string)e.Attribute("id")).ToArray();
+        }
+
         /// <summary>The documentation as its own stylesheet renders it.</summary>
         private static string Render(string documentation)
         {

@@ -1078,6 +1078,7 @@ namespace RENLAVO.SysDev.Device
                 m_tableSetting = new PSGridSetting();
                 m_tableSetting.LoadConfiguration(configModel);
 
+                m_filterSettings = null;
                 if (arguments.Length > 5)
                 {
                     m_filterSettings = (Dictionary<string, string>)arguments[5];
