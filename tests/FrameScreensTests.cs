@@ -69,6 +69,17 @@ namespace Tests
             frame.Release();
         }
 
+        // A group with a property hide rule prints, though a parameter lacks the column's edit attribute.
+        [Fact]
+        public void AGroupWithAHideRulePrintsThoughAParameterLacksTheEditAttribute()
+        {
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            Assert.True(frame.Start(null));
+            string[] rows = Rows(frame, "PM.Group.DRIVE", "<Attribute attributeId=\"EditParamAttributeName\" defaultValue=\"FactoryValue\"/><Attribute attributeId=\"HideRowElementName\" defaultValue=\"ReadOnly\"/>");
+            frame.Release();
+            Assert.Equal(new[] { "PM.Group.DRIVE" }, rows);
+        }
+
         /// <summary>The ids of the table of root and of its rows, printed by a grid of one image column C with the given attributes.</summary>
         private static string[] Rows(FrameWindow frame, string root, string column, params object[] filters)
         {

@@ -587,7 +587,7 @@ namespace RENLAVO.SysDev.Device
                         !string.IsNullOrEmpty(elementName) &&
                         !string.IsNullOrEmpty(attributeName))
                 {
-                    hideRowElement = param.GetAttribute(attributeName).GetProperty(elementName);
+                    hideRowElement = param.GetAttribute(attributeName)?.GetProperty(elementName);
                 }
                 if (hideRowElement != null)
                 {
