@@ -80,6 +80,17 @@ namespace Tests
             Assert.Equal(new[] { "PM.Group.DRIVE" }, rows);
         }
 
+        // An ascending image column sorts a parameter without its edit attribute first.
+        [Fact]
+        public void AParameterWithoutTheEditAttributeSortsFirstInAnImageColumn()
+        {
+            using FrameWindow frame = new FrameWindow { Interactive = false, Bus = "modbusserial" };
+            Assert.True(frame.Start(null));
+            string[] rows = Rows(frame, "Settings", "<Attribute attributeId=\"EditParamAttributeName\" defaultValue=\"FactoryValue\"/><Attribute attributeId=\"StyleElementName\" defaultValue=\"ReadOnly\"/><Attribute attributeId=\"SortOrder\" defaultValue=\"1\"/>");
+            frame.Release();
+            Assert.Equal(new[] { "Settings", "DriveOptions", "AccelerationTime", "DecelerationTime", "SpeedLimit" }, rows);
+        }
+
         /// <summary>The ids of the table of root and of its rows, printed by a grid of one image column C with the given attributes.</summary>
         private static string[] Rows(FrameWindow frame, string root, string column, params object[] filters)
         {

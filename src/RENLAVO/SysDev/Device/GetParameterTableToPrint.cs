@@ -943,8 +943,8 @@ namespace RENLAVO.SysDev.Device
                                     setting.StyleElementType == eElementType.Property)
                                 {
                                     // get the paramAttr for sorting
-                                    IAttribute xStyleElAttr = ((IExtendedAttribute)xParamAttr).GetProperty(setting.StyleElementName);
-                                    IAttribute yStyleElAttr = ((IExtendedAttribute)yParamAttr).GetProperty(setting.StyleElementName);
+                                    IAttribute xStyleElAttr = ((IExtendedAttribute)xParamAttr)?.GetProperty(setting.StyleElementName);
+                                    IAttribute yStyleElAttr = ((IExtendedAttribute)yParamAttr)?.GetProperty(setting.StyleElementName);
                                     if (xStyleElAttr != null && yStyleElAttr != null)
                                     {
                                         xParamAttr = xStyleElAttr;
