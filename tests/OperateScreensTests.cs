@@ -119,6 +119,32 @@ namespace Tests
             Assert.Equal(2, frame.Drive[SimulatedDrive.RescaleCommand + 1]);
         }
 
+        // A drive still rescaling when it answers command 2: the project takes the drive's values once it ends.
+        [Fact]
+        public void TheScalingScreenRefreshesTheProjectOnceTheDriveHasRescaled()
+        {
+            using FrameWindow frame = Online();
+            ScalingMainSketch scaling = Open<ScalingMainSketch>(frame, "Scaling");
+            bool commanded = false;
+            typeof(SimulatedDrive).GetField("log", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(frame.Drive, (Action<string>)(line =>
+            {
+                if (commanded && line == "drive: WriteMultipleRegistersRsp")
+                    frame.Drive[SimulatedDrive.RescaleInfo + 1] = 0;
+                commanded = line == "drive: write " + SimulatedDrive.RescaleCommand + ": 0, 2";
+            }));
+            Control rescale = scaling.Controls.Find("btnRescale", true).Single();
+            Label result = (Label)scaling.Controls.Find("lblScaleInfo", true).Single();
+            Assert.True(IoStateTests.WaitFor(() => rescale.Enabled));
+            Raise(rescale, "OnClick");
+            Assert.True(IoStateTests.WaitFor(() => result.Text == "Rescaling in progress"), result.Text);
+            frame.Drive[513] = 4444;
+            frame.Drive[SimulatedDrive.RescaleInfo + 1] = 2;
+            ParametersManager.Architecture.IParametersManagerPort drive = ServoUtils.GetDevice((IKernel)typeof(DtmWrapper).GetField("archiLayer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frame.Dtm), "Drive").ParametersManager;
+            bool refreshed = IoStateTests.WaitFor(() => drive.GetAttribute("MDL#DeviceParameters|CFG#Settings|PRM#AccelerationTime|ATB#Value").AsString() == "4444");
+            frame.Release();
+            Assert.True(refreshed);
+        }
+
         [Fact]
         public void TheSIMCardScreenOpensFromTheMenuAndTellsThatTheDriveHasNoCard()
         {

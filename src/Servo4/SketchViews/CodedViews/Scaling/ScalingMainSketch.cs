@@ -348,6 +348,7 @@ namespace Servo4.SketchViews.CodedViews.Scaling
                         if (needsRefresh)
                         {
                             needsRefresh = false;
+                            CallSystemRefreshService();
                         }
                         break;
                     case 3:
@@ -455,10 +456,8 @@ namespace Servo4.SketchViews.CodedViews.Scaling
                 return false;
             }
 
-            // Cleared again in the status handler once the drive reports an end without error.
+            // The status handler clears it and refreshes once the drive reports an end without error.
             needsRefresh = true;
-
-            CallSystemRefreshService();
 
             return true;
         }
