@@ -316,24 +316,9 @@ namespace Tests
             Assert.True(scope.Controller.OpenConfig(file, true));
 
             Assert.Equal(new[] { "", "MDL#DeviceParameters|CFG#Settings|PRM#Torque" }, new[] { Model("CFG#FastChannels|PRM#Channel1|ATB#ParameterPath"), Model("CFG#FastChannels|PRM#Channel2|ATB#ParameterPath") });
-            File.Delete(file);
-        }
-
-        [Fact]
-        public void AReloadKeepsTheTraceThatASecondChannelOpenedAlone()
-        {
-            Start();
-            ScopeView view = OpenScopeTab();
-            SetTwoChannelsAndATrigger(view);
-            ChannelController channels = ((ChannelWidget)view.GetWidget<IChannelView>(WidgetType.Channel)).Presenter;
-            Assert.True(channels.RemoveParameter(channels.GetParameter("MDL#DeviceParameters|CFG#Settings|PRM#Speed", "Drive")));
-            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
-            Assert.True(scope.Controller.SaveConfig(file, true));
-            Assert.True(scope.Controller.OpenConfig(file, true));
+            // A reload keeps the trace that the second channel holds.
             TraceData torque = scope.ScopeConfiguration.ChannelLinkList[1].ActiveTraceData;
-
             scope.Controller.ReloadScopeHmi();
-
             Assert.Same(torque, scope.ScopeConfiguration.ChannelLinkList[1].ActiveTraceData);
             Assert.Equal(TraceType.Free, scope.ScopeConfiguration.TraceDataList[1].Type);
             File.Delete(file);
